@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace AsyncBundles
+{
+
+  public interface IAsyncLoaderItem : IAsyncLoaderItemProgress
+  {
+    AssetBundle Bundle { get; }
+    void Unload(bool v);
+  }
+
+}

@@ -1,0 +1,8 @@
+namespace AsyncBundles
+{
+  public interface IAsyncLoaderItemProgress
+  {
+    string Path { get; }
+    float Progress { get; }
+  }
+}

@@ -1,0 +1,27 @@
+using BelneVo.Flibustiers.Common.Api;
+using UnityEngine.UI;
+
+
+namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Alliance
+{
+    using BelneVo.Flibustiers.Common.Api;
+    using BelneVo.Flibustiers.Common.Unity.Components;
+
+    using UnityEngine;
+    using UnityEngine.UI;
+
+    public class AllianceHelpListener : MonoBehaviour
+    {
+
+        [SerializeField]
+        private Text _timerText;
+
+        /// <summary>
+        /// Only logs a warning.
+        /// </summary>
+        public void Animate()
+        {
+            Debug.LogWarning($"########### HELP");
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+
+namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
+{
+    /// <summary>
+    /// Runs in edit mode as well, so placing the object in the editor spawns arrows.
+    /// </summary>
+    [ExecuteInEditMode]
+    public class TutorialMarcheLine : MonoBehaviour
+    {
+        public void Awake()
+        {
+            UpdateLine();
+        }
+
+        /// <summary>
+        /// One arrow is placed every 0.3 units along the path from _from to _to. For example, a
+        /// distance of 1 gives 3 arrows at t = 0, 1/3 and 2/3, so none sits on _to. Each call adds
+        /// new arrows without removing the old ones.
+        /// </summary>
+        public void UpdateLine()
+        {
+            var dist = Vector2.Distance(_from.position, _to.position);
+            var count = (int)(dist / _size);
+
+            if (count == 0) {
+                return;
+            }
+            
+            var dir = (_to.position - _from.position).normalized;
+            for (var i = 0; i < count; i++) {
+                Transform t = Instantiate(_arrowPrefab, transform);
+                t.position = Vector3.Lerp(_from.position, _to.position, (float)i / count);
+                t.LookAt(_from);
+            }
+        }
+        
+        [SerializeField]
+        private Transform _arrowPrefab;
+        
+        [SerializeField]
+        private Transform _from;
+        
+        [SerializeField]
+        private Transform _to;
+
+
+        private float _size = 0.3f;
+        public float _lineDistance = 1f;
+    }
+}

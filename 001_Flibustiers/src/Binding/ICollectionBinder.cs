@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Binding
+{
+  public interface ICollectionBinder
+  {
+    void SetupCollection(GameObject item, object data, bool isNew);
+  }
+}

@@ -1,0 +1,11 @@
+namespace BundleManifests
+{
+  public enum BundleResourceType
+  {
+    Sprite,
+    AtlasSettings,
+    AudioClip,
+    AudioClipCollection,
+    Other
+  }
+}

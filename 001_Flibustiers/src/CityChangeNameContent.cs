@@ -1,0 +1,134 @@
+using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
+using frame8.Logic.Misc.Other.Extensions;
+using I2.Loc;
+using BelneVo.Flibustiers.Common.Api;
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Renames the player's city, consuming a rename card.
+/// </summary>
+public class CityChangeNameContent : PopupContent
+{
+  [SerializeField]
+  private RectTransform _genericItemContainer;
+  [SerializeField]
+  private GenericItemWidget RenameCityItem;
+  private InventoryItem _item;
+  private Data _data;
+
+  [Bindable]
+  public string NameInput { get; set; }
+
+  protected override void Show(object data)
+  {
+    this._data = data as Data;
+    // The subscription ends with the popup's lifetime, so the card view refreshes only while this
+    // popup exists.
+    Game.Inventory.OnListenInventoryChanged(LifetimeDefinition.Lifetime, new Action<InventoryItems>(this.OnInventoryChanged_UpdateState));
+    this.InitCard();
+    // The input starts with the current city name so an unchanged submit just closes.
+    this.NameInput = Game.StartUserInfo.CityName;
+    this.MakeBindReadyAndRebindAll();
+    base.Show(data);
+  }
+
+  private void InitCard()
+  {
+    this._item = Game.Inventory.GetEx(ItemKind.ChangeCityNameCard.ToString());
+    foreach (Transform transform in this._genericItemContainer.transform)
+      UnityEngine.Object.Destroy((UnityEngine.Object) transform.gameObject);
+    GenericItemWidget componentInChildren = UnityEngine.Object.Instantiate<GenericItemWidget>(this.RenameCityItem, (Transform) this._genericItemContainer);
+    RectTransform rectTransform = componentInChildren.GetComponent<RectTransform>();
+    rectTransform.anchorMin = Vector2.zero;
+    rectTransform.anchorMax = Vector2.one;
+    rectTransform.offsetMin = Vector2.zero;
+    rectTransform.offsetMax = Vector2.zero;
+    componentInChildren.gameObject.SetActive(true);
+    GenericItemWidget component = componentInChildren.GetComponent<GenericItemWidget>();
+    component.Init(this._item, false, false);
+    component.ApplyAction = (Action<ItemId>) (itemId => this.Rename());
+    // The buy button appears only when the player holds no rename card.
+    component.BuyVisible = this._item.Count == 0UL;
+    component.MakeBindReadyAndRebindAll();
+  }
+
+  private void OnInventoryChanged_UpdateState(InventoryItems items)
+  {
+    // Both user-name and city-name card changes rebuild the card; other inventory changes are
+    // ignored.
+    if (!items.Items.Any<InventoryItem>((Func<InventoryItem, bool>) (item =>
+    {
+      if (item.Kind != ItemKind.ChangeUserNameCard)
+        return item.Kind == ItemKind.ChangeCityNameCard;
+      return true;
+    })))
+      return;
+    this.InitCard();
+  }
+
+  public void ButtonClick_RandomName()
+  {
+    Game.Rpc.GetRandomNameData(new GetRandomNameDataRequest()
+    {
+      ApplyChangesTo = ApplyNameChangesTo.CityName
+    }).Then((Action<RandomNameResponse>) (res =>
+    {
+      string str = string.Format("{0} {1}", (object) res.FirstName.Content, (object) res.LastName.Content);
+      // Random names are cut to 15 characters, the rename maximum, then trimmed; e.g. a
+      // 20-character pair keeps its first 15.
+      this.NameInput = str.Substring(0, Mathf.Min(str.Length, 15)).Trim();
+      // NameInput is set outside the binding, so the change is raised manually for the input field
+      // to update.
+      this.RaisePropertyChanged("NameInput");
+    }));
+  }
+
+  private void Rename()
+  {
+    this.NameInput = this.NameInput.Trim(' ');
+    // An unchanged name closes without an RPC, so no card is spent.
+    if (this.NameInput.Trim() == Game.StartUserInfo.CityName.Trim())
+    {
+      this.CloseSelf();
+      UnityAction onCloseEvent = this._data?.OnCloseEvent;
+      if (onCloseEvent == null)
+        return;
+      onCloseEvent();
+    }
+    else if (this.NameInput.Length < 4 || this.NameInput.Length > 15)
+    {
+      Game.UI.Manager.ShowError(ScriptLocalization.Error_length_name);
+    }
+    else
+    {
+      Game.Rpc.ChangeCityName(new ChangeNameRequest()
+      {
+        Name = this.NameInput
+      }).Then((Action<BoolAck>) (ans =>
+      {
+        if (ans.Result)
+        {
+          // The cached city name is updated only after the server confirms.
+          Game.StartUserInfo.CityName = this.NameInput;
+          this.CloseSelf();
+          UnityAction onCloseEvent = this._data?.OnCloseEvent;
+          if (onCloseEvent == null)
+            return;
+          onCloseEvent();
+        }
+        else
+          Game.UI.Manager.ShowError(ans.ErrorMessageId);
+      }));
+    }
+  }
+
+  public class Data
+  {
+    public UnityAction OnCloseEvent;
+  }
+}

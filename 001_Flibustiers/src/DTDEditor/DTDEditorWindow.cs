@@ -1,0 +1,10 @@
+namespace DTDEditor
+{
+    [System.Serializable]
+    public enum DTDEditorWindow
+    {
+        Choise = 0,
+        Analytics = 1,
+        Notifications = 2
+    }
+}

@@ -1,0 +1,89 @@
+using BelneVo.Flibustiers.Common.Api;
+
+/// <summary>
+/// Maps between client location kinds and server cell object and generator types.
+/// </summary>
+public static class ElocationTypeEx
+{
+    public static KingdomCellObjectType ToCellType(this ELocationType locationType)
+    {
+        switch (locationType)
+        {
+            case ELocationType.Invader: return KingdomCellObjectType.Invader;
+            case ELocationType.Town: return KingdomCellObjectType.Town;
+            case ELocationType.Ruins: return KingdomCellObjectType.Ruins;
+            // All generator kinds and the monster hideout count as constructions at the cell
+            // level.
+            case ELocationType.Farmlands:
+            case ELocationType.GoldFields:
+            case ELocationType.IronDeposits:
+            case ELocationType.SilverAltar:
+            case ELocationType.HewersCamp:
+            case ELocationType.LumberjacksShed:
+            case ELocationType.InvadersLair:
+                return KingdomCellObjectType.Construction;
+        }
+        return KingdomCellObjectType.Undefined;
+    }
+
+    public static string GetLocalizedName(this ELocationType locationType)
+    {
+        // The key is the enum name plus "_name", and an empty string fills the first placeholder.
+        return string.Format(I2.Loc.ScriptLocalization.Get(locationType.ToString() + "_name"), "");
+    }
+
+    public static KingdomCellGeneratorType ToGeneratorKind(this ELocationType locationType)
+    {
+        switch (locationType)
+        {
+            case ELocationType.Farmlands: return KingdomCellGeneratorType.Farmlands;
+            case ELocationType.GoldFields: return KingdomCellGeneratorType.GoldFields;
+            // The default label sits mid-switch, but order does not matter, so only the listed
+            // generators map and InvadersLair gives Undefined.
+            default: return KingdomCellGeneratorType.Undefined;
+            case ELocationType.IronDeposits: return KingdomCellGeneratorType.IronDeposits;
+            case ELocationType.SilverAltar: return KingdomCellGeneratorType.SilverAltar;
+            case ELocationType.HewersCamp: return KingdomCellGeneratorType.HewersCamp;
+            case ELocationType.LumberjacksShed: return KingdomCellGeneratorType.LumberjacksShed;
+        }
+    }
+
+    public static ELocationType ToLocationType(this KingdomCellGeneratorType cellGeneratorType)
+    {
+        switch (cellGeneratorType)
+        {
+            case KingdomCellGeneratorType.Farmlands: return ELocationType.Farmlands;
+            case KingdomCellGeneratorType.GoldFields: return ELocationType.GoldFields;
+            case KingdomCellGeneratorType.IronDeposits: return ELocationType.IronDeposits;
+            case KingdomCellGeneratorType.SilverAltar: return ELocationType.SilverAltar;
+            case KingdomCellGeneratorType.HewersCamp: return ELocationType.HewersCamp;
+            case KingdomCellGeneratorType.LumberjacksShed: return ELocationType.LumberjacksShed;
+            default: return ELocationType.Undefined;
+        }
+    }
+    public static ELocationType ToLocationType(this KingdomCellObjectType cellObjectType)
+    {
+        switch (cellObjectType)
+        {
+            case KingdomCellObjectType.Invader: return ELocationType.Invader;
+            case KingdomCellObjectType.Ruins: return ELocationType.Ruins;
+            case KingdomCellObjectType.Town: return ELocationType.Town;
+            default: return ELocationType.Undefined;
+        }
+    }
+
+    /// <summary>
+    /// Resolves the kind in order: generator, then object type, then the hideout flag. A request
+    /// with no generator and type Invader resolves to Invader.
+    /// </summary>
+    public static ELocationType GetFilterLocationType(this WatchTowerRequest request)
+    {
+        var result = request.GeneratorKind.ToLocationType();
+        if(result == ELocationType.Undefined)
+            result = request.ObjectType.ToLocationType();
+        // InvadersLair has no generator mapping, so the hideout flag is its only source.
+        if (result == ELocationType.Undefined && request.GeneratorIsMonsterHideout)
+            result = ELocationType.InvadersLair;
+        return result;
+    }
+}

@@ -1,0 +1,11 @@
+namespace Flibustiers.Client.Assets.System.Core
+{
+  public enum FBIconType
+  {
+    small,
+    normal,
+    album,
+    large,
+    square
+  }
+}

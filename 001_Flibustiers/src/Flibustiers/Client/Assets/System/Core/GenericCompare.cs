@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+
+namespace Flibustiers.Client.Assets.System.Core
+{
+    /// <summary>
+    /// Compares objects of type T by a key taken from them; values that are not T count as null.
+    /// </summary>
+    public class GenericCompare<T> : IEqualityComparer<object> where T : class
+    {
+        private readonly Func<T, object> _expr;
+
+        public GenericCompare(Func<T, object> expr)
+        {
+            _expr = expr;
+        }
+
+        public bool Equals(object x, object y)
+        {
+            var first = x as T;
+            var second = y as T;
+            if (first == null && second == null) return true;
+            if (first == null || second == null) return false;
+            return Compare(first, second);
+        }
+
+        private bool Compare(T x, T y)
+        {
+            var first = _expr(x);
+            var second = _expr(y);
+            // A null key never equals anything, including another null key.
+            return first != null && first.Equals(second);
+        }
+
+        public int GetHashCode(object obj)
+        {
+            return GetHashCode(obj as T);
+        }
+
+        public int GetHashCode(T obj)
+        {
+            // Throws when the key is null or obj is not a T.
+            return _expr(obj).GetHashCode();
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace Flibustiers.Client.Assets.System.Core
+{
+  public enum NotificationEvent
+  {
+    None,
+    DailyQuestCompleted,
+    DailyQuestCollected,
+    QuestCompleted,
+    BuildingBuilded,
+    BuildingUpgraded,
+    GemFused,
+    ItemCrafted,
+    ResearchFinished,
+    ArmyResurrected,
+    ArmyHealed,
+    ArmyTrained,
+    MarchDestination,
+    MarchReturned,
+    PrivateMailReceived,
+    CardApplied,
+    ConvoyArrived,
+    DailyChestOpened,
+    LootChestOpened,
+    MarchArrived,
+    Purchased,
+    Ladder,
+    CampaignQuestCompleted,
+    CampaignActCompleted,
+    AllianceMembersHelped
+  }
+}

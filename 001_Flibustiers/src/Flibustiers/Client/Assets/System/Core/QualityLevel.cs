@@ -1,0 +1,9 @@
+namespace Flibustiers.Client.Assets.System.Core
+{
+  public enum QualityLevel
+  {
+    Low,
+    Medium,
+    High
+  }
+}

@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using Flibustiers.Client.Assets.System.Core.Extensions;
+using Flibustiers.Client.System.Scripts.Facebook;
+using Flibustiers.Client.System.Scripts.GameCenter;
+using Flibustiers.Client.System.Scripts.GooglePlay;
+using Flibustiers.Client.Assets.System.Scripts.Providers;
+using JetBrains.Annotations;
+using UnityEngine;
+using BelneVo.Shared;
+
+namespace Flibustiers.Client.Assets.System.Core {
+    public static class SocialLinkKindEx {
+        /// <summary>
+        /// Unlisted kinds yield an empty prefix, and StartsWith with an empty string is always
+        /// true.
+        /// </summary>
+        public static string GetSocialPrefix(this SocialPlatformKind kind) {
+            switch (kind) {
+                case SocialPlatformKind.FaceBook: return "fb";
+                case SocialPlatformKind.GameCenter: return "gc";
+                case SocialPlatformKind.GooglePlay: return "gp";
+                case SocialPlatformKind.Vk: return "vkwebgl_";
+                case SocialPlatformKind.Ok: return "ok_";
+                case SocialPlatformKind.MailRu: return "mrg_";
+                case SocialPlatformKind.MailRuWebGL: return "mrgwebgl_";
+            }
+
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Matches by substring, not by prefix, and the first match wins. An id containing "fb"
+        /// anywhere maps to Facebook before any later check is made. Returns null when nothing
+        /// matches.
+        /// </summary>
+        [CanBeNull]
+        public static SocialPlatformKind? GetSocialLinkKind(this string socialId) {
+            if (socialId.Contains("fb")) return SocialPlatformKind.FaceBook;
+            if (socialId.Contains("gc")) return SocialPlatformKind.GameCenter;
+            if (socialId.Contains("gp")) return SocialPlatformKind.GooglePlay;
+            if (socialId.Contains("vkwebgl_")) return SocialPlatformKind.Vk;
+            if (socialId.Contains("ok_")) return SocialPlatformKind.Ok;
+            if (socialId.Contains("mrg_")) return SocialPlatformKind.MailRu;
+            if (socialId.Contains("mrgwebgl_")) return SocialPlatformKind.MailRuWebGL;
+            return null;
+        }
+
+        [CanBeNull]
+        public static ISocialProvider GetSocialProvider(this SocialPlatformKind kind) {
+            return ((SocialPlatformKind?) kind).GetSocialProvider();
+        }
+
+        /// <summary>
+        /// Only Facebook, Game Center and Google Play have providers. Every other kind, and null,
+        /// gives null.
+        /// </summary>
+        [CanBeNull]
+        public static ISocialProvider GetSocialProvider(this SocialPlatformKind? kind) {
+            if (kind == null)
+                return null;
+
+            switch (kind) {
+                case SocialPlatformKind.FaceBook: return FBService.Instance;
+                case SocialPlatformKind.GameCenter: return GameCenterService.Instance;
+                case SocialPlatformKind.GooglePlay: return GooglePlayService.Instance;
+            }
+
+            return null;
+        }
+
+        public static AsyncSprite GetIcon(this SocialPlatformKind kind) {
+            // For example, FaceBook gives "account_FaceBook" before ToUnderscore converts it.
+            string iconName = $"account_{kind.ToString()}".ToUnderscore();
+            return Game.ResourceProvider.GetSprite(iconName);
+        }
+
+        /// <summary>
+        /// Routes through the SocialManager held on Game.State, so LoginService there may call back
+        /// into this method.
+        /// </summary>
+        public static UnityTools.Threading.UnityTask<bool> LoginService(this SocialPlatformKind kind) {
+            return Game.State.SocialManager.LoginService(kind);
+        }
+
+        public static UnityTools.Threading.UnityTask<bool> LogoutService(this SocialPlatformKind kind) {
+            return Game.State.SocialManager.LogoutService(kind);
+        }
+        
+    }
+}

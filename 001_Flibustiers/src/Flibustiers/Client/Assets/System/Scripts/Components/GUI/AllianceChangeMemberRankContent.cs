@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Flibustiers.Client.Api.Extensions;
+using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core.Game.UI;
+using Flibustiers.Client.System.Core.Extensions;
+using Flibustiers.Client.System.Scripts;
+using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
+using I2.Loc;
+using BelneVo.Flibustiers.Common.Api;
+using UnityEngine;
+
+namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
+{
+    /// <summary>
+    /// Popup that lists the ranks the current user may assign to another member.
+    /// </summary>
+    public class AllianceChangeMemberRankContent : PopupContent
+    {
+        [SerializeField] private Transform _itemsContainer;
+        [SerializeField] private Transform _itemPrefab;
+
+        private UserInfoCropped _user;
+        private Action<AllianceMemberRank> _onSelectAction;
+        private AllianceMemberRank _selectedRank;
+        private Dictionary<Transform, AllianceMemberRank> _toggles = new Dictionary<Transform, AllianceMemberRank>();
+
+        [Binding.Bindable]
+        private UserInfoCropped UserInfo
+        {
+            get { return _user; }
+        }
+
+        [Binding.Bindable]
+        private string UserName
+        {
+            get { return _user == null ? string.Empty : _user.UserName; }
+        }
+
+        [Binding.Bindable]
+        private string Influence
+        {
+            get { return _user == null ? string.Empty : _user.Influence.ToCommaString(); }
+        }
+
+        protected override void Show(object data)
+        {
+            _user = data as UserInfoCropped;
+            // Data that is not a UserInfoCropped leaves the popup unbound and never calls
+            // base.Show.
+            if (_user == null) return;
+
+            MakeBindReadyAndRebindAll();
+            FillList();
+            
+            base.Show(data);
+        }
+
+        private void FillList()
+        {
+            ClearContainer();
+            _toggles.Clear();
+            var ranks = Enum.GetValues(typeof(AllianceMemberRank)).Cast<AllianceMemberRank>().ToList();
+            // Goes through the enum in reverse, so higher enum values are listed first.
+            for (int i = ranks.Count - 1; i >= 0; i--)
+            {
+                var r = ranks[i];
+                // Indulgent and Member are never offered here.
+                if (r == AllianceMemberRank.Indulgent || r == AllianceMemberRank.Member) continue;
+                // Only ranks strictly below the viewer's own rank are listed.
+                if (r >= Game.State.StartUserInfo.Rank) continue;
+                
+                var t = GameObject.Instantiate(_itemPrefab);
+                t.transform.SetParent(this._itemsContainer, false);
+                t.gameObject.SetActive(true);
+
+                // Pre-checks the target's current rank. _selectedRank is set only through
+                // SelectValue, so it may still hold an older value until a toggle fires.
+                t.GetComponentInChildren<UnityEngine.UI.Toggle>().isOn = r == _user.Rank;
+                
+                var wgt = t.GetComponent<GenericBindableWidget>();
+                wgt.SetValue("Image", IconPreloader.LoadAllianceRankIcon(r));
+                // Localization key is the enum name followed by "_NameSingle".
+                wgt.SetValue("RankName", ScriptLocalization.Get(r + "_NameSingle"));
+                wgt.MakeBindReadyAndRebindAll();
+
+                // Maps the toggle row to its rank so SelectValue can find it from the sender.
+                _toggles.Add(t.transform, r);
+            }
+        }
+
+        private void ClearContainer()
+        {
+            foreach (Transform child in this._itemsContainer)
+            {
+                // Destroy is deferred to the end of the frame, so old children are still in the
+                // container while the new rows are being added.
+                GameObject.Destroy(child.gameObject);
+            }
+        }
+
+        public void SelectValue(UnityEngine.UI.Toggle sender)
+        {
+            // Ignores the toggle event fired when a toggle is turned off, so only the newly
+            // checked rank counts.
+            if(sender.isOn && _toggles.ContainsKey(sender.transform))
+                _selectedRank = _toggles[sender.transform];
+        }
+
+        public void ChangeRank()
+        {
+            if (_user.Rank != _selectedRank)
+            {
+                Game.Rpc.ChangeAllianceMemberRank(new ChangeMemberRankRequest
+                {
+                    NewRank = _selectedRank,
+                    UserId = _user.UserId
+                }).Then(ack =>
+                {
+                    // Closes on any reply; the ack is not checked for success.
+                    Game.UI.Manager.CloseAllPopups(this);
+                });
+            }
+            else
+            {
+                Game.UI.Popups.CloseAll(this);
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
+{
+  public enum ButtonColor
+  {
+    Green,
+    Gold,
+    Red,
+    Gray,
+    Violet
+  }
+}

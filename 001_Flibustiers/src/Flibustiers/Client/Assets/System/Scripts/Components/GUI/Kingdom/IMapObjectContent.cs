@@ -1,0 +1,10 @@
+using BelneVo.Flibustiers.Common.Api;
+using BelneVo.Flibustiers.Client.Api.Lifetimes;
+
+namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
+{
+  public interface IMapObjectContent
+  {
+    void Init(KingdomLocation location, Lifetime lifetime);
+  }
+}

@@ -1,0 +1,42 @@
+using Binding;
+using Flibustiers.Client.Assets.System.Core.Game;
+using BelneVo.Flibustiers.Common.Api;
+
+namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
+{
+    /// <summary>
+    /// City popup that also loads the owner's profile to know if they are in their native kingdom.
+    /// </summary>
+    public class UserCityContent : MapObjectPopupContent
+    {
+        UserInfoCropped _user;
+
+        [Bindable]
+        public bool IsMyKingdom => _user.CurrentKingdomId == _user.NativeKingdomId;
+
+        protected override void Show(object data)
+        {
+            if (!(data is KingdomLocation location))
+                return;
+
+            // Markers are disabled for the player's own city.
+            _enableMarkerBtn = !Game.State.MapManager.Context.User.IsPlayerCityCell(location);
+
+            base.Show(data);
+            if (_cellObj != null && _cellObj.CityOwnerId != null)
+            {
+                Game.Rpc.GetUserInfo(_cellObj.CityOwnerId)
+                    .Then(info =>
+                    {
+                        _user = null;
+                        if (info != null)
+                        {
+                            _user = info;
+                        }
+
+                        RebindAll();
+                    });
+            }
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using Flibustiers.Client.System.Core.Extensions;
+using BelneVo.Flibustiers.Common.Api;
+
+namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
+{
+    /// <summary>
+    /// Shows normal and critical hit counts from a monster battle report.
+    /// </summary>
+    public class ReportHeroHitsInfo : AReportContent
+    {
+        private MonsterBattleReport _monsterReport;
+
+        [Bindable]
+        public string HitsCount
+        {
+            get { return _monsterReport.NormalHits.ToString(); }
+        }
+
+        [Bindable]
+        public string CriticalHitsCount
+        {
+            get { return _monsterReport.CriticalHits.ToString(); }
+        }
+
+        public override void Init(ReportWrapper report)
+        {
+            // Non-monster reports leave bindings unready so the getters never read a null report.
+            if (report != null && report.ReportKind == ReportKind.MonsterBattle)
+            {
+                _monsterReport = report.MonsterBattleReport;
+                base.Init(report);
+            }
+            else
+            {
+                MakeBindUnready();
+            }
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using Binding;
+using Flibustiers.Client.Api.Client.Connector;
+using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
+using I2.Loc;
+using BelneVo.Flibustiers.Client.Api.Lifetimes;
+using BelneVo.Flibustiers.Common.Api;
+using UnityEngine;
+using UnityTools.Threading;
+
+namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
+{
+    public class Chat_CommonTab : AChatTabNew, IContentFiller
+    {
+        #region Protected methods
+
+        protected override void ActivateCore(object data)
+        {
+            // Marking the kingdom chat as current before the base activation lets the manager
+            // treat this channel as the one being viewed while the base class loads and
+            // subscribes.
+            Core.Game.State.ChatManager.CurrentActiveChat = ClientChatManager.ActiveChat.KingdomChat;
+            base.ActivateCore(data);
+        }
+
+        protected override void ClearCacheIfNeeded()
+        {
+            // Drops the local item cache and resets the time cursor only when the manager flags
+            // this channel, then acknowledges the flag so the next activation keeps the cache.
+            if (!Core.Game.State.ChatManager.NeedClearCache(ClientChatManager.ActiveChat.KingdomChat))
+                return;
+
+            _itemsCache.Clear();
+            // A cursor of zero makes the next history request start again from the newest
+            // messages.
+            _lastTimeUtcTicks = 0;
+            Core.Game.State.ChatManager.CacheIsCleared(ClientChatManager.ActiveChat.KingdomChat);
+        }
+
+        protected override void SubscribeToChatChanged(Lifetime lifetime)
+        {
+            Core.Game.State.ChatManager.ListenKingdomChatChange(lifetime, OnChatChanged);
+            Core.Game.State.ChatManager.ListenKingdomChatHistoryChange(lifetime, OnChatReceiveHistory);
+        }
+
+        protected override void LoadMoreHistory(Int64 lastMessageTime)
+        {
+            // The time of the oldest loaded message is the cursor, so each call asks for the page
+            // older than what is already shown.
+            Core.Game.State.ChatManager.GetKingdomChatHistory(lastMessageTime);
+        }
+
+        protected override global::System.Collections.Generic.IEnumerable<ClientChatMessageEntry> GetChatMessages()
+        {
+            return Core.Game.State.ChatManager.GetKingdomChatMessages();
+        }
+
+        protected override IUnityTask<BoolAck> PostChatMessage(string message)
+        {
+            return Core.Game.State.ChatManager.PostKingdomChatMessage(message)
+                              .Then(res =>
+                                    {
+                                        // Clearing the input and re-enabling Send happen whether
+                                        // or not the post succeeded, so a failed send loses the
+                                        // typed text.
+                                        MessageText = string.Empty;
+                                        _sendEnable = true;
+                                        RaisePropertyChanged("MessageText");
+                                        RaisePropertyChanged("SendEnable");
+
+                                        if (!res.Result)
+                                            Core.Game.UI.Manager.ShowError(res.ErrorMessageId);
+                                    });
+        }
+
+        #endregion
+
+    }
+}

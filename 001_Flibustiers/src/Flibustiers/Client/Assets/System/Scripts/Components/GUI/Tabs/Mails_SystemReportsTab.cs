@@ -1,0 +1,137 @@
+using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core.Game.State;
+using BelneVo.Flibustiers.Common.Api;
+using UnityEngine;
+
+namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
+{
+    /// <summary>
+    /// Mail tab for system reports; it mirrors the personal tab but reads the system cache and
+    /// opens a detail window per item.
+    /// </summary>
+    public class Mails_SystemReportsTab : AMailTab<ulong>
+    {
+
+        [Binding.Bindable]
+        public override Binding.Collection Items
+        {
+            get
+            {
+                return new Binding.Collection(ReportsManager.SystemReportsCache);
+            }
+        }
+
+        protected override void ActivateCore(object data)
+        {
+            ReportsManager.ListenUnreadReportsChanged(Lifetime, OnUnreadReportChanged);
+            ReportsManager.ListenNewReportAdded(Lifetime, OnReportsChanged);
+
+            base.ActivateCore(data);
+
+            // The system cache is cleared only on the first open, so later activations keep the
+            // pages already loaded.
+            if (IsFirstTimeOpened)
+            {
+                ReportsManager.ClearCache(ReportsManager.ReportType.system);
+                
+                CurrentPage = 1;
+                            
+                InitLoader();
+
+                LoadNextPage();
+
+                IsFirstTimeOpened = false;
+            }
+        }
+
+        protected override ulong GetKey(object data)
+        {
+            return (data as ReportWrapperWithId).ReportId;
+        }
+
+        protected override void RemoveItem(ulong reportId)
+        {
+            ReportsManager.DeleteReport(GetReportById(reportId))
+                .Then(ack =>
+                {
+                    ShowControlPanel = CheckedAny;
+                    RaisePropertyChanged("ShowControlPanel");
+                });
+        }
+
+        protected override void MarkAsRead(ulong reportId)
+        {
+            ReportsManager.MarkAsRead(GetReportById(reportId))
+                .Then(ack =>
+                {
+                    ShowControlPanel = CheckedAny;
+                    RaisePropertyChanged("ShowControlPanel");
+                });
+        }
+
+        public override uint GetNotificationsCount()
+        {
+            return ReportsManager.UnreadSystemReports;
+        }
+
+        void OnUnreadReportChanged()
+        {
+            ClearItemsAndRebindAll();
+        }
+
+        void OnReportsChanged(ulong reportId, ReportsManager.ReportType type)
+        {
+            // Personal report additions are ignored so this list rebuilds only for its own type.
+            if (type == ReportsManager.ReportType.system)
+                ClearItemsAndRebindAll();
+        }
+
+        BelneVo.Flibustiers.Common.Api.ReportWrapperWithId GetReportById(ulong id)
+        {
+            return ReportsManager.SystemReportsCache.Find(r => r.ReportId == id);
+        }        
+
+        public override void SetupItem(GameObject obj, object data, bool isNew)
+        {
+            base.SetupItem(obj, data, isNew);
+
+            var item = obj.GetComponent<SystemReportItem>();
+            // Items are reused by the list, so the open handler is attached only when the item is
+            // first created; attaching it on every setup would stack handlers.
+            if (isNew)
+            {
+                item.OpenAction += ShowDetailInfo;
+            }
+        }
+
+        void ShowDetailInfo(ReportWrapperWithId report)
+        {
+            UI.GetTab<SystemReportInfoTab>(WindowId.SystemReportInfo).Open(report);
+        }
+
+        protected override void LoadNextPage()
+        {
+            if (_loader != null)
+            {
+                _loader.SetLoadingState(true);
+            }
+            
+            int count = ItemsPerPage;
+            // Same 1-based paging as the personal tab: with 10 per page, page 2 requests from
+            // index 10.
+            var startIndex = CurrentPage * ItemsPerPage - ItemsPerPage;
+            ReportsManager.LoadReports(ReportsManager.ReportType.system, startIndex, count)
+                .Then(o =>
+                {
+                    RebindAll();
+
+                    SetLoaderState(o.HasMore);
+
+                    // Incremented only inside the callback, so the next request uses the following
+                    // offset only once this page has arrived.
+                    CurrentPage++;
+                });
+        }
+        
+    }
+}

@@ -1,0 +1,12 @@
+namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
+{
+  public enum UIActionKind
+  {
+    TabOpened,
+    TabClosed,
+    PopupOpened,
+    UIClosed,
+    TopWindowOpened,
+    TopWindowClosed
+  }
+}

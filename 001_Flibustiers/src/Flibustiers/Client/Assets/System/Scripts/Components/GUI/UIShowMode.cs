@@ -1,0 +1,9 @@
+namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
+{
+  public enum UIShowMode
+  {
+    Page,
+    Popup,
+    TopWindow
+  }
+}

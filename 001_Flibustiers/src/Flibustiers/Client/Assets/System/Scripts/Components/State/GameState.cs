@@ -1,0 +1,11 @@
+namespace Flibustiers.Client.Assets.System.Scripts.Components.State
+{
+  public enum GameState
+  {
+    None,
+    Login,
+    City,
+    Kingdom,
+    KingdomsMap
+  }
+}

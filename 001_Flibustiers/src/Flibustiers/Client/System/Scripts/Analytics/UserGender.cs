@@ -1,0 +1,9 @@
+namespace Flibustiers.Client.System.Scripts.Analytics
+{
+  public enum UserGender
+  {
+    Male,
+    Female,
+    Unknown
+  }
+}

@@ -1,0 +1,8 @@
+namespace Flibustiers.Client.System.Scripts.Components.City
+{
+  public enum PlaceType
+  {
+    InTown,
+    OutTown
+  }
+}

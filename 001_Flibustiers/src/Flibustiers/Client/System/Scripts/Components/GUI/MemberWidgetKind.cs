@@ -1,0 +1,8 @@
+namespace Flibustiers.Client.System.Scripts.Components.GUI
+{
+  public enum MemberWidgetKind
+  {
+    Info,
+    Help
+  }
+}

@@ -1,0 +1,9 @@
+namespace Flibustiers.Client.System.Scripts.Components
+{
+  public enum TimerButtonKind
+  {
+    Boost,
+    AskForHelp,
+    Free
+  }
+}

@@ -1,0 +1,8 @@
+namespace Flibustiers.Client.System.Scripts
+{
+  public enum HeroKind
+  {
+    Male,
+    Female
+  }
+}

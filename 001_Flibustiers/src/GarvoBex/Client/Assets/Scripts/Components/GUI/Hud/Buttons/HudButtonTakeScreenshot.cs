@@ -1,0 +1,31 @@
+using Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Core.Modules;
+using Flibustiers.Client.Assets.System.Core.Game.State;
+using UnityEngine;
+
+namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
+{
+    /// <summary>
+    /// Controller for Screenshot button on Hud. Only for debuging.
+    /// </summary>
+    public class HudButtonTakeScreenshot : AHudControl
+    {
+        protected override void OnInitialize()
+        {
+            CheckVisibility();
+        }
+
+        private void CheckVisibility()
+        {
+            gameObject.SetActive(Game.IsDebug);
+        }
+
+        /// <summary>
+        /// Despite its name, this only takes a screenshot.
+        /// </summary>
+        public void OpenTaskQueue()
+        {
+            ScreenshotManager.OnScreenshot(null);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// HUD layout by platform; lowercase none is the zero default.
+/// </summary>
+public enum HudKind
+{
+	none,
+	Mobile,
+	Standalone,
+	WebGl
+}

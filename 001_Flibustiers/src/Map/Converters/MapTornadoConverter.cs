@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using Map.Objects;
+using Map.View;
+using UnityEngine;
+using Utils;
+
+namespace Map.Converters
+{
+    /// <summary>
+    /// Tornado tiles are 10 by 10 units, shifted by 100 so that tile 10 starts at world x=0.
+    /// </summary>
+    public class MapTornadoConverter : AbstractWorldToPointConverter
+    {
+        public const int ItemWidth = 10;
+        public const int ItemHeight = 10;
+        
+        public readonly int MapXCount = 7;
+        public readonly int MapYCount = 22;
+        
+        public readonly int MapXCellSize = 100;
+        public readonly int MapYCellSize = 100;
+
+        public int XCount
+        {
+            // With 100/10*7 there are 70 columns, and with 22 rows there are 220.
+            get { return (MapXCellSize / Width) * MapXCount; }
+        }
+
+        public int YCount
+        {
+            get { return (MapYCellSize / Height) * MapYCount; }
+        }
+
+        public readonly int Width = 10;
+        public readonly int Height = 10;
+
+        public List<Point> GetRegions(BitArea area, RegionF viewport, List<Point> result = null)
+        {
+            if (result == null)
+                result = new List<Point>();
+
+            Point start = ToMap(new Vector3(viewport.x, 0, viewport.y));
+            Point end = ToMap(new Vector3(viewport.Right, 0, viewport.y - viewport.height));
+
+            for (int x = start.x; x <= end.x; x++)
+            {
+                for (int y = start.y; y <= end.y; y++)
+                {
+                    if (area[x, y])
+                        result.Add(new Point(x, y));
+                }
+            }
+
+            return result;
+        }
+
+        public bool InViewport(RegionF viewport, Point point)
+        {
+            viewport.y = -viewport.y;
+            
+            var pos = ToWorld(point);
+            RegionF region = new RegionF() { x = pos.x, y = -pos.z, width = Width, height = Height };
+            bool result = viewport.IsIntersect(region);
+            return result;
+        }
+
+        public Point ToMap(Vector3 position)
+        {
+            // Example: (-100, 0, 100) maps to tile (0, 0).
+            return new Point((int) (position.x + MapXCellSize) / Width,
+                (int) -(position.z - MapYCellSize) / Height);
+        }
+
+        public Vector3 ToWorld(Point point)
+        {
+            return new Vector3(point.x * Width - MapXCellSize,0, -point.y * Height + MapYCellSize);
+        }
+
+        public override Point WorldToPoint(Vector3 world)
+        {
+            return ToMap(world);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using Utils;
+
+namespace Map.View.Components {
+  public class MapMarchLinePrefab : TransformBehaviour {
+  }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using Utils;
+
+namespace Map.View.Components {
+  public class MapViewCityComponent : MonoBehaviour {
+    public Transform RootTransform;
+    public Transform ShadowTransform;
+
+    public float Offset    = 0;
+    public float Amplitude = 1;
+    public float Speed     = 1;
+
+    private void Update() {
+      if ( RootTransform != null ) {
+        var position      = RootTransform.localPosition;
+        // Seed from position varies the phase per city; y is floored at 0.1 to avoid dividing by
+        // zero or negatives.
+        var seed          = position.x / Mathf.Max( position.y, 0.1f );
+        position = position.SetY( Amplitude * Mathf.Sin( Time.time * Speed + seed ) + Offset );
+        RootTransform.localPosition = position;
+        if ( ShadowTransform != null ) {
+          // The shadow moves opposite to the bob so it stays level with the ground.
+          ShadowTransform.localPosition = ShadowTransform.localPosition.SetY( -position.y );
+        }
+      }
+    }
+  }
+}

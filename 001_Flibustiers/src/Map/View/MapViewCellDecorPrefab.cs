@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Map.View {
+  public class MapViewCellDecorPrefab : MonoBehaviour {
+  }
+}

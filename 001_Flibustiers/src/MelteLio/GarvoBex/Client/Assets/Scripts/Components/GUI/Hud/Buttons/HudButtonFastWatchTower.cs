@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using Flibustiers.Client.Api;
+using Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core.Modules;
+using Flibustiers.Client.Assets.System.Core.Popup.Common;
+using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
+using Flibustiers.Client.System.Core.Extensions;
+using Flibustiers.Client.System.Scripts;
+using Flibustiers.Client.System.Scripts.Components.Controls;
+using UnityEngine;
+using BelneVo.Flibustiers.Common.Api;
+using I2.Loc;
+using Flibustiers.Client.System.Scripts.Game.Map;
+using BelneVo.Flibustiers.Common.Utils;
+using Vector3 = UnityEngine.Vector3;
+
+namespace MelteLio.GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
+{
+    /// <summary>
+    /// HUD button for the quick watchtower filter; hidden while the tutorial runs.
+    /// </summary>
+    public class HudButtonFastWatchTower : AHudControl
+    {
+        private List<WatchTowerObject> _invadersList = new List<WatchTowerObject>();
+
+        [Bindable]
+        private AsyncSprite Icon
+        {
+            // The icon follows the location type of the current quick filter and is rebound
+            // whenever that filter is updated.
+            get { return IconPreloader.LoadMinimapIcon(WatchtowerNavigationManager.FastFilterRequest.GetFilterLocationType()); }
+        }
+
+        public void OpenSettingsPopup()
+        {
+            UI.OpenPopup(PopupId.WatchtowerFilterSettingsPopup);
+        }
+
+        public void ShowNearestMonster()
+        {
+            WatchtowerNavigationManager.ShowNearestMonster();
+        }
+
+        protected override void OnInitialize()
+        {
+            WatchtowerNavigationManager.ListenOnFastFilterUpdated(_lifetime, RebindAll);
+            // The button becomes visible once the tutorial finishes; the call below sets the
+            // initial state for a player who already finished it.
+            TutorialManager.ListernOnTutorialFinished(_lifetime, CheckVisibility);
+            CheckVisibility();
+        }
+
+        private void CheckVisibility()
+        {
+            gameObject.SetActive(!TutorialManager.TutorialInProgress);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
+
+/// <summary>
+/// Tells the player that a research is already running and links to it.
+/// </summary>
+public class ResearchInProcessContent : PopupContent
+{
+    protected override void Show(object data)
+    {
+        MakeBindReadyAndRebindAll();
+        base.Show(data);
+    }
+
+    public void OnGoToProcessClick()
+    {
+        CloseSelf();
+        // Closes even when no research is active; in that case nothing else opens.
+        if (ResearchLab.ActiveResearch != null)
+        {
+            Game.UI.GetTab<Flibustiers.Client.Assets.System.Scripts.Components.GUI.GeneralInfoTab>(WindowId.GeneralInformation, 0).Open(ResearchLab.ActiveResearch.Research.ResearchId, -1);
+        }
+    }
+}

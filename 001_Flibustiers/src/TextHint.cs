@@ -1,0 +1,101 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using I2.Loc;
+using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core.Game.UI;
+
+public enum HintSource
+{
+    GameObject,
+    HintInfoObject
+}
+/// <summary>
+/// Handles both 3D mouse events and UI pointer events, showing and hiding the hint on enter and
+/// exit.
+/// </summary>
+public abstract class AHint : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+{
+    private void Awake()
+    {
+        // Disabling only stops Unity's per-frame callbacks; pointer events still arrive.
+        enabled = false;
+    }
+
+    private void OnMouseEnter()
+    {
+        ShowHint();
+    }
+
+    private void OnMouseExit()
+    {
+        HideHint();
+    }
+
+    public void OnPointerEnter(PointerEventData eventData)
+    {
+        ShowHint();
+    }
+
+    public void OnPointerExit(PointerEventData eventData)
+    {
+        HideHint();
+    }
+
+    protected abstract void ShowHint();
+
+    protected abstract void HideHint();
+}
+
+public class TextHint : AHint
+{
+    [SerializeField] public HintSource HintSource;
+    [SerializeField] private string HintLocalizedKey = string.Empty;
+    [SerializeField] public GameObject HintInfoTarget;
+
+    protected override void ShowHint()
+    {
+        // Hints from a key are skipped when the key is empty.
+        if (HintSource == HintSource.GameObject)
+        {
+            if (string.IsNullOrEmpty(HintLocalizedKey))
+                return;
+
+            Manager.ShowHint(ScriptLocalization.Get(HintLocalizedKey));
+        }
+        if (HintSource == HintSource.HintInfoObject)
+        {
+            // The target must carry an IHintInfo component, otherwise nothing is shown.
+            if (HintInfoTarget == null || HintInfoTarget.GetComponent<IHintInfo>() == null)
+                return;
+
+            Manager.ShowHint(HintInfoTarget.GetComponent<IHintInfo>().GetHintText());
+        }
+    }
+
+    protected override void HideHint()
+    {
+        // Any exit resets the shared hint regardless of which source showed it.
+        Manager.ResetHint();
+    }
+}
+
+public class HintPopup : AHint
+{
+    [SerializeField] private IHintInfo hintTarget;
+
+    protected override void ShowHint()
+    {
+        if (hintTarget == null)
+            return;
+
+        var str = hintTarget.GetHintText();
+
+        if (string.IsNullOrEmpty(str))
+            return;
+    }
+
+    protected override void HideHint()
+    {
+    }
+}

@@ -1,0 +1,34 @@
+/*
+ * Keeps a suggested quest id in compressed int form on the wire. PrefixBasedIdUtils converts the
+ * string id to that int and back under the SuggestedQuest kind, so GenerateId and GetGDId are each
+ * other's inverse.
+ */
+using ProtoBuf;
+using BelneVo.Flibustiers.Common.Utils;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public class SuggestedQuestId : IExtensible
+    {
+        private IExtension __pbn__extensionData;
+
+        [ProtoMember(1, IsRequired = true)]
+        public int Id { get; set; }
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing) => Extensible.GetExtensionObject(ref __pbn__extensionData, createIfMissing);
+
+        public string GetGDId() => PrefixBasedIdUtils.DecompressPrefixBasedId(Id, kind: PrefixBasedIdKind.SuggestedQuest);
+
+        public static SuggestedQuestId GenerateId(string suggestedQuestId)
+        {
+            // The Boolean result is ignored, and Id takes whatever value the out parameter
+            // receives.
+            PrefixBasedIdUtils.TryCompressPrefixBasedId(suggestedQuestId, kind: PrefixBasedIdKind.SuggestedQuest, out var compressedId);
+            return new SuggestedQuestId
+            {
+                Id = compressedId
+            };
+        }
+    }
+}

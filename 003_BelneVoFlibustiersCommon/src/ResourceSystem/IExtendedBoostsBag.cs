@@ -1,0 +1,12 @@
+/*
+ * Reads a boost value, with a flag that forces hero boosts into the result.
+ */
+using BelneVo.Flibustiers.Common.Api;
+
+namespace BelneVo.Flibustiers.Common.ResourceSystem
+{
+    public interface IExtendedBoostsBag
+    {
+        ulong GetCurrentValue(BoostKind boostKind, bool forceIncludeHeroBoosts);
+    }
+}
