@@ -1,8 +1,7 @@
 using System;
-using Flibustiers.Client.Api.Extensions;
 using Flibustiers.Client.Assets.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
+using Flibustiers.Client.Assets.System.Core;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;

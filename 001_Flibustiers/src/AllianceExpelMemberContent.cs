@@ -1,4 +1,4 @@
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;

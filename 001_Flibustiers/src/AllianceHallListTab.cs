@@ -1,18 +1,12 @@
 using System.Collections.Generic;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
-using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Widgets.LightItems;
-using Flibustiers.Client.System.Core.Game.State;
-using frame8.Logic.Misc.Other.Extensions;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
-using BelneVo.Flibustiers.Client.Widgets;
 
 /// <summary>
 /// Lists every alliance hall as instantiated rows under _container and also serves the same list

@@ -1,7 +1,5 @@
 using Binding;
-using UI;
 using UnityEngine;
-using UI.Tooltips;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.System.Core.Extensions;

@@ -8,8 +8,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

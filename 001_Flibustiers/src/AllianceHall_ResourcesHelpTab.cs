@@ -5,7 +5,6 @@ using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
-using BelneVo.Flibustiers.Client.System.Scripts.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;

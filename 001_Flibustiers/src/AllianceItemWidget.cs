@@ -1,11 +1,8 @@
 using System;
-using Flibustiers.Client.Assets.System.Core.Data.GameConfigs;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.System.Core.Game;
-using BelneVo.Flibustiers.Client.System.Scripts.Extensions;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;

@@ -4,7 +4,6 @@
 using Binding;
 using UnityEngine;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.GUI.TutorialMark;
 using I2.Loc;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;

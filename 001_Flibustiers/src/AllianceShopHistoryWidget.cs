@@ -6,9 +6,7 @@
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Scripts.GUI;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.System.Scripts.GUI;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

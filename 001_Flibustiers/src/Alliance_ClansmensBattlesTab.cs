@@ -1,6 +1,5 @@
 using System.Linq;
 using Binding;
-using Flibustiers.Client.Api;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;

@@ -6,25 +6,15 @@
  */
 using Binding;
 using DG.Tweening;
-using Flibustiers.Client.Api.UnityLibrary.RPCLogic;
 using Flibustiers.Client.Assets.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.DataManagement;
-using Flibustiers.Client.Assets.System.Core.Game.Dynamics;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Components.ObjectsView;
-using Flibustiers.Client.Assets.System.Scripts.Components.ObjectsView.IslandViews;
-using Flibustiers.Client.Assets.System.Scripts.Components.Pirates;
-using Flibustiers.Client.Network.Api;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
-using BelneVo.Flibustiers.Client.Data;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.DataModel.Abstract;
 using System;
 using System.Linq;
 using UnityEngine;

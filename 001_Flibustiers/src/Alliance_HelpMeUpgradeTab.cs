@@ -4,15 +4,10 @@
  * activation and on every help change for as long as Lifetime lasts.
  */
 using Binding;
-using Flibustiers.Client.Api.UnityLibrary.RPCLogic;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.DataManagement;
-using Flibustiers.Client.Assets.System.Core.Game.Dynamics;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
-using BelneVo.Flibustiers.Client.Data;
 using BelneVo.Flibustiers.Common.Api;
 using System.Linq;
 using UnityEngine;

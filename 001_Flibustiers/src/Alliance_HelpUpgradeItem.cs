@@ -1,7 +1,6 @@
 using I2.Loc;
 using System;
 using Binding;
-using Flibustiers.Client.Api;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;

@@ -1,6 +1,4 @@
-using Flibustiers.Client.Api;
-using Flibustiers.Client.Assets.System.Core.Api;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Scripts;
 using BelneVo.Flibustiers.Common.Api;

@@ -1,4 +1,4 @@
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Common.Api;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Scripts.Analytics;
 using BelneVo.Shared;
-using BelneVo.Shared.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;

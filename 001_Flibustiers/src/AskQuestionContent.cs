@@ -1,4 +1,3 @@
-using Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using UnityEngine;

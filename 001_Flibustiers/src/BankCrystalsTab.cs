@@ -10,7 +10,6 @@ using Flibustiers.Client.System.Scripts.Analytics;
 using Flibustiers.Client.System.Scripts.Extensions;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.GD;
-using BelneVo.Shared.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 using I2.Loc;
@@ -18,10 +17,8 @@ using UnityEngine.Analytics;
 using UnityEngine.Purchasing;
 using UnityEngine.Purchasing.Extension;
 using Binding;
-using frame8.Logic.Misc.Other.Extensions;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.IAP;
-using Flibustiers.Client.System.Scripts.LocalNotifications;
 
 /// <summary>
 /// Bank tab that lists crystal packs, shows the free daily chest and runs paid store purchases.

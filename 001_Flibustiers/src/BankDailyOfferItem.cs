@@ -1,12 +1,9 @@
 using Binding;
-using DevToDev.Analytics;
-using Flibustiers.Client.Native;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Analytics;
 using Flibustiers.Client.System.Scripts.IAP;
-using frame8.Logic.Misc.Other.Extensions;
 using I2.Loc;
 using BelneVo.Flibustiers.Client.Api;
 using BelneVo.Flibustiers.Common.Api;

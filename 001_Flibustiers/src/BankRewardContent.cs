@@ -1,4 +1,3 @@
-using frame8.Logic.Misc.Other.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

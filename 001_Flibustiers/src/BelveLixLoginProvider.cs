@@ -1,4 +1,3 @@
-using Flibustiers.Client.Api;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;
 using PrireVo.WebGL;

@@ -1,7 +1,6 @@
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.System.Scripts.Extensions;
-using Flibustiers.Client.System.Scripts.Novelty;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using System;

@@ -1,4 +1,3 @@
-using BelneVo.Flibustiers.Client.Api.Rpc;
 using UnityEngine;
 
 /// <summary>

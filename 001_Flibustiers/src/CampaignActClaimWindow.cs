@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using frame8.Logic.Misc.Other.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Scripts.Analytics;
 using BelneVo.Flibustiers.Common.Api;

@@ -4,14 +4,12 @@ using System.Linq;
 using Binding;
 using DG.Tweening;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.Utils;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using BelneVo.Utility;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,8 +7,6 @@ using Flibustiers.Client.System;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Shared.Algo;
-using BelneVo.Shared.Api.Description;
 using UnityTools.Threading;
 using Void = BelneVo.Flibustiers.Common.Api.Void;
 

@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
-using Flibustiers.Client.Assets.System.Core.Game.TutorialManager;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial.CampaignTutorial;
 using BelneVo.Flibustiers.Common.Api;
 using GUI = Flibustiers.Client.System.Scripts.Components.GUI;
-using UIManager = Flibustiers.Client.Assets.System.Core.Game.UI.Manager;
 
 /// <summary>
 /// Drives the campaign tutorial: starts with an intro step, then swaps in one step per act as acts
@@ -49,8 +45,8 @@ public class CampaignTutorialManager
         CampaignManager.SubscribeOnActChanged(_lifetime, OnCampaignActChanged);
         CampaignManager.SubscribeOnQuestCompleted(_lifetime, OnQuestCompleted);
         
-        UIManager.SubscribeOnTutorialAction(_lifetime, OnTutorialAction);
-        UIManager.SubscribeOnUIAction(_lifetime, OnUIAction);
+        UI.Manager.SubscribeOnTutorialAction(_lifetime, OnTutorialAction);
+        UI.Manager.SubscribeOnUIAction(_lifetime, OnUIAction);
         
         _currentActStep = new CampaignTutorialStart(_lifetime);
         _currentActStep.Init();
@@ -210,7 +206,7 @@ public class CampaignTutorialManager
         {
             // The campaign button is only pointed at when no window is open, since it lies on the
             // city view.
-            if(!UIManager.HasActiveController)
+            if(!UI.Manager.HasActiveController)
             {
                 _currentActStep.FindCampaignButton();
             }
@@ -222,9 +218,9 @@ public class CampaignTutorialManager
         if(_currentAct is null || _currentActStep is null) return;
         // Only acts when the campaign act tab is the current tab; otherwise the finish button
         // cannot be there.
-        if(!UIManager.HasActiveController) return;
+        if(!UI.Manager.HasActiveController) return;
 
-        var tab = UIManager.GetCurrentTab() as GUI.Tabs.CampaignActTab;
+        var tab = UI.Manager.GetCurrentTab() as GUI.Tabs.CampaignActTab;
         if (tab == null) return;
 
         if(_currentAct.Status == CampaignItemStatus.Completed || _currentActStep.IsComplete)

@@ -1,15 +1,12 @@
 using System;
 using Binding;
-using Flibustiers.Client.Api.Client.Connector;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
-using Flibustiers.Client.Assets.System.Scripts.DTO;
 using Flibustiers.Client.System.Scripts;
 using I2.Loc;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
-using UnityTools.Common.Common;
 using UnityTools.Threading;
 using System.Collections.Generic;
 

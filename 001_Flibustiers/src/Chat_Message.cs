@@ -3,7 +3,6 @@ using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Binding;
 using UnityEngine.UI;
-using UnityTools.Common.Extensions;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;

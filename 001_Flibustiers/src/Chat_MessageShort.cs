@@ -3,7 +3,6 @@ using Binding;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityTools.Common.Extensions;
 
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;

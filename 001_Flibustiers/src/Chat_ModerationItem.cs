@@ -3,7 +3,6 @@ using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityTools.Common.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 using Flibustiers.Client.System.Core.Extensions;

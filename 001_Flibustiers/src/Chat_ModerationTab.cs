@@ -3,11 +3,9 @@ using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityTools.Common.Extensions;
 using DataFormatEx = Flibustiers.Client.System.Core.Extensions.DataFormatEx;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
-using UnityTools.GUI;
 
 public class Chat_ModerationTab : AnItemsTab
 {

@@ -1,14 +1,10 @@
 using UnityEngine;
 
 using I2.Loc;
-using Flibustiers.Client.Api;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Scripts.Data;
 using Flibustiers.Client.System.Core;
-using Flibustiers.Client.System.Core.DataService;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
-using Flibustiers.Client.System.Scripts.Actors.Resourses;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Common.Api;

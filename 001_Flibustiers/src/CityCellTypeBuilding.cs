@@ -3,18 +3,13 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Binding;
-using Flibustiers.Client.Api;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
-using Flibustiers.Client.Assets.System.Scripts.Services.BuildingPreview;
 using Flibustiers.Client.System.Core;
-using Flibustiers.Client.System.Core.Configuration;
-using Flibustiers.Client.System.Core.DataService;
 using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.System.Scripts.Components;
 using Flibustiers.Client.System.Scripts.Components.City;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
-using Flibustiers.Client.System.Scripts.Services;
 using BelneVo.Flibustiers.Common;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.RequirementsSystem;

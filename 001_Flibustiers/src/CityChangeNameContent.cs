@@ -1,13 +1,12 @@
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using frame8.Logic.Misc.Other.Extensions;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
+using Binding;
 
 /// <summary>
 /// Renames the player's city, consuming a rename card.

@@ -2,7 +2,6 @@ using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts;
 using Flibustiers.Client.Assets.System.Scripts.City;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.System.Scripts.CityBuilding;
 using Flibustiers.Client.System.Scripts.Components.City;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
@@ -11,7 +10,6 @@ using System.Runtime.CompilerServices;
 using BitBenderGames;
 using Flibustiers.Client.System.Audio;
 using BelneVo.Flibustiers.Client.Api;
-using BelneVo.Flibustiers.Client.Api.Data;
 using UnityEngine;
 using Utils;
 

@@ -1,9 +1,9 @@
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Binding;
 
 /// <summary>
 /// Offers the alliance-war scroll for the player's location: transition when at home, return when

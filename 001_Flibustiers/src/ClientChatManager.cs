@@ -7,7 +7,6 @@ using UnityEngine;
 using Utils;
 using System.Linq;
 using System;
-using BelneVo.Flibustiers.Common.Unity.ClientInterfaces;
 using UnityTools.Threading;
 using Void = BelneVo.Flibustiers.Common.Api.Void;
 

@@ -1,5 +1,3 @@
-using Flibustiers.Client.Assets.System.Core.Game;
-using BelneVo.Flibustiers.Client.Assets.System.Scripts.Chat;
 using Flibustiers.Client.System.Core.Extensions;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;

@@ -3,14 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Core.RPCHandlers;
-using Flibustiers.Client.Assets.System.Scripts.UIC.GUI_Popups;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Common.ClientServerShared.Api.Notifications;
-using Flibustiers.Common.ClientServerShared.Data;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.Api.Notifications;
 using Types = BelneVo.Flibustiers.Common.Api.Types;
 using Void = BelneVo.Flibustiers.Common.Api.Void;
 

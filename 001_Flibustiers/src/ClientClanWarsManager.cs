@@ -3,14 +3,13 @@ using System.Collections;
 using System.Linq;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.Utils;
-using BelneVo.Flibustiers.Common.Utils.VirtualData;
 
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 
 using BelneVo.Flibustiers.Common.Api;

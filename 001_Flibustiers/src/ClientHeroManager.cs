@@ -11,7 +11,6 @@ using BelneVo.Flibustiers.Common.GD;
 using BelneVo.Flibustiers.Common.HeroSystem;
 using BelneVo.Flibustiers.Common.ResourceSystem;
 using UnityTools;
-using UnityTools.Exceptions;
 using UnityTools.Threading;
 
 /// <summary>

@@ -5,7 +5,6 @@ using Flibustiers.Client.System;
 using Facebook.Unity;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
-using UnityTools.Exceptions;
 using UnityTools.Threading;
 
 /// <summary>

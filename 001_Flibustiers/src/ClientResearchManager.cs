@@ -1,4 +1,4 @@
-using BelneVo.Flibustiers.Client.Api.DataFlow;
+using Utils;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.ResearchSystem;

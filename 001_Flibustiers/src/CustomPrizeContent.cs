@@ -3,16 +3,11 @@ using BelneVo.Flibustiers.Common;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
-using Flibustiers.Client.System.Core.UiReactive.Bindings;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.System.Core.Misc;
-using Flibustiers.Client.Assets.System.Core.Api;
 using I2.Loc;
-using Flibustiers.Client.Assets.System.Core.Appcode;
 
 /// <summary>
 /// Shows the contents of the player's first custom prize chest and claims it on close.

@@ -1,13 +1,6 @@
 using System;
 using Binding;
 using DG.Tweening;
-using Flibustiers.Client.Api;
-using Flibustiers.Client.Assets.Common.Core;
-using Flibustiers.Client.Assets.Common.Core.Data;
-using Flibustiers.Client.Assets.Common.Core.Quests;
-using Flibustiers.Client.Assets.Common.Core.Server;
-using Flibustiers.Client.Assets.Common.Core.UI.Base;
-using Flibustiers.Client.Assets.Common.Core.UI.Error;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;

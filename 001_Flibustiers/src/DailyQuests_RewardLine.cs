@@ -1,10 +1,4 @@
 using Binding;
-using Flibustiers.Client.Api;
-using Flibustiers.Client.Assets.Common.Core;
-using Flibustiers.Client.Assets.Common.Core.Data;
-using Flibustiers.Client.Assets.Common.Core.UI;
-using Flibustiers.Client.Assets.Common.Core.UI.Base;
-using Flibustiers.Client.Assets.Common.Core.UI.Error;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using BelneVo.Flibustiers.Common.Api;

@@ -1,12 +1,5 @@
 using System.Collections.Generic;
 using Binding;
-using Flibustiers.Client.Api;
-using Flibustiers.Client.Assets.Common.Core;
-using Flibustiers.Client.Assets.Common.Core.Data;
-using Flibustiers.Client.Assets.Common.Core.LoadingService;
-using Flibustiers.Client.Assets.Common.Core.Server;
-using Flibustiers.Client.Assets.Common.Core.UI;
-using Flibustiers.Client.Assets.Common.Core.UI.Base;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Timers;
 using Flibustiers.Client.System.Core;

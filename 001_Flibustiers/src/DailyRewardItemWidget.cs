@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Flibustiers.Client.Assets.Common.Core.UI.Base;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Utils;

@@ -1,6 +1,6 @@
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.System.Core.UiReactive.Bindings;
+using Flibustiers.Client.Assets.System.Core;
 using UnityEngine;
+using Binding;
 
 /// <summary>
 /// Debug selector for the HUD kind, persisted across runs in PlayerPrefs.

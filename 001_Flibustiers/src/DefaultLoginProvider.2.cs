@@ -7,7 +7,6 @@ using BelneVo.Flibustiers.Common.Utils;
 using BelneVo.Flibustiers.Client.Assets.MRGC;
 using Flibustiers.Client.System.Scripts.RPC;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using PrireVo.WebGL;
 
@@ -131,7 +130,7 @@ public class LoginProviderBase
         }
         else if (showErrorMessage)
         {
-            Manager.ShowError(response.RegistrationResult.ErrorMessageId);
+            Game.UI.Manager.ShowError(response.RegistrationResult.ErrorMessageId);
         }
         return true;
     }
@@ -140,7 +139,7 @@ public class LoginProviderBase
     {
         if (loginResponse == null)
         {
-            Manager.ShowError("error: login response");
+            Game.UI.Manager.ShowError("error: login response");
             yield break;
         }
         _license = loginResponse.LicenseAgreementVersion;

@@ -5,7 +5,6 @@ using PrireVo.WebGL;
 using System;
 using System.Collections;
 
-using Flibustiers.Client.Api;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 

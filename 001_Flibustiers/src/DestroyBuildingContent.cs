@@ -1,10 +1,9 @@
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
-using Flibustiers.Client.System.Scripts.Components.Ui.Windows;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.RequirementsSystem;

@@ -1,9 +1,5 @@
 using Binding;
-using Flibustiers.Client.Assets.Data.Artifacts;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Animations;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
-using Flibustiers.Client.System.Scripts.Managers.Equipment;
-using Flibustiers.Client.System.Scripts.Managers.Equipment.Animations;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.System.Core.Patterns.MVVMS;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 

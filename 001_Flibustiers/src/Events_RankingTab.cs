@@ -4,13 +4,10 @@ using Binding;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using I2.Loc;
-using BelneVo.Flibustiers.Client.Api.UnityLibrary.Resource;
-using BelneVo.Flibustiers.Client.Api.UnityLibrary.UI;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;
-using Utils.InfiniteScroll;
 
 /// <summary>
 /// Paged league leaderboard. Each league filter keeps its own cache of rows, page counter and

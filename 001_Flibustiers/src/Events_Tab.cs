@@ -1,14 +1,7 @@
 using System.Collections.Generic;
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Scripts.Components.Debug;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.System.Scripts.Events.SPC;
-using Flibustiers.Client.System.Scripts.GUI.Tabs.Windowed_frames;
-using Flibustiers.Client.System.Scripts.Managers.EventsCalendar;
-using Flibustiers.Client.System.Scripts.Managers.EventsCalendar.Widgets;
-using Flibustiers.Client.System.Scripts.Utils;
-using BelneVo.Flibustiers.Client.Api.UnityLibrary.UI;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;

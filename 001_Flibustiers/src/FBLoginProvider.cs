@@ -1,5 +1,4 @@
 using I2.Loc;
-using Flibustiers.Client.Api;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Facebook;

@@ -1,7 +1,6 @@
 using System;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Facebook.Unity;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Shared;

@@ -1,7 +1,5 @@
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.UI.Screens;
-using Flibustiers.Client.UI.Screens.Forge;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.Utils;
 using UnityEngine;

@@ -6,9 +6,7 @@ using UnityEngine;
 using DG.Tweening;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.System.Core.Analytics;
 using Flibustiers.Client.System.Scripts;
-using Flibustiers.Client.System.Scripts.City;
 using Flibustiers.Client.System.Scripts.Components;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;
@@ -16,7 +14,6 @@ using BelneVo.Flibustiers.Common.Utils;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using UnityEngine.UI;
-using Flibustiers.Client.System.Scripts.Components.GUI.Widgets;
 using UnityTools.Threading;
 
 /// <summary>

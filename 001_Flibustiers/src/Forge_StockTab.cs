@@ -2,17 +2,11 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UITools;
 using System.Collections.Generic;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.Config;
-using Flibustiers.Client.Assets.System.Core.Game.State;
-using Flibustiers.Client.Assets.System.Core.Localization;
+using Flibustiers.Client.Assets.System.Core;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.New.UI.Tab.Equipment;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.System.Scripts.Components.GUI.ItemInfo.Equipment;
-using Flibustiers.Client.System.Scripts.Components.GUI.Tab.Garrison;
 using BelneVo.Flibustiers.Common.Api;
 
 /// <summary>

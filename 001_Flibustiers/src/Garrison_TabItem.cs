@@ -1,5 +1,5 @@
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;

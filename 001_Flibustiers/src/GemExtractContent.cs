@@ -1,11 +1,9 @@
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
-using Flibustiers.Client.System.Scripts.Components.GUI.PurchaseCards;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
-using Flibustiers.Client.System.Scripts.Components.Ui.Windows;
 using I2.Loc;
 using JetBrains.Annotations;
 using BelneVo.Flibustiers.Common.Api;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
@@ -9,7 +9,6 @@ using Flibustiers.Client.System.Scripts.Analytics;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.GD;
-using BelneVo.Flibustiers.Common.Unity;
 using BelneVo.Flibustiers.Common.Utils;
 using UnityEngine;
 using UnityEngine.EventSystems;

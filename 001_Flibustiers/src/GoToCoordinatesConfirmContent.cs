@@ -1,13 +1,9 @@
 using System;
 using Binding;
 using BelneVo.Flibustiers.Common.Api;
-using Flibustiers.Client.Assets.System.Core.SoundSystem;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.Assets;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.SO;
 
 /// <summary>
 /// Asks the player to confirm a jump to map coordinates and runs the callback only on confirmation.

@@ -2,10 +2,8 @@ using Binding;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
-using Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Scripts.Components;
-using frame8.Logic.Misc.Other.Extensions;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using System;
 using BelneVo.Flibustiers.Common.Api;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using I2.Loc;

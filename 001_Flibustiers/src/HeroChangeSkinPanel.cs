@@ -2,7 +2,6 @@ using Binding;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Scripts;
-using frame8.Logic.Misc.Other.Extensions;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using System;

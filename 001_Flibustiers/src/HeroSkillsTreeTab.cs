@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Internal;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -1,7 +1,5 @@
 using System;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Network;
 using BelneVo.Flibustiers.Client.Api;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Shared;

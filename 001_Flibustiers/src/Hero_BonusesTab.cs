@@ -6,6 +6,7 @@ using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Binding;
 
 /// <summary>
 /// Lists hero bonuses in three categories: talents, equipment and sets. Each category header

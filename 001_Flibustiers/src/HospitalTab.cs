@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Binding;
-using CommonCommunicationInterface;
 using Flibustiers.Client.Assets.Scripts.Enums;
-using Flibustiers.Client.Assets.Scripts.Game.Data;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Slider;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Analytics;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using I2.Loc;
-using Orca.Shared;
 using BelneVo.Flibustiers.Common;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.RequirementsSystem;

@@ -2,9 +2,8 @@ using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using System;
 using I2.Loc;
 using Binding;
-using Orca.Shared;
 using BelneVo.Flibustiers.Common.Api;
-using UI = Flibustiers.Client.Assets.System.Core.Game.UI;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 /// <summary>
 /// Switches between the revive and heal tabs inside the hospital window and hosts the chosen one in

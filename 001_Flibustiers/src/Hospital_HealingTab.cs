@@ -1,10 +1,9 @@
-using Flibustiers.Client.Api.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.System.Scripts.Analytics;
 using Flibustiers.Client.System.Scripts.Components.GUI;
-using Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.Api;
 using System.Collections.Generic;
 using System.Linq;

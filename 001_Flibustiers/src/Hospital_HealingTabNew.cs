@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using Flibustiers.Client.Api.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.System.Core.GUI.Tab;
-using Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 

@@ -1,11 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
-using Flibustiers.Client.Assets.System.Core.Game.UI.Bindable;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;
+using Binding;
 
 public class HudButtonTriggeredOffers : AHudControl
 {

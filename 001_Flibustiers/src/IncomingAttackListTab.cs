@@ -1,7 +1,5 @@
 using Binding;
-using CommonCommunicationInterface;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.IncomingAttacks;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

@@ -12,7 +12,6 @@ using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Analytics;
 using Flibustiers.Client.System.Scripts.Components.GUI;
-using L2;
 
 /// <summary>
 /// Owned shop items of one category, fed to an infinite scroll; a null entry in _data stands for

@@ -1,15 +1,11 @@
 using System.Collections.Generic;
 using Binding;
-using Flibustiers.Client.Assets.Scripts.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Slider;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Analytics;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.L2.Request;
-using BelneVo.Flibustiers.Common.L2.Response;
 using UnityEngine;
 
 public class ItemStoreTab

@@ -3,9 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
 using I2.Loc;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 

@@ -1,5 +1,3 @@
-using ClientApi.ApiResponse.Locations;
-using Flibustiers.Client.Api.UIApi;
 using UnityEngine;
 using UnityEngine.Rendering;
 

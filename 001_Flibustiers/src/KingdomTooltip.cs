@@ -2,14 +2,10 @@ using Binding;
 using DG.Tweening;
 using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Client.Assets.Scripts.Components.GUI.Kingdom;
-using Flibustiers.Client.Data.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using I2.Loc;
-using BelneVo.Flibustiers.Client.Api.Rpc;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.Gui;
 using BelneVo.Flibustiers.Common.Utils;
-using BelneVo.Shared.Data;
 using UnityEngine;
 
 /// <summary>

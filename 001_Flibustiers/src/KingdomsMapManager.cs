@@ -1,9 +1,7 @@
 using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using BelneVo.Flibustiers.Client.Api.Rpc;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.GD;
-using BelneVo.Flibustiers.Common.GD.Entity;
 using BelneVo.Flibustiers.Common.ResourceSystem;
 using BelneVo.Flibustiers.Common.Utils;
 using System;
@@ -11,9 +9,7 @@ using System.Collections.Generic;
 using UnityEngine.Assertions;
 using UnityEngine;
 using Flibustiers.Client.Assets.Scripts.Components.GUI;
-using Render;
 using UnityTools.Threading;
-using UnityToolsStd.Collections;
 using I2.Loc;
 using DG.Tweening;
 

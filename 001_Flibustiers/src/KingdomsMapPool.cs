@@ -1,5 +1,3 @@
-using BelneVo.Flibustiers.Common.Gui;
-using BelneVo.Shared.Data;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,14 +1,9 @@
 using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using Flibustiers.Client.Data.GUI;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.System.Core.Modal;
 using I2.Loc;
-using BelneVo.Flibustiers.Client.Api.Rpc;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.Gui;
 using BelneVo.Flibustiers.Common.Utils;
-using BelneVo.Shared.Data;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,9 +1,5 @@
-using Flibustiers.Client.Data.GUI;
-using Flibustiers.Client.Data.GUI.Kingdom;
-using Flibustiers.Client.System.Core.Calculations;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Shared.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,8 +1,4 @@
-using Flibustiers.Client.Assets.Scripts.Components.GUI.Common;
-using Flibustiers.Client.Data.GUI.Kingdom;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.Gui;
-using BelneVo.Shared.Data;
 using System.Collections.Generic;
 using UnityEngine;
 

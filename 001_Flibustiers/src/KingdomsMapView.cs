@@ -2,16 +2,12 @@ using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using UnityEngine;
 using BitBenderGames;
-using BelneVo.Shared.Data;
 using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Collections;
-using Flibustiers.Client.Data.GUI.Kingdom;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.Gui;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.Assets.Scripts.Components.GUI.Common;
 
 public partial class KingdomsMapView : MonoBehaviour
 {

@@ -2,13 +2,12 @@ using System;
 using UnityEngine;
 using Binding;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.Utils;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
-using Flibustiers.Client.Assets.System.Scripts.Package;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,7 +1,6 @@
-using System.ComponentModel;
 using Binding;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using I2.Loc;
 using Map.Utils;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Flibustiers.Client.Assets.System.Core.Game;
 using UnityEngine;
 
 /// <summary>

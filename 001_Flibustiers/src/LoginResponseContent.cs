@@ -1,5 +1,4 @@
 using Binding;
-using Flibustiers.Client.Api;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Core.GameLogic;

@@ -1,12 +1,9 @@
 using DG.Tweening;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
-using Flibustiers.Client.System.Core.Assets;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.GD.Units;
 using System;
 using System.Collections.Generic;
 using System.Linq;

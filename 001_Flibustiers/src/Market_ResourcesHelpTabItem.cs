@@ -1,6 +1,4 @@
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
-using Flibustiers.Client.System.Core.Assets;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using BelneVo.Flibustiers.Common.Api;

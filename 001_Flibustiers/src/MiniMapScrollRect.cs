@@ -1,5 +1,5 @@
 using System;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

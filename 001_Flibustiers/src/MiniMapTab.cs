@@ -8,17 +8,13 @@ using Binding;
 using DG.Tweening;
 
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Declarations;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.System.Core.Declarations;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 
-using frame8.Logic.Misc.Core;
-using frame8.Logic.Misc.Other.Extensions;
 
 using Map.Objects;
 using Map.Utils;

@@ -2,8 +2,6 @@ using Flibustiers.Client.Assets.System.Core;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using PrireVo.Utils;
-using BelneVo.Flibustiers.Client.Api.Unity.AsyncResources;
 
 /// <summary>
 /// Toggles fullscreen and swaps the button sprite. In act "1" it shows a tutorial arrow at most

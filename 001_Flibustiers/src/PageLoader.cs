@@ -1,8 +1,5 @@
 using System;
 using Binding;
-using Flibustiers.Client.Assets.Scripts.AsyncPattern;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Scripts.Tabs;
 using UnityEngine;
 
 /// <summary>

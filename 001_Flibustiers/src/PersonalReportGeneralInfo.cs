@@ -4,7 +4,6 @@ using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 using Text = UnityEngine.UI.Text;

@@ -1,7 +1,7 @@
 using Binding;
 using Flibustiers.Client.Assets.Scripts.Enums;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using I2.Loc;

@@ -3,7 +3,6 @@ using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.Unity.Api;
 using BelneVo.Flibustiers.Common.Utils;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using Binding;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using UnityEngine;
 
 /// <summary>

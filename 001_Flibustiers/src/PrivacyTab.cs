@@ -4,7 +4,6 @@ using Flibustiers.Client.Assets.System.Core.GameLogic;
 using Flibustiers.Client.Assets.System.Core;
 using PrireVo.WebGL;
 using I2.Loc;
-using Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Common.Api;
 
 /// <summary>

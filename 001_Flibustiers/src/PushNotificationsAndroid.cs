@@ -1,5 +1,4 @@
 using UnityEngine;
-using RealLiga.Native.PushNotifications.Common;
 
 /// <summary>
 /// Android push provider that forwards calls to a Java notification manager through JNI.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RealLiga.Native.PushNotifications.Common;
 
 using UnityDebug = UnityEngine.Debug;
 

@@ -1,11 +1,10 @@
 using UnityEngine;
 using System;
-using BackOfficeSDK;
 using UnityDebug = UnityEngine.Debug;
 
 using BelneVo.Flibustiers.Common.Api;
 
-using Flibustiers.Client.Assets.System.Core.Game.Rpc;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 using BelneVo.Shared;
 

@@ -1,10 +1,9 @@
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using I = I2.Loc.ScriptLocalization;
-using frame8.Logic.Misc.Other.Extensions;
 
 /// <summary>
 /// Lists the items of a referral chest, with a hint popup when an item is tapped.

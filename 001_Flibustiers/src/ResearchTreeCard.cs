@@ -5,7 +5,7 @@ using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using BelneVo.Flibustiers.Common.RequirementsSystem;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using Flibustiers.Client.System.Core.Extensions;
 using I = I2.Loc.ScriptLocalization;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;

@@ -1,5 +1,4 @@
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.System.Loc.Runtime;
+using Flibustiers.Client.Assets.System.Core;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Common.Api;
 
 /// <summary>

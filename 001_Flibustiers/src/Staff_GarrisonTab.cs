@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Tutorial;
 using Flibustiers.Client.System.Core.Extensions;
 using System.Collections.Generic;
 

@@ -5,7 +5,6 @@ using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Tutorial;
 using Flibustiers.Client.System.Core.Extensions;
 using System.Collections.Generic;
 

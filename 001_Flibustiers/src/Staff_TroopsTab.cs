@@ -7,8 +7,6 @@ using UnityEngine;
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Data.User;
-using Flibustiers.Client.Assets.System.Tutorial;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using System.Collections.Generic;

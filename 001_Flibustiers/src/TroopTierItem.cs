@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

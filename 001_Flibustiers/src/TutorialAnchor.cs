@@ -1,7 +1,6 @@
 using System;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
-using Flibustiers.Client.Tools;
 using UnityEngine;
 using UnityEngine.UI;
 

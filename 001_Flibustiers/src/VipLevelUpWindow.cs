@@ -1,10 +1,7 @@
 using Binding;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
-using Flibustiers.Client.Assets.System.Core.Dto;
-using Flibustiers.Client.Assets.System.Core.Game.State;
-using Flibustiers.Client.Assets.System.Scripts.Components.Analytics;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections;
-using Flibustiers.Client.Api.Schema.TranslationTag;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;

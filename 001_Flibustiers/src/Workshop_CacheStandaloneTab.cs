@@ -1,5 +1,4 @@
 using System.Linq;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 

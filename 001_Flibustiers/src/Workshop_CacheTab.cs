@@ -1,16 +1,11 @@
 using System;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Scripts.Components.Audio;
-using Flibustiers.Client.Assets.System.Scripts.Utility;
-using Mercury;
+using Flibustiers.Client.Assets.System.Core;
 using BelneVo;
 using BelneVo.Flibustiers.Client.Api;
 using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using DG.Tweening;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.YouWin;
-using BelneVo.Flibustiers.Common.Api.GemEffects;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

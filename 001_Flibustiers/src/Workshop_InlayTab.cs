@@ -1,5 +1,4 @@
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.UI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using System;

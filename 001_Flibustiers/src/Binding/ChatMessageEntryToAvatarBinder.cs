@@ -7,8 +7,7 @@
  */
 using System;
 using BelneVo.Flibustiers.Common.Api;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Extensions;
 using UnityEngine;
 using UnityEngine.UI;

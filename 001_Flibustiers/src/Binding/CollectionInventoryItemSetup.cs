@@ -6,7 +6,7 @@
  * that one preview is shared between the widgets.
  */
 using BelneVo.Flibustiers.Common.Api;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using UnityEngine;
 
 namespace Binding

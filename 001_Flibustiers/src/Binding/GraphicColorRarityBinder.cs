@@ -5,7 +5,7 @@
  */
 using System;
 using BelneVo.Flibustiers.Common.Api;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using UnityEngine;
 using UnityEngine.UI;
 

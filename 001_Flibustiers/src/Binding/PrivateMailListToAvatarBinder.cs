@@ -7,8 +7,7 @@
  */
 using System;
 
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Scripts;
 
 using BelneVo.Flibustiers.Common.Api;

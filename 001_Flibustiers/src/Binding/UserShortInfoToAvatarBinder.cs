@@ -5,12 +5,10 @@
  */
 using System;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
-using UnityBinding;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using Flibustiers.Client.Assets.System.Core.Timers;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using BelneVo.Flibustiers.Client.Assets.Code.Map.Managers.Chat;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.GD;
 using BelneVo.Flibustiers.Common.ResourceSystem;
@@ -8,11 +7,8 @@ using BelneVo.Flibustiers.Common.ResourceSystem;
 using UnityEngine;
 
 using UnityTools.Threading;
-using UnityTools.TimeProviders;
 using Utils;
 using Utils.AsyncImage;
-using Utils.Containers;
-using Utils.Encoders;
 using Utils.Storage;
 
 namespace Map

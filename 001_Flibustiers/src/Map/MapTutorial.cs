@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Map.Objects;
 using Map.Providers;
 using Map.View;
-using BelneVo.Flibustiers.Client.Api.DataFlow;
+using Utils;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

@@ -4,7 +4,6 @@ using UnityEngine;
 #if GO_CORE_DEBUG
 
 #endif
-using Zlitz.Tools;
 
 namespace PiratesCity
 {

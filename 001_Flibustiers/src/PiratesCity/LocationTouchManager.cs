@@ -1,6 +1,4 @@
 using System;
-using Common.Utils.Extensions;
-using Flibustiers.Client.Api.UIApi;
 using UnityEngine;
 
 namespace PiratesCity

@@ -6,7 +6,6 @@
  * which is terminated before it is replaced, so only one handler of each kind stays attached.
  */
 using System;
-using Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using Utils;
 using UnityEngine;

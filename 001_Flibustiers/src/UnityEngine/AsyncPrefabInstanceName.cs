@@ -3,7 +3,7 @@
  * during Awake, first finding that component if the field is empty. In edit mode it only finds the
  * component.
  */
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using UnityEngine;
 
 namespace UnityEngine

@@ -5,7 +5,7 @@
  */
 using System;
 using System.Collections;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using UnityEngine;
 
 namespace UnityEngine

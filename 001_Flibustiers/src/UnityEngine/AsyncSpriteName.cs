@@ -2,7 +2,7 @@
  * Looks up a sprite by its serialized name and gives it to an AsyncImage when the object wakes in
  * play mode.
  */
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using UnityEngine;
 using UnityEngine.UI;
 

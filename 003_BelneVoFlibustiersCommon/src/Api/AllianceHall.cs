@@ -5,7 +5,6 @@
  */
 using System.Collections.Generic;
 using ProtoBuf;
-using BelneVo.Shared.Common.Api;
 
 namespace BelneVo.Flibustiers.Common.Api
 {

@@ -10,7 +10,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using ProtoBuf;
-using BelneVo.Shared.Common.Api;
 
 namespace BelneVo.Flibustiers.Common.Api
 {

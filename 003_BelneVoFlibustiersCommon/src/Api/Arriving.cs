@@ -9,7 +9,6 @@ namespace BelneVo.Flibustiers.Common.Api
 {
   using System.Collections.Generic;
   using ProtoBuf;
-  using BelneVo.Common.DataContract;
 
   [ProtoContract]
   public class ReinforcementNotification : IExtensible

@@ -5,7 +5,6 @@
  */
 using System;
 using System.ComponentModel;
-using BelneVo.Flibustiers.Common.Local;
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -9,7 +9,6 @@
  */
 using System.ComponentModel;
 using ProtoBuf;
-using BelneVo.Shared.Exceptions;
 
 namespace BelneVo.Flibustiers.Common.Api
 {

@@ -5,7 +5,6 @@
  * the provider's kind number.
  */
 using ProtoBuf;
-using BelneVo.Shared.Exceptions;
 
 namespace BelneVo.Flibustiers.Common.Api
 {

@@ -2,7 +2,6 @@
  * A value key for a building placed on a given cell, with equality and hashing over both the
  * building type and the cell number; BoostProviderId nests it for boosts that come from buildings.
  */
-using BelneVo.Shared.Exceptions;
 
 namespace BelneVo.Flibustiers.Common.Api
 {

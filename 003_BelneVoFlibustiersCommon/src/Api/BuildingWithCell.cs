@@ -2,7 +2,6 @@
  * Pairs a city cell id with that cell's contents as one protobuf message and compares two such
  * pairs by both parts.
  */
-using BelneVo.Shared.Exceptions;
 
 namespace BelneVo.Flibustiers.Common.Api
 {

@@ -5,7 +5,6 @@
  * constructor stays available for deserialization and bypasses the cache. Equality is by value
  * either way, so interned and deserialized instances compare equal.
  */
-using BelneVo.Shared.Exceptions;
 
 namespace BelneVo.Flibustiers.Common.Api
 {

@@ -2,7 +2,6 @@
  * Wraps an integer cell number as a protobuf message with value equality and hashing on that
  * number, so it can key dictionaries and be compared inside BuildingWithCell.
  */
-using BelneVo.Shared.Exceptions;
 
 namespace BelneVo.Flibustiers.Common.Api
 {

@@ -3,7 +3,6 @@
  * member after it.
  */
 using ProtoBuf;
-using BelneVo.Shared.Protocol;
 
 namespace BelneVo.Flibustiers.Common.Api
 {
@@ -14,6 +13,10 @@ namespace BelneVo.Flibustiers.Common.Api
         CompleteTutorial,
         ReachedLevelNumber,
         RetentionDayNumber,
-        GhostPier
+        GhostPier,
+        Deposite = 5,
+        Pier = 6,
+        Popups = 7,
+        Retention = 8,
     }
 }

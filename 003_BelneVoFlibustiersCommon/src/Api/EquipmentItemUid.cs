@@ -3,7 +3,6 @@
  * deserialized ids for one item therefore compare equal and hash alike, which BoostProviderId's
  * equality depends on.
  */
-using BelneVo.Shared.Exceptions;
 
 namespace BelneVo.Flibustiers.Common.Api
 {

@@ -5,7 +5,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ProtoBuf;
-using BelneVo.Shared.Assets.Scripts.Utils.Serialization;
 
 namespace BelneVo.Flibustiers.Common.Api
 {

@@ -3,7 +3,6 @@
  * only when both the number and the gem id match, and the hash combines the same two values, so
  * slots can be compared or stored in sets.
  */
-using BelneVo.Shared.Exceptions;
 
 namespace BelneVo.Flibustiers.Common.Api
 {

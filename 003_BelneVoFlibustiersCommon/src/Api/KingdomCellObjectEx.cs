@@ -32,7 +32,7 @@ namespace BelneVo.Flibustiers.Common.Api
 
             // This writes back to the source cell, not just to the copy. A QuestHero cell keeps
             // level 1 after the call, whatever level it held before.
-            if (self.ObjectType == KingdomCellObjectType.QuestHero)
+            if (self.ObjectType == (int)KingdomCellObjectType.QuestHero)
                 self.ObjectLevel = 1;
 
             // IsMyNpc is true only when the cell has an NPC owner whose Id equals myUserId. IsNpc

@@ -7,7 +7,6 @@
 namespace BelneVo.Flibustiers.Common.Api
 {
   using ProtoBuf;
-  using BelneVo.Common.DataContract;
 
   /// <summary>
   /// Has no members, so the type alone is the message. With no extension data it serializes to zero

@@ -4,7 +4,6 @@
  * keys always agree.
  */
 using ProtoBuf;
-using BelneVo.Flibustiers.Common.Local;
 
 namespace BelneVo.Flibustiers.Common.Api
 {

@@ -23,6 +23,11 @@ namespace BelneVo.Flibustiers.Common.Api
         Added = 3,
         Discarded = 4,
         GemsStateChanged = 5,
+        Add = 6,
+        Quality = 7,
+        Remove = 8,
+        Update = 9,
+        UpdateAll = 10,
     }
 
     /// <summary>
@@ -39,7 +44,20 @@ namespace BelneVo.Flibustiers.Common.Api
         LegsSlot = 4,
         NeckSlot = 8,
         HeadSlot = 16,
-        ChestSlot = 32
+        ChestSlot = 32,
+        Amulet = 33,
+        Arm = 34,
+        Armor = 35,
+        Boots = 36,
+        Foot = 37,
+        Helmet = 38,
+        LeftHand = 39,
+        Melee = 40,
+        Neck = 41,
+        RightHand = 42,
+        Shield = 43,
+        TwoHanded = 44,
+        UniversalHand = 45,
     }
 
     /// <summary>
@@ -258,6 +276,31 @@ namespace BelneVo.Flibustiers.Common.Api
         TriggeredOfferTypeExceedsLimit = 150,
         TriggeredOfferTypeAlreadyFired = 151,
         TriggeredOfferTypeMissedParams = 152,
+        _NONE_ = Empty,
+        None = Empty,
+        SUCCESS = Empty,
+        A900_MAINTENANCE_IS_ON = 153,
+        AccountExpired = 154,
+        AccountRemovedAndUnableToRestore = 155,
+        ClientOutdated = 156,
+        ClientTooNew = 157,
+        CommonServerNetworkError_NotConnected = 158,
+        CommonServerNetworkError_Timeout = 159,
+        ConnectionLost = 160,
+        FacebookLoginError = 161,
+        GoldAmountNotEnough = 162,
+        MovingFailed = 163,
+        NetworkNotReachable = 164,
+        NotConnectedToServer = 165,
+        NotEnoughEquipmentInInventory = 166,
+        NotEnoughMoney = 167,
+        NotEnoughResource = 168,
+        ProductPurchaseValidationProductAlreadyPurchased = 169,
+        ProductPurchaseValidationProductWasNeverPaid = 170,
+        TaskQueueIsFull90 = 171,
+        UserDoesntExist = 172,
+        WorkshopLevelLessThenGemBeingFused = 173,
+        YouAreBanned = 174,
     }
 
     [ProtoContract]
@@ -276,6 +319,7 @@ namespace BelneVo.Flibustiers.Common.Api
         UserCityBelowLevelOrNotInAlliance = 4,
         NotMemberOfAlliance = 5,
         ShrineOfWarNotBuilt = 6,
+        NeedKnowledge = 7,
     }
 
     [ProtoContract]
@@ -289,7 +333,8 @@ namespace BelneVo.Flibustiers.Common.Api
     public enum HealingQueueChangeKind
     {
         HealingQueueAdded = 1,
-        HealingQueueRemoved = 2
+        HealingQueueRemoved = 2,
+        Finished = 3,
     }
 
     [ProtoContract]
@@ -297,6 +342,8 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         UsualAttack = 1,
         SerialAttack = 2,
+        EnchanceHit = 3,
+        OneHit = 4,
     }
 
     [ProtoContract]
@@ -304,6 +351,7 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         Main = 1, //Базовые умения
         AgainstInvaders = 2, //Работа с пришельцами
+        Hero = 3,
     };
 
     /// <summary>
@@ -415,6 +463,9 @@ namespace BelneVo.Flibustiers.Common.Api
         IncomingAttackAppeared = 1,
         IncomingAttackUpdated = 2,
         IncomingAttackDisappeared = 3,
+        Completed = 4,
+        Started = 5,
+        Updated = 6,
     }
 
     [ProtoContract]
@@ -443,6 +494,21 @@ namespace BelneVo.Flibustiers.Common.Api
         InventoryDeltaKindReserved4 = 23, // не использую, а то с клиентом будут проблемы
         SurveyFilledDelta = 24,
         GachaChestApplied = 25,
+        CardApplied = 26,
+        ConvoyCollection = 27,
+        CraftSuccessful = 28,
+        DailyQuestCollected = 29,
+        DailyQuestCollection = 30,
+        DailyQuestEscalated = 31,
+        GemFused = 32,
+        GemFusingCollection = 33,
+        GoldShopPurchase = 34,
+        IngameChestUnlocking = 35,
+        LootChestOpened = 36,
+        MarchRewardCollection = 37,
+        MoneyCollectionForReal = 38,
+        SkirmishReward = 39,
+        TimerChestPayment = 40,
     }
 
     /// <summary>
@@ -518,6 +584,141 @@ namespace BelneVo.Flibustiers.Common.Api
 
         CvCKingdomTeleportCard = 63,
         CvCKingdomReturnCard = 64,
+        AddSexMenu = 65,
+        AddSexWomen = 66,
+        AllianceShopPoint = 67,
+        ArmyRefreshTime = 68,
+        ArtilleryNoiseCard = 69,
+        BC_TimeBoosterKind = 70,
+        BasicBoosterAlliance = 71,
+        BasicBoosterSeaBattle = 72,
+        BasicBoosterVip = 73,
+        BasicXp = 74,
+        Bombs = 75,
+        Boost = 76,
+        BoosterAgriculture = 77,
+        BoosterConstruction = 78,
+        BoosterExcavation = 79,
+        BoosterGiftBags = 80,
+        BoosterManufactury = 81,
+        BoosterRunicCarving = 82,
+        BoosterTraining = 83,
+        Brick = 84,
+        BuildingRefreshTime = 85,
+        CMax = 86,
+        CMid = 87,
+        CMin = 88,
+        CaptainMask = 89,
+        CardTeleportCity = 90,
+        Card_Artisan_Tier1 = 91,
+        Card_Artisan_Tier2 = 92,
+        Card_Artisan_Tier3 = 93,
+        Card_Artisan_Tier4 = 94,
+        Card_Artisan_Tier5 = 95,
+        Card_Artisan_Tier6 = 96,
+        Card_Fortifier = 97,
+        Card_Gunpowder_Tier1 = 98,
+        Card_Gunpowder_Tier2 = 99,
+        Card_Gunpowder_Tier3 = 100,
+        Card_Gunpowder_Tier4 = 101,
+        Card_Gunpowder_Tier5 = 102,
+        Card_Gunpowder_Tier6 = 103,
+        Card_Hero_Energy = 104,
+        Card_Penpal_Club = 105,
+        Card_Quarrelsome_Irritator = 106,
+        Card_Secret_Society_Follower = 107,
+        Card_VIP = 108,
+        Card_VIP_Trial = 109,
+        Card_Warlord = 110,
+        Cards = 111,
+        CashBags = 112,
+        ChampionExperienced = 113,
+        ChampionLegionary = 114,
+        ChampionMilitia = 115,
+        ChampionNoble = 116,
+        ChampionVeteran = 117,
+        ChangeAllianceName = 118,
+        ChangeAvatarCard = 119,
+        ChangeCityNameCard = 120,
+        ChangeIconCards = 121,
+        ChangeNameCard = 122,
+        ChangeSkinCards = 123,
+        ChangeUserNameCard = 124,
+        Chute = 125,
+        ClnFlag = 126,
+        ClnFlagColor = 127,
+        CombatUnitBeast = 128,
+        Container = 129,
+        Craft = 130,
+        Crop = 131,
+        CustomItem = 132,
+        CvCTournamentReturnBonusScroll = 133,
+        CvCTournamentTransitionScroll = 134,
+        Diamond = 135,
+        DoctoriesRefreshTime = 136,
+        EquipmentBakelite = 137,
+        EquipmentBarAlginate = 138,
+        EquipmentCelluloid = 139,
+        EquipmentChest = 140,
+        EquipmentCottonJersey = 141,
+        EquipmentEbonite = 142,
+        EquipmentElementize = 143,
+        EquipmentFibreglass = 144,
+        EquipmentLevelIncreaser = 145,
+        EquipmentLevelIncreaserTooExpensive = 146,
+        EquipmentPicric = 147,
+        EquipmentSmokelessPowder = 148,
+        ExtraEnergy = 149,
+        FastMarchCard = 150,
+        Fish = 151,
+        GoldGong = 152,
+        HMax = 153,
+        HMid = 154,
+        HMin = 155,
+        Heal = 156,
+        HeroEquipment = 157,
+        HeroEquipmentChest = 158,
+        HeroFragment = 159,
+        HeroInvaderSkillPoints = 160,
+        HeroItem = 161,
+        IsResource = 162,
+        Item_AllianceHelpLoyaltyPoints = 163,
+        Item_AlliancePrestige = 164,
+        LootContainer = 165,
+        Lumber = 166,
+        Misc = 167,
+        Ore = 168,
+        PartOfAllianceShopPoint = 169,
+        Pawn = 170,
+        PushPackage = 171,
+        PvPKey = 172,
+        RPG = 173,
+        RenameMeCard = 174,
+        ResetSkill = 175,
+        Resource = 176,
+        ResourceContainer = 177,
+        ReverseTimeCard = 178,
+        Ruby = 179,
+        Sentry = 180,
+        SkillNode = 181,
+        Skin1 = 182,
+        Skin2 = 183,
+        Skin3 = 184,
+        Skin4 = 185,
+        Skin5 = 186,
+        StockpileLimitIncreasingBooster = 187,
+        TeleportByAncientTeleport = 188,
+        TeleportReturnByAncientTeleport = 189,
+        TimerBooster = 190,
+        Torpedoes = 191,
+        Translator = 192,
+        TravelPermission = 193,
+        VipItem = 194,
+        VipTicket = 195,
+        VipTime = 196,
+        WoodenStuff = 197,
+        recall = 198,
+        unlockjointattackarmyslot = 199,
     }
 
     [ProtoContract]
@@ -532,7 +733,16 @@ namespace BelneVo.Flibustiers.Common.Api
         Unusual = 3,
         Rare = 4,
         Epic = 5,
-        Legendary = 6
+        Legendary = 6,
+        Common = 7,
+        Demigod = 8,
+        Generic = 9,
+        M = 10,
+        Mythic = 11,
+        Perfect = 12,
+        Uncommon = 13,
+        Unique = 14,
+        Unknown = 15,
     }
 
     [ProtoContract]
@@ -546,14 +756,18 @@ namespace BelneVo.Flibustiers.Common.Api
         In20Minutes = 2,
         in30Minutes = 3,
         In1Hour = 4,
-        In8Hour = 5
+        In8Hour = 5,
+        Immediatly = 6,
+        Long = 7,
     }
 
     [ProtoContract]
     public enum JointAttackState
     {
         PreparingForAttack = 1,  //копим силы на атаку
-        MovingToTarget = 2 //выступили в поход
+        MovingToTarget = 2, //выступили в поход
+        Forming = 3,
+        OnTour = 4,
     }
 
     [ProtoContract]
@@ -571,6 +785,35 @@ namespace BelneVo.Flibustiers.Common.Api
         StoneGenerator = 4,
         SilverGenerator = 5,
         GoldGenerator = 6,
+        None = EmptyGenerator,
+        Binnacle = 7,
+        Bonus = 8,
+        Cattle = 9,
+        Critter = 10,
+        Farmlands = 11,
+        Fish = 12,
+        Fleet = 13,
+        Food = 14,
+        Forest = 15,
+        Gold = 16,
+        GoldFields = 17,
+        HewersCamp = 18,
+        Iron = 19,
+        IronDeposits = 20,
+        LumberjacksShed = 21,
+        Marble = 22,
+        MetalCabin = 23,
+        MetalLaboratory = 24,
+        MetalRancho = 25,
+        Monster = 26,
+        Navy = 27,
+        Silver = 28,
+        SilverAltar = 29,
+        Siniestro = 30,
+        Stone = 31,
+        Tavern = 32,
+        Undefined = 33,
+        Wood = 34,
     }
 
     [ProtoContract]
@@ -587,6 +830,52 @@ namespace BelneVo.Flibustiers.Common.Api
         SatelliteCity = 8, // сателитный город. Он виден только владельцу.
         NpcCitadel = 9,
         GhostCity = 10, // город пользователя в Ghost состоянии
+        QuestHero = 11,
+        AH = 12,
+        AbandonedCity = 13,
+        AllianceTemple = 14,
+        Building = 15,
+        Castle = 16,
+        Citadel = 17,
+        City = 18,
+        Construction = 19,
+        Deposit = 20,
+        Empty = 21,
+        Fortpost = 22,
+        Fortress = 23,
+        FriendVillage = 24,
+        Generator = 25,
+        Ghost = 26,
+        Home = 27,
+        InfectedCitadel = 28,
+        Invader = 29,
+        KingdomHall = 30,
+        KingdomObjectTypeMonster = 31,
+        MapGenerator = 32,
+        NPCCitadel = 33,
+        None = 34,
+        Nothing = 35,
+        Npc = 36,
+        NpcCastle = 37,
+        NpcOutpost = 38,
+        Object = 39,
+        OrkVillage = 40,
+        Pirate = 41,
+        PlayerCityPve = 42,
+        PlayerCityPvp = 43,
+        Resource = 44,
+        ResourceSource = 45,
+        Ruin = 46,
+        Ruins = 47,
+        Siege = 48,
+        StatueUnion = 49,
+        Town = 50,
+        Undefined = 51,
+        UnloadedRuins = 52,
+        Village = 53,
+        VillageHumans = 54,
+        villageMercenary = 55,
+        villageOrc = 56,
     }
 
     [ProtoContract]
@@ -600,6 +889,8 @@ namespace BelneVo.Flibustiers.Common.Api
         /// </summary>
         Orange = 4,
         Blue = 5,
+        None = 6,
+        Shine = 7,
     }
 
     [ProtoContract]
@@ -610,7 +901,8 @@ namespace BelneVo.Flibustiers.Common.Api
         /// explicit 8 on CvCLadderEvent matches that count.
         /// </summary>
         ResourcesGoal = 0, InvadersGoal, OpponentsGoal, InfluenceGoal, PowerGoal, QuestsGoal, TrainArmy, FightForAllianceHall,
-        CvCLadderEvent = 8
+        CvCLadderEvent = 8,
+        DestroyVillages = 9,
     }
 
     [ProtoContract]
@@ -618,6 +910,9 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         AllianceParticipantKind = 1,
         UserParticipantKind = 2,
+        Alliance = 3,
+        Individual = 4,
+        Logistics = 5,
     }
 
     [ProtoContract]
@@ -626,6 +921,15 @@ namespace BelneVo.Flibustiers.Common.Api
         EndedLadder = 1,
         ActiveLadder = 2,
         UpcomingLadder = 3,
+        ActionEvent = 4,
+        Active = 5,
+        Archived = 6,
+        EventEnd = 7,
+        EventStart = 8,
+        Forever = 9,
+        InProgress = 10,
+        Permanent = 11,
+        Upcoming = 12,
     }
 
     [ProtoContract]
@@ -713,7 +1017,11 @@ namespace BelneVo.Flibustiers.Common.Api
         League4,
         League5,
         League6,
-        UndefinedLeague
+        UndefinedLeague,
+        ClanWars = 8,
+        Granite = 9,
+        NoAlliance = 10,
+        Primary = 11,
     }
 
     [ProtoContract]
@@ -738,6 +1046,32 @@ namespace BelneVo.Flibustiers.Common.Api
         SpyMarch = 5,
         JoinAttackMarch = 6,
         JointAttackParticipantMarch = 7,
+        ARMY = 8,
+        AllianceHallReinforce = 9,
+        Attack = 10,
+        AttackMonster = 11,
+        BATTLE = 12,
+        CampTransfer = 13,
+        Defence = 14,
+        Defense = 15,
+        Deposit = 16,
+        Gather = 17,
+        IncomingAttack = 18,
+        JoinToJointAttack = 19,
+        KILLBOUNTY_BATTLE = 20,
+        MarchToAttack = 21,
+        MarchToRentObject = 22,
+        MarchToSpy = 23,
+        Onslaught = 24,
+        Pillage = 25,
+        RESOURCES = 26,
+        Reinforcement = 27,
+        ReturnHome = 28,
+        Sale = 29,
+        SendReinforcementAsJointAttack = 30,
+        SimpleTransports = 31,
+        Spy = 32,
+        WORLD_BOSS_BATTLE = 33,
     }
 
     [ProtoContract]
@@ -762,6 +1096,40 @@ namespace BelneVo.Flibustiers.Common.Api
         WaitingForJointAttackResults = 14,
 
         SiegingSatelliteCity = 15,
+        Approaching = 16,
+        Arrived = 17,
+        Attack = 18,
+        AttackReturned = 19,
+        Backing = 20,
+        BuildingOutpost = 21,
+        Createwaiting = 22,
+        Destroyed = 23,
+        Finished = 24,
+        Garrisoned = 25,
+        Harvesting = 26,
+        Marching = 27,
+        MarchingBack = 28,
+        MoveToBase = 29,
+        MoveToTarget = 30,
+        OnTarget = 31,
+        OnTargetLocation = 32,
+        OnTheWay = 33,
+        OnWayBack = 34,
+        OnWayForward = 35,
+        OutpostOnTheWay = 36,
+        Preparing = 37,
+        ReadyToBack = 38,
+        ReinforcementReturning = 39,
+        Reinforcment = 40,
+        Relocate = 41,
+        Removed = 42,
+        ReturnHome = 43,
+        ReturnedHomeAndGarrisoned = 44,
+        Returning = 45,
+        Scouting = 46,
+        Shelf = 47,
+        ToTarget = 48,
+        Waiting = 49,
     }
 
     [ProtoContract]
@@ -771,7 +1139,9 @@ namespace BelneVo.Flibustiers.Common.Api
         /// Counting from 0 gives UserTargetKind 1, AllianceHallTargetKind 2, Npc 3 and
         /// NpcCitadelTargetKind 4.
         /// </summary>
-        UndefinedTargetKind = 0, UserTargetKind, AllianceHallTargetKind, Npc, NpcCitadelTargetKind
+        UndefinedTargetKind = 0, UserTargetKind, AllianceHallTargetKind, Npc, NpcCitadelTargetKind,
+        AllianceHall = 5,
+        User = 6,
     }
 
     public enum NatureOfUnit
@@ -801,7 +1171,8 @@ namespace BelneVo.Flibustiers.Common.Api
     [ProtoContract]
     public enum PassiveRuinState
     {
-        GeneratingReinforcements = 1, InDecline = 2
+        GeneratingReinforcements = 1, InDecline = 2,
+        Active = 3,
     }
 
     //Prefix
@@ -811,7 +1182,8 @@ namespace BelneVo.Flibustiers.Common.Api
         /// Members count from 0 in order, so _ is 0 and p is 7; names are case-sensitive, so M (2)
         /// and m (4) are different members.
         /// </summary>
-        _, K, M, B, m, h, d, p
+        _, K, M, B, m, h, d, p,
+        None = _,
     }
 
     [ProtoContract]
@@ -842,6 +1214,17 @@ namespace BelneVo.Flibustiers.Common.Api
         Price59, //59centsDollar
         Price99, //99centsDollar
         Free,
+        Tier1 = 14,
+        Tier1_AndroidOnly = 15,
+        Tier2 = 16,
+        Tier2_AndroidOnly = 17,
+        Tier3 = 18,
+        Tier3_IOSOnly = 19,
+        Tier4 = 20,
+        Tier4_IOSOnly = 21,
+        Tier5 = 22,
+        Tier6 = 23,
+        Tier6_IOSOnly = 24,
     };
 
     [ProtoContract]
@@ -864,6 +1247,12 @@ namespace BelneVo.Flibustiers.Common.Api
         SetProvider,
         AllianceHallProvider,
         SatelliteProvider,
+        Citadel = 15,
+        City = 16,
+        Equipment = 17,
+        Research = 18,
+        Set = 19,
+        Talent = 20,
     }
 
     [ProtoContract]
@@ -904,7 +1293,19 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         BuildTrigger = 1,
         TrainTrigger = 2,
-        ResearchTrigger = 3
+        ResearchTrigger = 3,
+        Build = 4,
+        BuildUpgrade = 5,
+        BuildingConstructionFinished = 6,
+        BuildingEvent = 7,
+        BuyCombatUnit = 8,
+        FinishBuilding = 9,
+        Research = 10,
+        ResearchUpgrade = 11,
+        Tech = 12,
+        Train = 13,
+        TroopsTrain = 14,
+        Upgrade = 15,
     }
 
     [ProtoContract]
@@ -912,7 +1313,10 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         ReinforcementArrived = 1,
         ReinforcementUpdated = 2,
-        ReinforcemntDeparted = 3
+        ReinforcemntDeparted = 3,
+        ADDED = 4,
+        REMOVED = 5,
+        UPDATED = 6,
     }
 
     [ProtoContract]
@@ -988,6 +1392,73 @@ namespace BelneVo.Flibustiers.Common.Api
         ReferralProgramCompletedReportKind = 2005,
         ReferralProgramMilestoneAchievedReportKind = 2006,
         ReferralProgramCompletedByMyCodeReportKind = 2007,
+        AllianceHallCapturedReportKind = 2008,
+        AllianceHallEspionageReport = 2009,
+        AllianceLadderReportKind = 2010,
+        AllianceMembershipChangeReportForChief = 2011,
+        Attack = 2012,
+        BankTransferIncome = 2013,
+        BankTransferOutcome = 2014,
+        BattleAttack = 2015,
+        CapitalSpyReport = 2016,
+        ChiefReportAllianceMembershipChange = 2017,
+        ClassicMineHiringReport = 2018,
+        ContractCardCombat = 2019,
+        CvCGoalReportKind = 2020,
+        CvCStageResult = 2021,
+        EmpireRevenuePayment = 2022,
+        Espionage = 2023,
+        EspionageReport = 2024,
+        EventAlliance = 2025,
+        EventLadderFinalWinner = 2026,
+        EventLadderPeriodWinner = 2027,
+        EventPersonal = 2028,
+        FieldBattleReport = 2029,
+        JointAttack = 2030,
+        JointAttackReport = 2031,
+        LadderEvent = 2032,
+        LadderEventCompleted = 2033,
+        MarchMismatchReport = 2034,
+        MineyardJointAttackReport = 2035,
+        MineyardTradeConvoyReport = 2036,
+        Monster = 2037,
+        MonsterAttack = 2038,
+        MonsterAttend = 2039,
+        MonsterBattle = 2040,
+        MonsterBattleReport = 2041,
+        NPCEspionage = 2042,
+        NPCEspionageReport = 2043,
+        NPCSiege = 2044,
+        None = 2045,
+        NpcCitadelJointAttackReport = 2046,
+        NpcCitadelJointAttackReport1 = 2047,
+        NpcRuinSiege = 2048,
+        NpcSiegeBattleReport = 2049,
+        Patrol = 2050,
+        PirateBattle = 2051,
+        PurposeMismatch = 2052,
+        RefProgramMilestoneAchievedReportKind = 2053,
+        ReferralInviteeReferenceReceived = 2054,
+        ReferralInviterRewardedReortKind = 2055,
+        ReinforcementArrived = 2056,
+        ReinforcementReport = 2057,
+        ResourceYieldReport = 2058,
+        RuinEspionage = 2059,
+        RuinEspionageBattleReport = 2060,
+        RuinSiege = 2061,
+        RuinSiegeBattleReport = 2062,
+        RuinSiegeBattleReport1 = 2063,
+        SakAttack = 2064,
+        SakRaid = 2065,
+        Siege = 2066,
+        SiegeBattleReport = 2067,
+        StageReportKind = 2068,
+        SuccessfulGathering = 2069,
+        TournamentReportKind = 2070,
+        TradeConvoy = 2071,
+        TradeConvoyReport = 2072,
+        TradeConvoyReportKind = 2073,
+        WorldPvPInterception = 2074,
     }
 
     [ProtoContract]
@@ -1004,19 +1475,38 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         ResearchStarted = 1,
         ResearchFinished = 2,
-        ResearchCancelled = 3
+        ResearchCancelled = 3,
+        Skip = 4,
     }
 
     [ProtoContract]
     public enum ResearchState
     {
-        ResearchNormal = 0, ResearchUpgrading = 1
+        ResearchNormal = 0, ResearchUpgrading = 1,
+        Completed = 2,
+        Constraint = 3,
+        Finished = 4,
+        Idle = 5,
+        InProcess = 6,
+        InProgress = 7,
+        NotStarted = 8,
+        Upgrades = 9,
+        Upgrading = 10,
     }
 
     [ProtoContract]
     public enum ResearchVisualGroup
     {
-        Economy = 0, Espionage, Military, Research, Invaders, Beast
+        Economy = 0, Espionage, Military, Research, Invaders, Beast,
+        BarbariansState = 6,
+        Economic = 7,
+        Economics = 8,
+        ExpertiseAndBeasts = 9,
+        ExpertiseAndInvaders = 10,
+        ExpertiseAndLearning = 11,
+        Monster = 12,
+        Spy = 13,
+        Torp = 14,
     }
 
     [ProtoContract]
@@ -1035,7 +1525,12 @@ namespace BelneVo.Flibustiers.Common.Api
         /// </summary>
         SpentOnResearches = 10,
         SentToAllianceMates = 11,
-        StolenByOtherPlayers = 12
+        StolenByOtherPlayers = 12,
+        LootGathered = 13,
+        StorageLimitResourceGathered = 14,
+        TradeConvoyIncoming = 15,
+        TradeConvoyOutgoing = 16,
+        WorkerExtractableGathered = 17,
     }
 
     [ProtoContract]
@@ -1053,6 +1548,7 @@ namespace BelneVo.Flibustiers.Common.Api
         SilverSpot = 5,
         GoldSpot = 6,
         InvaderSpot = 7,
+        MonsterCamp = 8,
     }
 
     [ProtoContract]
@@ -1062,7 +1558,20 @@ namespace BelneVo.Flibustiers.Common.Api
         /// Uses the same numbers as ItemKind's Food to Gold members (1 to 6); UnknownResource is 0,
         /// the default.
         /// </summary>
-        UnknownResource = 0, Food = 1, Stone = 2, Iron = 3, Wood = 4, Silver = 5, Gold = 6
+        UnknownResource = 0, Food = 1, Stone = 2, Iron = 3, Wood = 4, Silver = 5, Gold = 6,
+        AnyCrystal = 7,
+        Coin = 8,
+        Deuteronium = 9,
+        DrablGem = 10,
+        Equipment = 11,
+        Gem = 12,
+        GoldGong = 13,
+        Lumber = 14,
+        None = 15,
+        Order = 16,
+        Ore = 17,
+        Resources = 18,
+        Unknown = 19,
     }
 
     [ProtoContract]
@@ -1070,7 +1579,8 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         Call = 1,        // Клиент вызывает сервер.
         Response = 2,    // Сервер отвечает.
-        Notification = 3 // Сервер самостоятельно уведомляет клиента о чем-то (например, о новых событиях).
+        Notification = 3, // Сервер самостоятельно уведомляет клиента о чем-то (например, о новых событиях).
+        Request = Call,
     }
 
     [ProtoContract]
@@ -1105,7 +1615,11 @@ namespace BelneVo.Flibustiers.Common.Api
     public enum SubmissionType
     {
         Incoming = 1,
-        Sent = 2
+        Sent = 2,
+        BySubmitter = 3,
+        In = 4,
+        Out = 5,
+        ReceivedInvitation = 6,
     }
 
     [ProtoContract]
@@ -1118,5 +1632,9 @@ namespace BelneVo.Flibustiers.Common.Api
         CheckBox = 2,
         Rate = 3,
         CommentOnly = 4,
+        SurveyQuestionTypeFreeAnswer = 5,
+        SurveyQuestionTypeFreeQuestion = 6,
+        SurveyQuestionTypeMultiAnswer = 7,
+        SurveyQuestionTypeSingleAnswer = 8,
     }
 }

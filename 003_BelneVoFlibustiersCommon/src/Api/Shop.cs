@@ -8,7 +8,6 @@ namespace BelneVo.Flibustiers.Common.Api
 {
   using System.Collections.Generic;
   using ProtoBuf;
-  using Flibustiers.DataContract;
 
   [ProtoContract]
   public class AllianceShopItems : IExtensible

@@ -5,7 +5,6 @@
  * base plus n minus 1.
  */
 using ProtoBuf;
-using BelneVo.Shared.Protocol;
 
 namespace BelneVo.Flibustiers.Common.Api
 {
@@ -104,5 +103,7 @@ namespace BelneVo.Flibustiers.Common.Api
         TaskLootStoneGuest = 100,
         TaskLootIronGuest = 101,
         TaskLootSilverGuest = 102,
+        MoveStage = 103,
+        MoveUnits = 104,
     }
 }

@@ -1,12 +1,11 @@
 /*
  * Reports tutorial state as a required integer plus an optional list of TutorialProgressPair
- * entries from the BelnevoSchema.Kingdoms namespace. Progress is always written, even at 0, while
+ * entries. Progress is always written, even at 0, while
  * an empty list adds nothing to the message.
  */
 using System.Collections.Generic;
 using ProtoBuf;
 using BelneVo.Shared;
-using BelnevoSchema.Kingdoms;
 
 namespace BelneVo.Flibustiers.Common.Api
 {
@@ -17,7 +16,7 @@ namespace BelneVo.Flibustiers.Common.Api
         public int Progress { get; set; }
 
         [ProtoMember(2)]
-        public List<global::BelnevoSchema.Kingdoms.TutorialProgressPair> TutorialProgressEx { get; set; } = new List<global::BelnevoSchema.Kingdoms.TutorialProgressPair>();
+        public List<TutorialProgressPair> TutorialProgressEx { get; set; } = new List<TutorialProgressPair>();
 
         private IExtension __pbn__extensionData;
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

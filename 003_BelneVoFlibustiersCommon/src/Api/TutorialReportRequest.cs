@@ -4,7 +4,6 @@
  */
 using ProtoBuf;
 using BelneVo.Shared;
-using BelnevoSchema.Common;
 
 namespace BelneVo.Flibustiers.Common.Api
 {
@@ -16,11 +15,11 @@ namespace BelneVo.Flibustiers.Common.Api
 		
 		
 		[ProtoMember(2, IsRequired = true)]
-		public global::BelneVo.Shared.KingdomCellGeneratorType GeneratorType { get; set; }
+		public KingdomCellGeneratorType GeneratorType { get; set; }
 		
 		
 		[ProtoMember(3, IsRequired = true)]
-		public global::BelneVo.Shared.Troop Troops { get; set; }
+		public Troop Troops { get; set; }
 		private IExtension __pbn__extensionData;
 		IExtension IExtensible.GetExtensionObject(bool createIfMissing)
 			=> Extensible.GetExtensionObject(ref __pbn__extensionData, createIfMissing);

@@ -8,8 +8,6 @@ namespace BelneVo.Flibustiers.Common.Api
 {
   using System.Collections.Generic;
   using ProtoBuf;
-  using BelneVo.Common.DataContract;
-  using BelneVo.Common.DataContract.Buildings;
 
   [ProtoContract]
   public class UnitKindModificator : IExtensible

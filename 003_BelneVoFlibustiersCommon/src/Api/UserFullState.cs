@@ -37,7 +37,7 @@ namespace BelneVo.Flibustiers.Common.Api
         /// no value sees null here.
         /// </summary>
         [ProtoMember(65, IsRequired = false)]
-        public global::BelneVo.Shared.KingdId LastKnownKingdomId { get; set; }
+        public KingdId LastKnownKingdomId { get; set; }
 
 		
         [ProtoMember(1, IsRequired = true)] public KingdomLocation CityLocation { get; set; }

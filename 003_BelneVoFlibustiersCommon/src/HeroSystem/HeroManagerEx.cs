@@ -18,7 +18,7 @@ namespace BelneVo.Flibustiers.Common.HeroSystem
     {
       long energyCost = ResourceSystem.BoostBagEx.GetHeroEnergyCost(boosts, gd, monsterKindId, monsterLevel);
       // Integer division rounds down. Example: 7 energy at a cost of 3 gives 2 hits.
-      long hitsCount = inventory.Get(ItemIds.Energy.Str, currentTicks)/energyCost;
+      long hitsCount = (long)inventory.Get(ItemIds.Energy.Str, currentTicks)/energyCost;
       switch (attackType)
       {
         case HeroAttackType.UsualAttack:

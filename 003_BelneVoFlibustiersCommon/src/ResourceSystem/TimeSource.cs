@@ -26,7 +26,7 @@ namespace BelneVo.Flibustiers.Common.ResourceSystem
 
         public void Set(LocalTicks newTicks)
         {
-            _ticksDelta = newTicks.Ticks - DateTime.UtcNow.Ticks;
+            _ticksDelta = DateTime.UtcNow.Ticks - newTicks.Ticks;
         }
 
         public LocalTicks Now

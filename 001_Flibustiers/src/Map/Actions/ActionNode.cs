@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BelneVo.Flibustiers.Client.Api.DataFlow;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using Utils;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common;
 using Map.Objects;
 using Map.View;
 using UnityEngine;

@@ -1,17 +1,11 @@
-using Map.GUI;
-using Map.GUI.Info;
 using Map.Objects;
 using Map.Providers;
 using Map.View;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.Api.I;
-using BelneVo.Flibustiers.Common.Api.R;
-using TrainAttributes;
 using UnityEngine;
 using Utils;
-using Utils.Pool;
 
 namespace Map.Managers
 {

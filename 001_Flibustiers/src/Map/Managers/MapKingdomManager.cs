@@ -1,6 +1,5 @@
 namespace Map.Managers {
     using System.Collections.Generic;
-    using Objects;
     using BelneVo.Flibustiers.Client.Api.Lifetimes;
     using BelneVo.Flibustiers.Common.Api;
     using UnityTools.Threading;

@@ -1,7 +1,7 @@
 namespace Map.Managers {
     using System;
     using System.Collections.Generic;
-    using BelneVo.Flibustiers.Client.Api.DataFlow;
+    using global::Utils;
     using BelneVo.Flibustiers.Client.Api.Lifetimes;
     using BelneVo.Flibustiers.Common.Api;
 

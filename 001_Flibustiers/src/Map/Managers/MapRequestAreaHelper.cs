@@ -1,7 +1,6 @@
 namespace Map.Managers {
     using System;
     using System.Collections.Generic;
-    using Objects;
     using BelneVo.Flibustiers.Client.Api.Lifetimes;
     using BelneVo.Flibustiers.Common.Api;
 

@@ -1,4 +1,3 @@
-using Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 
 namespace Map.Providers

@@ -1,5 +1,4 @@
 using Map.Utils;
-using Shared.Data.Providers;
 using UnityEngine;
 
 namespace Map.Providers

@@ -1,9 +1,6 @@
 using Map.Converters;
-using Map.Events;
 using Map.Managers;
 using Map.Objects;
-using Map.States;
-using Map.UI;
 using Map.Utils;
 using Map.View;
 using UnityEngine;

@@ -4,10 +4,9 @@ using BelneVo.Flibustiers.Common.Api;
 using Map.Objects;
 using Map.Providers;
 using Map.View.GUI;
-using BelneVo.Shared.Base;
 using UnityEngine;
 using Utils;
-using Utils.ResourceManager;
+using static Utils.ResourceManager;
 
 namespace Map.View
 {

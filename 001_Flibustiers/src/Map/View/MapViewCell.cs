@@ -1,11 +1,9 @@
 using System;
 using System.Diagnostics;
-using Flibustiers.Client.Api.Models.Kingdoms;
 using Flibustiers.Client.Assets.System.Core;
 using JetBrains.Annotations;
 using Map.Converters;
 using Map.Objects;
-using Map.Settings;
 using Map.View.Components;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Shared;

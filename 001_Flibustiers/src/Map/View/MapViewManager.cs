@@ -1,16 +1,8 @@
 using System;
-using Flibustiers.Client.Assets.System.Core.Scripts.Common;
-using Flibustiers.Client.Assets.System.Core.GUI.Interfaces;
-using Flibustiers.Client.Assets.System.Core.Params.GridManagers;
 using Flibustiers.Client.Assets.System.Scripts.Components;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
-using Flibustiers.Client.Assets.System.Scripts.GUI.Common.Texts;
-using Flibustiers.Client.Assets.System.Scripts.GUI.Common.Windows;
-using SharedCode.Entities.GameplayLogic;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.Api.Constants;
-using Model.Runtime.Projectiles;
 using UnityEngine;
 using Utils;
 using Map;

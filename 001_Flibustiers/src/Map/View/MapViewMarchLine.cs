@@ -7,7 +7,7 @@ using Map.Utils;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using Utils;
-using Utils.ResourceManager;
+using static Utils.ResourceManager;
 
 namespace Map.View
 {

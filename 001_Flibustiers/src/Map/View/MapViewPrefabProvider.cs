@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Api;
-using Flibustiers.Client.Assets.System.Core.Params.GridManagers;
-using Flibustiers.Client.Assets.System.Scripts.GUI.Common.Windows;
-using Model.Runtime.Projectiles;
 using UnityEngine;
 using Utils;
 using Utils.AsyncImage;

@@ -3,7 +3,6 @@ using Map.Managers;
 using Map.Objects;
 using Map.Utils;
 using Map.View.Controllers;
-using map.world.actions.requests;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

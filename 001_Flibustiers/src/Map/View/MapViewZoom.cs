@@ -1,6 +1,3 @@
-using Flibustiers.Client.Assets.System.Core.Api;
-using Flibustiers.Client.Assets.System.Core.Params.GridManagers;
-using Flibustiers.Client.Assets.System.Scripts.GUI.Common.Windows;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Utils;

@@ -1,4 +1,3 @@
-using BelneVo.Flibustiers.Common.Api.Requests;
 
 namespace PrireVo.WebGL
 {

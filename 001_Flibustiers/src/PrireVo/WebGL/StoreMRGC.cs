@@ -7,10 +7,7 @@
  * JSON payload for the order box. All results go back through the IStoreCallback saved by
  * Initialize.
  */
-using ApiTransport;
-using Flibustiers.Client.Api.Web.Services;
 using Flibustiers.Client.Assets.System.Core;
-using BelneVo.Flibustiers.Api.Client.Http;
 using BelneVo.Flibustiers.Common;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.GD;

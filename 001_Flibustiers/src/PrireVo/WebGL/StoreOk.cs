@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Reflection;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.Api.Requests;
 using BelneVo.Flibustiers.Common.GD;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -2,7 +2,6 @@
  * Ranks log severity from Debug at 1 up to Error at 5, with Trace numbered above Debug.
  */
 using ProtoBuf;
-using BelneVo.Shared.Protocol;
 
 namespace BelneVo.Flibustiers.Common.Api.Log
 {
@@ -13,6 +12,7 @@ namespace BelneVo.Flibustiers.Common.Api.Log
         Trace = 2,
         Info = 3,
         Warn = 4,
-        Error = 5
+        Error = 5,
+        Warning = 6,
     };
 }

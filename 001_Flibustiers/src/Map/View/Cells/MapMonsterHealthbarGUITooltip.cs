@@ -4,7 +4,7 @@ using Map.View.Components;
 using Map.View.GUI;
 using UnityEngine;
 using Utils;
-using Utils.ResourceManager;
+using static Utils.ResourceManager;
 
 namespace Map.View.Cells
 {

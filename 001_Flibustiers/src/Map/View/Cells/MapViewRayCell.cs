@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Map.Converters;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using BelneVo.Flibustiers.Client.Core.Components.Common;
 using Utils;
 
 namespace Map.View.Cells

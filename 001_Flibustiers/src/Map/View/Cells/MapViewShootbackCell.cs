@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Utils;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Shared;
 using Utils;
 using Utils.AsyncAudio;
-using Utils.ResourceManager;
+using static Utils.ResourceManager;
 
 namespace Map.View.Cells
 {

@@ -1,6 +1,5 @@
 using Map.Converters;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using BelneVo.Flibustiers.Client.Core.Components.Common;
 using UnityEngine;
 using Utils;
 

@@ -1,12 +1,10 @@
 using System;
 using UnityEngine;
-using Flibustiers.Client.Core.Components.Common;
 using Map.Converters;
 using Map.View.Controllers;
 using BelneVo.Flibustiers.Common.Api;
 using Object = UnityEngine.Object;
-using BelneVo.Flibustiers.Client.Assets.System.Maps.Multiplayer;
-using Utils.ResourceManager;
+using static Utils.ResourceManager;
 
 namespace Map.View.Cells
 {

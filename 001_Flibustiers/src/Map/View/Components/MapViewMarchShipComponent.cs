@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using References;
 
 namespace Map.View.Components {
   /// <summary>

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
+using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Params.GridManagers;
-using Flibustiers.Client.Assets.System.Scripts.GUI.Common.Windows;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;
-using Map.KingdomSearch;
 using Map.Utils;
 using Map.Objects;
 using Map;

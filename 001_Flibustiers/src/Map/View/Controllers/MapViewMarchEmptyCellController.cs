@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Map.Converters;
-using Map.Cooldowns;
 using Map.Objects;
 using Map.View.Cells;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;

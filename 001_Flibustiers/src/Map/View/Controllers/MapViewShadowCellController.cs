@@ -1,7 +1,6 @@
 using Map.Objects;
 using Map.Providers;
 using Map.View.Components;
-using Map.View.Resources;
 using UnityEngine;
 
 namespace Map.View.Controllers

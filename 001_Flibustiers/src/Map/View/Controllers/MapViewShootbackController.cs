@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Api;
-using Game.Engine;
 using Map.Objects;
 using Map.View.Cells;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Utils;
-using Utils.ResourceManager;
+using static Utils.ResourceManager;
 using Object = UnityEngine.Object;
 
 namespace Map.View.Controllers

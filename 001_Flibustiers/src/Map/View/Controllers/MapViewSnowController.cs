@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using Map.Api;
 using Map.Converters;
 using Map.Objects;
 using Map.View.Cells;
-using Map.View.Snow;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using UnityEngine;
 using Utils;

@@ -1,11 +1,11 @@
 using System.Collections;
-using Game.Engine;
 using Map.Objects;
 using Map.View.Cells;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
-using Utils.ResourceManager;
+using static Utils.ResourceManager;
+using Utils;
 
 namespace Map.View.Controllers
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Map.Interfaces.View;
 using Map.View.Cells;
 using UnityEngine;
 using Utils;

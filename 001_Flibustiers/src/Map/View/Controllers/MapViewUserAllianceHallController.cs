@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Map.Interfaces.View;
 using Map.Managers;
 using Map.Objects;
 using BelneVo.Flibustiers.Client.Api;

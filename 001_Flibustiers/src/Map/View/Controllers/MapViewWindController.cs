@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Map.Interfaces.View;
 using Map.View.Cells;
 using BelneVo.Flibustiers.Client.Api;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game.Data;
 using BelneVo.Flibustiers.Common.Api;
 using I2.Loc;
 using Map.Objects;

@@ -1,5 +1,4 @@
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Scripts.GUI.Common;
 using BelneVo.Flibustiers.Common.Api;
 using Utils;
 using Map;

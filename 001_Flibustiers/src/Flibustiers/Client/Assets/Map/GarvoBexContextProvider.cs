@@ -11,7 +11,6 @@ using Map.Providers;
 using Map.Utils;
 using Map.View;
 using Map.View.Controllers;
-using UnityTools.Common;
 using UnityTools.Threading;
 
 namespace Flibustiers.Client.Assets.Map

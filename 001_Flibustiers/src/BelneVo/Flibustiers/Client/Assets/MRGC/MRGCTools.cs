@@ -4,7 +4,6 @@ using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Shared;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using Flibustiers.Client.Assets.System.Core.Game.Rpc;
 
 namespace BelneVo.Flibustiers.Client.Assets.MRGC
 {

@@ -6,7 +6,6 @@ using System;
 using Binding;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
-using UnityBinding;
 using UnityEngine;
 
 namespace Flibustiers.Client.Assets.Imported_Systems.Binding {

@@ -12,6 +12,11 @@ namespace Flibustiers.Client.Assets.System.Core
 	public abstract class AClientManager
     {
         protected Lifetime cya;
+
+        // Subclasses set and read the manager's lifetime under these names as well.
+        protected Lifetime lifetime { get { return cya; } set { cya = value; } }
+
+        protected Lifetime Lifetime { get { return cya; } set { cya = value; } }
         
         protected AClientManager()
 		{

@@ -7,25 +7,20 @@ using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
-using Flibustiers.Client.Assets.System.Scripts.Components.State.Extensions;
 using Flibustiers.Client.System.Scripts.Analytics;
 using Flibustiers.Client.System.Scripts.IAP;
 using I2.Loc;
-using Belnevo.Gaming.Common.Extensions;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
-using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.PurchaseTrackingSystem;
-using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.State;
-using BelneVo.Flibustiers.Client.Assets.System.Scripts.Utils;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.GD;
-using Stores.HideInspector;
 using UnityEngine;
 using Time = BelneVo.Flibustiers.Common.Api.Time;
 using Void = BelneVo.Flibustiers.Common.Api.Void;
 using UnityEngine.Purchasing;
 using UnityTools;
 using UnityTools.Threading;
+using Utils;
 
 namespace Flibustiers.Client.Assets.System.Core
 {

@@ -1,4 +1,3 @@
-using BelneVo.Flibustiers.Client.System.Scripts.Extensions;
 using BelneVo.Flibustiers.Client.Api;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;

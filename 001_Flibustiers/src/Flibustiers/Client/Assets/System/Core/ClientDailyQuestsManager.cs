@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System;
 using Flibustiers.Client.System.Core.Extensions;
 using Facebook.Unity;
 
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.GameBalance;
 using BelneVo.Flibustiers.Common.Utils;
 
 using I2.Loc;

@@ -4,7 +4,6 @@ using Flibustiers.Client.System;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.ResourceSystem;
-using UnityTools.Exceptions;
 
 namespace Flibustiers.Client.Assets.System.Core {
 /// <summary>

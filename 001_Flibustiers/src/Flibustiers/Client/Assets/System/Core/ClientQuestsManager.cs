@@ -7,7 +7,6 @@ using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 
-using BelneVo.Flibustiers.Client.Api.DataFlow;
 using Flibustiers.Client.System;
 
 using UnityEngine;

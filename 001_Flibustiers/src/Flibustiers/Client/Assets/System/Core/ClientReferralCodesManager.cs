@@ -4,7 +4,7 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using static Flibustiers.Client.Assets.System.Core.Utils;
+using Utils;
 using Void = BelneVo.Flibustiers.Common.Api.Void;
 
 namespace Flibustiers.Client.Assets.System.Core

@@ -1,4 +1,3 @@
-using Platform;
 using UnityEngine;
 
 namespace Flibustiers.Client.Assets.System.Core

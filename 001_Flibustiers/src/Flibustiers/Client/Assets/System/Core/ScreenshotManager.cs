@@ -1,7 +1,6 @@
 using System.Collections;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using Flibustiers.Client.System.Scripts.SSObserver;
-using Platform;
 using UnityEngine;
 using UnityEngine.Rendering;
 

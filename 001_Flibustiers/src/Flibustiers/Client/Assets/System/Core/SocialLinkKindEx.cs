@@ -4,7 +4,6 @@ using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Facebook;
 using Flibustiers.Client.System.Scripts.GameCenter;
 using Flibustiers.Client.System.Scripts.GooglePlay;
-using Flibustiers.Client.Assets.System.Scripts.Providers;
 using JetBrains.Annotations;
 using UnityEngine;
 using BelneVo.Shared;

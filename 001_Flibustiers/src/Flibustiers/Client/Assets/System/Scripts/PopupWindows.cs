@@ -9,8 +9,6 @@ using Binding;
 namespace Flibustiers.Client.Assets.System.Scripts
 {
     using global::System;
-    using Components.GUI;
-    using BelneVo.Flibustiers.Client.Api.Unity.AsyncResources;
     using Utils;
 
     /// <summary>

@@ -3,13 +3,6 @@ namespace Flibustiers.Client.Assets.System.Scripts
     using global::System;
     using Binding;
     using Flibustiers.Client.Assets.System.Core;
-    using Components.DependencyInjection;
-    using Components.GUI;
-    using Components.GUI.Comment;
-    using Components.GUI.Map;
-    using Components.GUI.Profile;
-    using Extensions;
-    using BelneVo.Flibustiers.Client.Api.Unity.AsyncResources;
     using BelneVo.Flibustiers.Common.Api;
     using UnityEngine;
     using UnityEngine.Events;

@@ -1,7 +1,6 @@
 using System.Collections;
 using Binding;
 using UnityEngine;
-using UI;
 
 namespace Flibustiers.Client.Assets.System.Scripts
 {

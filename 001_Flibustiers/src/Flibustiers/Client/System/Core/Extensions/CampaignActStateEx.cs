@@ -1,8 +1,4 @@
-using DataDescriptor;
-using Flibustiers.Client.Api;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.Http;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
 using Flibustiers.Client.System.Scripts;
 using I2.Loc;

@@ -1,12 +1,9 @@
 using System;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts;
-using Flibustiers.Client.Assets.System.Scripts.Components.Data;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
-using Flibustiers.Client.Assets.System.Scripts.Extensions;
 using Flibustiers.Client.System.Scripts;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;

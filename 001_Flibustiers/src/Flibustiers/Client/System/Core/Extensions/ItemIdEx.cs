@@ -1,7 +1,6 @@
 using Flibustiers.Client.Assets.System.Core;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.ClientDataModels;
 using Debug = UnityEngine.Debug;
 
 namespace Flibustiers.Client.System.Core.Extensions

@@ -4,7 +4,7 @@ using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Extensions;
 using System.Collections.Generic;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using State = Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using System;
 using Flibustiers.Client.Assets.System.Scripts;
 using I2.Loc;

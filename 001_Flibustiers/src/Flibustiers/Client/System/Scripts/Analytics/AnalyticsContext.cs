@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Com.BaremetalSRL.DorberoAttributionExtensionn;
 using DevToDev;
-using Flibustiers.Api.Unity;
 using Flibustiers.Client.Assets.Scripts.Services.Analytics;
 using Flibustiers.Client.Assets.System.Scripts.Analytics;
-using Flibustiers.Client.Components.Bank.UI;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
-using TapdaqSDK;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Flibustiers.Client.Assets.System.Core;

@@ -9,7 +9,6 @@
  */
 using System;
 using System.Collections;
-using Flibustiers.Client.Assets.App.Flibustiers.System.Scripts.Sounds;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents;

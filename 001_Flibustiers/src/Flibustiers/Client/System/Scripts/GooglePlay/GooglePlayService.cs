@@ -5,7 +5,7 @@ namespace Flibustiers.Client.System.Scripts.GooglePlay
 
     using BelneVo.Flibustiers.Client.Api.Lifetimes;
     using Flibustiers.Client.Assets.System.Core.Extensions;
-    using Flibustiers.Client.Assets.System.Core.Game;
+    using static Flibustiers.Client.Assets.System.Core.Game;
     using Flibustiers.Client.System.Core.Extensions;
 
     using GooglePlayGames;

@@ -1,12 +1,9 @@
 using UnityEngine;
 using System;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
-using Flibustiers.Client.Assets.System.Core.Game.State;
-using BackOfficeSDK;
 
 namespace Flibustiers.Client.System.Scripts.IAP
 {

@@ -4,6 +4,7 @@ using System.IO;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common;
 using BelneVo.Flibustiers.Common.Api;
+using Utils;
 using Debug = UnityEngine.Debug;
 
 namespace Flibustiers.Client.System.Scripts.RPC

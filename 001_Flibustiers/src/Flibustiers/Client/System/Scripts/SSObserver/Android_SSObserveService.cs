@@ -2,10 +2,9 @@ using System;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using UnityEngine;
 using System.Collections.Generic;
-using Flibustiers.Client.Assets.System.Core.Game.Purchase;
+using Flibustiers.Client.Assets.System.Core;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using System.Collections;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using BelneVo.Shared;
 
 namespace Flibustiers.Client.System.Scripts.SSObserver

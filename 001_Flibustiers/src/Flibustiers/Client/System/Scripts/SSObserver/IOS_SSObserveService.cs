@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using UnityEngine;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Shared;
 
 

@@ -10,13 +10,7 @@ using BelneVo.Flibustiers.Common.Utils;
 using BelneVo.Shared;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
-using Flibustiers.Client.Assets.System.Common.Extensions;
 using Flibustiers.Client.Assets.System.Scripts;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Contents;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Popups;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Views.Views;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Windows;
-using Stores;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

@@ -1,6 +1,5 @@
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Popups;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

@@ -1,5 +1,5 @@
-using Flibustiers.Client.Assets.Utils;
-using Flibustiers.Client.Assets.Utils.Prefs;
+using Utils;
+using Utils.Prefs;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

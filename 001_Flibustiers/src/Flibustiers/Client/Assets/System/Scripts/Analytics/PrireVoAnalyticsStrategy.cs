@@ -7,7 +7,7 @@ using Flibustiers.Client.System;
 using Flibustiers.Client.System.Scripts.Analytics;
 using Flibustiers.Client.System.Scripts.Facebook;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -1,5 +1,4 @@
 using System;
-using Flibustiers.Client.Api;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Scripts.Components;

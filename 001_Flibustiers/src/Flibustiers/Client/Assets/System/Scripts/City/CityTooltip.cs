@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Common;
 using Flibustiers.Client.System.Scripts.Components.City;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;

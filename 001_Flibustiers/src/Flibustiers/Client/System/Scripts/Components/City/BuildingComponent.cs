@@ -5,8 +5,6 @@ using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Audio;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.System.Core.Game;
-using Flibustiers.Client.System.Scripts.Prefabs;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

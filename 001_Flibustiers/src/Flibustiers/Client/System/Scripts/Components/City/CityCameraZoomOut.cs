@@ -9,7 +9,6 @@ namespace Flibustiers.Client.System.Scripts.Components.City
 {
     using BelneVo.Flibustiers.Client.Api.Lifetimes;
     using BelneVo.Flibustiers.Common.Api;
-    using BelneVo.Flibustiers.Common.Unity.Components;
 
     using UnityEngine;
     using UnityEngine.EventSystems;

@@ -1,6 +1,5 @@
 using System;
 using BitBenderGames;
-using Flibustiers.Client.Assets.System.Scripts.Battle;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,6 +1,4 @@
 using BitBenderGames;
-using Flibustiers.Client.System.Core.Game;
-using Flibustiers.Client.System.Scripts.CityBuilding;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

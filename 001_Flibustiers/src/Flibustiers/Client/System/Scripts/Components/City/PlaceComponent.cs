@@ -7,7 +7,6 @@
  * or its type's building window otherwise. The show, hide, play and stop methods work even when
  * their reference is unassigned.
  */
-using Flibustiers.Client.Api.ClientShared.Game;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Audio;

@@ -8,7 +8,6 @@ using System;
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using BelneVo.Flibustiers.Client.Assets.System.Scripts.Chat;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using I2.Loc;

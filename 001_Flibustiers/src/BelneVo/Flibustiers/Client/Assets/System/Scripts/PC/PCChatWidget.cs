@@ -1,12 +1,6 @@
 using System.Collections.Generic;
 using Binding;
-using BelneVo.Flibustiers.Client.Assets.System.Scripts.Chat;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Extensions;
-using Sprites;
-using BelneVo.Flibustiers.Client.Assets.System.Core.Game;
-using BelneVo.Flibustiers.Client.Assets.System.Core.Game.Api;
-using BelneVo.Flibustiers.Client.Assets.System.Core.Game.State;
-using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.DependencyInjection;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.Assets.System.Core;

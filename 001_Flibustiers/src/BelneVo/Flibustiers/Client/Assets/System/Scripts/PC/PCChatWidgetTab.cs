@@ -1,6 +1,4 @@
 using System;
-using BelneVo.Flibustiers.Client.Assets.System.Core.Game.State;
-using Sprites;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Extensions;
 using Flibustiers.Client.Assets.System.Core;
 using DG.Tweening;

@@ -6,13 +6,11 @@ using UnityEngine;
 
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.PushNotifications;
-using UnityEngine_SO;
 
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Extensions;
 
-using BelneVo.Flibustiers.Client.Api.Logic;
 
 namespace Flibustiers.Client.Assets.Scripts.Components.GUI.Tabs
 {

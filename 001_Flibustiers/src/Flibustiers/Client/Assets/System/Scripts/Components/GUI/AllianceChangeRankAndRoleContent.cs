@@ -4,8 +4,6 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 	using global::System.Linq;
 	using BelneVo.Flibustiers.Common.Api;
 	using global::System;
-	using Core.Extensions;
-	using Core.Game;
 	using I2.Loc;
 	using UnityEngine;
 	using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.System.Scripts.IAP;
 using BelneVo.Flibustiers.Common.Api;

@@ -1,7 +1,5 @@
 using System;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using Flibustiers.Client.System.Core.Extensions;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI

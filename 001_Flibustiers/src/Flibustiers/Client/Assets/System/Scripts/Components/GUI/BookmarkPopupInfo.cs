@@ -1,6 +1,6 @@
 using System;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Map.Objects;
 using BelneVo.Flibustiers.Common.Api;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using I2.Loc;
-using frame8.Logic.Misc.Other.Extensions;
-using BelneVo.Flibustiers.Client.Api.Extensions;
 using DG.Tweening;
 using BelneVo.Flibustiers.Client.Api;
 using BelneVo.Flibustiers.Common.Api;
@@ -12,11 +10,9 @@ using UnityEngine.UI;
 
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Jw.Gif;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 

@@ -1,7 +1,6 @@
 using System.Linq;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using I2.Loc;
 using UnityEngine;
 

@@ -1,13 +1,9 @@
 using System.Linq;
 using Binding;
-using Flibustiers.Client.Assets.Data.Artifacts;
-using Flibustiers.Client.Assets.Data.Gems;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using I2.Loc;
-using BelneVo.Flibustiers.Client.Api.UnityLibrary.Resource;
-using BelneVo.Flibustiers.Client.Api.UnityLibrary.UI;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.Utils;
 using UnityEngine;

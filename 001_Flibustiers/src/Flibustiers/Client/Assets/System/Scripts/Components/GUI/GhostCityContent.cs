@@ -1,15 +1,10 @@
-using Flibustiers.Client.Assets.System.Core.SoundSystem;
 using BelneVo.Flibustiers.Common.Api;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
-using Flibustiers.Client.Assets.System.Scripts.GUI;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.States;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using I2.Loc;
-using Leopotam.Ecs;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

@@ -1,7 +1,6 @@
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
-using Flibustiers.Client.Assets.System.Core.SoundSystem;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;

@@ -1,16 +1,10 @@
 using Binding;
-using Flibustiers.Client.Api;
 using BelneVo.Flibustiers.Client.Assets.Scripts.Components.GUI.Kingdom;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.ClientLogic;
-using Flibustiers.Client.Assets.System.Core.Game.Map;
-using Flibustiers.Client.Assets.System.Core.Resources;
 using Flibustiers.Client.System.Core.Extensions;
 using I2.Loc;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using BelneVo.Flibustiers.Client.Scripts.Services.Rpc;
 using BelneVo.Flibustiers.Common.Api;
 using System;
 using System.Collections.Generic;

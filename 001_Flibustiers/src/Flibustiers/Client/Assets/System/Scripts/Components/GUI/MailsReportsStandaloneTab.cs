@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

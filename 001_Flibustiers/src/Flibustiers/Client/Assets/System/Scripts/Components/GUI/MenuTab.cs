@@ -1,15 +1,12 @@
 using System.Linq;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
+using Flibustiers.Client.Assets.System.Core;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Client.Api;
-using BelneVo.Flibustiers.Client.Api.Game.Enums;
-using BelneVo.Flibustiers.Client.Api.Game.StreamAPI.Models;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
-using BelneVo.Flibustiers.Client.Gui;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 

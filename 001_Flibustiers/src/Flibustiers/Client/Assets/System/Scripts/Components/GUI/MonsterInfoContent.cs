@@ -1,15 +1,11 @@
 using Binding;
 using UnityEngine;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 using DG.Tweening;
 using BelneVo.Flibustiers.Common.Api;
-using ClientApi;
-using BelneVo.Shared.Api.Common;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.CommonData;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

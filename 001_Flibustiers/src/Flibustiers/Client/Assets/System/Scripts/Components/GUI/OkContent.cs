@@ -2,11 +2,9 @@ using System;
 using Binding;
 using UnityEngine.Events;
 using UnityEngine;
-using Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using UnityEngine.UI;
 using I = I2.Loc.ScriptLocalization;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

@@ -1,6 +1,6 @@
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents;
 using UnityEngine;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using I = I2.Loc.ScriptLocalization;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI

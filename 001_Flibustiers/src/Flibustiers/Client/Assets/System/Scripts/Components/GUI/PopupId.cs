@@ -77,6 +77,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     ClanWarsCantParticipatePopup,
     ClanWarsTeleportPopup,
     ReferralRewardPopup,
-    GhostCityPopUp
+    GhostCityPopUp,
+    MonsterGreyPopUp,
+    MonsterRedPopUp
   }
 }

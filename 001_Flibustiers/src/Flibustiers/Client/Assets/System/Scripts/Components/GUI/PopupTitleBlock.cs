@@ -1,4 +1,4 @@
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,7 @@
 using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Extensions;
 using BelneVo.Flibustiers.Common.Api;
+using Binding;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

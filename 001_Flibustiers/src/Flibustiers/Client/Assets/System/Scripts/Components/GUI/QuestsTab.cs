@@ -6,8 +6,6 @@ using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 
 using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Scripts.Extensions;
-using Flibustiers.Client.Assets.System.Core.Attributes;
 using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.System.Scripts.Extensions;
 using Flibustiers.Client.System.Core.Extensions;

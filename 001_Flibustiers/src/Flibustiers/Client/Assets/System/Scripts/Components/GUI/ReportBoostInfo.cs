@@ -4,6 +4,7 @@ using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Client.Api;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Binding;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

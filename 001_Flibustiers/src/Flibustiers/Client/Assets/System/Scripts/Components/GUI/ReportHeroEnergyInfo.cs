@@ -1,5 +1,6 @@
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;
+using Binding;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

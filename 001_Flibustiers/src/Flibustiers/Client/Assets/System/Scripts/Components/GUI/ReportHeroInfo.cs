@@ -3,6 +3,7 @@ using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Binding;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

@@ -5,6 +5,7 @@ using Flibustiers.Client.System.Scripts;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
+using Binding;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

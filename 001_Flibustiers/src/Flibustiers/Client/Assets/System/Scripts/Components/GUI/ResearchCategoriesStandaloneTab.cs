@@ -1,16 +1,10 @@
-using Flibustiers.Client.Assets.System.Scripts.Components.History;
-using Flibustiers.Client.Assets.System.Scripts.Components.History.Items;
-using Flibustiers.Client.Assets.System.Scripts.Components.History.Items.Reports;
 using BelneVo.Flibustiers.Common.Api;
 using System.Linq;
 using UnityEngine;
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Scripts.Components.Windows;
 using UnityEngine.UI;
 using UnityEngine.Serialization;
-using Flibustiers.Client.Assets.System.Scripts.Common;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using Binding;
 using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

@@ -1,9 +1,4 @@
 using System;
-using Flibustiers.Client.Core.Serializable;
-using Flibustiers.Client.Core.Settings;
-using Flibustiers.Client.Extensions;
-using Flibustiers.Client.Core.RpcXV1;
-using Flibustiers.Client.Core.Tutorial;
 using I2.Loc;
 using Facebook.Unity;
 using UnityEngine;
@@ -17,10 +12,8 @@ using Flibustiers.Client.Assets.Scripts.Components.GUI.Tabs;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Settings;
 using Flibustiers.Client.Assets.System.Scripts;
-using Flibustiers.Client.Core.Map;
 using Flibustiers.Client.System.Scripts;
 using BelneVo.Flibustiers.Common.Api;
-using Sirenix.Utilities;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

@@ -8,8 +8,6 @@ using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
-using BelneVo.Flibustiers.Common.DataType;
-using BelneVo.Flibustiers.Client.Game.Map;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Flibustiers.Client.Assets.System.Core.UI;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI {

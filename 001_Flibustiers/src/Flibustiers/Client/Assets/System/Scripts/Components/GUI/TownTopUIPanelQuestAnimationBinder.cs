@@ -2,7 +2,6 @@ using System.Collections;
 using Binding;
 using UnityEngine;
 using Utils;
-using Utils.Tweens;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

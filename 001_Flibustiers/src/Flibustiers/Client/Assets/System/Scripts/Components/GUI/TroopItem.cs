@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Binding;
 using Flibustiers.Client.Assets.Scripts.Enums;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;

@@ -1,13 +1,11 @@
 using System;
 using Binding;
-using Flibustiers.Client.Api.Schema.TranslationTag;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Shared.Extensions;
 using UnityEngine;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI

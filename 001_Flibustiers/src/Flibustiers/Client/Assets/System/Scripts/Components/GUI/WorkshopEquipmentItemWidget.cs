@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.UI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;

@@ -254,7 +254,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.State
 			_swapSceneScreen = Instantiate(preloaderPrefab, transform, false);
 		}
 
-		public void PreloaderFadeIn(Action callback)
+		public void PreloaderFadeIn(Action callback = null)
 		{
 			if (_swapSceneScreen == null)
 			{
@@ -263,7 +263,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.State
 			_swapSceneScreen.FadeIn(callback);
 		}
 
-		public void PreloaderFadeOut(Action callback)
+		public void PreloaderFadeOut(Action callback = null)
 		{
 			if (_swapSceneScreen == null)
 			{

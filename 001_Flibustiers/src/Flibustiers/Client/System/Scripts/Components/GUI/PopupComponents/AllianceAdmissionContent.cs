@@ -1,9 +1,6 @@
 using Binding;
-using Binding.PropertyBindings;
-using Flibustiers.Client.Api.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Tabs;
 using BelneVo.Flibustiers.Common.Api;
 
 namespace Flibustiers.Client.System.Scripts.Components.GUI.PopupComponents

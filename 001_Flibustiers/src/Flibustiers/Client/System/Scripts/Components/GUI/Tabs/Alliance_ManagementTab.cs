@@ -3,7 +3,6 @@ using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.Utils;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Stores.Scripts.Core;
 using UnityEngine.Events;
 
 namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs

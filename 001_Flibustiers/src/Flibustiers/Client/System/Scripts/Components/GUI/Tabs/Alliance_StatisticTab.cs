@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
-using BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Widgets;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
-using Update;
 
 namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 {

@@ -5,7 +5,6 @@ using Binding;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
-using BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Widgets;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 

@@ -1,17 +1,14 @@
 using Binding;
-using BelneVo.Flibustiers.Client.Assets.Core.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.GD;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Analytics;
 using Flibustiers.Client.System.Scripts.IAP;
-using frame8.Logic.Misc.Visual.UI;
-using frame8.Logic.Misc.Visual.UI.MyScrollRect;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.Purchasing;

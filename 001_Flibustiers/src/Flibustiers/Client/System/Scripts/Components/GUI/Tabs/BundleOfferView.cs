@@ -10,7 +10,6 @@ using BelneVo.Flibustiers.Common.Api;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityTools.Components.Localization;
 using CostEx = Flibustiers.Client.Assets.System.Core.Extensions.CostEx;
 using ItemIdEx = Flibustiers.Client.System.Core.Extensions.ItemIdEx;
 

@@ -1,6 +1,6 @@
 namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 {
-    using Facebook.Unity;
+    using global::Facebook.Unity;
     using Flibustiers.Client.Assets.System.Core;
     using Flibustiers.Client.Assets.System.Core.GameLogic;
     using Flibustiers.Client.Assets.System.Scripts.Components.GUI;

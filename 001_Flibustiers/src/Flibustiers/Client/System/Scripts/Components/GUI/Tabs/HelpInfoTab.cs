@@ -6,6 +6,7 @@ using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
+using Binding;
 
 namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using Binding;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents;
-using Flibustiers.Client.System.Core.Game.State.DataStateItems;
-using Flibustiers.Client.System.Core.Game.State.HeroCase;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,10 +9,6 @@ using Object = UnityEngine.Object;
 using System;
 using System.Linq;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.System.Core.Game.State.Hero;
-using Flibustiers.Client.System.Core.Game.State.Missions;
-using Flibustiers.Client.System.IdKinds;
-using BelneVo.Flibustiers.Common.Rpc;
 
 namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 {

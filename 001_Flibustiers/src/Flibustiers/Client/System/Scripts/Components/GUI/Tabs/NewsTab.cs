@@ -4,9 +4,7 @@ using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Components.GUI;
-using Flibustiers.FlibustierClient.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.Extensions;
 using UnityEngine;
 
 namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Alliance
 {
     using BelneVo.Flibustiers.Common.Api;
-    using BelneVo.Flibustiers.Common.Unity.Components;
 
     using UnityEngine;
     using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;

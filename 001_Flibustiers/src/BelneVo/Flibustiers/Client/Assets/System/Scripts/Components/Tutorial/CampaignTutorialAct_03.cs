@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Building.Cells;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using BelneVo.Flibustiers.Client.System.Scripts.Popups;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.City;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;

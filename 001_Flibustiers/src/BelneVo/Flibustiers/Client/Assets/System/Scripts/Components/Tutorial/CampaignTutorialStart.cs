@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using GUI = Flibustiers.Client.System.Scripts.Components.GUI;
-using UIManager = Flibustiers.Client.Assets.System.Core.Game.UI.Manager;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 {
@@ -70,7 +68,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                     Finish();
                     // The tab-open event is sent again after Finish so the step that replaces this
                     // one can handle the already open construction tab.
-                    UIManager.NotifyOnUIAction(UIActionKind.TabOpened, obj);
+                    UI.Manager.NotifyOnUIAction(UIActionKind.TabOpened, obj);
                 }
             }
         }

@@ -4,13 +4,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using Flibustiers.Client.Assets.System.Core.Common;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.System.Scripts.Components.GUI.Commons.Items;
 using DG.Tweening.Core;
-using UIManager = Flibustiers.Client.Assets.System.Core.Game.UI.Manager;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 {
@@ -80,7 +76,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             {
                 // Checked again after the camera move, because a window may have opened while the
                 // focus ran.
-                if (UIManager.HasActiveController && action is not null && !action()) return;
+                if (UI.Manager.HasActiveController && action is not null && !action()) return;
                 arrow.Show(city.GetPlaceById(cell.Id), null, ArrowDirection.ToDown, true);
             });
         }
@@ -192,7 +188,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             // A completed step closes the info window but still runs the lookup below.
             if (IsComplete)
             {
-                UIManager.Close(tab.ParentWindow);
+                UI.Manager.Close(tab.ParentWindow);
             }
             
             utils.FindAndLockButtons(tab, TutorialAnchorKind.ButtonGoTo);

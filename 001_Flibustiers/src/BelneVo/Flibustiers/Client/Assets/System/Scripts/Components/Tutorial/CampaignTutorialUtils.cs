@@ -4,7 +4,7 @@ using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 {

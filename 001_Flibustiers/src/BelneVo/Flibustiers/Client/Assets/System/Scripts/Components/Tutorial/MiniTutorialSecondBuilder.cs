@@ -3,8 +3,7 @@ using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine.EventSystems;
 using Game = Flibustiers.Client.Assets.System.Core.Game;
-using static Flibustiers.Client.Assets.System.Core.Game.State;
-using static Flibustiers.Client.Assets.System.Core.Game.UI;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using System.Linq;
 using Flibustiers.Client.System.Core.Extensions;
 

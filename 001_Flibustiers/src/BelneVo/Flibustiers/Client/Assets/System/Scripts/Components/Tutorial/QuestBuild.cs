@@ -3,10 +3,8 @@ using DG.Tweening.Core;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Scripts.Components.City;
-using Flibustiers.Client.System.Scripts.Game.Helpers;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.System.Constants;
 using UnityTools.Threading;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial

@@ -1,13 +1,9 @@
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Components.Inventory;
 using Flibustiers.Client.Assets.System.Scripts.City;
-using Flibustiers.Client.Assets.System.Scripts.Game.Helpers;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
-using Flibustiers.Client.System.Scripts.Game.State;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.System.Constants;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using BelneVo.Flibustiers.Common.Api.Loots;
 using UnityEngine;
 using UnityEngine.UI;
 

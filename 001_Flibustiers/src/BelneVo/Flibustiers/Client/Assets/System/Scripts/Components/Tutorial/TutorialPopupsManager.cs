@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Flibustiers.Client.Assets.System.Core;
 using I2.Loc;
 using BelneVo.Flibustiers.Client.Api;
-using BelneVo.Flibustiers.Client.Api.Models;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Scripts.Views.KingdomsMap;
 using Flibustiers.Client.System.Core.Extensions;
 using JetBrains.Annotations;
 using BelneVo.Flibustiers.Common.Api;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Common.Api;

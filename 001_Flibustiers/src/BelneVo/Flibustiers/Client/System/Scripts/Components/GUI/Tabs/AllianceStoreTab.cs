@@ -7,7 +7,6 @@ using Flibustiers.Client.Assets.System.Core.GameLogic;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Components.GUI;
-using BelneVo.Flibustiers.Client.System.Scripts.Extensions;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;

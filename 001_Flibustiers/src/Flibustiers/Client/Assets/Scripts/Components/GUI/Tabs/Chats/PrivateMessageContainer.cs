@@ -1,8 +1,7 @@
 using System;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Core.Extensions;
-using BelneVo.Flibustiers.Client.Assets.System.Scripts.Chat;
 using BelneVo.Flibustiers.Common.Api;
 
 namespace Flibustiers.Client.Assets.Scripts.Components.GUI.Tabs.Chats

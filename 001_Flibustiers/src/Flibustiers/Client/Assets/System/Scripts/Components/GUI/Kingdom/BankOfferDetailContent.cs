@@ -1,10 +1,7 @@
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Hero.PotionsTab;
-using Flibustiers.StarTk.View.Container;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Flibustiers.Client.System.Core.Extensions;
 using Binding;
-using Flibustiers.Client.System.Core.Transitions;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 {

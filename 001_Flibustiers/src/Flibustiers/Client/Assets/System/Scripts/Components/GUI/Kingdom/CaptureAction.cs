@@ -1,10 +1,5 @@
 using Map.Managers;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
-using Flibustiers.Client.Assets.System.Core.Game.UI.Popups;
-using Flibustiers.Client.Assets.System.Core.Windows.ChooseArmyWindow;
-using Flibustiers.StarTk.View.Container;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

@@ -1,16 +1,9 @@
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Metadata;
-using Flibustiers.StarTk.View.Container;
+using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.ContentTypes;
 using UnityEngine;
 using Flibustiers.Client.System.Core.Extensions;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game.UI.Windows;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
-using Flibustiers.Client.Assets.System.Core.Game.UI.Popups;
-using Flibustiers.Client.Assets.System.Core.Rights;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 

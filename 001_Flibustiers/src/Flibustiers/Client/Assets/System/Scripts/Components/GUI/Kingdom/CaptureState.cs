@@ -1,17 +1,13 @@
 using Map.Managers;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.MessagesHandlers;
-using Flibustiers.StarTk.View.Container;
+using Flibustiers.Client.Assets.System.Core;
 using I2.Loc;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.ContentTypes;
 using UnityEngine.UI;
 using UnityEngine;
 
 
-using Flibustiers.Client.System.Core.Utils;
 using Binding;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom

@@ -1,19 +1,11 @@
-using Abordage;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.Screens;
-using static Flibustiers.Client.Assets.System.Core.Game.State;
-using Flibustiers.Client.Assets.System.Models.Game.Content;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs.PersonalReportComponents;
-using Lifetimes;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Map;
 using Map.Objects;
 using BelneVo.Flibustiers.Client.Api;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Shared;
 using UnityEngine;
-using Utilities;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 {

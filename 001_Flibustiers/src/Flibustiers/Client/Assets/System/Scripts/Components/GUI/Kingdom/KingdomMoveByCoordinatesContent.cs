@@ -1,6 +1,4 @@
 using Flibustiers.Client.Assets.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,4 @@
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Watchtower;
+using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Common.Api;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom

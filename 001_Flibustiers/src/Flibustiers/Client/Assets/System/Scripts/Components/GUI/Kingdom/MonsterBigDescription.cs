@@ -1,13 +1,9 @@
 using System.Linq;
 using Binding;
-using Flibustiers.Client.Api.Lifetimes;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
-using Flibustiers.Client.Generated.Proto;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Core.Extensions;
-using frame8.Logic.Misc.Other.Extensions;
 using Map.Objects;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;

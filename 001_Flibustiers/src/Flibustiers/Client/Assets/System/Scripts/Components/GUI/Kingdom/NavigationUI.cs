@@ -1,10 +1,7 @@
 using Binding;
-using Flibustiers.Client.Assets.Scripts.Components.State;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Settings;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Watchtower;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using System;

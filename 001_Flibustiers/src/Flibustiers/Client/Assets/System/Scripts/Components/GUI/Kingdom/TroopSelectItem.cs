@@ -3,13 +3,10 @@ using UnityEngine.UI;
 using BelneVo.Flibustiers.Client;
 using BelneVo.Flibustiers.Common.Api;
 using System;
-using Flibustiers.System.Core.Extensions;
 using Flibustiers.Client.Assets.Scripts.Enums;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Watchtower;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 {

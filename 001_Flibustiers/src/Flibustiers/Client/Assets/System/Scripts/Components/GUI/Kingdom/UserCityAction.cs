@@ -1,14 +1,11 @@
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.Resource;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
 using Map.Objects;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using System.Linq;
 using BelneVo.Flibustiers.Common.Utils;
-using Flibustiers.Client.Assets.System.Core.Game.Const;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 {

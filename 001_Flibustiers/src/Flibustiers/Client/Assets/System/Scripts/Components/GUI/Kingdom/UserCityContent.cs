@@ -1,5 +1,5 @@
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Common.Api;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom

@@ -1,12 +1,9 @@
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents
 {
-	using Core.Extensions;
 	using Flibustiers.Client.System.Core.Extensions;
-	using BelneVo.Flibustiers.Client.System.Scripts.Extensions;
 	using BelneVo.Flibustiers.Common.Api;
 	using global::System;
 	using global::System.Linq;
-	using Core.Game;
 	using UnityEngine;
 
 	/// <summary>

@@ -1,8 +1,6 @@
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents
 {
 	using global::System;
-	using Core.Game;
-	using Core.Mono;
 	using I2.Loc;
 	using BelneVo.Flibustiers.Common.Api;
 	using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;

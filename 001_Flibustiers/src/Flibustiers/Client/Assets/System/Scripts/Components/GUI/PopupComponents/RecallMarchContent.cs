@@ -1,7 +1,6 @@
 using System;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Scripts.Analytics;
 using Flibustiers.Client.System.Scripts.Components;
 using BelneVo.Flibustiers.Common.Api;

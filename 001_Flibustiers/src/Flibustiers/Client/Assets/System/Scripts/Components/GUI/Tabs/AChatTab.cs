@@ -1,10 +1,8 @@
 using System;
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
-using BelneVo.Flibustiers.Client.Assets.System.Scripts.Chat;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using NTools;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

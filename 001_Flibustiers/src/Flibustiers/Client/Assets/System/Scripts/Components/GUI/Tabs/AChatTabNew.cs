@@ -1,18 +1,14 @@
 using System;
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
-using BelneVo.Flibustiers.Client.Assets.System.Scripts.Chat;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
-using NTools;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityTools.Threading;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Client.Api.Data;
-using BelneVo.Flibustiers.Common.DataType;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {

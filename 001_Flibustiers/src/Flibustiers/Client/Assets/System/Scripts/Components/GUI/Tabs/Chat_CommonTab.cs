@@ -1,6 +1,5 @@
 using System;
 using Binding;
-using Flibustiers.Client.Api.Client.Connector;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using I2.Loc;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;

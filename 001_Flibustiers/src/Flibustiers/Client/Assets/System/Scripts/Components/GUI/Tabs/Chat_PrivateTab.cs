@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Binding;
-using Flibustiers.Client.Api.Client.Connector;
 using Flibustiers.Client.Assets.Scripts.Components.GUI.Tabs.Chats;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using I2.Loc;

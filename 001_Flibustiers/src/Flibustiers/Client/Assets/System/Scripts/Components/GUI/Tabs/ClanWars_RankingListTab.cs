@@ -6,8 +6,7 @@ using UnityEngine;
 using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {

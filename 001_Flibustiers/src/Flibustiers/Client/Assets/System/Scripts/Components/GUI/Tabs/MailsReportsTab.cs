@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 

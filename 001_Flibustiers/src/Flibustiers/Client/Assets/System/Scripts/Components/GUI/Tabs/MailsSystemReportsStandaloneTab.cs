@@ -3,7 +3,6 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
     using global::System;
     using global::System.Collections.Generic;
     using global::System.Linq;
-    using Flibustiers.Client.Assets.System.Core.Game.State;
     using BelneVo.Flibustiers.Common.Api;
     using UnityEngine;
     using UnityEngine.UI;

@@ -6,7 +6,6 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
     using Binding;
 
-    using Flibustiers.Client.Assets.System.Core.Game.State;
 
     using BelneVo.Flibustiers.Common.Api;
 

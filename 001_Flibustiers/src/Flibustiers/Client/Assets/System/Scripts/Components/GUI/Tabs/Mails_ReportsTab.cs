@@ -1,4 +1,3 @@
-using Flibustiers.Client.Assets.System.Core.Game.State;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {

@@ -1,5 +1,4 @@
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using I2.Loc;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using static Flibustiers.Client.Assets.System.Core.Game.State;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs.PersonalReportComponents;
 using Flibustiers.Client.System;
 using Flibustiers.Client.System.Core.Extensions;

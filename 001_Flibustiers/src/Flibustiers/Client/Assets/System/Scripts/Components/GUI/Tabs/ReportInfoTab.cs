@@ -1,19 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Components.GUI;
-using Assets.Scripts.Components.GUI.Elements;
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
-using Flibustiers.Client.Assets.System.Scripts.Common;
-using Flibustiers.Client.Assets.System.Scripts.Components.Windows;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.Unity;
 using UnityEngine;
 using ReportWrapperEx = Flibustiers.Client.System.Core.Extensions.ReportWrapperEx;
 

@@ -13,7 +13,6 @@ using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.ResourceSystem;
 using Cost = BelneVo.Flibustiers.Common.ResourceSystem.StaticCost;
 using UnityEngine.UI;
-using Flibustiers.Client.System.Core.Analytics;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {

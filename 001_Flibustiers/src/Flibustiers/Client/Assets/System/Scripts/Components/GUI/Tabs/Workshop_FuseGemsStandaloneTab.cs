@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Scripts.Components.Audio;
+using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 

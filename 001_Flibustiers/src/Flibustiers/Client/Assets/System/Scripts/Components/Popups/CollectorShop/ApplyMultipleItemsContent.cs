@@ -11,38 +11,16 @@ using System;
 using System.Linq;
 using DG.Tweening;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.Camera;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
-using Flibustiers.Client.Assets.System.Core.Game.UI.Bars;
-using Flibustiers.Client.Assets.System.Core.Tools;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Configs.Templates;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
-using Flibustiers.Client.System.Scripts.City.Buildings.Components;
-using Flibustiers.Client.System.Scripts.City.Buildings.Helpers;
-using Flibustiers.Client.System.Scripts.Components.Characters.Hero;
 using Flibustiers.Client.System.Scripts.Components.GUI;
-using Flibustiers.Client.System.Scripts.Core;
-using Flibustiers.Client.System.Scripts.Core.Actions;
-using Flibustiers.Client.System.Scripts.Core.Actions.Inventory;
-using Flibustiers.Client.System.Scripts.Model;
-using Flibustiers.Client.System.Scripts.Model.Events;
-using Flibustiers.Client.System.Scripts.Model.Events.Bags;
-using Flibustiers.Client.System.Scripts.Model.Events.Server;
-using Flibustiers.Client.System.Scripts.Model.Events.Shop;
-using Flibustiers.Client.System.Scripts.Model.Streams;
-using Flibustiers.Client.System.Scripts.Model.Streams.Bags;
-using Flibustiers.Client.System.Scripts.Model.Streams.Shop;
-using Flibustiers.Client.System.Scripts.Rpc;
 using BelneVo.Flibustiers.Common.Api;
-using BelneVo.Flibustiers.Common.ApiManager;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
-using static Flibustiers.Client.Assets.System.Core.Game.UI.Manager;
 
 
 using static Flibustiers.Client.System.Scripts.Model.Streams.Bags.ResourcesViewStream;
@@ -50,12 +28,6 @@ using static Flibustiers.Client.System.Scripts.Model.Streams.Bags.BoostersViewSt
 using static Flibustiers.Client.System.Scripts.Model.Streams.Bags.TimersViewStream;
 using static Flibustiers.Client.System.Scripts.Model.Streams.Bags.HeroesViewStream;
 using Flibustiers.Client.Assets.System.Core.Timers;
-using Flibustiers.Client.System.Scripts.Core.Locations;
-using Flibustiers.Client.System.Scripts.City.WorldMap.Components;
-using Flibustiers.Client.System.Scripts.Model.Events.Resources;
-using Flibustiers.Client.System.Scripts.City.Buildings.Stuff;
-using Flibustiers.Client.System.Scripts.City.Buildings.Interfaces;
-using Flibustiers.Client.System.Scripts.City.Buildings.Components.Animations;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorShop
 {

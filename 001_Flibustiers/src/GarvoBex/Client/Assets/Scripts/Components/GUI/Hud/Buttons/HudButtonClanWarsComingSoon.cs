@@ -1,7 +1,6 @@
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI.OkContent;
 using I2.Loc;
 using UnityEngine;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Flibustiers.Client.Api;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
@@ -13,6 +11,7 @@ using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Shared;
 using UnityEngine.UI;
 using Graphic = UnityEngine.UI.Graphic;
+using Binding;
 
 namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 {

@@ -1,23 +1,16 @@
 using System.Linq;
-using Assets.Scripts.Game.State;
-using Flibustiers.Client.Api;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.Event;
-using Flibustiers.Client.Assets.System.Core.Game.State;
-using Flibustiers.Client.Assets.System.Core.Modules;
-using Flibustiers.Client.Assets.System.Core.Popup.Common;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.System.Core.Resolver;
 using Flibustiers.Client.System.Scripts;
 using UnityEngine;
 using BelneVo.Flibustiers.Common;
 using BelneVo.Flibustiers.Common.Api;
-using Flibustiers.Client.Assets.System.Scripts.Game.Map;
 using UnityEngine.UI;
 using BelneVo.Flibustiers.Common.Utils;
+using Binding;
 
 namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 {

@@ -2,13 +2,12 @@ using System;
 using System.Collections;
 using DG.Tweening;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
-using Flibustiers.Client.Assets.System.Core.Popup.Common;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
 using UnityEngine;
 using Random = System.Random;
+using Binding;
 
 namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 {

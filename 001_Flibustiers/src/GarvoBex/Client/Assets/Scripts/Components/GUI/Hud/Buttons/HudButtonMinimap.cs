@@ -1,10 +1,7 @@
 using System;
-using Flibustiers.Client.Api;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Components.Hud.Rules;
-using Flibustiers.Client.Assets.Components.GUI.Tabs;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -1,18 +1,17 @@
 using System.Linq;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
-using Flibustiers.Client.Assets.System.Core.Popup.Interface;
-using Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using BelneVo.Shared;
 using Graphic = UnityEngine.UI.Graphic;
 using I2.Loc;
+using Binding;
 
 namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 {

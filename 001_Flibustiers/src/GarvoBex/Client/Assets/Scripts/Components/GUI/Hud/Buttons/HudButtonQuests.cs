@@ -1,7 +1,6 @@
 using System;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
@@ -11,6 +10,7 @@ using BelneVo.Flibustiers.Common;
 using Flibustiers.Client.System.Scripts;
 using System.Linq;
 using BelneVo.Flibustiers.Common.Utils;
+using Binding;
 
 namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 {

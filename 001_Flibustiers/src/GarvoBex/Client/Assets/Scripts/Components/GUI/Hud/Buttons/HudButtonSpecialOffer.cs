@@ -1,20 +1,15 @@
 using System;
 using System.Linq;
-using Flibustiers.Client.Api;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 using BelneVo.Flibustiers.Common.Api;
 using I2.Loc;
-using Flibustiers.Client.System.Core.Resolver;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Core.Game.State;
-using Flibustiers.Client.Assets.System.Core.Resolver;
-using Flibustiers.Client.Assets.System.Core.Popup.Common;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game.Event;
 using Flibustiers.Client.System.Scripts;
+using Binding;
 
 namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 {

@@ -1,6 +1,4 @@
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Modules;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using UnityEngine;
 
 namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons

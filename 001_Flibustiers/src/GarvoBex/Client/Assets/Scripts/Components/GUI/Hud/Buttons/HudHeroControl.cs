@@ -1,11 +1,10 @@
 using System.Linq;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.UI;
-using Flibustiers.Client.Assets.System.Core.Game.UI.Bindable;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Binding;
 
 namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 {

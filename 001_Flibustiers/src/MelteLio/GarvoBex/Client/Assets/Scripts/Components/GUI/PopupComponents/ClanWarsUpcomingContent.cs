@@ -3,22 +3,14 @@ using System;
 using BelneVo.Flibustiers.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
-using Flibustiers.Client.System.Core.UiReactive.Bindings;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.System.Core.Misc;
-using frame8.Logic.Misc.Other.Extensions;
-using Flibustiers.Client.Assets.System.Core.Api;
 using I2.Loc;
-using Flibustiers.Client.Assets.System.Core.Appcode;
-using Flibustiers.Client.Assets.System.Misc.Store;
-using MelteLio.UnityStandardPrototypes.Scripts.Scene.Misc;
 using DG.Tweening;
-using Flibustiers.Client.System.Core.Effects;
 using Flibustiers.Client.System.Core.Extensions;
+using Binding;
 
 namespace MelteLio.GarvoBex.Client.Assets.Scripts.Components.GUI.PopupComponents
 {

@@ -1,4 +1,4 @@
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom

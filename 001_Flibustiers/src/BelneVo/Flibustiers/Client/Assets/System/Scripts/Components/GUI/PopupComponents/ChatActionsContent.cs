@@ -1,12 +1,10 @@
-using Flibustiers.Client.Assets.System.Core.Api;
-using Flibustiers.Client.Assets.System.Core.Appcode;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.System.Core.GuiUtils;
 using BelneVo.Flibustiers.Common.Api;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using Binding;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents
 {

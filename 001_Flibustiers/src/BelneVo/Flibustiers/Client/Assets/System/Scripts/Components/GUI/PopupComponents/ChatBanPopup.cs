@@ -1,5 +1,4 @@
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;

@@ -1,7 +1,8 @@
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;
+using Binding;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents
 {

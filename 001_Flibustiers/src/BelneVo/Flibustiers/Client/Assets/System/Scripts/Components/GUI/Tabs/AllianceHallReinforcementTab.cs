@@ -1,15 +1,13 @@
 using Binding;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game.State;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 using Flibustiers.Client.System.Scripts;
-using UI;
 using System.Collections.Generic;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
-using GameUI = Flibustiers.Client.Assets.System.Core.Game.UI;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {
@@ -105,7 +103,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         public void SendReinforcement()
         {
-            GameUI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy).OpenReinforcementAllianceHall(_info.Info.Location, _info.HallId);
+            UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy).OpenReinforcementAllianceHall(_info.Info.Location, _info.HallId);
         }
     }
 }

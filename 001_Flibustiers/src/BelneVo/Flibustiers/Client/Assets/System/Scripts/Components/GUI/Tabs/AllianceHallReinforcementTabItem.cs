@@ -1,10 +1,9 @@
 using Binding;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Common.Api;
-using UI;
 using Flibustiers.Client.System.Core.Extensions;
 using UnityEngine;
 using I2.Loc;

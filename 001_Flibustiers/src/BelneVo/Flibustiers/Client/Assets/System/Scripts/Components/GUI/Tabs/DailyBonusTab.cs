@@ -1,5 +1,4 @@
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Localization;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Core.Managers;
@@ -10,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Flibustiers.Client.Assets.System.Core.Audio;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {

@@ -2,7 +2,6 @@ using Binding;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
-using Flibustiers.Client.Assets.System.Scripts.Extensions;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Extensions;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Extensions;

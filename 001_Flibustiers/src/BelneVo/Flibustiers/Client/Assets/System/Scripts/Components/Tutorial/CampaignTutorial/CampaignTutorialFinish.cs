@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Flibustiers.Client.Assets.System.Core.Game.State;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;

@@ -5,11 +5,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Bars = Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.Bars;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using I2.Loc;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
-using Flibustiers.Client.Assets.System.Core.SoundSystem;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 

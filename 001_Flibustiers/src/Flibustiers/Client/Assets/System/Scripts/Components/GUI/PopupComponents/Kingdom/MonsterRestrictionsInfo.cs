@@ -1,5 +1,5 @@
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 using Flibustiers.Client.System.Core.Extensions;

@@ -1,20 +1,15 @@
 using System.Collections.Generic;
-using Flibustiers.Client.Api;
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core.Game;
-using Flibustiers.Client.Assets.System.Core.Game.State;
-using Flibustiers.Client.Assets.System.Core.Modules;
-using Flibustiers.Client.Assets.System.Core.Popup.Common;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
-using Flibustiers.Client.System.Scripts.Components.Controls;
 using UnityEngine;
 using BelneVo.Flibustiers.Common.Api;
 using I2.Loc;
-using Flibustiers.Client.System.Scripts.Game.Map;
 using BelneVo.Flibustiers.Common.Utils;
 using Vector3 = UnityEngine.Vector3;
+using Binding;
 
 namespace MelteLio.GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 {

@@ -1,5 +1,5 @@
 using Binding;
-using Flibustiers.Client.Assets.System.Core.Game;
+using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 using Map.Objects;

@@ -3,8 +3,6 @@ using System.Linq;
 using Binding;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using Flibustiers.Client.Assets.System.Core.Game.Resource;
-using Flibustiers.Client.Assets.System.Core.Resources;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 using Flibustiers.Client.System.Core.Extensions;
 using Map.Objects;

@@ -1,0 +1,13 @@
+namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
+{
+    /// <summary>
+    /// Which way the tutorial arrow points at its target.
+    /// </summary>
+    public enum ArrowDirection
+    {
+        ToDown,
+        ToUp,
+        ToLeft,
+        ToRight
+    }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+namespace Utils
+{
+    /// <summary>
+    /// A world position in double precision, so map coordinates far from the origin keep their
+    /// accuracy until they are turned into an engine vector.
+    /// </summary>
+    public struct DVector3
+    {
+        public double x;
+        public double y;
+        public double z;
+
+        public DVector3(double x, double y, double z)
+        {
+            this.x = x;
+            this.y = y;
+            this.z = z;
+        }
+
+        public static DVector3 operator +(DVector3 a, DVector3 b)
+        {
+            return new DVector3(a.x + b.x, a.y + b.y, a.z + b.z);
+        }
+
+        public static DVector3 operator -(DVector3 a, DVector3 b)
+        {
+            return new DVector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        }
+
+        public static implicit operator DVector3(Vector3 value)
+        {
+            return new DVector3(value.x, value.y, value.z);
+        }
+
+        public Vector3 ToVector3()
+        {
+            return new Vector3((float)x, (float)y, (float)z);
+        }
+    }
+}

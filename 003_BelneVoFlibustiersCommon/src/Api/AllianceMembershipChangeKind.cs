@@ -1,0 +1,10 @@
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public enum AllianceMembershipChangeKind
+    {
+        UserJoined = 0,
+    }
+}

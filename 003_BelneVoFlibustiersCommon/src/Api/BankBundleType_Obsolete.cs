@@ -1,0 +1,10 @@
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public enum BankBundleType_Obsolete
+    {
+        None = 0,
+    }
+}

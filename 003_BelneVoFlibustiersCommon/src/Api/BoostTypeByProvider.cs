@@ -1,0 +1,11 @@
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public enum BoostTypeByProvider
+    {
+        UsualBoost = 0,
+        HeroAddon = 1,
+    }
+}

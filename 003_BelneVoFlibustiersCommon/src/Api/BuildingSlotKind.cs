@@ -1,0 +1,12 @@
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public enum BuildingSlotKind
+    {
+        InsideCitadel = 0,
+        NoSlotForYou = 1,
+        OusideCitadel = 2,
+    }
+}

@@ -1,0 +1,38 @@
+/*
+ * The progress of one act of a campaign chapter.
+ */
+using System.Collections.Generic;
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public class CampaignActState : IExtensible
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public int ChapterId { get; set; }
+
+        [ProtoMember(2, IsRequired = true)]
+        public CampaignActId ActId { get; set; }
+
+        [ProtoMember(3, IsRequired = true)]
+        public CampaignItemStatus Status { get; set; }
+
+        [ProtoMember(4)]
+        public ulong CurrentPoints { get; set; }
+
+        [ProtoMember(5)]
+        public ulong Goal { get; set; }
+
+        [ProtoMember(6)]
+        public List<CampaignQuestState> ActiveQuests { get; set; } = new List<CampaignQuestState>();
+
+        [ProtoMember(7)]
+        public LootBag LootBag { get; set; }
+
+        private IExtension __pbn__extensionData;
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+            => Extensible.GetExtensionObject(ref __pbn__extensionData, createIfMissing);
+    }
+}

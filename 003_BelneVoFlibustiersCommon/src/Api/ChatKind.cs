@@ -1,0 +1,13 @@
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public enum ChatKind
+    {
+        KingdomChat = 1,
+        AllianceChat = 2,
+        Global = 3,
+        Alliance = 4,
+    }
+}

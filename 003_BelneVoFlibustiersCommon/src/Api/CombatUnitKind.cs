@@ -1,0 +1,42 @@
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public enum CombatUnitKind
+    {
+        UnknownType = 0,
+        Archer = 1,
+        Archers = 2,
+        ArmyResource = 3,
+        Beast = 4,
+        Beasts = 5,
+        Cavalery = 6,
+        Cavalry = 7,
+        ChampionExperienced = 8,
+        ChampionLegionary = 9,
+        ChampionMilitia = 10,
+        ChampionNoble = 11,
+        ChampionVeteran = 12,
+        CombatUnitKindHero = 13,
+        Corsair = 14,
+        Fighter = 15,
+        Gunman = 16,
+        Harvester = 17,
+        HeavyCavalry = 18,
+        Hero = 19,
+        Horseman = 20,
+        Infantry = 21,
+        LongRange = 22,
+        MilitaryInfantry1 = 23,
+        Pawn = 24,
+        Siege = 25,
+        Spies = 26,
+        Spy = 27,
+        Undefined = 28,
+        Unknown = 29,
+        War_Beast = 30,
+        Watchtower = 31,
+        Worker = 32,
+    }
+}

@@ -1,0 +1,11 @@
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public enum CustomItemKind
+    {
+        Nothing = 0,
+        FortressNotification = 1,
+    }
+}

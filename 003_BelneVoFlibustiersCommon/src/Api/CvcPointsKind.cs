@@ -1,0 +1,11 @@
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public enum CvcPointsKind
+    {
+        None = 0,
+        SYSTEM_UNKNOWN = 1,
+    }
+}

@@ -1,0 +1,18 @@
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public enum DailyQuestState
+    {
+        QuestAvailableState = 0,
+        Active = 1,
+        ClaimReward = 2,
+        Completed = 3,
+        Enough = 4,
+        Expired = 5,
+        InProgress = 6,
+        Rewarded = 7,
+        None = 8,
+    }
+}

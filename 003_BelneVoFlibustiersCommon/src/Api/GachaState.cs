@@ -1,0 +1,12 @@
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public enum GachaState
+    {
+        CanClaim = 0,
+        CanBuyForFree = 1,
+        CanBuyForGold = 2,
+    }
+}

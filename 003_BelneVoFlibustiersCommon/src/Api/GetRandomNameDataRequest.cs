@@ -1,0 +1,19 @@
+/*
+ * Asks for a generated name for the player, city or hero.
+ */
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public class GetRandomNameDataRequest : IExtensible
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public ApplyNameChangesTo ApplyChangesTo { get; set; }
+
+        private IExtension __pbn__extensionData;
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+            => Extensible.GetExtensionObject(ref __pbn__extensionData, createIfMissing);
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * Sends a private message.
+ */
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public class PrivateMailRequest : IExtensible
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public UserId ToUserId { get; set; }
+
+        [ProtoMember(2, IsRequired = true)]
+        public string Text { get; set; }
+
+        private IExtension __pbn__extensionData;
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+            => Extensible.GetExtensionObject(ref __pbn__extensionData, createIfMissing);
+    }
+}

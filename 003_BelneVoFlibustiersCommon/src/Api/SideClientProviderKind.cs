@@ -1,0 +1,11 @@
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public enum SideClientProviderKind
+    {
+        MRGames = 1,
+        MRGC = 2,
+    }
+}

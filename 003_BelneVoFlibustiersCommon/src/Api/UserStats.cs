@@ -1,0 +1,28 @@
+/*
+ * Another user's profile: info, hero level, time online and statistics.
+ */
+using ProtoBuf;
+
+namespace BelneVo.Flibustiers.Common.Api
+{
+    [ProtoContract]
+    public class UserStats : IExtensible
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public UserInfoCropped UserInfo { get; set; }
+
+        [ProtoMember(2, IsRequired = true)]
+        public int HeroLevel { get; set; }
+
+        [ProtoMember(3, IsRequired = true)]
+        public ulong SecondsOnline { get; set; }
+
+        [ProtoMember(4)]
+        public UserProfileStatistics Statistic { get; set; }
+
+        private IExtension __pbn__extensionData;
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+            => Extensible.GetExtensionObject(ref __pbn__extensionData, createIfMissing);
+    }
+}

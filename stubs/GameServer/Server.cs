@@ -1,0 +1,251 @@
+// Stand-in for the game server. It answers each call by its name in IActionService: the start-path
+// calls from the two data files, purchase validation always unpaid, every other call with an empty
+// response of its type. It logs every call with its request's fields and can push notifications
+// by the names INotifyServiceListener knows.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using BelneVo.Flibustiers.Common;
+using BelneVo.Flibustiers.Common.Api;
+using ProtoBuf;
+
+namespace GameServer
+{
+    public class Server
+    {
+        public const string Host = "127.0.0.1";
+
+        private readonly object _lock = new object();
+        private readonly List<Connection> _connections = new List<Connection>();
+        private readonly List<ServerCall> _calls = new List<ServerCall>();
+        private readonly Dictionary<string, Func<object, object>> _handlers;
+        private readonly GameDataFile _gameData;
+        private readonly UserFile _user;
+        private readonly byte[] _gdBytes;
+        private TcpListener _listener;
+
+        /// <summary>
+        /// dataFolder holds gamedata.json and user.json; by default the data folder beside the
+        /// program.
+        /// </summary>
+        public Server(string dataFolder = null)
+        {
+            dataFolder = dataFolder ?? Path.Combine(AppContext.BaseDirectory, "data");
+            _gameData = DataFiles.Load<GameDataFile>(Path.Combine(dataFolder, "gamedata.json"));
+            _user = DataFiles.Load<UserFile>(Path.Combine(dataFolder, "user.json"));
+            _gameData.ServerVersion = _gameData.ServerVersion ?? new ServerVersion();
+            _gameData.ServerVersion.GDVersion = _gameData.Header.GDVersion;
+            _gameData.ServerVersion.ApiVersion = _gameData.Header.ApiVersion;
+            _gdBytes = PackGameData(_gameData.Header, _gameData.Bundle);
+            Log = Console.WriteLine;
+
+            _handlers = new Dictionary<string, Func<object, object>>
+            {
+                { "Register", request => Register() },
+                { "Login", request => Login((LoginRequest)request) },
+                { "ApproveLicenseAgreement", request => ApproveLicenseAgreement((ApproveLicenseAgreementRequest)request) },
+                { "GetCurrentGD", request => new GDBytes { Bytes = _gdBytes } },
+                { "GetFullState", request => GetFullState() },
+                { "ValidateCapturedProduct", request => new BoolAck(false) },
+            };
+        }
+
+        /// <summary>Where each log line goes; the console by default.</summary>
+        public Action<string> Log { get; set; }
+
+        public int Port { get; private set; }
+
+        public UserFile User
+        {
+            get { return _user; }
+        }
+
+        /// <summary>Every call received so far, in order.</summary>
+        public List<ServerCall> Calls
+        {
+            get
+            {
+                lock (_lock)
+                {
+                    return new List<ServerCall>(_calls);
+                }
+            }
+        }
+
+        /// <summary>Listens on 127.0.0.1; port 0 takes a free one (see Port).</summary>
+        public void Start(int port)
+        {
+            _listener = new TcpListener(IPAddress.Parse(Host), port);
+            _listener.Start();
+            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
+            Log(string.Format("GameServer listening on {0}:{1}", Host, Port));
+            new Thread(AcceptLoop) { IsBackground = true, Name = "GameServer.Accept" }.Start();
+        }
+
+        public void Stop()
+        {
+            _listener.Stop();
+            lock (_lock)
+            {
+                foreach (var connection in _connections)
+                {
+                    connection.Close();
+                }
+                _connections.Clear();
+            }
+        }
+
+        /// <summary>
+        /// Sends the notification to every connected client. The name must be one the client's
+        /// notification processor knows, with its message type.
+        /// </summary>
+        public void Notify(string name, object message)
+        {
+            List<Connection> connections;
+            lock (_lock)
+            {
+                connections = new List<Connection>(_connections);
+            }
+            Log(string.Format("notify {0} {1}", name, DataFiles.Describe(message)));
+            foreach (var connection in connections)
+            {
+                connection.Send(RpcMessageType.Notification, name, 0, message);
+            }
+        }
+
+        /// <summary>The message type of a notification name, or null for a name it doesn't know.</summary>
+        public static Type NotificationType(string name)
+        {
+            var subscribe = typeof(INotifyServiceListener).GetMethod("Subscribe" + name);
+            return subscribe == null ? null : subscribe.GetParameters()[1].ParameterType.GetGenericArguments()[0];
+        }
+
+        private void AcceptLoop()
+        {
+            while (true)
+            {
+                TcpClient client;
+                try
+                {
+                    client = _listener.AcceptTcpClient();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                var connection = new Connection(client);
+                lock (_lock)
+                {
+                    _connections.Add(connection);
+                }
+                new Thread(() => Serve(connection)) { IsBackground = true, Name = "GameServer.Connection" }.Start();
+            }
+        }
+
+        private void Serve(Connection connection)
+        {
+            try
+            {
+                RpcFrame frame;
+                while ((frame = connection.Read()) != null)
+                {
+                    Answer(connection, frame);
+                }
+            }
+            catch (Exception ex)
+            {
+                Log("connection ended: " + ex.Message);
+            }
+            finally
+            {
+                lock (_lock)
+                {
+                    _connections.Remove(connection);
+                }
+                connection.Close();
+            }
+        }
+
+        private void Answer(Connection connection, RpcFrame frame)
+        {
+            var method = typeof(IActionService).GetMethod(frame.MethodName ?? string.Empty);
+            if (method == null)
+            {
+                Log(string.Format("call {0} {1}: no such method, no answer", frame.CallId, frame.MethodName));
+                return;
+            }
+            var request = OurSerializer.Deserialize(method.GetParameters()[0].ParameterType, new MemoryStream(frame.Data ?? new byte[0]));
+            var call = new ServerCall(frame.CallId, frame.MethodName, request);
+            lock (_lock)
+            {
+                _calls.Add(call);
+            }
+            Log(string.Format("call {0} {1}", frame.CallId, call));
+
+            object response;
+            Func<object, object> handler;
+            lock (_lock)
+            {
+                response = _handlers.TryGetValue(frame.MethodName, out handler)
+                    ? handler(request)
+                    : Activator.CreateInstance(method.ReturnType);
+            }
+            connection.Send(RpcMessageType.Response, frame.MethodName, frame.CallId, response);
+        }
+
+        private RegistrationResponse Register()
+        {
+            return new RegistrationResponse
+            {
+                Token = new TokenData { Host = Host, Port = Port.ToString(), Token = _user.Token },
+                RegistrationResult = BoolAck.True,
+            };
+        }
+
+        private LoginResponse Login(LoginRequest request)
+        {
+            var known = request.Token == _user.Token;
+            return new LoginResponse
+            {
+                LoginResult = known ? BoolAck.True : BoolAck.False(ErrorMessageId.InvalidLoginToken),
+                LicenseAgreementVersion = _user.LicenseAgreement,
+                ServerVersion = _gameData.ServerVersion,
+                MyUserId = known ? _user.State.UserInfo.UserId : null,
+            };
+        }
+
+        private BoolAck ApproveLicenseAgreement(ApproveLicenseAgreementRequest request)
+        {
+            _user.LicenseAgreement.LastApprovedByUser = request.Version;
+            return BoolAck.True;
+        }
+
+        private UserFullState GetFullState()
+        {
+            _user.State.ServerTime = DateTime.UtcNow.Ticks;
+            return _user.State;
+        }
+
+        /// <summary>
+        /// The game data as the client reads it: gzip of the header and the bundle, each with a
+        /// Fixed32 length prefix.
+        /// </summary>
+        private static byte[] PackGameData(GDBundleHeader header, GDBundle bundle)
+        {
+            using (var result = new MemoryStream())
+            {
+                using (var gzip = new GZipStream(result, CompressionMode.Compress))
+                {
+                    OurSerializer.SerializeWithLengthPrefix(gzip, header, PrefixStyle.Fixed32);
+                    OurSerializer.SerializeWithLengthPrefix(gzip, bundle, PrefixStyle.Fixed32);
+                }
+                return result.ToArray();
+            }
+        }
+    }
+}

@@ -1,0 +1,181 @@
+// Stand-in for the Unity player: what the scene Scene_Hud_Mobile held. The HUD controller with the
+// mobile HUD, its top panels (city, kingdom) and bottom panel, the HUD controls each on an object
+// with a Button whose click calls the control's handler, and the resource bar with one item per
+// resource. Classes are named, so a control that is not in the build is left out.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class HudScene
+    {
+        const string Hud = "BelneVo.Flibustiers.Client.Assets.System.Scripts.Core.Hud.";
+        const string Buttons = "GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons.";
+        const string Bottom = "GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.BottomButtons.";
+        const string Controls = "GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Controls.";
+
+        /// <summary>The top city panel's controls and the handler each one's button calls.</summary>
+        static readonly (string type, string click)[] TopCity =
+        {
+            ("HudHeroControl", "OnpenHeroInfo"),
+            ("HudButtonQuests", "OpenQuests"),
+            ("HudButtonEvents", "OpenEvents"),
+            ("HudButtonDailyBonus", "OpenDailyBonus"),
+            ("HudButtonBank", "OpenBank"),
+            ("HudButtonSpecialOffer", "OpenOffer"),
+            ("HudButtonVip", "OpenVip"),
+            ("HudButtonBoostersShop", "OpenBoostersShop"),
+            ("HudButtonNews", "OpenNews"),
+            ("HudButtonTaskQueue", "OpenTaskQueue"),
+            ("HudButtonMaintenanceChest", "OpenMaintenanceChest"),
+            ("HudButtonAllianceHalls", "OpenAllianceHalls"),
+            ("HudButtonAllianceHelp", "OpenAllianceHelp"),
+            ("HudButtonIncomingAttack", "OpenIncomingAttacks"),
+            ("HudButtonFreeShield", "OpenFreeShield"),
+            ("HudButtonClanWars", "OpenClanWars"),
+            ("HudButtonSurvey", "OpenSurvey"),
+            ("HudButtonReferral", "OpenReferral"),
+            ("HudButtonTakeScreenshot", "OpenTaskQueue"),
+        };
+
+        static readonly (string type, string click)[] TopKingdom =
+        {
+            ("HudButtonMinimap", "OpenMinimap"),
+        };
+
+        static readonly (string type, string click)[] BottomBar =
+        {
+            ("HudBottomMain", "OnButtonClick"),
+            ("HudBottomMenu", "OpenMenu"),
+            ("HudBottomTroops", "OpenTroops"),
+            ("HudBottomMail", "OpenMail"),
+            ("HudBottomItems", "OpenItems"),
+            ("HudBottomAlliance", "OpenAlliance"),
+        };
+
+        /// <summary>The resources the bar shows, in its order.</summary>
+        static readonly string[] Resources = { "Food", "Wood", "Stone", "Iron", "Silver", "Gold" };
+
+        public static void Build()
+        {
+            var root = Host.Root("HudController", false, "HudController");
+
+            var hud = Host.Child(root, "Hud", Hud + "HudMobile");
+            Replace(root, "HudController", "_hud", Host.Part(hud));
+
+            var topCity = Panel(hud, "TopCityHud", true);
+            var topKingdom = Panel(hud, "TopKingdomHud", false);
+            var bottom = Panel(hud, "BottomHud", true);
+            bottom.AddComponent<Canvas>();
+            Replace(hud, Hud + "HudMobile", "TopCityHud", topCity.transform);
+            Replace(hud, Hud + "HudMobile", "TopKingdomHud", topKingdom.transform);
+            Replace(hud, Hud + "HudMobile", "BottomHud", bottom.GetComponent<Canvas>());
+
+            ResourceBar(topCity);
+            foreach (var (type, click) in TopCity)
+            {
+                Control(topCity, Buttons + type, click);
+            }
+            foreach (var (type, click) in TopKingdom)
+            {
+                Control(topKingdom, Buttons + type, click);
+            }
+            foreach (var (type, click) in BottomBar)
+            {
+                Control(bottom, (type == "HudBottomMain" ? Buttons : Bottom) + type, click);
+            }
+
+            root.SetActive(true);
+        }
+
+        static GameObject Panel(GameObject parent, string name, bool active)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            go.SetActive(active);
+            return go;
+        }
+
+        /// <summary>One HUD control on its own object, and the button that calls its handler.</summary>
+        static GameObject Control(GameObject parent, string type, string click)
+        {
+            if (Host.TypeOf(type) == null)
+            {
+                return null;
+            }
+            var go = Host.Child(parent, type.Substring(type.LastIndexOf('.') + 1), type);
+            if (click != null)
+            {
+                Click(go, Host.Part(go), click);
+            }
+            return go;
+        }
+
+        static void Click(GameObject go, Component target, string method)
+        {
+            var handler = target == null ? null : target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+            if (handler == null)
+            {
+                Console.WriteLine("[Player] " + go.name + " has no handler " + method);
+                return;
+            }
+            go.AddComponent<Button>().onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, handler));
+        }
+
+        /// <summary>The resource bar: a HudResourcesControl listing one HudResourceItem per resource.</summary>
+        static void ResourceBar(GameObject parent)
+        {
+            var control = Controls + "HudResourcesControl";
+            var itemType = Host.TypeOf(Controls + "HudResourceItem");
+            var bar = Control(parent, control, null);
+            if (bar == null || itemType == null)
+            {
+                return;
+            }
+            var resourceType = itemType.GetField("_resourceType").FieldType;
+            var items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
+            foreach (var resource in Resources)
+            {
+                if (!Enum.IsDefined(resourceType, resource))
+                {
+                    continue;
+                }
+                var item = Host.Child(bar, resource, itemType.FullName, ("_resourceType", Enum.Parse(resourceType, resource)));
+                var component = Host.Part(item);
+                Click(item, component, "OnValueClick");
+                items.Add(component);
+            }
+            Host.Set(bar, control, "_resourcesList", items);
+        }
+
+        /// <summary>
+        /// Sets a field the stand-in already filled with a blank child, and drops that child.
+        /// </summary>
+        static void Replace(GameObject go, string component, string field, object value)
+        {
+            var type = Host.TypeOf(component);
+            var target = type == null ? null : go.GetComponent(type);
+            FieldInfo info = null;
+            for (var t = type; t != null && info == null; t = t.BaseType)
+            {
+                info = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            }
+            if (target == null || info == null)
+            {
+                return;
+            }
+            var blank = info.GetValue(target) as UnityEngine.Object;
+            var blankObject = blank is Component c ? c.gameObject : blank as GameObject;
+            if (blankObject != null && blankObject.transform.parent == go.transform && blankObject.name == field.TrimStart('_'))
+            {
+                UnityEngine.Object.DestroyImmediate(blankObject);
+            }
+            info.SetValue(target, value);
+        }
+    }
+}

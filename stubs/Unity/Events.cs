@@ -1,0 +1,103 @@
+// Stands in for the Unity engine: UnityEngine.Events (UnityEvent keeps runtime listeners and calls them in order).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        internal readonly List<Delegate> _listeners = new List<Delegate>();
+
+        public int GetPersistentEventCount() { return 0; }
+        public string GetPersistentMethodName(int index) { return ""; }
+        public Object GetPersistentTarget(int index) { return null; }
+        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
+
+        public void RemoveAllListeners() { _listeners.Clear(); }
+
+        protected void Add(Delegate d)
+        {
+            if (d != null)
+                _listeners.Add(d);
+        }
+
+        protected void Remove(Delegate d)
+        {
+            int i = _listeners.LastIndexOf(d);
+            if (i >= 0)
+                _listeners.RemoveAt(i);
+        }
+
+        protected void Call(params object[] args)
+        {
+            foreach (Delegate d in _listeners.ToArray())
+                d.DynamicInvoke(args);
+        }
+    }
+
+    public enum UnityEventCallState
+    {
+        Off,
+        EditorAndRuntime,
+        RuntimeOnly
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { Add(call); }
+        public void RemoveListener(UnityAction call) { Remove(call); }
+
+        public void Invoke()
+        {
+            foreach (Delegate d in _listeners.ToArray())
+                ((UnityAction)d)();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (Delegate d in _listeners.ToArray())
+                ((UnityAction<T0>)d)(arg0);
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) { Add(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            foreach (Delegate d in _listeners.ToArray())
+                ((UnityAction<T0, T1>)d)(arg0, arg1);
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
+        public void RemoveListener(UnityAction<T0, T1, T2> call) { Remove(call); }
+
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
+        {
+            foreach (Delegate d in _listeners.ToArray())
+                ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
+        }
+    }
+}

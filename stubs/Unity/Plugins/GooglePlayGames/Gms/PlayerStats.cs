@@ -1,0 +1,7 @@
+// Stands in for the Google Play services Java bindings of the Google Play Games plugin (Com.Google.Android.Gms.Games.Stats): named by the game's own interfaces only.
+namespace Com.Google.Android.Gms.Games.Stats
+{
+    public interface PlayerStats
+    {
+    }
+}

@@ -1,0 +1,13 @@
+// Stands in for Unity IAP (UnityEngine.Purchasing): one product of the store.
+namespace UnityEngine.Purchasing
+{
+    public class Product
+    {
+        public ProductDefinition definition { get; private set; }
+        public ProductMetadata metadata { get; private set; }
+        public bool availableToPurchase { get; private set; }
+        public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
+        public string receipt { get; private set; }
+        public string transactionID { get; private set; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stands in for Unity IAP (UnityEngine.Purchasing): a product's id in the game and in the store.
+namespace UnityEngine.Purchasing
+{
+    public class ProductDefinition
+    {
+        public string id { get; private set; }
+        public string storeSpecificId { get; private set; }
+    }
+}

@@ -1,0 +1,51 @@
+// Stands in for the Unity engine: Time (a fixed step per frame).
+namespace UnityEngine
+{
+    public static class Time
+    {
+        static float _timeScale = 1f;
+
+        public static float time { get; private set; }
+        public static float unscaledTime { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
+        public static float smoothDeltaTime { get { return deltaTime; } }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedTime { get { return time; } }
+        public static float fixedUnscaledTime { get { return unscaledTime; } }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
+        public static float timeSinceLevelLoad { get { return time - LevelLoadTime; } }
+        public static float maximumDeltaTime { get; set; } = 0.3333333f;
+        public static int frameCount { get; private set; }
+        public static int captureFramerate { get; set; }
+
+        internal static float LevelLoadTime;
+
+        public static float timeScale
+        {
+            get { return _timeScale; }
+            set { _timeScale = value < 0f ? 0f : value; }
+        }
+
+        internal static void Advance()
+        {
+            float step = StandIn.FrameStep;
+            frameCount++;
+            unscaledDeltaTime = step;
+            unscaledTime += step;
+            deltaTime = step * _timeScale;
+            time += deltaTime;
+        }
+
+        internal static void Reset()
+        {
+            time = 0f;
+            unscaledTime = 0f;
+            deltaTime = 0f;
+            unscaledDeltaTime = 0f;
+            frameCount = 0;
+            LevelLoadTime = 0f;
+            _timeScale = 1f;
+        }
+    }
+}

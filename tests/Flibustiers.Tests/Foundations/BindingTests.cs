@@ -1,0 +1,51 @@
+using System.Reflection;
+using Binding;
+using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Flibustiers.Tests
+{
+    [Collection("Engine")]
+    public class BindingTests
+    {
+        [Fact]
+        public void BindableValueChangeReachesTextBinder()
+        {
+            StandIn.Reset();
+            try
+            {
+                var widget = new GameObject("Widget").AddComponent<GenericBindableWidget>();
+                var label = new GameObject("Title");
+                label.transform.SetParent(widget.transform, false);
+                label.SetActive(false);
+                var text = label.AddComponent<Text>();
+                var binder = label.AddComponent<TextBinder>();
+                // What the prefab's serialized data holds: the binder's source and the name it binds.
+                SetField(typeof(ABinder), binder, "_source", widget);
+                SetField(typeof(ABinder), binder, "_path", "Title");
+                label.SetActive(true);
+
+                widget.SetValue("Title", "Before ready");
+                Assert.NotEqual("Before ready", text.text);
+
+                widget.MakeBindReadyAndRebindAll();
+                Assert.Equal("Before ready", text.text);
+
+                widget.SetValue("Title", "Captain");
+                widget.SetValue("Value", "ignored");
+                Assert.Equal("Captain", text.text);
+            }
+            finally
+            {
+                StandIn.Reset();
+            }
+        }
+
+        private static void SetField(System.Type type, object target, string name, object value)
+        {
+            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+    }
+}
