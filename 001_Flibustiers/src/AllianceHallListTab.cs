@@ -7,6 +7,7 @@ using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
+using Flibustiers.Client.Assets.System.Core;
 
 /// <summary>
 /// Lists every alliance hall as instantiated rows under _container and also serves the same list
@@ -25,7 +26,7 @@ public class AllianceHallListTab : ATab, IContentFiller
         // Filled before subscribing, so the first capture event triggers a full rebuild of an
         // already populated list.
         RefreshList();
-        AllianceHallManager.SubscribeOnAHCaptured(Lifetime, id => RefreshList());
+        Game.State.AllianceHallManager.SubscribeOnAHCaptured(Lifetime, id => RefreshList());
         FillShieldEvent();
         // Rows are added in the same frame, so the layout is rebuilt immediately to avoid one
         // frame of unsized rows.
@@ -35,7 +36,7 @@ public class AllianceHallListTab : ATab, IContentFiller
 
     private void FillShieldEvent()
     {
-        var shieldEvent = EventsCalendarManager.GetShieldEvent();
+        var shieldEvent = Game.State.EventsCalendarManager.GetShieldEvent();
         // With no shield event, AHevent keeps whatever event it had before.
         if (shieldEvent == null) return;
         AHevent.CalendarEvent = shieldEvent;
@@ -45,7 +46,7 @@ public class AllianceHallListTab : ATab, IContentFiller
     {
         // Holds the manager's list itself, so GetItemCount and GetListItem read whatever that list
         // holds at call time.
-        _allianceHalls = AllianceHallManager.AllianceHalls;
+        _allianceHalls = Game.State.AllianceHallManager.AllianceHalls;
         // Every refresh destroys and recreates all rows, so no row state survives a capture event.
         _container.ClearChilds();
         foreach (var ah in _allianceHalls)

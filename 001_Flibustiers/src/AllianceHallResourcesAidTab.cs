@@ -12,6 +12,7 @@ using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 public class AllianceHallResourcesAidTab : AnItemsTab
 {
@@ -41,8 +42,8 @@ public class AllianceHallResourcesAidTab : AnItemsTab
     {
         SearchText = string.Empty;
         // With no alliance, no request is sent and the container is not refilled.
-        if (AlliancesManager.UserAllianceInfo != null)
-            Rpc.GetAllianceMembers(AlliancesManager.UserAllianceInfo.AllianceId).Then(
+        if (Game.State.AlliancesManager.UserAllianceInfo != null)
+            Rpc.GetAllianceMembers(Game.State.AlliancesManager.UserAllianceInfo.AllianceId).Then(
                 (list) =>
                 {
                     _list = list.MembersOnline;

@@ -1,6 +1,7 @@
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using UnityEngine;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 public class AskQuestionContent : PopupContent
 {

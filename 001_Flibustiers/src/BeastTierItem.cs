@@ -5,6 +5,7 @@ using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 /// <summary>
 /// Lists the menagerie units of one tier for display.
@@ -40,6 +41,6 @@ public class BeastTierItem : APropertyBindableBehaviour
     {
         var troopType = (CombatUnitType)data;
         var item = obj.GetComponent<TroopItem>();
-        item.Initialize(troopType, UserArmy.GetTotalAmount(troopType), true);
+        item.Initialize(troopType, Game.State.UserArmy.GetTotalAmount(troopType), true);
     }
 }

@@ -129,7 +129,7 @@ public class CampaignActItem : APropertyBindableBehaviour
     /// </summary>
     private void GetInvaderIcon()
     {
-        var events = EventsCalendarManager.GetMonsterEvents();
+        var events = Game.State.EventsCalendarManager.GetMonsterEvents();
 
         var activeEvent = events.Random(_rnd);
         if (activeEvent != null)
@@ -154,7 +154,7 @@ public class CampaignActItem : APropertyBindableBehaviour
         Game.Rpc.GetWatchTowerObjects(request).Then(response =>
         {
             var nearestMonster = response.Objects
-                .OrderBy(item => MapManager.Context.User.Location.DistanceTo(item.Location))
+                .OrderBy(item => Game.State.MapManager.Context.User.Location.DistanceTo(item.Location))
                 .FirstOrDefault();
 
             if (nearestMonster != null)

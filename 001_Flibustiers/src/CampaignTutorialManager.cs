@@ -7,6 +7,7 @@ using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial.CampaignTutorial;
 using BelneVo.Flibustiers.Common.Api;
 using GUI = Flibustiers.Client.System.Scripts.Components.GUI;
+using Flibustiers.Client.Assets.System.Core;
 
 /// <summary>
 /// Drives the campaign tutorial: starts with an intro step, then swaps in one step per act as acts
@@ -38,12 +39,12 @@ public class CampaignTutorialManager
 
     public void InitCampaignTutorial()
     {
-        var campaignState = CampaignManager.State;
+        var campaignState = Game.State.CampaignManager.State;
         
         _tutorialAnalytics = new TutorialAnalyticsManager(_lifetime);
         
-        CampaignManager.SubscribeOnActChanged(_lifetime, OnCampaignActChanged);
-        CampaignManager.SubscribeOnQuestCompleted(_lifetime, OnQuestCompleted);
+        Game.State.CampaignManager.SubscribeOnActChanged(_lifetime, OnCampaignActChanged);
+        Game.State.CampaignManager.SubscribeOnQuestCompleted(_lifetime, OnQuestCompleted);
         
         UI.Manager.SubscribeOnTutorialAction(_lifetime, OnTutorialAction);
         UI.Manager.SubscribeOnUIAction(_lifetime, OnUIAction);

@@ -10,6 +10,7 @@ using BelneVo.Flibustiers.Common.Utils;
 using System;
 using BelneVo.Shared;
 using Core = Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Core;
 
 public class ChangeNameAndUserPicTab : ATab
 {
@@ -75,7 +76,7 @@ public class ChangeNameAndUserPicTab : ATab
     {
         get
         {
-            return Core.Game.State.SocialManager.ProfilePhotoUrl;
+            return Game.State.SocialManager.ProfilePhotoUrl;
         }
     }
 
@@ -84,7 +85,7 @@ public class ChangeNameAndUserPicTab : ATab
     {
         get
         {
-            return Core.Game.State.StartUserInfo;
+            return Game.State.StartUserInfo;
         }
     }
 
@@ -93,7 +94,7 @@ public class ChangeNameAndUserPicTab : ATab
     {
         get
         {
-            return Core.Game.State.SocialManager.FullName;
+            return Game.State.SocialManager.FullName;
         }
     }
 
@@ -102,7 +103,7 @@ public class ChangeNameAndUserPicTab : ATab
     {
         get
         {
-            return Core.Game.State.SocialManager.IsFacebookLoggedIn;
+            return Game.State.SocialManager.IsFacebookLoggedIn;
         }
     }
 
@@ -123,13 +124,13 @@ public class ChangeNameAndUserPicTab : ATab
                 return false;
             }
 
-            return !Core.Game.State.SocialManager.IsFacebookLinked;
+            return !Game.State.SocialManager.IsFacebookLinked;
         }
     }
 
     protected override void ActivateCore(object data)
     {
-        PlayerName              = Core.Game.State.PlayerName;
+        PlayerName              = Game.State.PlayerName;
         int i = 0;
         _list.Clear();
         _Avas.Clear();
@@ -142,7 +143,7 @@ public class ChangeNameAndUserPicTab : ATab
             _list.Add(new SpriteData(_Avas[(int)item]));
             _IndToId.Add(i++,(int)item);
         }
-        Core.Game.State.SocialManager.ListenSocialIdChanged(Lifetime, UserInfoUpdate);
+        Game.State.SocialManager.ListenSocialIdChanged(Lifetime, UserInfoUpdate);
         InitScroller();
         MakeBindReadyAndRebindAll();
     }
@@ -171,7 +172,7 @@ public class ChangeNameAndUserPicTab : ATab
         RaisePropertyChanged("SelectedIcon");
         // Choosing a built-in avatar switches the shared start info away from the social icon.
         // Save sends this flag.
-        Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon = false;
+        Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon = false;
         RaisePropertyChanged("UserInfo");
     }
 
@@ -193,7 +194,7 @@ public class ChangeNameAndUserPicTab : ATab
 
     public void ButtonClick_RandomName()
     {
-        Core.Game.Rpc
+        Game.Rpc
              .GetRandomNameData(new GetRandomNameDataRequest()
                                 {
                                     ApplyChangesTo = ApplyNameChangesTo.LastName,
@@ -219,7 +220,7 @@ public class ChangeNameAndUserPicTab : ATab
         PlayerName = PlayerName.Trim(' ');
         if (PlayerName.Length < 4 || PlayerName.Length > 25)
         {
-            Core.Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data() { Content = ScriptLocalization.Error_length_name });
+            Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data() { Content = ScriptLocalization.Error_length_name });
             return;
         }
         ApplyRandomNameChanges apply = null;
@@ -242,12 +243,12 @@ public class ChangeNameAndUserPicTab : ATab
                           Avatar            = new UserAvatarInfo
                                               {
                                                   Avatar       = (uint)_selectedAvatarId,
-                                                  UseSocialIcon = Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon
+                                                  UseSocialIcon = Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon
                                               },
                           RandomNameChanges = apply
                       };
 
-        Core.Game.Rpc
+        Game.Rpc
              .SetTutorialNameAndAvatar(request)
              .Then(ack =>
                    {
@@ -259,8 +260,8 @@ public class ChangeNameAndUserPicTab : ATab
 
                        // Local state is updated only after the server acknowledges the request, so
                        // a failure leaves the previous name and avatar in place.
-                       Core.Game.State.StartUserInfo.UserAvatarInfo = request.Avatar;
-                       Core.Game.State.StartUserInfo.UserName       = PlayerName;
+                       Game.State.StartUserInfo.UserAvatarInfo = request.Avatar;
+                       Game.State.StartUserInfo.UserName       = PlayerName;
                        OnSuccessSetName();
                        return;
                    });
@@ -268,12 +269,12 @@ public class ChangeNameAndUserPicTab : ATab
 
     private void OnSuccessSetName()
     {
-        Core.Game.UI.Manager.Back(true);
+        Game.UI.Manager.Back(true);
     }
 
     public void ButtonClick_FacebookLogin()
     {
-        Core.Game.State.SocialManager.LoginService(SocialPlatformKind.Facebook)
+        Game.State.SocialManager.LoginService(SocialPlatformKind.Facebook)
             .Then(res =>
                   {
                       if (res)
@@ -286,24 +287,24 @@ public class ChangeNameAndUserPicTab : ATab
 
     private void ProcessFBLinking()
     {
-        Core.Game.State.SocialManager.CheckLinkedAccount(SocialPlatformKind.Facebook)
+        Game.State.SocialManager.CheckLinkedAccount(SocialPlatformKind.Facebook)
             .Then(response =>
                   {
                       // A true result means the social account is already linked elsewhere, so the
                       // user resolves the conflict instead of the account being linked directly.
                       if (response.Result.Result)
                       {
-                          Core.Game.UI.OpenPopup(PopupId.SocialLinkConflictPopup,
+                          Game.UI.OpenPopup(PopupId.SocialLinkConflictPopup,
                                                  new SocialLinkConflictContent.SocialData(response, SocialPlatformKind.Facebook));
                       }
                       else
                       {
-                          Core.Game.State.SocialManager.LinkService(SocialPlatformKind.Facebook)
+                          Game.State.SocialManager.LinkService(SocialPlatformKind.Facebook)
                               .Then(resp =>
                                     {
                                         if (!resp.Result)
                                         {
-                                            Core.Game.UI.Manager.ShowError(resp.ErrorMessageId);
+                                            Game.UI.Manager.ShowError(resp.ErrorMessageId);
                                         }
 
                                         return;
@@ -316,7 +317,7 @@ public class ChangeNameAndUserPicTab : ATab
 
     public void OnClick_SelectFBAvatar()
     {
-        Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon = true;
+        Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon = true;
         RaisePropertyChanged("UserInfo");
         IsSocialAvatarSelected = true;
         RaisePropertyChanged("IsSocialAvatarSelected");
@@ -331,7 +332,7 @@ public class ChangeNameAndUserPicTab : ATab
     protected override void DeactivateCore()
     {
         // Reports the tutorial step every time the tab closes, including when no name was saved.
-        Core.Game.UI.Manager.NotifyOnTutorialAction("TutorialSetName");
+        Game.UI.Manager.NotifyOnTutorialAction("TutorialSetName");
         base.DeactivateCore();
     }
 }

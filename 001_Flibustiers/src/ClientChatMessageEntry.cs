@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 /// <summary>
 /// Client-side wrapper over a server chat entry that adds moderation and translation state.

@@ -6,7 +6,6 @@ using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
-using Types = BelneVo.Flibustiers.Common.Api.Types;
 using Void = BelneVo.Flibustiers.Common.Api.Void;
 
 /// <summary>

@@ -9,7 +9,6 @@ using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Shared;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 
 /// <summary>

@@ -8,6 +8,7 @@ using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.RequirementsSystem;
 using JetBrains.Annotations;
+using AsyncSprite = UnityEngine.AsyncSprite;
 
 /// <summary>
 /// Asks whether to tear down the building on a city cell: instantly with a reverse-time card, or

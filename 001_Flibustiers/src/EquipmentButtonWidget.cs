@@ -3,7 +3,6 @@ using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;
-using Coroutine = Utility.Coroutine;
 
 /// <summary>
 /// Button for one equipped set; setIndex selects a colour from SlotColor, so only six distinct

@@ -7,6 +7,7 @@ using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using System;
 using JetBrains.Annotations;
+using AsyncSprite = UnityEngine.AsyncSprite;
 
 /// <summary>
 /// Shows the icon, texts and countdown for a calendar event. Kinds that have no case keep the

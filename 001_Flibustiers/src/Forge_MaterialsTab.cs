@@ -20,7 +20,6 @@ using Flibustiers.Client.System.Scripts.Analytics;
 using UnityEngine.UI.Extensions;
 using ItemKind = BelneVo.Flibustiers.Common.Api.ItemKind;
 using ItemRarityKind = BelneVo.Flibustiers.Common.Api.ItemRarityKind;
-using StorageType = Flibustiers.Client.Common.Api.StorageType;
 using UnityTools.Threading;
 
 public class Forge_MaterialsTab : ATab

@@ -7,7 +7,6 @@ using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using UnityEngine;
 using I2.Loc;
-using UnityEngine.Assertions;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;

@@ -131,7 +131,7 @@ public class KingdomLocationWidget : MonoBehaviour, IPointerClickHandler
     void GoToCoordinates()
     {
         Game.UI.Manager.CloseAll();
-        MapManager.View.Load((Point)_location);
+        Game.State.MapManager.View.Load((Point)_location);
     }
     /// <summary>
     /// Returns the index of the character whose quad contains the point, or -1; vertex 0 is the

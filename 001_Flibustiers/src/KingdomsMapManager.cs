@@ -6,7 +6,6 @@ using BelneVo.Flibustiers.Common.ResourceSystem;
 using BelneVo.Flibustiers.Common.Utils;
 using System;
 using System.Collections.Generic;
-using UnityEngine.Assertions;
 using UnityEngine;
 using Flibustiers.Client.Assets.Scripts.Components.GUI;
 using UnityTools.Threading;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 /// <summary>
 /// Keeps up to 10 logins in PlayerPrefs under one key. Each line holds

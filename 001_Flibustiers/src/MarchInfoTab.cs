@@ -2,6 +2,7 @@ using UnityEngine;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
 using static Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 
 /// <summary>
 /// Shows one march and follows its updates until it is destroyed.
@@ -29,7 +30,7 @@ public class MarchInfoTab : ATab
         }
         else
         {
-            _marchInfo = MapManager.Context.UserMarches.GetMarchInfo(_marchInfo.MarchId);
+            _marchInfo = Game.State.MapManager.Context.UserMarches.GetMarchInfo(_marchInfo.MarchId);
         }
 
         // A march that no longer exists sends the user back instead of showing empty data.
@@ -41,8 +42,8 @@ public class MarchInfoTab : ATab
 
         _marchItem.Init(_marchInfo);
 
-        MapManager.Context.UserMarches.SubscribeOnChanged(Lifetime, OnMarchStateChanged);
-        AllianceHallManager.SubscribeOnAHConvoyUpdated(Lifetime, OnMarchStateChanged);
+        Game.State.MapManager.Context.UserMarches.SubscribeOnChanged(Lifetime, OnMarchStateChanged);
+        Game.State.AllianceHallManager.SubscribeOnAHConvoyUpdated(Lifetime, OnMarchStateChanged);
 
         MakeBindReadyAndRebindAll();
     }

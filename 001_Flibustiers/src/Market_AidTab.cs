@@ -28,13 +28,13 @@ public class Market_AidTab : AnItemsTab
     [Binding.Bindable]
     private string SearchText { get; set; }
     [Binding.Bindable]
-    private bool NotInClan { get { return AlliancesManager.UserAllianceInfo == null; } }
+    private bool NotInClan { get { return Game.State.AlliancesManager.UserAllianceInfo == null; } }
     [Binding.Bindable]
     private bool CanSendCaravan
     {
         get
         {
-            return MapManager.Context.UserMarches.AvailableMarchesCount > 0;
+            return Game.State.MapManager.Context.UserMarches.AvailableMarchesCount > 0;
         }
     }
 
@@ -48,7 +48,7 @@ public class Market_AidTab : AnItemsTab
         SearchText = string.Empty;
         // Members are only fetched when the player is in an alliance; otherwise the list is never
         // filled.
-        if (AlliancesManager.UserAllianceInfo != null)
+        if (Game.State.AlliancesManager.UserAllianceInfo != null)
         {
             Game.Rpc.GetAllianceMembers(Game.State.AlliancesManager.UserAllianceInfo.AllianceId).Then(list =>
             {
@@ -58,7 +58,7 @@ public class Market_AidTab : AnItemsTab
         }
         // Any change to the player's marches rebinds, so CanSendCaravan follows the free march
         // count.
-        MapManager.Context.UserMarches.SubscribeOnChanged(Lifetime, marchId =>
+        Game.State.MapManager.Context.UserMarches.SubscribeOnChanged(Lifetime, marchId =>
             {
                 RebindAll();
             });

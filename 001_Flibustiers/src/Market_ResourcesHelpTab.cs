@@ -63,7 +63,7 @@ public class Market_ResourcesHelpTab : AnItemsTab
     private bool IsNPC { get { return _data.IsNpc; } }
 
     [Binding.Bindable]
-    private string TimerText { get { return _speedContainer.TimeRequired(MapManager.Context.User.Location, _data.Location).ToTimerStr(); } }
+    private string TimerText { get { return _speedContainer.TimeRequired(Game.State.MapManager.Context.User.Location, _data.Location).ToTimerStr(); } }
 
     [Binding.Bindable]
     private string SelectedValueText { get { return _selectedCount.ToCommaString(); } }
@@ -263,7 +263,7 @@ public class Market_ResourcesHelpTab : AnItemsTab
             }
         };
 
-        MapManager.Context.UserMarches.StartTradeConvoyMarch(request).Then(response =>
+        Game.State.MapManager.Context.UserMarches.StartTradeConvoyMarch(request).Then(response =>
         {
             EnableSend = true;
 

@@ -11,6 +11,7 @@ using UnityEngine.UI;
 using Flibustiers.Client.System.Scripts;
 using Utils;
 using Object = UnityEngine.Object;
+using Flibustiers.Client.Assets.System.Core;
 
 public class MiniMapObject : APropertyBindableBehaviour
 {
@@ -77,8 +78,8 @@ public class MiniMapObject : APropertyBindableBehaviour
     public void OnClick()
     {
         // Other windows are closed before the map view jumps to this object's location.
-        Manager.CloseAll();
-        MapManager.View.Load((Point)Info.location);
+        Game.UI.Manager.CloseAll();
+        Game.State.MapManager.View.Load((Point)Info.location);
     }
 
     private void OnImageLoaded()

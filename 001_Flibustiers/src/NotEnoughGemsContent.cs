@@ -19,7 +19,7 @@ public class NotEnoughGemsContent : PopupContent
     public void OpenVipTasks()
     {
         // Active VIP opens the premium daily quests; otherwise the VIP info screen opens.
-        if (VipStatusManager.VipStatusIsActive)
+        if (Game.State.VipStatusManager.VipStatusIsActive)
             Game.UI.GetTab<QuestsUnionTab>(WindowId.Quests, 2).Open(QuestsUnionTab.TabType.DailyQuests_PremiumTab);
         else
             Game.UI.GetTab(WindowId.VipStatusInfo, 0).Open();

@@ -95,7 +95,7 @@ public class OnslaughtBeginContent : Flibustiers.Client.Assets.System.Scripts.Co
             }
             else
             {
-                MapManager.Context.CurrentKingdom.Info.Request(LifetimeDefinition.Lifetime, _targetData.Location, cellInfo =>
+                Game.State.MapManager.Context.CurrentKingdom.Info.Request(LifetimeDefinition.Lifetime, _targetData.Location, cellInfo =>
                 {
                     if (cellInfo != null)
                     {

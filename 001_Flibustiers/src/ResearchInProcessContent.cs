@@ -16,9 +16,9 @@ public class ResearchInProcessContent : PopupContent
     {
         CloseSelf();
         // Closes even when no research is active; in that case nothing else opens.
-        if (ResearchLab.ActiveResearch != null)
+        if (Game.State.ResearchLab.ActiveResearch != null)
         {
-            Game.UI.GetTab<Flibustiers.Client.Assets.System.Scripts.Components.GUI.GeneralInfoTab>(WindowId.GeneralInformation, 0).Open(ResearchLab.ActiveResearch.Research.ResearchId, -1);
+            Game.UI.GetTab<Flibustiers.Client.Assets.System.Scripts.Components.GUI.GeneralInfoTab>(WindowId.GeneralInformation, 0).Open(Game.State.ResearchLab.ActiveResearch.Research.ResearchId, -1);
         }
     }
 }

@@ -2,6 +2,7 @@ using Flibustiers.Client.System.Core.Extensions;
 using I = I2.Loc.ScriptLocalization;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
+using Flibustiers.Client.Assets.System.Core;
 
 /// <summary>
 /// Counts down the time left until server maintenance.
@@ -15,12 +16,12 @@ public class ServerMaintenanceContent : PopupContent
     private string InfoTextWithDuration => I.MaintenanceTimer;
 
     [Binding.Bindable]
-    private string TimeLeftText => ServerMaintenanceManager.TimeLeft.ToTimeString(false);
+    private string TimeLeftText => Game.State.ServerMaintenanceManager.TimeLeft.ToTimeString(false);
     #endregion
 
     protected override void Show(object data)
     {
-        _data = ServerMaintenanceManager.GetState;
+        _data = Game.State.ServerMaintenanceManager.GetState;
         base.Show(data);
     }
 }

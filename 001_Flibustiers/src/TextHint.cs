@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using I2.Loc;
-using static Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 
 public enum HintSource
 {
@@ -59,7 +59,7 @@ public class TextHint : AHint
             if (string.IsNullOrEmpty(HintLocalizedKey))
                 return;
 
-            Manager.ShowHint(ScriptLocalization.Get(HintLocalizedKey));
+            Game.UI.Manager.ShowHint(ScriptLocalization.Get(HintLocalizedKey));
         }
         if (HintSource == HintSource.HintInfoObject)
         {
@@ -67,14 +67,14 @@ public class TextHint : AHint
             if (HintInfoTarget == null || HintInfoTarget.GetComponent<IHintInfo>() == null)
                 return;
 
-            Manager.ShowHint(HintInfoTarget.GetComponent<IHintInfo>().GetHintText());
+            Game.UI.Manager.ShowHint(HintInfoTarget.GetComponent<IHintInfo>().GetHintText());
         }
     }
 
     protected override void HideHint()
     {
         // Any exit resets the shared hint regardless of which source showed it.
-        Manager.ResetHint();
+        Game.UI.Manager.ResetHint();
     }
 }
 

@@ -11,6 +11,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using Core = Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Core;
 
 public class UserChangeAvatarContent : PopupContent
 {
@@ -28,20 +29,20 @@ public class UserChangeAvatarContent : PopupContent
     [Bindable]
     private string FacebookAvatar{
         get{
-            return Core.Game.State.SocialManager.ProfilePhotoUrl;
+            return Game.State.SocialManager.ProfilePhotoUrl;
         }
     }
 
     [Bindable]
     private UserInfoCropped UserInfo{
         get{
-            return Core.Game.State.StartUserInfo;
+            return Game.State.StartUserInfo;
         }
     }
     [Bindable]
     private bool IsFBLinked {
         get {
-            return Core.Game.State.SocialManager.IsFacebookLinked;
+            return Game.State.SocialManager.IsFacebookLinked;
         }
     }
     [Bindable]
@@ -61,7 +62,7 @@ public class UserChangeAvatarContent : PopupContent
     protected override void Show(object data)
     {
         _data = data as Data;
-        _selectedIndex = Core.Game.State.AvatarId;
+        _selectedIndex = Game.State.AvatarId;
 
         IsSocialAvatarSelected = false;
         avatarsList=new List<AsyncSprite>();
@@ -75,7 +76,7 @@ public class UserChangeAvatarContent : PopupContent
         // its position, so _index is reset first.
         AnItemsPanel.RefillItems(_avatarsContainer, _avatarItemPrefab, avatarsList, SetupAvatar);
 
-        Core.Game.State.Inventory.OnListenInventoryChanged(LifetimeDefinition.Lifetime,OnInventoryChanged_UpdateState);
+        Game.State.Inventory.OnListenInventoryChanged(LifetimeDefinition.Lifetime,OnInventoryChanged_UpdateState);
 
         InitCard();
 
@@ -87,7 +88,7 @@ public class UserChangeAvatarContent : PopupContent
 
         // The social flag is set after the rebind and raised on its own, so the list highlight
         // stays off while the social photo is selected.
-        if(Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon){
+        if(Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon){
             IsSocialAvatarSelected =true;
             RaisePropertyChanged ("IsSocialAvatarSelected");
         }
@@ -100,9 +101,9 @@ public class UserChangeAvatarContent : PopupContent
     /// </summary>
     private void InitCard()
     {
-        _item = Core.Game.State.Inventory.GetEx(ItemKind.ChangeAvatarCard.ToString());
+        _item = Game.State.Inventory.GetEx(ItemKind.ChangeAvatarCard.ToString());
 
-        var shopItem = Core.Game.Data.GetShopItemById(_item.CroppedId);
+        var shopItem = Game.Data.GetShopItemById(_item.CroppedId);
 
         foreach (Transform child in _cardContainer.transform)
         {
@@ -129,7 +130,7 @@ public class UserChangeAvatarContent : PopupContent
     {
         widget.SetValue("Icon", sprite);
         // When the social photo is in use no list avatar gets highlighted.
-        if(!Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon){
+        if(!Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon){
             widget.SetValue("Highlighted", _index == _selectedIndex);
         }
         widget.Click+=()=>OnClickAvatar(sprite);
@@ -181,7 +182,7 @@ public class UserChangeAvatarContent : PopupContent
     private void ChangeUserAvatar()
     {
         // Nothing changed: close without a server call, still firing the close callback.
-        if(Core.Game.State.AvatarId == _selectedIndex && Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon == IsSocialAvatarSelected){
+        if(Game.State.AvatarId == _selectedIndex && Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon == IsSocialAvatarSelected){
             CloseSelf();
             if (_data != null && _data.OnCloseEvent != null)
             {
@@ -196,13 +197,13 @@ public class UserChangeAvatarContent : PopupContent
             UseSocialIcon = IsSocialAvatarSelected
         };
 
-        Core.Game.Rpc.ChangePlayerAvatar(selectedAvatarInfo)
+        Game.Rpc.ChangePlayerAvatar(selectedAvatarInfo)
             .Then(ans =>
             {
                 if (ans.Result)
                 {
                     // The local state is updated only after the server accepts the change.
-                    Core.Game.State.StartUserInfo.UserAvatarInfo = selectedAvatarInfo;
+                    Game.State.StartUserInfo.UserAvatarInfo = selectedAvatarInfo;
                     CloseSelf();
                     if (_data != null && _data.OnCloseEvent != null)
                     {
@@ -211,7 +212,7 @@ public class UserChangeAvatarContent : PopupContent
                 }
                 else
                 {
-                    Core.Game.UI.Manager.ShowError(ans.ErrorMessageId);
+                    Game.UI.Manager.ShowError(ans.ErrorMessageId);
                 }
             });
     }

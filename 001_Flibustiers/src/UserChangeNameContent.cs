@@ -10,6 +10,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using Core = Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Core;
 
 public class UserChangeNameContent : PopupContent
 {
@@ -26,7 +27,7 @@ public class UserChangeNameContent : PopupContent
     [Bindable]
     public bool IsFacebookLoggedIn {
         get {
-            return Core.Game.State.SocialManager.IsFacebookLoggedIn;
+            return Game.State.SocialManager.IsFacebookLoggedIn;
         }
     }
 
@@ -48,13 +49,13 @@ public class UserChangeNameContent : PopupContent
     protected override void Show(object data)
     {
         _data = data as Data;
-        Core.Game.State.Inventory.OnListenInventoryChanged(LifetimeDefinition.Lifetime,OnInventoryChanged_UpdateState);
+        Game.State.Inventory.OnListenInventoryChanged(LifetimeDefinition.Lifetime,OnInventoryChanged_UpdateState);
         InitCard();
 
-        NameInput = Core.Game.State.PlayerName;
+        NameInput = Game.State.PlayerName;
         if(IsFacebookLoggedIn)
         {
-            FacebookName = Core.Game.State.SocialManager.FullName;
+            FacebookName = Game.State.SocialManager.FullName;
         }
         MakeBindReadyAndRebindAll();
 
@@ -63,9 +64,9 @@ public class UserChangeNameContent : PopupContent
 
     private void InitCard()
     {
-        _item = Core.Game.State.Inventory.GetEx(ItemKind.ChangeNameCard.ToString());
+        _item = Game.State.Inventory.GetEx(ItemKind.ChangeNameCard.ToString());
 
-        var shopItem = Core.Game.Data.GetShopItemById(_item.CroppedId);
+        var shopItem = Game.Data.GetShopItemById(_item.CroppedId);
 
         foreach (Transform child in _cardContainer.transform)
         {
@@ -97,8 +98,8 @@ public class UserChangeNameContent : PopupContent
 
     public void ButtonClick_RandomName()
     {
-        bool isMale = Core.Game.State.StartUserInfo.UserAvatarInfo.IsMale();
-        Core.Game.Rpc.GetRandomNameData(new GetRandomNameDataRequest(){
+        bool isMale = Game.State.StartUserInfo.UserAvatarInfo.IsMale();
+        Game.Rpc.GetRandomNameData(new GetRandomNameDataRequest(){
                 ApplyChangesTo = ApplyNameChangesTo.Name,
                 IsMale = new NBoolean () {Value = isMale}
             })
@@ -122,7 +123,7 @@ public class UserChangeNameContent : PopupContent
         NameInput = NameInput.Trim(new char[]{' '});
 
         // An unchanged name closes without a server call.
-        if(NameInput.Trim() == Core.Game.State.PlayerName.Trim()){
+        if(NameInput.Trim() == Game.State.PlayerName.Trim()){
             CloseSelf();
             if (_data != null && _data.OnCloseEvent != null)
             {
@@ -133,10 +134,10 @@ public class UserChangeNameContent : PopupContent
         // Accepted lengths are 4 to 15 characters inclusive.
         if (NameInput.Length < 4 || NameInput.Length > 15)
         {
-            Core.Game.UI.Manager.ShowError(ScriptLocalization.Error_length_name);
+            Game.UI.Manager.ShowError(ScriptLocalization.Error_length_name);
             return;
         }
-        Core.Game.Rpc.ChangePlayerName(new ChangeNameRequest()
+        Game.Rpc.ChangePlayerName(new ChangeNameRequest()
         {
             Name = NameInput
         })
@@ -146,7 +147,7 @@ public class UserChangeNameContent : PopupContent
                 {
                     // NameInput is read when the reply arrives, so edits in between would be saved
                     // locally instead of the sent name.
-                    Core.Game.State.StartUserInfo.UserName = NameInput;
+                    Game.State.StartUserInfo.UserName = NameInput;
                     CloseSelf();
                     if (_data != null && _data.OnCloseEvent != null)
                     {
@@ -155,7 +156,7 @@ public class UserChangeNameContent : PopupContent
                 }
                 else
                 {
-                    Core.Game.UI.Manager.ShowError(req.ErrorMessageId);
+                    Game.UI.Manager.ShowError(req.ErrorMessageId);
                 }
             });
     }

@@ -8,6 +8,7 @@ using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Core = Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Core;
 
 public class UserMenuContent : PopupContent
 {
@@ -35,20 +36,20 @@ public class UserMenuContent : PopupContent
 
     [Bindable]
     private bool IsUserBanned
-        => _userInfo != null && Core.Game.State.MailContactsManager.IsUserBanned(_userInfo.UserId);
+        => _userInfo != null && Game.State.MailContactsManager.IsUserBanned(_userInfo.UserId);
 
     [Bindable]
     private bool ShowAllianceManagmentButtons => IsMyAllianceUser && (CanChangeRank || CanExpelFromAlliance);
 
     [Bindable]
-    private bool CanChangeRank => IsMyAllianceUser && Core.Game.State.AlliancesManager.CanChangeAllianceRank(_userInfo);
+    private bool CanChangeRank => IsMyAllianceUser && Game.State.AlliancesManager.CanChangeAllianceRank(_userInfo);
 
     [Bindable]
     private bool IsActive => _userInfo != null && _userInfo.IsActive;
 
     [Bindable]
     private bool CanExpelFromAlliance => IsMyAllianceUser && _userInfo.Rank != AllianceMemberRank.Chairman
-                                         && Core.Game.State.AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.DismissMember);
+                                         && Game.State.AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.DismissMember);
 
     [Bindable]
     private bool CanSendResources
@@ -56,7 +57,7 @@ public class UserMenuContent : PopupContent
         // Sending resources needs a built Warehouse and a target in the player's alliance.
         get
         {
-            if(!Core.Game.State.City.BuildingContstructed(BuildingType.Warehouse)) return false;
+            if(!Game.State.City.BuildingContstructed(BuildingType.Warehouse)) return false;
             if (!IsMyAllianceUser) return false;
             return true;
         }
@@ -78,7 +79,7 @@ public class UserMenuContent : PopupContent
     private bool IsMyKingdom => _userInfo.CurrentKingdomId == _userInfo.NativeKingdomId;
 
     private bool IsMyAllianceUser
-        => _userInfo != null && Core.Game.State.AlliancesManager.IsMyAlliance(_userInfo.AllianceInfo);
+        => _userInfo != null && Game.State.AlliancesManager.IsMyAlliance(_userInfo.AllianceInfo);
 
     /// <summary>
     /// Accepts a UserId (fetched asynchronously, so the popup opens before info exists), a
@@ -89,7 +90,7 @@ public class UserMenuContent : PopupContent
         if (data is UserId userId)
         {
             ShowCopyNameButton = true;
-            Core.Game.Rpc.GetUserInfo(userId).Then(OnReceiveInfo);
+            Game.Rpc.GetUserInfo(userId).Then(OnReceiveInfo);
             // _userInfo may still be null here; OnReceiveInfo fills it and rebinds when the reply
             // arrives.
             base.Show(_userInfo);
@@ -128,13 +129,13 @@ public class UserMenuContent : PopupContent
 
     public void SendMessageClick()
     {
-        Core.Game.UI.GetTab<Chat_PrivateTab>(WindowId.PrivateChat).OpenWith(_userInfo.UserId);
+        Game.UI.GetTab<Chat_PrivateTab>(WindowId.PrivateChat).OpenWith(_userInfo.UserId);
     }
 
 
     public void UnBanUser()
     {
-        Core.Game.State.MailContactsManager.UnbanUser(_userInfo.UserId).Then(ack =>
+        Game.State.MailContactsManager.UnbanUser(_userInfo.UserId).Then(ack =>
         {
             if (ack.Result)
             {
@@ -142,14 +143,14 @@ public class UserMenuContent : PopupContent
             }
             else
             {
-                Core.Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data {Content = ack.ErrorMessageId.ToString()});
+                Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data {Content = ack.ErrorMessageId.ToString()});
             }
         });
     }
 
     public void BanUser()
     {
-        Core.Game.State.MailContactsManager.BanUser(_userInfo.UserId, BlacklistComment).Then(ack =>
+        Game.State.MailContactsManager.BanUser(_userInfo.UserId, BlacklistComment).Then(ack =>
         {
             if (ack.Result)
             {
@@ -157,7 +158,7 @@ public class UserMenuContent : PopupContent
             }
             else
             {
-                Core.Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data {Content = ack.ErrorMessageId.ToString()});
+                Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data {Content = ack.ErrorMessageId.ToString()});
             }
         });
     }
@@ -172,28 +173,28 @@ public class UserMenuContent : PopupContent
 
     public void SendResourcesClick()
     {
-        Core.Game.State.AlliancesManager.SendResourcesHelp(_userInfo);
+        Game.State.AlliancesManager.SendResourcesHelp(_userInfo);
     }
 
     public void SendReinforcementClick()
     {
-        Core.Game.UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy).OpenReinforcement(_userInfo.UserLocation, _userInfo.UserId);
+        Game.UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy).OpenReinforcement(_userInfo.UserLocation, _userInfo.UserId);
     }
 
     public void UserToBlacklistClick()
     {
-        Core.Game.UI.OpenPopup(PopupId.BanUserPopup, _userInfo);
+        Game.UI.OpenPopup(PopupId.BanUserPopup, _userInfo);
     }
 
     public void ExpelFromAllianceClick()
     {
-        Core.Game.UI.OpenPopup(PopupId.AllianceExpelMemberPopup, _userInfo);
+        Game.UI.OpenPopup(PopupId.AllianceExpelMemberPopup, _userInfo);
     }
 
 
     public void ChangeRankClick()
     {
-        Core.Game.UI.OpenPopup(PopupId.AllianceChangeMemberRankPopup, _userInfo);
+        Game.UI.OpenPopup(PopupId.AllianceChangeMemberRankPopup, _userInfo);
     }
 
     public void ShowPlayerInfo()

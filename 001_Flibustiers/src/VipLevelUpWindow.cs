@@ -1,8 +1,8 @@
 using Binding;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
+using Flibustiers.Client.Assets.System.Core;
 
 /// <summary>
 /// Popup shown when the VIP level rises; every bound value is empty until Open(VipStatus) supplies
@@ -30,7 +30,7 @@ public class VipLevelUpWindow : TopWindow
 	[Bindable]
 	string VipTimer
 	{
-		get { return _vipStatus == null ? string.Empty : VipStatusManager.VipTimer; }
+		get { return _vipStatus == null ? string.Empty : Game.State.VipStatusManager.VipTimer; }
 	}
 
 	#endregion
@@ -43,7 +43,7 @@ public class VipLevelUpWindow : TopWindow
 		Open();
 		
 		// Tutorial is told after the window is open so it can point at its contents.
-		Manager.NotifyOnTutorialAction(this);
+		Game.UI.Manager.NotifyOnTutorialAction(this);
 	}
 
 	#endregion
@@ -53,7 +53,7 @@ public class VipLevelUpWindow : TopWindow
 		// Closed before the VIP tab opens so the two windows do not stack.
 		CloseSelf();
 
-		var tab  = Manager.GetTab<VipStatus_Tab>(WindowId.VipStatusInfo);
+		var tab  = Game.UI.Manager.GetTab<VipStatus_Tab>(WindowId.VipStatusInfo);
 		tab.Open();
 	}
 }

@@ -7,6 +7,7 @@ using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 /// <summary>
 /// Tab showing the player's VIP level, points progress toward the next level, status timer and the
@@ -117,9 +118,9 @@ public class VipStatus_Tab : AnItemsTab
     /// </summary>
     private void Init()
     {
-        _vipStatus = VipStatusManager.GetState();
-        VipStatusManager.ListenVipStatusChange(Lifetime, OnVipStatusChanged);
-        Inventory.OnListenInventoryChanged(Lifetime, OnInventoryChanged);
+        _vipStatus = Game.State.VipStatusManager.GetState();
+        Game.State.VipStatusManager.ListenVipStatusChange(Lifetime, OnVipStatusChanged);
+        Game.State.Inventory.OnListenInventoryChanged(Lifetime, OnInventoryChanged);
         Renew();
     }
 
@@ -131,7 +132,7 @@ public class VipStatus_Tab : AnItemsTab
         // Caps the next level at the maximum, so at max level the next level equals the current
         // one and points are measured against the max level's threshold.
         _nextVipLevel = (ulong)Mathf.Clamp(_nextVipLevel, 0, _maxVipLevel);
-        _vipPoints = VipStatusManager.VipPoints;
+        _vipPoints = Game.State.VipStatusManager.VipPoints;
         _pointsNextLevel = Data.GetVipDescriptorByLevel((uint)_nextVipLevel).Points;
         // Unsigned subtraction: if points already exceed the next threshold (as can happen at max
         // level), this wraps to a huge value instead of going negative.

@@ -9,6 +9,7 @@ using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using Core = Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Core;
 
 public class WatchtowerFilterSettingsContent : PopupContent
 {
@@ -39,7 +40,7 @@ public class WatchtowerFilterSettingsContent : PopupContent
 
     protected override void Show(object data)
     {
-        WatchTowerRequest request = Core.Game.State.WatchtowerNavigationManager.FastFilterRequest;
+        WatchTowerRequest request = Game.State.WatchtowerNavigationManager.FastFilterRequest;
 
         _selectedType = request.GetFilterLocationType();
         _selectedLevel = request.Range.MaximalLevel;
@@ -115,7 +116,7 @@ public class WatchtowerFilterSettingsContent : PopupContent
             },
         };
 
-        Core.Game.State.WatchtowerNavigationManager.SaveFastRequest(filterRequest);
+        Game.State.WatchtowerNavigationManager.SaveFastRequest(filterRequest);
 
         CloseSelf();
     }

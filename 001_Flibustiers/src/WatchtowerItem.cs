@@ -13,6 +13,7 @@ using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 using I2.Loc;
 using Flibustiers.Client.System.Core.Extensions;
+using Flibustiers.Client.Assets.System.Core;
 
 /// <summary>
 /// Base row for one watchtower entry. It keeps the tracked march to that site, runs a one-second
@@ -56,11 +57,11 @@ public abstract class WatchtowerItem : APropertyBindableBehaviour
 		AsyncImageUtils.Set(_imagePreview, GetMapObjectImage(), false);
 		_textLevel.text = _obj.ObjectLevel.ToString();
 		_textLocation.text = _obj.Location.ToTagString();
-		_textDistance.text = string.Format(ScriptLocalization.distance_to, (int) MapManager.Context.User.Location.DistanceTo(_obj.Location));
+		_textDistance.text = string.Format(ScriptLocalization.distance_to, (int) Game.State.MapManager.Context.User.Location.DistanceTo(_obj.Location));
 
 		// FindLast picks the most recent gathering or marching march to this site when there are
 		// several.
-		var marchInfo = MapManager.Context.UserMarches
+		var marchInfo = Game.State.MapManager.Context.UserMarches
 		                .GetList()
 		                .FindLast(l => l.DestinationLocation.Equals(_obj.Location)
 		                               && (l.MarchState == (int) MarchState.Gathering
@@ -225,7 +226,7 @@ public abstract class WatchtowerItem : APropertyBindableBehaviour
 			return;
 		}
 
-		var tab = Manager.GetTab<ChooseArmyTab>(WindowId.ChooseArmy);
+		var tab = Game.UI.Manager.GetTab<ChooseArmyTab>(WindowId.ChooseArmy);
 		tab.OpenSpy(_obj.Location);
 	}
 
@@ -237,7 +238,7 @@ public abstract class WatchtowerItem : APropertyBindableBehaviour
 			return;
 		}
 
-		var tab = Manager.GetTab<ChooseArmyTab>(WindowId.ChooseArmy);
+		var tab = Game.UI.Manager.GetTab<ChooseArmyTab>(WindowId.ChooseArmy);
 		tab.OpenAttack(_obj.Location);
 	}
 
@@ -246,7 +247,7 @@ public abstract class WatchtowerItem : APropertyBindableBehaviour
 		// Capture needs a grid cell at the location, so one is seeded from watchtower data first.
 		CheckAndSetupCellObject();
 
-		var tab = Manager.GetTab<ChooseArmyTab>(WindowId.ChooseArmy);
+		var tab = Game.UI.Manager.GetTab<ChooseArmyTab>(WindowId.ChooseArmy);
 		tab.OpenAttack(_obj.Location);
 	}
 
@@ -254,7 +255,7 @@ public abstract class WatchtowerItem : APropertyBindableBehaviour
 	{
 		if (_marchInfo != null)
 		{
-			Manager.OpenPopup(PopupId.RecallMarchPopup, _marchInfo.MarchId);
+			Game.UI.Manager.OpenPopup(PopupId.RecallMarchPopup, _marchInfo.MarchId);
 		    // Rebinds right after opening the popup; it does not wait for the recall result.
 		    RebindAll();
 		}
@@ -262,7 +263,7 @@ public abstract class WatchtowerItem : APropertyBindableBehaviour
 
 	protected void CheckAndSetupCellObject()
 	{
-		var cell = MapManager.Context.CurrentKingdom.Grid.Get(_obj.Location);
+		var cell = Game.State.MapManager.Context.CurrentKingdom.Grid.Get(_obj.Location);
 		if (cell == null)
 		{
 			var data = new KingdomCellObjectRpc
@@ -281,7 +282,7 @@ public abstract class WatchtowerItem : APropertyBindableBehaviour
 
 			// Only written when the grid has no cell there, so existing grid data is never
 			// overwritten.
-			MapManager.Context.CurrentKingdom.Grid.Update(_obj.Location, data, false);
+			Game.State.MapManager.Context.CurrentKingdom.Grid.Update(_obj.Location, data, false);
 		}
 	}
 

@@ -3,12 +3,12 @@ using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 using Flibustiers.Client.System.Scripts;
 using I2.Loc;
 using UnityEngine.Events;
+using Flibustiers.Client.Assets.System.Core;
 
 /// <summary>
 /// Row for a player town. Buttons depend on whether a march is tracked and whether the owner is in
@@ -42,7 +42,7 @@ public class WatchtowerItemCity : WatchtowerItem
 
 	#region Properties
 
-	bool SameAlliance => AlliancesManager.IsMyAlliance(_obj.UserInfo.AllianceInfo);
+	bool SameAlliance => Game.State.AlliancesManager.IsMyAlliance(_obj.UserInfo.AllianceInfo);
 
 	#endregion
 
@@ -93,22 +93,22 @@ public class WatchtowerItemCity : WatchtowerItem
 
 	public void SendReinforcement()
 	{
-		var tab = Manager.GetTab<ChooseArmyTab>(WindowId.ChooseArmy);
+		var tab = Game.UI.Manager.GetTab<ChooseArmyTab>(WindowId.ChooseArmy);
 		tab.OpenReinforcement(_obj.Location, _obj.UserInfo.UserId);
 	}
 
 	public void SendResources()
 	{
-		AlliancesManager.SendResourcesHelp(_obj.UserInfo);
+		Game.State.AlliancesManager.SendResourcesHelp(_obj.UserInfo);
 	}
 
 	public override void Attack()
 	{
 		// Attacking a town of level 6 or below while the player's best arsenal is above level 6
 		// asks for confirmation first.
-		if (_obj.ObjectType == (int) KingdomCellObjectType.City && _obj.ObjectLevel <= 6 && City.GetMaxLevelBuildingByType(BuildingType.Arsenal).Level > 6)
+		if (_obj.ObjectType == (int) KingdomCellObjectType.City && _obj.ObjectLevel <= 6 && Game.State.City.GetMaxLevelBuildingByType(BuildingType.Arsenal).Level > 6)
 		{
-			Manager.OpenPopup(PopupId.YesNoDialogPopUp, new YesNoContent.Data
+			Game.UI.Manager.OpenPopup(PopupId.YesNoDialogPopUp, new YesNoContent.Data
 			{
 				Content = ScriptLocalization.AttackNewbiePlayerWarning + "\n\n" + ScriptLocalization.ContinueActionConfirm,
 				Title = ScriptLocalization.warning,

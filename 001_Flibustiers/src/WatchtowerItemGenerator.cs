@@ -11,6 +11,7 @@ using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using I2.Loc;
 using Map.Utils;
+using Flibustiers.Client.Assets.System.Core;
 
 /// <summary>
 /// Row for resource sites and ruins. Server data is refreshed asynchronously, and the row is
@@ -216,7 +217,7 @@ public class WatchtowerItemGenerator : WatchtowerItem
 			// Counts the player and their own alliance as friendly, which disables attack and spy
 			// and hides capture.
 			var sameAlliance =
-				AlliancesManager.IsMyAlliance(_obj.UserInfo.AllianceInfo) || MapUtility.IsPlayer(_obj.UserInfo.UserId);
+				Game.State.AlliancesManager.IsMyAlliance(_obj.UserInfo.AllianceInfo) || MapUtility.IsPlayer(_obj.UserInfo.UserId);
 			ButtonAttack.interactable = !sameAlliance;
 			ButtonSpy.interactable = !sameAlliance;
 			ButtonCapture.gameObject.SetActive(!sameAlliance);
@@ -257,7 +258,7 @@ public class WatchtowerItemGenerator : WatchtowerItem
 
 	public override void Attack()
 	{
-		var tab = Manager.GetTab<ChooseArmyTab>(WindowId.ChooseArmy);
+		var tab = Game.UI.Manager.GetTab<ChooseArmyTab>(WindowId.ChooseArmy);
 		tab.OpenAttack(_obj.Location);
 	}
 
@@ -268,10 +269,10 @@ public class WatchtowerItemGenerator : WatchtowerItem
 
 		// The cell is requested before the recall popup opens; _marchInfo is read only when the
 		// player confirms, so it may have changed by then.
-		MapManager.Context.CurrentKingdom.Request.RequestCell(_marchInfo.DestinationLocation)
+		Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(_marchInfo.DestinationLocation)
 				  .Then(cell =>
 				  {
-					  PopupsTemplate.ShowRecallArmyPopup(() => { MapManager.Context.UserMarches.RecallMarch(_marchInfo.MarchId); });
+					  PopupsTemplate.ShowRecallArmyPopup(() => { Game.State.MapManager.Context.UserMarches.RecallMarch(_marchInfo.MarchId); });
 				  });
 	}
 

@@ -10,6 +10,7 @@ using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.ResourceSystem;
 using UnityEngine;
 using UnityEngine.UI;
+using Flibustiers.Client.Assets.System.Core;
 
 /// <summary>
 /// Watchtower search: lists map objects near the player filtered by location type and level,
@@ -118,14 +119,14 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
         }
 
         var mapCoordsUpdated =
-            (_myCoordinates != null && (_myCoordinates.X != MapManager.Context.User.Location.X || _myCoordinates.Y != MapManager.Context.User.Location.Y));
+            (_myCoordinates != null && (_myCoordinates.X != Game.State.MapManager.Context.User.Location.X || _myCoordinates.Y != Game.State.MapManager.Context.User.Location.Y));
 
         
         if (filter.HasValue)
         {
             _selectedTypeIndex = (int) filter.Value;
         }
-        _myCoordinates = MapManager.Context.User.Location;
+        _myCoordinates = Game.State.MapManager.Context.User.Location;
 
         if ( reset || mapCoordsUpdated )
         {
@@ -133,7 +134,7 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
             _selectedLevelIndex = 0;
         }
         _totalFoundCount = 0;
-        var targetIndex = City.GetCellIdOfMaxLevelBuilding(BuildingType.Watchtower);
+        var targetIndex = Game.State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Watchtower);
         if (targetIndex == null)
         {
             return;
@@ -151,8 +152,8 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
 
         MakeBindReadyAndRebindAll();
 
-        BoostsBag.ListenBoostChange(Lifetime, OnBoostBagChanged_UpdateRadius);
-        MapManager.Context.UserMarches.SubscribeOnChanged(Lifetime, OnMarchUpdated);
+        Game.State.BoostsBag.ListenBoostChange(Lifetime, OnBoostBagChanged_UpdateRadius);
+        Game.State.MapManager.Context.UserMarches.SubscribeOnChanged(Lifetime, OnMarchUpdated);
     }
 
     void OnMarchUpdated(MarchInfo data)
@@ -254,7 +255,7 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
 
     public void SaveCurrentToFastFilter()
     {
-        WatchtowerNavigationManager.SaveFastRequest(CurrentWatchtowerRequest);
+        Game.State.WatchtowerNavigationManager.SaveFastRequest(CurrentWatchtowerRequest);
     }
 
     private void RequestNextItems(bool refresh = true)
@@ -287,7 +288,7 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
             
             // Results within a page are sorted by distance from the player's current location; the
             // order across pages is left as the server returns it.
-            var itemsToAdd = response.Objects.OrderBy(item => MapManager.Context.User.Location.DistanceTo(item.Location));
+            var itemsToAdd = response.Objects.OrderBy(item => Game.State.MapManager.Context.User.Location.DistanceTo(item.Location));
             _items.AddRange(itemsToAdd);
             _pageCount = response.PagesCount;
 

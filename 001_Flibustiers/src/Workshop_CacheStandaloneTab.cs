@@ -1,6 +1,7 @@
 using System.Linq;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 public class Workshop_CacheStandaloneTab : Workshop_CacheTab
 {
@@ -13,7 +14,7 @@ public class Workshop_CacheStandaloneTab : Workshop_CacheTab
     protected override void Renew()
     {
         ClearContainer(_itemsContainer);
-        var items = Inventory.GetGems();
+        var items = Game.State.Inventory.GetGems();
         // HaveItems is set before sorting from the unsorted count; sorting does not change it.
         HaveItems = items.Count != 0;
         items = items

@@ -12,5 +12,6 @@ namespace BelneVo.Shared
         MoyMirStore = 0x05,
         GPStore = 0x06,
         AppleStore = 0x07,
+        DebugStore = 8,
     }
 }

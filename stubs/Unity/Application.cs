@@ -84,7 +84,7 @@ namespace UnityEngine
         internal static void RaiseLog(string text, string stack, LogType type)
         {
             LogCallback handler = logMessageReceived;
-            if (handler != null)
+            if (handler != null && Runtime.OnMainThread)
                 handler(text, stack, type);
             handler = logMessageReceivedThreaded;
             if (handler != null)
@@ -100,6 +100,7 @@ namespace UnityEngine
         public static string productName { get { return "Flibustiers"; } }
         public static string companyName { get { return "BelneVo"; } }
         public static string identifier { get { return "com.belnevo.flibustiers"; } }
+        public static string absoluteURL { get { return ""; } }
         public static string unityVersion { get { return "stand-in"; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
@@ -137,6 +138,7 @@ namespace UnityEngine
         public static void Quit()
         {
             StandIn.QuitRequested = true;
+            StandIn.SendToAll("OnApplicationQuit", null);
             Action handler = quitting;
             if (handler != null)
                 handler();

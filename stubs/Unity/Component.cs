@@ -38,6 +38,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
         public void GetComponents<T>(List<T> results) { _gameObject.GetComponents(results); }
         public Component[] GetComponents(Type type) { return _gameObject.GetComponents(type); }
+        public void GetComponents(Type type, List<Component> results) { _gameObject.GetComponents(type, results); }
         public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
         public Component GetComponentInChildren(Type type) { return _gameObject.GetComponentInChildren(type); }

@@ -115,6 +115,12 @@ namespace UnityEngine
             results.AddRange(GetComponents<T>());
         }
 
+        public void GetComponents(Type type, List<Component> results)
+        {
+            results.Clear();
+            results.AddRange(GetComponents(type));
+        }
+
         public Component[] GetComponents(Type type)
         {
             return _components.Where(c => type.IsInstanceOfType(c) && !c._destroyed).ToArray();

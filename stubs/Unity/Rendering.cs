@@ -165,6 +165,7 @@ namespace UnityEngine
         public float referencePixelsPerUnit { get; set; } = 100f;
         public bool overrideSorting { get; set; }
         public bool pixelPerfect { get; set; }
+        public int targetDisplay { get; set; }
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
         public string sortingLayerName { get; set; } = "Default";
@@ -223,6 +224,8 @@ namespace UnityEngine
         public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
         public Material[] sharedMaterials { get { return (Material[])_materials.Clone(); } set { _materials = (Material[])value.Clone(); } }
         public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
+
+        public void GetMaterials(List<Material> m) { GetSharedMaterials(m); }
 
         public void GetSharedMaterials(List<Material> m)
         {
@@ -455,6 +458,8 @@ namespace UnityEngine
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
+        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 
     public sealed class Animation : Behaviour

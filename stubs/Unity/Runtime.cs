@@ -72,7 +72,22 @@ namespace UnityEngine
             public float Repeat;
         }
 
-        internal static void Register(GameObject go) { Objects.Add(go); }
+        static int _mainThread;
+
+        // The thread that runs frames (the first one that made an object or ran a frame).
+        internal static bool OnMainThread { get { return _mainThread == 0 || _mainThread == System.Threading.Thread.CurrentThread.ManagedThreadId; } }
+
+        static void NoteMainThread()
+        {
+            if (_mainThread == 0)
+                _mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
+        }
+
+        internal static void Register(GameObject go)
+        {
+            NoteMainThread();
+            Objects.Add(go);
+        }
 
         internal static List<GameObject> LiveObjects() { return Objects.Where(g => !g._destroyed && !g.transform.root.gameObject._isAsset).ToList(); }
 
@@ -154,8 +169,7 @@ namespace UnityEngine
                     f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                     f.SetValue(o, Activator.CreateInstance(ft));
-                else if (ft.IsClass && !ft.IsAbstract && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
-                         && ft.IsDefined(typeof(SerializableAttribute), false) && !ft.IsGenericTypeDefinition)
+                else if (IsSerializableClass(ft))
                 {
                     object v;
                     try
@@ -170,6 +184,14 @@ namespace UnityEngine
                     f.SetValue(o, v);
                 }
             }
+        }
+
+        // A plain class Unity serializes field by field: [Serializable], not an engine object, not a system type.
+        internal static bool IsSerializableClass(Type t)
+        {
+            return t.IsClass && !t.IsAbstract && !t.IsGenericTypeDefinition && t != typeof(string) && !typeof(Object).IsAssignableFrom(t)
+                   && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+                   && !(t.Namespace ?? "").StartsWith("System", StringComparison.Ordinal);
         }
 
         internal static void FillFields(Component c, int depth)
@@ -355,6 +377,7 @@ namespace UnityEngine
 
         internal static void Frame()
         {
+            NoteMainThread();
             Time.Advance();
             SceneManagement.SceneManager.RunPending();
 
@@ -564,7 +587,7 @@ namespace UnityEngine
             }
             if (t.IsValueType)
                 return true;
-            if (t.IsDefined(typeof(SerializableAttribute), false) || t.Assembly == StandInAssembly)
+            if (IsSerializableClass(t) || (t.Assembly == StandInAssembly && t.IsClass))
             {
                 object n;
                 try

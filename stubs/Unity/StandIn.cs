@@ -53,6 +53,13 @@ namespace UnityEngine
         // Every live object (scene objects and DontDestroyOnLoad ones; not loaded prefabs).
         public static IEnumerable<GameObject> AllObjects() { return Runtime.LiveObjects(); }
 
+        // Sends a message (e.g. OnApplicationPause with true/false, OnApplicationFocus) to every active behaviour.
+        public static void SendToAll(string message, object argument)
+        {
+            foreach (MonoBehaviour mb in Runtime.ActiveBehaviours().ToArray())
+                Messages.Call(mb, message, argument);
+        }
+
         // What a tap on the object does: pointer down, up, then click, each to the nearest handler up the hierarchy.
         public static void Tap(GameObject go)
         {

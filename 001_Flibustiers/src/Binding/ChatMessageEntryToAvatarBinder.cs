@@ -12,6 +12,7 @@ using BelneVo.Flibustiers.Client.Assets.System.Scripts.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 using BelneVo.Flibustiers.Common.Utils;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Binding {
     [BindTo(typeof(ChatMessageEntry))]
@@ -49,7 +50,7 @@ namespace Binding {
                     return;
                 }
 
-                SocialManager.GetSocialTexture2D(fbId, (tex, id) => {
+                Game.State.SocialManager.GetSocialTexture2D(fbId, (tex, id) => {
                     // fbId is a field that a later Bind overwrites. A reply for an earlier message
                     // therefore fails this check, and the image gets the current entry's own
                     // avatar instead of a stale picture.

@@ -16,6 +16,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Object = UnityEngine.Object;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Binding {
     [BindTo(typeof (PrivateMailList))]
@@ -55,7 +56,7 @@ namespace Binding {
                 // When the texture is null or its id no longer matches _socialId, the callback
                 // falls back to the preloaded avatar for whatever the source returns at that
                 // moment.
-                SocialManager.GetSocialTexture2D(_socialId, (tex, id) => {
+                Game.State.SocialManager.GetSocialTexture2D(_socialId, (tex, id) => {
                     if (tex != null && _socialId == id) {
                         // The sprite covers the whole texture, has its pivot at the center and is
                         // named after the id.

@@ -61,7 +61,7 @@ namespace Binding {
                     return;
                 }
 
-                SocialManager.GetSocialTexture2D(fbId, (tex, id) => {
+                Game.State.SocialManager.GetSocialTexture2D(fbId, (tex, id) => {
                     // A result whose id no longer equals fbId comes from a download started by an
                     // earlier Bind. Like a missing texture, it falls back to the preset avatar of
                     // the user bound now.

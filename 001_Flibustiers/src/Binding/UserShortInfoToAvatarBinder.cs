@@ -51,7 +51,7 @@ namespace Binding {
 					return;
 				}
 
-				SocialManager.GetSocialTexture2D(fbId, (tex, id) => {
+				Game.State.SocialManager.GetSocialTexture2D(fbId, (tex, id) => {
 					// Only a texture for the current fbId is used; anything else shows the preset
 					// avatar of the user bound now.
 					if (tex != null && fbId == id) {

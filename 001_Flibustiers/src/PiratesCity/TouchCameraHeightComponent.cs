@@ -1,6 +1,5 @@
 using BitBenderGames;
 using UnityEngine;
-using UnityEngine.Playables;
 
 namespace PiratesCity
 {

@@ -11,7 +11,7 @@ namespace Utils
     /// Loads prefabs from the game's resources by path and pools their instances. Each path has
     /// one shared result, so every caller asking for it shares the loaded prefab and its pool.
     /// </summary>
-    public class ResourceManager
+    public class ResourceManager : IDisposable
     {
         private readonly ICoroutineProvider _coroutineProvider;
         private readonly Dictionary<string, ResourceResult> _map = new Dictionary<string, ResourceResult>();
@@ -30,6 +30,18 @@ namespace Utils
                 _map[path] = result;
             }
             return result;
+        }
+
+        /// <summary>
+        /// Destroys every instance of every path and forgets them all, as on a game restart.
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (var result in _map.Values)
+            {
+                result.Dispose();
+            }
+            _map.Clear();
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace BelneVo.Flibustiers.Common.Api
         public long CompensationEndsAtUtcTicks { get; set; }
 
         [ProtoMember(4)]
-        public LootBag LootBag { get; set; }
+        public LootBag CompensationLootBag { get; set; }
 
         private IExtension __pbn__extensionData;
 

@@ -1,3 +1,6 @@
+/*
+ * Alliance actions that earn loyalty and prestige points, by quest rarity.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

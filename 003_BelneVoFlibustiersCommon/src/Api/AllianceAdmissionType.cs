@@ -1,3 +1,6 @@
+/*
+ * How players get into an alliance.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * The bonus an alliance hall gives its holders.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

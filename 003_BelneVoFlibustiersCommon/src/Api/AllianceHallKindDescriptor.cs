@@ -1,5 +1,5 @@
 /*
- * Game data of one alliance hall kind, by its number.
+ * Game data of one alliance hall kind, by its number, and the bonus it gives.
  */
 using ProtoBuf;
 
@@ -10,6 +10,9 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         [ProtoMember(1, IsRequired = true)]
         public int Id { get; set; }
+
+        [ProtoMember(2, IsRequired = true)]
+        public int AllianceHallBonusKind { get; set; }
 
         private IExtension __pbn__extensionData;
 

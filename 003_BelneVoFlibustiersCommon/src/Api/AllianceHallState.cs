@@ -1,3 +1,6 @@
+/*
+ * The phases of an alliance hall; the hall messages carry it as an int.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

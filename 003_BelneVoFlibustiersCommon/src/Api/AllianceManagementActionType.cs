@@ -1,3 +1,6 @@
+/*
+ * Alliance actions a member role may be allowed; game data names them by number.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

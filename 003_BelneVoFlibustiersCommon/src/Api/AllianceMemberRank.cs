@@ -1,3 +1,6 @@
+/*
+ * A member's rank in an alliance; zero is the undefined rank.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

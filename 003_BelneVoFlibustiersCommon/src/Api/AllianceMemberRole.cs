@@ -1,3 +1,6 @@
+/*
+ * A member's roles in an alliance; zero is the undefined role, which no member can be given.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * How an alliance membership changed.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

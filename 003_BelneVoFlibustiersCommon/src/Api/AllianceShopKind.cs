@@ -1,3 +1,6 @@
+/*
+ * The shops an alliance offers.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * What a generated name is for.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * The kinds of bank bundles.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

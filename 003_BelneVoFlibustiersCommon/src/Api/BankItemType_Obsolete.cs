@@ -1,3 +1,6 @@
+/*
+ * The old bank item kind field, kept for the wire format.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

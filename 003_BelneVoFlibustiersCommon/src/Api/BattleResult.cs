@@ -1,3 +1,6 @@
+/*
+ * Who won a battle.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

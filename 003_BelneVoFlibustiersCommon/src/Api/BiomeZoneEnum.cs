@@ -1,3 +1,6 @@
+/*
+ * The biome zones of the map; game data gives them by number.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

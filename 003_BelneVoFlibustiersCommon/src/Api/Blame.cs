@@ -12,10 +12,10 @@ namespace BelneVo.Flibustiers.Common.Api
         public UserId UserId { get; set; }
 
         [ProtoMember(2)]
-        public string Text { get; set; }
+        public string MessageText { get; set; }
 
         [ProtoMember(3)]
-        public long TimeUtcTicks { get; set; }
+        public long MessageTime { get; set; }
 
         private IExtension __pbn__extensionData;
 

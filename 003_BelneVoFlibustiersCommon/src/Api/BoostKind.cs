@@ -1,3 +1,6 @@
+/*
+ * Every kind of boost; values are summed per kind, percents in tenths of a percent.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * Whether a boost is an ordinary one or a hero addon, decided by its provider.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,5 +1,5 @@
 /*
- * Game data of a booster item, by its id.
+ * Game data of a booster item, by its id: the boost it gives and for how long.
  */
 using ProtoBuf;
 
@@ -10,6 +10,15 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         [ProtoMember(1, IsRequired = true)]
         public string Id { get; set; }
+
+        [ProtoMember(2, IsRequired = true)]
+        public SimpleBoostValue Value { get; set; }
+
+        [ProtoMember(3, IsRequired = true)]
+        public ulong Seconds { get; set; }
+
+        [ProtoMember(4)]
+        public string TimeStr { get; set; }
 
         private IExtension __pbn__extensionData;
 

@@ -1,3 +1,6 @@
+/*
+ * What happened to a building.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

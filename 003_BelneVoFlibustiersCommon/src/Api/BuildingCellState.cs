@@ -1,3 +1,6 @@
+/*
+ * The state of one city cell; most rules count a building only while Normal or Upgrading.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * Where a building may stand: inside the citadel, outside it, or only on its preset cell.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * Every kind of building.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

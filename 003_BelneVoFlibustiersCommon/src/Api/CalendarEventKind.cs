@@ -1,3 +1,6 @@
+/*
+ * The kinds of events in the events calendar.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -32,6 +32,8 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(8)]
         public KingdomEventDescriptor KingdomEventDerscriptor { get; set; }
 
+        public long FinishTime() => StartTimeUtcTicks + DurationTicks;
+
         private IExtension __pbn__extensionData;
 
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

@@ -1,3 +1,6 @@
+/*
+ * The progress of a campaign chapter, act or quest.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * Why a city may not move to another kingdom.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

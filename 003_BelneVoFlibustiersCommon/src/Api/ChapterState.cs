@@ -21,6 +21,9 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(4)]
         public int TotalActs { get; set; }
 
+        [ProtoMember(5)]
+        public CampaignActState CurrentAct { get; set; }
+
         private IExtension __pbn__extensionData;
 
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

@@ -10,10 +10,13 @@ namespace BelneVo.Flibustiers.Common.Api
     public class ChatBlame : IExtensible
     {
         [ProtoMember(1)]
-        public UserWithName User { get; set; }
+        public UserInfoCropped UserInfo { get; set; }
 
         [ProtoMember(2)]
         public List<Blame> Blames { get; set; } = new List<Blame>();
+
+        [ProtoMember(3)]
+        public BoolAck Result { get; set; }
 
         private IExtension __pbn__extensionData;
 

@@ -1,3 +1,6 @@
+/*
+ * The chat channels.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

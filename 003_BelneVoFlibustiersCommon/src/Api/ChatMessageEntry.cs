@@ -36,6 +36,9 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(9)]
         public List<SocialId> SocialIds { get; set; } = new List<SocialId>();
 
+        [ProtoMember(10)]
+        public int CurrentKingdomId { get; set; }
+
         private IExtension __pbn__extensionData;
 
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

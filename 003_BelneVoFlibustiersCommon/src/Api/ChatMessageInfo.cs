@@ -9,13 +9,16 @@ namespace BelneVo.Flibustiers.Common.Api
     public class ChatMessageInfo : IExtensible
     {
         [ProtoMember(1, IsRequired = true)]
-        public UserId UserId { get; set; }
+        public ChatMessageEntry Message { get; set; }
 
-        [ProtoMember(2, IsRequired = true)]
-        public long TimeUtcTicks { get; set; }
+        [ProtoMember(2)]
+        public ModeratorChat Info { get; set; }
 
         [ProtoMember(3)]
-        public string Text { get; set; }
+        public long FromUser { get; set; }
+
+        [ProtoMember(4)]
+        public string Comment { get; set; }
 
         private IExtension __pbn__extensionData;
 

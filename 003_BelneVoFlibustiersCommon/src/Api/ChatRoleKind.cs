@@ -1,3 +1,6 @@
+/*
+ * A user's standing in chat.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -9,10 +9,10 @@ namespace BelneVo.Flibustiers.Common.Api
     public class CheatBanInfo : IExtensible
     {
         [ProtoMember(1, IsRequired = true)]
-        public UserId UserId { get; set; }
+        public BanInfo Info { get; set; }
 
         [ProtoMember(2, IsRequired = true)]
-        public ChatRoleKind Role { get; set; }
+        public ChatRoleKind NewRole { get; set; }
 
         private IExtension __pbn__extensionData;
 

@@ -1,3 +1,6 @@
+/*
+ * Where a clash took place, for unit survival rates.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * The kinds of combat units; a unit type's name is its kind and tier.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -32,16 +32,22 @@ namespace BelneVo.Flibustiers.Common.Api
         /// </summary>
         public int GetTier()
         {
+            int tier;
+            TryGetTier(out tier);
+            return tier;
+        }
+
+        public bool TryGetTier(out int tier)
+        {
+            tier = 0;
             if (string.IsNullOrEmpty(Name))
             {
-                return 0;
+                return false;
             }
 
             var i = Name.Length;
             while (i > 0 && char.IsDigit(Name[i - 1])) i--;
-            int tier;
-            int.TryParse(Name.Substring(i), out tier);
-            return tier;
+            return int.TryParse(Name.Substring(i), out tier);
         }
 
         public bool Equals(CombatUnitType other)

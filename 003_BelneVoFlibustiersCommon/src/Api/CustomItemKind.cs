@@ -1,3 +1,6 @@
+/*
+ * The kinds of custom inventory items.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -14,6 +14,9 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(2, IsRequired = true)]
         public ulong TotalPointsEarned { get; set; }
 
+        [ProtoMember(3)]
+        public int CvCPointsKind { get; set; }
+
         private IExtension __pbn__extensionData;
 
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

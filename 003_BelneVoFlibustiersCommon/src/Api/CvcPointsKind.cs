@@ -1,3 +1,6 @@
+/*
+ * The categories of clan-wars points.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * The kinds of daily quests; each has its own boosted amount.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * The progress of a daily quest.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * The device a client runs on.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -1,3 +1,6 @@
+/*
+ * What the player may do with the gacha chest.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -11,6 +11,9 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(1, IsRequired = true)]
         public ApplyNameChangesTo ApplyChangesTo { get; set; }
 
+        [ProtoMember(2)]
+        public NBoolean IsMale { get; set; }
+
         private IExtension __pbn__extensionData;
 
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

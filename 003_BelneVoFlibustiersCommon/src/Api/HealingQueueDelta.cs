@@ -9,10 +9,13 @@ namespace BelneVo.Flibustiers.Common.Api
     public class HealingQueueDelta : IExtensible
     {
         [ProtoMember(1)]
-        public TimerId TimerId { get; set; }
+        public TimerId AssociatedTimerId { get; set; }
 
-        [ProtoMember(2)]
-        public ArmyDelta Delta { get; set; }
+        [ProtoMember(2, IsRequired = true)]
+        public HealingQueueChangeKind ChangeKind { get; set; }
+
+        [ProtoMember(3)]
+        public ArmyState InProgress { get; set; }
 
         private IExtension __pbn__extensionData;
 

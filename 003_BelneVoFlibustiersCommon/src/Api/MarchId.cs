@@ -16,6 +16,12 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(2, IsRequired = true)]
         public UserId UserId { get; set; }
 
+        /// <summary>
+        /// The sender's citadel level, for the map's march look; not part of the id's equality.
+        /// </summary>
+        [ProtoMember(3)]
+        public int MarchOwnerCitadelLevel { get; set; }
+
         public bool Equals(MarchId other)
         {
             return !ReferenceEquals(null, other) && Equals(Id, other.Id) && Equals(UserId, other.UserId);

@@ -21,6 +21,15 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(4)]
         public List<UserWithName> Users { get; set; } = new List<UserWithName>();
 
+        [ProtoMember(5)]
+        public string SecondUserName { get; set; }
+
+        [ProtoMember(6)]
+        public UserAvatarInfo UserAvatarInfo { get; set; }
+
+        [ProtoMember(7)]
+        public SocialId SocialId { get; set; }
+
         private IExtension __pbn__extensionData;
 
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

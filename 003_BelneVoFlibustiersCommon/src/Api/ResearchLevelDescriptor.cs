@@ -27,6 +27,12 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(5)]
         public List<SimpleBoostValue> Boosts { get; set; } = new List<SimpleBoostValue>();
 
+        [ProtoMember(6)]
+        public ulong Influence { get; set; }
+
+        [ProtoMember(7)]
+        public ulong XP { get; set; }
+
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)
             => Extensible.GetExtensionObject(ref __pbn__extensionData, createIfMissing);
     }

@@ -1,3 +1,6 @@
+/*
+ * The side clients a player may sign in through.
+ */
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api

@@ -20,6 +20,15 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(4)]
         public UserProfileStatistics Statistic { get; set; }
 
+        [ProtoMember(5)]
+        public ulong TotalXp { get; set; }
+
+        [ProtoMember(6)]
+        public HeroNameInfo NameInfo { get; set; }
+
+        [ProtoMember(7)]
+        public HeroSkinInfo SkinInfo { get; set; }
+
         private IExtension __pbn__extensionData;
 
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

@@ -1,4 +1,5 @@
 namespace Map.Managers {
+    using Map.Objects;
     using System;
     using System.Collections.Generic;
     using BelneVo.Flibustiers.Client.Api.Lifetimes;

@@ -1,4 +1,5 @@
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 namespace Map.Providers
 {

@@ -26,7 +26,7 @@ namespace Map.View {
     private Vector3                       _from;
     private Vector3                       _to;
     private IMarchProgressProvider        _progress;
-    private AsyncAudio.AsyncAudioSource _audioSource;
+    private global::Utils.AsyncAudio.AsyncAudioSource _audioSource;
 
     public void StartFight( bool immediately = false ) {
       foreach ( var animator in Animators ) {

@@ -9,7 +9,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 using CanvasUpdateRegistry = UnityEngine.UI.CanvasUpdateRegistry;
 using MaskableGraphic = UnityEngine.UI.MaskableGraphic;

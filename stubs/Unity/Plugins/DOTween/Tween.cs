@@ -17,14 +17,12 @@ namespace DG.Tweening
         internal bool active = true;
         internal bool inSequence;
 
-        private float _delayLeft = -1f;
+        private float _delayElapsed;
         private float _elapsed;
         private int _completedLoops;
         private bool _started;
 
-        internal bool IsDone { get { return !active; } }
-
-        internal virtual float FullDuration { get { return delay + duration * Math.Max(1, loops); } }
+        internal float FullDuration { get { return delay + duration * Math.Max(1, loops); } }
 
         // Captures the start value once the delay has passed.
         internal abstract void Begin();
@@ -41,17 +39,12 @@ namespace DG.Tweening
                 active = false;
                 return;
             }
-            if (_delayLeft < 0f)
-                _delayLeft = delay;
-            if (_delayLeft > 0f)
-            {
-                _delayLeft -= dt;
-                if (_delayLeft > 0f)
-                    return;
-                dt = -_delayLeft;
-            }
             if (!_started)
             {
+                _delayElapsed += dt;
+                if (_delayElapsed < delay)
+                    return;
+                dt = _delayElapsed - delay;
                 _started = true;
                 Begin();
             }

@@ -1,7 +1,7 @@
 // Stands in for I2 Localization (I2.Loc): the current language and term look-up.
 // The language source is the text asset "I2Languages" (Resources/I2Languages.txt) when one ships: a
 // tab-separated table whose first row is "Key" and the language names (English, Russian, ...), then one
-// row a term. A term the source lacks translates to the term itself.
+// row a term ("\n" in a cell is a line break). A term the source lacks translates to the term itself.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -5,6 +5,8 @@ using UnityEngine;
 
 namespace BitBenderGames
 {
+    // The rig moves the camera on its own object.
+    [RequireComponent(typeof(Camera))]
     public class MobileTouchCamera : MonoBehaviour
     {
         public float CamZoom { get; set; }

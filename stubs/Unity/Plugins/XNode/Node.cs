@@ -14,6 +14,7 @@ namespace XNode
         public ScriptableObject graph;
 
         private List<NodePort> _ports;
+        private Node _portsNode;
 
         protected Node()
         {
@@ -24,9 +25,11 @@ namespace XNode
         {
             get
             {
-                if (_ports == null)
+                // A copy made by Instantiate gets ports of its own.
+                if (_ports == null || _portsNode != this)
                 {
                     _ports = new List<NodePort>();
+                    _portsNode = this;
                     foreach (FieldInfo field in GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
                         if (field.IsDefined(typeof(InputAttribute), true))

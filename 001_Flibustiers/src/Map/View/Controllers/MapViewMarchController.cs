@@ -6,7 +6,6 @@ using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Utils;
-using Point = Map.Utils.Point;
 
 namespace Map.View.Controllers
 {

@@ -6,7 +6,6 @@ using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.GD;
 using UnityEngine;
 using Utils;
-using DVector3 = Utils.DVector3;
 
 namespace Map.View.Controllers
 {

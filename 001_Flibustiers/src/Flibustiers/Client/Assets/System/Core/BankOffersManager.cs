@@ -15,7 +15,6 @@ using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.GD;
 using UnityEngine;
-using Time = BelneVo.Flibustiers.Common.Api.Time;
 using Void = BelneVo.Flibustiers.Common.Api.Void;
 using UnityEngine.Purchasing;
 using UnityTools;

@@ -6,7 +6,6 @@ using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.ResourceSystem;
 using UnityEngine;
 using Utils;
-using Types = BelneVo.Flibustiers.Common.Api.Types;
 
 namespace Flibustiers.Client.Assets.System.Core
 {

@@ -62,7 +62,7 @@ namespace Flibustiers.Client.Assets.System.Core
                 _favorites.Clear();
                 foreach (var user in list.Users)
                 {
-                    _favorites.Add(user.Id);
+                    _favorites.Add(user.UserId.Id);
                 }
                 _favoritesChanged.Fire();
             });

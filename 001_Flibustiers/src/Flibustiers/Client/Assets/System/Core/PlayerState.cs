@@ -13,7 +13,6 @@ using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.RequirementsSystem;
 using BelneVo.Flibustiers.Common.ResourceSystem;
 using UnityEngine;
-using Point = Utils.Geometry.Point;
 
 namespace Flibustiers.Client.Assets.System.Core
 {

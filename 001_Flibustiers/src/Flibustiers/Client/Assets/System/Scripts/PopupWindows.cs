@@ -1,4 +1,5 @@
 using Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

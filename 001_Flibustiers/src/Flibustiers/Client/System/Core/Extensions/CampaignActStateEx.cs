@@ -132,7 +132,7 @@ namespace Flibustiers.Client.System.Core.Extensions
 
             // While the tutorial runs, these four kinds return early. Every other kind falls
             // through to the general list.
-            if (CampaignManager.IsTutorialEnabled())
+            if (Game.State.CampaignManager.IsTutorialEnabled())
             {
                 switch ((CampaignActKindEnum)@this.Descriptor.ActKind)
                 {
@@ -140,7 +140,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                     case CampaignActKindEnum.DeliverResearch:
                     case CampaignActKindEnum.CollectResourcesFromNpc:
                     case CampaignActKindEnum.ArmyRecruitment:
-                        return CampaignManager.IsTutorialEnabled();
+                        return Game.State.CampaignManager.IsTutorialEnabled();
                 }
             }
             

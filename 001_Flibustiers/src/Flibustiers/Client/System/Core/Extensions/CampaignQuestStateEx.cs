@@ -8,6 +8,7 @@ using Flibustiers.Client.System.Scripts;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.System.Core.Extensions
 {
@@ -222,7 +223,7 @@ namespace Flibustiers.Client.System.Core.Extensions
 
             // During the tutorial only these four kinds react, which restricts where the player
             // can go.
-            if (CampaignManager.IsTutorialEnabled())
+            if (Game.State.CampaignManager.IsTutorialEnabled())
             {
                 // Обучение
                 switch (questId)
@@ -399,7 +400,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                     };
                 case CampaignQuestKindEnum.UpgradeSpecificBuilding:
                 {
-                    if (CampaignManager.IsTutorialEnabled())
+                    if (Game.State.CampaignManager.IsTutorialEnabled())
                     {
                         // While the tutorial runs, the city must be shown and the tutorial told
                         // about the action before every window closes.
@@ -417,7 +418,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                 case CampaignQuestKindEnum.DefeatCombatUnitAmount:
                 case CampaignQuestKindEnum.InspiredWarrior:
                 case CampaignQuestKindEnum.UpgradeBarracks:
-                    if (CampaignManager.IsTutorialEnabled())
+                    if (Game.State.CampaignManager.IsTutorialEnabled())
                     {
                         return () =>
                         {

@@ -69,9 +69,9 @@ namespace Flibustiers.Client.System.Scripts.Components.City
                 _spotEffect.SetActive(false);
             }
 
-            // Taps are ignored while the plot is in any state other than Normal, or while the
+            // Taps are ignored while the plot is in any state other than Open, or while the
             // construction window is the current tab, so a second tap does not open it again.
-            if (PlaceState != PlaceState.Normal || Game.UI.Manager.GetCurrentTab() is ConstructionTab)
+            if (PlaceState != PlaceState.Open || Game.UI.Manager.GetCurrentTab() is ConstructionTab)
             {
                 return;
             }

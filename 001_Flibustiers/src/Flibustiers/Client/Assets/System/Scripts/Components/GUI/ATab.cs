@@ -5,6 +5,7 @@ using BelneVo.Flibustiers.Client.Api;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using UnityEngine;
 using UnityEngine.Events;
+using Flibustiers.Client.Assets.System.Core;
 
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
@@ -28,7 +29,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         public bool IsBackgroundActive { get { return !_hideBackground; } }
 
-        protected bool HistoryMovingForward { get { return Core.Game.UI.Manager.GetHistoryDirection() == UIHistoryMoveDirection.Forward; } }
+        protected bool HistoryMovingForward { get { return Game.UI.Manager.GetHistoryDirection() == UIHistoryMoveDirection.Forward; } }
 
         protected virtual void OnEnable()
         {
@@ -40,7 +41,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         private IEnumerator WaitForFrame()
         {
             yield return new WaitForEndOfFrame();
-            Core.Game.UI.Manager.NotifyOnUIAction(UIActionKind.TabOpened, this);
+            Game.UI.Manager.NotifyOnUIAction(UIActionKind.TabOpened, this);
         }
 
         public bool HasIcon()
@@ -53,8 +54,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             get
             {
                 return string.IsNullOrEmpty(GetIconKey())
-                    ? Core.Game.ResourceProvider.GetSprite(_tabIconName)
-                    : Core.Game.ResourceProvider.GetSprite(GetIconKey());
+                    ? Game.ResourceProvider.GetSprite(_tabIconName)
+                    : Game.ResourceProvider.GetSprite(GetIconKey());
             }
         }
 
@@ -103,16 +104,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                     MakeBindUnready();
                     foreach (var go in _hiddenDuringLoad)
                         go.SetActive(false);
-                    Core.Game.UI.LoadingPanel.SetActive(true);
+                    Game.UI.LoadingPanel.SetActive(true);
                     // Moved to last sibling so the loading panel draws above the tab.
-                    Core.Game.UI.LoadingPanel.transform.SetAsLastSibling();
+                    Game.UI.LoadingPanel.transform.SetAsLastSibling();
                 }
                 else
                 {
                     foreach (var go in _hiddenDuringLoad)
                         go.SetActive(true);
                     MakeBindReadyAndRebindAll();
-                    Core.Game.UI.LoadingPanel.SetActive(false);
+                    Game.UI.LoadingPanel.SetActive(false);
                 }
             }
         }
@@ -208,7 +209,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         virtual public void OnBackClick()
         {
-            Core.Game.UI.Manager.Close(ParentWindow);
+            Game.UI.Manager.Close(ParentWindow);
         }
 
         protected virtual void ActivateCore(object data)
@@ -227,7 +228,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         protected virtual void OnClose()
         {
-            Core.Game.UI.Manager.NotifyOnUIAction(UIActionKind.TabClosed, this);
+            Game.UI.Manager.NotifyOnUIAction(UIActionKind.TabClosed, this);
         }
 
         public virtual void Open()

@@ -5,6 +5,7 @@ using Flibustiers.Client.System.Scripts.IAP;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {
@@ -102,7 +103,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             Debug.Log("OfferId: " + _item.OfferId + " purchase success");
             IsPurchasing = false;
             RaisePropertyChanged("IsPurchasing");
-            BankOffersManager.LogIAPSuccessToAnalytics(e, _item);
+            Game.State.BankOffersManager.LogIAPSuccessToAnalytics(e, _item);
         }
 
         private void OnPurchaseFailed(Product product, PurchaseFailureReason reason)

@@ -1,6 +1,8 @@
 using System;
 using Binding;
 using Flibustiers.Client.System.Core.Extensions;
+using static Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {
@@ -16,7 +18,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         [Bindable]
         private bool IsUpdateEnabled
         {
-            get { return BankOffersManager.IsOffersRefreshEnabled; }
+            get { return Game.State.BankOffersManager.IsOffersRefreshEnabled; }
         }
 
         [Bindable]
@@ -41,7 +43,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         private void Update()
         {
-            if (BankOffersManager.IsOffersRefreshEnabled)
+            if (Game.State.BankOffersManager.IsOffersRefreshEnabled)
             {
                 // Once the 180 second auto refresh time passes, offers refresh and the button is
                 // locked again.
@@ -53,9 +55,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             }
             // The lock lifts after its 10 second period, and the auto refresh timer restarts from
             // then.
-            if (!BankOffersManager.IsOffersRefreshEnabled && _refreshingDisabledTime < TimeSource.Now.Ticks)
+            if (!Game.State.BankOffersManager.IsOffersRefreshEnabled && _refreshingDisabledTime < TimeSource.Now.Ticks)
             {
-                BankOffersManager.IsOffersRefreshEnabled = true;
+                Game.State.BankOffersManager.IsOffersRefreshEnabled = true;
                 UpdateNextAutoRefreshTime();
                 RebindAll();
             }
@@ -71,7 +73,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {
             // Every refresh, manual or automatic, locks the button for 10 seconds.
             _refreshingDisabledTime = TimeSource.Now.AddSeconds(10).Ticks;
-            BankOffersManager.IsOffersRefreshEnabled = false;
+            Game.State.BankOffersManager.IsOffersRefreshEnabled = false;
             if (_action != null)
             {
                 _action.Invoke();

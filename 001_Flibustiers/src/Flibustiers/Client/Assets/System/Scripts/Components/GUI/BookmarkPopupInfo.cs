@@ -3,6 +3,7 @@ using Binding;
 using static Flibustiers.Client.Assets.System.Core.Game;
 using Map.Objects;
 using BelneVo.Flibustiers.Common.Api;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {
@@ -28,7 +29,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         public void OpenMarkerInfo()
         {
-            var kingdomLocation = Core.Game.State.MapManager.View.SelectedCell;
+            var kingdomLocation = Game.State.MapManager.View.SelectedCell;
             if (kingdomLocation != null)
             {
                 UI.OpenPopup(PopupId.MarkerInfoPopUp, (Point)kingdomLocation);
@@ -37,11 +38,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         private void OnEnable()
         {
-            var kingdomLocation = Core.Game.State.MapManager.View.SelectedCell;
+            var kingdomLocation = Game.State.MapManager.View.SelectedCell;
             // With no selected cell the previous _marker and its bindings stay as they were.
             if (kingdomLocation == null) return;
             
-            _marker = Core.Game.State.MapManager.Context.Bookmark.Get((Point)kingdomLocation);
+            _marker = Game.State.MapManager.Context.Bookmark.Get((Point)kingdomLocation);
             
             // Both properties are raised because each depends on _marker.
             RaisePropertyChanged("Type");

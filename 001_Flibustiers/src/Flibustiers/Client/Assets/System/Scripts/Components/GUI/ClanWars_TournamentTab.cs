@@ -3,6 +3,7 @@ using Binding;
 using static Flibustiers.Client.Assets.System.Core.Game;
 using I2.Loc;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {
@@ -24,7 +25,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {
             get
             {
-                int day = ClanWarsManager.CurrentCompetitionDay;
+                int day = Game.State.ClanWarsManager.CurrentCompetitionDay;
                 return ScriptLocalization.Get($"CvCEventStep{day}");
             }
         }
@@ -35,13 +36,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         /// </summary>
         protected override void ActivateCore(object data)
         {
-            ClanWarsManager.GetTournamentGrid().Then(FillTournamentInfo);
+            Game.State.ClanWarsManager.GetTournamentGrid().Then(FillTournamentInfo);
 
             // The subscription is tied to the tab's Lifetime; if the player stops being a
             // clan-wars participant, every UI window closes, not just this tab.
-            ClanWarsManager.SubscribeOnUserInfoCvCChanged(Lifetime, () =>
+            Game.State.ClanWarsManager.SubscribeOnUserInfoCvCChanged(Lifetime, () =>
             {
-                if (!ClanWarsManager.UserIsParticipantClanWars)
+                if (!Game.State.ClanWarsManager.UserIsParticipantClanWars)
                 {
                     UI.Manager.CloseAll();
                 }

@@ -65,7 +65,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
             _placeComponent = (PlaceComponent) data;
 
-            List<BuildingDescriptor> allBuildingDescriptors = Core.Game.Data.GetAllBuildingDescriptors();
+            List<BuildingDescriptor> allBuildingDescriptors = Game.Data.GetAllBuildingDescriptors();
 
             _listToShow = new List<BuildingType>();
 
@@ -84,7 +84,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
                 // Only one Fabric may exist, so it is dropped from the list once the city already
                 // has one.
-                if(Core.Game.CityRoot.IsBuildingAlreadyExist(BuildingType.Fabric))
+                if(Game.CityRoot.IsBuildingAlreadyExist(BuildingType.Fabric))
                     _listToShow.Remove(BuildingType.Fabric);
             }
 
@@ -105,9 +105,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             
             // Tutorial steps are told only when the tab is opened going forward, not when
             // returning to it through history.
-            if(Core.Game.TutorialManager.TutorialInProgress && !HistoryMovingForward)
+            if(Game.TutorialManager.TutorialInProgress && !HistoryMovingForward)
             {
-                Core.Game.UI.Manager.NotifyOnUIAction(UIActionKind.TabOpened, this);
+                Game.UI.Manager.NotifyOnUIAction(UIActionKind.TabOpened, this);
             }
         }
 
@@ -167,10 +167,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             // old selection.
             Init3DPreview(buildingType);
 
-            ValidationResult validateResult = Core.Game.RequirementsManager.ValidateBuildingRequirements( buildingType, 1, Core.Game.TimeSource.Now );
+            ValidationResult validateResult = Game.RequirementsManager.ValidateBuildingRequirements( buildingType, 1, Game.TimeSource.Now );
             _upgradePanel.ShowRequirements( validateResult, 1 );
 
-            BuildingLevelDescriptor nextLevel = Core.Game.Data.GetDescriptorForBuilding(buildingType, 1);
+            BuildingLevelDescriptor nextLevel = Game.Data.GetDescriptorForBuilding(buildingType, 1);
 
             _boostsPanel.Initialize(GetUpgradeBoostValueList(buildingType, 1), nextLevel.XP, nextLevel.Influence);
 
@@ -205,11 +205,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
             // The city camera preview is used only while the city is active; otherwise a separate
             // preview model is loaded.
-            bool isCityLoaded = Core.Game.CityRoot != null && Core.Game.CityRoot.gameObject.activeInHierarchy;
+            bool isCityLoaded = Game.CityRoot != null && Game.CityRoot.gameObject.activeInHierarchy;
 
             if(isCityLoaded)
             {
-                Core.Game.CityRoot.RenderCamera.Show( new CityCellId( _placeComponent.PlaceID ), building );
+                Game.CityRoot.RenderCamera.Show( new CityCellId( _placeComponent.PlaceID ), building );
             }
             else
             {
@@ -223,13 +223,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         /// </summary>
         private IEnumerable<UpgradeBoostValue> GetUpgradeBoostValueList(BuildingType buildingType, int nextLevel, bool isMaxLevel = false)
         {
-            BuildingLevelDescriptor currentLevel = nextLevel == 1 ? null : Core.Game.Data.GetDescriptorForBuilding(buildingType, nextLevel - 1);
+            BuildingLevelDescriptor currentLevel = nextLevel == 1 ? null : Game.Data.GetDescriptorForBuilding(buildingType, nextLevel - 1);
 
-            BuildingLevelDescriptor nextLevelDescriptor = Core.Game.Data.GetDescriptorForBuilding(buildingType, nextLevel);
+            BuildingLevelDescriptor nextLevelDescriptor = Game.Data.GetDescriptorForBuilding(buildingType, nextLevel);
 
-            BuildingLevelDescriptor maxLevelDescriptor = Core.Game.Data.GetDescriptorForBuilding(buildingType, Core.Game.Data.GetMaxLevel(buildingType));
+            BuildingLevelDescriptor maxLevelDescriptor = Game.Data.GetDescriptorForBuilding(buildingType, Game.Data.GetMaxLevel(buildingType));
 
-            BuildingLevelDescriptor firstLevelDescriptor = Core.Game.Data.GetDescriptorForBuilding(buildingType, 1);
+            BuildingLevelDescriptor firstLevelDescriptor = Game.Data.GetDescriptorForBuilding(buildingType, 1);
 
             if(isMaxLevel)
                 currentLevel = nextLevelDescriptor; // for show max values correctly
@@ -279,17 +279,17 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             if(!showCapacities)
                 return null;
 
-            int maxLevel = Core.Game.Data.GetMaxLevel( buildingType );
+            int maxLevel = Game.Data.GetMaxLevel( buildingType );
 
             // The current level is read from the requested level before it is clamped, so it stays
             // one below the requested level.
-            BuildingLevelDescriptor currentLevel = nextLevel == 1 ? null : Core.Game.Data.GetDescriptorForBuilding(buildingType, nextLevel - 1);
+            BuildingLevelDescriptor currentLevel = nextLevel == 1 ? null : Game.Data.GetDescriptorForBuilding(buildingType, nextLevel - 1);
 
             // Clamped so a request past the top level reads the max descriptor: with max 10 and
             // request 11, level 10 is used.
             nextLevel = Mathf.Min(nextLevel, maxLevel);
-            BuildingLevelDescriptor nextLevelDescriptor = Core.Game.Data.GetDescriptorForBuilding(buildingType, nextLevel);
-            BuildingLevelDescriptor maxLevelDescriptor = Core.Game.Data.GetDescriptorForBuilding(buildingType, maxLevel);
+            BuildingLevelDescriptor nextLevelDescriptor = Game.Data.GetDescriptorForBuilding(buildingType, nextLevel);
+            BuildingLevelDescriptor maxLevelDescriptor = Game.Data.GetDescriptorForBuilding(buildingType, maxLevel);
 
             if(isMaxLevel)
                 currentLevel = nextLevelDescriptor; // for show max values correctly

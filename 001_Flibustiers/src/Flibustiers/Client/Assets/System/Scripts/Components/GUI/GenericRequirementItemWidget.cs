@@ -25,7 +25,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			{
 				// Compares the required count with the inventory's count for the same item id:
 				// needing 5 while holding 5 gives true.
-				return _item.Count <= Core.Game.State.Inventory.GetEx(_item.Itemid).Count;
+				return _item.Count <= Game.State.Inventory.GetEx(_item.Itemid).Count;
 			}
 		}
 		

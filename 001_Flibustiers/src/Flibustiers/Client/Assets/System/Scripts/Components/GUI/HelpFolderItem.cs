@@ -40,7 +40,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			get
 			{
 				// The sprite key is fixed, so every folder shows the same icon.
-				return Core.Game.ResourceProvider.GetSprite("10_hero");
+				return Game.ResourceProvider.GetSprite("10_hero");
 			}
 		}
 

@@ -7,6 +7,7 @@ using Flibustiers.Client.System.Scripts;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using System.Collections.Generic;
+using AsyncSprite = UnityEngine.AsyncSprite;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

@@ -6,6 +6,7 @@ using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 using Flibustiers.Client.System.Scripts;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {
@@ -18,10 +19,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     private HeroLevelDescriptor _levelDescriptor;
 
     [Bindable]
-    private string HeroName => Hero.HeroInfo.NameInfo.Name;
+    private string HeroName => Game.State.Hero.HeroInfo.NameInfo.Name;
 
     [Bindable]
-    private AsyncSprite HeroSkin => IconPreloader.LoadHeroAvatar(Hero.HeroInfo);
+    private AsyncSprite HeroSkin => IconPreloader.LoadHeroAvatar(Game.State.Hero.HeroInfo);
 
     [Bindable]
     private string MainSkillPoints => _levelDescriptor == null ? string.Empty : ToPositiveString((object) _levelDescriptor.MainSkillPoints);

@@ -4,6 +4,7 @@ using System.Linq;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {
@@ -91,11 +92,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {            
             int count = _itemsPerPage;
             var startIndex = _currentPage * _itemsPerPage - _itemsPerPage;
-            ReportsManager.LoadReports(ReportsManager.ReportType.normal, startIndex, count)
+            Game.State.ReportsManager.LoadReports(ReportsManager.ReportType.normal, startIndex, count)
                 .Then(o =>
                 {
                     _items.Clear();
-                    ReportsManager.PersonalReportsCache.ForEach(item => { _items.Add(item); });
+                    Game.State.ReportsManager.PersonalReportsCache.ForEach(item => { _items.Add(item); });
                     
                     // Defaults to the first row when nothing was chosen before, so InitItem opens
                     // it automatically.
@@ -164,7 +165,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         public void Remove()
         {
             var listToRemove =  _checkedList.Select(report => (report as ReportWrapperWithId).ReportId).ToList();
-            ReportsManager.DeleteReports(listToRemove, ReportsManager.ReportType.normal)            
+            Game.State.ReportsManager.DeleteReports(listToRemove, ReportsManager.ReportType.normal)            
                 .Then(ack =>
                 {
                     if (ack.Result)
@@ -196,7 +197,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         public void RemoveCurrentReport()
         {
             // The next report is chosen locally without waiting for the server reply.
-            ReportsManager.DeleteReport(_storedReport);
+            Game.State.ReportsManager.DeleteReport(_storedReport);
 
             // Steps to the previous row; at the first row the panel is hidden instead.
             if (_currentActiveItemIndex > 0)

@@ -11,6 +11,7 @@ using Flibustiers.Client.System.Scripts.Components;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {
@@ -113,18 +114,18 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     /// <summary>
     /// A march counts as the user's own only when it is found in the user's march list by its id.
     /// </summary>
-    private bool IsUserMarch => MapManager.Context.UserMarches.GetMarchInfo(this._march.MarchId) != null;
+    private bool IsUserMarch => Game.State.MapManager.Context.UserMarches.GetMarchInfo(this._march.MarchId) != null;
 
     [Bindable]
     public bool IsAllianceHallMarch => this._isAllianceHallMarch;
     [Bindable]
     private bool HasResources => !this._march.Loot.IsEmpty();
     [Bindable]
-    private bool IsHeroInMarch => Hero.InMarch && Hero.HeroInfo.InMarch.Id.Equals((object) this._march.MarchId.Id);
+    private bool IsHeroInMarch => Game.State.Hero.InMarch && Game.State.Hero.HeroInfo.InMarch.Id.Equals((object) this._march.MarchId.Id);
     [Bindable]
-    private string HeroLevel => Hero.HeroInfo.Level.ToString();
+    private string HeroLevel => Game.State.Hero.HeroInfo.Level.ToString();
     [Bindable]
-    private AsyncSprite HeroIcon => IconPreloader.LoadHeroAvatar(Hero.HeroInfo);
+    private AsyncSprite HeroIcon => IconPreloader.LoadHeroAvatar(Game.State.Hero.HeroInfo);
     [Bindable]
     private bool NoTroopsOnMarch => this._troopsAmount <= 0;
     [Bindable]
@@ -153,7 +154,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
           return (Enum) MarchItem.MarchItemIconKind.Reinforcement;
         // Loot, or a destination city that belongs to the player's alliance, shows the resources
         // icon; everything else shows the attack icon.
-        return this.HasResources || (this._destinationCell.CityAllianceId != null && AlliancesManager.IsMyAlliance(this._destinationCell.CityAllianceId)) ? (Enum) MarchItem.MarchItemIconKind.Resources : (Enum) MarchItem.MarchItemIconKind.Attack;
+        return this.HasResources || (this._destinationCell.CityAllianceId != null && Game.State.AlliancesManager.IsMyAlliance(this._destinationCell.CityAllianceId)) ? (Enum) MarchItem.MarchItemIconKind.Resources : (Enum) MarchItem.MarchItemIconKind.Attack;
       }
     }
 
@@ -169,8 +170,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
       this._hallInfo = this._march.DestinationInfo == null ? (AllianceHallInfoCropped) null : this._march.DestinationInfo.AllianceHallInfo;
       // Both cell requests are asynchronous; until they complete the cells are null and the name
       // bindings cannot read them.
-      MapManager.Context.CurrentKingdom.Request.RequestCell(this._march.SourceLocation).Then<KingdomCellObjectRpc>(new Action<KingdomCellObjectRpc>(this.OnCellObjectSourceLocationRefreshed));
-      MapManager.Context.CurrentKingdom.Request.RequestCell(this._march.DestinationLocation).Then<KingdomCellObjectRpc>(new Action<KingdomCellObjectRpc>(this.OnCellObjectDestinationLocationRefreshed));
+      Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(this._march.SourceLocation).Then<KingdomCellObjectRpc>(new Action<KingdomCellObjectRpc>(this.OnCellObjectSourceLocationRefreshed));
+      Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(this._march.DestinationLocation).Then<KingdomCellObjectRpc>(new Action<KingdomCellObjectRpc>(this.OnCellObjectDestinationLocationRefreshed));
       // The timer runs only in states 1, 2 and 3, and in state 2 it counts inversely.
       if (this._march.MarchState == (byte) 1 || this._march.MarchState == (byte) 2 || this._march.MarchState == (byte) 3)
       {
@@ -240,11 +241,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
     private void RecallMarch()
     {
-      UI.Popups.PopupsTemplate.ShowRecallArmyPopup((Action) (() => MapManager.Context.UserMarches.RecallMarch(this._march.MarchId).Then<BoolAck>((Action<BoolAck>) (serverAnswer =>
+      UI.Popups.PopupsTemplate.ShowRecallArmyPopup((Action) (() => Game.State.MapManager.Context.UserMarches.RecallMarch(this._march.MarchId).Then<BoolAck>((Action<BoolAck>) (serverAnswer =>
       {
         if (!serverAnswer.Result)
           UI.Manager.ShowError(serverAnswer.ErrorMessageId, (object) null);
-        AnalyticsContext.LogMarchCancelledEvent((MarchKind) this._march.MarchKind, (KingdomCellObjectType) this._destinationCell.ObjectType, this._march.DestinationLocation.ToShortString(), Hero.InMarch);
+        AnalyticsContext.LogMarchCancelledEvent((MarchKind) this._march.MarchKind, (KingdomCellObjectType) this._destinationCell.ObjectType, this._march.DestinationLocation.ToShortString(), Game.State.Hero.InMarch);
       }))));
     }
 

@@ -63,7 +63,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             _location = (KingdomLocation)data;
             // The subscription ends with the popup's lifetime, so reopening does not leave old
             // handlers running.
-            MapManager.Context.CurrentKingdom.Grid.SubscribeOnCellChanged(LifetimeDefinition.Lifetime, OnCellObjectChanged);
+            Game.State.MapManager.Context.CurrentKingdom.Grid.SubscribeOnCellChanged(LifetimeDefinition.Lifetime, OnCellObjectChanged);
             UpdateState();
             base.Show(data);
         }

@@ -6,6 +6,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.State
     Login,
     City,
     Kingdom,
-    KingdomsMap
+    KingdomsMap,
+    UserInit
   }
 }

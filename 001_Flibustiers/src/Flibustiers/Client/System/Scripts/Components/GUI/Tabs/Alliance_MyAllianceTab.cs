@@ -7,6 +7,7 @@ using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Client.Api;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 {
@@ -22,47 +23,47 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         private string AllianceDescription => _userAlliance.AllianceName;
 
         [Bindable]
-        private bool CanSendMessageToMembers => AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.DesireToSendMessageToMembers);
+        private bool CanSendMessageToMembers => Game.State.AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.DesireToSendMessageToMembers);
 
         /// <summary>
         /// Role 4 in the user's alliance roles hides joint-attack participation.
         /// </summary>
         [Bindable]
-        private bool CanJoinJointAttack => !StartUserInfo.AllianceMemberRoles.Contains(4);
+        private bool CanJoinJointAttack => !Game.State.StartUserInfo.AllianceMemberRoles.Contains(4);
 
         [Bindable]
-        private bool ShowPunishedAllert => StartUserInfo.IsPunishedByAlliance();
+        private bool ShowPunishedAllert => Game.State.StartUserInfo.IsPunishedByAlliance();
 
         [Bindable]
         private bool DescriptionIsVisible => _descriptionIsVisible;
 
         [Bindable]
-        private bool ShowJointAttackNotifications => JointAttackManager.JointAttackCount > 0;
+        private bool ShowJointAttackNotifications => Game.State.JointAttackManager.JointAttackCount > 0;
 
         [Bindable]
-        private string JointAttacksCount => JointAttackManager.JointAttackCount.ToString();
+        private string JointAttacksCount => Game.State.JointAttackManager.JointAttackCount.ToString();
 
         [Bindable]
-        private bool CanViewIncomingRequests => AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.CanViewApplications);
+        private bool CanViewIncomingRequests => Game.State.AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.CanViewApplications);
 
         /// <summary>
         /// Uses the same permission as incoming requests, so both lists are shown or hidden
         /// together.
         /// </summary>
         [Bindable]
-        private bool CanViewOutcomingRequests =>  AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.CanViewApplications);
+        private bool CanViewOutcomingRequests =>  Game.State.AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.CanViewApplications);
 
         [Bindable]
-        private bool ShowIncomingRequestsNotifications => AlliancesManager.InInvitesCount > 0;
+        private bool ShowIncomingRequestsNotifications => Game.State.AlliancesManager.InInvitesCount > 0;
 
         [Bindable]
-        private string IncomingRequestsCount => AlliancesManager.InInvitesCount.ToString();
+        private string IncomingRequestsCount => Game.State.AlliancesManager.InInvitesCount.ToString();
 
         /// <summary>
         /// Either role 1 or role 6 is enough to manage the store.
         /// </summary>
         [Bindable]
-        private bool CanManageStore => StartUserInfo.AllianceMemberRoles.Contains(1) || StartUserInfo.AllianceMemberRoles.Contains(6);
+        private bool CanManageStore => Game.State.StartUserInfo.AllianceMemberRoles.Contains(1) || Game.State.StartUserInfo.AllianceMemberRoles.Contains(6);
 
         public void Open(AllianceInfo userAllianceInfo)
         {
@@ -74,19 +75,19 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
         protected override void ActivateCore(object data)
         {
-            AlliancesManager.SubscribeAllianceInfoChanged(Lifetime, OnAllianceInfoChange);
+            Game.State.AlliancesManager.SubscribeAllianceInfoChanged(Lifetime, OnAllianceInfoChange);
 
             // Expulsion leaves nothing valid to show, so every window is closed rather than just
             // this tab.
-            AlliancesManager.SubscribeOnExpelFromAlliance(Lifetime, () =>
+            Game.State.AlliancesManager.SubscribeOnExpelFromAlliance(Lifetime, () =>
             {
                 UI.Manager.CloseAll();
             });
 
             // Activation reads the manager's alliance, not _userAlliance, so the two can differ
             // until the next matching change event.
-            _infoWidget.Initialize(AlliancesManager.UserAllianceInfo, false, false);
-            ParentWindow.SetLocalizedTitle(AlliancesManager.UserAllianceInfo.AllianceName);
+            _infoWidget.Initialize(Game.State.AlliancesManager.UserAllianceInfo, false, false);
+            ParentWindow.SetLocalizedTitle(Game.State.AlliancesManager.UserAllianceInfo.AllianceName);
 
             // Bindings are made ready only after the widget and title are set, so the first bind
             // reads the current alliance.
@@ -94,7 +95,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
             // Joint attack count is not part of alliance info, so its two bound properties are
             // refreshed here on every state change.
-            JointAttackManager.ListernJointAttackStateChange(Lifetime, id =>
+            Game.State.JointAttackManager.ListernJointAttackStateChange(Lifetime, id =>
             {
                 RaisePropertyChanged(nameof(JointAttacksCount));
                 RaisePropertyChanged(nameof(ShowJointAttackNotifications));
@@ -109,7 +110,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
             {
                 // Takes the manager's current info rather than the argument, since the event
                 // carries only the id.
-                _userAlliance = AlliancesManager.UserAllianceInfo;
+                _userAlliance = Game.State.AlliancesManager.UserAllianceInfo;
                 _infoWidget.Initialize(_userAlliance, false, false);
                 ParentWindow.SetLocalizedTitle(_userAlliance.AllianceName);
                 RebindAll();
@@ -161,11 +162,11 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
         public void QuitAlliance()
         {
-            if (AlliancesManager.IamChief)
+            if (Game.State.AlliancesManager.IamChief)
             {
                 // A chief with other members must hand leadership over before quitting; only a
                 // chief who is the sole member may disband, and that takes two confirmations.
-                if (AlliancesManager.UserAllianceInfo.MembersCount > 1)
+                if (Game.State.AlliancesManager.UserAllianceInfo.MembersCount > 1)
                 {
                     UI.OpenPopup(PopupId.YesNoDialogPopUp, new YesNoContent.Data
                     {
@@ -208,13 +209,13 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         /// </summary>
         private void QuitAllianceConfirmed()
         {
-            AlliancesManager.QuitAlliance()
+            Game.State.AlliancesManager.QuitAlliance()
                 .Then(OnCloseUI);
         }
 
         private void DisbandAllianceConfirmed()
         {
-            AlliancesManager.DisbandAlliance()
+            Game.State.AlliancesManager.DisbandAlliance()
                 .Then(OnCloseUI);
         }
 
@@ -234,7 +235,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         {
             // Badge total is joint attacks plus incoming invitations, e.g. 2 attacks and 3 invites
             // show 5.
-            return (uint) (JointAttackManager.JointAttackCount + AlliancesManager.InInvitesCount);
+            return (uint) (Game.State.JointAttackManager.JointAttackCount + Game.State.AlliancesManager.InInvitesCount);
         }
 
         public void ViewIncomingRequests()

@@ -10,8 +10,8 @@ using BelneVo.Flibustiers.Common.Api;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using CostEx = Flibustiers.Client.Assets.System.Core.Extensions.CostEx;
 using ItemIdEx = Flibustiers.Client.System.Core.Extensions.ItemIdEx;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 {
@@ -340,7 +340,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
         public void PurchaseItem()
         {
-            Core.Game.State.BankOffersManager.PurchaseOffer(_item);
+            Game.State.BankOffersManager.PurchaseOffer(_item);
         }
 
         public void OpenLootList()
@@ -348,7 +348,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
             // Items is not null-checked here, unlike in IsLootPresent.
             if (_item.Items.Items.Count != 0)
             {
-                Core.Game.UI.OpenPopup(PopupId.BankOfferDetailPopup, _item);
+                Game.UI.OpenPopup(PopupId.BankOfferDetailPopup, _item);
             }
         }
     }

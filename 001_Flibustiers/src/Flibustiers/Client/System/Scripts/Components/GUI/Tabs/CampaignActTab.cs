@@ -1,6 +1,7 @@
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 {
@@ -19,7 +20,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 		{
 			get
 			{
-				return Core.Game.State.CampaignManager.CurrentAct == null || Core.Game.State.CampaignManager.CurrentAct.Status == CampaignItemStatus.Issued;
+				return Game.State.CampaignManager.CurrentAct == null || Game.State.CampaignManager.CurrentAct.Status == CampaignItemStatus.Issued;
 			}
 		}
 
@@ -45,7 +46,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 			if (_isPopupActive)
 			{
 				_isPopupActive = false;
-				Core.Game.State.CampaignManager.SubscribeOnActChanged(Lifetime, OnActUpdated);
+				Game.State.CampaignManager.SubscribeOnActChanged(Lifetime, OnActUpdated);
 				return;
 			}
 
@@ -55,9 +56,9 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 			currentItem  = null;
 			ClearContainer(_itemsContainer);
 			_itemsContainer.localPosition = Vector3.zero;
-			SetCampaignState(Core.Game.State.CampaignManager.CurrentAct);
-			Core.Game.State.CampaignManager.SubscribeOnActChanged(Lifetime, OnActUpdated);
-			Core.Game.State.CampaignManager.SubscribeOnChapterCompleted(Lifetime, OnChapterCompleted);
+			SetCampaignState(Game.State.CampaignManager.CurrentAct);
+			Game.State.CampaignManager.SubscribeOnActChanged(Lifetime, OnActUpdated);
+			Game.State.CampaignManager.SubscribeOnChapterCompleted(Lifetime, OnChapterCompleted);
 			MakeBindReadyAndRebindAll();
 		}
 
@@ -84,7 +85,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
 		private void NotifyTutorial()
 		{
-			Core.Game.UI.Manager.NotifyOnTutorialAction(this);
+			Game.UI.Manager.NotifyOnTutorialAction(this);
 		}
 
 		private void CreateActItem(CampaignActState act)
@@ -129,7 +130,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 		{
 			// Stores 0 as the Quests window data, which resets the stored selection for the next
 			// opening.
-			Core.Game.UI.Manager.AddDataToWindowStorage(WindowId.Quests, 0);
+			Game.UI.Manager.AddDataToWindowStorage(WindowId.Quests, 0);
 			if (currentItem != null)
 			{
 				currentItem.OnParentTabDeactivated();
@@ -140,12 +141,12 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
 		public override uint GetCompletedNotificationsCount()
 		{
-			return (uint)Core.Game.State.CampaignManager.GetCompletedQuestsCount();
+			return (uint)Game.State.CampaignManager.GetCompletedQuestsCount();
 		}
 
 		public override uint GetNotificationsCount()
 		{
-			return (uint)Core.Game.State.CampaignManager.GetAllTasksCount();
+			return (uint)Game.State.CampaignManager.GetAllTasksCount();
 		}
 
 		/// <summary>

@@ -10,6 +10,7 @@
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {
 	using Binding;
+	using BelneVo.Flibustiers.Client.Assets.Scripts.Components.GUI.Kingdom;
 
 	using I2.Loc;
 

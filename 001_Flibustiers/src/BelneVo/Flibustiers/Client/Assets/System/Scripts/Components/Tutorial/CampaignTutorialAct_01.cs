@@ -6,6 +6,7 @@ using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 {
@@ -72,7 +73,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 			// Using the free boost finishes construction, so all windows are closed to return to
 			// the city view.
 			if (utils.IsAnchor(obj, TutorialAnchorKind.ButtonBoostFree))
-				Manager.CloseAll();
+				Game.UI.Manager.CloseAll();
 		}
 
 		public override void OnUIAction(UIActionKind kind, object obj)
@@ -178,7 +179,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
 		private void Show5Popup()
 		{
-			if (IsComplete && !Manager.HasActiveController)
+			if (IsComplete && !Game.UI.Manager.HasActiveController)
 				popup.ShowBigLocaleNoLock("CampaignTut5_Text");
 		}
 

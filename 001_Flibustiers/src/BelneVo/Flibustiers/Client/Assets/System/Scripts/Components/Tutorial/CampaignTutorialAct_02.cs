@@ -5,6 +5,7 @@ using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 {
@@ -59,7 +60,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 			arrow.Hide();
 			// The free boost completes the build, so all windows are closed.
 			if (utils.IsAnchor(obj, TutorialAnchorKind.ButtonBoostFree))
-				Manager.CloseAll();
+				Game.UI.Manager.CloseAll();
 		}
 
 		public override void OnUIAction(UIActionKind kind, object obj)

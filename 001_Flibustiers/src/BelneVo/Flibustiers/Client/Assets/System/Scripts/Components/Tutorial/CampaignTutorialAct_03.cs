@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Linq;
-using Logger = BelneVo.Shared.Logger;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 {
@@ -42,8 +42,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 				
 				if (cell.State == BuildingCellState.BuildingComplete)
 				{
-					if (Manager.GetCurrentTab() is GeneralInfoTab)
-						Manager.CloseAll();
+					if (Game.UI.Manager.GetCurrentTab() is GeneralInfoTab)
+						Game.UI.Manager.CloseAll();
 					
 					CheckProgress();
 				}
@@ -51,8 +51,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 				//таймер появился
 				if (cell.State == BuildingCellState.HaveBuildingTimer)
 				{
-					if (Manager.GetCurrentTab() is GeneralInfoTab)
-						FindButtonInCoroutine(Manager.GetCurrentTab().transform, null, TutorialAnchorKind.ButtonBoostFree, ArrowDirection.ToUp);
+					if (Game.UI.Manager.GetCurrentTab() is GeneralInfoTab)
+						FindButtonInCoroutine(Game.UI.Manager.GetCurrentTab().transform, null, TutorialAnchorKind.ButtonBoostFree, ArrowDirection.ToUp);
 				}
 			});
 
@@ -99,7 +99,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 			
 			arrow.Hide();
 			if (utils.IsAnchor(obj, TutorialAnchorKind.ButtonBoostFree))
-				Manager.CloseAll();
+				Game.UI.Manager.CloseAll();
 
 			if (obj is CampaignQuestState)
 			{
@@ -167,7 +167,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
 		private void ProcessCity()
 		{
-			if (Manager.HasActiveController)
+			if (Game.UI.Manager.HasActiveController)
 				return;
 
 			if (IsComplete)

@@ -31,7 +31,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
         public CampaignTutorialAct_08(CampaignActState act, Lifetime lifetime) : base(lifetime) {
             _act = act;
             TryLockKingdomButton();
-            CityButtonsManager.SetButtonState(ButtonKind.BottomKingdom, CityButtonsManager.CityButtonState.Active);
+            Game.State.CityButtonsManager.SetButtonState(ButtonKind.BottomKingdom, CityButtonsManager.CityButtonState.Active);
             // Keep the handle so the polling coroutine is stopped when the step's lifetime ends,
             // even if the map never loads.
             var courotine = CoroutineProvider.StartCoroutine(WaitForMapLoaded());
@@ -43,9 +43,9 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
 
             // The user's location and native kingdom are set by hand so the map centres on the
             // tutorial position and the march has a fixed origin.
-            StartUserInfo.UserLocation = TutorialSettingsHelper.TutorialPlayerLocation;
-            StartUserInfo.NativeKingdomId = 1;
-            MapManager.Context.User.Set((KingdomId)StartUserInfo.NativeKingdomId, StartUserInfo.UserLocation);
+            Game.State.StartUserInfo.UserLocation = TutorialSettingsHelper.TutorialPlayerLocation;
+            Game.State.StartUserInfo.NativeKingdomId = 1;
+            Game.State.MapManager.Context.User.Set((KingdomId)Game.State.StartUserInfo.NativeKingdomId, Game.State.StartUserInfo.UserLocation);
             LockBuildings();
         }
 
@@ -53,8 +53,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
             // Polls every 0.1 s and centres the camera once, the first time the map reports
             // Loaded; the loop ends if the lifetime is terminated first.
             while (this != null && !Lifetime.IsTerminated) {
-                if (MapManager.View.Loaded) {
-                    MapManager.View.MoveToUserImmediately();
+                if (Game.State.MapManager.View.Loaded) {
+                    Game.State.MapManager.View.MoveToUserImmediately();
                     break;
                 }
                 yield return new WaitForSeconds(0.1f);
@@ -73,7 +73,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
             if (_act == null || _act.Status == CampaignItemStatus.InProgress) {
                 return;
             }
-            CityButtonsManager.SetButtonState(ButtonKind.BottomKingdom, CityButtonsManager.CityButtonState.Inactive);
+            Game.State.CityButtonsManager.SetButtonState(ButtonKind.BottomKingdom, CityButtonsManager.CityButtonState.Inactive);
         }
 
         public override void Start() {
@@ -168,7 +168,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
             }
             // Opens the target only when the tap's ray hits the invisible sphere placed over the
             // tutorial cell.
-            if (CampaignTutorialUtils.CheckRaycast(MapManager.View.Camera, pointer, _targetDeposite)) {
+            if (CampaignTutorialUtils.CheckRaycast(Game.State.MapManager.View.Camera, pointer, _targetDeposite)) {
                 Game.UI.OpenMapObject(_targetLocation);
             }
         }
@@ -199,10 +199,10 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
 
             var define = Lifetimes.Define(parentLifeTime);
 
-            MapManager.View.Context.UserKingdom.Grid.SubscribeOnCellAdded(define.Lifetime, (cell, b) => {
+            Game.State.MapManager.View.Context.UserKingdom.Grid.SubscribeOnCellAdded(define.Lifetime, (cell, b) => {
                 // The tutorial location is read again on every added cell because it may still be
                 // null when the grid starts filling.
-                _targetLocation = MapManager.Tutorial.TutorialLocation;
+                _targetLocation = Game.State.MapManager.Tutorial.TutorialLocation;
                 if (_targetLocation != null && cell.X == _targetLocation.X && cell.Y == _targetLocation.Y) {
                     define.Terminate();
                     CreateDepositeCollider();
@@ -218,8 +218,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
 
             // The target cell must already be in the grid, which InitMapArea guarantees by calling
             // this only from the cell-added callback.
-            var cell = MapManager.View.Context.UserKingdom.Grid.Get(_targetLocation.X, _targetLocation.Y);
-            var worldPosition = MapManager.View.Converter.MapToWorld(cell.Point).ToVector3();
+            var cell = Game.State.MapManager.View.Context.UserKingdom.Grid.Get(_targetLocation.X, _targetLocation.Y);
+            var worldPosition = Game.State.MapManager.View.Converter.MapToWorld(cell.Point).ToVector3();
             // An invisible sphere collider gives the lock overlay's raycast something to hit over
             // the target cell.
             _targetDeposite = new GameObject("Deposite", typeof(SphereCollider));
@@ -268,14 +268,14 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
             _fakeMarchStarted = true;
             lockImage.Lock();
             arrow.Hide(true);
-            RunMarch(MapManager.Context.User.Location, MapManager.Tutorial.TutorialLocation, seconds, MarchState.MoveToTarget);
+            RunMarch(Game.State.MapManager.Context.User.Location, Game.State.MapManager.Tutorial.TutorialLocation, seconds, MarchState.MoveToTarget);
             yield return new WaitForSeconds(seconds);
-            RunMarch(MapManager.Context.User.Location, MapManager.Tutorial.TutorialLocation, 0, MarchState.OnTargetLocation);
+            RunMarch(Game.State.MapManager.Context.User.Location, Game.State.MapManager.Tutorial.TutorialLocation, 0, MarchState.OnTargetLocation);
             yield return new WaitForSeconds(1);
             CreateTutorialReport();
-            RunMarch(MapManager.Tutorial.TutorialLocation, MapManager.Context.User.Location, seconds, MarchState.MoveToBase);
+            RunMarch(Game.State.MapManager.Tutorial.TutorialLocation, Game.State.MapManager.Context.User.Location, seconds, MarchState.MoveToBase);
             yield return new WaitForSeconds(seconds);
-            RunMarch(MapManager.Tutorial.TutorialLocation, MapManager.Context.User.Location, 0, MarchState.Finished);
+            RunMarch(Game.State.MapManager.Tutorial.TutorialLocation, Game.State.MapManager.Context.User.Location, 0, MarchState.Finished);
             yield return new WaitForSeconds(1);
             lockImage.Hide();
             popup.Hide();
@@ -288,7 +288,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
             // Every phase reuses one march id, an empty guid plus the user id, so each Update
             // replaces the earlier phase rather than adding a march.
             var march = new MarchInfo() {
-                MarchId = new MarchId {Id = ProtoGuid.FromGuid(Guid.Empty), UserId = StartUserInfo.UserId},
+                MarchId = new MarchId {Id = ProtoGuid.FromGuid(Guid.Empty), UserId = Game.State.StartUserInfo.UserId},
                 SourceLocation = from,
                 DestinationLocation = to,
                 MarchKind = 1,
@@ -316,7 +316,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
 
         private void CreateTutorialReport() {
             var request = new TutorialReportRequest {
-                Location = MapManager.Tutorial.TutorialLocation,
+                Location = Game.State.MapManager.Tutorial.TutorialLocation,
                 Troops = new Troop(new CombatUnitType(CombatUnitKind.MilitaryInfantry1, "Infantry1"), 10),
                 GeneratorType = TutorialSettingsHelper.TutorialGeneratorType
             };

@@ -7,6 +7,7 @@ using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using System.Linq;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
 
@@ -43,7 +44,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
             if (_act == null || _act.Status == CampaignItemStatus.Completed) {
                 return;
             }
-            CityButtonsManager.SetButtonState(ButtonKind.BottomKingdom, CityButtonsManager.CityButtonState.Inactive);
+            Game.State.CityButtonsManager.SetButtonState(ButtonKind.BottomKingdom, CityButtonsManager.CityButtonState.Inactive);
         }
 
         public override void OnActUpdated(CampaignActState act) {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using GUI = Flibustiers.Client.System.Scripts.Components.GUI;
 using static Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 {
@@ -18,7 +19,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         /// <summary>
         /// Complete as soon as the current act is anything other than act "1".
         /// </summary>
-        public override bool IsComplete => CampaignManager.CurrentAct.ActId.Id != "1";
+        public override bool IsComplete => Game.State.CampaignManager.CurrentAct.ActId.Id != "1";
         
         public override void OnTutorialAction(object obj)
         {
@@ -88,7 +89,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
         private void LockButtonsOnStart()
         {
-            CityButtonsManager.SetButtonState(ButtonKind.BottomKingdom, CityButtonsManager.CityButtonState.Inactive);
+            Game.State.CityButtonsManager.SetButtonState(ButtonKind.BottomKingdom, CityButtonsManager.CityButtonState.Inactive);
         }
 
         public override void Finish()
@@ -96,7 +97,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             base.Finish();
         }
 
-        private void ProcessCompaignTab(GUI.Tabs.CampaignActTab tab)
+        private void ProcessCompaignTab(global::Flibustiers.Client.System.Scripts.Components.GUI.Tabs.CampaignActTab tab)
         {
             var button = utils.FindButton(tab.ItemsContainer, TutorialAnchorKind.ButtonCampaignAction);
             arrow.Show(button.transform, tab.ItemsContainer.parent, ArrowDirection.ToUp);

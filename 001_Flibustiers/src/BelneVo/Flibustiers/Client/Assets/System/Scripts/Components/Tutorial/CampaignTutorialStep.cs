@@ -7,6 +7,7 @@ using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using DG.Tweening.Core;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 {
@@ -71,7 +72,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             // A false condition means the building is not shown at all.
             if (action is not null && !action()) return;
             
-            var cell = City.GetCellIdOfMaxLevelBuilding(type);
+            var cell = Game.State.City.GetCellIdOfMaxLevelBuilding(type);
             city.SetFocusToBuilding(cell.Id, () =>
             {
                 // Checked again after the camera move, because a window may have opened while the
@@ -139,7 +140,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             // out if the city already has that type at exactly that level.
             for (var i = buildings.Count - 1; i >= 0; i--)
             {
-                var list = City.GetAllStateBuildingsByType(buildings[i].BuildingType).Where(b => b.Level == buildings[i].Level).ToList();
+                var list = Game.State.City.GetAllStateBuildingsByType(buildings[i].BuildingType).Where(b => b.Level == buildings[i].Level).ToList();
                 if(list.Count > 0) buildings.RemoveAt(i);
             }
             return buildings;
@@ -212,9 +213,9 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
         protected void SetBuildingAvailableState(BuildingType building, bool available)
         {
-            var buttonKind = CityButtonsManager.BuildingTypeToButtonKind(building);
+            var buttonKind = Game.State.CityButtonsManager.BuildingTypeToButtonKind(building);
             var buttonState = (available) ? CityButtonsManager.CityButtonState.Active : CityButtonsManager.CityButtonState.Disable;
-            CityButtonsManager.SetButtonState(buttonKind, buttonState);
+            Game.State.CityButtonsManager.SetButtonState(buttonKind, buttonState);
         }
         
         protected void LockComletedBuildings()

@@ -55,9 +55,9 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         {
             // Window and state hooks are only wired after the campaign manager is ready, since the
             // start checks read campaign and tutorial progress.
-            CampaignManager.SubscribeOnManagerInitedAction(_lifetime, () =>
+            Game.State.CampaignManager.SubscribeOnManagerInitedAction(_lifetime, () =>
             {
-                Manager.SubscribeOnOpen(_lifetime, OnWindowOpen);
+                Game.UI.Manager.SubscribeOnOpen(_lifetime, OnWindowOpen);
 
                 // Every game state change retries the special offer tutorial; once it is marked
                 // done on the server progress, these retries return at once.
@@ -72,7 +72,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
         private void CheckIfCanStartAfterPartyTutorial()
         {
-            if (CampaignManager.IsAfterPartyTutorialEnabled())
+            if (Game.State.CampaignManager.IsAfterPartyTutorialEnabled())
             {
                 Game.CoroutineProvider.StartCoroutine(WaitInitCityAndStart(StartAfterPartyTutorial));
             }
@@ -104,7 +104,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 return;
             }
 
-            var controller = Manager.GetCurrentController();
+            var controller = Game.UI.Manager.GetCurrentController();
             if (controller != null && controller is GenericWindow genericWindow)
             {
                 switch (genericWindow.WindowType)
@@ -135,7 +135,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 }
             }
 
-            var tab = Manager.GetCurrentTab();
+            var tab = Game.UI.Manager.GetCurrentTab();
             // Also runs for windows that are not GenericWindow, since the task queue is a tab
             // rather than a window type.
             if (tab != null && tab is TaskQueueTab && MiniTutorialSecondBuilder.CanStart())

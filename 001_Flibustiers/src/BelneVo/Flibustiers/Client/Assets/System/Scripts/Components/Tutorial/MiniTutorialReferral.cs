@@ -21,8 +21,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
         public override void Start()
         {
-            Manager.SubscribeOnTutorialAction(Lifetime, OnTutorialAction);
-            Manager.SubscribeOnUIAction(Lifetime, OnUIAction);
+            Game.UI.Manager.SubscribeOnTutorialAction(Lifetime, OnTutorialAction);
+            Game.UI.Manager.SubscribeOnUIAction(Lifetime, OnUIAction);
         }
 
         public override void OnTutorialAction(object obj)

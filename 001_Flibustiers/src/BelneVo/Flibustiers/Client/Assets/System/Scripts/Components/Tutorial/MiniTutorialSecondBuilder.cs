@@ -29,7 +29,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         /// </summary>
         public static bool CanStart()
         {
-            if (!(Manager.GetCurrentTab() is TaskQueueTab taskQueueTab))
+            if (!(Game.UI.Manager.GetCurrentTab() is TaskQueueTab taskQueueTab))
             {
                 return false;
             }
@@ -73,9 +73,9 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
         public override void Start()
         {
-            Manager.SubscribeOnTutorialAction(Lifetime, OnTutorialAction);
-            Manager.SubscribeOnUIAction(Lifetime, OnUIAction);
-            var tab = Manager.GetCurrentTab() as TaskQueueTab;
+            Game.UI.Manager.SubscribeOnTutorialAction(Lifetime, OnTutorialAction);
+            Game.UI.Manager.SubscribeOnUIAction(Lifetime, OnUIAction);
+            var tab = Game.UI.Manager.GetCurrentTab() as TaskQueueTab;
 
 
             // The page is remembered at start so that later page changes do not change which

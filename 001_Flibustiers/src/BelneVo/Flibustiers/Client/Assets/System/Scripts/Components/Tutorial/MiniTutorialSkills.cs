@@ -48,8 +48,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 return;
             }
 
-            Manager.SubscribeOnTutorialAction(Lifetime, OnTutorialAction);
-            Manager.SubscribeOnUIAction(Lifetime, OnUIAction);
+            Game.UI.Manager.SubscribeOnTutorialAction(Lifetime, OnTutorialAction);
+            Game.UI.Manager.SubscribeOnUIAction(Lifetime, OnUIAction);
         }
 
         /// <summary>

@@ -63,7 +63,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
         public override void Start()
         {
-            bool hasOffers = BankOffersManager.HasSpecialOffers;
+            bool hasOffers = Game.State.BankOffersManager.HasSpecialOffers;
             
             // Below the target or with no offers, it ends without marking done, so later state
             // changes can try again.
@@ -73,15 +73,15 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 return;
             }
             
-            Manager.SubscribeOnTutorialAction(Lifetime, OnTutorialAction);
-            Manager.SubscribeOnUIAction(Lifetime, OnUIAction);
+            Game.UI.Manager.SubscribeOnTutorialAction(Lifetime, OnTutorialAction);
+            Game.UI.Manager.SubscribeOnUIAction(Lifetime, OnUIAction);
             
-            BankOffersManager.ListenOnPurchse(Lifetime, TrySetStepAsDone);
-            BankOffersManager.ListenBankOffersChanged(Lifetime, (offers) => OnSpecialOffersUpdated()); 
+            Game.State.BankOffersManager.ListenOnPurchse(Lifetime, TrySetStepAsDone);
+            Game.State.BankOffersManager.ListenBankOffersChanged(Lifetime, (offers) => OnSpecialOffersUpdated()); 
 
             // With a window open, the listeners stay active but no popup is shown; the girl popup
             // appears only on a clear city screen.
-            if (Manager.GetCurrentController())
+            if (Game.UI.Manager.GetCurrentController())
             {
                 return;
             }
@@ -104,7 +104,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             {
                 // Checks every half second until no window is open and the game is in the city
                 // state.
-                if (!Manager.HasActiveController && Game.Manager.CurrentState == GameState.City)
+                if (!Game.UI.Manager.HasActiveController && Game.Manager.CurrentState == GameState.City)
                 {
                     break;
                 }
@@ -143,17 +143,17 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         
         private void OnSpecialOffersUpdated()
         {
-            if (!Manager.HasActiveController) return;
+            if (!Game.UI.Manager.HasActiveController) return;
 
-            if (Manager.GetCurrentTab() is BundleDetailTab)
+            if (Game.UI.Manager.GetCurrentTab() is BundleDetailTab)
             {
-                HighlightBuyButton(Manager.GetCurrentTab() as BundleDetailTab);
+                HighlightBuyButton(Game.UI.Manager.GetCurrentTab() as BundleDetailTab);
             }
         }
         
         private void HighlightBuyButton(BundleDetailTab tab)
         {
-            if (!BankOffersManager.HasSpecialOffers)
+            if (!Game.State.BankOffersManager.HasSpecialOffers)
             {
                 arrow.Hide(true);
                 return;

@@ -54,12 +54,12 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core.Hud
         {
             if (kind == global::Flibustiers.Client.Assets.System.Scripts.Components.GUI.UIActionKind.UIClosed)
             {
-                // Closing any UI returns to the narrow width; a later TabChange in the same call
+                // Closing any UI returns to the narrow width; a later TabOpened in the same call
                 // can widen it again.
                 _activeWidth = width;
             }
 
-            if (kind == global::Flibustiers.Client.Assets.System.Scripts.Components.GUI.UIActionKind.TabChange && obj is global::Flibustiers.Client.Assets.System.Scripts.Components.GUI.ATab)
+            if (kind == global::Flibustiers.Client.Assets.System.Scripts.Components.GUI.UIActionKind.TabOpened && obj is global::Flibustiers.Client.Assets.System.Scripts.Components.GUI.ATab)
             {
                 var tab = (global::Flibustiers.Client.Assets.System.Scripts.Components.GUI.ATab)obj;
                 if (tab != null && tab.ParentWindow != null)

@@ -60,7 +60,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core.Hud
                 _activeWidth = width;
             }
 
-            if (kind == global::Flibustiers.Client.Assets.System.Scripts.Components.GUI.UIActionKind.TabChange && obj is global::Flibustiers.Client.Assets.System.Scripts.Components.GUI.ATab)
+            if (kind == global::Flibustiers.Client.Assets.System.Scripts.Components.GUI.UIActionKind.TabOpened && obj is global::Flibustiers.Client.Assets.System.Scripts.Components.GUI.ATab)
             {
                 var tab = (global::Flibustiers.Client.Assets.System.Scripts.Components.GUI.ATab)obj;
                 if (tab != null && tab.ParentWindow != null)

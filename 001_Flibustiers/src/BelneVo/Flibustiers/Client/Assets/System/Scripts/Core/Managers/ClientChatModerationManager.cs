@@ -7,7 +7,6 @@ using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using Utils;
 using Object = UnityEngine.Object;
-using Types = BelneVo.Flibustiers.Common.Api.Types;
 using Void = BelneVo.Flibustiers.Common.Api.Void;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core.Managers

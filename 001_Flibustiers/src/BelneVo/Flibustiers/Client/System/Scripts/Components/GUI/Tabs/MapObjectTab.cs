@@ -1,3 +1,4 @@
+using Flibustiers.Client.Assets.System.Core;
 namespace BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 {
     using Binding;
@@ -34,7 +35,7 @@ namespace BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Tabs
                 // Re-reads the cell each time the binding is evaluated, so the warning follows the
                 // live grid.
                 this._cellObj = null;
-                MapCell cell = MapManager.Context.CurrentKingdom.Grid.Get(this._location);
+                MapCell cell = Game.State.MapManager.Context.CurrentKingdom.Grid.Get(this._location);
                 if (cell != null)
                 {
                     this._cellObj = cell.Data;
@@ -75,7 +76,7 @@ namespace BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Tabs
             this._type = this._cellObj == null
                              ? 0
                              : (KingdomCellObjectType)this._cellObj.ObjectType;
-            var kingdom = MapManager.Context.CurrentKingdom;
+            var kingdom = Game.State.MapManager.Context.CurrentKingdom;
             var grid = kingdom.Grid;
             grid.SubscribeOnCellUpdated(this.Lifetime, this.OnCellObjectChanged);
             grid.SubscribeOnCellRemoved(this.Lifetime, this.OnCellRemoved);
@@ -170,6 +171,6 @@ namespace BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Tabs
             return cell?.Data;
         }
 
-        protected MapGridManager MapGrid => MapManager.Context.CurrentKingdom.Grid;
+        protected MapGridManager MapGrid => Game.State.MapManager.Context.CurrentKingdom.Grid;
     }
 }

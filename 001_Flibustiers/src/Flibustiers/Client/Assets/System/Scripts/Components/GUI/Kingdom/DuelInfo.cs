@@ -6,6 +6,7 @@ using BelneVo.Flibustiers.Client.Api;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 {
@@ -56,16 +57,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             _location = location;
             // Read here so bindings evaluated by MakeBindReadyAndRebindAll see the current cell
             // even if UpdateState finds none.
-            _cellObj = MapManager.Context.CurrentKingdom.Grid.Get(_location)?.Data;
+            _cellObj = Game.State.MapManager.Context.CurrentKingdom.Grid.Get(_location)?.Data;
             UpdateState();
 
             MakeBindReadyAndRebindAll();
 
-            Hero.ListenHeroChange(lifetime, OnHeroChanged);
+            Game.State.Hero.ListenHeroChange(lifetime, OnHeroChanged);
             // All grid and hero subscriptions end with the given lifetime, which the caller owns.
-            MapManager.Context.CurrentKingdom.Grid.SubscribeOnCellAdded(lifetime, (mapCell, b) => { OnCellObjChanged(mapCell); });
-            MapManager.Context.CurrentKingdom.Grid.SubscribeOnCellUpdated(lifetime, OnCellObjChanged);
-            MapManager.Context.CurrentKingdom.Grid.SubscribeOnCellRemoved(lifetime, OnCellObjRemoved);
+            Game.State.MapManager.Context.CurrentKingdom.Grid.SubscribeOnCellAdded(lifetime, (mapCell, b) => { OnCellObjChanged(mapCell); });
+            Game.State.MapManager.Context.CurrentKingdom.Grid.SubscribeOnCellUpdated(lifetime, OnCellObjChanged);
+            Game.State.MapManager.Context.CurrentKingdom.Grid.SubscribeOnCellRemoved(lifetime, OnCellObjRemoved);
         }
 
         void OnHeroChanged(HeroInfo hero)
@@ -95,7 +96,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             _attackerInfo = null;
             _defenderInfo = null;
 
-            MapCell mapCell = MapManager.Context.CurrentKingdom.Grid.Get(_location);
+            MapCell mapCell = Game.State.MapManager.Context.CurrentKingdom.Grid.Get(_location);
             if (mapCell != null)
             {
                 _cellObj = mapCell.Data;
@@ -170,6 +171,6 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         /// profile.
         /// </summary>
         public bool IsMeOrSameClan(UserInfoCropped userInfo) => IsPlayer(userInfo.UserId) || IsMeOrSameAlliance(userInfo);
-        public bool IsMeOrSameAlliance(UserInfoCropped info) => info != null && AlliancesManager.IsMyAlliance(info.AllianceInfo);
+        public bool IsMeOrSameAlliance(UserInfoCropped info) => info != null && Game.State.AlliancesManager.IsMyAlliance(info.AllianceInfo);
     }
 }

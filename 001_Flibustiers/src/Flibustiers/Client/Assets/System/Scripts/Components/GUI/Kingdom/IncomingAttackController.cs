@@ -11,16 +11,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
     public class IncomingAttackController : AHudControl
     {
         [Binding.Bindable]
-        public bool HaveAnyAttacks => MapManager.Context.IncomingAttack.Any();
+        public bool HaveAnyAttacks => Game.State.MapManager.Context.IncomingAttack.Any();
 
         [Binding.Bindable]
-        public string AttacksCount => MapManager.Context.IncomingAttack.Count.ToString();
+        public string AttacksCount => Game.State.MapManager.Context.IncomingAttack.Count.ToString();
 
         protected override void OnInitialize()
         {
             // Any add, remove or update of an attack re-evaluates visibility, regardless of which
             // march changed.
-            MapManager.Context.IncomingAttack.SubscribeOnChanged(_lifetime, (BelneVo.Flibustiers.Common.Api.MarchId id, BelneVo.Flibustiers.Common.Api.IncomingAttackChangeAction action) =>
+            Game.State.MapManager.Context.IncomingAttack.SubscribeOnChanged(_lifetime, (BelneVo.Flibustiers.Common.Api.MarchId id, BelneVo.Flibustiers.Common.Api.IncomingAttackChangeAction action) =>
             {
                 Validate();
             });

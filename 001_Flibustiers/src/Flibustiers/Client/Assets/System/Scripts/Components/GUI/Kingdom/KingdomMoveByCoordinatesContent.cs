@@ -2,6 +2,7 @@ using Flibustiers.Client.Assets.Scripts.Components.GUI;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 {
@@ -54,7 +55,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 int x = Int32.Parse(_xPosition.text);
                 int y = Int32.Parse(_yPosition.text);
 
-                MapManager.View.Load(new Point(x, y));
+                Game.State.MapManager.View.Load(new Point(x, y));
 
                 CloseSelf();
             }

@@ -14,7 +14,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             get
             {
-                MapUserMarchesManager marches = MapManager.Context.UserMarches;
+                MapUserMarchesManager marches = Game.State.MapManager.Context.UserMarches;
                 // Hidden when the combined count is zero.
                 return !(marches.GarrisonsCount + marches.ReinforcingCount == 0);
             }
@@ -25,7 +25,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             get
             {
-                MapUserMarchesManager marches = MapManager.Context.UserMarches;
+                MapUserMarchesManager marches = Game.State.MapManager.Context.UserMarches;
                 return (marches.GarrisonsCount + marches.ReinforcingCount).ToString();
             }
         }
@@ -34,7 +34,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             // Binding is made ready before the first Validate so RebindAll inside it has something
             // to refresh.
-            MapManager.Context.UserMarches.SubscribeOnChanged(_lifetime, OnMarchChanged_Rebind);
+            Game.State.MapManager.Context.UserMarches.SubscribeOnChanged(_lifetime, OnMarchChanged_Rebind);
             MakeBindReadyAndRebindAll();
             Validate();
 
@@ -45,7 +45,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         /// </summary>
         private void OnMarchChanged_Rebind(BelneVo.Flibustiers.Common.Api.MarchInfo marchId)
         {
-            if (MapManager.Context.UserMarches.IsPlayerMarch(marchId.MarchId))
+            if (Game.State.MapManager.Context.UserMarches.IsPlayerMarch(marchId.MarchId))
             {
                 Validate();
             }

@@ -88,7 +88,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             _location = location;
             _cellObj = null;
             UpdateState();
-            MapManager.Context.CurrentKingdom.Grid.SubscribeOnCellChanged(Lifetime, OnCellObjChanged);
+            Game.State.MapManager.Context.CurrentKingdom.Grid.SubscribeOnCellChanged(Lifetime, OnCellObjChanged);
             MakeBindReadyAndRebindAll();
         }
 
@@ -123,7 +123,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         public void UpdateState()
         {
             _cellObj = null;
-            var mapCell = MapManager.Context.CurrentKingdom.Grid.Get(_location);
+            var mapCell = Game.State.MapManager.Context.CurrentKingdom.Grid.Get(_location);
             if (mapCell != null)
             {
                 _cellObj = mapCell.Data;
@@ -199,7 +199,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             }
 
             AllianceHallEssentialInfo allianceHall;
-            return AllianceHallManager.GetAllianceHallForDeposite(_location, out allianceHall);
+            return Game.State.AllianceHallManager.GetAllianceHallForDeposite(_location, out allianceHall);
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             get
             {
-                Point point = MapManager.View.Position;
+                Point point = Game.State.MapManager.View.Position;
                 return new Point(point.x, point.y);    
             }
         }
@@ -56,10 +56,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             get
             {
-                if (MapManager.View.Loaded)
+                if (Game.State.MapManager.View.Loaded)
                 {
                     // Fraction is truncated, so 3.9 shows as 3.
-                    return (int)MapManager.View.DistanceToUser;
+                    return (int)Game.State.MapManager.View.DistanceToUser;
                 }
                 return 0;
             }
@@ -91,15 +91,15 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             {
                 // A NaN distance means there is no direction to point, so the rotation falls back
                 // to identity.
-                float distance = MapManager.View.DistanceToUser;
+                float distance = Game.State.MapManager.View.DistanceToUser;
 
                 if (!float.IsNaN(distance))
                 {
-                    BelneVo.Flibustiers.Common.Api.KingdomLocation userLocation = MapManager.Context.User.Location;
+                    BelneVo.Flibustiers.Common.Api.KingdomLocation userLocation = Game.State.MapManager.Context.User.Location;
                     Point currentLocation = CurrentPosition;
 
-                    DVector3 userPos = MapManager.Context.Converter.MapToWorld((Point)userLocation);
-                    DVector3 viewPos = MapManager.Context.Converter.MapToWorld(new Point(currentLocation.x, currentLocation.y));
+                    DVector3 userPos = Game.State.MapManager.Context.Converter.MapToWorld((Point)userLocation);
+                    DVector3 viewPos = Game.State.MapManager.Context.Converter.MapToWorld(new Point(currentLocation.x, currentLocation.y));
 
                     // World z is negated to turn map depth into screen up; atan2 gives degrees
                     // around Z, e.g. a user directly to the right yields 0.
@@ -121,8 +121,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         }
         void Start()
         {
-            Map.View.MapViewManager context = MapManager.View;
-            MapManager.Context.User.SubscribeOnMove(_lifetime.Lifetime, RefreshInfo);
+            Map.View.MapViewManager context = Game.State.MapManager.View;
+            Game.State.MapManager.Context.User.SubscribeOnMove(_lifetime.Lifetime, RefreshInfo);
             context.SubscribeOnMove(_lifetime.Lifetime, OnMoveHandler);
             context.SubscribeOnStartMove(_lifetime.Lifetime, OnStartMoveHandler);
             context.SubscribeOnStopMove(_lifetime.Lifetime, OnStopMoveHandler);
@@ -194,7 +194,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             // Fade-in is skipped while the view is still moving, so a click during a drag does not
             // cancel the fade.
-            if (gameObject.activeSelf && _autoFade && !MapManager.View.IsMoving && _settingsManager.IsMapAutoHide)
+            if (gameObject.activeSelf && _autoFade && !Game.State.MapManager.View.IsMoving && _settingsManager.IsMapAutoHide)
             {
                 _fadeOutInProcess = false;
 
@@ -224,7 +224,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 
         public void GoHome()
         {
-            MapManager.View.MoveToUser();
+            Game.State.MapManager.View.MoveToUser();
         }
         public void AllianceHallsShow()
         {

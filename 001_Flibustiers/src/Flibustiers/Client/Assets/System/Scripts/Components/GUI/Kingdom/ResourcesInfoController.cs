@@ -9,14 +9,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
     public class ResourcesInfoController : AHudControl
     {
         [Binding.Bindable]
-        public bool HaveAnyMarches => MapManager.Context.UserMarches.ResourceMarchesCount != 0;
+        public bool HaveAnyMarches => Game.State.MapManager.Context.UserMarches.ResourceMarchesCount != 0;
 
         [Binding.Bindable]
-        public string MarchesCount => MapManager.Context.UserMarches.ResourceMarchesCount.ToString();
+        public string MarchesCount => Game.State.MapManager.Context.UserMarches.ResourceMarchesCount.ToString();
 
         protected override void OnInitialize()
         {
-            MapManager.Context.UserMarches.SubscribeOnChanged(_lifetime, OnMarchChanged_Rebind);
+            Game.State.MapManager.Context.UserMarches.SubscribeOnChanged(_lifetime, OnMarchChanged_Rebind);
             MakeBindReadyAndRebindAll();
             Validate();
         }
@@ -26,7 +26,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         /// </summary>
         private void OnMarchChanged_Rebind(BelneVo.Flibustiers.Common.Api.MarchInfo marchId)
         {
-            if (MapManager.Context.UserMarches.IsPlayerMarch(marchId.MarchId))
+            if (Game.State.MapManager.Context.UserMarches.IsPlayerMarch(marchId.MarchId))
             {
                 Validate();
             }

@@ -1,3 +1,4 @@
+using Flibustiers.Client.Assets.System.Core;
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents
 {
 	using Flibustiers.Client.System.Core.Extensions;
@@ -113,7 +114,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
 			var itemId = new ItemId(this._data.item.ItemId);
 			this._title = itemId.GetLocalizedName();
 
-			var descriptor = Core.Game.Data.GetShopItemById(this._data.item.ItemId);
+			var descriptor = Game.Data.GetShopItemById(this._data.item.ItemId);
 
 			this._itemCardWidget.Init(descriptor, false, null);
 			this._itemCardWidget.AutoApply = false;

@@ -3,6 +3,7 @@ using Binding;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using static Flibustiers.Client.Assets.System.Core.Game;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents
 {

@@ -36,24 +36,24 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
 
             // GetMarchInfo is assumed to find the march; a null result would fail on the line
             // below.
-            _marchInfo = MapManager.Context.UserMarches.GetMarchInfo(_marchId);
+            _marchInfo = Game.State.MapManager.Context.UserMarches.GetMarchInfo(_marchId);
             _timer.Initialize(_marchInfo.TimerInfo.Id);
             // State 2 runs the timer in reverse.
             _timer.Inverse = _marchInfo.MarchState == 2;
 
-            MapManager.Context.CurrentKingdom.Request.RequestCell(_marchInfo.DestinationLocation)
+            Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(_marchInfo.DestinationLocation)
                       .Then(cell => { _destCell = cell; });
             InitTimer();
             // Any change to this march closes the popup, so it never shows a recall that has
             // already happened.
-            MapManager.Context.UserMarches.SubscribeOnChanged(LifetimeDefinition.Lifetime, OnMarchChanged);
+            Game.State.MapManager.Context.UserMarches.SubscribeOnChanged(LifetimeDefinition.Lifetime, OnMarchChanged);
             base.Show(data);
         }
 
         private void InitCard()
         {
             // Fetches the card entry even when the count is zero, so a buy option can be shown.
-            _item = Inventory.GetEx(ItemKind.FastMarchCard.ToString());
+            _item = Game.State.Inventory.GetEx(ItemKind.FastMarchCard.ToString());
 
             var id = _item.CroppedId;
             var shopItemDescriptor = Game.Data.GetShopItemById(id);
@@ -94,15 +94,15 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
 
         private void InitTimer()
         {
-            var marchInfo = MapManager.Context.UserMarches.GetMarchInfo(_marchId);
+            var marchInfo = Game.State.MapManager.Context.UserMarches.GetMarchInfo(_marchId);
             _timer.Initialize(marchInfo.TimerInfo.Id);
             _timer.Inverse = marchInfo.MarchState == 2;
         }
 
         private void RecallMarch()
         {
-            MapManager.Context.UserMarches.RecallMarch(_marchId);
-            AnalyticsContext.LogMarchCancelledEvent((MarchKind)_marchInfo.MarchKind, (KingdomCellObjectType)_destCell.ObjectType, _marchInfo.DestinationLocation.ToShortString(), Hero.InMarch);
+            Game.State.MapManager.Context.UserMarches.RecallMarch(_marchId);
+            AnalyticsContext.LogMarchCancelledEvent((MarchKind)_marchInfo.MarchKind, (KingdomCellObjectType)_destCell.ObjectType, _marchInfo.DestinationLocation.ToShortString(), Game.State.Hero.InMarch);
         }
     }
 }

@@ -6,6 +6,7 @@ using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityTools.Threading;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {
@@ -18,7 +19,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             // Marking the kingdom chat as current before the base activation lets the manager
             // treat this channel as the one being viewed while the base class loads and
             // subscribes.
-            Core.Game.State.ChatManager.CurrentActiveChat = ClientChatManager.ActiveChat.KingdomChat;
+            Game.State.ChatManager.CurrentActiveChat = ClientChatManager.ActiveChat.KingdomChat;
             base.ActivateCore(data);
         }
 
@@ -26,37 +27,37 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             // Drops the local item cache and resets the time cursor only when the manager flags
             // this channel, then acknowledges the flag so the next activation keeps the cache.
-            if (!Core.Game.State.ChatManager.NeedClearCache(ClientChatManager.ActiveChat.KingdomChat))
+            if (!Game.State.ChatManager.NeedClearCache(ClientChatManager.ActiveChat.KingdomChat))
                 return;
 
             _itemsCache.Clear();
             // A cursor of zero makes the next history request start again from the newest
             // messages.
             _lastTimeUtcTicks = 0;
-            Core.Game.State.ChatManager.CacheIsCleared(ClientChatManager.ActiveChat.KingdomChat);
+            Game.State.ChatManager.CacheIsCleared(ClientChatManager.ActiveChat.KingdomChat);
         }
 
         protected override void SubscribeToChatChanged(Lifetime lifetime)
         {
-            Core.Game.State.ChatManager.ListenKingdomChatChange(lifetime, OnChatChanged);
-            Core.Game.State.ChatManager.ListenKingdomChatHistoryChange(lifetime, OnChatReceiveHistory);
+            Game.State.ChatManager.ListenKingdomChatChange(lifetime, OnChatChanged);
+            Game.State.ChatManager.ListenKingdomChatHistoryChange(lifetime, OnChatReceiveHistory);
         }
 
         protected override void LoadMoreHistory(Int64 lastMessageTime)
         {
             // The time of the oldest loaded message is the cursor, so each call asks for the page
             // older than what is already shown.
-            Core.Game.State.ChatManager.GetKingdomChatHistory(lastMessageTime);
+            Game.State.ChatManager.GetKingdomChatHistory(lastMessageTime);
         }
 
         protected override global::System.Collections.Generic.IEnumerable<ClientChatMessageEntry> GetChatMessages()
         {
-            return Core.Game.State.ChatManager.GetKingdomChatMessages();
+            return Game.State.ChatManager.GetKingdomChatMessages();
         }
 
         protected override IUnityTask<BoolAck> PostChatMessage(string message)
         {
-            return Core.Game.State.ChatManager.PostKingdomChatMessage(message)
+            return Game.State.ChatManager.PostKingdomChatMessage(message)
                               .Then(res =>
                                     {
                                         // Clearing the input and re-enabling Send happen whether
@@ -68,7 +69,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                                         RaisePropertyChanged("SendEnable");
 
                                         if (!res.Result)
-                                            Core.Game.UI.Manager.ShowError(res.ErrorMessageId);
+                                            Game.UI.Manager.ShowError(res.ErrorMessageId);
                                     });
         }
 

@@ -8,6 +8,7 @@ using UnityEngine;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using UnityTools.Threading;
 using BelneVo.Flibustiers.Common.Api;
+using Flibustiers.Client.Assets.System.Core;
 
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
@@ -56,7 +57,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         [Bindable]
         private bool IsFavorite
         {
-            get { return Core.Game.State.MailContactsManager.IsFavorite(_responder); }
+            get { return Game.State.MailContactsManager.IsFavorite(_responder); }
         }
 
         #endregion
@@ -76,7 +77,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
             // A private chat can be opened with another player only, never with oneself, and it
             // accepts either a UserStats or a UserId.
-            return userId != null && !Core.Game.State.StartUserInfo.UserId.Id.Equals(userId.Id);
+            return userId != null && !Game.State.StartUserInfo.UserId.Id.Equals(userId.Id);
         }
 
         public void ShowChat(UserId userId)
@@ -93,7 +94,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
             // The argument is kept in the window history, and GetNotificationsCount later reads
             // the responder back from it.
-            Core.Game.UI.Manager.SaveTabDataToHistory(data);
+            Game.UI.Manager.SaveTabDataToHistory(data);
 
             // All state is reset before anything is loaded so the previous conversation never
             // shows while the new one is being fetched.
@@ -115,7 +116,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 _responder = (data as UserId);
                 // Loading stays true until InitUserInfo runs once the user info has arrived.
                 Loading = true;
-                Core.Game.Rpc.GetUserInfo(_responder).Then(userInfo =>
+                Game.Rpc.GetUserInfo(_responder).Then(userInfo =>
                                                            {
                                                                InitUserInfo(userInfo);
                                                                LoadPrivateMessages();
@@ -123,7 +124,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             }
 
             // Tied to the tab lifetime so the favorite star updates while the tab is open.
-            Core.Game.State.MailContactsManager.ListenFavoritesUsersListCahnged(Lifetime,
+            Game.State.MailContactsManager.ListenFavoritesUsersListCahnged(Lifetime,
                                                                        () => RaisePropertyChanged("IsFavorite"));
         }
 
@@ -131,7 +132,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             _responder = info.UserId;
             
-            if (!Core.Game.IsPCVersion)
+            if (!Game.IsPCVersion)
                  ParentWindow.SetLocalizedTitle(info.UserName);
 
             Loading = false;
@@ -141,7 +142,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         private void LoadPrivateMessages()
         {
-            Core.Game.State.MailContactsManager.LoadPrivateMessages(_responder, messages =>
+            Game.State.MailContactsManager.LoadPrivateMessages(_responder, messages =>
                                                                       {
                                                                           _messages = messages;
                                                                           // The list is filled with the loaded messages;
@@ -161,18 +162,18 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                                                                           // Marks the chat read only when there are unread
                                                                           // messages, which saves a needless request.
                                                                           if (_messages.UnreadMessages > 0)
-                                                                              Core.Game.State.MailContactsManager.MarkPrivateChatAsRead(_messages.SecondUserId);
+                                                                              Game.State.MailContactsManager.MarkPrivateChatAsRead(_messages.SecondUserId);
                                                                       });
         }
 
         protected override void SubscribeToChatChanged(Lifetime lifetime)
         {
-            Core.Game.State.MailContactsManager.ListenPrivateMessageChanged(lifetime, OnChatChanged);
+            Game.State.MailContactsManager.ListenPrivateMessageChanged(lifetime, OnChatChanged);
         }
 
         protected override IEnumerable<PrivateMessageContainer> GetChatMessages()
         {
-            var mailList = Core.Game.State.MailContactsManager.GetPrivateMessages(_responder);
+            var mailList = Game.State.MailContactsManager.GetPrivateMessages(_responder);
             
             // The list is rebuilt from the manager each call, replacing any items appended by
             // OnChatChanged.
@@ -190,7 +191,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             if (ParentWindow.HistoryData.Data is UserStats)
                 id = (ParentWindow.HistoryData.Data as UserStats).UserInfo.UserId;
 
-            return Core.Game.State.MailContactsManager.GetPrivateMessages(id).UnreadMessages;
+            return Game.State.MailContactsManager.GetPrivateMessages(id).UnreadMessages;
         }
 
         protected override void OnItemFilled(Chat_PrivateMessage _item, PrivateMessageContainer message)
@@ -200,11 +201,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         protected override IUnityTask<BoolAck> PostChatMessage(string message)
         {
-            return Core.Game.State.MailContactsManager.PostPrivateChatMessage(_responder, message)
+            return Game.State.MailContactsManager.PostPrivateChatMessage(_responder, message)
                               .Then(res =>
                                     {
                                         if (!res.Result)
-                                            Core.Game.UI.Manager.ShowError(res.ErrorMessageId);
+                                            Game.UI.Manager.ShowError(res.ErrorMessageId);
                                     });
         }
 
@@ -216,7 +217,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             // Opening the chat reads incoming messages, so one from the other side marks the
             // conversation read straight away.
             if (!message.SenderUserId.IsPlayer())
-                Core.Game.State.MailContactsManager.MarkPrivateChatAsRead(_responder);
+                Game.State.MailContactsManager.MarkPrivateChatAsRead(_responder);
             
             _items.Add(new PrivateMessageContainer(message));
             _infiniteScroll.RefreshContent();
@@ -263,7 +264,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         public void SwitchFavoriteState()
         {
-            Core.Game.State.MailContactsManager.SetFavorite(_responder, !IsFavorite);
+            Game.State.MailContactsManager.SetFavorite(_responder, !IsFavorite);
         }
 
         #endregion

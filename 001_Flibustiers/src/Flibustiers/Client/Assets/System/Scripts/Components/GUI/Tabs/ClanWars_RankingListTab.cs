@@ -26,10 +26,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 		{
 			// Members are loaded before points so every member gets a row, including members with
 			// no points entry.
-			Rpc.GetAllianceMembers(AlliancesManager.UserAllianceId).Then(responce =>
+			Rpc.GetAllianceMembers(Game.State.AlliancesManager.UserAllianceId).Then(responce =>
 			{
 				_usersInfoList = responce.Members;
-				ClanWarsManager.GetMyAllianceMembersPoints().Then(res =>
+				Game.State.ClanWarsManager.GetMyAllianceMembersPoints().Then(res =>
 				{
 					_usersDataList = res.UserPointsBreakDown;
 					CreateUsersPointsList();
@@ -37,9 +37,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 					MakeBindReadyAndRebindAll();
 				});
 			});
-			ClanWarsManager.SubscribeOnUserInfoCvCChanged(Lifetime, () =>
+			Game.State.ClanWarsManager.SubscribeOnUserInfoCvCChanged(Lifetime, () =>
 			{
-				if (!ClanWarsManager.UserIsParticipantClanWars)
+				if (!Game.State.ClanWarsManager.UserIsParticipantClanWars)
 				{
 					UI.Manager.CloseAll();
 				}

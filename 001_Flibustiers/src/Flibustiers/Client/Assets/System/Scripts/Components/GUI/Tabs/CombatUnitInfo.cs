@@ -270,7 +270,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         }
 
         [Binding.Bindable]
-        public bool MenagerieLevelIsMax => Core.Game.State.City.BuildingOfLevelConstructed(new BelneVo.Flibustiers.Common.Api.BuildingWithLevel {
+        public bool MenagerieLevelIsMax => Game.State.City.BuildingOfLevelConstructed(new BelneVo.Flibustiers.Common.Api.BuildingWithLevel {
             BuildingType = BelneVo.Flibustiers.Common.Api.BuildingType.Zoo,
             Level = Game.Data.GetMaxLevel(BelneVo.Flibustiers.Common.Api.BuildingType.Zoo)
         });
@@ -290,7 +290,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         private BelneVo.Flibustiers.Common.Api.CombatUnitDescriptor Descriptor =>
             Game.Data.GetDescriptorForCombatUnit(_unitType);
 
-        private BelneVo.Flibustiers.Common.Api.Troop CityTroop => Core.Game.State.UserArmy.CityArmy.FirstOrDefault(troop => troop.CombatUnitType.Equals(_unitType));
+        private BelneVo.Flibustiers.Common.Api.Troop CityTroop => Game.State.UserArmy.CityArmy.FirstOrDefault(troop => troop.CombatUnitType.Equals(_unitType));
 
         /// <summary>
         /// Every beast the player owns counts toward enclosure space, whatever its state: in

@@ -4,6 +4,7 @@ using BelneVo.Flibustiers.Common.Api;
 using System;
 using System.Linq;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 
 
@@ -44,7 +45,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         public override uint GetNotificationsCount()
         {
-            return (uint)Core.Game.State.MailContactsManager.GetPrivateChats.Sum(chat => (long)chat.UnreadMessages);
+            return (uint)Game.State.MailContactsManager.GetPrivateChats.Sum(chat => (long)chat.UnreadMessages);
         }
 
         public void Open(object activeTab = null)
@@ -107,7 +108,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             // Summed as long before the cast to int, so large totals are clipped only by the final
             // conversion.
-            return (int)Core.Game.State.MailContactsManager.GetFavorites.Sum(chat => (long)chat.UnreadMessages);
+            return (int)Game.State.MailContactsManager.GetFavorites.Sum(chat => (long)chat.UnreadMessages);
         }
 
         /// <summary>
@@ -116,7 +117,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         /// <returns></returns>
         private int ConversationsUngeadCount()
         {
-            return (int)Core.Game.State.MailContactsManager.GetConversations.Sum(chat => (long)chat.UnreadMessages);
+            return (int)Game.State.MailContactsManager.GetConversations.Sum(chat => (long)chat.UnreadMessages);
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {
@@ -34,7 +35,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 ShowBottomPanel = false;
                 // On first open the personal cache is emptied and page 1 requested, so the list
                 // starts from the server's state.
-                ReportsManager.ClearCache(ReportsManager.ReportType.normal);
+                Game.State.ReportsManager.ClearCache(ReportsManager.ReportType.normal);
                 _checkedList.Clear();
                 
                 _currentPage = 1;
@@ -44,8 +45,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 IsFirstTimeOpened = false;
             }
             
-            ReportsManager.ListenUnreadReportsChanged(Lifetime, OnUnreadReportChanged);
-            ReportsManager.ListenNewReportAdded(Lifetime, OnReportsChanged);
+            Game.State.ReportsManager.ListenUnreadReportsChanged(Lifetime, OnUnreadReportChanged);
+            Game.State.ReportsManager.ListenNewReportAdded(Lifetime, OnReportsChanged);
             
             base.ActivateCore(data);
         }
@@ -63,20 +64,20 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         
         public override uint GetNotificationsCount()
         {
-            return ReportsManager.UnreadReports;
+            return Game.State.ReportsManager.UnreadReports;
         }
 
         public override void RequestData()
         {            
             int count = _itemsPerPage;
             var startIndex = _currentPage * _itemsPerPage - _itemsPerPage;
-            ReportsManager.LoadReports(ReportsManager.ReportType.normal, startIndex, count)
+            Game.State.ReportsManager.LoadReports(ReportsManager.ReportType.normal, startIndex, count)
                 .Then(o =>
                 {
                     // The whole cache is copied in, so every page loaded so far is shown, not just
                     // the latest one.
                     _items.Clear();
-                    ReportsManager.PersonalReportsCache.ForEach(item => { _items.Add(item); });
+                    Game.State.ReportsManager.PersonalReportsCache.ForEach(item => { _items.Add(item); });
 
                     if (o.HasMore)
                     {
@@ -242,7 +243,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
             if (unreadReportsIds.Count > 0)
             {
-                ReportsManager.MarkReportsAsRead(unreadReportsIds)
+                Game.State.ReportsManager.MarkReportsAsRead(unreadReportsIds)
                     .Then(ack =>
                     {
                         if (ack.Result)
@@ -268,7 +269,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         public void Remove()
         {
             var listToRemove =  _checkedList.Select(report => (report as ReportWrapperWithId).ReportId).ToList();
-            ReportsManager.DeleteReports(listToRemove, ReportsManager.ReportType.normal)            
+            Game.State.ReportsManager.DeleteReports(listToRemove, ReportsManager.ReportType.normal)            
                 .Then(ack =>
                 {
                     if (ack.Result)

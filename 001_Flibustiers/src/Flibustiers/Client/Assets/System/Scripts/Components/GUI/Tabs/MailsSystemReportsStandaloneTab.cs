@@ -1,3 +1,4 @@
+using Flibustiers.Client.Assets.System.Core;
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {
     using global::System;
@@ -86,12 +87,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             int limit = this._itemsPerPage;
             // Pages are 1-based: page 1 with 20 per page gives skip 0, page 3 gives skip 40.
             int skip = (this._currentPage * this._itemsPerPage) - this._itemsPerPage;
-            ReportsManager.LoadReports(ReportsManager.ReportType.system, skip, limit).Then(
+            Game.State.ReportsManager.LoadReports(ReportsManager.ReportType.system, skip, limit).Then(
                 (ReportContainer o) =>
                 {
                     this._items.Clear();
 
-                    ReportsManager.SystemReportsCache.ForEach((ReportWrapperWithId item) => this._items.Add(item));
+                    Game.State.ReportsManager.SystemReportsCache.ForEach((ReportWrapperWithId item) => this._items.Add(item));
                     // Without a stored report the first row counts as active.
                     this._currentActiveItemIndex = 0;
                     if (this._storedReport != null)
@@ -160,7 +161,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         public void Remove()
         {
             List<ulong> ids = this._checkedList.Select(report => (report as ReportWrapperWithId).ReportId).ToList();
-            ReportsManager.DeleteReports(ids, ReportsManager.ReportType.system).Then(
+            Game.State.ReportsManager.DeleteReports(ids, ReportsManager.ReportType.system).Then(
                 (BoolAck ack) =>
                 {
                     if (ack.Result)
@@ -190,7 +191,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         public void RemoveCurrentReport()
         {
-            ReportsManager.DeleteReport(this._storedReport);
+            Game.State.ReportsManager.DeleteReport(this._storedReport);
             // Steps the selection back to the previous entry; at index 0 the detail tab is hidden
             // instead.
             if (this._currentActiveItemIndex > 0)

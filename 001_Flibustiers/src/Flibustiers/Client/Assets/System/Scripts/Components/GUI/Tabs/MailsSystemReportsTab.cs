@@ -1,3 +1,4 @@
+using Flibustiers.Client.Assets.System.Core;
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {
     using global::System;
@@ -34,7 +35,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             {
                 this.ShowBottomPanel = false;
 
-                ReportsManager.ClearCache(ReportsManager.ReportType.system);
+                Game.State.ReportsManager.ClearCache(ReportsManager.ReportType.system);
                 this._checkedList.Clear();
                 this._currentPage = 1;
                 this._infiniteScroll.RebuildContent();
@@ -43,8 +44,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             }
 
             // Any unread-count change or new report reloads the current page.
-            ReportsManager.ListenUnreadReportsChanged(this.Lifetime, this.OnUnreadReportChanged);
-            ReportsManager.ListenNewReportAdded(this.Lifetime, this.OnReportsChanged);
+            Game.State.ReportsManager.ListenUnreadReportsChanged(this.Lifetime, this.OnUnreadReportChanged);
+            Game.State.ReportsManager.ListenNewReportAdded(this.Lifetime, this.OnReportsChanged);
 
             base.ActivateCore(data);
         }
@@ -61,19 +62,19 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         public override uint GetNotificationsCount()
         {
-            return ReportsManager.UnreadSystemReports;
+            return Game.State.ReportsManager.UnreadSystemReports;
         }
 
         public override void RequestData()
         {
             int limit = this._itemsPerPage;
             int skip = (this._currentPage * this._itemsPerPage) - this._itemsPerPage;
-            ReportsManager.LoadReports(ReportsManager.ReportType.system, skip, limit).Then(
+            Game.State.ReportsManager.LoadReports(ReportsManager.ReportType.system, skip, limit).Then(
                 (ReportContainer o) =>
                 {
                     this._items.Clear();
 
-                    ReportsManager.SystemReportsCache.ForEach((ReportWrapperWithId item) => this._items.Add(item));
+                    Game.State.ReportsManager.SystemReportsCache.ForEach((ReportWrapperWithId item) => this._items.Add(item));
 
                     if (o.HasMore)
                     {
@@ -234,7 +235,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
             if (ids.Count > 0)
             {
-                ReportsManager.MarkReportsAsRead(ids).Then(
+                Game.State.ReportsManager.MarkReportsAsRead(ids).Then(
                 (BoolAck ack) =>
                 {
                     if (ack.Result)
@@ -252,7 +253,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         public void Remove()
         {
             List<ulong> ids = this._checkedList.Select(report => (report as ReportWrapperWithId).ReportId).ToList();
-            ReportsManager.DeleteReports(ids, ReportsManager.ReportType.system).Then(
+            Game.State.ReportsManager.DeleteReports(ids, ReportsManager.ReportType.system).Then(
                 (BoolAck ack) =>
                 {
                     if (ack.Result)

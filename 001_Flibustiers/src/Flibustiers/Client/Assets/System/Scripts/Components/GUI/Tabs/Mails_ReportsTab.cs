@@ -1,3 +1,4 @@
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {
@@ -13,21 +14,21 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             get
             {
-                return new Binding.Collection(ReportsManager.PersonalReportsCache);
+                return new Binding.Collection(Game.State.ReportsManager.PersonalReportsCache);
             }
         }
 
         protected override void ActivateCore(object data)
         {
-            ReportsManager.ListenUnreadReportsChanged(Lifetime, OnUnreadReportChanged);
-            ReportsManager.ListenNewReportAdded(Lifetime, OnReportsChanged);
+            Game.State.ReportsManager.ListenUnreadReportsChanged(Lifetime, OnUnreadReportChanged);
+            Game.State.ReportsManager.ListenNewReportAdded(Lifetime, OnReportsChanged);
 
             base.ActivateCore(data);
             // Listeners are registered on every activation, but the cache is cleared and paging
             // restarted only on the first open.
             if (IsFirstTimeOpened)
             {               
-                ReportsManager.ClearCache(ReportsManager.ReportType.normal);
+                Game.State.ReportsManager.ClearCache(ReportsManager.ReportType.normal);
 
                 CurrentPage = 1;
                             
@@ -47,7 +48,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         protected override void RemoveItem(ulong reportId)
         {
             // The report is looked up in the cache; a missing id gives null to DeleteReport.
-            ReportsManager.DeleteReport(GetReportById(reportId))
+            Game.State.ReportsManager.DeleteReport(GetReportById(reportId))
                 .Then(ack =>
                 {
                     // After the server acknowledges, the control panel stays visible only while
@@ -59,7 +60,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         protected override void MarkAsRead(ulong reportId)
         {
-            ReportsManager.MarkAsRead(GetReportById(reportId))
+            Game.State.ReportsManager.MarkAsRead(GetReportById(reportId))
                 .Then(ack =>
                 {
                     ShowControlPanel = CheckedAny;
@@ -69,7 +70,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         public override uint GetNotificationsCount()
         {
-            return ReportsManager.UnreadReports;
+            return Game.State.ReportsManager.UnreadReports;
         }
 
         void OnUnreadReportChanged()
@@ -79,7 +80,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         BelneVo.Flibustiers.Common.Api.ReportWrapperWithId GetReportById(ulong id)
         {
-            return ReportsManager.PersonalReportsCache.Find(r => r.ReportId == id);
+            return Game.State.ReportsManager.PersonalReportsCache.Find(r => r.ReportId == id);
         }
 
         void OnReportsChanged(ulong reportId, ReportsManager.ReportType type)
@@ -99,7 +100,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             int count = ItemsPerPage;
             // CurrentPage is 1-based, so with 20 per page, page 1 starts at 0 and page 3 at 40.
             var startIndex = CurrentPage * ItemsPerPage - ItemsPerPage;
-            ReportsManager.LoadReports(ReportsManager.ReportType.normal, startIndex, count)
+            Game.State.ReportsManager.LoadReports(ReportsManager.ReportType.normal, startIndex, count)
                 .Then(o =>
                 {
                     RebindAll();

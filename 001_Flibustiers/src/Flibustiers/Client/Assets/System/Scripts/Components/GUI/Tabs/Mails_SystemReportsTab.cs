@@ -1,6 +1,7 @@
 using static Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {
@@ -16,14 +17,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             get
             {
-                return new Binding.Collection(ReportsManager.SystemReportsCache);
+                return new Binding.Collection(Game.State.ReportsManager.SystemReportsCache);
             }
         }
 
         protected override void ActivateCore(object data)
         {
-            ReportsManager.ListenUnreadReportsChanged(Lifetime, OnUnreadReportChanged);
-            ReportsManager.ListenNewReportAdded(Lifetime, OnReportsChanged);
+            Game.State.ReportsManager.ListenUnreadReportsChanged(Lifetime, OnUnreadReportChanged);
+            Game.State.ReportsManager.ListenNewReportAdded(Lifetime, OnReportsChanged);
 
             base.ActivateCore(data);
 
@@ -31,7 +32,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             // pages already loaded.
             if (IsFirstTimeOpened)
             {
-                ReportsManager.ClearCache(ReportsManager.ReportType.system);
+                Game.State.ReportsManager.ClearCache(ReportsManager.ReportType.system);
                 
                 CurrentPage = 1;
                             
@@ -50,7 +51,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         protected override void RemoveItem(ulong reportId)
         {
-            ReportsManager.DeleteReport(GetReportById(reportId))
+            Game.State.ReportsManager.DeleteReport(GetReportById(reportId))
                 .Then(ack =>
                 {
                     ShowControlPanel = CheckedAny;
@@ -60,7 +61,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         protected override void MarkAsRead(ulong reportId)
         {
-            ReportsManager.MarkAsRead(GetReportById(reportId))
+            Game.State.ReportsManager.MarkAsRead(GetReportById(reportId))
                 .Then(ack =>
                 {
                     ShowControlPanel = CheckedAny;
@@ -70,7 +71,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         public override uint GetNotificationsCount()
         {
-            return ReportsManager.UnreadSystemReports;
+            return Game.State.ReportsManager.UnreadSystemReports;
         }
 
         void OnUnreadReportChanged()
@@ -87,7 +88,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         BelneVo.Flibustiers.Common.Api.ReportWrapperWithId GetReportById(ulong id)
         {
-            return ReportsManager.SystemReportsCache.Find(r => r.ReportId == id);
+            return Game.State.ReportsManager.SystemReportsCache.Find(r => r.ReportId == id);
         }        
 
         public override void SetupItem(GameObject obj, object data, bool isNew)
@@ -119,7 +120,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             // Same 1-based paging as the personal tab: with 10 per page, page 2 requests from
             // index 10.
             var startIndex = CurrentPage * ItemsPerPage - ItemsPerPage;
-            ReportsManager.LoadReports(ReportsManager.ReportType.system, startIndex, count)
+            Game.State.ReportsManager.LoadReports(ReportsManager.ReportType.system, startIndex, count)
                 .Then(o =>
                 {
                     RebindAll();

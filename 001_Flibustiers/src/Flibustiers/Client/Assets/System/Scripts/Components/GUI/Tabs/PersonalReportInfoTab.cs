@@ -76,8 +76,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         /// </summary>
         private List<ReportWrapperWithId> Items =>
             _reportType == ReportsManager.ReportType.normal
-                ? ReportsManager.PersonalReportsCache
-                : ReportsManager.AllianceReportsCache;
+                ? Game.State.ReportsManager.PersonalReportsCache
+                : Game.State.ReportsManager.AllianceReportsCache;
 
         /// <summary>
         /// -1 when no report is set, and also when the report is no longer in the cache. With -1,
@@ -123,13 +123,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         /// </summary>
         public void Open(ReportWrapperWithId report)
         {
-            _myUserId = StartUserInfo.UserId;
+            _myUserId = Game.State.StartUserInfo.UserId;
             _report = report;
             _reportType = ReportsManager.ReportType.normal;
 
             if (!_report.IsRead)
             {
-                ReportsManager.MarkAsRead(_report);
+                Game.State.ReportsManager.MarkAsRead(_report);
             }
 
             OpenWindow();
@@ -142,7 +142,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         public void OpenClansmenReport(ReportWrapperWithId report)
         {
             _report = report;
-            _myUserId = StartUserInfo.UserId;
+            _myUserId = Game.State.StartUserInfo.UserId;
             _reportType = ReportsManager.ReportType.alliance;
 
             OpenWindow();
@@ -160,13 +160,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
             gameObject.SetActive(true);
 
-            _myUserId = StartUserInfo.UserId;
+            _myUserId = Game.State.StartUserInfo.UserId;
             _report = report;
             _reportType = ReportsManager.ReportType.normal;
             
             if (!_report.IsRead)
             {
-                ReportsManager.MarkAsRead(_report);
+                Game.State.ReportsManager.MarkAsRead(_report);
             }
             
             Setup();
@@ -182,7 +182,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             if (_report != null)
             {
                 Setup();
-                ReportsManager.ListenNewReportAdded(Lifetime, (id, type) => RebindAll());
+                Game.State.ReportsManager.ListenNewReportAdded(Lifetime, (id, type) => RebindAll());
                 MakeBindReadyAndRebindAll();
             }
         }
@@ -197,7 +197,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             // reports reached by stepping would stay unread.
             if (!_report.IsRead && _reportType == ReportsManager.ReportType.normal)
             {
-                ReportsManager.MarkAsRead(_report);
+                Game.State.ReportsManager.MarkAsRead(_report);
             }
 
             var rect = _content.GetComponent<RectTransform>();
@@ -604,7 +604,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         private bool CanFillFirst(UserInfoCropped userInfo) => userInfo.UserId.Equals(_myUserId) ||
                                                                _reportType == ReportsManager.ReportType.alliance && IsSameAlliance(userInfo);
 
-        private bool IsSameAlliance(UserInfoCropped userInfo) => AlliancesManager.IsMyAlliance(userInfo.AllianceInfo);
+        private bool IsSameAlliance(UserInfoCropped userInfo) => Game.State.AlliancesManager.IsMyAlliance(userInfo.AllianceInfo);
         
         private void InitGeneralInfo(bool initiator = false)
         {
@@ -874,7 +874,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             // The window is closed right away after deleting, so the tab is never left showing a
             // deleted report.
-            ReportsManager.DeleteReport(_report);
+            Game.State.ReportsManager.DeleteReport(_report);
             Game.UI.Manager.Back(true);
         }
     }

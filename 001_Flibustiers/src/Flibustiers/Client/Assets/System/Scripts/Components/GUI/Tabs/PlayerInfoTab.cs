@@ -10,6 +10,7 @@ using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.Utils;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {
@@ -40,20 +41,20 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         /// the local player's alliance, and both share the same native kingdom.
         /// </summary>
         [Bindable]
-        public bool ShowInviteToAllianceButton => AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.AddUser) && !AlliancesManager.IsMyAlliance(_userStats.UserInfo.AllianceInfo) && _userStats.UserInfo.NativeKingdomId == StartUserInfo.NativeKingdomId;
+        public bool ShowInviteToAllianceButton => Game.State.AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.AddUser) && !Game.State.AlliancesManager.IsMyAlliance(_userStats.UserInfo.AllianceInfo) && _userStats.UserInfo.NativeKingdomId == Game.State.StartUserInfo.NativeKingdomId;
 
         /// <summary>
         /// Hides block, unblock and invite actions when the viewed profile is the local player's
         /// own.
         /// </summary>
         [Bindable]
-        public bool ShowBottomButtons => !StartUserInfo.UserId.Equals(_userId);
+        public bool ShowBottomButtons => !Game.State.StartUserInfo.UserId.Equals(_userId);
 
         /// <summary>
         /// Guards against the window before a user id has been assigned.
         /// </summary>
         [Bindable]
-        public bool IsUserBanned => _userId != null && MailContactsManager.IsUserBanned(_userId);
+        public bool IsUserBanned => _userId != null && Game.State.MailContactsManager.IsUserBanned(_userId);
 
         #endregion
 
@@ -114,7 +115,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             });
             // The subscription ends with this tab's Lifetime. It keeps the block or unblock state
             // current when the ban list changes elsewhere.
-            MailContactsManager.ListenBannedUsersListChanged(Lifetime, () =>
+            Game.State.MailContactsManager.ListenBannedUsersListChanged(Lifetime, () =>
             {
                 RaisePropertyChanged("IsUserBanned");
             });
@@ -151,7 +152,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         public void UnBlockPlayer()
         {
             // The banned state is refreshed only after the server acknowledges the unban.
-            MailContactsManager.UnbanUser(_userId).Then(ack => RaisePropertyChanged("IsUserBanned"));
+            Game.State.MailContactsManager.UnbanUser(_userId).Then(ack => RaisePropertyChanged("IsUserBanned"));
         }
 
         public void AddContact()

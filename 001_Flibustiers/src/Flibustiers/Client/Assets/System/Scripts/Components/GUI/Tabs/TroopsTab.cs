@@ -1,9 +1,7 @@
 using System;
-using DataContract = BelneVo.Flibustiers.Common.Api.DataContract;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Assertions;
 using Binding;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
@@ -11,7 +9,6 @@ using BelneVo.Flibustiers.Common;
 using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.ResourceSystem;
-using Cost = BelneVo.Flibustiers.Common.ResourceSystem.StaticCost;
 using UnityEngine.UI;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs

@@ -23,10 +23,6 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 
 
-using static Flibustiers.Client.System.Scripts.Model.Streams.Bags.ResourcesViewStream;
-using static Flibustiers.Client.System.Scripts.Model.Streams.Bags.BoostersViewStream;
-using static Flibustiers.Client.System.Scripts.Model.Streams.Bags.TimersViewStream;
-using static Flibustiers.Client.System.Scripts.Model.Streams.Bags.HeroesViewStream;
 using Flibustiers.Client.Assets.System.Core.Timers;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorShop

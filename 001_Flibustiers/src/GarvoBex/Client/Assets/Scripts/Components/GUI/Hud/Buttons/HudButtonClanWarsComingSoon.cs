@@ -33,7 +33,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 
 		public void OpenClanWars()
 		{
-			Game.UI.OpenPopup(PopupId.OkDialogPopUp, new Data
+			Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data
 			{
 				Title = ScriptLocalization.CvCComingSoonPopUp_Title,
 				Content = ScriptLocalization.CvCComingSoonPopUp_Desc

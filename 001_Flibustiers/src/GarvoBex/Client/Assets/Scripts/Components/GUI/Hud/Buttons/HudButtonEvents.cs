@@ -34,7 +34,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         [Bindable]
         private string TimerEventsText
         {
-            get { return EventsCalendarManager.GetMinTimer().ToTimerStr(true); }
+            get { return Game.State.EventsCalendarManager.GetMinTimer().ToTimerStr(true); }
         }
 
         [Bindable]
@@ -92,9 +92,9 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         /// </summary>
         private List<CalendarItemData> GetCalendarEventsList()
         {
-            List<CalendarItemData> eventsList = EventsCalendarManager.GetEvents() ?? new List<CalendarItemData>();
+            List<CalendarItemData> eventsList = Game.State.EventsCalendarManager.GetEvents() ?? new List<CalendarItemData>();
 
-            List<CalendarItemData> raidsList = EventsCalendarManager.GetLadders(LadderTimeKind.ActionEvent);
+            List<CalendarItemData> raidsList = Game.State.EventsCalendarManager.GetLadders(LadderTimeKind.ActionEvent);
 
             if (raidsList != null)
                 eventsList.AddRange(raidsList);
@@ -109,7 +109,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 
         protected override void OnInitialize()
         {
-            EventsCalendarManager.ListenEventsCalendarChanged(_lifetime, OnCalendarChanged);
+            Game.State.EventsCalendarManager.ListenEventsCalendarChanged(_lifetime, OnCalendarChanged);
 
             // Started by name, so renaming UpdateEventIconIndex silently stops the rotation; first
             // call after 15 seconds, then every 15.

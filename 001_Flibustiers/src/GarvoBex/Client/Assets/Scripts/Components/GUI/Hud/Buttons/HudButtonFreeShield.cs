@@ -15,16 +15,16 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         /// The timer is shown only while the free shield cannot be applied yet.
         /// </summary>
         [Bindable]
-        private bool ShowFreeShieldTimer { get { return !FreeShieldManager.CanApplyFreeShield; } }
+        private bool ShowFreeShieldTimer { get { return !Game.State.FreeShieldManager.CanApplyFreeShield; } }
 
         [Bindable]
-        private string FreeShieldTimer { get { return FreeShieldManager.Timer; } }
+        private string FreeShieldTimer { get { return Game.State.FreeShieldManager.Timer; } }
 
         protected override void OnInitialize()
         {
             // Every change of the free shield state rebinds both the timer flag and the timer
             // text.
-            FreeShieldManager.SubscribeOnFreeChestStateChanged(_lifetime, RebindAll);
+            Game.State.FreeShieldManager.SubscribeOnFreeChestStateChanged(_lifetime, RebindAll);
             MakeBindReadyAndRebindAll();
         }
 

@@ -24,10 +24,10 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         /// The button stays visible only while at least one incoming attack is listed.
         /// </summary>
         [Bindable]
-        private bool ShowIncomingAttacks { get { return MapManager.Context.IncomingAttack.Any(); } }
+        private bool ShowIncomingAttacks { get { return Game.State.MapManager.Context.IncomingAttack.Any(); } }
 
         [Bindable]
-        private string NumberIncomingAttacks { get { return MapManager.Context.IncomingAttack.Count.ToString(); } }
+        private string NumberIncomingAttacks { get { return Game.State.MapManager.Context.IncomingAttack.Count.ToString(); } }
 
         protected override void OnInitialize()
         {
@@ -35,7 +35,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
             // Visibility is set before subscribing so the button starts in the right state even if
             // no change is ever raised.
             CheckVisibility();
-            MapManager.Context.IncomingAttack.SubscribeOnChanged(_lifetime, (id, action) => OnIncomingAttackChanged());
+            Game.State.MapManager.Context.IncomingAttack.SubscribeOnChanged(_lifetime, (id, action) => OnIncomingAttackChanged());
 
             MakeBindReadyAndRebindAll();
         }

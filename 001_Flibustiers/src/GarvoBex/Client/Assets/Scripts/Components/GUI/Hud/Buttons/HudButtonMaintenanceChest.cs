@@ -44,7 +44,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         /// Show maintenance chest.
         /// </summary>
         [Bindable]
-        private bool ShowMaintenanceChest { get { return ChestManager.IsMaintenanceChestAvailable(); } }
+        private bool ShowMaintenanceChest { get { return Game.State.ChestManager.IsMaintenanceChestAvailable(); } }
 
         /// <summary>
         /// Exposed as Enum with ReturnType so the binding can drive animation states from
@@ -60,7 +60,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         {
           
             CheckVisibility();
-            ChestManager.ListenMeintenanceChest(() =>
+            Game.State.ChestManager.ListenMeintenanceChest(() =>
             {
                 CheckVisibility();
                 RebindAll();
@@ -99,7 +99,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
             yield return new WaitForSeconds(1.2f);
 
             if (Manager.CurrentState == GameState.City && !Manager.SwitchInProcess && !UI.Manager.HasWindowActiveController)
-                ChestManager.OpenMaintenanceChest();
+                Game.State.ChestManager.OpenMaintenanceChest();
             else
                 _maintenancechestState = DailyChestAnimationState.Idle;
 

@@ -22,7 +22,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
     {
 
         [Bindable]
-        private bool ShowNews { get { return SocialManager.GetUnreadNews().Any(); } }
+        private bool ShowNews { get { return Game.State.SocialManager.GetUnreadNews().Any(); } }
 
         [Bindable]
         private string NewsCount
@@ -32,7 +32,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
                 // Reading the count also rechecks visibility, so every rebind keeps the button in
                 // step with the unread list.
                 CheckVisibility();
-                return SocialManager.GetUnreadNews().Count.ToString();
+                return Game.State.SocialManager.GetUnreadNews().Count.ToString();
             }
         }
 
@@ -40,7 +40,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         {
           
             CheckVisibility();
-            SocialManager.ListenNewsListChanged(_lifetime, OnNewsListChanged);
+            Game.State.SocialManager.ListenNewsListChanged(_lifetime, OnNewsListChanged);
             MakeBindReadyAndRebindAll();
         }
 

@@ -89,7 +89,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         {
             get
             {
-                return Quests.RecommendedQuest != null ? IconPreloader.LoadIcon(Quests.RecommendedQuest) : null;
+                return Game.State.Quests.RecommendedQuest != null ? IconPreloader.LoadIcon(Game.State.Quests.RecommendedQuest) : null;
             }
         }
 
@@ -110,7 +110,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
             get
             {
                 // Suggested quest is the default; the campaign task may replace it below.
-                var recommendedQuestName = Quests.RecommendedQuest != null ? Quests.RecommendedQuest.GetLocalizedName().ToNoBreakSpaces() : string.Empty;
+                var recommendedQuestName = Game.State.Quests.RecommendedQuest != null ? Game.State.Quests.RecommendedQuest.GetLocalizedName().ToNoBreakSpaces() : string.Empty;
                 _activeQuestType = QuestType.SuggestedQuest;
 
                 // Values 0 to 8: five of the nine are even, so when both are available the
@@ -118,19 +118,19 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
                 var rndCampaign = _random.Next(0, 9);
                 // The campaign is also forced when there is no suggested quest name or the
                 // tutorial runs.
-                if (rndCampaign % 2 == 0 || recommendedQuestName.IsNullOrEmpty() || CampaignManager.IsTutorialEnabled())
+                if (rndCampaign % 2 == 0 || recommendedQuestName.IsNullOrEmpty() || Game.State.CampaignManager.IsTutorialEnabled())
                 {
-                    if (CampaignManager.CurrentAct != null && CampaignManager.CurrentAct.Status != CampaignItemStatus.Rewarded)
+                    if (Game.State.CampaignManager.CurrentAct != null && Game.State.CampaignManager.CurrentAct.Status != CampaignItemStatus.Rewarded)
                     {
-                        var campaignTask = CampaignManager.CurrentAct.GetShortTask();
+                        var campaignTask = Game.State.CampaignManager.CurrentAct.GetShortTask();
                         // Falls back to the first active quest's task when the act gives no short
                         // task.
-                        if  (campaignTask.IsNullOrEmpty() && CampaignManager.CurrentAct.ActiveQuests.Count > 0)
-                            campaignTask = CampaignManager.CurrentAct.ActiveQuests.First().GetTask();
+                        if  (campaignTask.IsNullOrEmpty() && Game.State.CampaignManager.CurrentAct.ActiveQuests.Count > 0)
+                            campaignTask = Game.State.CampaignManager.CurrentAct.ActiveQuests.First().GetTask();
                        
                         // During the tutorial the campaign is chosen even with an empty task, so
                         // the name may be empty.
-                        if (!campaignTask.IsNullOrEmpty() || CampaignManager.IsTutorialEnabled())
+                        if (!campaignTask.IsNullOrEmpty() || Game.State.CampaignManager.IsTutorialEnabled())
                         {
                             recommendedQuestName = campaignTask;
                             _activeQuestType = QuestType.Campaign;
@@ -166,7 +166,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         {
             get
             {
-                return CampaignManager.State != null && CampaignManager.CurrentAct != null && CampaignManager.CurrentAct.Status == CampaignItemStatus.Completed;
+                return Game.State.CampaignManager.State != null && Game.State.CampaignManager.CurrentAct != null && Game.State.CampaignManager.CurrentAct.Status == CampaignItemStatus.Completed;
             }
         }
 
@@ -176,11 +176,11 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         /// </summary>
         private int FinishedQuestsNumber()
         {
-            var allQuests = CampaignManager.GetCompletedQuestsCount();
+            var allQuests = Game.State.CampaignManager.GetCompletedQuestsCount();
 
-            if (!CampaignManager.IsTutorialEnabled())
+            if (!Game.State.CampaignManager.IsTutorialEnabled())
             {
-                allQuests += Quests.CompletedQuestsCount + DailyQuests.TotalCountCompletedQuests;
+                allQuests += Game.State.Quests.CompletedQuestsCount + Game.State.DailyQuests.TotalCountCompletedQuests;
             }
 
             return allQuests;
@@ -188,11 +188,11 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 
         private int CountQuestsNumber()
         {
-            var allQuests = CampaignManager.GetAllTasksCount();
+            var allQuests = Game.State.CampaignManager.GetAllTasksCount();
 
-            if (!CampaignManager.IsTutorialEnabled())
+            if (!Game.State.CampaignManager.IsTutorialEnabled())
             {
-                allQuests += DailyQuests.TotalCountQuests;
+                allQuests += Game.State.DailyQuests.TotalCountQuests;
             }
 
             return allQuests;
@@ -216,16 +216,16 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
             // Init must run first because the UI subscriptions below pass
             // _flagPanel.ValidateQuestFlag.
             Init();
-            DailyQuests.ListenQuestsListRefreshed(_lifetime, OnSomethingChanged);
-            DailyQuests.ListenQuestStatusChange(_lifetime, (data) => OnSomethingChanged());
-            Quests.ListenCompletedCountChanged(_lifetime, (data) => OnSomethingChanged());
-            Quests.ListenRecommendedQuestChanged(_lifetime, (data) => OnSomethingChanged());
+            Game.State.DailyQuests.ListenQuestsListRefreshed(_lifetime, OnSomethingChanged);
+            Game.State.DailyQuests.ListenQuestStatusChange(_lifetime, (data) => OnSomethingChanged());
+            Game.State.Quests.ListenCompletedCountChanged(_lifetime, (data) => OnSomethingChanged());
+            Game.State.Quests.ListenRecommendedQuestChanged(_lifetime, (data) => OnSomethingChanged());
             UI.Manager.SubscribeOnOpen(_lifetime, _flagPanel.ValidateQuestFlag);
             UI.Manager.SubscribeOnClose(_lifetime, _flagPanel.ValidateQuestFlag);
 
-            CampaignManager.SubscribeOnStateChanged(_lifetime, (data) => OnSomethingChanged());
-            CampaignManager.SubscribeOnQuestCompleted(_lifetime, (data) => OnSomethingChanged());
-            CampaignManager.SubscribeOnActChanged(_lifetime, (data) => OnSomethingChanged());
+            Game.State.CampaignManager.SubscribeOnStateChanged(_lifetime, (data) => OnSomethingChanged());
+            Game.State.CampaignManager.SubscribeOnQuestCompleted(_lifetime, (data) => OnSomethingChanged());
+            Game.State.CampaignManager.SubscribeOnActChanged(_lifetime, (data) => OnSomethingChanged());
 
             MakeBindReadyAndRebindAll();
         }
@@ -241,7 +241,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 
         public void OpenQuests()
         {
-            if (CampaignManager.IsTutorialEnabled())
+            if (Game.State.CampaignManager.IsTutorialEnabled())
             {
                 UI.GetTab<CampaignActTab>(WindowId.Campaign).Open();
             }
@@ -250,20 +250,20 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
                 // Reopens the quests tab last stored for the window, or tab 0 if none; a completed
                 // campaign forces at least tab 1.
                 var recommendedIndex = (int)(UI.Manager.GetDataFromWindowStorage(WindowId.Quests) ?? 0);
-                var campaignIndex = CampaignManager.IsCompleted ? 1 : 0;
-                UI.GetTab(WindowId.Quests, Math.Max(recommendedIndex, campaignIndex)).Open(CampaignManager.CurrentChapterIndex);
+                var campaignIndex = Game.State.CampaignManager.IsCompleted ? 1 : 0;
+                UI.GetTab(WindowId.Quests, Math.Max(recommendedIndex, campaignIndex)).Open(Game.State.CampaignManager.CurrentChapterIndex);
             }
         }
         public void OpenActiveQuest()
         {
-            if (CampaignManager.IsTutorialEnabled())
+            if (Game.State.CampaignManager.IsTutorialEnabled())
             {
                 UI.GetTab(WindowId.Campaign).Open();
             }
             else
             {
                 // The enum value is the tab index: Campaign is 0, SuggestedQuest is 1.
-                UI.GetTab(WindowId.Quests, (int)_activeQuestType).Open(CampaignManager.CurrentChapterIndex);
+                UI.GetTab(WindowId.Quests, (int)_activeQuestType).Open(Game.State.CampaignManager.CurrentChapterIndex);
             }
         }
     }

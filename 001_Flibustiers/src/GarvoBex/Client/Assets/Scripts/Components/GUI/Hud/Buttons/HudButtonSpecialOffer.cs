@@ -61,10 +61,10 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 
                 // Special offers count only with a running end time or when the daily bonus button
                 // is shown.
-                if (!CheckTimerIsOn(OffersButtonState.SpecialOffer) && !BankOffersManager.ShowDailyBonusButton)
+                if (!CheckTimerIsOn(OffersButtonState.SpecialOffer) && !Game.State.BankOffersManager.ShowDailyBonusButton)
                     return false;
 
-                var specialOffers = BankOffersManager.GetSpecialOffers();
+                var specialOffers = Game.State.BankOffersManager.GetSpecialOffers();
 
                 return specialOffers.Count > 0 && specialOffers.FirstOrDefault() != null;
             }
@@ -79,19 +79,19 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
                     return false;
                 }
 
-                return !BankOffersManager.TriggeredOffers.IsEmpty();
+                return !Game.State.BankOffersManager.TriggeredOffers.IsEmpty();
             }
         }
 
 
         protected override void OnInitialize()
         {
-            BankOffersManager.ListenBankOffersChanged(_lifetime, (offers) =>
+            Game.State.BankOffersManager.ListenBankOffersChanged(_lifetime, (offers) =>
             {
                 CheckVisibility();
             });
 
-            BankOffersManager.ListenTriggeredOffersChanged(_lifetime, (offers) =>
+            Game.State.BankOffersManager.ListenTriggeredOffersChanged(_lifetime, (offers) =>
             {
                 CheckVisibility();
             });
@@ -130,21 +130,21 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
                     {
                         // Only offers with a set end time count; the soonest end time drives the
                         // timer, and 0 means no timer.
-                        var triggeredOffers = BankOffersManager.TriggeredOffers.Where(of => of.EndTimeUtc > 0).ToList();
+                        var triggeredOffers = Game.State.BankOffersManager.TriggeredOffers.Where(of => of.EndTimeUtc > 0).ToList();
                         _minTime = triggeredOffers.Count > 0 ? triggeredOffers.Min(of => of.EndTimeUtc) : 0;
                         return _minTime != 0;
                     }
 
                 case OffersButtonState.SpecialOffer:
                     {
-                        var specialOffers = BankOffersManager.GetSpecialOffers();
+                        var specialOffers = Game.State.BankOffersManager.GetSpecialOffers();
                         var specialOfferIsOn = specialOffers.Count > 0 && specialOffers.FirstOrDefault() != null;
                         if(specialOfferIsOn)
                         {
                             // Once the first special offer has expired, all offers are refreshed;
                             // the expired end time is still shown until new data arrives.
                             if (new DateTime(specialOffers.First().EndTimeUtc, DateTimeKind.Utc).ToLocalTime() <= DateTimeOffset.UtcNow)
-                                BankOffersManager.UpdateAllOffers();
+                                Game.State.BankOffersManager.UpdateAllOffers();
                         }
                         _minTime = specialOfferIsOn ? specialOffers.First().EndTimeUtc : 0;
                         return _minTime != 0;

@@ -23,7 +23,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         /// </summary>
         public void OpenTaskQueue()
         {
-            ScreenshotManager.OnScreenshot(null);
+            Game.State.ScreenshotManager.OnScreenshot(null);
         }
     }
 }

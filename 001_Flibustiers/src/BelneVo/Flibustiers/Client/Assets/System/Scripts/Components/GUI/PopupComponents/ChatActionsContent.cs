@@ -18,7 +18,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
     private ChatMessageEntry _message;
 
     [Bindable]
-    private bool IsModerator => ModerationManager.IsModerator;
+    private bool IsModerator => Game.State.ModerationManager.IsModerator;
 
     protected override void Show(object data)
     {
@@ -73,8 +73,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
         Message = this._message,
         Info = new ModeratorChat()
         {
-          Culture = ModerationManager.MyCulture,
-          Chat = ChatManager.ActiveChatKind,
+          Culture = Game.State.ModerationManager.MyCulture,
+          Chat = Game.State.ChatManager.ActiveChatKind,
         },
       };
       Game.Rpc.BlameMessageForSupport(m).Then((Action<BoolAck>) (res =>

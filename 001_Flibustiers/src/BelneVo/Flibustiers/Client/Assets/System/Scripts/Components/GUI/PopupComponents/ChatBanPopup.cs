@@ -99,7 +99,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
 
     public void OnBanClick()
     {
-      ModerationManager.BanUser(_message.UserId, _selectedHours);
+      Game.State.ModerationManager.BanUser(_message.UserId, _selectedHours);
       // Closes every popup, including the chat actions popup that opened this one.
       Game.UI.Popups.CloseAll((UIController) this);
     }

@@ -43,7 +43,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
 
     public void SendReport()
     {
-      ModerationManager.BlameMessageForModerator(this._message, ChatManager.ActiveChatKind, this._comment);
+      Game.State.ModerationManager.BlameMessageForModerator(this._message, Game.State.ChatManager.ActiveChatKind, this._comment);
       // Closes all popups, including the chat actions popup beneath this one.
       Game.UI.Manager.CloseAllPopups((UIController) this);
     }

@@ -8,6 +8,7 @@ using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using static Flibustiers.Client.Assets.System.Core.Game;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {
@@ -39,22 +40,22 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         /// Sending reinforcements is offered only while the hall's shield is down.
         /// </summary>
         [Bindable]
-        private bool ShowSendReinforcement => !AllianceHallManager.ShieldIsUp(_info.HallId);
+        private bool ShowSendReinforcement => !Game.State.AllianceHallManager.ShieldIsUp(_info.HallId);
 
         protected override void ActivateCore(object data)
         {
             // Data must be an AllianceHallInfoCropped; the cast throws on any other type.
             var info = (AllianceHallInfoCropped)data;
-            _info = AllianceHallManager.GetAllianceHallInfo(info.HallId);
+            _info = Game.State.AllianceHallManager.GetAllianceHallInfo(info.HallId);
             ParentWindow.SetLocalizedTitle(info.GetLocalizedName());
 
-            AllianceHallManager.SubscribeOnAHCaptured(Lifetime, OnAhCaptured);
+            Game.State.AllianceHallManager.SubscribeOnAHCaptured(Lifetime, OnAhCaptured);
             // Any hall's change reloads this hall's list, because the handler ignores the id.
-            AllianceHallManager.SubscribeOnAHReinforcementsChanged(Lifetime, (id, list) => UpdateReinforcements() );
+            Game.State.AllianceHallManager.SubscribeOnAHReinforcementsChanged(Lifetime, (id, list) => UpdateReinforcements() );
             // With no cached reinforcements, a request goes out and the list is filled later by
             // the change subscription above, so that subscription must come first.
-            if (AllianceHallManager.GetAllianceHallReinforcements(_info.Info.HallId) == null)
-                AllianceHallManager.UpdateAHReinforcement(_info.Info.HallId);
+            if (Game.State.AllianceHallManager.GetAllianceHallReinforcements(_info.Info.HallId) == null)
+                Game.State.AllianceHallManager.UpdateAHReinforcement(_info.Info.HallId);
             else
                 UpdateReinforcements();
             ResetScrollPosition();
@@ -74,7 +75,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         private void UpdateReinforcements()
         {
-            _items = AllianceHallManager.GetAllianceHallReinforcements(_info.Info.HallId);
+            _items = Game.State.AllianceHallManager.GetAllianceHallReinforcements(_info.Info.HallId);
             FillInfo();
             // Total of all entries' army counts, for example 1,200 and 300 give 1,500. It is
             // ulong, so it cannot go negative.
@@ -91,13 +92,13 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             var info = (AllianceHallInfoCropped)data;
             // The tab is offered only to members of the alliance that captured the hall.
-            return AlliancesManager.IsMyAlliance(info.CapturedBy);
+            return Game.State.AlliancesManager.IsMyAlliance(info.CapturedBy);
         }
         
         private void OnAhCaptured(AllianceHallId hallId)
         {
             // When this hall falls to another alliance, the hall info is opened instead.
-            if (Equals(_info.Info.HallId, hallId) && !AlliancesManager.IsMyAlliance(_info.Info.CapturedBy))
+            if (Equals(_info.Info.HallId, hallId) && !Game.State.AlliancesManager.IsMyAlliance(_info.Info.CapturedBy))
                 _info.Info.ShowInfo();
         }
 

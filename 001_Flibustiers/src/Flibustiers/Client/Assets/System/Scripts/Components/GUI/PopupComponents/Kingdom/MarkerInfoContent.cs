@@ -12,6 +12,7 @@ using Map.Objects;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents.Kingdom
 {
@@ -39,7 +40,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
         public bool HasMarker => _marker != null;
 
         [Bindable]
-        public string LocationText => _location.ToTagString(MapManager.Context.User.KingdomId);
+        public string LocationText => _location.ToTagString(Game.State.MapManager.Context.User.KingdomId);
 
         [Bindable]
         public string KingdomId => string.Format(ScriptLocalization.location, GetCellName());
@@ -80,9 +81,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
         /// Rebuilds the whole collection each time it is read, and every binding that reads the
         /// count triggers that.
         /// </summary>
-        private int BookmarkCount => MapManager.Context.Bookmark.GetCollection(ListPool<Bookmark>.Pop()).Count;
+        private int BookmarkCount => Game.State.MapManager.Context.Bookmark.GetCollection(ListPool<Bookmark>.Pop()).Count;
 
-        private int MaxBookmarkCount => (int)BoostsBag.GetCurrentValue(BoostKind.BookmarkAmount);
+        private int MaxBookmarkCount => (int)Game.State.BoostsBag.GetCurrentValue(BoostKind.BookmarkAmount);
 
         private bool _changeTypeInProgress;
 
@@ -97,7 +98,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
 
             _location = (Point) data;
 
-            var mapBookmarkManager = MapManager.Context.Bookmark;
+            var mapBookmarkManager = Game.State.MapManager.Context.Bookmark;
             // The subscriptions are tied to the popup lifetime, so they end when it does, and
             // changes made elsewhere to this cell refresh the popup while it is open.
             mapBookmarkManager.SubscribeOnAdded(LifetimeDefinition.Lifetime, BookmarkAddedHandler);
@@ -115,7 +116,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
 
         private string GetCellName()
         {
-            var mapCell = MapManager.Context.UserKingdom.Grid.Get(_location);
+            var mapCell = Game.State.MapManager.Context.UserKingdom.Grid.Get(_location);
             return mapCell != null ? mapCell.Data.GetName() : KingdomCellObjectClientEx.GetName(null);
         }
 
@@ -203,7 +204,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
 
         private void UpdateState()
         {
-            _marker = MapManager.Context.Bookmark.Get(_location);
+            _marker = Game.State.MapManager.Context.Bookmark.Get(_location);
             // Drops unsaved edits so that Comment falls back to the stored bookmark text.
             _comment = null;
 
@@ -222,7 +223,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
                 return;
             }
 
-            var manager = MapManager.Context.Bookmark;
+            var manager = Game.State.MapManager.Context.Bookmark;
 
             var bookmark = new Bookmark
             {
@@ -253,7 +254,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
 
         public void RemoveMarker()
         {
-            MapManager.Context.Bookmark.Remove(_location);
+            Game.State.MapManager.Context.Bookmark.Remove(_location);
             RaisePropertyChanged(nameof(IsLandmarkAvailable));
             CloseSelf();
         }

@@ -4,6 +4,7 @@ using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents.Kingdom
 {
@@ -22,7 +23,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
             {
                 if (_location != null)
                 {
-                    var mapCell = MapManager.Context.CurrentKingdom.Grid.Get(_location);
+                    var mapCell = Game.State.MapManager.Context.CurrentKingdom.Grid.Get(_location);
                     if (mapCell != null)
                     {
                         var unit = mapCell.Data;

@@ -25,7 +25,7 @@ namespace MelteLio.GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         {
             // The icon follows the location type of the current quick filter and is rebound
             // whenever that filter is updated.
-            get { return IconPreloader.LoadMinimapIcon(WatchtowerNavigationManager.FastFilterRequest.GetFilterLocationType()); }
+            get { return IconPreloader.LoadMinimapIcon(Game.State.WatchtowerNavigationManager.FastFilterRequest.GetFilterLocationType()); }
         }
 
         public void OpenSettingsPopup()
@@ -35,12 +35,12 @@ namespace MelteLio.GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 
         public void ShowNearestMonster()
         {
-            WatchtowerNavigationManager.ShowNearestMonster();
+            Game.State.WatchtowerNavigationManager.ShowNearestMonster();
         }
 
         protected override void OnInitialize()
         {
-            WatchtowerNavigationManager.ListenOnFastFilterUpdated(_lifetime, RebindAll);
+            Game.State.WatchtowerNavigationManager.ListenOnFastFilterUpdated(_lifetime, RebindAll);
             // The button becomes visible once the tutorial finishes; the call below sets the
             // initial state for a player who already finished it.
             TutorialManager.ListernOnTutorialFinished(_lifetime, CheckVisibility);

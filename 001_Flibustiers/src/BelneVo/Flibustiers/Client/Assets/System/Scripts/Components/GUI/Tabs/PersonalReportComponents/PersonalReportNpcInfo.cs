@@ -5,7 +5,6 @@ using JetBrains.Annotations;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.Utils;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs.PersonalReportComponents

@@ -1,6 +1,4 @@
-using UnityEngine;
-
-namespace Utils
+namespace UnityEngine
 {
     /// <summary>
     /// A world position in double precision, so map coordinates far from the origin keep their

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Utils
+{
+    /// <summary>
+    /// Base of the map's behaviours that move their own transform.
+    /// </summary>
+    public class TransformBehaviour : MonoBehaviour
+    {
+    }
+}
