@@ -10,6 +10,7 @@ using Flibustiers.Client.Assets.System.Scripts.City;
 using Flibustiers.Client.System.Scripts.Components.City;
 using DG.Tweening;
 using UnityEngine;
+using Utils;
 using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 

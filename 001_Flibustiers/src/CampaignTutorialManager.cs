@@ -98,7 +98,7 @@ public class CampaignTutorialManager
             _currentActStep.SubscribeOnFinish(_lifetime, OnStepFinished);
             _currentActStep.Start();
         }
-        else if(TutorialProgress.Progress != 100)
+        else if(TutorialManager.TutorialProgress.Progress != 100)
         {
             OnStepFinished();
         }
@@ -130,7 +130,7 @@ public class CampaignTutorialManager
 
         // A claim anchor is destroyed after its action so a later search does not point at a quest
         // already claimed.
-        if (TutorialUtils.IsAnchor(obj, TutorialAnchorKind.ButtonCampaignQuestClaim))
+        if (TutorialManager.TutorialUtils.IsAnchor(obj, TutorialAnchorKind.ButtonCampaignQuestClaim))
         {
             UnityEngine.Object.Destroy(obj as TutorialAnchor);
         }
@@ -172,7 +172,7 @@ public class CampaignTutorialManager
             // opened.
             Timeline.AddAction(() =>
             {
-                TutorialUtils.TryFindButton(obj as UnityEngine.Transform, TutorialAnchorKind.ButtonCampaignClaim, ArrowDirection.ToDown);
+                TutorialManager.TutorialUtils.TryFindButton(obj as UnityEngine.Transform, TutorialAnchorKind.ButtonCampaignClaim, ArrowDirection.ToDown);
             }, 0.5f);
         }
         
@@ -180,7 +180,7 @@ public class CampaignTutorialManager
         {
             Timeline.AddAction(() =>
             {
-                TutorialUtils.TryFindButton(obj as UnityEngine.Transform, TutorialAnchorKind.ButtonClaimLevelUp, ArrowDirection.ToDown);
+                TutorialManager.TutorialUtils.TryFindButton(obj as UnityEngine.Transform, TutorialAnchorKind.ButtonClaimLevelUp, ArrowDirection.ToDown);
             }, 0.5f);
         }
 
@@ -188,7 +188,7 @@ public class CampaignTutorialManager
         {
             Timeline.AddAction(() =>
             {
-                TutorialUtils.TryFindButton(obj as UnityEngine.Transform, TutorialAnchorKind.ButtonClaimVipLevelUp, ArrowDirection.ToDown);
+                TutorialManager.TutorialUtils.TryFindButton(obj as UnityEngine.Transform, TutorialAnchorKind.ButtonClaimVipLevelUp, ArrowDirection.ToDown);
             }, 0.5f);
         }
         
@@ -226,7 +226,7 @@ public class CampaignTutorialManager
 
         if(_currentAct.Status == CampaignItemStatus.Completed || _currentActStep.IsComplete)
         {
-            TutorialUtils.TryFindButton(tab.transform, TutorialAnchorKind.ButtonCampaignActFinish, ArrowDirection.ToUp);
+            TutorialManager.TutorialUtils.TryFindButton(tab.transform, TutorialAnchorKind.ButtonCampaignActFinish, ArrowDirection.ToUp);
         }
 
         TryFindActionButton();
@@ -262,8 +262,8 @@ public class CampaignTutorialManager
         // first.
         if(tab.ClaimedAct.ActId.Id == "7")
         {
-            PopupManager.Hide();
-            MiniTutorialManager.TryStartMiniTutorial(MiniTutorialKind.VipStatus);
+            TutorialManager.PopupManager.Hide();
+            TutorialManager.MiniTutorialManager.TryStartMiniTutorial(MiniTutorialKind.VipStatus);
         }
         else
         {
@@ -287,13 +287,13 @@ public class CampaignTutorialManager
             // Checked again inside the delayed action because the tab may have closed during the
             // half-second wait.
             if (_campaignActTab == null) return;
-            if (TutorialUtils.TryFindButton(_campaignActTab.transform, TutorialAnchorKind.ButtonCampaignQuestClaim, ArrowDirection.ToUp))
+            if (TutorialManager.TutorialUtils.TryFindButton(_campaignActTab.transform, TutorialAnchorKind.ButtonCampaignQuestClaim, ArrowDirection.ToUp))
                 return;
-            if (TutorialUtils.TryFindButton(_campaignActTab.transform, TutorialAnchorKind.ButtonCampaignQuestAction, ArrowDirection.ToUp))
+            if (TutorialManager.TutorialUtils.TryFindButton(_campaignActTab.transform, TutorialAnchorKind.ButtonCampaignQuestAction, ArrowDirection.ToUp))
                 return;
-            if (TutorialUtils.TryFindButton(_campaignActTab.transform, TutorialAnchorKind.ButtonCampaignAction, ArrowDirection.ToUp))
+            if (TutorialManager.TutorialUtils.TryFindButton(_campaignActTab.transform, TutorialAnchorKind.ButtonCampaignAction, ArrowDirection.ToUp))
                 return;
-            if (TutorialUtils.TryFindButton(_campaignActTab.transform, TutorialAnchorKind.ButtonCampaignActFinish, ArrowDirection.ToUp))
+            if (TutorialManager.TutorialUtils.TryFindButton(_campaignActTab.transform, TutorialAnchorKind.ButtonCampaignActFinish, ArrowDirection.ToUp))
                 return;
         }, 0.5f);
     }

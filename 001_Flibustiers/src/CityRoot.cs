@@ -113,7 +113,7 @@ public class CityRoot : RootBase
 
             // PlaceType is offset by one from the descriptor Slot value, e.g. PlaceType 0 matches
             // Slot 1.
-            if (cityPlace.PlaceType + 1 == bd.Slot)
+            if ((int)cityPlace.PlaceType + 1 == (int)bd.Slot)
                 return new CityCellId(i);
         }
 

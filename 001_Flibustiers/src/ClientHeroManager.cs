@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System;
 using Flibustiers.Client.System.Scripts.Analytics;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;

@@ -1,3 +1,5 @@
+using BelneVo.Flibustiers.Common.Api;
+
 /// <summary>
 /// A cell position on an integer grid: x is the column and y the row. Two points with the same
 /// coordinates are equal, so points can key sets and maps.
@@ -13,6 +15,14 @@ public struct Point
     {
         this.x = x;
         this.y = y;
+    }
+
+    /// <summary>
+    /// A kingdom location names the same cell: X is the column and Y the row.
+    /// </summary>
+    public static implicit operator Point(KingdomLocation location)
+    {
+        return new Point(location.X, location.Y);
     }
 
     public static bool operator ==(Point a, Point b)

@@ -81,6 +81,13 @@ namespace UnityEngine
         public static event LogCallback logMessageReceivedThreaded;
         public static event Action quitting;
 
+        internal static void Reset()
+        {
+            logMessageReceived = null;
+            logMessageReceivedThreaded = null;
+            quitting = null;
+        }
+
         internal static void RaiseLog(string text, string stack, LogType type)
         {
             LogCallback handler = logMessageReceived;

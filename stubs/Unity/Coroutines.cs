@@ -91,7 +91,14 @@ namespace UnityEngine
 
         internal void Resume(bool endOfFrame)
         {
-            if (Done || (_owner == null) || !_owner.gameObject.activeInHierarchy)
+            if (Done)
+                return;
+            if (!_owner)
+            {
+                Stop();
+                return;
+            }
+            if (!_owner.gameObject.activeInHierarchy)
                 return;
             if (endOfFrame != (_wait is WaitForEndOfFrame))
                 return;
@@ -212,8 +219,16 @@ namespace UnityEngine
             _isDone = true;
             Action<AsyncOperation> handler = _completed;
             _completed = null;
-            if (handler != null)
+            if (handler == null)
+                return;
+            try
+            {
                 handler(this);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
     }
 }

@@ -116,6 +116,13 @@ namespace UnityEngine
         static readonly Logger Default = new Logger(new ConsoleLogHandler());
 
         public static ILogger unityLogger { get { return Default; } }
+
+        internal static void Reset()
+        {
+            Default.logHandler = new ConsoleLogHandler();
+            Default.logEnabled = true;
+            Default.filterLogType = LogType.Log;
+        }
         public static bool isDebugBuild { get { return true; } }
 
         public static void Log(object message) { Default.Log(LogType.Log, message); }

@@ -9,11 +9,11 @@ namespace UnityEngine
 {
     internal static class Messages
     {
-        static readonly Dictionary<string, MethodInfo> Cache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> Cache = new Dictionary<(Type, string, int), MethodInfo>();
 
         public static MethodInfo Find(Type type, string name, int argCount)
         {
-            string key = type.AssemblyQualifiedName + ":" + name + ":" + argCount;
+            var key = (type, name, argCount);
             MethodInfo found;
             if (Cache.TryGetValue(key, out found))
                 return found;
@@ -51,6 +51,11 @@ namespace UnityEngine
                 Debug.LogException(e.InnerException ?? e);
                 return null;
             }
+            catch (ArgumentException e)
+            {
+                Debug.LogError("Failed to call function " + name + " of class " + target.GetType().Name + ": " + e.Message);
+                return null;
+            }
         }
     }
 
@@ -79,9 +84,57 @@ namespace UnityEngine
 
         static void NoteMainThread()
         {
-            if (_mainThread == 0)
-                _mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            if (_mainThread != 0)
+                return;
+            _mainThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            if (System.Threading.SynchronizationContext.Current == null)
+                System.Threading.SynchronizationContext.SetSynchronizationContext(FrameContext);
         }
+
+        // As the player's own context: work posted to the main thread (await continuations) runs in the next frame.
+        sealed class FrameSynchronizationContext : System.Threading.SynchronizationContext
+        {
+            readonly System.Collections.Concurrent.ConcurrentQueue<KeyValuePair<System.Threading.SendOrPostCallback, object>> _queue =
+                new System.Collections.Concurrent.ConcurrentQueue<KeyValuePair<System.Threading.SendOrPostCallback, object>>();
+
+            public override void Post(System.Threading.SendOrPostCallback d, object state)
+            {
+                _queue.Enqueue(new KeyValuePair<System.Threading.SendOrPostCallback, object>(d, state));
+            }
+
+            public override void Send(System.Threading.SendOrPostCallback d, object state)
+            {
+                if (OnMainThread)
+                {
+                    d(state);
+                    return;
+                }
+                using (var done = new System.Threading.ManualResetEventSlim())
+                {
+                    Post(s => { try { d(s); } finally { done.Set(); } }, state);
+                    done.Wait();
+                }
+            }
+
+            public void Run()
+            {
+                int count = _queue.Count;
+                KeyValuePair<System.Threading.SendOrPostCallback, object> work;
+                while (count-- > 0 && _queue.TryDequeue(out work))
+                {
+                    try
+                    {
+                        work.Key(work.Value);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
+            }
+        }
+
+        static readonly FrameSynchronizationContext FrameContext = new FrameSynchronizationContext();
 
         internal static void Register(GameObject go)
         {
@@ -194,6 +247,19 @@ namespace UnityEngine
                    && !(t.Namespace ?? "").StartsWith("System", StringComparison.Ordinal);
         }
 
+        // The engine's abstract field types a blank child can still carry: the plainest concrete kind of each.
+        static readonly Dictionary<Type, Type> ConcreteFor = new Dictionary<Type, Type>
+        {
+            { typeof(UI.Graphic), typeof(UI.Image) },
+            { typeof(UI.MaskableGraphic), typeof(UI.Image) },
+            { typeof(UI.Selectable), typeof(UI.Button) },
+            { typeof(UI.LayoutGroup), typeof(UI.VerticalLayoutGroup) },
+            { typeof(UI.HorizontalOrVerticalLayoutGroup), typeof(UI.VerticalLayoutGroup) },
+            { typeof(UI.BaseMeshEffect), typeof(UI.Shadow) },
+            { typeof(Collider), typeof(BoxCollider) },
+            { typeof(Renderer), typeof(MeshRenderer) }
+        };
+
         internal static void FillFields(Component c, int depth)
         {
             if (depth >= FillDepth)
@@ -201,6 +267,9 @@ namespace UnityEngine
             foreach (FieldInfo f in SerializedFields(c.GetType()))
             {
                 Type ft = f.FieldType;
+                Type concrete;
+                if (ConcreteFor.TryGetValue(ft, out concrete))
+                    ft = concrete;
                 bool isGo = ft == typeof(GameObject);
                 if (!isGo && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract))
                     continue;
@@ -393,6 +462,7 @@ namespace UnityEngine
 
             Each("FixedUpdate");
             Each("Update");
+            FrameContext.Run();
 
             foreach (InvokeEntry e in Invokes.ToArray())
             {

@@ -90,7 +90,7 @@ namespace UnityEngine.SceneManagement
             Scene previous = _active;
             _active = scene;
             if (previous != scene && activeSceneChanged != null)
-                activeSceneChanged(previous, scene);
+                Safe(() => activeSceneChanged(previous, scene));
             return true;
         }
 
@@ -179,7 +179,7 @@ namespace UnityEngine.SceneManagement
                 _active = new Scene { _handle = next != null ? next.Handle : 0 };
             }
             if (sceneUnloaded != null)
-                sceneUnloaded(scene);
+                Safe(() => sceneUnloaded(scene));
         }
 
         static void Load(string name, LoadSceneMode mode)
@@ -202,6 +202,10 @@ namespace UnityEngine.SceneManagement
                 if (StandIn.SceneBuilder != null)
                     StandIn.SceneBuilder(name);
             }
+            catch (System.Exception e)
+            {
+                Debug.LogException(e);
+            }
             finally
             {
                 _loading = prev;
@@ -209,7 +213,19 @@ namespace UnityEngine.SceneManagement
             data.Loaded = true;
             Time.LevelLoadTime = Time.time;
             if (sceneLoaded != null)
-                sceneLoaded(scene, mode);
+                Safe(() => sceneLoaded(scene, mode));
+        }
+
+        static void Safe(System.Action call)
+        {
+            try
+            {
+                call();
+            }
+            catch (System.Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
 
         internal static void Reset()

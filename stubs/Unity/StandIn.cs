@@ -75,10 +75,23 @@ namespace UnityEngine
         public static void Type(GameObject go, string text)
         {
             UI.InputField field = go != null ? go.GetComponentInParent<UI.InputField>() : null;
-            if (field == null)
+            if (field != null)
+            {
+                field.text = text;
+                field.onEndEdit.Invoke(field.text);
                 return;
-            field.text = text;
-            field.onEndEdit.Invoke(field.text);
+            }
+            // Another text entry control (a Selectable with a string "text" property): set it and tell its listeners.
+            UI.Selectable other = go != null ? go.GetComponentInParent<UI.Selectable>() : null;
+            System.Reflection.PropertyInfo prop = other != null ? other.GetType().GetProperty("text", typeof(string)) : null;
+            if (prop == null || !prop.CanWrite)
+                return;
+            prop.SetValue(other, text);
+            foreach (string name in new[] { "onValueChanged", "onEndEdit" })
+            {
+                object ev = other.GetType().GetField(name)?.GetValue(other) ?? other.GetType().GetProperty(name)?.GetValue(other);
+                (ev as Events.UnityEvent<string>)?.Invoke((string)prop.GetValue(other));
+            }
         }
 
         static void Send<T>(GameObject go, Action<T> call) where T : class
@@ -111,6 +124,9 @@ namespace UnityEngine
             Resources.Reset();
             PlayerPrefs.Reset();
             Time.Reset();
+            Debug.Reset();
+            Application.Reset();
+            AssetBundle.UnloadAllAssetBundles(true);
             QuitRequested = false;
         }
 

@@ -5,7 +5,7 @@
 using System;
 
 namespace Binding {
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method)]
     public class BindableAttribute : Attribute {
         public Type ReturnType { get; set; }
 

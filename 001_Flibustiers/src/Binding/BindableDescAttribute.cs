@@ -5,7 +5,7 @@
 using System;
 
 namespace Binding {
-    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Field)]
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method)]
     public class BindableDescAttribute : Attribute {
         public string Description { get; private set; }
 

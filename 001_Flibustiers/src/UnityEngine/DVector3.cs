@@ -32,6 +32,11 @@ namespace UnityEngine
             return new DVector3(value.x, value.y, value.z);
         }
 
+        public static implicit operator Vector3(DVector3 value)
+        {
+            return value.ToVector3();
+        }
+
         public Vector3 ToVector3()
         {
             return new Vector3((float)x, (float)y, (float)z);

@@ -32,6 +32,12 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(8)]
         public KingdomEventDescriptor KingdomEventDerscriptor { get; set; }
 
+        [ProtoMember(9)]
+        public CvCTournamentCalendarData CvCTournamentData { get; set; }
+
+        [ProtoMember(10)]
+        public CvCStageCalendarData CvCStageData { get; set; }
+
         public long FinishTime() => StartTimeUtcTicks + DurationTicks;
 
         private IExtension __pbn__extensionData;

@@ -30,6 +30,9 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(7)]
         public LootBag LootBag { get; set; }
 
+        [ProtoMember(8)]
+        public CampaignActDescriptor Descriptor { get; set; }
+
         private IExtension __pbn__extensionData;
 
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

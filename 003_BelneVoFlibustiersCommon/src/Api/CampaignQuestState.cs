@@ -17,6 +17,12 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(3)]
         public CampaignQuestDescriptor Descriptor { get; set; }
 
+        [ProtoMember(4)]
+        public ulong CurrentPoints { get; set; }
+
+        [ProtoMember(5)]
+        public ulong Goal { get; set; }
+
         private IExtension __pbn__extensionData;
 
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

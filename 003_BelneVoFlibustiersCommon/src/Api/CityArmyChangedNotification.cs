@@ -1,5 +1,5 @@
 /*
- * The player's army changed.
+ * The player's army changed, how and by what action.
  */
 using ProtoBuf;
 
@@ -10,6 +10,9 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         [ProtoMember(1, IsRequired = true)]
         public UserArmyStateDelta Delta { get; set; }
+
+        [ProtoMember(2, IsRequired = true)]
+        public UserArmyStateChangeType Action { get; set; }
 
         private IExtension __pbn__extensionData;
 

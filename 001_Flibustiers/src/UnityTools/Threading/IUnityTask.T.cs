@@ -12,8 +12,8 @@ namespace UnityTools.Threading
         IUnityTask<T> Resolve(T result);
 
         /// <summary>
-        /// Either callback may be null. onFinally runs after whichever of the other two ran.
+        /// As IUnityTask.Then, with the result typed.
         /// </summary>
-        IUnityTask<T> Then(Action<T> onResolved, Action<Exception> onFailed = null, Action onFinally = null);
+        IUnityTask<T> Then(Action<T> onResolved, Action<Exception> onFailed = null, Action<float> onProgress = null, Action onFinally = null);
     }
 }

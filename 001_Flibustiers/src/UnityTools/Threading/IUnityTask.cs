@@ -18,9 +18,11 @@ namespace UnityTools.Threading
         IUnityTask Resolve(object result);
 
         /// <summary>
-        /// The returned task finishes after the callback has run: resolved with this task's
-        /// result, or failed with this task's error or the callback's exception.
+        /// Any callback may be null. onResolved gets the result, onFailed the error, onFinally runs
+        /// after either; no task here reports progress, so onProgress is never called. The
+        /// returned task finishes after the callbacks have run: resolved with this task's result,
+        /// or failed with this task's error or a callback's exception.
         /// </summary>
-        IUnityTask Then(Action<IUnityTask> onResolved, Action<Exception> onFailed = null);
+        IUnityTask Then(Action<object> onResolved, Action<Exception> onFailed = null, Action<float> onProgress = null, Action onFinally = null);
     }
 }

@@ -48,7 +48,7 @@ namespace UnityTools.Threading
             return this;
         }
 
-        public IUnityTask<T> Then(Action<T> onResolved, Action<Exception> onFailed = null, Action onFinally = null)
+        public IUnityTask<T> Then(Action<T> onResolved, Action<Exception> onFailed = null, Action<float> onProgress = null, Action onFinally = null)
         {
             var next = new UnityTask<T>(_dispatcher);
             OnFinished(() => Continue(next, () =>

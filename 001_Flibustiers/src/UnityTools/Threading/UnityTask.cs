@@ -90,16 +90,16 @@ namespace UnityTools.Threading
             return this;
         }
 
-        public IUnityTask Then(Action<IUnityTask> onResolved, Action<Exception> onFailed = null)
+        public IUnityTask Then(Action<object> onResolved, Action<Exception> onFailed = null, Action<float> onProgress = null, Action onFinally = null)
         {
             var next = new UnityTask(_dispatcher);
             OnFinished(() => Continue(next, () =>
             {
                 if (onResolved != null)
                 {
-                    onResolved(this);
+                    onResolved(Result);
                 }
-            }, onFailed, null));
+            }, onFailed, onFinally));
             return next;
         }
 

@@ -206,7 +206,7 @@ namespace Flibustiers.Client.System.Scripts
             return Load("hero_avatar", heroKind);
         }
 
-        public static AsyncSprite LoadHeroAvatar(HeroInfo hero)
+        public static AsyncSprite LoadHeroAvatar(IHeroInfo hero)
         {
             return hero == null || hero.SkinInfo == null ? null : LoadHeroAvatar((HeroKind)hero.SkinInfo.Skin);
         }
@@ -216,7 +216,7 @@ namespace Flibustiers.Client.System.Scripts
             return Load("hero_skin", heroKind);
         }
 
-        public static AsyncSprite LoadHeroSkin(HeroInfo hero)
+        public static AsyncSprite LoadHeroSkin(IHeroInfo hero)
         {
             return hero == null || hero.SkinInfo == null ? null : LoadHeroSkin((HeroKind)hero.SkinInfo.Skin);
         }
@@ -236,7 +236,7 @@ namespace Flibustiers.Client.System.Scripts
             return Load("alliance_rank", rank, "small");
         }
 
-        public static AsyncSprite LoadVipLevelIcon(uint vipLevel)
+        public static AsyncSprite LoadVipLevelIcon(long vipLevel)
         {
             return Load("vip_level", vipLevel);
         }

@@ -17,11 +17,18 @@ namespace Flibustiers.Client.Assets.System.Core
         protected Lifetime lifetime { get { return cya; } set { cya = value; } }
 
         protected Lifetime Lifetime { get { return cya; } set { cya = value; } }
+
+        protected Lifetime _lifetime { get { return cya; } set { cya = value; } }
         
         protected AClientManager()
 		{
 			_isInited = false;
 		}
+
+        protected AClientManager(Lifetime lifetime) : this()
+        {
+            cya = lifetime;
+        }
 
 		public bool IsInited => _isInited;
 

@@ -4,6 +4,7 @@ using BelneVo.Flibustiers.Common.Api;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Void = BelneVo.Flibustiers.Common.Api.Void;
 
 
 namespace Flibustiers.Client.Assets.System.Core

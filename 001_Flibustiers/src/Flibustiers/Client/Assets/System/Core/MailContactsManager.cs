@@ -99,17 +99,13 @@ namespace Flibustiers.Client.Assets.System.Core
         /// </summary>
         public PrivateMailList GetPrivateMessages(UserId userId)
         {
-            return FindChat(userId) ?? new PrivateMailList { SecondUserId = userId, Messages = new List<PrivateMailEntry>() };
+            return FindChat(userId) ?? new PrivateMailList { SecondUserId = userId };
         }
 
         public void LoadPrivateMessages(UserId userId, Action<PrivateMailList> callback)
         {
             Game.Rpc.GetPrivateMailList(userId).Then(list =>
             {
-                if (list.Messages == null)
-                {
-                    list.Messages = new List<PrivateMailEntry>();
-                }
                 _chats.Remove(FindChat(userId));
                 _chats.Add(list);
                 callback(list);
@@ -169,7 +165,7 @@ namespace Flibustiers.Client.Assets.System.Core
             var chat = FindChat(responder);
             if (chat == null)
             {
-                chat = new PrivateMailList { SecondUserId = responder, Messages = new List<PrivateMailEntry>() };
+                chat = new PrivateMailList { SecondUserId = responder };
                 _chats.Add(chat);
             }
             chat.Messages.Add(entry);

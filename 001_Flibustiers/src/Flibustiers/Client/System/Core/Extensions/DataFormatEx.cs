@@ -467,6 +467,21 @@ namespace Flibustiers.Client.System.Core.Extensions
             return info.SecondsToFinish(Game.TimeSource.Now).ToTimerStr();
         }
 
+        public static string ToTimerStr(this TimerInfo info)
+        {
+            return info.SecondsToFinish(Game.TimeSource.Now).ToTimerStr();
+        }
+
+        public static string ToTimeString(this TimerInfo info)
+        {
+            return info.SecondsToFinish(Game.TimeSource.Now).ToTimeString();
+        }
+
+        public static TimeSpan ToTimeSpan(this TimerInfo info)
+        {
+            return TimeSpan.FromSeconds(info.SecondsToFinish(Game.TimeSource.Now));
+        }
+
         public static TimeSpan ToTimeSpan(this TimerId timerId)
         {
             var info = Game.Timers.GetTimerInfo(timerId);

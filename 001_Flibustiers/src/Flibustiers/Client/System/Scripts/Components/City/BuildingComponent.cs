@@ -125,9 +125,9 @@ namespace Flibustiers.Client.System.Scripts.Components.City
                     }
 
                     if (renderMaterials != null)
-                        renderMaterials.Push();
+                        ListPool.Push(renderMaterials);
 
-                    materials.Push();
+                    ListPool.Push(materials);
                 }
             }
 

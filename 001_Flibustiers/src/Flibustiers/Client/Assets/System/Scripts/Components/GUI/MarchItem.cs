@@ -170,8 +170,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
       this._hallInfo = this._march.DestinationInfo == null ? (AllianceHallInfoCropped) null : this._march.DestinationInfo.AllianceHallInfo;
       // Both cell requests are asynchronous; until they complete the cells are null and the name
       // bindings cannot read them.
-      Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(this._march.SourceLocation).Then<KingdomCellObjectRpc>(new Action<KingdomCellObjectRpc>(this.OnCellObjectSourceLocationRefreshed));
-      Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(this._march.DestinationLocation).Then<KingdomCellObjectRpc>(new Action<KingdomCellObjectRpc>(this.OnCellObjectDestinationLocationRefreshed));
+      Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(this._march.SourceLocation).Then(new Action<KingdomCellObjectRpc>(this.OnCellObjectSourceLocationRefreshed));
+      Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(this._march.DestinationLocation).Then(new Action<KingdomCellObjectRpc>(this.OnCellObjectDestinationLocationRefreshed));
       // The timer runs only in states 1, 2 and 3, and in state 2 it counts inversely.
       if (this._march.MarchState == (byte) 1 || this._march.MarchState == (byte) 2 || this._march.MarchState == (byte) 3)
       {
@@ -180,7 +180,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
       }
       // Prefabs and containers are optional per layout, so sections without them are skipped.
       if (this._troopItemPrefab != null && this._itemsContainer != null)
-        Rpc.GetArmyStateInMarch(this._march.MarchId).Then<MarchArmyResponse>(new Action<MarchArmyResponse>(this.FillArmyInfo));
+        Rpc.GetArmyStateInMarch(this._march.MarchId).Then(new Action<MarchArmyResponse>(this.FillArmyInfo));
       if (this._resourcesContainer != null && this._resourcesPrefab != null)
         this.FillResourcesInfo(this._march.Loot);
       // Binds immediately from the march data; the asynchronous callbacks rebind again later.
@@ -241,7 +241,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
     private void RecallMarch()
     {
-      UI.Popups.PopupsTemplate.ShowRecallArmyPopup((Action) (() => Game.State.MapManager.Context.UserMarches.RecallMarch(this._march.MarchId).Then<BoolAck>((Action<BoolAck>) (serverAnswer =>
+      UI.Popups.PopupsTemplate.ShowRecallArmyPopup((Action) (() => Game.State.MapManager.Context.UserMarches.RecallMarch(this._march.MarchId).Then((Action<BoolAck>) (serverAnswer =>
       {
         if (!serverAnswer.Result)
           UI.Manager.ShowError(serverAnswer.ErrorMessageId, (object) null);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using Flibustiers.Client.Assets.System.Core;
 using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
@@ -45,7 +46,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         public void ValidateQuestFlag()
         {
-            var quest = State.Quests.RecommendedQuest;
+            var quest = Game.State.Quests.RecommendedQuest;
             var isShowQuestWindow = UI.Manager.HasActiveController;
             
             // While shown, hide at once if the quest vanished, a window is open or the quest is
@@ -78,13 +79,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                         switch (quest.TriggerAction)
                         {
                             case QuestTrigger.BuildUpgrade:
-                                State.City.ListenCityCellChange(_questFlagLifetime.Lifetime, (arg1, arg2) => ValidateQuestFlag());
+                                Game.State.City.ListenCityCellChange(_questFlagLifetime.Lifetime, (arg1, arg2) => ValidateQuestFlag());
                                 break;
                             case QuestTrigger.ResearchUpgrade:
-                                State.ResearchLab.ListenResearchesChange(_questFlagLifetime.Lifetime, _ => ValidateQuestFlag());
+                                Game.State.ResearchLab.ListenResearchesChange(_questFlagLifetime.Lifetime, _ => ValidateQuestFlag());
                                 break;
                             case QuestTrigger.TroopsTrain:
-                                State.UserArmy.ListenArmyChange(_questFlagLifetime.Lifetime, _ => ValidateQuestFlag());
+                                Game.State.UserArmy.ListenArmyChange(_questFlagLifetime.Lifetime, _ => ValidateQuestFlag());
                                 break;
                         }
                         // Ties the coroutine to the attempt lifetime so a terminated attempt
@@ -147,7 +148,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                         var building = quest.TriggerBuilding;
                         if (building != null)
                         {
-                            var cellsWithBuilding = State.City.GetAllBuildings();
+                            var cellsWithBuilding = Game.State.City.GetAllBuildings();
                             // A cell in Repointed state whose building is one level below the
                             // quest target means that exact upgrade is in progress. For example,
                             // level 2 being upgraded matches a quest for level 3.
@@ -158,7 +159,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                         }
                         break;
                     case QuestTrigger.ResearchUpgrade:
-                        var activeResearch = State.ResearchLab.ActiveResearch;
+                        var activeResearch = Game.State.ResearchLab.ActiveResearch;
                         var researchInfo = quest.TriggerTech;
                         if (activeResearch != null && researchInfo != null && activeResearch.Research != null &&
                             activeResearch.State == ResearchState.Upgrades)
@@ -175,7 +176,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                         if (!string.IsNullOrEmpty(quest.TriggerUnitId))
                         {
                             var triggerUnitKind = new ItemId(quest.TriggerUnitId).Kind.ToCombatUnitKind();
-                            var train = State.UserArmy.Training;
+                            var train = Game.State.UserArmy.Training;
                             if (train != null && train.Count != 0)
                             {
                                 // If any queue entry or its unit type is null, the loop is skipped

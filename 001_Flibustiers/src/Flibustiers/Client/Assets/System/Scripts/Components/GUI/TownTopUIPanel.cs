@@ -17,6 +17,7 @@ using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.Utils;
 using UnityEngine;
 using UnityEngine.UI;
+using Utils;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {
@@ -287,7 +288,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		private bool ShowEventsTimer { get; set; }
 
 		[Binding.Bindable]
-		private string TimerEventsText => Game.State.EventsCalendarManager.GetMinTimer().ToTimerStr(forUiTimer: true);
+		private string TimerEventsText => Game.State.EventsCalendarManager.GetMinTimer().ToTimerStr(true);
 
 		[Binding.Bindable]
 		private AsyncSprite EventIcon
@@ -402,7 +403,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 				}
 				TimeSpan timeSpan = new TimeSpan(shieldEvent.FinishTime());
 				timeSpan = timeSpan.Subtract(new TimeSpan(DateTime.UtcNow.Ticks));
-				return timeSpan.ToTimerStr(forUiTimer: true);
+				return timeSpan.ToTimerStr(true);
 			}
 		}
 

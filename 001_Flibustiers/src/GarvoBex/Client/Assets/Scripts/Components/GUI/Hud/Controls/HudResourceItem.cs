@@ -44,7 +44,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Controls
 
         public void AnimateDelta(int value)
         {
-            CoroutineProvider.StartCoroutine(Animate(value));
+            Flibustiers.Client.Assets.System.Core.Game.CoroutineProvider.StartCoroutine(Animate(value));
         }
 
         /// <summary>

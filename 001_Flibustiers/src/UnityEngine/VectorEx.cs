@@ -1,0 +1,49 @@
+namespace UnityEngine
+{
+    /// <summary>
+    /// Copies of a vector with one coordinate replaced, and the map's plane conversions: the map
+    /// lies in the world's x-z plane, so a plane point (x, y) is the world point (x, 0, y).
+    /// </summary>
+    public static class VectorEx
+    {
+        public static Vector2 SetX(this Vector2 vector, float x)
+        {
+            vector.x = x;
+            return vector;
+        }
+
+        public static Vector2 SetY(this Vector2 vector, float y)
+        {
+            vector.y = y;
+            return vector;
+        }
+
+        public static Vector3 SetX(this Vector3 vector, float x)
+        {
+            vector.x = x;
+            return vector;
+        }
+
+        public static Vector3 SetY(this Vector3 vector, float y)
+        {
+            vector.y = y;
+            return vector;
+        }
+
+        public static Vector3 SetZ(this Vector3 vector, float z)
+        {
+            vector.z = z;
+            return vector;
+        }
+
+        public static Vector3 ToVector3ToXZ(this Vector2 vector)
+        {
+            return new Vector3(vector.x, 0f, vector.y);
+        }
+
+        public static Vector2 ToVector2FromXZ(this Vector3 vector)
+        {
+            return new Vector2(vector.x, vector.z);
+        }
+    }
+}
