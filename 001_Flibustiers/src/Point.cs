@@ -25,6 +25,40 @@ public struct Point
         return new Point(location.X, location.Y);
     }
 
+    public static Point operator +(Point a, Point b)
+    {
+        return new Point(a.x + b.x, a.y + b.y);
+    }
+
+    /// <summary>
+    /// Divides both coordinates with integer division, e.g. (7, 9) / 4 = (1, 2).
+    /// </summary>
+    public static Point operator /(Point a, int divisor)
+    {
+        return new Point(a.x / divisor, a.y / divisor);
+    }
+
+    /// <summary>
+    /// Straight-line distance in cells, as KingdomLocation.DistanceTo measures it.
+    /// </summary>
+    public static float Distance(Point a, Point b)
+    {
+        float dx = b.x - a.x;
+        float dy = b.y - a.y;
+        return (float)System.Math.Sqrt(dx * dx + dy * dy);
+    }
+
+    public void SetTo(int x, int y)
+    {
+        this.x = x;
+        this.y = y;
+    }
+
+    public bool Equals(int x, int y)
+    {
+        return this.x == x && this.y == y;
+    }
+
     public static bool operator ==(Point a, Point b)
     {
         return a.x == b.x && a.y == b.y;

@@ -3,6 +3,7 @@ using UnityEngine;
 using Flibustiers.Client.Assets.System.Core.GameLogic;
 using Flibustiers.Client.Assets.System.Core;
 using PrireVo.WebGL;
+using SocialId = PrireVo.WebGL.SocialId;
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 

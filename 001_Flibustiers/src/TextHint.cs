@@ -3,11 +3,6 @@ using UnityEngine.EventSystems;
 using I2.Loc;
 using Flibustiers.Client.Assets.System.Core;
 
-public enum HintSource
-{
-    GameObject,
-    HintInfoObject
-}
 /// <summary>
 /// Handles both 3D mouse events and UI pointer events, showing and hiding the hint on enter and
 /// exit.
@@ -54,7 +49,7 @@ public class TextHint : AHint
     protected override void ShowHint()
     {
         // Hints from a key are skipped when the key is empty.
-        if (HintSource == HintSource.GameObject)
+        if (HintSource == HintSource.LocalizationKey)
         {
             if (string.IsNullOrEmpty(HintLocalizedKey))
                 return;

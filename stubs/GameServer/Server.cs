@@ -8,7 +8,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using BelneVo.Flibustiers.Common;
 using BelneVo.Flibustiers.Common.Api;

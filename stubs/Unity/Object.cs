@@ -71,8 +71,14 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null)
-                go.transform.root.gameObject._scene = SceneManagement.SceneManager.DontDestroyScene;
+            if (go == null)
+                return;
+            if (go.transform.parent != null)
+            {
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+                return;
+            }
+            go._scene = SceneManagement.SceneManager.DontDestroyScene;
         }
 
         // ---- instantiate ----

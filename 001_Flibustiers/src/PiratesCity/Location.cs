@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using Size = Map.Utils.MapSize;
 #if GO_CORE_DEBUG
 
 #endif

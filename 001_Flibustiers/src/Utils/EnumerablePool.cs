@@ -8,7 +8,7 @@ namespace Utils
     /// </summary>
     public static class EnumerablePool
     {
-        public static IEnumerable<T> Enumerator<T>(IEnumerable<T> source)
+        public static IEnumerable<T> Enumerator<T>(this IEnumerable<T> source)
         {
             var snapshot = Pool<T>.Take();
             try

@@ -7,8 +7,8 @@ namespace Utils
 {
     /// <summary>
     /// Reads one file of the build's streaming assets (through WWW, as Android's packed assets
-    /// need). The read starts on the first Result() and is shared by later calls; a failed read
-    /// fails the task.
+    /// need). The read starts on the first Result() and is shared by later calls; a file that
+    /// can't be read is logged and its task never resolves.
     /// </summary>
     public class StreamingAssetFileLoader
     {
@@ -45,7 +45,7 @@ namespace Utils
             }
             else
             {
-                _task.Fail(new IOException(_fileName + ": " + www.error));
+                Debug.LogError("[StreamingAssetFileLoader] " + _fileName + ": " + www.error);
             }
             www.Dispose();
         }

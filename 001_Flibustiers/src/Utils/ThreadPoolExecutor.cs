@@ -33,5 +33,14 @@ namespace Utils
                 }
             });
         }
+
+        /// <summary>
+        /// Runs work on the thread pool; the task resolves with its result (Then runs through the
+        /// dispatcher), or fails with the exception the work threw.
+        /// </summary>
+        public IUnityTask<T> QueueUserWorkItem<T>(Func<T> work)
+        {
+            return new UnityTask<T>(task => task.Resolve(work()), _dispatcher);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using Map.Converters;
 using Map.Objects;
 using Map.View.Components;
+using Utils;
 
 namespace Map.View
 {

@@ -67,7 +67,7 @@ namespace UnityTools.Threading
             }
         }
 
-        public Exception Error
+        private Exception Error
         {
             get
             {
@@ -84,10 +84,9 @@ namespace UnityTools.Threading
             return this;
         }
 
-        public IUnityTask Fail(Exception error)
+        protected void Fail(Exception error)
         {
             Finish(null, error);
-            return this;
         }
 
         public IUnityTask Then(Action<object> onResolved, Action<Exception> onFailed = null, Action<float> onProgress = null, Action onFinally = null)

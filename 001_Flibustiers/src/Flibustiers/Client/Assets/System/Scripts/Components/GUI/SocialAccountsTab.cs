@@ -4,6 +4,7 @@ using Flibustiers.Client.Assets.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Core;
 using Map.Objects;
 using PrireVo.WebGL;
+using SocialId = PrireVo.WebGL.SocialId;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using BelneVo.Flibustiers.Common.Api;

@@ -7,6 +7,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
     using BelneVo.Flibustiers.Client.Api.Lifetimes;
     using BelneVo.Flibustiers.Common;
     using BelneVo.Flibustiers.Common.Api;
+    using global::Flibustiers.Client.Assets.System.Scripts.Components.GUI;
     using I2.Loc;
     using UnityEngine;
     using UnityEngine.Purchasing;

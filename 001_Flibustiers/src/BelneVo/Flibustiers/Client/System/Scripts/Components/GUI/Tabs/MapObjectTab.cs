@@ -4,7 +4,7 @@ namespace BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Tabs
     using Binding;
 
     using global::Flibustiers.Client.Assets.System.Core.Extensions;
-    using static Flibustiers.Client.Assets.System.Core.Game;
+    using static global::Flibustiers.Client.Assets.System.Core.Game;
     using global::Flibustiers.Client.Assets.System.Scripts.Components.GUI;
     using global::Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 

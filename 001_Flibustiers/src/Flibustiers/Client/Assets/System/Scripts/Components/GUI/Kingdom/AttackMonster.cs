@@ -9,6 +9,7 @@ using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.ResourceSystem;
 using System.Linq;
 using System;
+using Common = BelneVo.Flibustiers.Common;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 {

@@ -6,6 +6,7 @@ using Flibustiers.Client.System.Core.Extensions;
 using Binding;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
+using Common = BelneVo.Flibustiers.Common;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 {
@@ -161,7 +162,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             UpdateState();
         }
 
-        void OnCellObjChanged(Map.Objects.MapCell mapCell)
+        void OnCellObjChanged(global::Map.Objects.MapCell mapCell)
         {
             if (mapCell.IsLocation(_location))
             {

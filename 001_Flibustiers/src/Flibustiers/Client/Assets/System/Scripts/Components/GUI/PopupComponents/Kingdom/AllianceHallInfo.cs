@@ -3,7 +3,6 @@ using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
-using Bars = Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.Bars;
 using Flibustiers.Client.Assets.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Core.GameLogic;

@@ -1,6 +1,6 @@
 using System;
 
-namespace Utils
+namespace Flibustiers.Client.Assets.System.Scripts.Components
 {
     /// <summary>
     /// A number running from one value to another over a duration. The ease function maps the

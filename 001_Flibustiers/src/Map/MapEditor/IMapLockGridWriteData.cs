@@ -1,0 +1,12 @@
+using Map.Objects;
+
+namespace Map.MapEditor
+{
+    /// <summary>
+    /// Receives the locked cells when the editor saves them.
+    /// </summary>
+    public interface IMapLockGridWriteData
+    {
+        void Write(BitArea lockCells);
+    }
+}
