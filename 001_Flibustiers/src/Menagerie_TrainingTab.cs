@@ -83,7 +83,7 @@ public class Menagerie_TrainingTab : ATab
         // ignored.
         if (action == TimerManager.TimerAction.Added || action == TimerManager.TimerAction.Finished)
         {
-            TimerInfoWrapper wrapper = Game.Timers.GetTimerInfo(timerId);
+            TimerInfo wrapper = Game.Timers.GetTimerInfo(timerId);
             
             // The timer may already be gone by the time the notification arrives.
             if (wrapper == null)

@@ -65,7 +65,7 @@ public class TrainingTab : ATab
     {
         if (action == TimerManager.TimerAction.Added || action == TimerManager.TimerAction.Finished)
         {
-            TimerInfoWrapper wrapper = Game.Timers.GetTimerInfo(timerId);
+            TimerInfo wrapper = Game.Timers.GetTimerInfo(timerId);
             if (wrapper == null)
                 return;
 

@@ -45,5 +45,18 @@ namespace UnityEngine
         {
             return new Vector2(vector.x, vector.z);
         }
+
+        public static Vector2 ToVector2FromXZ(this DVector3 vector)
+        {
+            return new Vector2((float)vector.x, (float)vector.z);
+        }
+
+        /// <summary>
+        /// This vector with the height (y) taken from another.
+        /// </summary>
+        public static Vector3 YFrom(this Vector3 vector, Vector3 other)
+        {
+            return new Vector3(vector.x, other.y, vector.z);
+        }
     }
 }

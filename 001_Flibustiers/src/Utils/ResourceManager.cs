@@ -33,6 +33,17 @@ namespace Utils
         }
 
         /// <summary>
+        /// Destroys the released instances kept for reuse, for every path.
+        /// </summary>
+        public void Collect()
+        {
+            foreach (var result in _map.Values)
+            {
+                result.Collect();
+            }
+        }
+
+        /// <summary>
         /// Destroys every instance of every path and forgets them all, as on a game restart.
         /// </summary>
         public void Dispose()

@@ -1,5 +1,6 @@
 /*
- * Game data of one alliance hall kind, by its number, and the bonus it gives.
+ * Game data of one alliance hall kind, by its number, the bonus it gives and the territory it
+ * covers.
  */
 using ProtoBuf;
 
@@ -13,6 +14,12 @@ namespace BelneVo.Flibustiers.Common.Api
 
         [ProtoMember(2, IsRequired = true)]
         public int AllianceHallBonusKind { get; set; }
+
+        /// <summary>
+        /// The corners of the territory the hall's bonus covers, both inclusive.
+        /// </summary>
+        [ProtoMember(3)]
+        public KingdomLocationPair TeritoryBoundaries { get; set; }
 
         private IExtension __pbn__extensionData;
 

@@ -25,10 +25,10 @@ namespace BelneVo.Flibustiers.Common.Api
         public AllianceId MarchAllianceId { get; set; }
 
         [ProtoMember(6)]
-        public TimerInfo TimerInfo { get; set; }
+        public SharedTimerInfo TimerInfo { get; set; }
 
         [ProtoMember(7)]
-        public List<SimpleBoostValue> AppliedBoosts { get; set; } = new List<SimpleBoostValue>();
+        public List<MarchBoostRecord> AppliedBoosts { get; set; } = new List<MarchBoostRecord>();
 
         private IExtension __pbn__extensionData;
 

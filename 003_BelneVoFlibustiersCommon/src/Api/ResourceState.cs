@@ -10,7 +10,7 @@ namespace BelneVo.Flibustiers.Common.Api
     public class ResourceState : IExtensible
     {
         [ProtoMember(1)]
-        public List<ResourceWithAmount> Resources { get; set; } = new List<ResourceWithAmount>();
+        public List<ResourceInfo> Resources { get; set; } = new List<ResourceInfo>();
 
         [ProtoMember(2, IsRequired = true)]
         public long LastUpdateState { get; set; }

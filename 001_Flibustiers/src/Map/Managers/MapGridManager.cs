@@ -121,7 +121,7 @@ namespace Map.Managers {
         /// fired.
         /// </summary>
         public void Update(Point cell, KingdomCellObjectRpc data, bool isNotification) {
-            if (!_cells.TryGetValue(cell, out var currentCell) && data.ObjectType != KingdomCellObjectRpcType.None) {
+            if (!_cells.TryGetValue(cell, out var currentCell) && data.ObjectType != (int)BelneVo.Flibustiers.Common.Api.KingdomCellObjectType.EmptyKingdomCell) {
                 _cells[cell] = currentCell = new MapCell {
                     X = cell.x,
                     Y = cell.y,
@@ -131,7 +131,7 @@ namespace Map.Managers {
 
                 OnCellAdded(currentCell, isNotification);
             }
-            else if (data.ObjectType == KingdomCellObjectRpcType.None) {
+            else if (data.ObjectType == (int)BelneVo.Flibustiers.Common.Api.KingdomCellObjectType.EmptyKingdomCell) {
                 Remove(cell, isNotification);
                 
             }

@@ -154,9 +154,9 @@ namespace Map.Managers
                 // counted by ResourceMarchesCount, and stationed ones by GarrisonsCount and
                 // ReinforcingCount.
                 return _map.Values.Count(m =>
-                    (m.MarchState == MarchState.ToTarget || m.MarchState == MarchState.Returning || 
-                     m.MarchState == MarchState.ReadyToBack || m.MarchState == MarchState.Scouting) &&
-                    m.MarchKind != MarchKind.RESOURCES);
+                    ((MarchState)m.MarchState == MarchState.ToTarget || (MarchState)m.MarchState == MarchState.Returning || 
+                     (MarchState)m.MarchState == MarchState.ReadyToBack || (MarchState)m.MarchState == MarchState.Scouting) &&
+                    (MarchKind)m.MarchKind != MarchKind.RESOURCES);
             }
         }
         
@@ -165,7 +165,7 @@ namespace Map.Managers
             get
             {
                 return _map.Values.Count(m =>
-                    m.MarchState == MarchState.OnTarget);
+                    (MarchState)m.MarchState == MarchState.OnTarget);
             }
         }
 
@@ -173,7 +173,7 @@ namespace Map.Managers
         {
             get
             {
-                return _map.Values.Count(m => m.MarchState == MarchState.Reinforcing);
+                return _map.Values.Count(m => (MarchState)m.MarchState == MarchState.Reinforcing);
             }
         }
         
@@ -181,7 +181,7 @@ namespace Map.Managers
         {
             get
             {
-                return _map.Values.Count(m => (m.MarchState == MarchState.ToTarget || m.MarchState == MarchState.Returning) && m.MarchKind == MarchKind.RESOURCES);
+                return _map.Values.Count(m => ((MarchState)m.MarchState == MarchState.ToTarget || (MarchState)m.MarchState == MarchState.Returning) && (MarchKind)m.MarchKind == MarchKind.RESOURCES);
             }
         }
 
@@ -237,7 +237,7 @@ namespace Map.Managers
 
         public MarchInfo GetGetheringMarchInfoAt(KingdomLocation location)
         {
-            return _map.Values.FirstOrDefault(m => m.DestinationLocation.Equals(location) && m.MarchState == MarchState.OnTarget);
+            return _map.Values.FirstOrDefault(m => m.DestinationLocation.Equals(location) && (MarchState)m.MarchState == MarchState.OnTarget);
         }
 
         public MarchInfo GetMarchInfo(MarchId marchId)
@@ -266,7 +266,7 @@ namespace Map.Managers
                 _timers.RemoveTimer(marchInfo.TimerInfo.Id);
             }
 
-            if (info.MarchState == MarchState.Removed)
+            if ((MarchState)info.MarchState == MarchState.Removed)
             {
                 // Listeners fire only if the march was actually stored, so a duplicate Removed
                 // update is ignored.
@@ -296,7 +296,7 @@ namespace Map.Managers
         {
             // A returning march is matched by where it came from, and any other march by where it
             // is going.
-            return _map.Values.FirstOrDefault(m => m.MarchState == MarchState.Returning ? m.SourceLocation.Equals(location) : m.DestinationLocation.Equals(location));
+            return _map.Values.FirstOrDefault(m => (MarchState)m.MarchState == MarchState.Returning ? m.SourceLocation.Equals(location) : m.DestinationLocation.Equals(location));
         }
 
         /// <summary>

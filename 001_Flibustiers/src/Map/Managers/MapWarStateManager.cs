@@ -42,11 +42,11 @@ namespace Map.Managers
         {
             // Only outgoing or scouting battle-type marches that have destination info count;
             // gathering, convoys and returning marches never do.
-            return (marchInfo.MarchState == MarchState.ToTarget || marchInfo.MarchState == MarchState.Scouting) &&
-                   (marchInfo.MarchKind == MarchKind.BATTLE || 
-                    marchInfo.MarchKind == MarchKind.ARMY || 
-                    marchInfo.MarchKind == MarchKind.WORLD_BOSS_BATTLE ||
-                    marchInfo.MarchKind == MarchKind.KILLBOUNTY_BATTLE) &&
+            return ((MarchState)marchInfo.MarchState == MarchState.ToTarget || (MarchState)marchInfo.MarchState == MarchState.Scouting) &&
+                   ((MarchKind)marchInfo.MarchKind == MarchKind.BATTLE || 
+                    (MarchKind)marchInfo.MarchKind == MarchKind.ARMY || 
+                    (MarchKind)marchInfo.MarchKind == MarchKind.WORLD_BOSS_BATTLE ||
+                    (MarchKind)marchInfo.MarchKind == MarchKind.KILLBOUNTY_BATTLE) &&
                    marchInfo.DestinationInfo != null;
         }
     }

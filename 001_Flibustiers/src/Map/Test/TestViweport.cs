@@ -31,7 +31,7 @@ namespace Map.Test
         /// Corner spheres are created but shown only when drawPoints is true; the lines are always
         /// present.
         /// </summary>
-        public TestViweport(MapConverter converter, Color color, bool drawPoints)
+        public TestViweport(MapConverter converter, Color color, bool drawPoints = false)
         {
             _converter = converter;
             _color = color;

@@ -6,9 +6,9 @@ namespace Map.Utils
     /// Layout: Int32 count, then an Int32 x and an Int32 y per point, so 3 points take 4 + 3*8 = 28
     /// bytes.
     /// </summary>
-    public class LockDepositCellsUtils
+    public static class LockDepositCellsUtils
     {
-        public static Point[] ToPoints(byte[] bytes)
+        public static Point[] ToPoints(this byte[] bytes)
         {
             // Short input throws EndOfStreamException instead of returning a partial array.
             var reader = new BinaryReader(new MemoryStream(bytes) {Position = 0});

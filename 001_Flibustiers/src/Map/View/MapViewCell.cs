@@ -31,7 +31,7 @@ namespace Map.View
             _coroutineProvider = context.Context.GameProvider.CoroutineProvider;
             if (_data != null && ViewContext != null && !ViewReleased && 
                 Position.Equals(mapCell.X, mapCell.Y) && 
-                _data.ObjectType == KingdomCellObjectType.Pirate && 
+                (KingdomCellObjectType)_data.ObjectType == KingdomCellObjectType.Pirate && 
                 mapCell.ObjectType != KingdomCellObjectType.Pirate
                 )
             {
@@ -84,7 +84,7 @@ namespace Map.View
             {
                 if (_shieldCell == null)
                 {
-                    _shieldCell = _shieldFactory.Pop().SetContent(context, Position, mapCell.ObjectType, mapCell.Data.AllianceHallBonusKind);
+                    _shieldCell = _shieldFactory.Pop().SetContent(context, Position, mapCell.ObjectType, (AllianceHallBonusKind)mapCell.Data.AllianceHallBonusKind);
                 }
             }
             else if (_shieldCell != null)
@@ -98,9 +98,9 @@ namespace Map.View
             // goes to the path provider.
             var allianceHallInfoCropped = _data.AllianceHallId != null ? context.ViewKingdomManager.AllianceHall.Get(_data.AllianceHallId) : null;
             string prefabName = ViewContext.PrefabPathProvider.GetPath(
-                _data.ObjectType,
+                (KingdomCellObjectType)_data.ObjectType,
                 _data.ObjectLevel,
-                _data.GeneratorKind,
+                (KingdomCellGeneratorType)_data.GeneratorKind,
                 Game.Data.GetMonsterKindStr(_data.MonsterKindId),
                 allianceHallInfoCropped);
 
@@ -118,7 +118,7 @@ namespace Map.View
             base.OnSetPosition(localPosition, localRotation, localScale);
             if (_data != null)
             {
-                switch (_data.ObjectType)
+                switch ((KingdomCellObjectType)_data.ObjectType)
                 {
                     case KingdomCellObjectType.Pirate:
                     {
@@ -137,7 +137,7 @@ namespace Map.View
                 {
                     water.enabled = _isWater;
                 }
-                switch (_data.ObjectType)
+                switch ((KingdomCellObjectType)_data.ObjectType)
                 {
                     case KingdomCellObjectType.City:
                     case KingdomCellObjectType.KingdomHall:
@@ -325,7 +325,7 @@ namespace Map.View
         private void SetTestFireTime()
         {
             var now = ViewContext.Context.GameProvider.TimeSource.Now;
-            var timeSpan = now.SubtractSeconds((int)(ViewContext.Context.GameProvider.CitadelFireLifetimeSeconds - 10f));
+            var timeSpan = now.SubtractSeconds((ulong)(ViewContext.Context.GameProvider.CitadelFireLifetimeSeconds - 10f));
             _data.LastAttackData = new LastAttackData
             {
                 AttackGrade = (int)(Random.value * 2),

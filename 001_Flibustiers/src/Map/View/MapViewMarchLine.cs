@@ -62,7 +62,7 @@ namespace Map.View
             MapMarchOwnerType ownerType = _viewContext.Context.MarchData.GetOwnerType(march);
             MarchMoveType moveType = _viewContext.Context.MarchData.GetMoveType(_viewContext.ViewKingdomManager.KingdomId,
                 march);
-            string prefabPath = _viewContext.PrefabPathProvider.GetMarchLinePrefabPath(ownerType, march.MarchKind,
+            string prefabPath = _viewContext.PrefabPathProvider.GetMarchLinePrefabPath(ownerType, (MarchKind)march.MarchKind,
                 moveType);
             
             _prefab = _viewContext.Resources.GetPrefab(prefabPath);

@@ -24,7 +24,7 @@ namespace MapEditor.Effects
 				if (points != null)
 				{
 					var convert = new MapWindConverter();
-					var data = new Utils.Collections.BitArray(convert.XCount * convert.YCount);
+					var data = new global::Utils.Collections.BitArray(convert.XCount * convert.YCount);
 					var area = new Map.Objects.BitArea(convert.XCount, convert.YCount, data);
 					foreach (var p in points)
 					{
@@ -61,7 +61,7 @@ namespace MapEditor.Effects
 				if (points != null)
 				{
 					var convert = new MapTornadoConverter();
-					var data = new Utils.Collections.BitArray(convert.XCount * convert.YCount);
+					var data = new global::Utils.Collections.BitArray(convert.XCount * convert.YCount);
 					var area = new Map.Objects.BitArea(convert.XCount, convert.YCount, data);
 					foreach (var p in points)
 					{
@@ -94,7 +94,7 @@ namespace MapEditor.Effects
 				if (points != null)
 				{
 					var convert = new MapSnowConverter();
-					var data = new Utils.Collections.BitArray(convert.XCount * convert.YCount);
+					var data = new global::Utils.Collections.BitArray(convert.XCount * convert.YCount);
 					var area = new Map.Objects.BitArea(convert.XCount, convert.YCount, data);
 					foreach (var p in points)
 					{
@@ -129,7 +129,7 @@ namespace MapEditor.Effects
 				if (Points != null)
 				{
 					var convert = new MapRayConverter();
-					var data = new Utils.Collections.BitArray(convert.XCount * convert.YCount);
+					var data = new global::Utils.Collections.BitArray(convert.XCount * convert.YCount);
 					
 
 					var area = new Map.Objects.BitArea(convert.XCount, convert.YCount, data);

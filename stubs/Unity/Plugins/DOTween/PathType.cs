@@ -3,7 +3,6 @@ namespace DG.Tweening
 {
     public enum PathType
     {
-        Linear,
         CatmullRom
     }
 }

@@ -56,7 +56,7 @@ namespace DG.Tweening
         }
 
         // Runs straight from point to point over the path's points.
-        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear, PathMode pathMode = PathMode.Full3D)
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType, PathMode pathMode)
         {
             return new ValueTweener<float>(target, () => 0f, t =>
             {

@@ -1,5 +1,6 @@
 // Stands in for the Facebook SDK for Unity (Facebook.Unity): the answer to every call, an error.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Facebook.Unity
 {
@@ -33,6 +34,11 @@ namespace Facebook.Unity
         }
 
         public string Url
+        {
+            get { return null; }
+        }
+
+        public Texture2D Texture
         {
             get { return null; }
         }

@@ -31,7 +31,7 @@ namespace GooglePlayGames
             return false;
         }
 
-        public void Authenticate(Action<bool, string> callback)
+        public void Authenticate(Action<bool, string> callback, bool silent)
         {
             callback(false, "Google Play Games is not available");
         }

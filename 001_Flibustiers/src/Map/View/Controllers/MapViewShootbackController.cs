@@ -87,7 +87,7 @@ namespace Map.View.Controllers
         /// </summary>
         private void CellUpdateHandler(MapCell cell)
         {
-            if (cell.Data.ObjectType != KingdomCellObjectType.City)
+            if ((KingdomCellObjectType)cell.Data.ObjectType != KingdomCellObjectType.City)
             {
                 CellRemoveHandler(cell.Point);
             }
@@ -226,7 +226,7 @@ namespace Map.View.Controllers
             var cellView = _cellController.Get(toPoint);
             // A target cell that is not loaded yet is handled later by CellAddedHandler, which
             // reads _marchTo.
-            if (cellView == null || cellView.Data.ObjectType != KingdomCellObjectType.City)
+            if (cellView == null || (KingdomCellObjectType)cellView.Data.ObjectType != KingdomCellObjectType.City)
             {
                 return;
             }

@@ -120,7 +120,7 @@ namespace Map.View.Controllers
                 // Dictionary.Add throws if two halls share the same Location.
                 _regions.Add(info.Location, new MapRegionBonus()
                 {
-                    BonusKind =  kind.AllianceHallBonusKind,
+                    BonusKind =  (AllianceHallBonusKind)kind.AllianceHallBonusKind,
                     Region = new Region()
                     {
                         x = kind.TeritoryBoundaries.FirstPoint.X,

@@ -35,7 +35,7 @@ namespace Map.View.GUI {
         /// name into the object name.
         /// </summary>
         public override void SetContent(KingdomCellObjectRpc data, CellOwnerType cellOwnerType, AllianceHallInfoCropped allianceHallInfo) {
-            if (data.ObjectType == CellType.RuinCity) {
+            if (data.ObjectType == (int)KingdomCellObjectType.PassiveRuins) {
                 if (data.IsNpc || data.IsMyNpc) {
                     _name.text = ScriptLocalization.Get("UnnamedRuins_Title");
                 } else {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
+using Utils;
 using UnityEngine;
 
 namespace Flibustiers.Client.Assets.System.Core {

@@ -79,7 +79,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             {
                 // Descriptor slots are one-based while PlaceType is zero-based, so PlaceType 0
                 // matches Slot 1.
-                List<BuildingDescriptor> slotBuildingDescriptors = allBuildingDescriptors.FindAll(d => d.Slot == _placeComponent.PlaceType + 1);
+                List<BuildingDescriptor> slotBuildingDescriptors = allBuildingDescriptors.FindAll(d => (int)d.Slot == (int)_placeComponent.PlaceType + 1);
                 slotBuildingDescriptors.ForEach(i => _listToShow.Add(i.BuildingType));
 
                 // Only one Fabric may exist, so it is dropped from the list once the city already

@@ -73,7 +73,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             }
         }
         [Bindable]
-        private bool CanUpgradeByGold => !TutorialManager.TutorialInProgress;
+        private bool CanUpgradeByGold => !Game.TutorialManager.TutorialInProgress;
         [Bindable]
         protected string Description => _contentType == ContentType.Research ? Game.Data.GetDescriptorForResearch(_researchId.Id).GetLocalizedDescription() : _buildingType.GetFullLocalizedDescription();
         [Bindable]
@@ -158,14 +158,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                     || _windowState == WindowState.Upgrading
                     || _windowState == WindowState.Destroying
                     || CityDescriptor.IndestructibleBuilding.Contains(_buildingType)
-                    || TutorialManager.TutorialInProgress)
+                    || Game.TutorialManager.TutorialInProgress)
                     return DemolishAvailability.Hidden;
                 // The last hospital, or one with wounded still queued, may not be demolished.
                 // Count <= 1 means this one is the only one.
-                if (_buildingType == BuildingType.Hospital && (!State.UserArmy.IsHealQueueEmpty() || State.City.GetAllStateBuildingsByType(_buildingType).Count <= 1))
+                if (_buildingType == BuildingType.Hospital && (!Game.State.UserArmy.IsHealQueueEmpty() || Game.State.City.GetAllStateBuildingsByType(_buildingType).Count <= 1))
                     return DemolishAvailability.CantDestroyHospital;
                 // The same rule applies to barracks and the training queue.
-                if (_buildingType == BuildingType.Barracks && (!State.UserArmy.IsTrainQueueEmpty() || State.City.GetAllStateBuildingsByType(_buildingType).Count <= 1))
+                if (_buildingType == BuildingType.Barracks && (!Game.State.UserArmy.IsTrainQueueEmpty() || Game.State.City.GetAllStateBuildingsByType(_buildingType).Count <= 1))
                     return DemolishAvailability.CantDestroyBarracks;
                 return DemolishAvailability.Visible;
             }
@@ -174,7 +174,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         protected Enum InfoWindowState => _windowState;
         [Bindable(ReturnType = typeof(ContentType))]
         protected Enum WindowContentType => _contentType;
-        [Bindable] protected bool DisableCanceling => TutorialManager.TutorialInProgress;
+        [Bindable] protected bool DisableCanceling => Game.TutorialManager.TutorialInProgress;
         [Bindable] protected bool CityRootIsEnabled => Game.CityRoot != null && Game.CityRoot.gameObject.activeInHierarchy;
         public BuildingType BuildingType => _buildingType;
         public ContentType ContentType => _contentType;
@@ -186,7 +186,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         /// </summary>
         public void Open(BuildingType buildingType)
         {
-            var cell = State.City.GetCellId(buildingType);
+            var cell = Game.State.City.GetCellId(buildingType);
             if (cell == null) return;
             Open(cell);
         }

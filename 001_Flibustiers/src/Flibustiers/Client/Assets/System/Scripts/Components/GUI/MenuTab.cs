@@ -19,7 +19,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     public class MenuTab : AnItemsTab
     {
         [Bindable]
-        bool ShowDebugInfo => ServerInfo.SupportsCheats;
+        bool ShowDebugInfo => Game.ServerInfo.SupportsCheats;
 
         /// <summary>
         /// Account and help entries are hidden in WebGL builds.
@@ -68,7 +68,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		{
 			// Subscribed on activation and removed in DeactivateCore, so the handler is attached
 			// only while the menu is active and is never added twice.
-			ServerInfo.CheatsChanged += OnCheatsChanged;
+			Game.ServerInfo.CheatsChanged += OnCheatsChanged;
 
             // Scroll reset and rebind run before base activation, so the panel opens at the top
             // with the visibility flags read fresh at that moment.
@@ -80,7 +80,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
 		protected override void DeactivateCore()
 		{
-			ServerInfo.CheatsChanged -= OnCheatsChanged;
+			Game.ServerInfo.CheatsChanged -= OnCheatsChanged;
 
 			base.DeactivateCore();
 		}
