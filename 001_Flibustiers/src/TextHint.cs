@@ -3,6 +3,11 @@ using UnityEngine.EventSystems;
 using I2.Loc;
 using Flibustiers.Client.Assets.System.Core;
 
+public enum HintSource
+{
+    GameObject,
+    HintInfoObject
+}
 /// <summary>
 /// Handles both 3D mouse events and UI pointer events, showing and hiding the hint on enter and
 /// exit.
@@ -49,7 +54,7 @@ public class TextHint : AHint
     protected override void ShowHint()
     {
         // Hints from a key are skipped when the key is empty.
-        if (HintSource == HintSource.LocalizationKey)
+        if (HintSource == HintSource.GameObject)
         {
             if (string.IsNullOrEmpty(HintLocalizedKey))
                 return;

@@ -31,5 +31,21 @@ namespace Utils
             foreach (var listener in _listeners.ToArray())
                 listener(value);
         }
+
+        /// <summary>Fires to every listener; one that throws is logged after the message and the rest still run.</summary>
+        public void Fire(T value, string errorMessage)
+        {
+            foreach (var listener in _listeners.ToArray())
+            {
+                try
+                {
+                    listener(value);
+                }
+                catch (Exception e)
+                {
+                    UnityEngine.Debug.LogError(errorMessage + e);
+                }
+            }
+        }
     }
 }

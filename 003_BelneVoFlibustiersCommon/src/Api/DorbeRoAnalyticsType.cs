@@ -18,5 +18,6 @@ namespace BelneVo.Flibustiers.Common.Api
         Pier = 6,
         Popups = 7,
         Retention = 8,
+        Level = 9,
     }
 }

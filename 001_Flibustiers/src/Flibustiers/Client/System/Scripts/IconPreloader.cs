@@ -35,7 +35,7 @@ namespace Flibustiers.Client.System.Scripts
         /// Items of one kind share a picture; with onlyRare false, an item with a rarity gets its
         /// rarity's own picture. preferSmallIcon asks for the small variant.
         /// </summary>
-        public static AsyncSprite LoadIcon(ItemId itemId, bool preferSmallIcon = true, bool onlyRare = true)
+        public static AsyncSprite LoadIcon(this ItemId itemId, bool preferSmallIcon = true, bool onlyRare = true)
         {
             var name = "item_" + itemId.CroppedId;
             if (!onlyRare)
@@ -49,7 +49,7 @@ namespace Flibustiers.Client.System.Scripts
             return LoadExternalSprite(name.ToLowerInvariant());
         }
 
-        public static AsyncSprite LoadIcon(InventoryItem item)
+        public static AsyncSprite LoadIcon(this InventoryItem item)
         {
             return item == null ? null : LoadIcon(new ItemId(item.Itemid));
         }
@@ -172,17 +172,17 @@ namespace Flibustiers.Client.System.Scripts
             return Load("research_group", group);
         }
 
-        public static AsyncSprite LoadIcon(BankOffer offer)
+        public static AsyncSprite LoadIcon(this BankOffer offer)
         {
             return offer == null ? null : Load("bank_offer", offer.OfferId);
         }
 
-        public static AsyncSprite LoadCrystalsPackIcon(BankOffer offer)
+        public static AsyncSprite LoadCrystalsPackIcon(this BankOffer offer)
         {
             return offer == null ? null : Load("crystals_pack", offer.PriceTier);
         }
 
-        public static AsyncPrefab LoadCrystalsPackPrefabs(BankOffer offer)
+        public static AsyncPrefab LoadCrystalsPackPrefabs(this BankOffer offer)
         {
             return offer == null ? null : Game.ResourceProvider.GetPrefab(("crystals_pack_" + offer.PriceTier).ToLowerInvariant());
         }
@@ -196,7 +196,7 @@ namespace Flibustiers.Client.System.Scripts
             return smallAvatar ? Load("avatar", avatar.Avatar, "small") : Load("avatar", avatar.Avatar);
         }
 
-        public static AsyncSprite LoadAvatar(UserInfoCropped user, bool smallAvatar = false)
+        public static AsyncSprite LoadAvatar(this UserInfoCropped user, bool smallAvatar = false)
         {
             return user == null ? null : LoadAvatar(user.UserAvatarInfo, smallAvatar);
         }
@@ -234,6 +234,11 @@ namespace Flibustiers.Client.System.Scripts
         public static AsyncSprite LoadAllianceRankSmallIcon(AllianceMemberRank rank)
         {
             return Load("alliance_rank", rank, "small");
+        }
+
+        public static AsyncSprite LoadIcon(this AllianceMemberRole role)
+        {
+            return Load("alliance_role", role);
         }
 
         public static AsyncSprite LoadVipLevelIcon(long vipLevel)

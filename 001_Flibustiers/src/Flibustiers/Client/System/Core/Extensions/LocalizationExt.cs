@@ -225,5 +225,47 @@ namespace Flibustiers.Client.System.Core.Extensions
 		{
 			return I2.Loc.ScriptLocalization.Get($"AllianceHallCommon{allianceHallInfo.HallId.Id}_Desc");
 		}
+
+		public static string GetLocalizedName(this ProviderKind kind)
+		{
+			return I2.Loc.ScriptLocalization.Get($"{kind}_Name");
+		}
+
+		/// <summary>
+		/// Names the boost's source itself where the id says which one it is (the building,
+		/// research, talent or hall), and otherwise the kind of source.
+		/// </summary>
+		public static string GetLocalizedName(this BoostProviderId providerId)
+		{
+			switch ((ProviderKind)providerId.ProviderKind)
+			{
+				case ProviderKind.BuildingProvider:
+					return providerId.BuildingTypeWithCellId.BuildingType.GetLocalizedName();
+				case ProviderKind.ResearchProvider:
+					return I2.Loc.ScriptLocalization.Get($"{providerId.ResearchId}_Name");
+				case ProviderKind.HeroTalentProvider:
+					return I2.Loc.ScriptLocalization.Get($"{providerId.TalentId}_Name");
+				case ProviderKind.AllianceHallProvider:
+					return I2.Loc.ScriptLocalization.Get($"AllianceHall{providerId.HallId.Id}_Name");
+				default:
+					return ((ProviderKind)providerId.ProviderKind).GetLocalizedName();
+			}
+		}
+
+		/// <summary>
+		/// Role terms carry a "Role_" prefix: "Role_ChiefRole_Name".
+		/// </summary>
+		public static string GetLocalizedName(this AllianceMemberRole role)
+		{
+			return I2.Loc.ScriptLocalization.Get($"Role_{role}_Name");
+		}
+
+		/// <summary>
+		/// Admission terms read "Alliance_Open_Type".
+		/// </summary>
+		public static string GetLocalizedName(this AllianceAdmissionType type)
+		{
+			return I2.Loc.ScriptLocalization.Get($"Alliance_{type}_Type");
+		}
 	}
 }

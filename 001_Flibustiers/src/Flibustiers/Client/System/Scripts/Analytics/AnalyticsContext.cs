@@ -620,7 +620,7 @@ namespace Flibustiers.Client.System.Scripts.Analytics
 			try
 			{
 				var priceData = Game.Data.GetPriceDataByTier(offer.PriceTier);
-				price = (float) priceData.Prices.Find(i => i.Currency == Currency.Usd).Amount;
+				price = (float) priceData.Prices.Find(i => i.Currency == (int)Currency.Usd).Amount;
 			}
 			catch (Exception e)
 			{

@@ -50,6 +50,14 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
             return location == null ? string.Empty : string.Format("{0}:{1}", location.X, location.Y);
         }
 
+        /// <summary>
+        /// The tag string led by the kingdom id, e.g. kingdom 5, X 12, Y 40 gives "5:12:40".
+        /// </summary>
+        public static string ToTagString(this Point location, int kingdomId)
+        {
+            return string.Format("{0}:{1}:{2}", kingdomId, location.x, location.y);
+        }
+
         public static Vector2 ToVector2(this KingdomLocation location)
         {
             return new Vector2(location.X, location.Y);

@@ -55,7 +55,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             
             ParentWindow.SetLocalizedTitle(_category.GetLocalizedName());
             
-            State.ResearchLab.ListenResearchesChange(Lifetime, RenewOnResearchesChange);
+            Game.State.ResearchLab.ListenResearchesChange(Lifetime, RenewOnResearchesChange);
 
             // Every effect is released here and reattached below only for cards still researching.
             foreach (var item in _effectObjects)

@@ -7,6 +7,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     PopupOpened,
     UIClosed,
     TopWindowOpened,
-    TopWindowClosed
+    TopWindowClosed,
+    // Older names the tutorials read for a tab that has opened.
+    WindowOpened = TabOpened,
+    UIOpened = TabOpened,
+    OpenTab = TabOpened,
+    ContentOpened = TabOpened
   }
 }

@@ -8,6 +8,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
     using BelneVo.Flibustiers.Common;
     using BelneVo.Flibustiers.Common.Api;
     using global::Flibustiers.Client.Assets.System.Scripts.Components.GUI;
+    using global::Flibustiers.Client.System.Scripts.Extensions;
     using I2.Loc;
     using UnityEngine;
     using UnityEngine.Purchasing;

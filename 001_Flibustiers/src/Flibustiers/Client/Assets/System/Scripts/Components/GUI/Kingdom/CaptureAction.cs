@@ -2,6 +2,7 @@ using Map.Managers;
 using Flibustiers.Client.Assets.System.Core;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
+using Common = BelneVo.Flibustiers.Common;
 using UnityEngine;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
@@ -158,7 +159,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             if(_cellObj != null && _cellObj.ShouldShowCityShield)
             {
-                PopupsTemplate.ShowCantAttackShield();
+                Game.UI.Popups.PopupsTemplate.ShowCantAttackShield();
                 return true;
             }
             return false;

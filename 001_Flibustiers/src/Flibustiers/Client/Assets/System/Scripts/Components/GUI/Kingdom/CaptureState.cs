@@ -9,6 +9,7 @@ using UnityEngine;
 
 
 using Binding;
+using static BelneVo.Flibustiers.Common.Api.ContentTypes;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 {
@@ -46,11 +47,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                         // if there is one.
                         MarchInfo improvingmarch = Game.State.MapManager.Context.UserMarches.GetPlayerMarchToLocation(_location);
 
-                        if (improvingmarch != null && improvingmarch.MarchState == MarchState.MovingForward){
+                        if (improvingmarch != null && (MarchState)improvingmarch.MarchState == MarchState.MovingForward){
                             return I2.Loc.ScriptLocalization.player_go_to_capture;
                         }
 
-                        if (improvingmarch != null && improvingmarch.MarchState == MarchState.MovingBackward){
+                        if (improvingmarch != null && (MarchState)improvingmarch.MarchState == MarchState.MovingBackward){
                             return I2.Loc.ScriptLocalization.PlayerArmyMovingBackward;
                         }
 

@@ -66,7 +66,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             get { 
                 // Capacity depends on whether the hero goes along, so changing the hero choice
                 // changes this limit.
-                var maxHc = Game.State.BoostsBag.GetMarchCapacity(_heroInfo.IsHeroChosen);
+                var maxHc = (ulong)Game.State.BoostsBag.GetMarchCapacity(_heroInfo.IsHeroChosen);
                 // In campaign mode the caller's cap applies, never above the boosted march
                 // capacity.
                 if (_data.CampaignSpendArmyRequest != null)
@@ -153,7 +153,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 // capacity.
                 return (_cellObj == null || _marchMiningCharacteristics == null)
                     ? 0
-                    : (_cellObj.GeneratorKind == (byte) ResourceProductionKind.GoldMine
+                    : (_cellObj.GeneratorKind == (byte) KingdomCellGeneratorType.GoldGenerator
                         ? _marchMiningCharacteristics.GoldCapacity
                         : _marchMiningCharacteristics.Capacity);
             }
@@ -167,7 +167,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 var collectingResources = true;
                 // On a resource cell, the march needs non-zero carrying capacity before it can be
                 // sent. Other targets skip this check.
-                if (_cellObj != null && _cellObj.GeneratorKind != (byte) ResourceProductionKind.None)
+                if (_cellObj != null && _cellObj.GeneratorKind != (byte) KingdomCellGeneratorType.None)
                 {
                     collectingResources = marchResourcesCapacity != 0;
                 }

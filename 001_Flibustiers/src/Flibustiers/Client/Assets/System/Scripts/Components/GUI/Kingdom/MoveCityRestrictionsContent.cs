@@ -1,5 +1,6 @@
 using Binding;
 using static Flibustiers.Client.Assets.System.Core.Game;
+using Game = Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using System.Collections.Generic;
@@ -52,21 +53,21 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             {
                 _restrictonItems = new List<RestrictionItem>
                 {
-                    CreateRestrictionItem().Init("NoArmyOutsideRestriction", () => !State.MapManager.Context.UserMarches.Any()),
-                    CreateRestrictionItem().Init("NoReinforcementInTownRestriction", () => State.ReinforcementManager.StationedReinforcementsCount <= 0),
+                    CreateRestrictionItem().Init("NoArmyOutsideRestriction", () => !Game.State.MapManager.Context.UserMarches.Any()),
+                    CreateRestrictionItem().Init("NoReinforcementInTownRestriction", () => Game.State.ReinforcementManager.StationedReinforcementsCount <= 0),
                     CreateRestrictionItem().Init("NoOnslaughtRestriction", () => !Timers.GetAllTimers().Any(timer => timer.TimerKind == TimerKind.OnslaughtWindow)),
                 };
             }
 
-			State.MapManager.Context.UserMarches.SubscribeOnChanged(LifetimeDefinition.Lifetime, OnMarchChanged);
-            State.ReinforcementManager.ListenStationedReinforcementsChange(LifetimeDefinition.Lifetime, OnReinforcementChanged);
+			Game.State.MapManager.Context.UserMarches.SubscribeOnChanged(LifetimeDefinition.Lifetime, OnMarchChanged);
+            Game.State.ReinforcementManager.ListenStationedReinforcementsChange(LifetimeDefinition.Lifetime, OnReinforcementChanged);
             UpdateState();
 		}
 
         void OnMarchChanged(MarchInfo march)
         {
             // Marches that do not belong to the player cannot affect the no-army-outside rule.
-            if (State.MapManager.Context.UserMarches.IsPlayerMarch(march.MarchId))
+            if (Game.State.MapManager.Context.UserMarches.IsPlayerMarch(march.MarchId))
                 UpdateState();
         }
 
@@ -94,7 +95,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 		{
             // Disabled while the request is pending so the move cannot be sent twice.
             CanMove = false;
-			State.MapManager.Context.UserKingdom.MoveCity(_location).Then(ans =>
+			Game.State.MapManager.Context.UserKingdom.MoveCity(_location).Then(ans =>
             {
                 if (ans.Result)
                 {

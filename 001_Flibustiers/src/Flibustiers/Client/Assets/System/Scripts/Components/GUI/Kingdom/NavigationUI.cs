@@ -121,7 +121,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         }
         void Start()
         {
-            Map.View.MapViewManager context = Game.State.MapManager.View;
+            global::Map.View.MapViewManager context = Game.State.MapManager.View;
             Game.State.MapManager.Context.User.SubscribeOnMove(_lifetime.Lifetime, RefreshInfo);
             context.SubscribeOnMove(_lifetime.Lifetime, OnMoveHandler);
             context.SubscribeOnStartMove(_lifetime.Lifetime, OnStartMoveHandler);
@@ -277,7 +277,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         }
         public void OpenWatchtowerNavigation()
         {
-            Watchtower.Watchtower_NavigatorTab tab = Game.UI.GetTab<Watchtower_NavigatorTab>(WindowId.Watchtower, 1);
+            Watchtower_NavigatorTab tab = Game.UI.GetTab<Watchtower_NavigatorTab>(WindowId.Watchtower, 1);
             tab.Open(null);
         }
 
@@ -287,7 +287,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         }
         public void OpenMinimap()
         {
-            MiniMap.MiniMapTab tab = Game.UI.GetTab<MiniMap.MiniMapTab>(WindowId.MiniMap, 0);
+            MiniMapTab tab = Game.UI.GetTab<MiniMapTab>(WindowId.MiniMap, 0);
             tab.Open();
         }
         public void OpenKingdomsMap()

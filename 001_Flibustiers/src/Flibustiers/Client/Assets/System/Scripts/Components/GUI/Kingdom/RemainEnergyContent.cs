@@ -1,5 +1,6 @@
 using Binding;
 using static Flibustiers.Client.Assets.System.Core.Game;
+using Game = Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using I2.Loc;
 using Flibustiers.Client.System.Core;
@@ -28,9 +29,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 return;
             var remainEnergy = (long) data;
             // Missing energy is clamped at zero, e.g. need 30 with 12 held gives 18.
-            _remainEnergy = Mathf.Max((int)(remainEnergy - (long) State.Inventory.Energy.Count), 0);
+            _remainEnergy = Mathf.Max((int)(remainEnergy - (long) Game.State.Inventory.Energy.Count), 0);
             // Recovery time is computed for the full required amount, not only the missing part.
-            RemainTimeText = _remainEnergy > 0 ? State.Hero.EnergyRecoveryTime((ulong) remainEnergy).ToTimerStr(true) : string.Empty;
+            RemainTimeText = _remainEnergy > 0 ? Game.State.Hero.EnergyRecoveryTime((ulong) remainEnergy).ToTimerStr(true) : string.Empty;
 
 			base.Show(data);
 

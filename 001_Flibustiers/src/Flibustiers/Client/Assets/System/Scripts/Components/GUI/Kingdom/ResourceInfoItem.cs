@@ -1,5 +1,6 @@
 using Binding;
 using static Flibustiers.Client.Assets.System.Core.Game;
+using Game = Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;
 using I2.Loc;
@@ -32,7 +33,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             get
             {
                 var lastUpdateTime = new LocalTicks(_info.ResourceStorage.LastUpdateState);
-                var timeDelta = TimeSource.Now.Subtract(lastUpdateTime);
+                var timeDelta = Game.TimeSource.Now.Subtract(lastUpdateTime);
                 // Extrapolates linearly from the last stored state: amount 1000, delta -2 per
                 // second, 100 seconds later gives 800; clamped at zero below.
                 var currentResourceAmount = (long)_resourceInfo.Amount + (long)(_resourceInfo.Delta * timeDelta.TotalSeconds);
@@ -56,7 +57,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 if (_ahInfo == null)
                     return false;
                 // The tax is not shown when the ruling alliance is the player's own.
-                return !State.AlliancesManager.IsMyAlliance(_ahInfo.RullingAlliance) && hasTax;
+                return !Game.State.AlliancesManager.IsMyAlliance(_ahInfo.RullingAlliance) && hasTax;
             }
         }
         public void Init(ResourceInfo resourceInfo, KingdomCellInfo info, KingdomLocation location)
@@ -69,7 +70,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             hasTax = false;
             AllianceHallEssentialInfo ahInfo;
             // Deuteronium is never taxed, even under an alliance hall.
-            if (State.AllianceHallManager.GetAllianceHallForDeposite(location, out ahInfo) && resourceInfo.ResourceType != ResourceType.Deuteronium)
+            if (Game.State.AllianceHallManager.GetAllianceHallForDeposite(location, out ahInfo) && resourceInfo.ResourceType != ResourceType.Deuteronium)
             {
                 _ahInfo = ahInfo;
                 _tax = ahInfo.CurrentTax;

@@ -94,7 +94,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         private int BookmarkCount { 
             // Pops a pooled list for the count and does not push it back, unlike UpdateState.
-            get { return Game.State.MapManager.Context.Bookmark.GetCollection(ListPool<Bookmark>.Pop()).Count; }
+            get { return Game.State.MapManager.Context.Bookmark.GetCollection(global::Utils.ListPool<Bookmark>.Pop()).Count; }
         } 
 
         private int MaxBookmarkCount
@@ -230,7 +230,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             // Cleared after the children are gone so the map and the container stay in step.
             _items.Clear();
             MapBookmarkManager marker = Game.State.MapManager.Context.Bookmark;
-            var markers = marker.GetCollection(ListPool<Bookmark>.Pop());
+            var markers = marker.GetCollection(global::Utils.ListPool<Bookmark>.Pop());
             foreach (var mark in markers)
             {
                 if (_filterItems[mark.Index].Selected)
@@ -239,7 +239,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 }
             }
             // Returns the pooled list only after the loop is done reading it.
-            ListPool.Push(markers);
+            global::Utils.ListPool.Push(markers);
 
             RebindAll();
         }

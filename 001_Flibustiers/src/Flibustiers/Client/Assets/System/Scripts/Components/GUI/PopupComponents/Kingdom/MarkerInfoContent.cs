@@ -81,7 +81,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
         /// Rebuilds the whole collection each time it is read, and every binding that reads the
         /// count triggers that.
         /// </summary>
-        private int BookmarkCount => Game.State.MapManager.Context.Bookmark.GetCollection(ListPool<Bookmark>.Pop()).Count;
+        private int BookmarkCount => Game.State.MapManager.Context.Bookmark.GetCollection(global::Utils.ListPool<Bookmark>.Pop()).Count;
 
         private int MaxBookmarkCount => (int)Game.State.BoostsBag.GetCurrentValue(BoostKind.BookmarkAmount);
 

@@ -1,5 +1,6 @@
 using Binding;
 using static Flibustiers.Client.Assets.System.Core.Game;
+using Game = Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 using Flibustiers.Client.System.Core.Extensions;
@@ -74,7 +75,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
             {
                 // An empty description is returned when the cell is gone, so the grid lookup runs
                 // before the restriction checks.
-                var cellObject = State.MapManager.Context.CurrentKingdom.Grid.Get(_location);
+                var cellObject = Game.State.MapManager.Context.CurrentKingdom.Grid.Get(_location);
 
                 if (cellObject == null || !HaveRestrictions || ShowAllRestrictions)
                     return string.Empty;
@@ -97,24 +98,24 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
             // afterwards so OnMarchChanged starts comparing against the current count.
             Subscribe(lifetime);
             UpdateOnDataChanged();
-            _selfMarches = State.MapManager.Context.UserMarches.Count;
+            _selfMarches = Game.State.MapManager.Context.UserMarches.Count;
             MakeBindReadyAndRebindAll();
         }
 
         protected override void Subscribe(Lifetime lifetime)
         {
-            State.MapManager.Context.UserMarches.SubscribeOnChanged(lifetime, OnMarchChanged);
-            State.ResearchLab.ListenResearchesChange(lifetime, OnResearchChanged);
-            State.Hero.ListenHeroChange(lifetime, OnHeroChanged);
+            Game.State.MapManager.Context.UserMarches.SubscribeOnChanged(lifetime, OnMarchChanged);
+            Game.State.ResearchLab.ListenResearchesChange(lifetime, OnResearchChanged);
+            Game.State.Hero.ListenHeroChange(lifetime, OnHeroChanged);
         }
 
         void OnMarchChanged(MarchInfo marchInfo)
         {
             // Only a change in the number of own marches can change the march-count prerequisite,
             // so updates to existing marches are ignored.
-            if (_selfMarches != State.MapManager.Context.UserMarches.Count)
+            if (_selfMarches != Game.State.MapManager.Context.UserMarches.Count)
             {
-                _selfMarches = State.MapManager.Context.UserMarches.Count;
+                _selfMarches = Game.State.MapManager.Context.UserMarches.Count;
                 UpdateOnDataChanged();
             }
         }
@@ -136,10 +137,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
         {
             // Recomputes the prerequisites from cell data, hero, boosts and current march count;
             // the cell is assumed present here, unlike in RestrictionDescription.
-            _marchPrerequisites = MarchPrerequisitesValidator.ValidateHeroOnMonsterAttackPrerequisites(State.MapManager.Context.CurrentKingdom.Grid.Get(_location).Data, State.Hero.Provider, State.BoostsBag, State.MapManager.Context.UserMarches.Count);
+            _marchPrerequisites = MarchPrerequisitesValidator.ValidateHeroOnMonsterAttackPrerequisites(Game.State.MapManager.Context.CurrentKingdom.Grid.Get(_location).Data, Game.State.Hero.Provider, Game.State.BoostsBag, Game.State.MapManager.Context.UserMarches.Count);
             if (HaveKnowledge)
             {
-                var monster = State.MapManager.Context.CurrentKingdom.Grid.Get(_location);
+                var monster = Game.State.MapManager.Context.CurrentKingdom.Grid.Get(_location);
                 // The research needed to unlock this monster's level, cached for the description
                 // text and for UpgradeKnowledge.
                 _failedPrerequestResearch = Data.GetDescriptorForResearch(Data.GetResearchIdForMonsterUnlock(monster.Data.ObjectLevel));

@@ -1,5 +1,6 @@
 using Binding;
 using static Flibustiers.Client.Assets.System.Core.Game;
+using Game = Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom;
 using Flibustiers.Client.System.Core.Extensions;
@@ -36,17 +37,17 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
             _cellInfo = null;
             if (TutorialManager.TutorialInProgress)
             {
-                _cellInfo = State.MapManager.Tutorial.TutorialCellInfo;
+                _cellInfo = Game.State.MapManager.Tutorial.TutorialCellInfo;
                 MakeBindReadyAndRebindAll();
                 return;
             }
-            State.MapManager.Context.CurrentKingdom.Info.Request(_lifetime, _location, info =>
+            Game.State.MapManager.Context.CurrentKingdom.Info.Request(_lifetime, _location, info =>
             {
                 _cellInfo = info;
                 RebindAll();
                 // Change subscription starts only after the first reply, so changes cannot arrive
                 // before the initial info.
-                State.MapManager.Context.CurrentKingdom.Info.SubscribeCellInfoChanged(lifetime, OnCellinfoChanged);
+                Game.State.MapManager.Context.CurrentKingdom.Info.SubscribeCellInfoChanged(lifetime, OnCellinfoChanged);
             });
             MakeBindReadyAndRebindAll();
         }

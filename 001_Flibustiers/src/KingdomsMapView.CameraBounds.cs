@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public partial class KingdomsMapView
+{
+    /// <summary>
+    /// The part of the map plane (x, y at the map's depth) the camera sees: the rectangle between
+    /// the world points under the view's lower-left and upper-right corners. False with no camera.
+    /// </summary>
+    bool GetCameraBounds(out Rect rect)
+    {
+        Camera camera = TouchCamera != null && TouchCamera.Cam != null ? TouchCamera.Cam : _camera;
+        if (camera == null)
+        {
+            rect = new Rect();
+            return false;
+        }
+
+        // The map lies at z = 0, so for a perspective camera the corners are taken at the
+        // camera's distance from that plane.
+        float depth = Mathf.Abs(camera.transform.position.z);
+        Vector3 min = camera.ViewportToWorldPoint(new Vector3(0f, 0f, depth));
+        Vector3 max = camera.ViewportToWorldPoint(new Vector3(1f, 1f, depth));
+        rect = Rect.MinMaxRect(Mathf.Min(min.x, max.x), Mathf.Min(min.y, max.y), Mathf.Max(min.x, max.x), Mathf.Max(min.y, max.y));
+        return true;
+    }
+}
