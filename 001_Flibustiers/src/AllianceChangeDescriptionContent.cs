@@ -34,7 +34,7 @@ public class AllianceChangeDescriptionContent : PopupContent
     {
         // Fields are reloaded from the alliance only when coming back through history; in any
         // other case the previous Input and language are kept.
-        if (Game.UI.Manager.GetHistoryDirection() == Manager.EHistoryDirection.Backward)
+        if (Game.UI.Manager.GetHistoryDirection() == UIHistoryMoveDirection.Backward)
         {
             this.Input = Game.State.AlliancesManager.UserAllianceInfo.AllianceDescription;
             _selectedLanguage = Game.State.AlliancesManager.UserAllianceInfo.Language;

@@ -53,7 +53,7 @@ public class Alliance_InvitationsTab : AnItemsTab, IContentFiller
 		MakeBindReadyAndRebindAll();
 		// Only forward navigation clears and reloads; returning back keeps the old list and scroll
 		// position.
-		if (UI.Manager.GetHistoryDirection() == WindowsManager.HistoryDirection.Forward)
+		if (UI.Manager.GetHistoryDirection() == Flibustiers.Client.Assets.System.Scripts.Components.GUI.UIHistoryMoveDirection.Forward)
 		{
 			_list.Clear();
 			_infiniteScroll.RebuildContent();

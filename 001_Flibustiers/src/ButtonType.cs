@@ -1,8 +1,10 @@
 /// <summary>
-/// Two button modes: show information, or add a new entry.
+/// Button modes: show information, add a new entry, no button (Empty), or create.
 /// </summary>
 public enum ButtonType
 {
 	ShowInfo,
-	AddNew
+	AddNew,
+	Empty,
+	Create
 }

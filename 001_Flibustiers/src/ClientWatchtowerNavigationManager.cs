@@ -30,8 +30,8 @@ public class ClientWatchtowerNavigationManager : Flibustiers.Client.Assets.Syste
             var maxLevel = GetMonsterUnlockedLvl(); 
             return new WatchTowerRequest
             {
-                GeneratorKind = KingdomCellGeneratorType.Undefined,
-                ObjectType = KingdomCellObjectType.Invader,
+                GeneratorKind = (int)KingdomCellGeneratorType.Undefined,
+                ObjectType = (int)KingdomCellObjectType.Invader,
                 GeneratorIsMonsterHideout = false,
                 PageNumber = 0,
                 IsDescendingLevelOrder = true,

@@ -1,9 +1,10 @@
 /// <summary>
-/// Stage states in order: upcoming, active, finished.
+/// Stage states in order: upcoming, active, finished, inactive.
 /// </summary>
 public enum EStageState
 {
 	Upcoming,
 	Active,
-	Finished
+	Finished,
+	Inactive
 }

@@ -78,9 +78,9 @@ public static class ElocationTypeEx
     /// </summary>
     public static ELocationType GetFilterLocationType(this WatchTowerRequest request)
     {
-        var result = request.GeneratorKind.ToLocationType();
+        var result = ((KingdomCellGeneratorType)request.GeneratorKind).ToLocationType();
         if(result == ELocationType.Undefined)
-            result = request.ObjectType.ToLocationType();
+            result = ((KingdomCellObjectType)request.ObjectType).ToLocationType();
         // InvadersLair has no generator mapping, so the hideout flag is its only source.
         if (result == ELocationType.Undefined && request.GeneratorIsMonsterHideout)
             result = ELocationType.InvadersLair;

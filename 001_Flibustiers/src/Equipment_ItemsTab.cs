@@ -57,8 +57,8 @@ public class Equipment_ItemsTab : AnItemsTab
 
     private void RenewPage()
     {
-        // The Item kind shows set items rather than items of one equipment kind.
-        var itemsToShow = _equipmentKind == EquipmentKind.Item
+        // The Sets kind shows set items rather than items of one equipment kind.
+        var itemsToShow = _equipmentKind == EquipmentKind.Sets
             ? Game.State.Inventory.GetEquipmentSetItems()
             : Game.State.Inventory.GetEquipmentItems(_equipmentKind);
 

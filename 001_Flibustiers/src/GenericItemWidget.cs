@@ -571,7 +571,7 @@ public class GenericItemWidget : Binding.APropertyBindableBehaviour, IPointerCli
 
             var itemId = new ItemId(shopItem.Id);
 
-            if (boosterDescriptor.Value.Kind == BoosterKind.PersonageSpeedSelectory)
+            if (boosterDescriptor.Value.Kind == BoostKind.PersonageSpeedSelectory)
             {
                 // Speed boosters of this kind are shown as kind plus uid only, dropping the rest
                 // of the id.

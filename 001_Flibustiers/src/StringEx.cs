@@ -4,6 +4,11 @@ using UnityEngine;
 
 public static class StringEx
 {
+    public static bool IsNotEmpty(this string @this)
+    {
+        return !string.IsNullOrEmpty(@this);
+    }
+
     public static string ToNonRichString(this string @this)
     {
         // The lazy pattern removes each tag up to its first closing bracket, so text between tags

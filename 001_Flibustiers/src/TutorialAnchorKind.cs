@@ -63,5 +63,6 @@ public enum TutorialAnchorKind
   ButtonBank_Buy,
   ReferralCopy,
   ReferralLoots,
-  ReferralInput
+  ReferralInput,
+  ButtonUpgradeRequest
 }

@@ -82,7 +82,7 @@ public class WatchtowerFilterSettingsContent : PopupContent
         
         switch(filter)
         {
-            case ELocationType.City:
+            case ELocationType.Town:
                 // Cities range over levels 1 to 21, other map objects 1 to 6.
                 _levelSlider.Init((ulong?) MAX_CITY_LEVEL, 1, 1, (ulong)_sliderValueDictionary[filter.ToString()]);
                 break;

@@ -222,7 +222,7 @@ public abstract class WatchtowerItem : APropertyBindableBehaviour
 		// Shielded owners cannot be spied on; a popup is shown and no army screen opens.
 		if (_obj.UserInfo != null && _obj.UserInfo.IsShielded)
 		{
-			PopupsTemplate.ShowCantAttackShield();
+			UI.Popups.PopupsTemplate.ShowCantAttackShield();
 			return;
 		}
 
@@ -234,7 +234,7 @@ public abstract class WatchtowerItem : APropertyBindableBehaviour
 	{
 		if (_obj.UserInfo != null && _obj.UserInfo.IsShielded)
 		{
-			PopupsTemplate.ShowCantAttackShield();
+			UI.Popups.PopupsTemplate.ShowCantAttackShield();
 			return;
 		}
 

@@ -133,7 +133,7 @@ public class WatchtowerItemGenerator : WatchtowerItem
 						   });
 					   break;
 				   case KingdomCellObjectType.Ruins:
-					   RuinInDecline = info.RuinsData.PassiveRuinState == (int) RuinsState.PassiveDecline;
+					   RuinInDecline = info.RuinsData.PassiveRuinState == (int) PassiveRuinState.InDecline;
 					   break;
 
 				   default:
@@ -272,7 +272,7 @@ public class WatchtowerItemGenerator : WatchtowerItem
 		Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(_marchInfo.DestinationLocation)
 				  .Then(cell =>
 				  {
-					  PopupsTemplate.ShowRecallArmyPopup(() => { Game.State.MapManager.Context.UserMarches.RecallMarch(_marchInfo.MarchId); });
+					  UI.Popups.PopupsTemplate.ShowRecallArmyPopup(() => { Game.State.MapManager.Context.UserMarches.RecallMarch(_marchInfo.MarchId); });
 				  });
 	}
 

@@ -304,7 +304,7 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
     
     private GameObject GetTargetPrefab(ELocationType currType)
     {
-        if (currType == global::ELocationType.City)
+        if (currType == global::ELocationType.Town)
         {
             return _itemCity.gameObject;
         }
@@ -320,7 +320,7 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
     
     private int GetTargetTypeIndex(ELocationType currType)
     {
-        if (currType == global::ELocationType.City)
+        if (currType == global::ELocationType.Town)
         {
             return 0;
         }

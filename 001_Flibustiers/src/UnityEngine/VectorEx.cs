@@ -52,6 +52,34 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// The two named components, in that order, as a Vector2: ToVector2FromYX gives (y, x).
+        /// </summary>
+        public static Vector2 ToVector2FromXY(this Vector3 vector)
+        {
+            return new Vector2(vector.x, vector.y);
+        }
+
+        public static Vector2 ToVector2FromYX(this Vector3 vector)
+        {
+            return new Vector2(vector.y, vector.x);
+        }
+
+        public static Vector2 ToVector2FromYZ(this Vector3 vector)
+        {
+            return new Vector2(vector.y, vector.z);
+        }
+
+        public static Vector2 ToVector2FromZX(this Vector3 vector)
+        {
+            return new Vector2(vector.z, vector.x);
+        }
+
+        public static Vector2 ToVector2FromZY(this Vector3 vector)
+        {
+            return new Vector2(vector.z, vector.y);
+        }
+
+        /// <summary>
         /// This vector with the height (y) taken from another.
         /// </summary>
         public static Vector3 YFrom(this Vector3 vector, Vector3 other)

@@ -1,7 +1,8 @@
 /*
- * Game data of one alliance hall kind, by its number, the bonus it gives and the territory it
- * covers.
+ * Game data of one alliance hall kind, by its number, the bonus it gives, the territory it
+ * covers and the boosts its holders get.
  */
+using System.Collections.Generic;
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api
@@ -20,6 +21,12 @@ namespace BelneVo.Flibustiers.Common.Api
         /// </summary>
         [ProtoMember(3)]
         public KingdomLocationPair TeritoryBoundaries { get; set; }
+
+        /// <summary>
+        /// The boosts the hall gives the alliance that holds it.
+        /// </summary>
+        [ProtoMember(4)]
+        public List<SimpleBoostValue> Boosts { get; set; } = new List<SimpleBoostValue>();
 
         private IExtension __pbn__extensionData;
 

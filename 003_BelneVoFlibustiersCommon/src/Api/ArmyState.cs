@@ -133,7 +133,7 @@ namespace BelneVo.Flibustiers.Common.Api
 			return Sum(me.Select(x => x.Troops));
 		}
 
-		public static ArmyState Sum(IEnumerable<List<Troop>> troops)
+		public static ArmyState Sum(this IEnumerable<List<Troop>> troops)
 		{
 			// Merges entries of the same type across all lists. For example, [A:3, B:1] and [A:2]
 			// give A:5 and B:1. The result order follows Dictionary enumeration, so compare
@@ -208,6 +208,11 @@ namespace BelneVo.Flibustiers.Common.Api
 			{
 				ApplyDelta(troops, d);
 			}
+		}
+
+		public static void ApplyDelta(List<Troop> troops, ArmyDelta delta)
+		{
+			ApplyDelta(troops, delta.Troops);
 		}
 
 		public static void ApplyDelta(List<Troop> troops, TroopDelta delta)
@@ -391,6 +396,22 @@ namespace BelneVo.Flibustiers.Common.Api
 			// Multiplies each troop's per-unit upkeep from game data by its amount and sums the
 			// results from 0.
 			return state.Troops.Aggregate(0ul, (res, troop) => res + gd.GetDescriptorForCombatUnit(troop.CombatUnitType).Upkeep*troop.Amount);
+		}
+
+		/// <summary>
+		/// True when there is no army or none of its troops has a unit in it.
+		/// </summary>
+		public static bool IsEmptyArmy(this ArmyState state)
+		{
+			return state == null || state.Troops.All(x => x.Amount == 0);
+		}
+
+		/// <summary>
+		/// True when the loss delta holds no unit of any troop.
+		/// </summary>
+		public static bool WithoutLooses(this ArmyDelta delta)
+		{
+			return delta == null || delta.Troops.All(x => x.Delta == 0);
 		}
 	}
 }

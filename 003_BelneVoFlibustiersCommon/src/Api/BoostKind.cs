@@ -228,5 +228,6 @@ namespace BelneVo.Flibustiers.Common.Api
         WoodProductionPerHour = 217,
         WoodProductionSpeedPercent = 218,
         XPBonusPercent = 219,
+        PersonageSpeedSelectory = 220,
     }
 }

@@ -34,7 +34,7 @@ namespace BelneVo.Flibustiers.Common.Api
         public UserAvatarInfo AvatarInfo { get; set; }
 
         [ProtoMember(9)]
-        public List<SocialId> SocialIds { get; set; } = new List<SocialId>();
+        public List<string> SocialIds { get; set; } = new List<string>();
 
         [ProtoMember(10)]
         public int CurrentKingdomId { get; set; }

@@ -10,7 +10,13 @@ namespace BelneVo.Flibustiers.Common.Api
     public class CvCFullAlliancePoints : IExtensible
     {
         [ProtoMember(1)]
-        public List<CvCUserPointsByCategories> Members { get; set; } = new List<CvCUserPointsByCategories>();
+        public List<CvCUserPointsByCategories> UserPointsBreakDown { get; set; } = new List<CvCUserPointsByCategories>();
+
+        /// <summary>
+        /// The alliance's points, all members together.
+        /// </summary>
+        [ProtoMember(2)]
+        public ulong TotalSum { get; set; }
 
         private IExtension __pbn__extensionData;
 

@@ -12,7 +12,7 @@ namespace BelneVo.Flibustiers.Common.Api
         public bool IsParticipating { get; set; }
 
         [ProtoMember(2)]
-        public string StageStarterPack { get; set; }
+        public LootBag StageStarterPack { get; set; }
 
         private IExtension __pbn__extensionData;
 

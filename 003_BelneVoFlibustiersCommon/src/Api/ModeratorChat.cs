@@ -12,7 +12,7 @@ namespace BelneVo.Flibustiers.Common.Api
         public ChatKind Chat { get; set; }
 
         [ProtoMember(2)]
-        public string Culture { get; set; }
+        public Culture Culture { get; set; }
 
         private IExtension __pbn__extensionData;
 

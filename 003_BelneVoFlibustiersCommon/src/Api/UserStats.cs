@@ -29,6 +29,12 @@ namespace BelneVo.Flibustiers.Common.Api
         [ProtoMember(7)]
         public HeroSkinInfo SkinInfo { get; set; }
 
+        /// <summary>
+        /// The items the user's hero wears, shown on the hero doll of another user.
+        /// </summary>
+        [ProtoMember(8)]
+        public EquipmentItems EquippedGear { get; set; }
+
         private IExtension __pbn__extensionData;
 
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)

@@ -10,7 +10,7 @@ namespace BelneVo.Flibustiers.Common.Api
     public class UsersWithNames : IExtensible
     {
         [ProtoMember(1)]
-        public List<UserWithName> Users { get; set; } = new List<UserWithName>();
+        public List<UserWithName> NamedUsers { get; set; } = new List<UserWithName>();
 
         private IExtension __pbn__extensionData;
 

@@ -39,6 +39,11 @@ namespace BelneVo.Flibustiers.Common.PushNotifications
     public enum NotificationPreferenceKind
     {
         UsualNotification = 1 << 0,
-        CriticalNotification = 1 << 1
+        CriticalNotification = 1 << 1,
+        // The names the settings screens use: other notifications and those that need an answer.
+        Usual = UsualNotification,
+        Default = UsualNotification,
+        Critical = CriticalNotification,
+        NeedAnswers = CriticalNotification
     }
 }

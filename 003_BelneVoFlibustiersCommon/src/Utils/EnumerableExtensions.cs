@@ -15,5 +15,13 @@ namespace BelneVo.Flibustiers.Common.Utils
                 action(item);
             }
         }
+
+        /// <summary>
+        /// An element picked at random, or the default value when the list is empty.
+        /// </summary>
+        public static T Random<T>(this IList<T> list, Random random)
+        {
+            return list.Count == 0 ? default(T) : list[random.Next(list.Count)];
+        }
     }
 }

@@ -18,6 +18,7 @@ using UnityEngine;
 using Void = BelneVo.Flibustiers.Common.Api.Void;
 using UnityEngine.Purchasing;
 using UnityTools;
+using MelteLio.GarvoBex.Client.Assets.Scripts.Components.GUI.Tabs;
 using UnityTools.Threading;
 using Utils;
 
@@ -130,7 +131,7 @@ namespace Flibustiers.Client.Assets.System.Core
                     // background, so it does not cover that tab. Every type takes this path here.
                     if (currentTab is DailyBonusTab)
                     {
-                        Game.UI.Manager.GetTab<TriggeredOffersTab>(WindowId.TriggeredOffers).OpenInBackground(triggeredOffer.TriggeredOfferType);
+                        Game.UI.Manager.GetTab<BankTriggeredOffersTab>(WindowId.TriggeredOffers).OpenInBackground(triggeredOffer.TriggeredOfferType);
                         return;
                     }
                 }
@@ -143,10 +144,10 @@ namespace Flibustiers.Client.Assets.System.Core
                     case TriggeredOfferType.BoostLack:
                     case TriggeredOfferType.BoosterLack:
                     case TriggeredOfferType.AllBoostersLack:
-                        Game.UI.Manager.GetTab<TriggeredOffersTab>(WindowId.TriggeredOffers).OpenInBackground(triggeredOffer.TriggeredOfferType);
+                        Game.UI.Manager.GetTab<BankTriggeredOffersTab>(WindowId.TriggeredOffers).OpenInBackground(triggeredOffer.TriggeredOfferType);
                         break;
                     default:
-                        Game.UI.Manager.GetTab<TriggeredOffersTab>(WindowId.TriggeredOffers).Open(triggeredOffer.TriggeredOfferType);
+                        Game.UI.Manager.GetTab<BankTriggeredOffersTab>(WindowId.TriggeredOffers).Open(triggeredOffer.TriggeredOfferType);
                         break;
                 }
             }

@@ -378,7 +378,7 @@ namespace Flibustiers.Client.Assets.System.Core
 
         private void OnTrainFinished(CityArmyChangedNotification notif)
         {
-            var deltas = notif.Delta.CityDelta;
+            var deltas = notif.Delta.CityDelta.Troops;
             var msg = string.Empty;
             switch (notif.Action)
             {

@@ -111,6 +111,12 @@ namespace Flibustiers.Client.Assets.System.Core {
             }
         }
 
+        // Shortcuts to the player state's parts, as some screens read them.
+        public static ClientInventory Inventory => _state.Inventory;
+        public static UserInfoCropped StartUserInfo => _state.StartUserInfo;
+        public static EventsCalendarManager EventsCalendarManager => _state.EventsCalendarManager;
+        public static ClientClanWarsManager ClanWarsManager => _state.ClanWarsManager;
+
         public static GameDataStorage Data {
             get {
                 return _data;

@@ -87,6 +87,11 @@ namespace Flibustiers.Client.System.Core.Extensions
             return string.Format("{0:n0}", number).ToSpacedString();
         }
 
+        public static string ToCommaString(this uint number)
+        {
+            return string.Format("{0:n0}", number).ToSpacedString();
+        }
+
         public static string ToCommaString(this float number)
         {
             return string.Format("{0:0.##}", number).ToSpacedString();

@@ -128,7 +128,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                     return false;
                 }
 
-                return march.MarchState == MarchState.Backing;
+                return (MarchState)march.MarchState == MarchState.Backing;
             }
 
             if (timerInfo.TimerKind == TimerKind.Construction)

@@ -67,6 +67,11 @@ namespace Flibustiers.Client.System.Scripts.Extensions
             return go.GetComponent<T>();
         }
 
+        public static GameObject InstantiatePrefab(this GameObject prefab, Transform parent)
+        {
+            return Object.Instantiate(prefab, parent, false);
+        }
+
         public static T InstantiatePrefab<T>(this T source, Transform parent) where T : Component
         {
             var go = Object.Instantiate(source.gameObject, parent, false);

@@ -126,7 +126,7 @@ namespace Flibustiers.Client.System.Scripts.GameCenter
                                             return;
                                         }
 
-                                        Root.Rpc.LinkGC(this.RegistrationRequest)
+                                        Rpc.LinkGC(this.RegistrationRequest)
                                             .Then(response => result.Resolve(response));
                                     });
 
@@ -139,13 +139,13 @@ namespace Flibustiers.Client.System.Scripts.GameCenter
 
             // A null id means no Game Center account is linked. The task is returned unresolved in
             // that case, so callers waiting on it get no answer.
-            string id = Root.State.StartUserInfo.GcId();
+            string id = State.StartUserInfo.GcId();
             if (id == null)
             {
                 return result;
             }
 
-            Root.Rpc.UnlinkSocialAccount(new SocialId { Id = id }).Then(
+            Rpc.UnlinkSocialAccount(new SocialId { Id = id }).Then(
                 res =>
                     {
                         // Resolves before the local logout or error display runs, so continuations
@@ -157,7 +157,7 @@ namespace Flibustiers.Client.System.Scripts.GameCenter
                         }
                         else
                         {
-                            Root.UI.ShowError(res.ErrorMessageId);
+                            UI.Manager.ShowError(res.ErrorMessageId);
                         }
                     });
 
@@ -180,7 +180,7 @@ namespace Flibustiers.Client.System.Scripts.GameCenter
                             return;
                         }
 
-                        Root.Rpc.GetLoginTokenForGCUser(this.RegistrationRequest)
+                        Rpc.GetLoginTokenForGCUser(this.RegistrationRequest)
                             .Then(response => result.Resolve(response));
                     });
 
@@ -209,7 +209,7 @@ namespace Flibustiers.Client.System.Scripts.GameCenter
                             return;
                         }
 
-                        Root.Rpc.CheckGCLinkedAccounts(this.RegistrationRequest).Then(response => result.Resolve(response));
+                        Rpc.CheckGCLinkedAccounts(this.RegistrationRequest).Then(response => result.Resolve(response));
                     });
             return result;
         }

@@ -149,7 +149,7 @@ namespace Flibustiers.Client.System.Scripts.GooglePlay
 
             // There is no null check here, unlike GetLogintToken and CheckLinkedAccount, so a null
             // code is sent to the server as is.
-            this.GetAccessToken(s => Root.Rpc.LinkGP(new GPRegistrationRequest { AccessToken = s }).Then(response => result.Resolve(response)));
+            this.GetAccessToken(s => Rpc.LinkGP(new GPRegistrationRequest { AccessToken = s }).Then(response => result.Resolve(response)));
 
             return result;
         }
@@ -159,13 +159,13 @@ namespace Flibustiers.Client.System.Scripts.GooglePlay
             UnityTask<bool> result = new UnityTask<bool>(UnityDispatcher.Instance);
 
             // A null id means no Google account is linked, and the task is returned unresolved.
-            string id = Root.State.StartUserInfo.GpId();
+            string id = State.StartUserInfo.GpId();
             if (id == null)
             {
                 return result;
             }
 
-            Root.Rpc.UnlinkSocialAccount(new SocialId { Id = id }).Then(
+            Rpc.UnlinkSocialAccount(new SocialId { Id = id }).Then(
                 res =>
                     {
                         result.Resolve(res.Result);
@@ -175,7 +175,7 @@ namespace Flibustiers.Client.System.Scripts.GooglePlay
                         }
                         else
                         {
-                            Root.UI.ShowError(res.ErrorMessageId);
+                            UI.Manager.ShowError(res.ErrorMessageId);
                         }
                     });
 
@@ -194,7 +194,7 @@ namespace Flibustiers.Client.System.Scripts.GooglePlay
                             return;
                         }
 
-                        Root.Rpc.GetLoginTokenForGPUser(new GPRegistrationRequest { AccessToken = s })
+                        Rpc.GetLoginTokenForGPUser(new GPRegistrationRequest { AccessToken = s })
                             .Then(response => result.Resolve(response));
                     });
 
@@ -234,7 +234,7 @@ namespace Flibustiers.Client.System.Scripts.GooglePlay
                             return;
                         }
 
-                        Root.Rpc.CheckGPLinkedAccounts(new GPRegistrationRequest { AccessToken = s }).Then(response => result.Resolve(response));
+                        Rpc.CheckGPLinkedAccounts(new GPRegistrationRequest { AccessToken = s }).Then(response => result.Resolve(response));
                     });
             return result;
         }

@@ -98,7 +98,7 @@ namespace Flibustiers.Client.System.Scripts.IAP
 
         public void ListenPurchaseInitialized(Lifetime lifetime, Action action)
         {
-            Lifetime intersection = Lifetimes.CreateIntersection(Root.Lifetime, lifetime).Lifetime;
+            Lifetime intersection = Lifetimes.CreateIntersection(Flibustiers.Client.Assets.System.Core.Game.Lifetime, lifetime).Lifetime;
             LifetimeUtls.Add(this._purchaseInitializedListeners, intersection, action);
         }
 
@@ -147,7 +147,7 @@ namespace Flibustiers.Client.System.Scripts.IAP
                 this._purchasingCookie = null;
             }
 
-            if (Root.IsDebug)
+            if (IsDebug)
             {
                 Debug.Log("Full receipt: " + e.purchasedProduct.receipt);
             }
@@ -164,7 +164,7 @@ namespace Flibustiers.Client.System.Scripts.IAP
             // storeSpecificId is sent to the server, while the debug log shows definition.id.
             string productId = e.purchasedProduct.definition.storeSpecificId;
 
-            if (Root.IsDebug)
+            if (IsDebug)
             {
                 Debug.Log("Receipt: " + e.purchasedProduct.receipt);
                 Debug.Log("ProductId: " + e.purchasedProduct.definition.id);
@@ -178,7 +178,7 @@ namespace Flibustiers.Client.System.Scripts.IAP
                 StoreKind = (int)this._currentStore
             };
 
-            Root.Rpc.ValidateCapturedProduct(purchaseValidationRequest).Then(r => this.OnProductValidated(r, e));
+            Rpc.ValidateCapturedProduct(purchaseValidationRequest).Then(r => this.OnProductValidated(r, e));
             // Pending keeps the transaction open until OnProductValidated confirms it. Unconfirmed
             // purchases are redelivered by Unity IAP.
             return PurchaseProcessingResult.Pending;

@@ -35,7 +35,7 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
             return heroInfo.Level >= Game.Data.GetHeroMaxLevel();
         }
 
-        public static int GetLevelByXP(ulong currentXp)
+        public static int GetLevelByXP(this ulong currentXp)
         {
             // Picks the highest level whose TotalXP is strictly below currentXp; First throws when
             // no level qualifies, such as currentXp of zero.
@@ -43,14 +43,14 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
             return nextHeroLevelInfo.Level;
         }
 
-        public static ulong GetXpToNextLevel(uint level)
+        public static ulong GetXpToNextLevel(this uint level)
         {
             // Same rule as the instance overload: missing next level yields ulong.MaxValue.
             var nextHeroLevelInfo = Game.Data.TryGetHeroDescriptorByLevel(level + 1);
             return (ulong?)nextHeroLevelInfo?.XP ?? ulong.MaxValue;
         }
 
-        public static ulong GetXpOnLevel(uint level, ulong currentXp)
+        public static ulong GetXpOnLevel(this uint level, ulong currentXp)
         {
             var currentHeroLevelInfo = Game.Data.GetHeroDescriptorByLevel(level);
             return currentXp - (ulong)currentHeroLevelInfo.TotalXP;

@@ -26,5 +26,30 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
 
 			return true;
 		}
+
+		/// <summary>
+		/// Finds the first booster in the bag that gives a second builder or a second researcher.
+		/// </summary>
+		public static bool GetSecondBuilderOrResearcherID(this LootBag lootBag, out ItemId itemId)
+		{
+			foreach (var item in lootBag.Items)
+			{
+				var id = new ItemId(item.Itemid);
+				if (id.Kind != ItemKind.Booster)
+				{
+					continue;
+				}
+
+				var boostKind = Game.Data.GetBooster(id.CroppedId).Value.Kind;
+				if (boostKind == BoostKind.SecondBuild || boostKind == BoostKind.SecondResearch)
+				{
+					itemId = id;
+					return true;
+				}
+			}
+
+			itemId = default(ItemId);
+			return false;
+		}
 	}
 }

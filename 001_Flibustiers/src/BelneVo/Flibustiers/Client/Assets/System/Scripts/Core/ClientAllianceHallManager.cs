@@ -189,7 +189,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core
             {
                 if (listener == null) continue;
 
-                global::Flibustiers.Client.System.Catch.Error(() => listener(notif.AllianceHallState), "Exception while firing event ClientAllianceHallManager->OnAHStateChanged: {0}");
+                global::Flibustiers.Client.System.Catch.Error(() => listener((AllianceHallState)notif.AllianceHallState), "Exception while firing event ClientAllianceHallManager->OnAHStateChanged: {0}");
             }
         }
 
@@ -278,7 +278,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core
 
             // Null-conditional guards a null value stored under an id; a null hallInfo yields
             // false.
-            return hallInfo?.AllianceHallKindState == AllianceHallState.Harbour;
+            return hallInfo?.AllianceHallKindState == (int)AllianceHallState.Harbour;
         }
 
         public LootBag GetAllianceHallResources(AllianceHallId hallId)

@@ -47,7 +47,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
                 return _compareValue == null || _value.Value == _compareValue.Value
                     ? CompareResult.Equals
-                    : (_value.Value > _compareValue.Value ? CompareResult.Less : CompareResult.Greater);
+                    : (_value.Value > _compareValue.Value ? CompareResult.Less : CompareResult.More);
             }
         }
 

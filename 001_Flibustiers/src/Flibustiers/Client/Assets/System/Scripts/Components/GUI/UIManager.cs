@@ -6,6 +6,7 @@ using Binding;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
+using Utils;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {
@@ -437,6 +438,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             // Looks up the component of the tab's own runtime type on its GameObject.
             var cachedTab = tab.GetComponent(cachedClass) as ATab;
             return cachedTab;
+        }
+
+        public T GetTab<T>(WindowId windowId, int index = 0) where T : ATab
+        {
+            return (T)GetTab(windowId, index);
         }
 
         public ATab[] GetAllTabs(WindowId windowId)

@@ -9,6 +9,11 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
     using BelneVo.Flibustiers.Common.Api;
     using global::Flibustiers.Client.Assets.System.Scripts.Components.GUI;
     using global::Flibustiers.Client.System.Scripts.Extensions;
+    using global::Flibustiers.Client.Assets.System.Core;
+    using global::Flibustiers.Client.System.Core.Extensions;
+    using global::Flibustiers.Client.System.Scripts.Analytics;
+    using global::Flibustiers.Client.System.Scripts.IAP;
+    using GD = BelneVo.Flibustiers.Common.GD;
     using I2.Loc;
     using UnityEngine;
     using UnityEngine.Purchasing;

@@ -177,11 +177,11 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI
                 {
                     return false;
                 }
-                if (march.MarchState == MarchState.Shelf || march.MarchState == MarchState.AttackReturned)
+                if ((MarchState)march.MarchState == MarchState.Shelf || (MarchState)march.MarchState == MarchState.AttackReturned)
                 {
                     return true;
                 }
-                else if (march.MarchState == MarchState.Attack)
+                else if ((MarchState)march.MarchState == MarchState.Attack)
                 {
                     inverse = true;
                 }

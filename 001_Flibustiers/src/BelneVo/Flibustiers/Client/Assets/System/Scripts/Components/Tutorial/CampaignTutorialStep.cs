@@ -214,7 +214,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         protected void SetBuildingAvailableState(BuildingType building, bool available)
         {
             var buttonKind = Game.State.CityButtonsManager.BuildingTypeToButtonKind(building);
-            var buttonState = (available) ? CityButtonsManager.CityButtonState.Active : CityButtonsManager.CityButtonState.Disable;
+            var buttonState = (available) ? CityButtonsManager.CityButtonState.Active : CityButtonsManager.CityButtonState.Inactive;
             Game.State.CityButtonsManager.SetButtonState(buttonKind, buttonState);
         }
         

@@ -14,7 +14,11 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         Upper,
         Midle,
         Bottom,
-        HideBottom
+        HideBottom,
+        // Names the act-3 tutorial uses: the PC version keeps the popup at mid height, mobile at
+        // the bottom.
+        Right = Midle,
+        Down = Bottom
     }
 
     /// <summary>

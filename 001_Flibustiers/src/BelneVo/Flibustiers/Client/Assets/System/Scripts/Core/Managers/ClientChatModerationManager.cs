@@ -185,7 +185,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core.Managers
         /// </summary>
         public void RemoveUserMessages(ChatStatusChangedInfo notif)
         {
-            Game.State.ChatManager.RemoveUserMessages(notif.User.UserId);
+            Game.State.ChatManager.RemoveUserMessages(notif.User.UserId.Id);
             Game.State.MailContactsManager.RemoveUserMessages(notif.User.UserId);
         }
     }

@@ -52,7 +52,7 @@ public class ClientGachaChestManager : AClientManager {
 
     public LootBag CurrentLoot => _stateIsNull ? null : _currentState.AcquiredLoot;
 
-    public ItemRarityKind CurrentLootRarity => _stateIsNull ? ItemRarityKind.Unknown : _currentState.AcquiredRarity;
+    public ItemRarityKind CurrentLootRarity => _stateIsNull ? ItemRarityKind.Unknown : (ItemRarityKind)_currentState.AcquiredRarity;
 
     /// <summary>
     /// True when either the free check-in is available or loot is waiting to be claimed.

@@ -170,7 +170,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         /// UserId is read from userInfo before any null check, so callers must pass a non-null
         /// profile.
         /// </summary>
-        public bool IsMeOrSameClan(UserInfoCropped userInfo) => IsPlayer(userInfo.UserId) || IsMeOrSameAlliance(userInfo);
+        public bool IsMeOrSameClan(UserInfoCropped userInfo) => Game.State.IsPlayer(userInfo.UserId) || IsMeOrSameAlliance(userInfo);
         public bool IsMeOrSameAlliance(UserInfoCropped info) => info != null && Game.State.AlliancesManager.IsMyAlliance(info.AllianceInfo);
     }
 }

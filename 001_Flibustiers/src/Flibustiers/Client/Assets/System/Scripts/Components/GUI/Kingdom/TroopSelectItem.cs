@@ -63,7 +63,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         public void Setup(Troop troop)
         {
             _troop = troop;
-            Init(_troop.Amount, value: Value);
+            Init(_troop.Amount, currentValue: Value);
         }
     }
 }

@@ -266,7 +266,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         public void OpenShop()
         {
-            var tab = Game.UI.GetTab<PurchaseShopItemsTab>(WindowId.PurchaseShopItems, TabId.PurchaseShopItemsPage);
+            var tab = Game.UI.GetTab<PurchaseShopItemsTab>(WindowId.PurchaseShopItems, 0);
             tab.Open(ShopKind.Landmarks);
         }
     }

@@ -256,7 +256,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             ReportWrapper report = _report.Report;
 
-            switch (report.ReportKind)
+            switch ((ReportKind)report.ReportKind)
             {
                 case ReportKind.MarchMismatchReport:
                     InitGeneralInfo(true);
@@ -615,7 +615,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             // The mismatch block is shown only for mismatch reports and is hidden for all others,
             // so a mismatch block from a previous report never carries over.
-            var notMarch = _report.Report.ReportKind != ReportKind.MarchMismatchReport;
+            var notMarch = (ReportKind)_report.Report.ReportKind != ReportKind.MarchMismatchReport;
             _marchMismatch.gameObject.SetActive(notMarch == false);
             // The top panel is not a child of _content, so ClearContent leaves it alone and it has
             // to be cleared here.

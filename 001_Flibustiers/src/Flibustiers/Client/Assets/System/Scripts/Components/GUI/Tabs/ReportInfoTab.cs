@@ -75,7 +75,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     return string.Empty;
                 }
 
-                switch (_report.Report.ReportKind)
+                switch ((ReportKind)_report.Report.ReportKind)
                 {
                     case ReportKind.MonsterAttack:
                     case ReportKind.Patrol:
@@ -146,7 +146,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             get
             {
-                return _report == null ? ReportKind.None : _report.Report.ReportKind;
+                return _report == null ? ReportKind.None : (ReportKind)_report.Report.ReportKind;
             }
         }
 
@@ -163,7 +163,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     return string.Empty;
                 }
 
-                switch (_report.Report.ReportKind)
+                switch ((ReportKind)_report.Report.ReportKind)
                 {
                     case ReportKind.EmpireRevenuePayment:
                         return ScriptLocalization.Received;
@@ -185,7 +185,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     return string.Empty;
                 }
 
-                switch (_report.Report.ReportKind)
+                switch ((ReportKind)_report.Report.ReportKind)
                 {
                     case ReportKind.ContractCardCombat:
                         return ScriptLocalization.Reinforcement;
@@ -274,7 +274,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             get
             {
-                return _report == null || _report.Report.PurposeMismatchReport == null ? string.Empty : _report.Report.PurposeMismatchReport.Cause.GetLocalizedString();
+                return _report == null || _report.Report.PurposeMismatchReport == null ? string.Empty : ((PurposeMismatchCause)_report.Report.PurposeMismatchReport.Cause).GetLocalizedString();
             }
         }
 
@@ -335,7 +335,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             InventoryItem item = (InventoryItem)data;
             var uiWidget = obj.GetComponent<GenericItemWidget>();
             // Item widgets get the loss flag for reports the player lost, except revenue payments.
-            uiWidget.Init(item, _report.Report.ReportKind != ReportKind.EmpireRevenuePayment && !IsWinnerMeOrSameAlliance);
+            uiWidget.Init(item, (ReportKind)_report.Report.ReportKind != ReportKind.EmpireRevenuePayment && !IsWinnerMeOrSameAlliance);
             uiWidget.MakeBindReadyAndRebindAll();
         }
 

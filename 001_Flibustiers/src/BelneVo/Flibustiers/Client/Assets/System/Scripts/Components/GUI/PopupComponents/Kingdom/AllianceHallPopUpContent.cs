@@ -129,7 +129,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
 			{
 				MultiplyMode = true;
 				// Returning from a later screen resets the tab to the city hall.
-				if (Game.UI.Manager.GetHistoryDirection() == HistoryDirection.Backward)
+				if (Game.UI.Manager.GetHistoryDirection() == UIHistoryMoveDirection.Backward)
 				{
 					_selectedHall = (int)AllianceHallIndex.CityHall;
 				}
