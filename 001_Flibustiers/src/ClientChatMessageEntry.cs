@@ -76,7 +76,7 @@ public class ClientChatMessageEntry
     if (this.UserId == null)
       return;
     // Replaces the flag, so a user missing from a new list is shown again.
-    this.IsRemovedByModerator = banList.Any<UserWithName>((Func<UserWithName, bool>) (i => i.UserId == this.UserId.Id));
+    this.IsRemovedByModerator = banList.Any<UserWithName>((Func<UserWithName, bool>) (i => i.UserId.Id == this.UserId.Id));
   }
 
   public void CheckForModeration(UserWithName bannedUser)
@@ -84,7 +84,7 @@ public class ClientChatMessageEntry
     if (this.UserId == null)
       return;
     // Overwrites the flag, so checking against a different banned user clears an earlier mark.
-    this.IsRemovedByModerator = this.UserId.Id == bannedUser.UserId;
+    this.IsRemovedByModerator = this.UserId.Id == bannedUser.UserId.Id;
   }
 
   /// <summary>

@@ -23,7 +23,7 @@ public class FBPCAuth
 
         var request = new GetFBRedirectParamsRequest()
                       {
-                          SocialActionKind = SocialActionKind.Link,
+                          SocialActionKind = (int)SocialActionKind.Link,
                       };
         Rpc.GetFBRedirectParams(request)
            .Then(resp =>

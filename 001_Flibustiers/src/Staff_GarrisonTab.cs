@@ -97,7 +97,7 @@ public class Staff_GarrisonTab : AnItemsTab
     void OnMarchStateChanged( MarchInfo marchInfo )
     {
         this._garrisons = Game.State.MapManager.Context.UserMarches.GetList()
-            .Where( info => info.MarchState == MarchState.Garrisoned || info.MarchState == MarchState.ReturnedHomeAndGarrisoned ).ToList();
+            .Where( info => (MarchState)info.MarchState == MarchState.Garrisoned || (MarchState)info.MarchState == MarchState.ReturnedHomeAndGarrisoned ).ToList();
 
         // The total is rebuilt by the item setup callbacks that follow the rebind, so it starts
         // from zero here.
@@ -111,7 +111,7 @@ public class Staff_GarrisonTab : AnItemsTab
     public override uint GetCompletedNotificationsCount()
     {
         return (uint)Game.State.MapManager.Context.UserMarches.GetList()
-            .Where( info => info.MarchState == MarchState.Garrisoned || info.MarchState == MarchState.ReturnedHomeAndGarrisoned ).Count();
+            .Where( info => (MarchState)info.MarchState == MarchState.Garrisoned || (MarchState)info.MarchState == MarchState.ReturnedHomeAndGarrisoned ).Count();
     }
 
     protected override void DeactivateCore()

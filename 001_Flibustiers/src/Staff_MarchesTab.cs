@@ -67,7 +67,7 @@ public class Staff_MarchesTab : AnItemsTab
     void OnMarchStateChanged( MarchInfo marchInfo )
     {
         this._marches = Game.State.MapManager.Context.UserMarches.GetList()
-            .Where( info => info.MarchState == MarchState.OnTheWay || info.MarchState == MarchState.ReturnHome ).ToList();
+            .Where( info => (MarchState)info.MarchState == MarchState.OnTheWay || (MarchState)info.MarchState == MarchState.ReturnHome ).ToList();
 
         // Replies arrive asynchronously and each adds to this total. A reply from an earlier
         // refresh that lands after this reset still gets counted.
@@ -96,6 +96,6 @@ public class Staff_MarchesTab : AnItemsTab
     public override uint GetCompletedNotificationsCount()
     {
         return (uint)Game.State.MapManager.Context.UserMarches.GetList()
-            .Where( info => info.MarchState == MarchState.OnTheWay || info.MarchState == MarchState.ReturnHome ).Count();
+            .Where( info => (MarchState)info.MarchState == MarchState.OnTheWay || (MarchState)info.MarchState == MarchState.ReturnHome ).Count();
     }
 }

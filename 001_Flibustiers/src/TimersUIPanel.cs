@@ -142,11 +142,11 @@ public class TimersUIPanel : UIController
             if (marchInfo == null)
                 return false;
             
-            if (marchInfo.MarchState == MarchState.MarchingBack || marchInfo.MarchState == MarchState.ReinforcementReturning)
+            if ((MarchState)marchInfo.MarchState == MarchState.MarchingBack || (MarchState)marchInfo.MarchState == MarchState.ReinforcementReturning)
                 return true;
             
             // Outbound marches and constructing buildings set Inverse on the widget.
-            inverse = marchInfo.MarchState == MarchState.Marching;
+            inverse = (MarchState)marchInfo.MarchState == MarchState.Marching;
         }
         else if (timerInfo.TimerKind == TimerKind.Building)
         {

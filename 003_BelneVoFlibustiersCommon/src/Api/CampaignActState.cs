@@ -10,7 +10,7 @@ namespace BelneVo.Flibustiers.Common.Api
     public class CampaignActState : IExtensible
     {
         [ProtoMember(1, IsRequired = true)]
-        public int ChapterId { get; set; }
+        public string ChapterId { get; set; }
 
         [ProtoMember(2, IsRequired = true)]
         public CampaignActId ActId { get; set; }

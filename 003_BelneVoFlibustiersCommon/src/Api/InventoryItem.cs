@@ -23,6 +23,11 @@ namespace BelneVo.Flibustiers.Common.Api
         {
         }
 
+        public InventoryItem(string itemid)
+        {
+            Itemid = itemid;
+        }
+
         public InventoryItem(string itemid, ulong count)
         {
             Itemid = itemid;

@@ -129,9 +129,10 @@ namespace Flibustiers.Client.System.Core.Extensions
 
         /// <summary>
         /// Shows at most three units, starting from the largest. The added second shows a
-        /// countdown's current second rounded up, so 0.4 s reads as 1 s.
+        /// countdown's current second rounded up, so 0.4 s reads as 1 s. Without displayDays, whole
+        /// days count as hours.
         /// </summary>
-        public static string ToTimerStr(this TimeSpan timeSpan, bool withSeconds = true)
+        public static string ToTimerStr(this TimeSpan timeSpan, bool withSeconds = true, bool displayDays = true)
         {
             StrBuilding.Length = 0;
             var resultableBlocks = 3;
@@ -145,24 +146,25 @@ namespace Flibustiers.Client.System.Core.Extensions
                 return StrBuilding.ToString();
             }
 
-            if (timeSpan.Days / 7 > 0)
+            if (displayDays && timeSpan.Days / 7 > 0)
             {
                 StrBuilding.Append(' ');
                 StrBuilding.Append(timeSpan.Days / 7);
                 StrBuilding.Append(ScriptLocalization.WeekFormat);
                 resultableBlocks--;
             }
-            if (timeSpan.Days % 7 > 0)
+            if (displayDays && timeSpan.Days % 7 > 0)
             {
                 StrBuilding.Append(' ');
                 StrBuilding.Append(timeSpan.Days % 7);
                 StrBuilding.Append(ScriptLocalization.DayFormat);
                 resultableBlocks--;
             }
-            if (timeSpan.Hours > 0 && resultableBlocks > 0)
+            var hours = displayDays ? timeSpan.Hours : (int)timeSpan.TotalHours;
+            if (hours > 0 && resultableBlocks > 0)
             {
                 StrBuilding.Append(' ');
-                StrBuilding.Append(timeSpan.Hours);
+                StrBuilding.Append(hours);
                 StrBuilding.Append(ScriptLocalization.HourFormat);
                 resultableBlocks--;
             }

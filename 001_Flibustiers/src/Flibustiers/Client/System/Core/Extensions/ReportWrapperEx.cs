@@ -510,7 +510,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// Monster reports always read the player's hero, whatever the initiator flag says. Other
         /// kinds return 0 when there is no hero info.
         /// </summary>
-        public static uint GetHeroStartLevel(this ReportWrapper report, bool initiator) {
+        public static uint GetHeroStartLevel(this ReportWrapper report, bool initiator = true) {
             if (report.ReportKind == (int)ReportKind.MonsterAttend) {
                 return report.MonsterBattleReport.PlayerInfo.UserReportInfo.HeroInfo.Level;
             }
@@ -523,7 +523,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// are filled. Field battles, monsters, gathering, NPC and ruin kinds return one fixed
         /// location for both sides. Unlisted kinds fall back to the current user's map location.
         /// </summary>
-        public static KingdomLocation GetLocation(this ReportWrapper report, bool initiator) {
+        public static KingdomLocation GetLocation(this ReportWrapper report, bool initiator = false) {
             switch ((ReportKind)report.ReportKind) {
                 case ReportKind.TradeConvoy:
                 case ReportKind.TradeConvoyReportKind:
@@ -642,7 +642,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// The gained experience is cast to long. Monster, ruin siege and ruin espionage reports
         /// always give the initiator's gain, whatever the flag says. Unlisted kinds give 0.
         /// </summary>
-        public static long GetHeroXpDelta(this ReportWrapper report, bool initiator) {
+        public static long GetHeroXpDelta(this ReportWrapper report, bool initiator = true) {
             switch ((ReportKind)report.ReportKind) {
                 case ReportKind.NpcCitadelJointAttackReport:
                 case ReportKind.JointAttack:
@@ -668,7 +668,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// Only monster reports carry the experience held before the fight; every other kind gives
         /// 0.
         /// </summary>
-        public static ulong GetTotalHeroXp(this ReportWrapper report, bool initiator) {
+        public static ulong GetTotalHeroXp(this ReportWrapper report, bool initiator = true) {
             switch ((ReportKind)report.ReportKind) {
                 case ReportKind.TradeConvoy:
                 case ReportKind.ReinforcementArrived:
@@ -689,7 +689,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// Uses GetUserInfo, which can fill info fields from the obsolete data and return null for
         /// unlisted kinds. Monster reports give a hero only for the initiator.
         /// </summary>
-        public static HeroInfo GetHeroInfo(this ReportWrapper report, bool initiator) {
+        public static HeroInfo GetHeroInfo(this ReportWrapper report, bool initiator = true) {
             switch ((ReportKind)report.ReportKind) {
                 case ReportKind.TradeConvoy:
                 case ReportKind.ReinforcementArrived:
@@ -747,23 +747,23 @@ namespace Flibustiers.Client.System.Core.Extensions {
             return (boosters != null) && boosters.Boosts.Any();
         }
 
-        public static ExtendedBoostList GetBoosters(this ReportWrapper report, bool initiator) {
+        public static ExtendedBoostList GetBoosters(this ReportWrapper report, bool is_me) {
             switch ((ReportKind)report.ReportKind) {
                 case ReportKind.Attack:
-                    return initiator ? report.FieldBattleReport.AttackerBoosts : report.FieldBattleReport.DefenderBoosts;
+                    return is_me ? report.FieldBattleReport.AttackerBoosts : report.FieldBattleReport.DefenderBoosts;
                 case ReportKind.Siege:
-                    return initiator ? report.SiegeBattleReport.AttackerBoosts : report.SiegeBattleReport.DefenderBoosts;
+                    return is_me ? report.SiegeBattleReport.AttackerBoosts : report.SiegeBattleReport.DefenderBoosts;
                 case ReportKind.MonsterAttend:
-                    return initiator ? report.MonsterBattleReport.Boosts : null;
+                    return is_me ? report.MonsterBattleReport.Boosts : null;
                 case ReportKind.SuccessfulGathering:
                     // Gathering returns a new, empty list, so it never shows boosts.
                     return new ExtendedBoostList();
                 case ReportKind.Espionage:
-                    return initiator ? report.EspionageReport.AttackerBoosts : report.EspionageReport.DefenderBoosts;
+                    return is_me ? report.EspionageReport.AttackerBoosts : report.EspionageReport.DefenderBoosts;
                 case ReportKind.RuinEspionage:
-                    return initiator ? report.RuinEspionageReport.AttackerBoosts : null;
+                    return is_me ? report.RuinEspionageReport.AttackerBoosts : null;
                 case ReportKind.RuinSiege:
-                    return initiator ? report.RuinSiegeBattleReport.AttackerBoosts : null;
+                    return is_me ? report.RuinSiegeBattleReport.AttackerBoosts : null;
                 default:
                     return null;
             }

@@ -34,5 +34,27 @@ namespace Flibustiers.Client.System.Core.Extensions
         {
             return "+" + boost.GetStringValue();
         }
+
+        /// <summary>
+        /// A raw value of the given boost kind, shown as GetSignStringValue shows a boost.
+        /// </summary>
+        public static string GetSignStringValue(this ulong value, BoostKind kind)
+        {
+            return new SimpleBoostValue { Kind = kind, Value = value }.GetSignStringValue();
+        }
+
+        /// <summary>
+        /// The kingdom event's title and description terms for the boost: "{kind}Event_Desc" and
+        /// "{kind}_Desc1"; both take the value as {0}.
+        /// </summary>
+        public static string GetLocalizedEventDescription(this SimpleBoostValue boost)
+        {
+            return I2.Loc.ScriptLocalization.Get(boost.Kind + "Event_Desc");
+        }
+
+        public static string GetLocalizedDescription1(this SimpleBoostValue boost)
+        {
+            return I2.Loc.ScriptLocalization.Get(boost.Kind + "_Desc1");
+        }
     }
 }

@@ -82,10 +82,10 @@ namespace Flibustiers.Client.System.Scripts.Extensions
         /// Only the top-level call can turn off recursion; child calls always recurse. An unknown
         /// layer name gives -1.
         /// </summary>
-        public static void SetLayer(this GameObject @this, string layer, bool recursively = true)
+        public static void SetLayer(this GameObject @this, string layer, bool includeChildren = true)
         {
             @this.layer = LayerMask.NameToLayer(layer);
-            if (recursively)
+            if (includeChildren)
                 foreach (Transform i in @this.transform)
                     SetLayer(i.gameObject, layer);
         }
