@@ -180,7 +180,7 @@ public class Alliance_HelpUpgradeItem : APropertyBindableBehaviour
 
     public void BoostClick()
     {
-        Game.UI.GetTab<PurchaseShopItemsTab>(WindowId.PurchaseShopItems, tab: 0)
+        Game.UI.GetTab<PurchaseShopItemsTab>(WindowId.PurchaseShopItems, index: 0)
             .Open(_timerInfo?.Id);
     }
 

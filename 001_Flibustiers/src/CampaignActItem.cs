@@ -12,6 +12,7 @@ using BelneVo.Flibustiers.Common.Utils;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using UnityEngine;
 using UnityEngine.UI;
+using Utils;
 
 /// <summary>
 /// Card for one campaign act: progress, reward loot, and a list of quest rows that keeps its order

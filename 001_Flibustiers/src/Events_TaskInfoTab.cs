@@ -178,7 +178,7 @@ public class Events_TaskInfoTab : AnItemsTab {
 
     private void FillTaskPoinsDetail() {
         // Stage-move and unit-move tasks are left out of the points list.
-        var tasksList = _ladder.LadderInfo.Tasks.Where(i => i.TaskType != (ulong) TaskType.MoveStage && i.TaskType != (ulong)TaskType.MoveUnits).ToList();
+        var tasksList = _ladder.LadderInfo.Tasks.Where(i => i.TaskType != (int) TaskType.MoveStage && i.TaskType != (int)TaskType.MoveUnits).ToList();
         tasksList.ForEach(task => {
             var taskItem = SpawnWidget(_tasksContainer, _taskLine);
             FillTaskPointsLine(taskItem, (TaskType) task.TaskType, task.AwardedPoints);

@@ -80,7 +80,7 @@ public class GemExtractContent : PopupContent
              where item.Kind == ItemKind.Knife && getKnifeRarity(item.Itemid) >= (int)_gem.Rarity
              select (int)item.Count).Sum();
 
-        _genericItemWidget.Init(_gem, onlyRare: false);
+        _genericItemWidget.Init(_gem);
     }
 
 

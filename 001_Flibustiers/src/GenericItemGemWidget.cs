@@ -4,6 +4,7 @@ using Binding;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;
+using Flibustiers.Client.System.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;

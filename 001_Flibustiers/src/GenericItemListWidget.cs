@@ -5,6 +5,7 @@ using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using BelneVo.Flibustiers.Common.Api;
+using Flibustiers.Client.System.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;

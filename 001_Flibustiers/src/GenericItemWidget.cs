@@ -149,7 +149,7 @@ public class GenericItemWidget : Binding.APropertyBindableBehaviour, IPointerCli
     }
 
     [Bindable]
-    private string HaveCount
+    protected string HaveCount
     {
         // Formats the count as unsigned and only prefixes a minus, so a negative display depends
         // on _isNegative, not on _count.
@@ -521,7 +521,7 @@ public class GenericItemWidget : Binding.APropertyBindableBehaviour, IPointerCli
         }
     }
 
-    public void Init(ShopItemDescriptor shopItem, bool canApply, TimerId timerId = null)
+    public void Init(ShopItemDescriptor shopItem, bool canApply = true, TimerId timerId = null)
     {
         try
         {
@@ -759,7 +759,7 @@ public class GenericItemWidget : Binding.APropertyBindableBehaviour, IPointerCli
             return;
         }
 
-        var data = new ApplyMultipleItemsContent.Data { itemId = _itemId, timerId = _timerId, count = Count };
+        var data = new Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorShop.ApplyMultipleItemsContent.Data { itemId = _itemId, timerId = _timerId, count = Count };
         Game.UI.Manager.OpenPopup(PopupId.ApplyMultipleItemPopup, data);
     }
 

@@ -115,7 +115,7 @@ public class Hospital_ResurrectionTab : AnItemsTab
     {
         // The price is asked for a fixed batch of 100 units, so GoldPrice * 0.01 gives the price
         // of one unit: 250 gold for 100 gives 2.5 per unit.
-        ValidationResult result = RequirementsManager.ValidateCombatUnitRequirementForResurrect(new List<Troop>
+        ValidationResult result = Flibustiers.Client.Assets.System.Core.Game.RequirementsManager.ValidateCombatUnitRequirementForResurrect(new List<Troop>
         {
             new Troop(troop.CombatUnitType, 100),
         }, TimeSource.Now);
@@ -300,7 +300,7 @@ public class Hospital_ResurrectionTabItem : APropertyBindableBehaviour
 
         // The total is asked for the exact selected amount, not per unit times count, so the
         // requirement check decides the price of the whole batch.
-        ValidationResult result = RequirementsManager.ValidateCombatUnitRequirementForResurrect(new List<Troop>
+        ValidationResult result = Flibustiers.Client.Assets.System.Core.Game.RequirementsManager.ValidateCombatUnitRequirementForResurrect(new List<Troop>
         {
             new Troop(CurrentTroop.CombatUnitType, SelectedToResurrect),
         }, TimeSource.Now);

@@ -81,6 +81,11 @@ public class InfiniteScroll : ScrollRect
 		_contentOffset = position.contentOffset;
 	}
 
+	public void RefreshContent(int index, float contentOffset)
+	{
+		RefreshContent(new ScrollPosition { scrolToIndex = index, contentOffset = contentOffset });
+	}
+
 	public void RebuildContent()
 	{
 		foreach (var item in _items)

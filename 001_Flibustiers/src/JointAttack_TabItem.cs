@@ -305,7 +305,7 @@ public class JointAttack_TabItem : APropertyBindableBehaviour
         var teleportItemCount = Game.State.Inventory.GetEx(ItemKind.recall.ToString());
         if (teleportItemCount.Count == 0)
         {
-            Game.UI.OpenPopup(PopupId.BuyCardPopup, new PopupComponents.BuyCardContent.Data
+            Game.UI.OpenPopup(PopupId.BuyCardPopup, new Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents.BuyCardContent.Data
             {
                 itemKind = teleportItemCount.Kind,
                 OnBuyAction = () => Game.Rpc.RecallMarch(_participant.ParticipantId),
@@ -336,7 +336,7 @@ public class JointAttack_TabItem : APropertyBindableBehaviour
         // purchase through the buy popup.
         if (inventoryItem.Count == 0)
         {
-            Game.UI.OpenPopup(PopupId.BuyCardPopup, new PopupComponents.BuyCardContent.Data
+            Game.UI.OpenPopup(PopupId.BuyCardPopup, new Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents.BuyCardContent.Data
             {
                 itemKind = inventoryItem.Kind,
                 OnBuyAction = UnlockSlot,

@@ -13,7 +13,7 @@ public class NotEnoughGemsContent : PopupContent
 
     public void OpenWatchTower()
     {
-        Game.UI.GetTab<Watchtower_NavigatorTab>(WindowId.Watchtower, 1).Open(BelneVo.Flibustiers.Common.Api.ELocationType.Invader);
+        Game.UI.GetTab<Watchtower_NavigatorTab>(WindowId.Watchtower, 1).Open(ELocationType.Invader);
     }
 
     public void OpenVipTasks()

@@ -30,7 +30,7 @@ public class PersonalReportTroopItem : APropertyBindableBehaviour
     [Bindable(ReturnType = typeof(CombatUnitTier))]
     public Enum UnitTier { get { return _tier; } }
 
-    public void Init(CombatUnitType unitType, ulong survive, ulong loss, bool showTotal)
+    public void Init(CombatUnitType unitType, ulong survive, ulong loss, bool showTotal = true)
     {
         // With totals hidden and no loss, the unit stays unknown: default sprite, unknown name and
         // unknown tier.

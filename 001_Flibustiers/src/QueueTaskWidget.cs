@@ -226,13 +226,13 @@ public class QueueTaskWidget: APropertyBindableBehaviour
                 {
                     CityCellId cellId = State.City.GetCellId(emptyCells.First());
 
-                    PlaceComponent recomendedPlaceComponent = CityRoot.GetPlaceComponent(cellId.Id);
+                    PlaceComponent recomendedPlaceComponent = Flibustiers.Client.Assets.System.Core.Game.CityRoot.GetPlaceComponent(cellId.Id);
                     bool isFounded = false;
                     foreach (CityCell cell in emptyCells)
                     {
                         cellId = State.City.GetCellId(cell);
 
-                        recomendedPlaceComponent = CityRoot.GetPlaceComponent(cellId.Id);
+                        recomendedPlaceComponent = Flibustiers.Client.Assets.System.Core.Game.CityRoot.GetPlaceComponent(cellId.Id);
 
                         isFounded = recomendedPlaceComponent.ExactBuilding == BuildingType.Invalid ||
                                     RequirementsManager.ValidateBuildingRequirements(recomendedPlaceComponent.ExactBuilding, 1, TimeSource.Now).AreRequirementsSatisfied;
@@ -242,7 +242,7 @@ public class QueueTaskWidget: APropertyBindableBehaviour
 
                     if (isFounded)
                     {
-                        CityRoot.SetLastPlaceInfo(recomendedPlaceComponent.PlaceID, recomendedPlaceComponent.transform.position);
+                        Flibustiers.Client.Assets.System.Core.Game.CityRoot.SetLastPlaceInfo(recomendedPlaceComponent.PlaceID, recomendedPlaceComponent.transform.position);
                         UI.GetTab<ConstructionTab>(WindowId.ConstructionWindow).Open(recomendedPlaceComponent);
                         return;
                     }

@@ -78,7 +78,7 @@ public class ResearchTreeCard : APropertyBindableBehaviour, ITutorialValueObject
                 return false;
             }
 
-            var result = Game.RequirementsManager.ValidateResearchRequirement((ResearchId)ResearchDescriptor.ResearchId,
+            var result = Game.RequirementsManager.ValidateResearchRequirement(ResearchDescriptor.ResearchId,
                         _level + 1, Game.TimeSource.Now);
 
             // Highlighted when the next level is fully available, or when only other kinds of
@@ -123,7 +123,7 @@ public class ResearchTreeCard : APropertyBindableBehaviour, ITutorialValueObject
         // checked so it lights up once research prerequisites for unlocking are met.
         if (_inConnection != null && !_inConnection.IsSatisfied)
         {
-            var result = Game.RequirementsManager.ValidateResearchRequirement((ResearchId)ResearchDescriptor.ResearchId, 1,
+            var result = Game.RequirementsManager.ValidateResearchRequirement(ResearchDescriptor.ResearchId, 1,
                         Game.TimeSource.Now);
             var explicitlysatisfied = result.AreRequirementsSatisfied ||
                    !result.FailedRequirements.Any(req => req is ResearchRequirement);

@@ -40,7 +40,7 @@ public class SocialLinkConflictContent : PopupContent
             return;
 
         // The side with more influence is tagged green; on a tie the local save gets green.
-        if (_data.resp.LinkedUser.Influence > Game.State.Inventory.Influence.Count) {
+        if (_data.resp.LinkedUser.Influence > (long)Game.State.Inventory.Influence.Count) {
             _fbData.ColorTag = "green";
             _localData.ColorTag = "red";
         }
@@ -55,7 +55,7 @@ public class SocialLinkConflictContent : PopupContent
             CitadelLevel  = Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.BuildingTypeCitadel),
             DateUserLinked  = _data.resp.MyDateUserLinked,
             DateUserCreated = _data.resp.MyDateUserCreated,
-            Influence     = Game.State.Inventory.Influence.Count,
+            Influence     = (long)Game.State.Inventory.Influence.Count,
             Kingdom       = Game.State.MapManager.Context.CurrentKingdomId,
             UserId        = Game.State.StartUserInfo.UserId
         };

@@ -164,7 +164,7 @@ public class TutorialCityController : MonoBehaviour
         }
     }
 
-    public void ActivatePlaces(List<int> targetPlaces, bool placesIsActive, Action onFinishAction)
+    public void ActivatePlaces(List<int> targetPlaces, bool placesIsActive = false, Action onFinishAction = null)
     {
         // Id 100 expands to every plot found in the city and forces the quick, effect-free
         // activation.
@@ -200,7 +200,7 @@ public class TutorialCityController : MonoBehaviour
         });
     }
 
-    public void SetFocusToBuilding(int place, Action onFinishAction)
+    public void SetFocusToBuilding(int place, Action onFinishAction = null)
     {
         var targetPos = this.GetAveragePlacesPosition(new List<int> {place});
         targetPos = this.GetAdaptedTargetPosition(targetPos);

@@ -8,6 +8,7 @@ using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 
 /// <summary>
 /// Tab showing the player's VIP level, points progress toward the next level, status timer and the

@@ -180,6 +180,14 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        public Component[] GetComponentsInParent(Type type, bool includeInactive = false)
+        {
+            var list = new List<Component>();
+            for (Transform t = _transform; t != null; t = t._parent)
+                list.AddRange(t.gameObject.GetComponents(type));
+            return list.ToArray();
+        }
+
         // ---- messages ----
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }

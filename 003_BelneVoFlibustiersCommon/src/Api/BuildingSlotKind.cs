@@ -8,8 +8,8 @@ namespace BelneVo.Flibustiers.Common.Api
     [ProtoContract]
     public enum BuildingSlotKind
     {
-        InsideCitadel = 0,
-        NoSlotForYou = 1,
+        NoSlotForYou = 0,
+        InsideCitadel = 1,
         OusideCitadel = 2,
     }
 }

@@ -13,7 +13,7 @@ namespace BelneVo.Flibustiers.Common.Api
         AnimalFarm = 2,
         Arsenal = 3,
         Barn = 4,
-        Barrack = 5,
+        Barrack = 6,
         Barracks = 6,
         Brewery = 7,
         BuildingTypeCitadel = 8,

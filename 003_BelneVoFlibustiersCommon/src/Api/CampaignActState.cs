@@ -19,10 +19,10 @@ namespace BelneVo.Flibustiers.Common.Api
         public CampaignItemStatus Status { get; set; }
 
         [ProtoMember(4)]
-        public ulong CurrentPoints { get; set; }
+        public long CurrentPoints { get; set; }
 
         [ProtoMember(5)]
-        public ulong Goal { get; set; }
+        public long Goal { get; set; }
 
         [ProtoMember(6)]
         public List<CampaignQuestState> ActiveQuests { get; set; } = new List<CampaignQuestState>();

@@ -9,5 +9,11 @@ namespace BelneVo.Flibustiers.Common.Api
     public enum CantMigrateReason
     {
         None = 0,
+        NoTeleportCardReason = 1,
+        MarchesPresentReason = 2,
+        RecentlyMovedReason = 3,
+        KingdomFullReason = 4,
+        KingdomTooYoung = 5,
+        InfluenceTooHighReason = 6,
     }
 }

@@ -8,5 +8,6 @@ namespace BelneVo.Flibustiers.Common.Api
         Usd = 0,
         OK = 1,
         MailRuRus = 2,
+        VK = 3,
     }
 }

@@ -21,7 +21,7 @@ namespace BelneVo.Flibustiers.Common.Api
         public ulong TotalPoints { get; set; }
 
         [ProtoMember(5)]
-        public ulong TournamentScore { get; set; }
+        public int TournamentScore { get; set; }
 
         private IExtension __pbn__extensionData;
 

@@ -1,6 +1,7 @@
 /*
  * A member's clan-wars points per category and in total.
  */
+using System.Collections.Generic;
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api
@@ -12,7 +13,7 @@ namespace BelneVo.Flibustiers.Common.Api
         public UserId UserId { get; set; }
 
         [ProtoMember(2)]
-        public CvCPointsList Points { get; set; }
+        public List<CvCPointsEntry> Points { get; set; } = new List<CvCPointsEntry>();
 
         [ProtoMember(3)]
         public long TotalSum { get; set; }

@@ -237,6 +237,14 @@ namespace BelneVo.Flibustiers.Common.Api
             return new ItemId(CroppedId + "_" + (int)rarity);
         }
 
+        /// <summary>
+        /// The same item in its plain rarity form, without any further suffix.
+        /// </summary>
+        public ItemId GetWithRarity()
+        {
+            return GetWithRarity(Rarity);
+        }
+
         public ItemId GetWithNumber(ulong number)
         {
             return new ItemId(CroppedId + "_" + number);

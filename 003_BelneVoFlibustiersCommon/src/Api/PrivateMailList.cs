@@ -28,7 +28,7 @@ namespace BelneVo.Flibustiers.Common.Api
         public UserAvatarInfo UserAvatarInfo { get; set; }
 
         [ProtoMember(7)]
-        public SocialId SocialId { get; set; }
+        public string SocialId { get; set; }
 
         private IExtension __pbn__extensionData;
 

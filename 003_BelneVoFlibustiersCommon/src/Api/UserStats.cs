@@ -12,7 +12,7 @@ namespace BelneVo.Flibustiers.Common.Api
         public UserInfoCropped UserInfo { get; set; }
 
         [ProtoMember(2, IsRequired = true)]
-        public int HeroLevel { get; set; }
+        public uint HeroLevel { get; set; }
 
         [ProtoMember(3, IsRequired = true)]
         public ulong SecondsOnline { get; set; }

@@ -351,9 +351,13 @@ namespace Flibustiers.Client.System.Scripts
             return Load("language", language);
         }
 
-        public static AsyncSprite LoadLanguageSprite(LanguageKind language)
+        /// <summary>
+        /// The flag as a plain sprite, for a dropdown option; null while it is not loaded.
+        /// </summary>
+        public static Sprite LoadLanguageSprite(LanguageKind language)
         {
-            return Load("language", language, "flag");
+            var flag = Load("language", language, "flag");
+            return flag == null ? null : flag.Sprite;
         }
 
         public static string GetRoundIconName(LanguageKind language)

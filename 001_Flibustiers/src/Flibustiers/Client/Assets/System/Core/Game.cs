@@ -116,6 +116,7 @@ namespace Flibustiers.Client.Assets.System.Core {
         public static UserInfoCropped StartUserInfo => _state.StartUserInfo;
         public static EventsCalendarManager EventsCalendarManager => _state.EventsCalendarManager;
         public static ClientClanWarsManager ClanWarsManager => _state.ClanWarsManager;
+        public static ClientBoostsBag BoostsBag => _state.BoostsBag;
 
         public static GameDataStorage Data {
             get {

@@ -120,6 +120,23 @@ namespace Flibustiers.Client.System.Core.Extensions
         }
 
         /// <summary>
+        /// The act's button does what the button of its first active quest with an action does; null when
+        /// none of them has one.
+        /// </summary>
+        public static global::System.Action InternalAction(this CampaignActState @this)
+        {
+            foreach (var quest in @this.ActiveQuests)
+            {
+                var action = quest.InternalAction();
+                if (action != null)
+                {
+                    return action;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
         /// A step needs an action only when InternalAction returns one and its kind is in one of
         /// the lists below. Kinds missing from both lists return false.
         /// </summary>

@@ -7,6 +7,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 	using I2.Loc;
 	using UnityEngine;
 	using UnityEngine.UI;
+	using static global::Flibustiers.Client.Assets.System.Core.Game;
 
 	/// <summary>
 	/// Popup for editing one alliance member's rank and roles. It keeps its own copies of the rank

@@ -91,7 +91,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {
             // The card raises the claim through State.Quests and never destroys its own
             // GameObject; removing it is left to whatever handles OnClaimQuest.
-            State.Quests.ClaimQuest(QuestDescriptor.Id);
+            Flibustiers.Client.Assets.System.Core.Game.State.Quests.ClaimQuest(QuestDescriptor.Id);
             DestroySelf();
         }
         
@@ -102,7 +102,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             if(this == null)
                 return;
 
-            State.Quests.OnClaimQuest();
+            Flibustiers.Client.Assets.System.Core.Game.State.Quests.OnClaimQuest();
         }
         
         public void Init(QuestDescriptor quest, QuestsTab parent, bool showDetail = false)

@@ -116,7 +116,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             // Detail view opens only when a report is set.
             if (_report != null)
             {
-                Game.UI.GetTab<PersonalReportInfoTab>(WindowId.PersonalReportInfo).Open(_report);
+                Game.UI.GetTab<Tabs.PersonalReportInfoTab>(WindowId.PersonalReportInfo).Open(_report);
                 base.OpenDetailInfo();
             }
         }

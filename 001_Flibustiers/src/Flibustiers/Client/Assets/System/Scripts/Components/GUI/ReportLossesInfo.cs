@@ -167,9 +167,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
       obj
         .GetComponent<LossTroopItem>()
         .Initialize(
-          delta: delta,
-          survivedTroopCount: survivedTroop == null || IsHiddenCount ? (ulong?)null : survivedTroop.Amount,
-          isMyLoss: Game.State.IsPlayer(_report.GetUserId(IsInitiator)));
+          loss: delta,
+          survived: survivedTroop == null || IsHiddenCount ? (ulong?)null : survivedTroop.Amount,
+          isPlayerTroop: Game.State.IsPlayer(_report.GetUserId(IsInitiator)));
     }
   }
 }

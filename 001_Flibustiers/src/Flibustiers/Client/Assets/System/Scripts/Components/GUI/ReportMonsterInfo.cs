@@ -128,7 +128,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     {
       // The monster may have been killed or replaced since the report was made, so the popup opens
       // only if the cell still holds a monster of the same kind and level.
-      if (response == null || response.ObjectType != (int)MapCellContentId.Monster ||
+      if (response == null || response.ObjectType != (int)KingdomCellObjectType.Monster ||
           response.MonsterKindId != _monsterReport.MonsterKindId || response.ObjectLevel != _monsterReport.MonsterLevel)
       {
         Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data { Content = ScriptLocalization.invader_was_killed });

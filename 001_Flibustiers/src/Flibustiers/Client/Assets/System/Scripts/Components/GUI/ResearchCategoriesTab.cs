@@ -25,7 +25,7 @@ public class ResearchCategoriesTab : AnItemsTab
     {
         // Every research change rebuilds all category items, so counts and timers never go stale
         // while the tab is open.
-        State.ResearchLab.ListenResearchesChange(Lifetime,
+        Flibustiers.Client.Assets.System.Core.Game.State.ResearchLab.ListenResearchesChange(Lifetime,
             item => FillCategoriesItems());
         FillCategoriesItems();
     }
@@ -77,7 +77,7 @@ public class ResearchCategoriesTab : AnItemsTab
     /// Greys out and disables every category button except the one for the given group; returns
     /// that button's transform, or null when no item matches or the argument is null.
     /// </summary>
-    public Transform InitResearchVisualGroupForTutorial(ResearchVisualGroup? categorie)
+    public Transform InitResearchVisualGroupForTutorial(ResearchVisualGroup? categorie = null)
     {
         Transform rtPlatform = null;
      

@@ -52,7 +52,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
             // Only called from Init; later research changes reach this item through the tab
             // rebuilding it.
-            OnResearchChanged(State.ResearchLab.ActiveResearches);
+            OnResearchChanged(Flibustiers.Client.Assets.System.Core.Game.State.ResearchLab.ActiveResearches);
             
             InitTotalProgress();
               
@@ -141,7 +141,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                         // only correct because Sum enumerates the sequence exactly once.
                         if (r.VisualGroup == _researchGroup)
                         {
-                            var researchInfo = State.ResearchLab.GetResearch(r.ResearchId);
+                            var researchInfo = Flibustiers.Client.Assets.System.Core.Game.State.ResearchLab.GetResearch(r.ResearchId);
                             if (researchInfo != null) completed += researchInfo.Research.Level;
                             return true;
                         }

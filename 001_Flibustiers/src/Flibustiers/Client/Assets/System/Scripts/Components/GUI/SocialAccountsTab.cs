@@ -88,7 +88,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             {
                 Name = Game.State.StartUserInfo.UserName,
                 CitadelLevel = Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Seat),
-                Influence = Game.State.Inventory.Influence.Count,
+                Influence = (long)Game.State.Inventory.Influence.Count,
                 Kingdom = Game.State.MapManager.Context.CurrentKingdomId,
                 UserId = Game.State.StartUserInfo.UserId
             };

@@ -156,7 +156,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             }
         }
 
-        public void ShowRequirements(ValidationResult result, int level)
+        public void ShowRequirements(ValidationResult result, int level = 0)
         {
             _level = level;
             _validationResult = result;            

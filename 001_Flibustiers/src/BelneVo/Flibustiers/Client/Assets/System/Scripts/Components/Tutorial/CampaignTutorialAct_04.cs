@@ -286,7 +286,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         {
             // Analytics is sent before base.Finish so it is reported while the step is still
             // active.
-            Game.TutorialManager.SendAnalitics(CampaignTutorial.TrainingProcess);
+            Game.TutorialManager.SendAnalitics(4);
             base.Finish();
         }
 

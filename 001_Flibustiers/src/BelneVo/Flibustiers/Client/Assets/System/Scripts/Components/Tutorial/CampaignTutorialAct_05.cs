@@ -188,7 +188,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         
         public override void Finish()
         {
-            Game.TutorialManager.SendAnalitics(CampaignTutorial.ScientificCenter);
+            Game.TutorialManager.SendAnalitics(5);
             base.Finish();
         }
     }

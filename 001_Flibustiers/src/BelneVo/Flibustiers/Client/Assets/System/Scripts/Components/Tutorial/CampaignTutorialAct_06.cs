@@ -183,7 +183,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         
         public override void Finish()
         {
-            Game.TutorialManager.SendAnalitics(CampaignTutorial.HarvToTech);
+            Game.TutorialManager.SendAnalitics(6);
             base.Finish();
         }
     }

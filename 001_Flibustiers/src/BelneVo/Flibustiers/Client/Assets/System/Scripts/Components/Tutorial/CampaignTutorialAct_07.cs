@@ -245,7 +245,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
         public override void Finish()
         {
-            Game.TutorialManager.SendAnalitics(CampaignTutorial.FirstArmy);
+            Game.TutorialManager.SendAnalitics(7);
             base.Finish();
         }
     }

@@ -42,7 +42,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             
             if (kind == UIActionKind.TabOpened)
             {
-                if (obj is GUI.Tabs.CampaignActTab)
+                if (obj is GUI::Tabs.CampaignActTab)
                 {
                     if(!IsComplete)
                     {

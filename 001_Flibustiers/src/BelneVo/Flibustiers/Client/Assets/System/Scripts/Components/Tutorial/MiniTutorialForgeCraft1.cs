@@ -253,7 +253,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 {
                     // Switching away from the weapons filter hides the target item, so the lesson
                     // stops.
-                    if (equipmentKind != (int)EquipmentKindCropped.Weapons)
+                    if (equipmentKind != (int)EquipmentKind.Weapon)
                     {
                         // stop tutorial
                         Finish();

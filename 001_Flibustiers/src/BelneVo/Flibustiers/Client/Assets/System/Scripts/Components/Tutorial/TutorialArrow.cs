@@ -107,7 +107,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
       this._target = null;
     }
 
-    public void Show(Transform target, Transform targetContainer, ArrowDirection arrowDirection, bool autorotate = false)
+    public void Show(Transform target, Transform targetContainer = null, ArrowDirection arrowDirection = ArrowDirection.ToDown, bool autorotate = false)
     {
       // A null target is treated as a request to hide rather than an error.
       if (target == null)

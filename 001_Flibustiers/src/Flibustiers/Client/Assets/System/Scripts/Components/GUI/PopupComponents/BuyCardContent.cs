@@ -28,7 +28,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
 
         private void InitCard()
         {
-            InventoryItem cardItem = State.Inventory.GetEx(this._data.itemKind.ToString());
+            InventoryItem cardItem = Flibustiers.Client.Assets.System.Core.Game.State.Inventory.GetEx(this._data.itemKind.ToString());
 
             // Cleanup
             foreach (Transform transform in _itemContainer.transform)

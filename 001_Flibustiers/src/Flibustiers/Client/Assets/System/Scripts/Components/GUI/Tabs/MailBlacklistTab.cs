@@ -24,7 +24,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         private void FillBannedUsers()
         {
-            var bannedUsers = State.MailContactsManager.BannedUsers;
+            var bannedUsers = Flibustiers.Client.Assets.System.Core.Game.State.MailContactsManager.BannedUsers;
             IsBlacklistEmpty = !bannedUsers.Any();
             RefillItems(ItemPrefab, bannedUsers, (widget, user) =>
             {
@@ -79,7 +79,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         public void UnbanUser()
         {
             // The row is removed only after the server confirms the unban.
-            State.MailContactsManager.UnbanUser(_userInfo.UserId).Then(res =>
+            Flibustiers.Client.Assets.System.Core.Game.State.MailContactsManager.UnbanUser(_userInfo.UserId).Then(res =>
             {
                 if (res.Result)
                     _onItemRemove(this);

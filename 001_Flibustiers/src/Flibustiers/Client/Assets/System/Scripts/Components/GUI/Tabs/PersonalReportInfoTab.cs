@@ -823,7 +823,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             else
             {
                 var lootInfoPrefab = _heroInfoShort.InstantiatePrefab(panel.Container);
-                lootInfoPrefab.Init(info1.HeroInfo, info1.HeroExperienceBefore, info1.GainedHeroExperience, Vector2.left);
+                lootInfoPrefab.Init(info1.HeroInfo, info1.HeroExperienceBefore, (long)info1.GainedHeroExperience, Vector2.left);
             }
             
             if (info2 == null || info2.HeroInfo == null)
@@ -833,7 +833,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             else
             {
                 var lootInfoPrefab = _heroInfoShort.InstantiatePrefab(panel.Container);
-                lootInfoPrefab.Init(info2.HeroInfo, info2.HeroExperienceBefore, info2.GainedHeroExperience, Vector2.right);
+                lootInfoPrefab.Init(info2.HeroInfo, info2.HeroExperienceBefore, (long)info2.GainedHeroExperience, Vector2.right);
             }
         }
         

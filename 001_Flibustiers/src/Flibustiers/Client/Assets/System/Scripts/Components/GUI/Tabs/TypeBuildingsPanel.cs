@@ -1,6 +1,7 @@
 using BelneVo.Flibustiers.Common.Api;
 using System.Collections.Generic;
 using Binding;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using UnityEngine;

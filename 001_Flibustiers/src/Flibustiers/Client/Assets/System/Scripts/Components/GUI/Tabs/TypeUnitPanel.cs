@@ -2,6 +2,7 @@ using BelneVo.Flibustiers.Common.Api;
 using System.Collections.Generic;
 using System.Linq;
 using Binding;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using UnityEngine;

@@ -1,4 +1,5 @@
 using Binding;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core;
 using UnityEngine;
 

@@ -1,5 +1,6 @@
 using BelneVo.Flibustiers.Common.Api;
 using Binding;
+using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.System.Core;
 using Flibustiers.Client.System.Core.Extensions;
 using UnityEngine;

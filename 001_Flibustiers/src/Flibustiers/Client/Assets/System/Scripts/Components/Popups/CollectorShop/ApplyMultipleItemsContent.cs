@@ -309,7 +309,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorSh
         /// strictly below the expected points; with thresholds 0, 100 and 500 for levels 1 to 3,
         /// 300 points give level 2.
         /// </summary>
-        private int ExpectedVipLevel => Game.Data.GetVipDescriptors().OrderByDescending(d => d.Level)
+        private int ExpectedVipLevel => (int)Game.Data.GetVipDescriptors().OrderByDescending(d => d.Level)
                                                                      .First(d => ExpectedVipPoints > d.Points)
                                                                      .Level;
 

@@ -101,7 +101,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
     {
       Game.State.ModerationManager.BanUser(_message.UserId, _selectedHours);
       // Closes every popup, including the chat actions popup that opened this one.
-      Game.UI.Popups.CloseAll((UIController) this);
+      Game.UI.Popups.CloseAll(this);
     }
   }
 }

@@ -45,7 +45,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
     {
       Game.State.ModerationManager.BlameMessageForModerator(this._message, Game.State.ChatManager.ActiveChatKind, this._comment);
       // Closes all popups, including the chat actions popup beneath this one.
-      Game.UI.Manager.CloseAllPopups((UIController) this);
+      Game.UI.Manager.CloseAllPopups(this);
     }
   }
 }

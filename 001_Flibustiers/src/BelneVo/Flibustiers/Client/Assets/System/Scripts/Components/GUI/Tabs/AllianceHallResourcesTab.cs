@@ -15,6 +15,7 @@ using BelneVo.Shared;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Void = BelneVo.Flibustiers.Common.Api.Void;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {
