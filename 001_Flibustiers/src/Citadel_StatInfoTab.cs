@@ -524,7 +524,7 @@ public class Citadel_StatInfoTab : AnItemsTab {
         foreach(AllianceHallEssentialInfo allianceHall in Game.State.AllianceHallManager.AllianceHalls) {
             // Only halls ruled by the player's own alliance and in the Rulling state contribute.
             if(allianceHall.RullingAlliance == null || !Game.State.AlliancesManager.IsMyAlliance(allianceHall.RullingAlliance)) continue;
-            if(allianceHall.AllianceHallKindState != AllianceHallKindState.Rulling) continue;
+            if(allianceHall.AllianceHallKindState != (int)AllianceHallState.Rulling) continue;
 
             AddCategory(allianceHall.Info.GetNameKey());
 

@@ -375,11 +375,19 @@ public class GenericItemWidget : Binding.APropertyBindableBehaviour, IPointerCli
     /// Reuse path for pooled cards: the count, apply state, click handler and apply callbacks from
     /// the previous item are reset, and buy is shown only if the item is sold in the shop.
     /// </summary>
-    public void Init(InventoryItem inventoryItem, bool isNegative = false, bool isItemApplyable = false)
+    public void Init(InventoryItem inventoryItem, bool isNegative = false, bool isItemApplyable = false, bool? showCount = null, bool? showName = null)
     {
         try
         {
             Init(new ItemId(inventoryItem.Itemid), isNegative, false);
+            if (showCount.HasValue)
+            {
+                SetCountVisible(showCount.Value);
+            }
+            if (showName.HasValue)
+            {
+                IsNamePreviewOpened = showName.Value;
+            }
 
             _count = inventoryItem.Count;
             _haveCount = _count.ToCommaString();

@@ -26,6 +26,11 @@ namespace Binding {
             get { return _path; }
         }
 
+        /// <summary>The object whose bindable members this binder reads and writes.</summary>
+        protected APropertyBindableBehaviour Target {
+            get { return _source; }
+        }
+
         protected abstract void Bind(bool init);
 
         public void Rebind() {

@@ -14,5 +14,6 @@ namespace BelneVo.Flibustiers.Common.Api
         Harbour = 3,
         On = 4,
         ShieldsUp = 5,
+        Rulling = 6,
     }
 }

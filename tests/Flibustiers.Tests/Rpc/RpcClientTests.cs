@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Linq;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
+using Flibustiers.Client.System.Scripts.RPC;
 using UnityEngine;
 using UnityTools.Threading;
 using Xunit;
@@ -12,19 +13,14 @@ namespace Flibustiers.Tests
 {
     /// <summary>
     /// The client's RpcClient2 over a real loopback connection to the game-server stand-in, with
-    /// the Unity dispatcher running its queue each frame. RpcClient2 needs Game, which is not in
-    /// the build until the start chain is, so it is found by name and these tests are skipped
-    /// while it is missing.
+    /// the Unity dispatcher running its queue each frame.
     /// </summary>
     [Collection("Engine")]
     public class RpcClientTests : IDisposable
     {
-        public static readonly Type RpcClient2Type =
-            typeof(ActionServiceClient).Assembly.GetType("Flibustiers.Client.System.Scripts.RPC.RpcClient2");
-
         private readonly GameServer.Server _server;
         private readonly LifetimeDefinition _lifetime;
-        private readonly ActionServiceClient _rpc;
+        private readonly RpcClient2 _rpc;
 
         public RpcClientTests()
         {
@@ -33,11 +29,8 @@ namespace Flibustiers.Tests
             _server = new GameServer.Server { Log = _ => { } };
             _server.Start(0);
             _lifetime = Lifetimes.Define(EternalLifetime.Instance, "RpcClientTests");
-            if (RpcClient2Type != null)
-            {
-                _rpc = (ActionServiceClient)Activator.CreateInstance(RpcClient2Type, _lifetime.Lifetime, UnityDispatcher.Instance);
-                RpcClient2Type.GetMethod("Connect").Invoke(_rpc, new object[] { _lifetime.Lifetime, GameServer.Server.Host + ":" + _server.Port });
-            }
+            _rpc = new RpcClient2(_lifetime.Lifetime, UnityDispatcher.Instance);
+            _rpc.Connect(_lifetime.Lifetime, GameServer.Server.Host + ":" + _server.Port);
         }
 
         public void Dispose()
@@ -47,7 +40,7 @@ namespace Flibustiers.Tests
             StandIn.Reset();
         }
 
-        [RpcClient2Fact]
+        [Fact]
         public void RegisterThenLogin()
         {
             var registration = Await(_rpc.Register(new RegistrationRequest
@@ -67,7 +60,7 @@ namespace Flibustiers.Tests
             Assert.Equal("new-player", ((RegistrationRequest)calls[0].Request).UserName);
         }
 
-        [RpcClient2Fact]
+        [Fact]
         public void LoginWithAnUnknownTokenAnswersAnError()
         {
             var login = Await(_rpc.Login(new LoginRequest { Token = "not-a-token", ClientVersion = new ClientVersionRequest() }));
@@ -76,10 +69,10 @@ namespace Flibustiers.Tests
             Assert.Equal(ErrorMessageId.InvalidLoginToken, login.LoginResult.ErrorMessageId);
         }
 
-        [RpcClient2Fact]
+        [Fact]
         public void NotificationReachesItsSubscriber()
         {
-            var notifications = (INotifyServiceListener)RpcClient2Type.GetProperty("Notifications").GetValue(_rpc);
+            var notifications = _rpc.Notifications;
             UserNameChangedNotification received = null;
             notifications.SubscribeUserNameChanged(_lifetime.Lifetime, notification => received = notification);
             // A first call makes sure the connection is up before the server pushes.
@@ -110,18 +103,6 @@ namespace Flibustiers.Tests
                 System.Threading.Thread.Sleep(1);
             }
             return true;
-        }
-    }
-
-    /// <summary>A test that is skipped while RpcClient2 is out of the build.</summary>
-    public sealed class RpcClient2FactAttribute : FactAttribute
-    {
-        public RpcClient2FactAttribute()
-        {
-            if (RpcClientTests.RpcClient2Type == null)
-            {
-                Skip = "RpcClient2 is not in the build yet (it needs Game)";
-            }
         }
     }
 }

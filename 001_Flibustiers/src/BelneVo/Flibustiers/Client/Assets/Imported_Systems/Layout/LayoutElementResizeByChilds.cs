@@ -74,7 +74,7 @@ namespace BelneVo.Flibustiers.Client.Assets.Imported_Systems.Layout
       if (setHeight)
       {
         // Width is never capped.
-        _layout.preferredHeight = _useMaxHeight ? System.Math.Min(bounds.size.y, _maxHeight) : bounds.size.y;
+        _layout.preferredHeight = _useMaxHeight ? global::System.Math.Min(bounds.size.y, _maxHeight) : bounds.size.y;
       }
     }
   }
