@@ -1,7 +1,7 @@
 // Stand-in for the game server. It answers each call by its name in IActionService: the start-path
-// calls from the two data files, purchase validation always unpaid, every other call with an empty
-// response of its type. It logs every call with its request's fields and can push notifications
-// by the names INotifyServiceListener knows.
+// calls and the suggested quests from the two data files, purchase validation always unpaid, every
+// other call with an empty response of its type. It logs every call with its request's fields and
+// can push notifications by the names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,6 +50,7 @@ namespace GameServer
                 { "ApproveLicenseAgreement", request => ApproveLicenseAgreement((ApproveLicenseAgreementRequest)request) },
                 { "GetCurrentGD", request => new GDBytes { Bytes = _gdBytes } },
                 { "GetFullState", request => GetFullState() },
+                { "GetAllSuggestedQuests", request => GetAllSuggestedQuests() },
                 { "ValidateCapturedProduct", request => new BoolAck(false) },
             };
         }
@@ -228,6 +229,21 @@ namespace GameServer
         {
             _user.State.ServerTime = DateTime.UtcNow.Ticks;
             return _user.State;
+        }
+
+        /// <summary>
+        /// Every quest of the game data is suggested and none completed; the user's current quest
+        /// is the recommended one (a field the message requires).
+        /// </summary>
+        private AllSuggestedQuests GetAllSuggestedQuests()
+        {
+            var quests = new AllSuggestedQuests
+            {
+                Recommended = SuggestedQuestId.GenerateId(_user.State.CurrentSuggestedQuest.Id),
+            };
+            foreach (var quest in _gameData.Bundle.QuestsDescriptors)
+                quests.SuggestedQuestIds.Add(SuggestedQuestId.GenerateId(quest.Id));
+            return quests;
         }
 
         /// <summary>

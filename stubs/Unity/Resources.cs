@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: Resources. Text assets come from the project's Resources folder, prefabs from the
-// view table prefabs.txt (blank objects holding the named components), art is a blank placeholder.
+// view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned), art is a
+// blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -153,7 +154,7 @@ namespace UnityEngine
             string[] classes;
             if (Table.TryGetValue(path, out classes) || TryPrefix(path, out classes))
             {
-                foreach (string cls in classes)
+                foreach (string cls in classes.Where(c => !c.StartsWith("-")))
                 {
                     Type t = StandIn.FindType(cls);
                     if (t == null || !typeof(Component).IsAssignableFrom(t))
@@ -164,11 +165,28 @@ namespace UnityEngine
                     if (go.GetComponents(t).Length == 0)
                         Runtime.AddComponent(go, t, 0, true);
                 }
+                foreach (string cls in classes.Where(c => c.StartsWith("-")))
+                    LeaveEmpty(go, cls.Substring(1));
             }
             else
                 go._autoAdd = true;
             Loaded[key] = go;
             return go;
+        }
+
+        // A "-field" entry: that serialized field of the prefab's components stays unassigned, as on the real prefab,
+        // instead of holding the blank child the stand-in fills it with.
+        static void LeaveEmpty(GameObject go, string field)
+        {
+            foreach (Component c in go.GetComponents<Component>())
+                foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field))
+                {
+                    Object value = f.GetValue(c) as Object;
+                    GameObject child = value as GameObject ?? (value as Component)?.gameObject;
+                    if (child != null && child != go)
+                        Object.DestroyImmediate(child);
+                    f.SetValue(c, null);
+                }
         }
 
         // A table line "Some/Folder/* = ..." covers every path under that folder (the longest such prefix wins).
