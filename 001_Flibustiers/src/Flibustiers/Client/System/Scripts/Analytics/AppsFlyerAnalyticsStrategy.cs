@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BelneVo.Flibustiers.Common.Api;
-using UnityEngine.Purchasing;
 using Flibustiers.Client.Assets.Scripts.Services.Analytics;
 
 namespace Flibustiers.Client.System.Scripts.Analytics
@@ -8,7 +7,7 @@ namespace Flibustiers.Client.System.Scripts.Analytics
     /// <summary>
     /// Sends the events to AppsFlyer. The vendor's SDK is not part of this build, so the events end here.
     /// </summary>
-    public class AppsFlyerAnalyticsStrategy : IAnalytics
+    public class AppsFlyerAnalyticsStrategy : NoSdkAnalyticsStrategy
     {
         private readonly HashSet<DorberoEventKind> _sent = new HashSet<DorberoEventKind>();
 
@@ -20,22 +19,5 @@ namespace Flibustiers.Client.System.Scripts.Analytics
                 LogEvent(eventKind.ToString(), null);
             }
         }
-
-        public bool IsDebug => false;
-
-        public void Init()
-        { }
-
-        public void SetUserId(string id)
-        { }
-
-        public void LogEvent(string eventName, Dictionary<string, object> data)
-        { }
-
-        public void LogPayment(PurchaseEventArgs eventArgs, BankOffer bankOffer, double priceInUSD, string analyticsPackName)
-        { }
-
-        public void OnApplicationQuit()
-        { }
     }
 }

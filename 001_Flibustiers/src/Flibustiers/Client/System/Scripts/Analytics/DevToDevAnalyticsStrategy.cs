@@ -1,35 +1,16 @@
 using System.Collections.Generic;
-using BelneVo.Flibustiers.Common.Api;
-using UnityEngine.Purchasing;
 
 namespace Flibustiers.Client.System.Scripts.Analytics
 {
     /// <summary>
     /// Sends the events to DevToDev. The vendor's SDK is not part of this build, so the events end here.
     /// </summary>
-    public class DevToDevAnalyticsStrategy : IAnalytics
+    public class DevToDevAnalyticsStrategy : NoSdkAnalyticsStrategy
     {
         /// <summary>Reports the tutorial step the player reached.</summary>
         public void Tutorial(int tutorialStepId)
         {
             LogEvent("Tutorial", new Dictionary<string, object> { { "stepId", tutorialStepId } });
         }
-
-        public bool IsDebug => false;
-
-        public void Init()
-        { }
-
-        public void SetUserId(string id)
-        { }
-
-        public void LogEvent(string eventName, Dictionary<string, object> data)
-        { }
-
-        public void LogPayment(PurchaseEventArgs eventArgs, BankOffer bankOffer, double priceInUSD, string analyticsPackName)
-        { }
-
-        public void OnApplicationQuit()
-        { }
     }
 }
