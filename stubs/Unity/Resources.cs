@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: Resources. Text assets come from the project's Resources folder, prefabs from the
-// view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned), art is a
-// blank placeholder.
+// view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
+// sets a plain one), art is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -154,7 +154,7 @@ namespace UnityEngine
             string[] classes;
             if (Table.TryGetValue(path, out classes) || TryPrefix(path, out classes))
             {
-                foreach (string cls in classes.Where(c => !c.StartsWith("-")))
+                foreach (string cls in classes.Where(c => !c.StartsWith("-") && !c.Contains(":")))
                 {
                     Type t = StandIn.FindType(cls);
                     if (t == null || !typeof(Component).IsAssignableFrom(t))
@@ -167,6 +167,8 @@ namespace UnityEngine
                 }
                 foreach (string cls in classes.Where(c => c.StartsWith("-")))
                     LeaveEmpty(go, cls.Substring(1));
+                foreach (string cls in classes.Where(c => c.Contains(":")))
+                    SetValue(go, cls.Substring(0, cls.IndexOf(':')), cls.Substring(cls.IndexOf(':') + 1));
             }
             else
                 go._autoAdd = true;
@@ -187,6 +189,14 @@ namespace UnityEngine
                         Object.DestroyImmediate(child);
                     f.SetValue(c, null);
                 }
+        }
+
+        // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field.
+        static void SetValue(GameObject go, string field, string value)
+        {
+            foreach (Component c in go.GetComponents<Component>())
+                foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field))
+                    f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         // A table line "Some/Folder/* = ..." covers every path under that folder (the longest such prefix wins).

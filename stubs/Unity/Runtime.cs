@@ -198,7 +198,7 @@ namespace UnityEngine
         }
 
         // ---- views: serialized Component/GameObject fields left empty get a blank child carrying that component ----
-        const int FillDepth = 3;
+        const int FillDepth = 6;
 
         internal static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
@@ -260,6 +260,8 @@ namespace UnityEngine
             { typeof(Renderer), typeof(MeshRenderer) }
         };
 
+        static readonly Dictionary<Type, ScriptableObject> Assets = new Dictionary<Type, ScriptableObject>();
+
         internal static void FillFields(Component c, int depth)
         {
             if (depth >= FillDepth)
@@ -271,9 +273,18 @@ namespace UnityEngine
                 if (ConcreteFor.TryGetValue(ft, out concrete))
                     ft = concrete;
                 bool isGo = ft == typeof(GameObject);
-                if (!isGo && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract))
-                    continue;
                 if (!ReferenceEquals(f.GetValue(c), null))
+                    continue;
+                if (typeof(ScriptableObject).IsAssignableFrom(ft) && !ft.IsAbstract)
+                {
+                    // The asset the prefab referenced: one blank instance of its type, shared as the asset was.
+                    ScriptableObject asset;
+                    if (!Assets.TryGetValue(ft, out asset))
+                        Assets[ft] = asset = ScriptableObject.CreateInstance(ft);
+                    f.SetValue(c, asset);
+                    continue;
+                }
+                if (!isGo && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract))
                     continue;
                 var child = new GameObject(f.Name.TrimStart('_'));
                 child.transform.SetParent(c.transform, false);
@@ -571,6 +582,7 @@ namespace UnityEngine
                 if (c is Transform || c._destroyed)
                     continue;
                 Component copy = CreateComponent(c.GetType(), go);
+                InitSerializable(copy, 0);
                 var b = c as Behaviour;
                 if (b != null)
                     ((Behaviour)copy)._enabled = b._enabled;
