@@ -20,6 +20,11 @@ namespace GameServer
             return JsonSerializer.Deserialize<T>(File.ReadAllText(path), Options);
         }
 
+        public static object Load(string path, System.Type type)
+        {
+            return JsonSerializer.Deserialize(File.ReadAllText(path), type, Options);
+        }
+
         /// <summary>For the log: the message's fields as JSON, or its ToString when that fails.</summary>
         public static string Describe(object message)
         {

@@ -1,6 +1,6 @@
 // Stand-in for the game server. It answers each call by its name in IActionService: the start-path
 // calls and the suggested quests from the two data files, purchase validation always unpaid, every
-// other call with an empty response of its type. It logs every call with its request's fields and
+// other call from data/calls/NAME.json when that file exists, else with an empty response of its type. It logs every call with its request's fields and
 // can push notifications by the names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
@@ -26,6 +26,7 @@ namespace GameServer
         private readonly GameDataFile _gameData;
         private readonly UserFile _user;
         private readonly byte[] _gdBytes;
+        private readonly string _callsFolder;
         private TcpListener _listener;
 
         /// <summary>
@@ -41,6 +42,7 @@ namespace GameServer
             _gameData.ServerVersion.GDVersion = _gameData.Header.GDVersion;
             _gameData.ServerVersion.ApiVersion = _gameData.Header.ApiVersion;
             _gdBytes = PackGameData(_gameData.Header, _gameData.Bundle);
+            _callsFolder = Path.Combine(dataFolder, "calls");
             Log = Console.WriteLine;
 
             _handlers = new Dictionary<string, Func<object, object>>
@@ -193,9 +195,19 @@ namespace GameServer
             {
                 response = _handlers.TryGetValue(frame.MethodName, out handler)
                     ? handler(request)
-                    : Activator.CreateInstance(method.ReturnType);
+                    : CallAnswer(frame.MethodName, method.ReturnType);
             }
             connection.Send(RpcMessageType.Response, frame.MethodName, frame.CallId, response);
+        }
+
+        /// <summary>
+        /// A screen's call: its response from calls/NAME.json in the data folder when that file
+        /// exists, else an empty response of its type.
+        /// </summary>
+        private object CallAnswer(string name, Type responseType)
+        {
+            var file = Path.Combine(_callsFolder, name + ".json");
+            return File.Exists(file) ? DataFiles.Load(file, responseType) : Activator.CreateInstance(responseType);
         }
 
         private RegistrationResponse Register()
