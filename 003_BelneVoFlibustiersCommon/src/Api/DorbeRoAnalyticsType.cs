@@ -14,10 +14,10 @@ namespace BelneVo.Flibustiers.Common.Api
         ReachedLevelNumber,
         RetentionDayNumber,
         GhostPier,
-        Deposite = 5,
-        Pier = 6,
-        Popups = 7,
-        Retention = 8,
-        Level = 9,
+        Deposite = DepositNumber,
+        Pier = GhostPier,
+        Popups = CompleteTutorial,
+        Retention = RetentionDayNumber,
+        Level = ReachedLevelNumber,
     }
 }

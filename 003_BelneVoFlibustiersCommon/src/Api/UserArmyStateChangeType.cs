@@ -27,12 +27,12 @@ namespace BelneVo.Flibustiers.Common.Api
         JointAttackInitiated = 0xD,
         JointAttackWasCancelled = 0x0F,
         ArmyLoot = 0x0E,
-        COMBAT_UNIT_TRAINING_COMPLETED = 17,
+        COMBAT_UNIT_TRAINING_COMPLETED = Trained,
         COMBAT_UNIT_TRAINING_COMPLETED_BY_PROXY = 18,
-        COMBAT_UNIT_TRAINING_STARTED = 19,
+        COMBAT_UNIT_TRAINING_STARTED = TrainStarted,
         COMBAT_UNIT_TRAINING_STARTED_BY_PROXY = 20,
-        CityArmyHealed = 21,
-        CityArmyResurrected = 22,
-        TrainingFinished = 23,
+        CityArmyHealed = HealFinished,
+        CityArmyResurrected = Resurrected,
+        TrainingFinished = Trained,
     }
 }

@@ -46,7 +46,6 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// </summary>
         public static UserId GetUserId(this ReportWrapper report, bool initiator) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.JointAttack:
                 case ReportKind.JointAttackReportKind:
                 case ReportKind.NpcCitadelJointAttackReport:
                 return initiator ? GetIdExInternal(report.JointAttackReport.AttackerId, report.JointAttackReport.ObsoleteAttackerId) : GetIdExInternal(report.JointAttackReport.DefenderId, report.JointAttackReport.ObsoleteDefenderId);
@@ -58,10 +57,8 @@ namespace Flibustiers.Client.System.Core.Extensions {
                 case ReportKind.RuinSiege:
                 case ReportKind.RuinEspionage:
                 return initiator ? State.StartUserInfo.UserId : null;
-                case ReportKind.Siege:
                 case ReportKind.SiegeReportKind:
                     return initiator ? GetIdExInternal(report.SiegeBattleReport.AttackerId, report.SiegeBattleReport.ObsoleteAttackerId) : GetIdExInternal(report.SiegeBattleReport.DefenderId, report.SiegeBattleReport.ObsoleteDefenderId);
-                case ReportKind.Espionage:
                 case ReportKind.EspionageReportKind:
                     return initiator ? GetIdExInternal(report.EspionageReport.AttackerId, report.EspionageReport.ObsoleteAttackerId) : GetIdExInternal(report.EspionageReport.DefenderId, report.EspionageReport.ObsoleteDefenderId);
                 default:
@@ -83,7 +80,6 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// </summary>
         public static UserReportInfo GetUserInfo(this ReportWrapper report, bool initiator) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.JointAttack:
                 case ReportKind.JointAttackReportKind:
                 case ReportKind.NpcCitadelJointAttackReport:
                     if (report.JointAttackReport.AttackerInfo == null) {
@@ -102,7 +98,6 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         report.FieldBattleReport.DefenderInfo = ReportInfoContainer.FromUserInfo(report.FieldBattleReport.ObsoleteDefenderInfo);
                     }
                     return initiator ? report.FieldBattleReport.AttackerInfo.UserReportInfo : report.FieldBattleReport.DefenderInfo.UserReportInfo;
-                case ReportKind.Siege:
                 case ReportKind.SiegeReportKind:
                     if (report.SiegeBattleReport.AttackerInfo == null) {
                         report.SiegeBattleReport.AttackerInfo = ReportInfoContainer.FromUserInfo(report.SiegeBattleReport.ObsoleteAttackerInfo);
@@ -130,7 +125,6 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         report.ReinforcementReport.ReceiverInfo = ReportInfoContainer.FromUserInfo(report.ReinforcementReport.ObsoleteReceiverInfo);
                     }
                     return initiator ? (report.ReinforcementReport.Arrived ? report.ReinforcementReport.SenderInfo.UserReportInfo : report.ReinforcementReport.ReceiverInfo.UserReportInfo) : (report.ReinforcementReport.Arrived ? report.ReinforcementReport.ReceiverInfo.UserReportInfo : report.ReinforcementReport.SenderInfo.UserReportInfo);
-                case ReportKind.Espionage:
                 case ReportKind.EspionageReportKind:
                     if (report.EspionageReport.AttackerInfo == null) {
                         report.EspionageReport.AttackerInfo = ReportInfoContainer.FromUserInfo(report.EspionageReport.ObsoleteAttackerInfo);
@@ -159,7 +153,6 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// </summary>
         public static ReportInfoContainer GetReportInfoContainer(this ReportWrapper report, bool initiator) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.JointAttack:
                 case ReportKind.JointAttackReportKind:
                 case ReportKind.NpcCitadelJointAttackReport:
                     if (report.JointAttackReport.AttackerInfo == null) {
@@ -178,7 +171,6 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         report.FieldBattleReport.DefenderInfo = ReportInfoContainer.FromUserInfo(report.FieldBattleReport.ObsoleteDefenderInfo);
                     }
                     return initiator ? report.FieldBattleReport.AttackerInfo : report.FieldBattleReport.DefenderInfo;
-                case ReportKind.Siege:
                 case ReportKind.SiegeReportKind:
                     if (report.SiegeBattleReport.AttackerInfo == null) {
                         report.SiegeBattleReport.AttackerInfo = ReportInfoContainer.FromUserInfo(report.SiegeBattleReport.ObsoleteAttackerInfo);
@@ -204,7 +196,6 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         report.ReinforcementReport.ReceiverInfo = ReportInfoContainer.FromUserInfo(report.ReinforcementReport.ObsoleteReceiverInfo);
                     }
                     return initiator ? (report.ReinforcementReport.Arrived ? report.ReinforcementReport.SenderInfo : report.ReinforcementReport.ReceiverInfo) : (report.ReinforcementReport.Arrived ? report.ReinforcementReport.ReceiverInfo : report.ReinforcementReport.SenderInfo);
-                case ReportKind.Espionage:
                 case ReportKind.EspionageReportKind:
                     if (report.EspionageReport.AttackerInfo == null) {
                         report.EspionageReport.AttackerInfo = ReportInfoContainer.FromUserInfo(report.EspionageReport.ObsoleteAttackerInfo);
@@ -237,7 +228,6 @@ namespace Flibustiers.Client.System.Core.Extensions {
         public static ReportIconType GetIconType(this ReportWrapper report) {
             switch ((ReportKind)report.ReportKind) {
                 case ReportKind.Attack:
-                case ReportKind.Siege:
                 case ReportKind.SiegeReportKind:
                     // Only the winning side's membership is checked. If neither side is ours, an
                     // initiator win reads as FailedDefence and a defender win as FailedAttack.
@@ -262,10 +252,8 @@ namespace Flibustiers.Client.System.Core.Extensions {
                 case ReportKind.NPCEspionage:
                 case ReportKind.RuinEspionage:
                     return GetBattleResult(report) == BattleResult.InitiatorWon ? ReportIconType.SuccessfulEspionage : ReportIconType.FailedEspionage;
-                case ReportKind.Espionage:
                 case ReportKind.EspionageReportKind:
                     return GetBattleResult(report) == BattleResult.InitiatorWon ? (report.IsMeOrSameClan(true) ? ReportIconType.SuccessfulEspionage : ReportIconType.SuccessfulDefenceEspionage) : (report.IsMeOrSameClan(false) ? ReportIconType.FailedDefenceEspionage : ReportIconType.FailedEspionage);
-                case ReportKind.JointAttack:
                 case ReportKind.JointAttackReportKind:
                 case ReportKind.NpcCitadelJointAttackReport:
                     return GetBattleResult(report) == BattleResult.InitiatorWon ? (report.IsMeOrSameClan(true) ? ReportIconType.SuccessfulJointAttack : ReportIconType.SuccessfulDefenceJointAttack) : (report.IsMeOrSameClan(false) ? ReportIconType.FailedJointAttack : ReportIconType.FailedDefenceJointAttack);
@@ -363,13 +351,10 @@ namespace Flibustiers.Client.System.Core.Extensions {
                     return report.NpcRuinSiegeReport.BattleResult;
                 case ReportKind.NPCEspionage:
                     return report.NPCEspionageReport.BattleResult;
-                case ReportKind.Siege:
                 case ReportKind.SiegeReportKind:
                     return report.SiegeBattleReport.BattleResult;
-                case ReportKind.Espionage:
                 case ReportKind.EspionageReportKind:
                     return report.EspionageReport.Succeeded ? BattleResult.InitiatorWon : BattleResult.DefenderWon;
-                case ReportKind.JointAttack:
                 case ReportKind.JointAttackReportKind:
                     return report.JointAttackReport.BattleResult;
                 case ReportKind.NpcCitadelJointAttackReport:
@@ -464,9 +449,6 @@ namespace Flibustiers.Client.System.Core.Extensions {
                 // is shown. If an ally attacked, it reads attacker-to-defender. If the local
                 // player defended, only the defender location is shown. Otherwise it reads
                 // defender-from-attacker.
-                case ReportKind.Siege:
-                case ReportKind.JointAttack:
-                case ReportKind.Espionage:
                 case ReportKind.SiegeReportKind:
                 case ReportKind.JointAttackReportKind:
                 case ReportKind.EspionageReportKind:
@@ -528,7 +510,6 @@ namespace Flibustiers.Client.System.Core.Extensions {
                 case ReportKind.TradeConvoy:
                 case ReportKind.TradeConvoyReportKind:
                     return initiator ? report.TradeConvoyReport.SenderInfo.GetLocation() : report.TradeConvoyReport.ReceiverInfo.GetLocation();
-                case ReportKind.JointAttack:
                 case ReportKind.JointAttackReportKind:
                 case ReportKind.NpcCitadelJointAttackReport:
                     return initiator ? report.JointAttackReport.AttackerInfo.GetLocation() : report.JointAttackReport.DefenderInfo.GetLocation();
@@ -536,12 +517,10 @@ namespace Flibustiers.Client.System.Core.Extensions {
                     return report.FieldBattleReport.DepositLocation;
                 case ReportKind.MonsterAttend:
                     return report.MonsterBattleReport.MonsterLocation;
-                case ReportKind.Siege:
                 case ReportKind.SiegeReportKind:
                     return initiator ? report.SiegeBattleReport.AttackerInfo.GetLocation() : report.SiegeBattleReport.DefenderInfo.GetLocation();
                 case ReportKind.SuccessfulGathering:
                     return report.ResourceYieldReport.Destination;
-                case ReportKind.Espionage:
                 case ReportKind.EspionageReportKind:
                     return initiator ? report.EspionageReport.AttackerInfo.GetLocation() : report.EspionageReport.DefenderInfo.GetLocation();
                 case ReportKind.ReinforcementArrived:
