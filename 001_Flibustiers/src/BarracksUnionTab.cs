@@ -41,7 +41,7 @@ public class BarracksUnionTab : AnItemsTab
             return;
         }
 
-        tab.SetParentWindow(ParentWindow, ItemsContainer.transform, worldPositionStays: false);
+        tab.SetParentWindow(ParentWindow, ItemsContainer.transform);
         tab.Activate(false);
         RebindAll();
     }

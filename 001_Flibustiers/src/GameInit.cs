@@ -31,10 +31,10 @@ public class GameInit : MonoBehaviour
 	private IEnumerator LoadGameAsync()
 	{
 		yield return AssetRefUtil.BundleManager.Init();
-		yield return AssetRefUtil.BundleManager.LoadBundleAsync("preloader", loadDependencies: false);
-		yield return AssetRefUtil.BundleManager.LoadBundleAsync("music", loadDependencies: false);
-		yield return AssetRefUtil.BundleManager.LoadBundleAsync("scene_login", loadDependencies: false);
-		yield return AssetRefUtil.BundleManager.LoadBundleAsync("scene_splash_screen", loadDependencies: false);
+		yield return AssetRefUtil.BundleManager.LoadBundleAsync("preloader");
+		yield return AssetRefUtil.BundleManager.LoadBundleAsync("music");
+		yield return AssetRefUtil.BundleManager.LoadBundleAsync("scene_login");
+		yield return AssetRefUtil.BundleManager.LoadBundleAsync("scene_splash_screen");
 		SceneManager.LoadScene("Scene_Splash_Screen");
 	}
 }

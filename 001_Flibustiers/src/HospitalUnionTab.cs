@@ -43,7 +43,7 @@ public class HospitalUnionTab : AnItemsTab
         }
 
         tab.SetParentWindow(ParentWindow, ItemsContainer.transform);
-        tab.Activate(saveToHistory: false);
+        tab.Activate();
 
         RebindAll();
     }

@@ -288,7 +288,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		private bool ShowEventsTimer { get; set; }
 
 		[Binding.Bindable]
-		private string TimerEventsText => Game.State.EventsCalendarManager.GetMinTimer().ToTimerStr(true);
+		private string TimerEventsText => Game.State.EventsCalendarManager.GetMinTimer().ToTimerStr();
 
 		[Binding.Bindable]
 		private AsyncSprite EventIcon
@@ -403,7 +403,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 				}
 				TimeSpan timeSpan = new TimeSpan(shieldEvent.FinishTime());
 				timeSpan = timeSpan.Subtract(new TimeSpan(DateTime.UtcNow.Ticks));
-				return timeSpan.ToTimerStr(true);
+				return timeSpan.ToTimerStr();
 			}
 		}
 

@@ -68,7 +68,6 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
 			});
 			// The back navigation runs right after the send call and does not wait for its result.
 			global::Flibustiers.Client.Assets.System.Core.Game.UI.Manager.CloseAllPopups(this);
-			global::Flibustiers.Client.Assets.System.Core.Game.UI.Manager.Back();
 		}
 	}
 }
