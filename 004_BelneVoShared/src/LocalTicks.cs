@@ -23,6 +23,8 @@ namespace BelneVo.Shared
 
         public LocalTicks SubtractSeconds(ulong seconds) => new LocalTicks(Ticks - (long)seconds * TimeSpan.TicksPerSecond);
 
+        public LocalTicks SubtractSeconds(long seconds) => new LocalTicks(Ticks - seconds * TimeSpan.TicksPerSecond);
+
         public LocalTicks AddSeconds(double seconds) => new LocalTicks(Ticks + (long)(seconds * TimeSpan.TicksPerSecond));
 
         public bool Equals(LocalTicks other) => Ticks == other.Ticks;

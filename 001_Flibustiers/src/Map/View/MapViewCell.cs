@@ -325,7 +325,7 @@ namespace Map.View
         private void SetTestFireTime()
         {
             var now = ViewContext.Context.GameProvider.TimeSource.Now;
-            var timeSpan = now.SubtractSeconds((ulong)(ViewContext.Context.GameProvider.CitadelFireLifetimeSeconds - 10f));
+            var timeSpan = now.SubtractSeconds((int)(ViewContext.Context.GameProvider.CitadelFireLifetimeSeconds - 10f));
             _data.LastAttackData = new LastAttackData
             {
                 AttackGrade = (int)(Random.value * 2),
