@@ -121,7 +121,7 @@ public class VipStatus_Tab : AnItemsTab
     {
         _vipStatus = Game.State.VipStatusManager.GetState();
         Game.State.VipStatusManager.ListenVipStatusChange(Lifetime, OnVipStatusChanged);
-        Game.State.Inventory.OnListenInventoryChanged(Lifetime, OnInventoryChanged);
+        Inventory.OnListenInventoryChanged(Lifetime, OnInventoryChanged);
         Renew();
     }
 

@@ -152,7 +152,7 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
 
         MakeBindReadyAndRebindAll();
 
-        Game.State.BoostsBag.ListenBoostChange(Lifetime, OnBoostBagChanged_UpdateRadius);
+        BoostsBag.ListenBoostChange(Lifetime, OnBoostBagChanged_UpdateRadius);
         Game.State.MapManager.Context.UserMarches.SubscribeOnChanged(Lifetime, OnMarchUpdated);
     }
 

@@ -185,7 +185,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 				{
 					return false;
 				}
-				if (Game.State.ClanWarsManager.CurrentStageState == EStageState.Finished)
+				if (ClanWarsManager.CurrentStageState == EStageState.Finished)
 				{
 					return false;
 				}
@@ -211,23 +211,23 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			{
 				// Order matters: a claimable pack takes priority over every other state, and an
 				// inactive stage comes before any inventory check.
-				if (Game.State.ClanWarsManager.CanClaimStarterPack)
+				if (ClanWarsManager.CanClaimStarterPack)
 				{
 					return ETeleportsPanelState.CanClaim;
 				}
-				if (Game.State.ClanWarsManager.CurrentStageState == EStageState.Inactive)
+				if (ClanWarsManager.CurrentStageState == EStageState.Inactive)
 				{
 					return ETeleportsPanelState.StageNotActive;
 				}
-				var teleport = Game.State.Inventory.GetEx(ItemKind.TeleportByAncientTeleport.ToString());
-				var teleportReturn = Game.State.Inventory.GetEx(ItemKind.TeleportReturnByAncientTeleport.ToString());
+				var teleport = Inventory.GetEx(ItemKind.TeleportByAncientTeleport.ToString());
+				var teleportReturn = Inventory.GetEx(ItemKind.TeleportReturnByAncientTeleport.ToString());
 				// Only the teleport for the user's current side counts: forward when at home,
 				// return when away.
-				if (Game.State.ClanWarsManager.UserIsAtHomeKingdom && teleport.Count > 0)
+				if (ClanWarsManager.UserIsAtHomeKingdom && teleport.Count > 0)
 				{
 					return ETeleportsPanelState.CanMoveToRivalKingdom;
 				}
-				if (!Game.State.ClanWarsManager.UserIsAtHomeKingdom && teleportReturn.Count > 0)
+				if (!ClanWarsManager.UserIsAtHomeKingdom && teleportReturn.Count > 0)
 				{
 					return ETeleportsPanelState.CanReturnToHome;
 				}
@@ -238,7 +238,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		[Bindable]
 		private bool ShowApplyTeleportButton
 		{
-			get { return !Game.State.ClanWarsManager.CanClaimStarterPack; }
+			get { return !ClanWarsManager.CanClaimStarterPack; }
 		}
 
 		private AllianceId MyAllianceId { get { return Game.State.AlliancesManager.UserAllianceId; } }
@@ -249,13 +249,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			// a change event.
 			UpdateCompetitionTab();
 			InitTeleportItems();
-			Game.State.ClanWarsManager.SubscribeOnClanWarsDataChanged(Lifetime, UpdateCompetitionTab);
-			Game.State.ClanWarsManager.SubscribeOnStarterPackUpdated(Lifetime, UpdateStaterPack);
+			ClanWarsManager.SubscribeOnClanWarsDataChanged(Lifetime, UpdateCompetitionTab);
+			ClanWarsManager.SubscribeOnStarterPackUpdated(Lifetime, UpdateStaterPack);
 			// Closes every window once the user stops being an event participant, since this tab
 			// assumes participation.
-			Game.State.ClanWarsManager.SubscribeOnUserInfoCvCChanged(Lifetime, () =>
+			ClanWarsManager.SubscribeOnUserInfoCvCChanged(Lifetime, () =>
 			{
-				if (!Game.State.ClanWarsManager.UserIsParticipantClanWars)
+				if (!ClanWarsManager.UserIsParticipantClanWars)
 				{
 					UI.Manager.CloseAll();
 				}
@@ -264,22 +264,22 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
 		private void InitTeleportItems()
 		{
-			if (!Game.State.ClanWarsManager.UserIsParticipantClanWars)
+			if (!ClanWarsManager.UserIsParticipantClanWars)
 			{
 				return;
 			}
 			// Only the teleport usable from the current kingdom is filled; the other widget keeps
 			// whatever it last showed.
-			if (Game.State.ClanWarsManager.UserIsAtHomeKingdom)
+			if (ClanWarsManager.UserIsAtHomeKingdom)
 			{
-				var teleport = Game.State.Inventory.GetEx(ItemKind.TeleportByAncientTeleport.ToString());
+				var teleport = Inventory.GetEx(ItemKind.TeleportByAncientTeleport.ToString());
 				_itemTeleport.Init(teleport, false, false);
 				_itemTeleport.SetCount(teleport.Count);
 				_itemTeleport.MakeBindReadyAndRebindAll();
 			}
 			else
 			{
-				var teleportReturn = Game.State.Inventory.GetEx(ItemKind.TeleportReturnByAncientTeleport.ToString());
+				var teleportReturn = Inventory.GetEx(ItemKind.TeleportReturnByAncientTeleport.ToString());
 				_itemTeleportReturn.Init(teleportReturn, false, false);
 				_itemTeleportReturn.SetCount(teleportReturn.Count);
 				_itemTeleportReturn.MakeBindReadyAndRebindAll();
@@ -288,7 +288,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
 		private void UpdateCompetitionTab()
 		{
-			Game.State.ClanWarsManager.CvCGetRivalsInfoForAlliance().Then((responce) =>
+			ClanWarsManager.CvCGetRivalsInfoForAlliance().Then((responce) =>
 			{
 				_tasks = responce.Tasks;
 				_opponentsPair = responce.Pair;
@@ -336,14 +336,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			{
 				_myAllianceInfo = new CvCParticipantInfo()
 				{
-					Alliance = Game.State.StartUserInfo.AllianceInfo,
+					Alliance = StartUserInfo.AllianceInfo,
 					CategoriesPoints = new CvCPointsList(),
 					Id = MyAllianceId,
 					TotalPoints = 0,
 					TournamentScore = 0
 				};
 
-				Game.State.ClanWarsManager.GetMyAllianceMembersPoints().Then(responce =>
+				ClanWarsManager.GetMyAllianceMembersPoints().Then(responce =>
 																	{
 																		_myAllianceInfo.TotalPoints = responce.TotalSum;
 																		RebindAll();
@@ -376,9 +376,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			InitTeleportItems();
 			// Cleared on every update so a claimed pack leaves no stale items.
 			_starterPackContainer.ClearChilds();
-			if (Game.State.ClanWarsManager.CanClaimStarterPack)
+			if (ClanWarsManager.CanClaimStarterPack)
 			{
-				foreach (var item in Game.State.ClanWarsManager.StarterPackLootBag.Items)
+				foreach (var item in ClanWarsManager.StarterPackLootBag.Items)
 				{
 					var starterPackItem = Instantiate(_starterPackItemPrefab, _starterPackContainer);
 					starterPackItem.gameObject.SetActive(true);
@@ -462,7 +462,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
 		public void ClaimTeleport()
 		{
-			Game.State.ClanWarsManager.ClaimTeleport();
+			ClanWarsManager.ClaimTeleport();
 		}
 
 		public void UseTeleport()

@@ -25,7 +25,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {
             get
             {
-                int day = Game.State.ClanWarsManager.CurrentCompetitionDay;
+                int day = ClanWarsManager.CurrentCompetitionDay;
                 return ScriptLocalization.Get($"CvCEventStep{day}");
             }
         }
@@ -36,13 +36,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         /// </summary>
         protected override void ActivateCore(object data)
         {
-            Game.State.ClanWarsManager.GetTournamentGrid().Then(FillTournamentInfo);
+            ClanWarsManager.GetTournamentGrid().Then(FillTournamentInfo);
 
             // The subscription is tied to the tab's Lifetime; if the player stops being a
             // clan-wars participant, every UI window closes, not just this tab.
-            Game.State.ClanWarsManager.SubscribeOnUserInfoCvCChanged(Lifetime, () =>
+            ClanWarsManager.SubscribeOnUserInfoCvCChanged(Lifetime, () =>
             {
-                if (!Game.State.ClanWarsManager.UserIsParticipantClanWars)
+                if (!ClanWarsManager.UserIsParticipantClanWars)
                 {
                     UI.Manager.CloseAll();
                 }

@@ -29,10 +29,10 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         /// Role 4 in the user's alliance roles hides joint-attack participation.
         /// </summary>
         [Bindable]
-        private bool CanJoinJointAttack => !Game.State.StartUserInfo.AllianceMemberRoles.Contains(4);
+        private bool CanJoinJointAttack => !StartUserInfo.AllianceMemberRoles.Contains(4);
 
         [Bindable]
-        private bool ShowPunishedAllert => Game.State.StartUserInfo.IsPunishedByAlliance();
+        private bool ShowPunishedAllert => StartUserInfo.IsPunishedByAlliance();
 
         [Bindable]
         private bool DescriptionIsVisible => _descriptionIsVisible;
@@ -63,7 +63,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         /// Either role 1 or role 6 is enough to manage the store.
         /// </summary>
         [Bindable]
-        private bool CanManageStore => Game.State.StartUserInfo.AllianceMemberRoles.Contains(1) || Game.State.StartUserInfo.AllianceMemberRoles.Contains(6);
+        private bool CanManageStore => StartUserInfo.AllianceMemberRoles.Contains(1) || StartUserInfo.AllianceMemberRoles.Contains(6);
 
         public void Open(AllianceInfo userAllianceInfo)
         {

@@ -43,8 +43,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
 
             // The user's location and native kingdom are set by hand so the map centres on the
             // tutorial position and the march has a fixed origin.
-            Game.State.StartUserInfo.UserLocation = TutorialSettingsHelper.TutorialPlayerLocation;
-            Game.State.StartUserInfo.NativeKingdomId = 1;
+            StartUserInfo.UserLocation = TutorialSettingsHelper.TutorialPlayerLocation;
+            StartUserInfo.NativeKingdomId = 1;
             Game.State.MapManager.Context.User.Set((KingdomId)Game.State.StartUserInfo.NativeKingdomId, Game.State.StartUserInfo.UserLocation);
             LockBuildings();
         }
@@ -288,7 +288,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
             // Every phase reuses one march id, an empty guid plus the user id, so each Update
             // replaces the earlier phase rather than adding a march.
             var march = new MarchInfo() {
-                MarchId = new MarchId {Id = ProtoGuid.FromGuid(Guid.Empty), UserId = Game.State.StartUserInfo.UserId},
+                MarchId = new MarchId {Id = ProtoGuid.FromGuid(Guid.Empty), UserId = StartUserInfo.UserId},
                 SourceLocation = from,
                 DestinationLocation = to,
                 MarchKind = 1,

@@ -29,7 +29,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 			Rpc.GetAllianceMembers(Game.State.AlliancesManager.UserAllianceId).Then(responce =>
 			{
 				_usersInfoList = responce.Members;
-				Game.State.ClanWarsManager.GetMyAllianceMembersPoints().Then(res =>
+				ClanWarsManager.GetMyAllianceMembersPoints().Then(res =>
 				{
 					_usersDataList = res.UserPointsBreakDown;
 					CreateUsersPointsList();
@@ -37,9 +37,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 					MakeBindReadyAndRebindAll();
 				});
 			});
-			Game.State.ClanWarsManager.SubscribeOnUserInfoCvCChanged(Lifetime, () =>
+			ClanWarsManager.SubscribeOnUserInfoCvCChanged(Lifetime, () =>
 			{
-				if (!Game.State.ClanWarsManager.UserIsParticipantClanWars)
+				if (!ClanWarsManager.UserIsParticipantClanWars)
 				{
 					UI.Manager.CloseAll();
 				}

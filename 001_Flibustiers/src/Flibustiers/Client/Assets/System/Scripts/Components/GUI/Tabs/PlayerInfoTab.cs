@@ -48,7 +48,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         /// own.
         /// </summary>
         [Bindable]
-        public bool ShowBottomButtons => !Game.State.StartUserInfo.UserId.Equals(_userId);
+        public bool ShowBottomButtons => !StartUserInfo.UserId.Equals(_userId);
 
         /// <summary>
         /// Guards against the window before a user id has been assigned.
