@@ -3,7 +3,6 @@ using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Core = Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core;
 
 public class CampaignChapterTab : AnItemsTab
 {
@@ -27,8 +26,8 @@ public class CampaignChapterTab : AnItemsTab
 		// the chapter's order. A null current chapter is skipped, but it still consumes no index
 		// after the others.
 		var chapters = new List<ChapterState>();
-		chapters.AddRange(Game.State.CampaignManager.State.ClaimedChapters);
-		chapters.Add(Game.State.CampaignManager.State.CurrentChapter);
+		chapters.AddRange(Core.Game.State.CampaignManager.State.ClaimedChapters);
+		chapters.Add(Core.Game.State.CampaignManager.State.CurrentChapter);
 		for (int i = 0; i < chapters.Count; i++)
 		{
 			if (chapters[i] == null)
