@@ -31,10 +31,10 @@ namespace Player
             {
                 var place = Host.Child(places, "Place" + i, City + "PlaceComponent",
                     ("PlaceID", i), ("PlaceType", Enum.ToObject(placeType, i < InsideCells ? 0 : 1)));
-                if (presets != null && presets.Contains(Key(i)))
-                {
-                    Host.Set(place, City + "PlaceComponent", "_exactBuilding", presets[Key(i)]);
-                }
+                // A place bound to no building held Undefined, the others their preset.
+                var exact = presets != null && presets.Contains(Key(i)) ? presets[Key(i)]
+                    : Enum.Parse(Host.TypeOf("BelneVo.Flibustiers.Common.Api.BuildingType"), "Undefined");
+                Host.Set(place, City + "PlaceComponent", "_exactBuilding", exact);
             }
             Set(root, "Places", places);
             Set(root, "Buildings", Blank(root, "Buildings"));

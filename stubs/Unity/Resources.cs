@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: Resources. Text assets come from the project's Resources folder, prefabs from the
 // view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
-// sets a plain one), art is a blank placeholder.
+// sets a plain one, "field:N" gives an array field N blank slots), art is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -191,12 +191,28 @@ namespace UnityEngine
                 }
         }
 
-        // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field.
+        // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field;
+        // for an array of components or objects, a count: that many blank children, as the prefab's list of slots held.
         static void SetValue(GameObject go, string field, string value)
         {
             foreach (Component c in go.GetComponents<Component>())
                 foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field))
+                {
+                    Type element = f.FieldType.GetElementType();
+                    if (f.FieldType.IsArray && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)))
+                    {
+                        Array items = Array.CreateInstance(element, int.Parse(value));
+                        for (int i = 0; i < items.Length; i++)
+                        {
+                            var child = new GameObject(f.Name.TrimStart('_') + i);
+                            child.transform.SetParent(c.transform, false);
+                            items.SetValue(element == typeof(GameObject) ? (object)child : Runtime.AddComponent(child, element, 1, true), i);
+                        }
+                        f.SetValue(c, items);
+                        continue;
+                    }
                     f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                }
         }
 
         // A table line "Some/Folder/* = ..." covers every path under that folder (the longest such prefix wins).
