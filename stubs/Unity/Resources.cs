@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: Resources. Text assets come from the project's Resources folder, prefabs from the
 // view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
-// sets a plain one, "field:N" gives an array field N blank slots), art is a blank placeholder.
+// sets a plain one, "field:N" gives an array field N blank slots, "+Property:ItemPrefab:Setup" a bound list), art is a
+// blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -154,7 +155,7 @@ namespace UnityEngine
             string[] classes;
             if (Table.TryGetValue(path, out classes) || TryPrefix(path, out classes))
             {
-                foreach (string cls in classes.Where(c => !c.StartsWith("-") && !c.Contains(":")))
+                foreach (string cls in classes.Where(c => !c.StartsWith("-") && !c.StartsWith("+") && !c.Contains(":")))
                 {
                     Type t = StandIn.FindType(cls);
                     if (t == null || !typeof(Component).IsAssignableFrom(t))
@@ -167,7 +168,9 @@ namespace UnityEngine
                 }
                 foreach (string cls in classes.Where(c => c.StartsWith("-")))
                     LeaveEmpty(go, cls.Substring(1));
-                foreach (string cls in classes.Where(c => c.Contains(":")))
+                foreach (string cls in classes.Where(c => c.StartsWith("+")))
+                    BoundList(go, cls.Substring(1).Split(':'));
+                foreach (string cls in classes.Where(c => !c.StartsWith("+") && c.Contains(":")))
                     SetValue(go, cls.Substring(0, cls.IndexOf(':')), cls.Substring(cls.IndexOf(':') + 1));
             }
             else
@@ -189,6 +192,50 @@ namespace UnityEngine
                         Object.DestroyImmediate(child);
                     f.SetValue(c, null);
                 }
+        }
+
+        // A "+Property:ItemPrefab:Setup" entry: the prefab's bound list, a child holding the game's CollectionBinder that
+        // shows the view's bindable collection Property with copies of the table's ItemPrefab, each handed to the view's
+        // Setup(item, data, isNew) as the binder's inspector event did.
+        static void BoundList(GameObject go, string[] parts)
+        {
+            Type binder = StandIn.FindType("Binding.CollectionBinder");
+            Component source = go.GetComponents<Component>().FirstOrDefault(c => IsBindable(c.GetType()));
+            if (binder == null || source == null || parts.Length != 3)
+            {
+                Debug.LogWarning("prefabs.txt: no bound list " + string.Join(":", parts) + " on " + go.name);
+                return;
+            }
+            var child = new GameObject(parts[0]);
+            child.transform.SetParent(go.transform, false);
+            child.AddComponent<BoundListSetup>()._setup = parts[2];
+            Component list = Runtime.AddComponent(child, binder, 0);
+            Set(list, "_source", source);
+            Set(list, "_path", parts[0]);
+            Set(list, "_container", child.transform);
+            Set(list, "_prefab", Load<GameObject>(parts[1]));
+        }
+
+        static bool IsBindable(Type type)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+                if (t.FullName == "Binding.APropertyBindableBehaviour")
+                    return true;
+            return false;
+        }
+
+        internal static void Set(object target, string field, object value)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    f.SetValue(target, value);
+                    return;
+                }
+            }
         }
 
         // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field;

@@ -14,7 +14,9 @@ namespace Binding {
                                                  | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         private readonly List<ABinder> _binders = new List<ABinder>();
-        private bool _readyForBind;
+        // Ready from the start: a list's card (TroopTierItem) is only set up, never made ready, and
+        // its binders bind when it is shown; a view that fills itself first makes itself unready.
+        private bool _readyForBind = true;
 
         public bool ReadyForBind {
             get { return _readyForBind; }

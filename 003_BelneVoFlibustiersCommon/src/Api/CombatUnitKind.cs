@@ -13,7 +13,7 @@ namespace BelneVo.Flibustiers.Common.Api
         Archers = 2,
         ArmyResource = 3,
         Beast = 4,
-        Beasts = 5,
+        Beasts = Beast,
         Cavalery = 6,
         Cavalry = 7,
         ChampionExperienced = 8,

@@ -27,6 +27,8 @@ namespace Flibustiers.Tests
                 SetField(typeof(ABinder), binder, "_path", "Title");
                 label.SetActive(true);
 
+                // A view that fills itself first makes itself unready until it is filled.
+                widget.MakeBindUnready();
                 widget.SetValue("Title", "Before ready");
                 Assert.NotEqual("Before ready", text.text);
 
