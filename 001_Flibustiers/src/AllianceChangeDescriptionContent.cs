@@ -1,7 +1,6 @@
 using System;
 using Flibustiers.Client.Assets.Scripts.Components.GUI;
 using Flibustiers.Client.Assets.System.Core;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;

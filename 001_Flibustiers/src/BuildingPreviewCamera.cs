@@ -25,7 +25,7 @@ public class BuildingPreviewCamera : MonoBehaviour
 
    private BuildingType _currentBuildingType;
 
-   private DG.Tweening.Tween _lightTween;
+   private Tween _lightTween;
 
    /// <summary>
    /// The camera stays off until Show; the subscription lasts for the whole game lifetime.

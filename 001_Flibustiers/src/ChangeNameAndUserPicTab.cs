@@ -10,7 +10,6 @@ using BelneVo.Flibustiers.Common.Utils;
 using System;
 using BelneVo.Shared;
 using Core = Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core;
 
 public class ChangeNameAndUserPicTab : ATab
 {
@@ -76,7 +75,7 @@ public class ChangeNameAndUserPicTab : ATab
     {
         get
         {
-            return Game.State.SocialManager.ProfilePhotoUrl;
+            return Core.Game.State.SocialManager.ProfilePhotoUrl;
         }
     }
 
@@ -85,7 +84,7 @@ public class ChangeNameAndUserPicTab : ATab
     {
         get
         {
-            return Game.State.StartUserInfo;
+            return Core.Game.State.StartUserInfo;
         }
     }
 
@@ -94,7 +93,7 @@ public class ChangeNameAndUserPicTab : ATab
     {
         get
         {
-            return Game.State.SocialManager.FullName;
+            return Core.Game.State.SocialManager.FullName;
         }
     }
 
@@ -103,7 +102,7 @@ public class ChangeNameAndUserPicTab : ATab
     {
         get
         {
-            return Game.State.SocialManager.IsFacebookLoggedIn;
+            return Core.Game.State.SocialManager.IsFacebookLoggedIn;
         }
     }
 
@@ -124,13 +123,13 @@ public class ChangeNameAndUserPicTab : ATab
                 return false;
             }
 
-            return !Game.State.SocialManager.IsFacebookLinked;
+            return !Core.Game.State.SocialManager.IsFacebookLinked;
         }
     }
 
     protected override void ActivateCore(object data)
     {
-        PlayerName              = Game.State.PlayerName;
+        PlayerName              = Core.Game.State.PlayerName;
         int i = 0;
         _list.Clear();
         _Avas.Clear();
@@ -143,7 +142,7 @@ public class ChangeNameAndUserPicTab : ATab
             _list.Add(new SpriteData(_Avas[(int)item]));
             _IndToId.Add(i++,(int)item);
         }
-        Game.State.SocialManager.ListenSocialIdChanged(Lifetime, UserInfoUpdate);
+        Core.Game.State.SocialManager.ListenSocialIdChanged(Lifetime, UserInfoUpdate);
         InitScroller();
         MakeBindReadyAndRebindAll();
     }
@@ -172,7 +171,7 @@ public class ChangeNameAndUserPicTab : ATab
         RaisePropertyChanged("SelectedIcon");
         // Choosing a built-in avatar switches the shared start info away from the social icon.
         // Save sends this flag.
-        Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon = false;
+        Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon = false;
         RaisePropertyChanged("UserInfo");
     }
 
@@ -194,7 +193,7 @@ public class ChangeNameAndUserPicTab : ATab
 
     public void ButtonClick_RandomName()
     {
-        Game.Rpc
+        Core.Game.Rpc
              .GetRandomNameData(new GetRandomNameDataRequest()
                                 {
                                     ApplyChangesTo = ApplyNameChangesTo.LastName,
@@ -220,7 +219,7 @@ public class ChangeNameAndUserPicTab : ATab
         PlayerName = PlayerName.Trim(' ');
         if (PlayerName.Length < 4 || PlayerName.Length > 25)
         {
-            Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data() { Content = ScriptLocalization.Error_length_name });
+            Core.Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data() { Content = ScriptLocalization.Error_length_name });
             return;
         }
         ApplyRandomNameChanges apply = null;
@@ -243,12 +242,12 @@ public class ChangeNameAndUserPicTab : ATab
                           Avatar            = new UserAvatarInfo
                                               {
                                                   Avatar       = (uint)_selectedAvatarId,
-                                                  UseSocialIcon = Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon
+                                                  UseSocialIcon = Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon
                                               },
                           RandomNameChanges = apply
                       };
 
-        Game.Rpc
+        Core.Game.Rpc
              .SetTutorialNameAndAvatar(request)
              .Then(ack =>
                    {
@@ -260,8 +259,8 @@ public class ChangeNameAndUserPicTab : ATab
 
                        // Local state is updated only after the server acknowledges the request, so
                        // a failure leaves the previous name and avatar in place.
-                       Game.State.StartUserInfo.UserAvatarInfo = request.Avatar;
-                       Game.State.StartUserInfo.UserName       = PlayerName;
+                       Core.Game.State.StartUserInfo.UserAvatarInfo = request.Avatar;
+                       Core.Game.State.StartUserInfo.UserName       = PlayerName;
                        OnSuccessSetName();
                        return;
                    });
@@ -269,12 +268,12 @@ public class ChangeNameAndUserPicTab : ATab
 
     private void OnSuccessSetName()
     {
-        Game.UI.Manager.Back(true);
+        Core.Game.UI.Manager.Back(true);
     }
 
     public void ButtonClick_FacebookLogin()
     {
-        Game.State.SocialManager.LoginService(SocialPlatformKind.Facebook)
+        Core.Game.State.SocialManager.LoginService(SocialPlatformKind.Facebook)
             .Then(res =>
                   {
                       if (res)
@@ -287,24 +286,24 @@ public class ChangeNameAndUserPicTab : ATab
 
     private void ProcessFBLinking()
     {
-        Game.State.SocialManager.CheckLinkedAccount(SocialPlatformKind.Facebook)
+        Core.Game.State.SocialManager.CheckLinkedAccount(SocialPlatformKind.Facebook)
             .Then(response =>
                   {
                       // A true result means the social account is already linked elsewhere, so the
                       // user resolves the conflict instead of the account being linked directly.
                       if (response.Result.Result)
                       {
-                          Game.UI.OpenPopup(PopupId.SocialLinkConflictPopup,
+                          Core.Game.UI.OpenPopup(PopupId.SocialLinkConflictPopup,
                                                  new SocialLinkConflictContent.SocialData(response, SocialPlatformKind.Facebook));
                       }
                       else
                       {
-                          Game.State.SocialManager.LinkService(SocialPlatformKind.Facebook)
+                          Core.Game.State.SocialManager.LinkService(SocialPlatformKind.Facebook)
                               .Then(resp =>
                                     {
                                         if (!resp.Result)
                                         {
-                                            Game.UI.Manager.ShowError(resp.ErrorMessageId);
+                                            Core.Game.UI.Manager.ShowError(resp.ErrorMessageId);
                                         }
 
                                         return;
@@ -317,7 +316,7 @@ public class ChangeNameAndUserPicTab : ATab
 
     public void OnClick_SelectFBAvatar()
     {
-        Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon = true;
+        Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon = true;
         RaisePropertyChanged("UserInfo");
         IsSocialAvatarSelected = true;
         RaisePropertyChanged("IsSocialAvatarSelected");
@@ -332,7 +331,7 @@ public class ChangeNameAndUserPicTab : ATab
     protected override void DeactivateCore()
     {
         // Reports the tutorial step every time the tab closes, including when no name was saved.
-        Game.UI.Manager.NotifyOnTutorialAction("TutorialSetName");
+        Core.Game.UI.Manager.NotifyOnTutorialAction("TutorialSetName");
         base.DeactivateCore();
     }
 }

@@ -12,7 +12,6 @@ using UnityEngine;
 using Lifetime = BelneVo.Flibustiers.Client.Api.Lifetimes.Lifetime;
 using BelneVo.Flibustiers.Common.Utils;
 using Core = Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core;
 
 public class Chat_AllianceTab : AChatTabNew, IContentFiller
 {
@@ -24,7 +23,7 @@ public class Chat_AllianceTab : AChatTabNew, IContentFiller
     {
         get
         {
-            return Game.State.AlliancesManager.UserAllianceInfo != null;
+            return Core.Game.State.AlliancesManager.UserAllianceInfo != null;
         }
     }
 
@@ -33,7 +32,7 @@ public class Chat_AllianceTab : AChatTabNew, IContentFiller
     {
         get
         {
-            return !InClan ? string.Empty : Game.State.AlliancesManager.UserAllianceInfo.GetNameWithTag();
+            return !InClan ? string.Empty : Core.Game.State.AlliancesManager.UserAllianceInfo.GetNameWithTag();
         }
     }
 
@@ -42,7 +41,7 @@ public class Chat_AllianceTab : AChatTabNew, IContentFiller
     {
         get
         {
-            return !InClan ? null : Game.State.AlliancesManager.UserAllianceInfo.AllianceBanner;
+            return !InClan ? null : Core.Game.State.AlliancesManager.UserAllianceInfo.AllianceBanner;
         }
     }
 
@@ -51,7 +50,7 @@ public class Chat_AllianceTab : AChatTabNew, IContentFiller
     {
         get
         {
-            return Game.State.StartUserInfo.IsPunishedByAlliance();
+            return Core.Game.State.StartUserInfo.IsPunishedByAlliance();
         }
     }
 
@@ -67,9 +66,9 @@ public class Chat_AllianceTab : AChatTabNew, IContentFiller
     {
         // The active chat is switched only for alliance members. Without an alliance, the
         // previously active chat stays current.
-        if (Game.State.AlliancesManager.UserAllianceInfo != null)
+        if (Core.Game.State.AlliancesManager.UserAllianceInfo != null)
         {
-            Game.State.ChatManager.CurrentActiveChat = ClientChatManager.ActiveChat.AllianceChat;
+            Core.Game.State.ChatManager.CurrentActiveChat = ClientChatManager.ActiveChat.AllianceChat;
         }
 
         base.ActivateCore(data);
@@ -79,22 +78,22 @@ public class Chat_AllianceTab : AChatTabNew, IContentFiller
     {
         // When the manager requests it, the local cache and history cursor are reset together.
         // Resetting the ticks to 0 makes the next history load start from scratch.
-        if (Game.State.ChatManager.NeedClearCache(ClientChatManager.ActiveChat.AllianceChat))
+        if (Core.Game.State.ChatManager.NeedClearCache(ClientChatManager.ActiveChat.AllianceChat))
         {
             _itemsCache.Clear();
             _lastTimeUtcTicks = 0;
-            Game.State.ChatManager.CacheIsCleared(ClientChatManager.ActiveChat.AllianceChat);
+            Core.Game.State.ChatManager.CacheIsCleared(ClientChatManager.ActiveChat.AllianceChat);
         }
     }
 
     protected override void SubscribeToChatChanged(Lifetime lifetime)
     {
-        Game.State.ChatManager.ListenAllianceChatChange(lifetime, OnChatChanged);
-        Game.State.ChatManager.ListenAllianceChatHistoryChange(lifetime, OnChatReceiveHistory);
+        Core.Game.State.ChatManager.ListenAllianceChatChange(lifetime, OnChatChanged);
+        Core.Game.State.ChatManager.ListenAllianceChatHistoryChange(lifetime, OnChatReceiveHistory);
         // These two subscriptions use the tab's Lifetime rather than the passed lifetime, so they
         // can outlive a chat-level lifetime.
-        Game.State.AlliancesManager.SubscribeOnExpelFromAlliance(Lifetime, () => Game.UI.Manager.Back(true));
-        Game.Rpc.Notifications.SubscribeAllianceRankChanged(Lifetime, (notif) =>
+        Core.Game.State.AlliancesManager.SubscribeOnExpelFromAlliance(Lifetime, () => Core.Game.UI.Manager.Back(true));
+        Core.Game.Rpc.Notifications.SubscribeAllianceRankChanged(Lifetime, (notif) =>
                 {
                     RebindAll();
                 });
@@ -102,17 +101,17 @@ public class Chat_AllianceTab : AChatTabNew, IContentFiller
 
     protected override void LoadMoreHistory(long lastMessageTime)
     {
-        Game.State.ChatManager.GetAllianceChatHistory(lastMessageTime);
+        Core.Game.State.ChatManager.GetAllianceChatHistory(lastMessageTime);
     }
 
     protected override IEnumerable<ClientChatMessageEntry> GetChatMessages()
     {
-        return Game.State.ChatManager.GetAllianceChatMessages;
+        return Core.Game.State.ChatManager.GetAllianceChatMessages;
     }
 
     protected override IUnityTask<BoolAck> PostChatMessage(string message)
     {
-        return Game.State.ChatManager.PostAllianceChatMessage(message)
+        return Core.Game.State.ChatManager.PostAllianceChatMessage(message)
                 .Then(res =>
                 {
                     // Input is cleared and sending re-enabled whatever the result, so a failed
@@ -123,7 +122,7 @@ public class Chat_AllianceTab : AChatTabNew, IContentFiller
                     RaisePropertyChanged("SendEnable");
                     if (!res.Result)
                     {
-                        Game.UI.Manager.ShowError(res.ErrorMessageId);
+                        Core.Game.UI.Manager.ShowError(res.ErrorMessageId);
                     }
                 });
     }

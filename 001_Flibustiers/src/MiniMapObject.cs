@@ -2,7 +2,6 @@ using System;
 using Binding;
 using DG.Tweening;
 using Flibustiers.Client.Assets.System.Core.Extensions;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using BelneVo.Flibustiers.Common.Utils;

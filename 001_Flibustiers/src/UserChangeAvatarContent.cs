@@ -11,7 +11,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using Core = Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core;
 
 public class UserChangeAvatarContent : PopupContent
 {
@@ -29,20 +28,20 @@ public class UserChangeAvatarContent : PopupContent
     [Bindable]
     private string FacebookAvatar{
         get{
-            return Game.State.SocialManager.ProfilePhotoUrl;
+            return Core.Game.State.SocialManager.ProfilePhotoUrl;
         }
     }
 
     [Bindable]
     private UserInfoCropped UserInfo{
         get{
-            return Game.State.StartUserInfo;
+            return Core.Game.State.StartUserInfo;
         }
     }
     [Bindable]
     private bool IsFBLinked {
         get {
-            return Game.State.SocialManager.IsFacebookLinked;
+            return Core.Game.State.SocialManager.IsFacebookLinked;
         }
     }
     [Bindable]
@@ -62,7 +61,7 @@ public class UserChangeAvatarContent : PopupContent
     protected override void Show(object data)
     {
         _data = data as Data;
-        _selectedIndex = Game.State.AvatarId;
+        _selectedIndex = Core.Game.State.AvatarId;
 
         IsSocialAvatarSelected = false;
         avatarsList=new List<AsyncSprite>();
@@ -76,7 +75,7 @@ public class UserChangeAvatarContent : PopupContent
         // its position, so _index is reset first.
         AnItemsPanel.RefillItems(_avatarsContainer, _avatarItemPrefab, avatarsList, SetupAvatar);
 
-        Game.State.Inventory.OnListenInventoryChanged(LifetimeDefinition.Lifetime,OnInventoryChanged_UpdateState);
+        Core.Game.State.Inventory.OnListenInventoryChanged(LifetimeDefinition.Lifetime,OnInventoryChanged_UpdateState);
 
         InitCard();
 
@@ -88,7 +87,7 @@ public class UserChangeAvatarContent : PopupContent
 
         // The social flag is set after the rebind and raised on its own, so the list highlight
         // stays off while the social photo is selected.
-        if(Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon){
+        if(Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon){
             IsSocialAvatarSelected =true;
             RaisePropertyChanged ("IsSocialAvatarSelected");
         }
@@ -101,9 +100,9 @@ public class UserChangeAvatarContent : PopupContent
     /// </summary>
     private void InitCard()
     {
-        _item = Game.State.Inventory.GetEx(ItemKind.ChangeAvatarCard.ToString());
+        _item = Core.Game.State.Inventory.GetEx(ItemKind.ChangeAvatarCard.ToString());
 
-        var shopItem = Game.Data.GetShopItemById(_item.CroppedId);
+        var shopItem = Core.Game.Data.GetShopItemById(_item.CroppedId);
 
         foreach (Transform child in _cardContainer.transform)
         {
@@ -130,7 +129,7 @@ public class UserChangeAvatarContent : PopupContent
     {
         widget.SetValue("Icon", sprite);
         // When the social photo is in use no list avatar gets highlighted.
-        if(!Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon){
+        if(!Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon){
             widget.SetValue("Highlighted", _index == _selectedIndex);
         }
         widget.Click+=()=>OnClickAvatar(sprite);
@@ -182,7 +181,7 @@ public class UserChangeAvatarContent : PopupContent
     private void ChangeUserAvatar()
     {
         // Nothing changed: close without a server call, still firing the close callback.
-        if(Game.State.AvatarId == _selectedIndex && Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon == IsSocialAvatarSelected){
+        if(Core.Game.State.AvatarId == _selectedIndex && Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon == IsSocialAvatarSelected){
             CloseSelf();
             if (_data != null && _data.OnCloseEvent != null)
             {
@@ -197,13 +196,13 @@ public class UserChangeAvatarContent : PopupContent
             UseSocialIcon = IsSocialAvatarSelected
         };
 
-        Game.Rpc.ChangePlayerAvatar(selectedAvatarInfo)
+        Core.Game.Rpc.ChangePlayerAvatar(selectedAvatarInfo)
             .Then(ans =>
             {
                 if (ans.Result)
                 {
                     // The local state is updated only after the server accepts the change.
-                    Game.State.StartUserInfo.UserAvatarInfo = selectedAvatarInfo;
+                    Core.Game.State.StartUserInfo.UserAvatarInfo = selectedAvatarInfo;
                     CloseSelf();
                     if (_data != null && _data.OnCloseEvent != null)
                     {
@@ -212,7 +211,7 @@ public class UserChangeAvatarContent : PopupContent
                 }
                 else
                 {
-                    Game.UI.Manager.ShowError(ans.ErrorMessageId);
+                    Core.Game.UI.Manager.ShowError(ans.ErrorMessageId);
                 }
             });
     }

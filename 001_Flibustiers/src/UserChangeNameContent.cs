@@ -10,7 +10,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using Core = Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core;
 
 public class UserChangeNameContent : PopupContent
 {
@@ -27,7 +26,7 @@ public class UserChangeNameContent : PopupContent
     [Bindable]
     public bool IsFacebookLoggedIn {
         get {
-            return Game.State.SocialManager.IsFacebookLoggedIn;
+            return Core.Game.State.SocialManager.IsFacebookLoggedIn;
         }
     }
 
@@ -49,13 +48,13 @@ public class UserChangeNameContent : PopupContent
     protected override void Show(object data)
     {
         _data = data as Data;
-        Game.State.Inventory.OnListenInventoryChanged(LifetimeDefinition.Lifetime,OnInventoryChanged_UpdateState);
+        Core.Game.State.Inventory.OnListenInventoryChanged(LifetimeDefinition.Lifetime,OnInventoryChanged_UpdateState);
         InitCard();
 
-        NameInput = Game.State.PlayerName;
+        NameInput = Core.Game.State.PlayerName;
         if(IsFacebookLoggedIn)
         {
-            FacebookName = Game.State.SocialManager.FullName;
+            FacebookName = Core.Game.State.SocialManager.FullName;
         }
         MakeBindReadyAndRebindAll();
 
@@ -64,9 +63,9 @@ public class UserChangeNameContent : PopupContent
 
     private void InitCard()
     {
-        _item = Game.State.Inventory.GetEx(ItemKind.ChangeNameCard.ToString());
+        _item = Core.Game.State.Inventory.GetEx(ItemKind.ChangeNameCard.ToString());
 
-        var shopItem = Game.Data.GetShopItemById(_item.CroppedId);
+        var shopItem = Core.Game.Data.GetShopItemById(_item.CroppedId);
 
         foreach (Transform child in _cardContainer.transform)
         {
@@ -98,8 +97,8 @@ public class UserChangeNameContent : PopupContent
 
     public void ButtonClick_RandomName()
     {
-        bool isMale = Game.State.StartUserInfo.UserAvatarInfo.IsMale();
-        Game.Rpc.GetRandomNameData(new GetRandomNameDataRequest(){
+        bool isMale = Core.Game.State.StartUserInfo.UserAvatarInfo.IsMale();
+        Core.Game.Rpc.GetRandomNameData(new GetRandomNameDataRequest(){
                 ApplyChangesTo = ApplyNameChangesTo.Name,
                 IsMale = new NBoolean () {Value = isMale}
             })
@@ -123,7 +122,7 @@ public class UserChangeNameContent : PopupContent
         NameInput = NameInput.Trim(new char[]{' '});
 
         // An unchanged name closes without a server call.
-        if(NameInput.Trim() == Game.State.PlayerName.Trim()){
+        if(NameInput.Trim() == Core.Game.State.PlayerName.Trim()){
             CloseSelf();
             if (_data != null && _data.OnCloseEvent != null)
             {
@@ -134,10 +133,10 @@ public class UserChangeNameContent : PopupContent
         // Accepted lengths are 4 to 15 characters inclusive.
         if (NameInput.Length < 4 || NameInput.Length > 15)
         {
-            Game.UI.Manager.ShowError(ScriptLocalization.Error_length_name);
+            Core.Game.UI.Manager.ShowError(ScriptLocalization.Error_length_name);
             return;
         }
-        Game.Rpc.ChangePlayerName(new ChangeNameRequest()
+        Core.Game.Rpc.ChangePlayerName(new ChangeNameRequest()
         {
             Name = NameInput
         })
@@ -147,7 +146,7 @@ public class UserChangeNameContent : PopupContent
                 {
                     // NameInput is read when the reply arrives, so edits in between would be saved
                     // locally instead of the sent name.
-                    Game.State.StartUserInfo.UserName = NameInput;
+                    Core.Game.State.StartUserInfo.UserName = NameInput;
                     CloseSelf();
                     if (_data != null && _data.OnCloseEvent != null)
                     {
@@ -156,7 +155,7 @@ public class UserChangeNameContent : PopupContent
                 }
                 else
                 {
-                    Game.UI.Manager.ShowError(req.ErrorMessageId);
+                    Core.Game.UI.Manager.ShowError(req.ErrorMessageId);
                 }
             });
     }

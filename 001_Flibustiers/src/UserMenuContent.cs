@@ -8,7 +8,6 @@ using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Core = Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core;
 
 public class UserMenuContent : PopupContent
 {
@@ -36,20 +35,20 @@ public class UserMenuContent : PopupContent
 
     [Bindable]
     private bool IsUserBanned
-        => _userInfo != null && Game.State.MailContactsManager.IsUserBanned(_userInfo.UserId);
+        => _userInfo != null && Core.Game.State.MailContactsManager.IsUserBanned(_userInfo.UserId);
 
     [Bindable]
     private bool ShowAllianceManagmentButtons => IsMyAllianceUser && (CanChangeRank || CanExpelFromAlliance);
 
     [Bindable]
-    private bool CanChangeRank => IsMyAllianceUser && Game.State.AlliancesManager.CanChangeAllianceRank(_userInfo);
+    private bool CanChangeRank => IsMyAllianceUser && Core.Game.State.AlliancesManager.CanChangeAllianceRank(_userInfo);
 
     [Bindable]
     private bool IsActive => _userInfo != null && _userInfo.IsActive;
 
     [Bindable]
     private bool CanExpelFromAlliance => IsMyAllianceUser && _userInfo.Rank != AllianceMemberRank.Chairman
-                                         && Game.State.AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.DismissMember);
+                                         && Core.Game.State.AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.DismissMember);
 
     [Bindable]
     private bool CanSendResources
@@ -57,7 +56,7 @@ public class UserMenuContent : PopupContent
         // Sending resources needs a built Warehouse and a target in the player's alliance.
         get
         {
-            if(!Game.State.City.BuildingContstructed(BuildingType.Warehouse)) return false;
+            if(!Core.Game.State.City.BuildingContstructed(BuildingType.Warehouse)) return false;
             if (!IsMyAllianceUser) return false;
             return true;
         }
@@ -79,7 +78,7 @@ public class UserMenuContent : PopupContent
     private bool IsMyKingdom => _userInfo.CurrentKingdomId == _userInfo.NativeKingdomId;
 
     private bool IsMyAllianceUser
-        => _userInfo != null && Game.State.AlliancesManager.IsMyAlliance(_userInfo.AllianceInfo);
+        => _userInfo != null && Core.Game.State.AlliancesManager.IsMyAlliance(_userInfo.AllianceInfo);
 
     /// <summary>
     /// Accepts a UserId (fetched asynchronously, so the popup opens before info exists), a
@@ -90,7 +89,7 @@ public class UserMenuContent : PopupContent
         if (data is UserId userId)
         {
             ShowCopyNameButton = true;
-            Game.Rpc.GetUserInfo(userId).Then(OnReceiveInfo);
+            Core.Game.Rpc.GetUserInfo(userId).Then(OnReceiveInfo);
             // _userInfo may still be null here; OnReceiveInfo fills it and rebinds when the reply
             // arrives.
             base.Show(_userInfo);
@@ -129,13 +128,13 @@ public class UserMenuContent : PopupContent
 
     public void SendMessageClick()
     {
-        Game.UI.GetTab<Chat_PrivateTab>(WindowId.PrivateChat).OpenWith(_userInfo.UserId);
+        Core.Game.UI.GetTab<Chat_PrivateTab>(WindowId.PrivateChat).OpenWith(_userInfo.UserId);
     }
 
 
     public void UnBanUser()
     {
-        Game.State.MailContactsManager.UnbanUser(_userInfo.UserId).Then(ack =>
+        Core.Game.State.MailContactsManager.UnbanUser(_userInfo.UserId).Then(ack =>
         {
             if (ack.Result)
             {
@@ -143,14 +142,14 @@ public class UserMenuContent : PopupContent
             }
             else
             {
-                Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data {Content = ack.ErrorMessageId.ToString()});
+                Core.Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data {Content = ack.ErrorMessageId.ToString()});
             }
         });
     }
 
     public void BanUser()
     {
-        Game.State.MailContactsManager.BanUser(_userInfo.UserId, BlacklistComment).Then(ack =>
+        Core.Game.State.MailContactsManager.BanUser(_userInfo.UserId, BlacklistComment).Then(ack =>
         {
             if (ack.Result)
             {
@@ -158,7 +157,7 @@ public class UserMenuContent : PopupContent
             }
             else
             {
-                Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data {Content = ack.ErrorMessageId.ToString()});
+                Core.Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data {Content = ack.ErrorMessageId.ToString()});
             }
         });
     }
@@ -173,28 +172,28 @@ public class UserMenuContent : PopupContent
 
     public void SendResourcesClick()
     {
-        Game.State.AlliancesManager.SendResourcesHelp(_userInfo);
+        Core.Game.State.AlliancesManager.SendResourcesHelp(_userInfo);
     }
 
     public void SendReinforcementClick()
     {
-        Game.UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy).OpenReinforcement(_userInfo.UserLocation, _userInfo.UserId);
+        Core.Game.UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy).OpenReinforcement(_userInfo.UserLocation, _userInfo.UserId);
     }
 
     public void UserToBlacklistClick()
     {
-        Game.UI.OpenPopup(PopupId.BanUserPopup, _userInfo);
+        Core.Game.UI.OpenPopup(PopupId.BanUserPopup, _userInfo);
     }
 
     public void ExpelFromAllianceClick()
     {
-        Game.UI.OpenPopup(PopupId.AllianceExpelMemberPopup, _userInfo);
+        Core.Game.UI.OpenPopup(PopupId.AllianceExpelMemberPopup, _userInfo);
     }
 
 
     public void ChangeRankClick()
     {
-        Game.UI.OpenPopup(PopupId.AllianceChangeMemberRankPopup, _userInfo);
+        Core.Game.UI.OpenPopup(PopupId.AllianceChangeMemberRankPopup, _userInfo);
     }
 
     public void ShowPlayerInfo()

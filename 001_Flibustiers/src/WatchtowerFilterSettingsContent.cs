@@ -9,7 +9,6 @@ using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using Core = Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Core;
 
 public class WatchtowerFilterSettingsContent : PopupContent
 {
@@ -40,7 +39,7 @@ public class WatchtowerFilterSettingsContent : PopupContent
 
     protected override void Show(object data)
     {
-        WatchTowerRequest request = Game.State.WatchtowerNavigationManager.FastFilterRequest;
+        WatchTowerRequest request = Core.Game.State.WatchtowerNavigationManager.FastFilterRequest;
 
         _selectedType = request.GetFilterLocationType();
         _selectedLevel = request.Range.MaximalLevel;
@@ -116,7 +115,7 @@ public class WatchtowerFilterSettingsContent : PopupContent
             },
         };
 
-        Game.State.WatchtowerNavigationManager.SaveFastRequest(filterRequest);
+        Core.Game.State.WatchtowerNavigationManager.SaveFastRequest(filterRequest);
 
         CloseSelf();
     }

@@ -1,6 +1,6 @@
 namespace Map.Managers {
-    using Map.Objects;
     using System.Collections.Generic;
+    using Objects;
     using BelneVo.Flibustiers.Client.Api.Lifetimes;
     using BelneVo.Flibustiers.Common.Api;
     using UnityTools.Threading;

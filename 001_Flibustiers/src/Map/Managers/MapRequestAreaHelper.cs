@@ -1,7 +1,7 @@
 namespace Map.Managers {
-    using Map.Objects;
     using System;
     using System.Collections.Generic;
+    using Objects;
     using BelneVo.Flibustiers.Client.Api.Lifetimes;
     using BelneVo.Flibustiers.Common.Api;
 

@@ -4,7 +4,6 @@ using Map.Converters;
 using Map.View.Controllers;
 using BelneVo.Flibustiers.Common.Api;
 using Object = UnityEngine.Object;
-using static Utils.ResourceManager;
 
 namespace Map.View.Cells
 {

@@ -1,5 +1,4 @@
 using Flibustiers.Client.Assets.System.Core;
-using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,6 +9,7 @@ using Binding;
 namespace Flibustiers.Client.Assets.System.Scripts
 {
     using global::System;
+    using Components.GUI;
     using Utils;
 
     /// <summary>

@@ -3,7 +3,7 @@ namespace Flibustiers.Client.Assets.System.Scripts
     using global::System;
     using Binding;
     using Flibustiers.Client.Assets.System.Core;
-    using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
+    using Components.GUI;
     using BelneVo.Flibustiers.Common.Api;
     using UnityEngine;
     using UnityEngine.Events;

@@ -3,7 +3,6 @@ using Binding;
 using static Flibustiers.Client.Assets.System.Core.Game;
 using I2.Loc;
 using UnityEngine;
-using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

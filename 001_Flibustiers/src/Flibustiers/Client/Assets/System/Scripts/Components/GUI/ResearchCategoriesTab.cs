@@ -5,7 +5,6 @@ using UnityEngine;
 using Binding;
 using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.System.Core.Extensions;
-using static Flibustiers.Client.Assets.System.Core.Game;
 
 namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {

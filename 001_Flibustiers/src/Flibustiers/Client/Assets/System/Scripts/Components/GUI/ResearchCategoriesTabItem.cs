@@ -6,7 +6,6 @@ using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.System.Scripts;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Core;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Scripts.Components;
 using UnityEngine;
 using Object = UnityEngine.Object;

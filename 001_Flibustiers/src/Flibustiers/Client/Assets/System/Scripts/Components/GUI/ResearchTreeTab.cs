@@ -1,6 +1,5 @@
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.Assets.System.Core;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using System.Collections.Generic;
 using System.Linq;
 using BelneVo.Flibustiers.Common.Api;

@@ -4,7 +4,10 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
     using global::System.Collections;
     using global::System.Collections.Generic;
     using global::System.Linq;
+    using Analytics;
     using BelneVo.Flibustiers.Client.Api.Lifetimes;
+    using Assets.System.Core;
+    using Assets.System.Scripts.Components.GUI;
     using BelneVo.Flibustiers.Common;
     using BelneVo.Flibustiers.Common.Api;
     using global::Flibustiers.Client.Assets.System.Scripts.Components.GUI;

@@ -9,6 +9,7 @@ using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts.Analytics;
 using Flibustiers.Client.System.Scripts.IAP;
+using frame8.Logic.Misc.Visual.UI;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -11,7 +11,6 @@ using I2.Loc;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using ItemIdEx = Flibustiers.Client.System.Core.Extensions.ItemIdEx;
-using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 {
@@ -340,7 +339,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
         public void PurchaseItem()
         {
-            Game.State.BankOffersManager.PurchaseOffer(_item);
+            Core.Game.State.BankOffersManager.PurchaseOffer(_item);
         }
 
         public void OpenLootList()
@@ -348,7 +347,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
             // Items is not null-checked here, unlike in IsLootPresent.
             if (_item.Items.Items.Count != 0)
             {
-                Game.UI.OpenPopup(PopupId.BankOfferDetailPopup, _item);
+                Core.Game.UI.OpenPopup(PopupId.BankOfferDetailPopup, _item);
             }
         }
     }

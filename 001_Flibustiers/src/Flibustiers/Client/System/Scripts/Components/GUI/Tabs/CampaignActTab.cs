@@ -1,7 +1,6 @@
 using I2.Loc;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
-using Flibustiers.Client.Assets.System.Core;
 
 namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 {
@@ -20,7 +19,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 		{
 			get
 			{
-				return Game.State.CampaignManager.CurrentAct == null || Game.State.CampaignManager.CurrentAct.Status == CampaignItemStatus.Issued;
+				return Core.Game.State.CampaignManager.CurrentAct == null || Core.Game.State.CampaignManager.CurrentAct.Status == CampaignItemStatus.Issued;
 			}
 		}
 
@@ -46,7 +45,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 			if (_isPopupActive)
 			{
 				_isPopupActive = false;
-				Game.State.CampaignManager.SubscribeOnActChanged(Lifetime, OnActUpdated);
+				Core.Game.State.CampaignManager.SubscribeOnActChanged(Lifetime, OnActUpdated);
 				return;
 			}
 
@@ -56,9 +55,9 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 			currentItem  = null;
 			ClearContainer(_itemsContainer);
 			_itemsContainer.localPosition = Vector3.zero;
-			SetCampaignState(Game.State.CampaignManager.CurrentAct);
-			Game.State.CampaignManager.SubscribeOnActChanged(Lifetime, OnActUpdated);
-			Game.State.CampaignManager.SubscribeOnChapterCompleted(Lifetime, OnChapterCompleted);
+			SetCampaignState(Core.Game.State.CampaignManager.CurrentAct);
+			Core.Game.State.CampaignManager.SubscribeOnActChanged(Lifetime, OnActUpdated);
+			Core.Game.State.CampaignManager.SubscribeOnChapterCompleted(Lifetime, OnChapterCompleted);
 			MakeBindReadyAndRebindAll();
 		}
 
@@ -85,7 +84,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
 		private void NotifyTutorial()
 		{
-			Game.UI.Manager.NotifyOnTutorialAction(this);
+			Core.Game.UI.Manager.NotifyOnTutorialAction(this);
 		}
 
 		private void CreateActItem(CampaignActState act)
@@ -130,7 +129,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 		{
 			// Stores 0 as the Quests window data, which resets the stored selection for the next
 			// opening.
-			Game.UI.Manager.AddDataToWindowStorage(WindowId.Quests, 0);
+			Core.Game.UI.Manager.AddDataToWindowStorage(WindowId.Quests, 0);
 			if (currentItem != null)
 			{
 				currentItem.OnParentTabDeactivated();
@@ -141,12 +140,12 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
 		public override uint GetCompletedNotificationsCount()
 		{
-			return (uint)Game.State.CampaignManager.GetCompletedQuestsCount();
+			return (uint)Core.Game.State.CampaignManager.GetCompletedQuestsCount();
 		}
 
 		public override uint GetNotificationsCount()
 		{
-			return (uint)Game.State.CampaignManager.GetAllTasksCount();
+			return (uint)Core.Game.State.CampaignManager.GetAllTasksCount();
 		}
 
 		/// <summary>

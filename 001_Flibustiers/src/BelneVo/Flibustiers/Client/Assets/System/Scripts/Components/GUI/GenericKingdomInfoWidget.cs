@@ -10,10 +10,10 @@
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI
 {
 	using Binding;
-	using BelneVo.Flibustiers.Client.Assets.Scripts.Components.GUI.Kingdom;
 
 	using I2.Loc;
 
+	using Flibustiers.Client.Assets.Scripts.Components.GUI.Kingdom;
 	using global::Flibustiers.Client.Assets.System.Core;
 	using global::Flibustiers.Client.Assets.System.Core.Extensions;
 	using global::Flibustiers.Client.System.Core.Extensions;

@@ -13,7 +13,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Game = Flibustiers.Client.Assets.System.Core.Game;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;

@@ -4,7 +4,6 @@ using Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using UnityEngine.EventSystems;
 using Game = Flibustiers.Client.Assets.System.Core.Game;
-using static Flibustiers.Client.Assets.System.Core.Game;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 {

@@ -3,7 +3,6 @@ using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine.EventSystems;
 using Game = Flibustiers.Client.Assets.System.Core.Game;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using System.Linq;
 using Flibustiers.Client.System.Core.Extensions;
 

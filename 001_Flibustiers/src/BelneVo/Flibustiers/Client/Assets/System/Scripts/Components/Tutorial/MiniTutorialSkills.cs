@@ -3,7 +3,6 @@ using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Game = Flibustiers.Client.Assets.System.Core.Game;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 using Flibustiers.Client.System.Scripts.Components.GUI.Tabs;
 using System.Linq;

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Game = Flibustiers.Client.Assets.System.Core.Game;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
 
 namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial

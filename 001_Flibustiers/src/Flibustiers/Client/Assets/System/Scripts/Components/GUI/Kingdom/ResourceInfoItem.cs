@@ -1,5 +1,4 @@
 using Binding;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using Game = Flibustiers.Client.Assets.System.Core.Game;
 using Flibustiers.Client.System.Core.Extensions;
 using Flibustiers.Client.System.Scripts;

@@ -1,5 +1,4 @@
 using System;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 

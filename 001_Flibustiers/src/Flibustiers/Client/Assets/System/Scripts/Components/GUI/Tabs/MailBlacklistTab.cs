@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Binding;
-using static Flibustiers.Client.Assets.System.Core.Game;
 using BelneVo.Flibustiers.Common.Api;
 using UnityEngine;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
