@@ -33,10 +33,10 @@ public class PersonalReportTroopItem : APropertyBindableBehaviour
     public void Init(CombatUnitType unitType, ulong survive, ulong loss, bool showTotal = true)
     {
         // With totals hidden and no loss, the unit stays unknown: default sprite, unknown name and
-        // unknown tier.
+        // normal tier.
         _hintText = (!showTotal && loss == 0) ? ScriptLocalization.UnknownID : unitType.GetLocalizedName();
         _imageTroop.Set((!showTotal && loss == 0) ? ResourceProvider.GetSprite(_defaultSprite) : IconPreloader.LoadIcon(unitType));
-        _tier = (!showTotal && loss == 0) ? CombatUnitTier.Unknow : (CombatUnitTier)unitType.GetTier();
+        _tier = (!showTotal && loss == 0) ? CombatUnitTier.Tier_Normal : (CombatUnitTier)unitType.GetTier();
 
         ulong total = survive + loss;
         _textCount.text = string.Format("<color={0}>{1}/</color><color={2}>{3}</color>",

@@ -8,6 +8,7 @@ namespace Flibustiers.Client.Assets.Scripts.Enums
     Tier3,
     Tier4,
     Tier5,
-    Tier6
+    Tier6,
+    Tier_Normal
   }
 }
