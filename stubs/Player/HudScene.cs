@@ -1,6 +1,6 @@
 // Stand-in for the Unity player: what the scene Scene_Hud_Mobile held. The HUD controller with the
 // mobile HUD, its top panels (city, kingdom) and bottom panel, the HUD controls each on an object
-// with a Button whose click calls the control's handler, and the resource bar with one item per
+// with a Button whose click calls the control's handler, the chat strip, and the resource bar with one item per
 // resource. Classes are named, so a control that is not in the build is left out.
 using System;
 using System.Collections;
@@ -89,6 +89,8 @@ namespace Player
             {
                 Control(bottom, (type == "HudBottomMain" ? Buttons : Bottom) + type, click);
             }
+            // The chat strip above the bottom bar: the last messages of the active chat; a tap opens the chat.
+            Control(bottom, "ClientChatController", "OpenChatWindow");
 
             root.SetActive(true);
         }

@@ -36,7 +36,7 @@ namespace Player
                         host.Frames(1);
                         break;
                     case "type":
-                        Console.WriteLine(words.Length > 2 && host.TypeText(words[1], words[2]) ? "ok" : "no such input");
+                        Console.WriteLine(words.Length > 1 && host.TypeText(words[1], words.Length > 2 ? words[2] : "") ? "ok" : "no such input");
                         host.Frames(1);
                         break;
                     case "wait":

@@ -1,0 +1,54 @@
+using System.Linq;
+using BelneVo.Flibustiers.Common.Api;
+using Xunit;
+
+namespace Flibustiers.Tests
+{
+    /// <summary>
+    /// Communication screens as a player reaches them from the HUD: chat, moderation, private mail,
+    /// reports, profile, rankings, news and help.
+    /// </summary>
+    [Collection("Engine")]
+    public class CommunicationTests
+    {
+        const string ChatTab = "UIRoot/Manager/pagesContainer/Chat(Clone)/ChatCommonTab(Clone)";
+
+        static void OpenKingdomChat(GameRun run)
+        {
+            run.Tap("HudController/Hud/BottomHud/ClientChatController");
+            run.Tap("UIRoot/Manager/popupsContainer/ChatRulesPopup(Clone).OnAcceptClick");
+        }
+
+        [Fact]
+        public void KingdomChatPostsTheTypedMessageAndShowsAnotherPlayersMessage()
+        {
+            using var run = new GameRun();
+            OpenKingdomChat(run);
+            Assert.True(run.Host.TypeText(ChatTab + ".MessageText", "Ahoy, kingdom"));
+            run.Tap(ChatTab + ".SendChatMessage");
+
+            var post = run.Call<ChatMessageRequest>("PostKingdomChatMessage");
+            Assert.Equal("Ahoy, kingdom", post.Text);
+            Assert.Null(post.Language);
+
+            run.Server.Notify("KingdomChatMessageReceived", new ChatMessageEntry
+            {
+                UserId = new UserId { Id = 7 }, UserName = "Calico", Text = "Sails on the horizon", TimeUtcTicks = 639331860000000000
+            });
+            run.Host.Frames(20);
+            Assert.Contains(".Message \"Sails on the horizon\" .Name \"Calico\"", run.Host.Show());
+        }
+
+        [Fact]
+        public void EmptyChatMessageIsNotSent()
+        {
+            using var run = new GameRun();
+            OpenKingdomChat(run);
+            Assert.True(run.Host.TypeText(ChatTab + ".MessageText", "   "));
+            run.Tap(ChatTab + ".SendChatMessage");
+            run.Host.Frames(20);
+
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "PostKingdomChatMessage");
+        }
+    }
+}
