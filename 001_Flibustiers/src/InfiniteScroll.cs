@@ -1,8 +1,9 @@
 /*
  * A scroll list whose items come from the IContentFiller above it (on this object or a parent):
  * the filler gives the item count, each index's item type and the item object, which is handed
- * back for reuse while the index keeps its type. Refresh re-asks the filler for every item and
- * keeps the position; Rebuild drops every item first and starts at the top.
+ * back for reuse while the index keeps its type. A list first fills when it starts. Refresh re-asks
+ * the filler for every item and keeps the position; Rebuild drops every item first and starts at
+ * the top.
  */
 using System;
 using System.Collections.Generic;
@@ -136,6 +137,13 @@ public class InfiniteScroll : ScrollRect
 		_firstIndex = Mathf.Clamp(index, 0, Mathf.Max(0, _items.Count - 1));
 		_contentOffset = 0f;
 		StopMovement();
+	}
+
+	/// <summary>A list nobody has filled yet asks its filler when it starts.</summary>
+	private void Start()
+	{
+		if (!Initialized)
+			Fill();
 	}
 
 	private void Update()

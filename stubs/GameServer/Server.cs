@@ -1,10 +1,12 @@
 // Stand-in for the game server. It answers each call by its name in IActionService: the start-path
-// calls and the suggested quests from the two data files, purchase validation always unpaid, every
+// calls and the suggested quests from the two data files, a private-mail thread from the mailbox file, another
+// player from players.json, purchase validation always unpaid, every
 // other call from data/calls/NAME.json when that file exists, else with an empty response of its type. It logs every call with its request's fields and
 // can push notifications by the names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
@@ -27,6 +29,7 @@ namespace GameServer
         private readonly UserFile _user;
         private readonly byte[] _gdBytes;
         private readonly string _callsFolder;
+        private readonly string _dataFolder;
         private TcpListener _listener;
 
         /// <summary>
@@ -43,6 +46,7 @@ namespace GameServer
             _gameData.ServerVersion.ApiVersion = _gameData.Header.ApiVersion;
             _gdBytes = PackGameData(_gameData.Header, _gameData.Bundle);
             _callsFolder = Path.Combine(dataFolder, "calls");
+            _dataFolder = dataFolder;
             Log = Console.WriteLine;
 
             _handlers = new Dictionary<string, Func<object, object>>
@@ -54,6 +58,9 @@ namespace GameServer
                 { "GetFullState", request => GetFullState() },
                 { "GetAllSuggestedQuests", request => GetAllSuggestedQuests() },
                 { "ValidateCapturedProduct", request => new BoolAck(false) },
+                { "GetPrivateMailList", request => GetPrivateMailList((UserId)request) },
+                { "GetUserInfoEx", request => OtherPlayer((UserId)request) },
+                { "GetUserInfo", request => OtherPlayer((UserId)request).UserInfo },
             };
         }
 
@@ -208,6 +215,29 @@ namespace GameServer
         {
             var file = Path.Combine(_callsFolder, name + ".json");
             return File.Exists(file) ? DataFiles.Load(file, responseType) : Activator.CreateInstance(responseType);
+        }
+
+        /// <summary>
+        /// The thread with the asked user, from the mailbox GetPrivateMailbox answers; an empty one
+        /// when there is none.
+        /// </summary>
+        private PrivateMailList GetPrivateMailList(UserId userId)
+        {
+            var mailbox = (PrivateMailbox)CallAnswer("GetPrivateMailbox", typeof(PrivateMailbox));
+            return mailbox.MailLists.FirstOrDefault(list => list.SecondUserId.Id == userId.Id)
+                ?? new PrivateMailList { SecondUserId = userId };
+        }
+
+        /// <summary>
+        /// Another player by id, from players.json in the data folder (the other players the data
+        /// names); a player with that id and nothing more when it is not there.
+        /// </summary>
+        private UserStats OtherPlayer(UserId userId)
+        {
+            var file = Path.Combine(_dataFolder, "players.json");
+            var players = File.Exists(file) ? DataFiles.Load<List<UserStats>>(file) : new List<UserStats>();
+            return players.FirstOrDefault(player => player.UserInfo.UserId.Id == userId.Id)
+                ?? new UserStats { UserInfo = new UserInfoCropped { UserId = userId } };
         }
 
         private RegistrationResponse Register()

@@ -50,5 +50,40 @@ namespace Flibustiers.Tests
 
             Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "PostKingdomChatMessage");
         }
+    
+        const string Mail = "UIRoot/Manager/pagesContainer/Mail(Clone)/";
+        const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+
+        [Fact]
+        public void PrivateMailToAFavouriteReachesTheServer()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMail");
+            run.Tap(Tabs);
+            run.Tap(Tabs + "#3");
+            run.Tap(Mail + "MailContactsTab(Clone)/contentContainer/MailFavoritesTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).OpenDetailInfo");
+            run.Call<UserId>("GetPrivateMailList");
+            run.Host.Frames(10);
+            const string chat = "UIRoot/Manager/pagesContainer/PrivateChat(Clone)/ChatPrivateTab(Clone)";
+            Assert.True(run.Host.TypeText(chat + ".MessageText", "See you at dawn"));
+            run.Tap(chat + ".SendChatMessage");
+
+            var mail = run.Call<PrivateMailRequest>("PostPrivateMail");
+            Assert.Equal(2, mail.ToUserId.Id);
+            Assert.Equal("See you at dawn", mail.Text);
+        }
+
+        [Fact]
+        public void OpeningABattleReportShowsItAndMarksItRead()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMail");
+            run.Host.FramesUntil(() => run.Host.Show().Contains("SuccessfulDefence"), 200);
+            var siege = run.Host.Show().Split('\n').First(line => line.Contains(".Type \"SuccessfulDefence\""));
+            run.Tap(siege.Substring(0, siege.IndexOf("  ")) + ".OpenDetailInfo");
+
+            Assert.Equal(101UL, run.Call<ReportId>("MarkReportAsRead").Id);
+            Assert.Contains("PersonalReportInfoTab(Clone)  [OnBackClick] .Title \"SuccessfulDefence\"", run.Host.Show());
+        }
     }
 }
