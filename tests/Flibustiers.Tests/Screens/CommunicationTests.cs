@@ -83,7 +83,42 @@ namespace Flibustiers.Tests
             run.Tap(siege.Substring(0, siege.IndexOf("  ")) + ".OpenDetailInfo");
 
             Assert.Equal(101UL, run.Call<ReportId>("MarkReportAsRead").Id);
-            Assert.Contains("PersonalReportInfoTab(Clone)  [OnBackClick] .Title \"SuccessfulDefence\"", run.Host.Show());
+            Assert.Contains(".Title \"SuccessfulDefence\"", run.Host.Show().Split('\n').Single(line => line.Contains("PersonalReportInfoTab(Clone)  ")));
+        }
+    
+        const string CityName = "UIRoot/Manager/popupsContainer/CityChangeNamePopUp(Clone)";
+
+        static void OpenCityRename(GameRun run)
+        {
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap("UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowProfile");
+            run.Tap("UIRoot/Manager/pagesContainer/Citadel(Clone)/CitadelProfileTab(Clone).ChangeCityName");
+        }
+
+        [Fact]
+        public void RenamingTheCityWithTheCardSendsTheNewNameAndTheProfileShowsIt()
+        {
+            using var run = new GameRun();
+            OpenCityRename(run);
+            Assert.True(run.Host.TypeText(CityName + ".NameInput", "Port Skull"));
+            run.Tap(CityName + "/genericItemContainer/RenameCityItem(Clone).Apply");
+
+            Assert.Equal("Port Skull", run.Call<ChangeNameRequest>("ChangeCityName").Name);
+            run.Host.Frames(20);
+            Assert.Contains(".CityName \"Port Skull\"", run.Host.Show());
+        }
+
+        [Fact]
+        public void AnEmptyCityNameIsRefusedWithoutACall()
+        {
+            using var run = new GameRun();
+            OpenCityRename(run);
+            Assert.True(run.Host.TypeText(CityName + ".NameInput", ""));
+            run.Tap(CityName + "/genericItemContainer/RenameCityItem(Clone).Apply");
+            run.Host.Frames(20);
+
+            Assert.Contains(".InfoText \"Error_length_name\"", run.Host.Show());
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "ChangeCityName");
         }
     }
 }
