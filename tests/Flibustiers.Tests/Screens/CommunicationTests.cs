@@ -120,5 +120,36 @@ namespace Flibustiers.Tests
             Assert.Contains(".InfoText \"Error_length_name\"", run.Host.Show());
             Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "ChangeCityName");
         }
+    
+        const string Menu = "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)";
+
+        [Fact]
+        public void RankingListsTheKingdomsPlayersAndOpensAnotherPlayersProfile()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowRatings");
+
+            Assert.Equal(1, run.Call<RequestRange>("GetTopUsers").Kingdom);
+            run.Host.FramesUntil(() => run.Host.Show().Contains("\"Edward\""), 200);
+            run.Tap("UIRoot/Manager/pagesContainer/Ranking(Clone)/RankingKingdomUsersTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).ShowUserInfo");
+
+            Assert.Equal(3, run.Call<UserId>("GetUserInfoEx").Id);
+            run.Host.Frames(20);
+            Assert.Contains(".Name \"Edward\" .Kingdom \"Kingdom1_Name\"", run.Host.Show());
+        }
+
+        [Fact]
+        public void NewsFromTheMenuShowsTheActiveNewsAndMarksTheFirstRead()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowNews");
+
+            Assert.Equal(11, run.Call<NewsId>("NewsRead").Id);
+            var show = run.Host.Show();
+            Assert.Contains(".Title \"Regatta week\"", show);
+            Assert.Contains(".Title \"New shores charted\"", show);
+        }
     }
 }
