@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: Resources. Text assets come from the project's Resources folder, prefabs from the
 // view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
-// sets a plain one), art is a blank placeholder.
+// sets a plain one, "field+Class" gives the object a field holds a child carrying Class), art is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -154,7 +154,7 @@ namespace UnityEngine
             string[] classes;
             if (Table.TryGetValue(path, out classes) || TryPrefix(path, out classes))
             {
-                foreach (string cls in classes.Where(c => !c.StartsWith("-") && !c.Contains(":")))
+                foreach (string cls in classes.Where(c => !c.StartsWith("-") && !c.Contains(":") && !c.Contains("+")))
                 {
                     Type t = StandIn.FindType(cls);
                     if (t == null || !typeof(Component).IsAssignableFrom(t))
@@ -169,6 +169,8 @@ namespace UnityEngine
                     LeaveEmpty(go, cls.Substring(1));
                 foreach (string cls in classes.Where(c => c.Contains(":")))
                     SetValue(go, cls.Substring(0, cls.IndexOf(':')), cls.Substring(cls.IndexOf(':') + 1));
+                foreach (string cls in classes.Where(c => c.Contains("+")))
+                    AddToField(go, cls.Substring(0, cls.IndexOf('+')), cls.Substring(cls.IndexOf('+') + 1));
             }
             else
                 go._autoAdd = true;
@@ -197,6 +199,24 @@ namespace UnityEngine
             foreach (Component c in go.GetComponents<Component>())
                 foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field))
                     f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        // A "field+Class" entry: the object that serialized field holds (a list item's template) also carries Class
+        // on a child, as the real template did.
+        static void AddToField(GameObject go, string field, string cls)
+        {
+            Type t = StandIn.FindType(cls);
+            foreach (Component c in go.GetComponents<Component>())
+                foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field))
+                {
+                    Object value = f.GetValue(c) as Object;
+                    GameObject held = value as GameObject ?? (value as Component)?.gameObject;
+                    if (held == null || t == null)
+                        continue;
+                    var child = new GameObject(t.Name.ToLowerInvariant());
+                    child.transform.SetParent(held.transform, false);
+                    Runtime.AddComponent(child, t, 1, true);
+                }
         }
 
         // A table line "Some/Folder/* = ..." covers every path under that folder (the longest such prefix wins).

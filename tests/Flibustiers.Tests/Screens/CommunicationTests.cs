@@ -151,5 +151,42 @@ namespace Flibustiers.Tests
             Assert.Contains(".Title \"Regatta week\"", show);
             Assert.Contains(".Title \"New shores charted\"", show);
         }
+    
+        [Fact]
+        public void ReportingAChatMessageSendsItWithTheComment()
+        {
+            using var run = new GameRun();
+            OpenKingdomChat(run);
+            run.Tap(ChatTab + "/infiniteScroll/m_Content/prefabOtherMessage(Clone).OpenMenu");
+            run.Host.Frames(20);
+            run.Tap("UIRoot/Manager/popupsContainer/ChatActionsPopup(Clone).OnСomplainClick");
+            run.Host.Frames(20);
+            const string report = "UIRoot/Manager/popupsContainer/ChatUserReportPopup(Clone)";
+            Assert.True(run.Host.TypeText(report + ".Comment", "Rude words"));
+            run.Tap(report + ".SendReport");
+
+            var blame = run.Call<ChatMessageInfo>("BlameMessageForModerator");
+            Assert.Equal("We do.", blame.Message.Text);
+            Assert.Equal("Rude words", blame.Comment);
+        }
+
+        [Fact]
+        public void AModeratorBansAReportedPlayerForTheChosenTime()
+        {
+            using var run = new GameRun(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data-moderator"));
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".OpenChatModeration");
+            run.Tap("UIRoot/Manager/pagesContainer/ChatModeration(Clone)/ChatModerationTab(Clone).GetUserForBan");
+            run.Call<ModeratorChat>("GetUserForBan");
+            run.Host.Frames(10);
+            run.Tap("UIRoot/Manager/popupsContainer/ChatUserReportDetailPopup(Clone).BanUser");
+            run.Host.Frames(20);
+            run.Tap("UIRoot/Manager/popupsContainer/ChatBanPopup(Clone)/itemsContainer/itemPrefab(Clone)/toggle#2");
+            run.Tap("UIRoot/Manager/popupsContainer/ChatBanPopup(Clone).OnBanClick");
+
+            var ban = run.Call<BanInfo>("InstantChatBan");
+            Assert.Equal(5, ban.UserId.Id);
+            Assert.Equal(System.TimeSpan.FromHours(24).Ticks, ban.TimeSpan);
+        }
     }
 }
