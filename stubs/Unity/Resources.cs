@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: Resources. Text assets come from the project's Resources folder, prefabs from the
 // view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
-// sets a plain one, "field+Class" gives the object a field holds a child carrying Class), art is a blank placeholder.
+// sets a plain one, "field.inner:value" one of the object it holds, "field+Class" gives the object a field holds a child carrying Class), art is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -193,29 +193,49 @@ namespace UnityEngine
                 }
         }
 
-        // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field.
+        // A "field:value" entry: the plain value (bool, number, enum, text, a vector as "x;y") the prefab held in that
+        // serialized field; "field.inner:value" sets a field of the object that field holds.
         static void SetValue(GameObject go, string field, string value)
         {
+            int dot = field.IndexOf('.');
             foreach (Component c in go.GetComponents<Component>())
-                foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field))
-                    f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == (dot < 0 ? field : field.Substring(0, dot))))
+                {
+                    if (dot >= 0)
+                    {
+                        GameObject held = f.GetValue(c) as GameObject ?? (f.GetValue(c) as Component)?.gameObject;
+                        if (held != null && held != go)
+                            SetValue(held, field.Substring(dot + 1), value);
+                        continue;
+                    }
+                    string[] xy = value.Split(';');
+                    f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value)
+                        : f.FieldType == typeof(Vector2) ? new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture))
+                        : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                }
         }
 
         // A "field+Class" entry: the object that serialized field holds (a list item's template) also carries Class
-        // on a child, as the real template did.
+        // on a child, as the real template did; a field left empty (of an abstract type) holds a blank child carrying
+        // Class. "field.inner+Class" does so for a field of the object the field holds.
         static void AddToField(GameObject go, string field, string cls)
         {
             Type t = StandIn.FindType(cls);
+            int dot = field.IndexOf('.');
             foreach (Component c in go.GetComponents<Component>())
-                foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field))
+                foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == (dot < 0 ? field : field.Substring(0, dot))))
                 {
                     Object value = f.GetValue(c) as Object;
                     GameObject held = value as GameObject ?? (value as Component)?.gameObject;
-                    if (held == null || t == null)
+                    if (dot >= 0 && held != null && held != go)
+                        AddToField(held, field.Substring(dot + 1), cls);
+                    if (dot >= 0 || t == null)
                         continue;
-                    var child = new GameObject(t.Name.ToLowerInvariant());
-                    child.transform.SetParent(held.transform, false);
-                    Runtime.AddComponent(child, t, 1, true);
+                    var child = new GameObject(held == null ? field.TrimStart('_') : t.Name.ToLowerInvariant());
+                    child.transform.SetParent(held == null ? c.transform : held.transform, false);
+                    Component added = Runtime.AddComponent(child, t, 1, true);
+                    if (held == null && f.FieldType.IsInstanceOfType(added))
+                        f.SetValue(c, added);
                 }
         }
 
