@@ -1,13 +1,13 @@
 // Stand-in for the game server. It answers each call by its name in IActionService: the start-path
 // calls and the suggested quests from the two data files, a private-mail thread from the mailbox file, another
-// player from players.json, purchase validation always unpaid, every
-// other call from data/calls/NAME.json when that file exists, else with an empty response of its type. It logs every call with its request's fields and
+// player from players.json, purchase validation always unpaid, every other call from data/calls/NAME.json when
+// that file exists, else with an empty response of its type. It logs every call with its request's fields and
 // can push notifications by the names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;

@@ -45,7 +45,7 @@ namespace Player
                     case "quit":
                         return 0;
                     default:
-                        Console.WriteLine("commands: show | tap NAME | tap NAME.OnXxxClick | type NAME TEXT | wait N | quit");
+                        Console.WriteLine("commands: show | tap NAME | tap NAME.Action | type NAME TEXT | type NAME.Property TEXT | wait N | quit");
                         break;
                 }
             }
