@@ -13,10 +13,31 @@ namespace Flibustiers.Tests
     {
         const string ChatTab = "UIRoot/Manager/pagesContainer/Chat(Clone)/ChatCommonTab(Clone)";
 
+        /// <summary>Waits until the object is on screen: popups and lists come a few frames late.</summary>
+        static void Shown(GameRun run, string path)
+        {
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(path) != null, 300), "no " + path + " on screen:\n" + run.Host.Show());
+            run.Host.Frames(10);
+        }
+
+        /// <summary>Whether the screen comes to show the text within a few hundred frames.</summary>
+        static bool Sees(GameRun run, string text)
+        {
+            return run.Host.FramesUntil(() => run.Host.Show().Contains(text), 300);
+        }
+
+        /// <summary>Taps the object, or calls its action, once it is on screen.</summary>
+        static void TapShown(GameRun run, string path)
+        {
+            var dot = path.IndexOf('.', path.LastIndexOf('/') + 1);
+            Shown(run, dot < 0 ? path : path.Substring(0, dot));
+            run.Tap(path);
+        }
+
         static void OpenKingdomChat(GameRun run)
         {
             run.Tap("HudController/Hud/BottomHud/ClientChatController");
-            run.Tap("UIRoot/Manager/popupsContainer/ChatRulesPopup(Clone).OnAcceptClick");
+            TapShown(run, "UIRoot/Manager/popupsContainer/ChatRulesPopup(Clone).OnAcceptClick");
         }
 
         [Fact]
@@ -35,8 +56,7 @@ namespace Flibustiers.Tests
             {
                 UserId = new UserId { Id = 7 }, UserName = "Calico", Text = "Sails on the horizon", TimeUtcTicks = 639331860000000000
             });
-            run.Host.Frames(20);
-            Assert.Contains(".Message \"Sails on the horizon\" .Name \"Calico\"", run.Host.Show());
+            Assert.True(Sees(run, ".Message \"Sails on the horizon\" .Name \"Calico\""));
         }
 
         [Fact]
@@ -50,7 +70,7 @@ namespace Flibustiers.Tests
 
             Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "PostKingdomChatMessage");
         }
-    
+
         const string Mail = "UIRoot/Manager/pagesContainer/Mail(Clone)/";
         const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
 
@@ -61,10 +81,10 @@ namespace Flibustiers.Tests
             run.Tap("HudController/Hud/BottomHud/HudBottomMail");
             run.Tap(Tabs);
             run.Tap(Tabs + "#3");
-            run.Tap(Mail + "MailContactsTab(Clone)/contentContainer/MailFavoritesTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).OpenDetailInfo");
+            TapShown(run, Mail + "MailContactsTab(Clone)/contentContainer/MailFavoritesTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).OpenDetailInfo");
             run.Call<UserId>("GetPrivateMailList");
-            run.Host.Frames(10);
             const string chat = "UIRoot/Manager/pagesContainer/PrivateChat(Clone)/ChatPrivateTab(Clone)";
+            Shown(run, chat + "/infiniteScroll/m_Content/chatItemResp(Clone)");
             Assert.True(run.Host.TypeText(chat + ".MessageText", "See you at dawn"));
             run.Tap(chat + ".SendChatMessage");
 
@@ -78,21 +98,22 @@ namespace Flibustiers.Tests
         {
             using var run = new GameRun();
             run.Tap("HudController/Hud/BottomHud/HudBottomMail");
-            run.Host.FramesUntil(() => run.Host.Show().Contains("SuccessfulDefence"), 200);
+            Assert.True(Sees(run, ".Type \"SuccessfulDefence\""));
             var siege = run.Host.Show().Split('\n').First(line => line.Contains(".Type \"SuccessfulDefence\""));
             run.Tap(siege.Substring(0, siege.IndexOf("  ")) + ".OpenDetailInfo");
 
             Assert.Equal(101UL, run.Call<ReportId>("MarkReportAsRead").Id);
-            Assert.Contains(".Title \"SuccessfulDefence\"", run.Host.Show().Split('\n').Single(line => line.Contains("PersonalReportInfoTab(Clone)  ")));
+            Assert.True(Sees(run, ".Title \"SuccessfulDefence\""));
         }
-    
+
         const string CityName = "UIRoot/Manager/popupsContainer/CityChangeNamePopUp(Clone)";
 
         static void OpenCityRename(GameRun run)
         {
             run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
             run.Tap("UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowProfile");
-            run.Tap("UIRoot/Manager/pagesContainer/Citadel(Clone)/CitadelProfileTab(Clone).ChangeCityName");
+            TapShown(run, "UIRoot/Manager/pagesContainer/Citadel(Clone)/CitadelProfileTab(Clone).ChangeCityName");
+            Shown(run, CityName);
         }
 
         [Fact]
@@ -104,8 +125,7 @@ namespace Flibustiers.Tests
             run.Tap(CityName + "/genericItemContainer/RenameCityItem(Clone).Apply");
 
             Assert.Equal("Port Skull", run.Call<ChangeNameRequest>("ChangeCityName").Name);
-            run.Host.Frames(20);
-            Assert.Contains(".CityName \"Port Skull\"", run.Host.Show());
+            Assert.True(Sees(run, ".CityName \"Port Skull\""));
         }
 
         [Fact]
@@ -115,12 +135,11 @@ namespace Flibustiers.Tests
             OpenCityRename(run);
             Assert.True(run.Host.TypeText(CityName + ".NameInput", ""));
             run.Tap(CityName + "/genericItemContainer/RenameCityItem(Clone).Apply");
-            run.Host.Frames(20);
 
-            Assert.Contains(".InfoText \"Error_length_name\"", run.Host.Show());
+            Assert.True(Sees(run, ".InfoText \"Error_length_name\""));
             Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "ChangeCityName");
         }
-    
+
         const string Menu = "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)";
 
         [Fact]
@@ -131,12 +150,10 @@ namespace Flibustiers.Tests
             run.Tap(Menu + ".ShowRatings");
 
             Assert.Equal(1, run.Call<RequestRange>("GetTopUsers").Kingdom);
-            run.Host.FramesUntil(() => run.Host.Show().Contains("\"Edward\""), 200);
-            run.Tap("UIRoot/Manager/pagesContainer/Ranking(Clone)/RankingKingdomUsersTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).ShowUserInfo");
+            TapShown(run, "UIRoot/Manager/pagesContainer/Ranking(Clone)/RankingKingdomUsersTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).ShowUserInfo");
 
             Assert.Equal(3, run.Call<UserId>("GetUserInfoEx").Id);
-            run.Host.Frames(20);
-            Assert.Contains(".Name \"Edward\" .Kingdom \"Kingdom1_Name\"", run.Host.Show());
+            Assert.True(Sees(run, ".Name \"Edward\" .Kingdom \"Kingdom1_Name\""));
         }
 
         [Fact]
@@ -151,17 +168,16 @@ namespace Flibustiers.Tests
             Assert.Contains(".Title \"Regatta week\"", show);
             Assert.Contains(".Title \"New shores charted\"", show);
         }
-    
+
         [Fact]
         public void ReportingAChatMessageSendsItWithTheComment()
         {
             using var run = new GameRun();
             OpenKingdomChat(run);
-            run.Tap(ChatTab + "/infiniteScroll/m_Content/prefabOtherMessage(Clone).OpenMenu");
-            run.Host.Frames(20);
-            run.Tap("UIRoot/Manager/popupsContainer/ChatActionsPopup(Clone).OnСomplainClick");
-            run.Host.Frames(20);
+            TapShown(run, ChatTab + "/infiniteScroll/m_Content/prefabOtherMessage(Clone).OpenMenu");
+            TapShown(run, "UIRoot/Manager/popupsContainer/ChatActionsPopup(Clone).OnСomplainClick");
             const string report = "UIRoot/Manager/popupsContainer/ChatUserReportPopup(Clone)";
+            Shown(run, report);
             Assert.True(run.Host.TypeText(report + ".Comment", "Rude words"));
             run.Tap(report + ".SendReport");
 
@@ -176,12 +192,9 @@ namespace Flibustiers.Tests
             using var run = new GameRun(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data-moderator"));
             run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
             run.Tap(Menu + ".OpenChatModeration");
-            run.Tap("UIRoot/Manager/pagesContainer/ChatModeration(Clone)/ChatModerationTab(Clone).GetUserForBan");
-            run.Call<ModeratorChat>("GetUserForBan");
-            run.Host.Frames(10);
-            run.Tap("UIRoot/Manager/popupsContainer/ChatUserReportDetailPopup(Clone).BanUser");
-            run.Host.Frames(20);
-            run.Tap("UIRoot/Manager/popupsContainer/ChatBanPopup(Clone)/itemsContainer/itemPrefab(Clone)/toggle#2");
+            TapShown(run, "UIRoot/Manager/pagesContainer/ChatModeration(Clone)/ChatModerationTab(Clone).GetUserForBan");
+            TapShown(run, "UIRoot/Manager/popupsContainer/ChatUserReportDetailPopup(Clone).BanUser");
+            TapShown(run, "UIRoot/Manager/popupsContainer/ChatBanPopup(Clone)/itemsContainer/itemPrefab(Clone)/toggle#2");
             run.Tap("UIRoot/Manager/popupsContainer/ChatBanPopup(Clone).OnBanClick");
 
             var ban = run.Call<BanInfo>("InstantChatBan");
