@@ -1,8 +1,8 @@
 // Stand-in for the game server. It answers each call by its name in IActionService: the start-path
-// calls and the suggested quests from the two data files, a private-mail thread from the mailbox file, another
-// player from players.json, purchase validation always unpaid, every other call from data/calls/NAME.json when
-// that file exists, else with an empty response of its type. It logs every call with its request's fields and
-// can push notifications by the names INotifyServiceListener knows.
+// calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
+// their call files, another player from players.json, purchase validation always unpaid, every other call from
+// data/calls/NAME.json when that file exists, else with an empty response of its type. It logs every call with its
+// request's fields and can push notifications by the names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +58,7 @@ namespace GameServer
                 { "GetFullState", request => GetFullState() },
                 { "GetAllSuggestedQuests", request => GetAllSuggestedQuests() },
                 { "ValidateCapturedProduct", request => new BoolAck(false) },
+                { "GetKingdomChat2", request => GetKingdomChat((KingdomChatRequest)request) },
                 { "GetPrivateMailList", request => GetPrivateMailList((UserId)request) },
                 { "GetUserInfoEx", request => OtherPlayer((UserId)request) },
                 { "GetUserInfo", request => OtherPlayer((UserId)request).UserInfo },
@@ -215,6 +216,21 @@ namespace GameServer
         {
             var file = Path.Combine(_callsFolder, name + ".json");
             return File.Exists(file) ? DataFiles.Load(file, responseType) : Activator.CreateInstance(responseType);
+        }
+
+        /// <summary>
+        /// The kingdom chat's messages from calls/GetKingdomChat2.json in the asked channel: those
+        /// without a language for the kingdom, those in the asked language for that language's
+        /// channel; older than the asked time when one is given.
+        /// </summary>
+        private ChatMessageList GetKingdomChat(KingdomChatRequest request)
+        {
+            var all = (ChatMessageList)CallAnswer("GetKingdomChat2", typeof(ChatMessageList));
+            return new ChatMessageList
+            {
+                Messages = all.Messages.Where(message => (message.Language ?? "") == (request.Language ?? "")
+                    && (request.BeforeTicks == 0 || message.TimeUtcTicks < request.BeforeTicks)).ToList(),
+            };
         }
 
         /// <summary>
