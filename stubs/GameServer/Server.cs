@@ -1,8 +1,9 @@
 // Stand-in for the game server. It answers each call by its name in IActionService: the start-path
 // calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
-// their call files, another player from players.json, purchase validation always unpaid, every other call from
-// data/calls/NAME.json when that file exists, else with an empty response of its type. It logs every call with its
-// request's fields and can push notifications by the names INotifyServiceListener knows.
+// their call files, another player from players.json, a chat post passed on to the channel as a notification,
+// purchase validation always unpaid, every other call from data/calls/NAME.json when that file exists, else with
+// an empty response of its type. It logs every call with its request's fields and can push notifications by the
+// names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,6 +60,8 @@ namespace GameServer
                 { "GetAllSuggestedQuests", request => GetAllSuggestedQuests() },
                 { "ValidateCapturedProduct", request => new BoolAck(false) },
                 { "GetKingdomChat2", request => GetKingdomChat((KingdomChatRequest)request) },
+                { "PostKingdomChatMessage", request => PostChat("KingdomChatMessageReceived", (ChatMessageRequest)request) },
+                { "PostAllianceChatMessage", request => PostChat("AllianceChatMessageReceived", (ChatMessageRequest)request) },
                 { "GetPrivateMailList", request => GetPrivateMailList((UserId)request) },
                 { "GetUserInfoEx", request => OtherPlayer((UserId)request) },
                 { "GetUserInfo", request => OtherPlayer((UserId)request).UserInfo },
@@ -231,6 +234,20 @@ namespace GameServer
                 Messages = all.Messages.Where(message => (message.Language ?? "") == (request.Language ?? "")
                     && (request.BeforeTicks == 0 || message.TimeUtcTicks < request.BeforeTicks)).ToList(),
             };
+        }
+
+        /// <summary>
+        /// A chat post: the channel's players, the poster among them, get it as a notification.
+        /// </summary>
+        private BoolAck PostChat(string notification, ChatMessageRequest request)
+        {
+            var me = _user.State.UserInfo;
+            Notify(notification, new ChatMessageEntry
+            {
+                UserId = me.UserId, UserName = me.UserName, Text = request.Text, Language = request.Language,
+                TimeUtcTicks = DateTime.UtcNow.Ticks, CurrentKingdomId = me.CurrentKingdomId,
+            });
+            return BoolAck.True;
         }
 
         /// <summary>

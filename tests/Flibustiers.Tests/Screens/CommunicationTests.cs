@@ -41,7 +41,7 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void KingdomChatPostsTheTypedMessageAndShowsAnotherPlayersMessage()
+        public void KingdomChatPostsTheTypedMessageAndShowsItAndAnotherPlayersMessage()
         {
             using var run = new GameRun();
             OpenKingdomChat(run);
@@ -51,6 +51,7 @@ namespace Flibustiers.Tests
             var post = run.Call<ChatMessageRequest>("PostKingdomChatMessage");
             Assert.Equal("Ahoy, kingdom", post.Text);
             Assert.Null(post.Language);
+            Assert.True(Sees(run, ".Message \"Ahoy, kingdom\" .Name \"Captain\""));
 
             run.Server.Notify("KingdomChatMessageReceived", new ChatMessageEntry
             {
