@@ -1,6 +1,6 @@
 // Stand-in for the game server. It answers each call by its name in IActionService: the start-path
 // calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
-// their call files, another player from players.json, a chat post passed on to the channel as a notification,
+// their call files, another player from players.json, a chat post or private mail passed on as a notification,
 // purchase validation always unpaid, every other call from data/calls/NAME.json when that file exists, else with
 // an empty response of its type. It logs every call with its request's fields and can push notifications by the
 // names INotifyServiceListener knows.
@@ -63,6 +63,7 @@ namespace GameServer
                 { "PostKingdomChatMessage", request => PostChat("KingdomChatMessageReceived", (ChatMessageRequest)request) },
                 { "PostAllianceChatMessage", request => PostChat("AllianceChatMessageReceived", (ChatMessageRequest)request) },
                 { "GetPrivateMailList", request => GetPrivateMailList((UserId)request) },
+                { "PostPrivateMail", request => PostPrivateMail((PrivateMailRequest)request) },
                 { "GetUserInfoEx", request => OtherPlayer((UserId)request) },
                 { "GetUserInfo", request => OtherPlayer((UserId)request).UserInfo },
             };
@@ -259,6 +260,20 @@ namespace GameServer
             var mailbox = (PrivateMailbox)CallAnswer("GetPrivateMailbox", typeof(PrivateMailbox));
             return mailbox.MailLists.FirstOrDefault(list => list.SecondUserId.Id == userId.Id)
                 ?? new PrivateMailList { SecondUserId = userId };
+        }
+
+        /// <summary>
+        /// A private mail: sender and addressee get it as a notification.
+        /// </summary>
+        private BoolAck PostPrivateMail(PrivateMailRequest request)
+        {
+            var me = _user.State.UserInfo;
+            Notify("PrivateMailReceived", new PrivateMailNotification
+            {
+                FromUserId = me.UserId, FromUserName = me.UserName, ToUserId = request.ToUserId, Text = request.Text,
+                TimeUtcTicks = DateTime.UtcNow.Ticks,
+            });
+            return BoolAck.True;
         }
 
         /// <summary>

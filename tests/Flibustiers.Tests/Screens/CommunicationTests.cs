@@ -92,6 +92,7 @@ namespace Flibustiers.Tests
             var mail = run.Call<PrivateMailRequest>("PostPrivateMail");
             Assert.Equal(2, mail.ToUserId.Id);
             Assert.Equal("See you at dawn", mail.Text);
+            Assert.True(Sees(run, ".Message \"See you at dawn\""));
         }
 
         [Fact]
