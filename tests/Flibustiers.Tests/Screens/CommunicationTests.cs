@@ -1,0 +1,207 @@
+using System.Linq;
+using BelneVo.Flibustiers.Common.Api;
+using Xunit;
+
+namespace Flibustiers.Tests
+{
+    /// <summary>
+    /// Communication screens as a player reaches them from the HUD: chat, moderation, private mail,
+    /// reports, profile, rankings, news and help.
+    /// </summary>
+    [Collection("Engine")]
+    public class CommunicationTests
+    {
+        const string ChatTab = "UIRoot/Manager/pagesContainer/Chat(Clone)/ChatCommonTab(Clone)";
+
+        /// <summary>Waits until the object is on screen: popups and lists come a few frames late.</summary>
+        static void Shown(GameRun run, string path)
+        {
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(path) != null, 300), "no " + path + " on screen:\n" + run.Host.Show());
+            run.Host.Frames(10);
+        }
+
+        /// <summary>Whether the screen comes to show the text within a few hundred frames.</summary>
+        static bool Sees(GameRun run, string text)
+        {
+            return run.Host.FramesUntil(() => run.Host.Show().Contains(text), 300);
+        }
+
+        /// <summary>Taps the object, or calls its action, once it is on screen.</summary>
+        static void TapShown(GameRun run, string path)
+        {
+            var dot = path.IndexOf('.', path.LastIndexOf('/') + 1);
+            Shown(run, dot < 0 ? path : path.Substring(0, dot));
+            run.Tap(path);
+        }
+
+        static void OpenKingdomChat(GameRun run)
+        {
+            run.Tap("HudController/Hud/BottomHud/ClientChatController");
+            TapShown(run, "UIRoot/Manager/popupsContainer/ChatRulesPopup(Clone).OnAcceptClick");
+        }
+
+        [Fact]
+        public void KingdomChatPostsTheTypedMessageAndShowsItAndAnotherPlayersMessage()
+        {
+            using var run = new GameRun();
+            OpenKingdomChat(run);
+            Assert.True(run.Host.TypeText(ChatTab + ".MessageText", "Ahoy, kingdom"));
+            run.Tap(ChatTab + ".SendChatMessage");
+
+            var post = run.Call<ChatMessageRequest>("PostKingdomChatMessage");
+            Assert.Equal("Ahoy, kingdom", post.Text);
+            Assert.Null(post.Language);
+            Assert.True(Sees(run, ".Message \"Ahoy, kingdom\" .Name \"Captain\""));
+
+            run.Server.Notify("KingdomChatMessageReceived", new ChatMessageEntry
+            {
+                UserId = new UserId { Id = 7 }, UserName = "Calico", Text = "Sails on the horizon", TimeUtcTicks = 639331860000000000
+            });
+            Assert.True(Sees(run, ".Message \"Sails on the horizon\" .Name \"Calico\""));
+        }
+
+        [Fact]
+        public void EmptyChatMessageIsNotSent()
+        {
+            using var run = new GameRun();
+            OpenKingdomChat(run);
+            Assert.True(run.Host.TypeText(ChatTab + ".MessageText", "   "));
+            run.Tap(ChatTab + ".SendChatMessage");
+            run.Host.Frames(20);
+
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "PostKingdomChatMessage");
+        }
+
+        const string Mail = "UIRoot/Manager/pagesContainer/Mail(Clone)/";
+        const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+
+        [Fact]
+        public void PrivateMailToAFavouriteReachesTheServer()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMail");
+            run.Tap(Tabs);
+            run.Tap(Tabs + "#3");
+            TapShown(run, Mail + "MailContactsTab(Clone)/contentContainer/MailFavoritesTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).OpenDetailInfo");
+            run.Call<UserId>("GetPrivateMailList");
+            const string chat = "UIRoot/Manager/pagesContainer/PrivateChat(Clone)/ChatPrivateTab(Clone)";
+            Shown(run, chat + "/infiniteScroll/m_Content/chatItemResp(Clone)");
+            Assert.True(run.Host.TypeText(chat + ".MessageText", "See you at dawn"));
+            run.Tap(chat + ".SendChatMessage");
+
+            var mail = run.Call<PrivateMailRequest>("PostPrivateMail");
+            Assert.Equal(2, mail.ToUserId.Id);
+            Assert.Equal("See you at dawn", mail.Text);
+            Assert.True(Sees(run, ".Message \"See you at dawn\""));
+        }
+
+        [Fact]
+        public void OpeningABattleReportShowsItAndMarksItRead()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMail");
+            Assert.True(Sees(run, ".Type \"SuccessfulDefence\""));
+            var siege = run.Host.Show().Split('\n').First(line => line.Contains(".Type \"SuccessfulDefence\""));
+            run.Tap(siege.Substring(0, siege.IndexOf("  ")) + ".OpenDetailInfo");
+
+            Assert.Equal(101UL, run.Call<ReportId>("MarkReportAsRead").Id);
+            Assert.True(Sees(run, ".Title \"SuccessfulDefence\""));
+        }
+
+        const string CityName = "UIRoot/Manager/popupsContainer/CityChangeNamePopUp(Clone)";
+
+        static void OpenCityRename(GameRun run)
+        {
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap("UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowProfile");
+            TapShown(run, "UIRoot/Manager/pagesContainer/Citadel(Clone)/CitadelProfileTab(Clone).ChangeCityName");
+            Shown(run, CityName);
+        }
+
+        [Fact]
+        public void RenamingTheCityWithTheCardSendsTheNewNameAndTheProfileShowsIt()
+        {
+            using var run = new GameRun();
+            OpenCityRename(run);
+            Assert.True(run.Host.TypeText(CityName + ".NameInput", "Port Skull"));
+            run.Tap(CityName + "/genericItemContainer/RenameCityItem(Clone).Apply");
+
+            Assert.Equal("Port Skull", run.Call<ChangeNameRequest>("ChangeCityName").Name);
+            Assert.True(Sees(run, ".CityName \"Port Skull\""));
+        }
+
+        [Fact]
+        public void AnEmptyCityNameIsRefusedWithoutACall()
+        {
+            using var run = new GameRun();
+            OpenCityRename(run);
+            Assert.True(run.Host.TypeText(CityName + ".NameInput", ""));
+            run.Tap(CityName + "/genericItemContainer/RenameCityItem(Clone).Apply");
+
+            Assert.True(Sees(run, ".InfoText \"Error_length_name\""));
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "ChangeCityName");
+        }
+
+        const string Menu = "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)";
+
+        [Fact]
+        public void RankingListsTheKingdomsPlayersAndOpensAnotherPlayersProfile()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowRatings");
+
+            Assert.Equal(1, run.Call<RequestRange>("GetTopUsers").Kingdom);
+            TapShown(run, "UIRoot/Manager/pagesContainer/Ranking(Clone)/RankingKingdomUsersTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).ShowUserInfo");
+
+            Assert.Equal(3, run.Call<UserId>("GetUserInfoEx").Id);
+            Assert.True(Sees(run, ".Name \"Edward\" .Kingdom \"Kingdom1_Name\""));
+        }
+
+        [Fact]
+        public void NewsFromTheMenuShowsTheActiveNewsAndMarksTheFirstRead()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowNews");
+
+            Assert.Equal(11, run.Call<NewsId>("NewsRead").Id);
+            var show = run.Host.Show();
+            Assert.Contains(".Title \"Regatta week\"", show);
+            Assert.Contains(".Title \"New shores charted\"", show);
+        }
+
+        [Fact]
+        public void ReportingAChatMessageSendsItWithTheComment()
+        {
+            using var run = new GameRun();
+            OpenKingdomChat(run);
+            TapShown(run, ChatTab + "/infiniteScroll/m_Content/prefabOtherMessage(Clone).OpenMenu");
+            TapShown(run, "UIRoot/Manager/popupsContainer/ChatActionsPopup(Clone).OnСomplainClick");
+            const string report = "UIRoot/Manager/popupsContainer/ChatUserReportPopup(Clone)";
+            Shown(run, report);
+            Assert.True(run.Host.TypeText(report + ".Comment", "Rude words"));
+            run.Tap(report + ".SendReport");
+
+            var blame = run.Call<ChatMessageInfo>("BlameMessageForModerator");
+            Assert.Equal("We do.", blame.Message.Text);
+            Assert.Equal("Rude words", blame.Comment);
+        }
+
+        [Fact]
+        public void AModeratorBansAReportedPlayerForTheChosenTime()
+        {
+            using var run = new GameRun(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data-moderator"));
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".OpenChatModeration");
+            TapShown(run, "UIRoot/Manager/pagesContainer/ChatModeration(Clone)/ChatModerationTab(Clone).GetUserForBan");
+            TapShown(run, "UIRoot/Manager/popupsContainer/ChatUserReportDetailPopup(Clone).BanUser");
+            TapShown(run, "UIRoot/Manager/popupsContainer/ChatBanPopup(Clone)/itemsContainer/itemPrefab(Clone)/toggle#2");
+            run.Tap("UIRoot/Manager/popupsContainer/ChatBanPopup(Clone).OnBanClick");
+
+            var ban = run.Call<BanInfo>("InstantChatBan");
+            Assert.Equal(5, ban.UserId.Id);
+            Assert.Equal(System.TimeSpan.FromHours(24).Ticks, ban.TimeSpan);
+        }
+    }
+}
