@@ -1,0 +1,61 @@
+using System.Linq;
+using BelneVo.Flibustiers.Common.Api;
+using Xunit;
+
+namespace Flibustiers.Tests
+{
+    /// <summary>Account, settings, economy and progression screens, run from the HUD as a player does.</summary>
+    [Collection("Engine")]
+    public class AccountEconomyTests
+    {
+        const string Top = "HudController/Hud/TopCityHud/";
+        const string Popups = "UIRoot/Manager/popupsContainer/";
+        const string Pages = "UIRoot/Manager/pagesContainer/";
+
+        [Fact]
+        public void MaintenanceChestOpensAndACompensationIsClaimed()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonMaintenanceChest");
+            Assert.NotNull(run.Call<Void>("OpenMaintenancePrizeChest"));
+            run.Tap(Popups + "MaintenanceChestPopUp(Clone).ClosePopup");
+
+            run.Server.Notify("CompensationAppeared", new AddCompensationNotification
+            {
+                CompensationId = "c1", IsPersonal = true, CompensationEndsAtUtcTicks = 650000000000000000,
+                CompensationLootBag = new LootBag { Items = { new InventoryItem { Itemid = "Wood", Count = 300 } } }
+            });
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("CompensationPopup(Clone)/itemsContent/itemPrefab(Clone)"), 500));
+            run.Tap(Popups + "CompensationPopup(Clone).Claim");
+            var claim = run.Call<ClaimCompensationRequest>("ClaimCompensation");
+            Assert.Equal("c1", claim.CompensationId);
+            Assert.True(claim.IsPersonal);
+        }
+
+        [Fact]
+        public void SurveyAnswerTypedIsSubmitted()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonSurvey");
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Any(c => c.MethodName == "GetNextSurvey"), 200));
+            run.Host.Frames(20);
+            Assert.True(run.Host.TypeText(Popups + "SurveyPopUp(Clone)/defaultInput.OnInput", "More ships"));
+            run.Tap(Popups + "SurveyPopUp(Clone).CompleteSurvey");
+            var answer = run.Call<SubmitedAnswers>("CreateSubmitedAnswers").Answers.Single();
+            Assert.Equal("More ships", answer.Comment);
+            Assert.Equal(1u, answer.QuestionId);
+        }
+
+        [Fact]
+        public void FriendsReferralCodeIsSentAndTheRefusalShown()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonReferral");
+            const string tab = Pages + "Referral(Clone)/ReferralTab(Clone)";
+            Assert.True(run.Host.TypeText(tab + ".InputCode", "FRIEND7"));
+            run.Tap(tab + ".InputCodeClick");
+            Assert.Equal("FRIEND7", run.Call<ReferralCode>("UseReferralCode").Code);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("OkDialogPopUp(Clone)"), 200));
+        }
+    }
+}
