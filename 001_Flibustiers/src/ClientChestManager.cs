@@ -157,7 +157,7 @@ public class ClientChestManager : AClientManager
             if (dailyBonusesData != null)
             {
                 _dailyBonusesData = dailyBonusesData;
-                foreach (var action in _dailyBonusListeners)
+                foreach (var action in _dailyBonusListeners.ToArray())
                 {
                     action();
                 }

@@ -54,6 +54,7 @@ namespace GameServer
                 { "GetFullState", request => GetFullState() },
                 { "GetAllSuggestedQuests", request => GetAllSuggestedQuests() },
                 { "ValidateCapturedProduct", request => new BoolAck(false) },
+                { "ApplyItem", request => ApplyItem((InventoryItemId)request) },
             };
         }
 
@@ -208,6 +209,13 @@ namespace GameServer
         {
             var file = Path.Combine(_callsFolder, name + ".json");
             return File.Exists(file) ? DataFiles.Load(file, responseType) : Activator.CreateInstance(responseType);
+        }
+
+        /// <summary>An item is applied only when the user holds one.</summary>
+        private BoolAck ApplyItem(InventoryItemId item)
+        {
+            return _user.State.Inventory.Items.Exists(held => held.Itemid == item.Id && held.Count > 0)
+                ? BoolAck.True : new BoolAck(false, ErrorMessageId.ItemNotFound);
         }
 
         private RegistrationResponse Register()

@@ -57,5 +57,40 @@ namespace Flibustiers.Tests
             Assert.Equal("FRIEND7", run.Call<ReferralCode>("UseReferralCode").Code);
             Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("OkDialogPopUp(Clone)"), 200));
         }
+
+        [Fact]
+        public void ItemsOfTheStoreAreAppliedByTheirIds()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomItems");
+            const string list = Pages + "ItemsStore(Clone)/HeroStoreInventoryTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone)";
+            run.Tap(list + ".Apply");
+            Assert.Equal("CardFood_10K", run.Call<InventoryItemId>("ApplyItem").Id);
+            run.Tap(list + "#2.Apply");
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "ApplyItem") == 2, 200));
+            Assert.Equal("CardWood_10K", run.Call<InventoryItemId>("ApplyItem").Id);
+        }
+
+        [Fact]
+        public void BankOfferIsCapturedAndTheStoreLeavesItUnpaid()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonBank");
+            run.Tap(Pages + "BankOffers(Clone)/BankOffersTab(Clone)/offerContent/itemPrefab(Clone).Click");
+            var capture = run.Call<CaptureProductRequest>("CaptureProduct");
+            Assert.Equal(11, capture.UniqueOfferId.FirstPart);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("OkDialogPopUp(Clone)"), 200));
+            Assert.DoesNotContain(run.Server.Calls, c => c.MethodName == "ValidateCapturedProduct");
+        }
+
+        [Fact]
+        public void VipPointsAreBoughtFromTheVipScreen()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonVip");
+            run.Tap(Pages + "VipStatusInfo(Clone)/VipStatusTab(Clone).GetPoints");
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)/itemsContainer/itemPrefab(Clone).Buy");
+            Assert.Equal("CardVipPoints_100", run.Call<InventoryItemId>("BuyItem").Id);
+        }
     }
 }

@@ -1,8 +1,12 @@
 // Stands in for Unity IAP (UnityEngine.Purchasing): the product list handed to initialisation.
+using System.Collections.Generic;
+
 namespace UnityEngine.Purchasing
 {
     public class ConfigurationBuilder
     {
+        internal readonly List<string> _products = new List<string>();
+
         private ConfigurationBuilder()
         {
         }
@@ -14,6 +18,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
+            _products.Add(id);
             return this;
         }
     }

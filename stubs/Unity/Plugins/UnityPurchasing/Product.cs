@@ -3,6 +3,13 @@ namespace UnityEngine.Purchasing
 {
     public class Product
     {
+        internal Product(string id)
+        {
+            definition = new ProductDefinition(id);
+            metadata = new ProductMetadata("", id, "", "", 0m);
+            availableToPurchase = true;
+        }
+
         public ProductDefinition definition { get; private set; }
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get; private set; }

@@ -1,12 +1,21 @@
 // Stands in for Unity IAP (UnityEngine.Purchasing): the products the store knows.
+using System.Collections.Generic;
+
 namespace UnityEngine.Purchasing
 {
     public class ProductCollection
     {
-        // No store is reached, so no product is known.
+        private readonly List<Product> _products = new List<Product>();
+
+        internal ProductCollection(IEnumerable<string> ids)
+        {
+            foreach (string id in ids)
+                _products.Add(new Product(id));
+        }
+
         public Product WithID(string id)
         {
-            return null;
+            return _products.Find(p => p.definition.id == id);
         }
     }
 }
