@@ -263,6 +263,8 @@ namespace GameServer
             };
             foreach (var quest in _gameData.Bundle.QuestsDescriptors)
                 quests.SuggestedQuestIds.Add(SuggestedQuestId.GenerateId(quest.Id));
+            foreach (var quest in _user.CompletedQuests)
+                quests.CompletedQuestIds.Add(SuggestedQuestId.GenerateId(quest));
             return quests;
         }
 

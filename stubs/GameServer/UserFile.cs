@@ -1,4 +1,5 @@
 // Stand-in for the game server: data/user.json, the one user it knows.
+using System.Collections.Generic;
 using BelneVo.Flibustiers.Common.Api;
 
 namespace GameServer
@@ -9,5 +10,7 @@ namespace GameServer
         public string Token { get; set; }
         public LicenseAgreementVersion LicenseAgreement { get; set; }
         public UserFullState State { get; set; }
+        /// <summary>Suggested quests the user has completed and not yet claimed.</summary>
+        public List<string> CompletedQuests { get; set; } = new List<string>();
     }
 }

@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: Resources. Text assets come from the project's Resources folder, prefabs from the
 // view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
-// sets a plain one), art is a blank placeholder.
+// sets a plain one, "field:@PATH;@PATH" an array of nested views), art is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -191,12 +191,28 @@ namespace UnityEngine
                 }
         }
 
-        // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field.
+        // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field;
+        // "field:@PATH;@PATH" an array of the views nested in the prefab, each the prefab the table gives for PATH.
         static void SetValue(GameObject go, string field, string value)
         {
             foreach (Component c in go.GetComponents<Component>())
                 foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field))
-                    f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    f.SetValue(c, value.StartsWith("@") && f.FieldType.IsArray ? Nested(go, f.FieldType.GetElementType(), value)
+                        : f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        static Array Nested(GameObject go, Type element, string value)
+        {
+            string[] paths = value.Split(';').Select(p => Normalize(p.TrimStart('@'))).ToArray();
+            Array views = Array.CreateInstance(element, paths.Length);
+            for (int i = 0; i < paths.Length; i++)
+            {
+                GameObject child = Prefab(paths[i]);
+                Loaded.Remove(typeof(GameObject).FullName + ":" + paths[i]);
+                child.transform.SetParent(go.transform, false);
+                views.SetValue(child.GetComponent(element), i);
+            }
+            return views;
         }
 
         // A table line "Some/Folder/* = ..." covers every path under that folder (the longest such prefix wins).

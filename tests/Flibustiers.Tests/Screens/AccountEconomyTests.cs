@@ -92,5 +92,43 @@ namespace Flibustiers.Tests
             run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)/itemsContainer/itemPrefab(Clone).Buy");
             Assert.Equal("CardVipPoints_100", run.Call<InventoryItemId>("BuyItem").Id);
         }
+
+        const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+
+        [Fact]
+        public void CampaignQuestDoneIsClaimed()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonQuests");
+            run.Tap(Pages + "Quests(Clone)/CampaignActTab(Clone)/itemsContainer/actPrefab(Clone)/questsPanel/questPrefab(Clone).ClaimButtonClick");
+            var quest = run.Call<CampaignQuestId>("ClaimCampaignQuest");
+            Assert.Equal(101, quest.Id);
+            Assert.Equal("1", quest.ActId.Id);
+        }
+
+        [Fact]
+        public void CompletedSuggestedQuestIsClaimed()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonQuests");
+            run.Tap(Tabs);
+            run.Tap(Tabs + "#2");
+            run.Tap(Pages + "Quests(Clone)/QuestsTab(Clone)/itemsContainer/categoryPrefab(Clone)/items/itemPrefab(Clone).Claim");
+            Assert.Equal("SuggestedQuest_2", run.Call<QuestId>("ClaimSuggestedQuest").Id);
+        }
+
+        [Fact]
+        public void DailyQuestIsStartedAndAFinishedOneCollected()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonQuests");
+            run.Tap(Tabs);
+            run.Tap(Tabs + "#3");
+            const string list = Pages + "Quests(Clone)/QuestsUnionTab(Clone)/itemsContainer/DailyQuests_PersonalTab/itemsContainer/itemPrefab(Clone)";
+            run.Tap(list + ".StartClick");
+            Assert.Equal("dq1", run.Call<DailyQuestId>("StartDailyQuest").Id);
+            run.Tap(list + "#2.ClaimClick");
+            Assert.Equal("dq2", run.Call<DailyQuestId>("CollectDailyQuest").Id);
+        }
     }
 }
