@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: Resources. Text assets come from the project's Resources folder, prefabs from the
 // view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
-// sets a plain one, "field:@PATH;@PATH" an array of nested views), art is a blank placeholder.
+// sets a plain one, "field:@PATH" another prefab of the table), art is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -192,13 +192,28 @@ namespace UnityEngine
         }
 
         // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field;
-        // "field:@PATH;@PATH" an array of the views nested in the prefab, each the prefab the table gives for PATH.
+        // "field:@PATH" the prefab the table gives for PATH, "field:@PATH;@PATH" an array of views nested in this one;
+        // "part.field:value" that field of the object the prefab's field "part" holds.
         static void SetValue(GameObject go, string field, string value)
         {
+            int dot = field.IndexOf('.');
             foreach (Component c in go.GetComponents<Component>())
-                foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field))
-                    f.SetValue(c, value.StartsWith("@") && f.FieldType.IsArray ? Nested(go, f.FieldType.GetElementType(), value)
-                        : f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == (dot < 0 ? field : field.Substring(0, dot))))
+                {
+                    if (dot >= 0)
+                    {
+                        Object part = f.GetValue(c) as Object;
+                        GameObject partObject = part as GameObject ?? (part as Component)?.gameObject;
+                        if (partObject != null)
+                            SetValue(partObject, field.Substring(dot + 1), value);
+                    }
+                    else if (value.StartsWith("@") && f.FieldType.IsArray)
+                        f.SetValue(c, Nested(go, f.FieldType.GetElementType(), value));
+                    else if (value.StartsWith("@"))
+                        f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)Prefab(Normalize(value.Substring(1))) : Prefab(Normalize(value.Substring(1))).GetComponent(f.FieldType));
+                    else
+                        f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                }
         }
 
         static Array Nested(GameObject go, Type element, string value)

@@ -130,5 +130,26 @@ namespace Flibustiers.Tests
             run.Tap(list + "#2.ClaimClick");
             Assert.Equal("dq2", run.Call<DailyQuestId>("CollectDailyQuest").Id);
         }
+
+        const string Menu = Pages + "MenuUIController(Clone)/MenuTab(Clone)";
+
+        [Fact]
+        public void DailyChestIsOpenedAndACustomPrizeClaimed()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowDailyBonus");
+            run.Tap(Pages + "DailyBonusWindow(Clone)/DailyBonusTab(Clone).OnBuyButtonClick");
+            Assert.NotNull(run.Call<Void>("OpenGachaChest"));
+
+            run.Server.Notify("CustomPrizeChestStateChanged", new CustomPrizeChestStateChangedNotification
+            {
+                NewState = new CustomPrizeChest { Uid = new ProtoGuid { FirstPart = 7, SecondPart = 9 }, Contents = new LootBag() }
+            });
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("CustomPrizePopup(Clone)"), 500));
+            run.Host.Frames(30);
+            run.Tap(Popups + "CustomPrizePopup(Clone).ClosePopup");
+            Assert.Equal(9, run.Call<ProtoGuid>("ClaimCustomPrizeChest").SecondPart);
+        }
     }
 }
