@@ -81,6 +81,13 @@ namespace UnityEngine
                 field.onEndEdit.Invoke(field.text);
                 return;
             }
+            // A dropdown: the option of that index is chosen.
+            UI.Dropdown dropdown = go != null ? go.GetComponentInParent<UI.Dropdown>() : null;
+            if (dropdown != null && int.TryParse(text, out int option))
+            {
+                dropdown.value = option;
+                return;
+            }
             // Another text entry control (a Selectable with a string "text" property): set it and tell its listeners.
             UI.Selectable other = go != null ? go.GetComponentInParent<UI.Selectable>() : null;
             System.Reflection.PropertyInfo prop = other != null ? other.GetType().GetProperty("text", typeof(string)) : null;

@@ -151,5 +151,23 @@ namespace Flibustiers.Tests
             run.Tap(Popups + "CustomPrizePopup(Clone).ClosePopup");
             Assert.Equal(9, run.Call<ProtoGuid>("ClaimCustomPrizeChest").SecondPart);
         }
+
+        [Fact]
+        public void ChatLanguageIsChosenAndPushPreferencesSent()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowSettings");
+            const string settings = Pages + "Settings(Clone)/SettingsTab(Clone)";
+            Assert.True(run.Host.TypeText(settings + "/translationLanguageDropDown/dropdown", ((int)LanguageKind.Spanish).ToString()));
+            Assert.Equal("Spanish", Flibustiers.Client.Assets.System.Core.Game.Settings.ChatTranslationLanguage);
+
+            run.Tap(settings + ".ShowPushMessagesTab");
+            Assert.NotNull(run.Call<Void>("GetNotificationPreferences"));
+            run.Host.Frames(10);
+            Assert.True(run.Host.TypeText(Pages + "PushSettings(Clone)/PushSettingsTab(Clone).NightMode", "true"));
+            run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
+            Assert.False(run.Call<NotificationPreferences>("SetNotificationPreferences").SendAtNight);
+        }
     }
 }
