@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: Resources. Text assets come from the project's Resources folder, prefabs from the
 // view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
-// sets a plain one, "field:@PATH" another prefab of the table), art is a blank placeholder.
+// sets a plain one, "field:@PATH" a view of the table nested in it), art is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -192,7 +192,7 @@ namespace UnityEngine
         }
 
         // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field;
-        // "field:@PATH" the prefab the table gives for PATH, "field:@PATH;@PATH" an array of views nested in this one;
+        // "field:@PATH" the view the table gives for PATH nested in this one, "field:@PATH;@PATH" an array of them;
         // "part.field:value" that field of the object the prefab's field "part" holds.
         static void SetValue(GameObject go, string field, string value)
         {
@@ -210,7 +210,14 @@ namespace UnityEngine
                     else if (value.StartsWith("@") && f.FieldType.IsArray)
                         f.SetValue(c, Nested(go, f.FieldType.GetElementType(), value));
                     else if (value.StartsWith("@"))
-                        f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)Prefab(Normalize(value.Substring(1))) : Prefab(Normalize(value.Substring(1))).GetComponent(f.FieldType));
+                    {
+                        Object blank = f.GetValue(c) as Object;
+                        GameObject blankObject = blank as GameObject ?? (blank as Component)?.gameObject;
+                        if (blankObject != null && blankObject != go)
+                            Object.DestroyImmediate(blankObject);
+                        object view = Nested(go, f.FieldType == typeof(GameObject) ? typeof(Transform) : f.FieldType, value).GetValue(0);
+                        f.SetValue(c, f.FieldType == typeof(GameObject) ? ((Component)view).gameObject : view);
+                    }
                     else
                         f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                 }

@@ -169,5 +169,42 @@ namespace Flibustiers.Tests
             run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
             Assert.False(run.Call<NotificationPreferences>("SetNotificationPreferences").SendAtNight);
         }
+
+        static string DataBeside(string name)
+        {
+            return System.IO.Path.Combine(System.AppContext.BaseDirectory, name);
+        }
+
+        [Fact]
+        public void TutorialUserFinishingTheFirstActSendsItsProgress()
+        {
+            using var run = new GameRun(DataBeside("data-tutorial"));
+            Assert.True(Flibustiers.Client.Assets.System.Core.Game.TutorialManager.TutorialInProgress);
+            run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
+            run.Tap(Top + "HudButtonQuests");
+            run.Host.Frames(20);
+            run.Server.Notify("CampaignUpdated", new CampaignUpdatedNotification
+            {
+                OptionalCampaignAct = new CampaignActState
+                {
+                    ChapterId = "1", ActId = new CampaignActId("2"), Status = CampaignItemStatus.STARTED,
+                    Descriptor = new CampaignActDescriptor { TutorialEnabled = true, Building = BuildingWithLevel.Create(BuildingType.Farm, 2) }
+                }
+            });
+            Assert.Equal(1, run.Call<TutorialProgress>("SetTutorialProgress").Progress);
+        }
+
+        [Fact]
+        public void ConsoleCommandOfTheDebugScreenReachesTheServer()
+        {
+            using var run = new GameRun(DataBeside("data-cheats"));
+            Assert.True(Flibustiers.Client.Assets.System.Core.Game.ServerInfo.SupportsCheats);
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowDebugSettings");
+            const string debug = Pages + "DebugSettings(Clone)/DebugSettingsTab(Clone)";
+            Assert.True(run.Host.TypeText(debug + "/consoleInputField", "give_gold_500"));
+            run.Tap(debug + ".DoConsoleAction");
+            Assert.Equal("give_gold_500", run.Call<TextCommand>("Cheat_ExecuteCommand").Text);
+        }
     }
 }
