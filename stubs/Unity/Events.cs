@@ -1,4 +1,5 @@
-// Stands in for the Unity engine: UnityEngine.Events (UnityEvent keeps runtime listeners and calls them in order).
+// Stands in for the Unity engine: UnityEngine.Events (UnityEvent calls the calls its prefab wired, then its runtime
+// listeners, in order).
 using System;
 using System.Collections.Generic;
 
@@ -14,10 +15,12 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> _listeners = new List<Delegate>();
+        // The calls a prefab wired in the inspector: a target and its method's name; clones keep them, retargeted.
+        internal readonly List<KeyValuePair<Object, string>> _persistent = new List<KeyValuePair<Object, string>>();
 
-        public int GetPersistentEventCount() { return 0; }
-        public string GetPersistentMethodName(int index) { return ""; }
-        public Object GetPersistentTarget(int index) { return null; }
+        public int GetPersistentEventCount() { return _persistent.Count; }
+        public string GetPersistentMethodName(int index) { return _persistent[index].Value; }
+        public Object GetPersistentTarget(int index) { return _persistent[index].Key; }
         public void SetPersistentListenerState(int index, UnityEventCallState state) { }
 
         public void RemoveAllListeners() { _listeners.Clear(); }
@@ -35,8 +38,16 @@ namespace UnityEngine.Events
                 _listeners.RemoveAt(i);
         }
 
+        protected void CallPersistent(params object[] args)
+        {
+            foreach (KeyValuePair<Object, string> call in _persistent.ToArray())
+                if (call.Key)
+                    call.Key.GetType().GetMethod(call.Value)?.Invoke(call.Key, args);
+        }
+
         protected void Call(params object[] args)
         {
+            CallPersistent(args);
             foreach (Delegate d in _listeners.ToArray())
                 d.DynamicInvoke(args);
         }
@@ -57,6 +68,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            CallPersistent();
             foreach (Delegate d in _listeners.ToArray())
                 ((UnityAction)d)();
         }
@@ -70,6 +82,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            CallPersistent(arg0);
             foreach (Delegate d in _listeners.ToArray())
                 ((UnityAction<T0>)d)(arg0);
         }
@@ -83,6 +96,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
+            CallPersistent(arg0, arg1);
             foreach (Delegate d in _listeners.ToArray())
                 ((UnityAction<T0, T1>)d)(arg0, arg1);
         }
@@ -96,6 +110,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {
+            CallPersistent(arg0, arg1, arg2);
             foreach (Delegate d in _listeners.ToArray())
                 ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
         }

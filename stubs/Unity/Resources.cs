@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: Resources. Text assets come from the project's Resources folder, prefabs from the
 // view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
-// sets a plain one, "field:@PATH" a view of the table nested in it), art is a blank placeholder.
+// sets a plain one, "field:@PATH" a view of the table nested in it, "+Bindable:@PATH:Setup" a bound list), art is a
+// blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -167,7 +168,9 @@ namespace UnityEngine
                 }
                 foreach (string cls in classes.Where(c => c.StartsWith("-")))
                     LeaveEmpty(go, cls.Substring(1));
-                foreach (string cls in classes.Where(c => c.Contains(":")))
+                foreach (string cls in classes.Where(c => c.StartsWith("+")))
+                    CollectionList(go, cls.Substring(1).Split(':'));
+                foreach (string cls in classes.Where(c => c.Contains(":") && !c.StartsWith("+")))
                     SetValue(go, cls.Substring(0, cls.IndexOf(':')), cls.Substring(cls.IndexOf(':') + 1));
             }
             else
@@ -221,6 +224,30 @@ namespace UnityEngine
                     else
                         f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                 }
+        }
+
+        // A "+Bindable:@PATH:Setup" entry: the list the prefab bound to the collection property Bindable of its view, a
+        // child holding a Binding.CollectionBinder whose copies are the view PATH, each set up by the view's method Setup.
+        static void CollectionList(GameObject go, string[] parts)
+        {
+            Type binderType = StandIn.FindType("Binding.CollectionBinder");
+            Component source = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethod(parts[2]) != null);
+            if (binderType == null || source == null)
+                return;
+            var list = new GameObject(parts[0], false);
+            list.transform.SetParent(go.transform, false);
+            Component binder = Runtime.AddComponent(list, binderType, 0, true);
+            foreach (string field in new[] { "_container", "_prefab" })
+                LeaveEmpty(list, field);
+            System.Reflection.FieldInfo[] fields = Runtime.SerializedFields(binderType).ToArray();
+            fields.First(f => f.Name == "_source").SetValue(binder, source);
+            fields.First(f => f.Name == "_path").SetValue(binder, parts[0]);
+            fields.First(f => f.Name == "_container").SetValue(binder, list.transform);
+            fields.First(f => f.Name == "_prefab").SetValue(binder, ((Component)Nested(list, typeof(Transform), parts[1]).GetValue(0)).gameObject);
+            System.Reflection.FieldInfo setup = fields.First(f => f.Name == "_setupEvent");
+            var wired = (UnityEngine.Events.UnityEventBase)(setup.GetValue(binder) ?? Activator.CreateInstance(setup.FieldType, true));
+            wired._persistent.Add(new KeyValuePair<Object, string>(source, parts[2]));
+            setup.SetValue(binder, wired);
         }
 
         static Array Nested(GameObject go, Type element, string value)

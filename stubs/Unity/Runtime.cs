@@ -640,6 +640,9 @@ namespace UnityEngine
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string || v is decimal)
                 return true;
+            if (v is Events.UnityEventBase wired && current is Events.UnityEventBase fresh)
+                foreach (KeyValuePair<Object, string> call in wired._persistent)
+                    fresh._persistent.Add(new KeyValuePair<Object, string>(call.Key != null && map.TryGetValue(call.Key, out Object target) ? target : call.Key, call.Value));
             if (v is Delegate || v is Events.UnityEventBase)
                 return false;
             if (t.IsArray)

@@ -206,5 +206,24 @@ namespace Flibustiers.Tests
             run.Tap(debug + ".DoConsoleAction");
             Assert.Equal("give_gold_500", run.Call<TextCommand>("Cheat_ExecuteCommand").Text);
         }
+
+        [Fact]
+        public void FacebookLinkStopsAtTheFailedSignInAndGooglePlayIsUnlinked()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowAccount");
+            const string rows = Pages + "AccountMenu(Clone)/SocialAccountsTab(Clone)/SocialCollection/SocialServiceItem(Clone)";
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(rows + "#3") != null, 300));
+            run.Tap(rows + ".Link");
+            run.Host.Frames(20);
+            Assert.False(Flibustiers.Client.System.Scripts.Facebook.FBService.Instance.IsLoggedIn);
+            Assert.DoesNotContain(run.Server.Calls, c => c.MethodName.Contains("Link") && c.MethodName != "GetLinkedSocialAccounts");
+
+            run.Tap(rows + "#3.Unlink");
+            run.Host.Frames(30);
+            run.Tap(Popups + "OkDialogPopUp(Clone)/okBtn");
+            Assert.Equal(6, run.Call<RemoveSocialAccountRequest>("RemoveSocialAccount").SocialLinkKind);
+        }
     }
 }
