@@ -59,7 +59,7 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void ItemsOfTheStoreAreAppliedByTheirIds()
+        public void ItemsAndBoostersAreAppliedByTheirIds()
         {
             using var run = new GameRun();
             run.Tap("HudController/Hud/BottomHud/HudBottomItems");
@@ -69,6 +69,13 @@ namespace Flibustiers.Tests
             run.Tap(list + "#2.Apply");
             Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "ApplyItem") == 2, 200));
             Assert.Equal("CardWood_10K", run.Call<InventoryItemId>("ApplyItem").Id);
+
+            run.Tap(Top + "HudButtonBoostersShop");
+            const string category = Pages + "BoostersShopCategories(Clone)/BoostShopCategoriesTab(Clone)/infiniteScroll/m_Content/categoryPrefab(Clone)";
+            run.Tap(category + ".OpenCategory");
+            run.Tap(category + "/itemsContainer/boostItemPrefab(Clone).Apply");
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "ApplyItem") == 3, 200));
+            Assert.Equal("BoosterAgriculture1", run.Call<InventoryItemId>("ApplyItem").Id);
         }
 
         [Fact]
