@@ -70,6 +70,7 @@ namespace Flibustiers.Tests
             Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "ApplyItem") == 2, 200));
             Assert.Equal("CardWood_10K", run.Call<InventoryItemId>("ApplyItem").Id);
 
+            run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
             run.Tap(Top + "HudButtonBoostersShop");
             const string category = Pages + "BoostersShopCategories(Clone)/BoostShopCategoriesTab(Clone)/infiniteScroll/m_Content/categoryPrefab(Clone)";
             run.Tap(category + ".OpenCategory");
