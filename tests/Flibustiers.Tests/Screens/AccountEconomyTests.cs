@@ -13,12 +13,17 @@ namespace Flibustiers.Tests
         const string Pages = "UIRoot/Manager/pagesContainer/";
 
         [Fact]
-        public void MaintenanceChestOpensAndACompensationIsClaimed()
+        public void MaintenanceIsAnnouncedItsChestOpenedAndACompensationClaimed()
         {
             using var run = new GameRun();
             run.Tap(Top + "HudButtonMaintenanceChest");
             Assert.NotNull(run.Call<Void>("OpenMaintenancePrizeChest"));
             run.Tap(Popups + "MaintenanceChestPopUp(Clone).ClosePopup");
+
+            run.Server.Notify("AddMaintenanceNotification", new MaintenanceNotification { MaintenanceStartTimeTicks = 650000000000000000 });
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("ServerMaintenancePopup(Clone)"), 500));
+            run.Host.Frames(60);
+            run.Tap(Popups + "ServerMaintenancePopup(Clone).OnBackClick");
 
             run.Server.Notify("CompensationAppeared", new AddCompensationNotification
             {
