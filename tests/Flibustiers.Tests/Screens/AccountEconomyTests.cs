@@ -238,5 +238,14 @@ namespace Flibustiers.Tests
             run.Tap(Popups + "OkDialogPopUp(Clone)/okBtn");
             Assert.Equal(6, run.Call<RemoveSocialAccountRequest>("RemoveSocialAccount").SocialLinkKind);
         }
+
+        [Fact]
+        public void ServerMaintenanceRestartsTheGameWhichLogsInAgain()
+        {
+            using var run = new GameRun();
+            run.Server.Notify("NotifyServerMaintenance", new ServerMaintenanceInfo());
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "Login") == 2
+                && run.Server.Calls.Count(c => c.MethodName == "ClientInitialized") == 2, 3000));
+        }
     }
 }
