@@ -277,10 +277,12 @@ namespace UnityEngine
                     continue;
                 if (typeof(ScriptableObject).IsAssignableFrom(ft) && !ft.IsAbstract)
                 {
-                    // The asset the prefab referenced: one blank instance of its type, shared as the asset was.
+                    // The asset the prefab referenced: one instance of its type, shared as the asset was; blank unless
+                    // the Resources folder ships its data as TypeName.json.
                     ScriptableObject asset;
                     if (!Assets.TryGetValue(ft, out asset))
-                        Assets[ft] = asset = ScriptableObject.CreateInstance(ft);
+                        Assets[ft] = asset = System.IO.File.Exists(System.IO.Path.Combine(StandIn.ResourcesFolder ?? "", ft.Name + ".json"))
+                            ? (ScriptableObject)Resources.Load(ft.Name, ft) : ScriptableObject.CreateInstance(ft);
                     f.SetValue(c, asset);
                     continue;
                 }
