@@ -66,6 +66,7 @@ namespace GameServer
                 { "PostPrivateMail", request => PostPrivateMail((PrivateMailRequest)request) },
                 { "GetUserInfoEx", request => OtherPlayer((UserId)request) },
                 { "GetUserInfo", request => OtherPlayer((UserId)request).UserInfo },
+                { "ApplyItem", request => ApplyItem((InventoryItemId)request) },
             };
         }
 
@@ -288,6 +289,13 @@ namespace GameServer
                 ?? new UserStats { UserInfo = new UserInfoCropped { UserId = userId } };
         }
 
+        /// <summary>An item is applied only when the user holds one.</summary>
+        private BoolAck ApplyItem(InventoryItemId item)
+        {
+            return _user.State.Inventory.Items.Exists(held => held.Itemid == item.Id && held.Count > 0)
+                ? BoolAck.True : new BoolAck(false, ErrorMessageId.ItemNotFound);
+        }
+
         private RegistrationResponse Register()
         {
             return new RegistrationResponse
@@ -333,6 +341,8 @@ namespace GameServer
             };
             foreach (var quest in _gameData.Bundle.QuestsDescriptors)
                 quests.SuggestedQuestIds.Add(SuggestedQuestId.GenerateId(quest.Id));
+            foreach (var quest in _user.CompletedQuests)
+                quests.CompletedQuestIds.Add(SuggestedQuestId.GenerateId(quest));
             return quests;
         }
 

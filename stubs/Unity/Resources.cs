@@ -1,7 +1,8 @@
 // Stands in for the Unity engine: Resources. Text assets come from the project's Resources folder, prefabs from the
 // view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
-// sets a plain one, "field:N" gives an array field N blank slots, "field.inner:value" sets a field of the object it
-// holds, "field+Class" gives that object a child carrying Class, "+Property:ItemPrefab:Setup" a bound list), art is a
+// sets a plain one, "field:N" gives an array field N blank slots, "field:@PATH" a view of the table nested in it,
+// "field.inner:value" sets a field of the object it holds, "field+Class" gives that object a child carrying Class,
+// "+Property:PATH:Setup" a bound list), art is a
 // blank placeholder.
 using System;
 using System.Collections.Generic;
@@ -170,8 +171,8 @@ namespace UnityEngine
                 foreach (string cls in classes.Where(c => c.StartsWith("-")))
                     LeaveEmpty(go, cls.Substring(1));
                 foreach (string cls in classes.Where(c => c.StartsWith("+")))
-                    BoundList(go, cls.Substring(1).Split(':'));
-                foreach (string cls in classes.Where(c => !c.StartsWith("+") && c.Contains(":")))
+                    CollectionList(go, cls.Substring(1).Split(':'));
+                foreach (string cls in classes.Where(c => c.Contains(":") && !c.StartsWith("+")))
                     SetValue(go, cls.Substring(0, cls.IndexOf(':')), cls.Substring(cls.IndexOf(':') + 1));
                 foreach (string cls in classes.Where(c => c.IndexOf('+') > 0))
                     AddToField(go, cls.Substring(0, cls.IndexOf('+')), cls.Substring(cls.IndexOf('+') + 1));
@@ -197,53 +198,10 @@ namespace UnityEngine
                 }
         }
 
-        // A "+Property:ItemPrefab:Setup" entry: the prefab's bound list, a child holding the game's CollectionBinder that
-        // shows the view's bindable collection Property with copies of the table's ItemPrefab, each handed to the view's
-        // Setup(item, data, isNew) as the binder's inspector event did.
-        static void BoundList(GameObject go, string[] parts)
-        {
-            Type binder = StandIn.FindType("Binding.CollectionBinder");
-            Component source = go.GetComponents<Component>().FirstOrDefault(c => IsBindable(c.GetType()));
-            if (binder == null || source == null || parts.Length != 3)
-            {
-                Debug.LogWarning("prefabs.txt: no bound list " + string.Join(":", parts) + " on " + go.name);
-                return;
-            }
-            var child = new GameObject(parts[0]);
-            child.transform.SetParent(go.transform, false);
-            child.AddComponent<BoundListSetup>()._setup = parts[2];
-            Component list = Runtime.AddComponent(child, binder, 0);
-            Set(list, "_source", source);
-            Set(list, "_path", parts[0]);
-            Set(list, "_container", child.transform);
-            Set(list, "_prefab", Load<GameObject>(parts[1]));
-        }
-
-        static bool IsBindable(Type type)
-        {
-            for (Type t = type; t != null; t = t.BaseType)
-                if (t.FullName == "Binding.APropertyBindableBehaviour")
-                    return true;
-            return false;
-        }
-
-        internal static void Set(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
-                    | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    f.SetValue(target, value);
-                    return;
-                }
-            }
-        }
-
         // A "field:value" entry: the plain value (bool, number, enum, text, a vector as "x;y") the prefab held in that
         // serialized field; for an array of components or objects, a count: that many blank children, as the prefab's
-        // list of slots held; "field.inner:value" sets a field of the object that field holds.
+        // list of slots held; "field:@PATH" the view the table gives for PATH nested in this one, "field:@PATH;@PATH"
+        // an array of them; "part.field:value" that field of the object the prefab's field "part" holds.
         static void SetValue(GameObject go, string field, string value)
         {
             int dot = field.IndexOf('.');
@@ -258,7 +216,18 @@ namespace UnityEngine
                         continue;
                     }
                     Type element = f.FieldType.GetElementType();
-                    if (f.FieldType.IsArray && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)))
+                    if (value.StartsWith("@") && f.FieldType.IsArray)
+                        f.SetValue(c, Nested(go, element, value));
+                    else if (value.StartsWith("@"))
+                    {
+                        Object blank = f.GetValue(c) as Object;
+                        GameObject blankObject = blank as GameObject ?? (blank as Component)?.gameObject;
+                        if (blankObject != null && blankObject != go)
+                            Object.DestroyImmediate(blankObject);
+                        object view = Nested(go, f.FieldType == typeof(GameObject) ? typeof(Transform) : f.FieldType, value).GetValue(0);
+                        f.SetValue(c, f.FieldType == typeof(GameObject) ? ((Component)view).gameObject : view);
+                    }
+                    else if (f.FieldType.IsArray && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)))
                     {
                         Array items = Array.CreateInstance(element, int.Parse(value));
                         for (int i = 0; i < items.Length; i++)
@@ -268,12 +237,14 @@ namespace UnityEngine
                             items.SetValue(element == typeof(GameObject) ? (object)child : Runtime.AddComponent(child, element, 1, true), i);
                         }
                         f.SetValue(c, items);
-                        continue;
                     }
-                    string[] xy = value.Split(';');
-                    f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value)
-                        : f.FieldType == typeof(Vector2) ? new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture))
-                        : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    else
+                    {
+                        string[] xy = value.Split(';');
+                        f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value)
+                            : f.FieldType == typeof(Vector2) ? new Vector2(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture))
+                            : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    }
                 }
         }
 
@@ -299,6 +270,45 @@ namespace UnityEngine
                     if (held == null && f.FieldType.IsInstanceOfType(added))
                         f.SetValue(c, added);
                 }
+        }
+
+        // A "+Property:PATH:Setup" entry (PATH with or without "@"): the list the prefab bound to the collection property
+        // of its view, a child holding a Binding.CollectionBinder whose copies are the view PATH, each set up by the
+        // view's method Setup (the binder's persistent setup event).
+        static void CollectionList(GameObject go, string[] parts)
+        {
+            Type binderType = StandIn.FindType("Binding.CollectionBinder");
+            Component source = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethod(parts[2]) != null);
+            if (binderType == null || source == null)
+                return;
+            var list = new GameObject(parts[0], false);
+            list.transform.SetParent(go.transform, false);
+            Component binder = Runtime.AddComponent(list, binderType, 0, true);
+            foreach (string field in new[] { "_container", "_prefab" })
+                LeaveEmpty(list, field);
+            System.Reflection.FieldInfo[] fields = Runtime.SerializedFields(binderType).ToArray();
+            fields.First(f => f.Name == "_source").SetValue(binder, source);
+            fields.First(f => f.Name == "_path").SetValue(binder, parts[0]);
+            fields.First(f => f.Name == "_container").SetValue(binder, list.transform);
+            fields.First(f => f.Name == "_prefab").SetValue(binder, ((Component)Nested(list, typeof(Transform), parts[1]).GetValue(0)).gameObject);
+            System.Reflection.FieldInfo setup = fields.First(f => f.Name == "_setupEvent");
+            var wired = (UnityEngine.Events.UnityEventBase)(setup.GetValue(binder) ?? Activator.CreateInstance(setup.FieldType, true));
+            wired._persistent.Add(new KeyValuePair<Object, string>(source, parts[2]));
+            setup.SetValue(binder, wired);
+        }
+
+        static Array Nested(GameObject go, Type element, string value)
+        {
+            string[] paths = value.Split(';').Select(p => Normalize(p.TrimStart('@'))).ToArray();
+            Array views = Array.CreateInstance(element, paths.Length);
+            for (int i = 0; i < paths.Length; i++)
+            {
+                GameObject child = Prefab(paths[i]);
+                Loaded.Remove(typeof(GameObject).FullName + ":" + paths[i]);
+                child.transform.SetParent(go.transform, false);
+                views.SetValue(child.GetComponent(element), i);
+            }
+            return views;
         }
 
         // A table line "Some/Folder/* = ..." covers every path under that folder (the longest such prefix wins).

@@ -1,0 +1,251 @@
+using System.Linq;
+using BelneVo.Flibustiers.Common.Api;
+using Xunit;
+
+namespace Flibustiers.Tests
+{
+    /// <summary>Account, settings, economy and progression screens, run from the HUD as a player does.</summary>
+    [Collection("Engine")]
+    public class AccountEconomyTests
+    {
+        const string Top = "HudController/Hud/TopCityHud/";
+        const string Popups = "UIRoot/Manager/popupsContainer/";
+        const string Pages = "UIRoot/Manager/pagesContainer/";
+
+        [Fact]
+        public void MaintenanceIsAnnouncedItsChestOpenedAndACompensationClaimed()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonMaintenanceChest");
+            Assert.NotNull(run.Call<Void>("OpenMaintenancePrizeChest"));
+            run.Tap(Popups + "MaintenanceChestPopUp(Clone).ClosePopup");
+
+            run.Server.Notify("AddMaintenanceNotification", new MaintenanceNotification { MaintenanceStartTimeTicks = 650000000000000000 });
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("ServerMaintenancePopup(Clone)"), 500));
+            run.Host.Frames(60);
+            run.Tap(Popups + "ServerMaintenancePopup(Clone).OnBackClick");
+
+            run.Server.Notify("CompensationAppeared", new AddCompensationNotification
+            {
+                CompensationId = "c1", IsPersonal = true, CompensationEndsAtUtcTicks = 650000000000000000,
+                CompensationLootBag = new LootBag { Items = { new InventoryItem { Itemid = "Wood", Count = 300 } } }
+            });
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("CompensationPopup(Clone)/itemsContent/itemPrefab(Clone)"), 500));
+            run.Tap(Popups + "CompensationPopup(Clone).Claim");
+            var claim = run.Call<ClaimCompensationRequest>("ClaimCompensation");
+            Assert.Equal("c1", claim.CompensationId);
+            Assert.True(claim.IsPersonal);
+        }
+
+        [Fact]
+        public void SurveyAnswerTypedIsSubmitted()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonSurvey");
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Any(c => c.MethodName == "GetNextSurvey"), 200));
+            run.Host.Frames(20);
+            Assert.True(run.Host.TypeText(Popups + "SurveyPopUp(Clone)/defaultInput.OnInput", "More ships"));
+            run.Tap(Popups + "SurveyPopUp(Clone).CompleteSurvey");
+            var answer = run.Call<SubmitedAnswers>("CreateSubmitedAnswers").Answers.Single();
+            Assert.Equal("More ships", answer.Comment);
+            Assert.Equal(1u, answer.QuestionId);
+        }
+
+        [Fact]
+        public void FriendsReferralCodeIsSentAndTheRefusalShown()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonReferral");
+            const string tab = Pages + "Referral(Clone)/ReferralTab(Clone)";
+            Assert.True(run.Host.TypeText(tab + ".InputCode", "FRIEND7"));
+            run.Tap(tab + ".InputCodeClick");
+            Assert.Equal("FRIEND7", run.Call<ReferralCode>("UseReferralCode").Code);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("OkDialogPopUp(Clone)"), 200));
+        }
+
+        [Fact]
+        public void ItemsAndBoostersAreAppliedByTheirIds()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomItems");
+            const string list = Pages + "ItemsStore(Clone)/HeroStoreInventoryTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone)";
+            run.Tap(list + ".Apply");
+            Assert.Equal("CardFood_10K", run.Call<InventoryItemId>("ApplyItem").Id);
+            run.Tap(list + "#2.Apply");
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "ApplyItem") == 2, 200));
+            Assert.Equal("CardWood_10K", run.Call<InventoryItemId>("ApplyItem").Id);
+
+            run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
+            run.Tap(Top + "HudButtonBoostersShop");
+            const string category = Pages + "BoostersShopCategories(Clone)/BoostShopCategoriesTab(Clone)/infiniteScroll/m_Content/categoryPrefab(Clone)";
+            run.Tap(category + ".OpenCategory");
+            run.Tap(category + "/itemsContainer/boostItemPrefab(Clone).Apply");
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "ApplyItem") == 3, 200));
+            Assert.Equal("BoosterAgriculture1", run.Call<InventoryItemId>("ApplyItem").Id);
+        }
+
+        [Fact]
+        public void BankOfferIsCapturedAndTheStoreLeavesItUnpaid()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonBank");
+            run.Tap(Pages + "BankOffers(Clone)/BankOffersTab(Clone)/offerContent/itemPrefab(Clone).Click");
+            var capture = run.Call<CaptureProductRequest>("CaptureProduct");
+            Assert.Equal(11, capture.UniqueOfferId.FirstPart);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("OkDialogPopUp(Clone)"), 200));
+            Assert.DoesNotContain(run.Server.Calls, c => c.MethodName == "ValidateCapturedProduct");
+        }
+
+        [Fact]
+        public void VipPointsAreBoughtFromTheVipScreen()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonVip");
+            run.Tap(Pages + "VipStatusInfo(Clone)/VipStatusTab(Clone).GetPoints");
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)/itemsContainer/itemPrefab(Clone).Buy");
+            Assert.Equal("CardVipPoints_100", run.Call<InventoryItemId>("BuyItem").Id);
+        }
+
+        const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+
+        [Fact]
+        public void CampaignQuestDoneIsClaimed()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonQuests");
+            run.Tap(Pages + "Quests(Clone)/CampaignActTab(Clone)/itemsContainer/actPrefab(Clone)/questsPanel/questPrefab(Clone).ClaimButtonClick");
+            var quest = run.Call<CampaignQuestId>("ClaimCampaignQuest");
+            Assert.Equal(101, quest.Id);
+            Assert.Equal("1", quest.ActId.Id);
+        }
+
+        [Fact]
+        public void CompletedSuggestedQuestIsClaimed()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonQuests");
+            run.Tap(Tabs);
+            run.Tap(Tabs + "#2");
+            run.Tap(Pages + "Quests(Clone)/QuestsTab(Clone)/itemsContainer/categoryPrefab(Clone)/items/itemPrefab(Clone).Claim");
+            Assert.Equal("SuggestedQuest_2", run.Call<QuestId>("ClaimSuggestedQuest").Id);
+        }
+
+        [Fact]
+        public void DailyQuestIsStartedAndAFinishedOneCollected()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonQuests");
+            run.Tap(Tabs);
+            run.Tap(Tabs + "#3");
+            const string list = Pages + "Quests(Clone)/QuestsUnionTab(Clone)/itemsContainer/DailyQuests_PersonalTab/itemsContainer/itemPrefab(Clone)";
+            run.Tap(list + ".StartClick");
+            Assert.Equal("dq1", run.Call<DailyQuestId>("StartDailyQuest").Id);
+            run.Tap(list + "#2.ClaimClick");
+            Assert.Equal("dq2", run.Call<DailyQuestId>("CollectDailyQuest").Id);
+        }
+
+        const string Menu = Pages + "MenuUIController(Clone)/MenuTab(Clone)";
+
+        [Fact]
+        public void DailyChestIsOpenedAndACustomPrizeClaimed()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowDailyBonus");
+            run.Tap(Pages + "DailyBonusWindow(Clone)/DailyBonusTab(Clone).OnBuyButtonClick");
+            Assert.NotNull(run.Call<Void>("OpenGachaChest"));
+
+            run.Server.Notify("CustomPrizeChestStateChanged", new CustomPrizeChestStateChangedNotification
+            {
+                NewState = new CustomPrizeChest { Uid = new ProtoGuid { FirstPart = 7, SecondPart = 9 }, Contents = new LootBag() }
+            });
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("CustomPrizePopup(Clone)"), 500));
+            run.Host.Frames(30);
+            run.Tap(Popups + "CustomPrizePopup(Clone).ClosePopup");
+            Assert.Equal(9, run.Call<ProtoGuid>("ClaimCustomPrizeChest").SecondPart);
+        }
+
+        [Fact]
+        public void ChatLanguageIsChosenAndPushPreferencesSent()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowSettings");
+            const string settings = Pages + "Settings(Clone)/SettingsTab(Clone)";
+            Assert.True(run.Host.TypeText(settings + "/translationLanguageDropDown/dropdown", ((int)LanguageKind.Spanish).ToString()));
+            Assert.Equal("Spanish", Flibustiers.Client.Assets.System.Core.Game.Settings.ChatTranslationLanguage);
+
+            run.Tap(settings + ".ShowPushMessagesTab");
+            Assert.NotNull(run.Call<Void>("GetNotificationPreferences"));
+            run.Host.Frames(10);
+            Assert.True(run.Host.TypeText(Pages + "PushSettings(Clone)/PushSettingsTab(Clone).NightMode", "true"));
+            run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
+            Assert.False(run.Call<NotificationPreferences>("SetNotificationPreferences").SendAtNight);
+        }
+
+        static string DataBeside(string name)
+        {
+            return System.IO.Path.Combine(System.AppContext.BaseDirectory, name);
+        }
+
+        [Fact]
+        public void TutorialUserFinishingTheFirstActSendsItsProgress()
+        {
+            using var run = new GameRun(DataBeside("data-tutorial"));
+            Assert.True(Flibustiers.Client.Assets.System.Core.Game.TutorialManager.TutorialInProgress);
+            run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
+            run.Tap(Top + "HudButtonQuests");
+            run.Host.Frames(20);
+            run.Server.Notify("CampaignUpdated", new CampaignUpdatedNotification
+            {
+                OptionalCampaignAct = new CampaignActState
+                {
+                    ChapterId = "1", ActId = new CampaignActId("2"), Status = CampaignItemStatus.STARTED,
+                    Descriptor = new CampaignActDescriptor { TutorialEnabled = true, Building = BuildingWithLevel.Create(BuildingType.Farm, 2) }
+                }
+            });
+            Assert.Equal(1, run.Call<TutorialProgress>("SetTutorialProgress").Progress);
+        }
+
+        [Fact]
+        public void ConsoleCommandOfTheDebugScreenReachesTheServer()
+        {
+            using var run = new GameRun(DataBeside("data-cheats"));
+            Assert.True(Flibustiers.Client.Assets.System.Core.Game.ServerInfo.SupportsCheats);
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowDebugSettings");
+            const string debug = Pages + "DebugSettings(Clone)/DebugSettingsTab(Clone)";
+            Assert.True(run.Host.TypeText(debug + "/consoleInputField", "give_gold_500"));
+            run.Tap(debug + ".DoConsoleAction");
+            Assert.Equal("give_gold_500", run.Call<TextCommand>("Cheat_ExecuteCommand").Text);
+        }
+
+        [Fact]
+        public void FacebookLinkStopsAtTheFailedSignInAndGooglePlayIsUnlinked()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowAccount");
+            const string rows = Pages + "AccountMenu(Clone)/SocialAccountsTab(Clone)/SocialCollection/SocialServiceItem(Clone)";
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(rows + "#3") != null, 300));
+            run.Tap(rows + ".Link");
+            run.Host.Frames(20);
+            Assert.False(Flibustiers.Client.System.Scripts.Facebook.FBService.Instance.IsLoggedIn);
+            Assert.DoesNotContain(run.Server.Calls, c => c.MethodName.Contains("Link") && c.MethodName != "GetLinkedSocialAccounts");
+
+            run.Tap(rows + "#3.Unlink");
+            run.Host.Frames(30);
+            run.Tap(Popups + "OkDialogPopUp(Clone)/okBtn");
+            Assert.Equal(6, run.Call<RemoveSocialAccountRequest>("RemoveSocialAccount").SocialLinkKind);
+        }
+
+        [Fact]
+        public void ServerMaintenanceRestartsTheGameWhichLogsInAgain()
+        {
+            using var run = new GameRun();
+            run.Server.Notify("NotifyServerMaintenance", new ServerMaintenanceInfo());
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "Login") == 2
+                && run.Server.Calls.Count(c => c.MethodName == "ClientInitialized") == 2, 3000));
+        }
+    }
+}
