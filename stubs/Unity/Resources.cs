@@ -191,12 +191,22 @@ namespace UnityEngine
                 }
         }
 
-        // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field.
+        // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field;
+        // for a component field, the class of the component the prefab's child held there (a subclass of the field's type).
         static void SetValue(GameObject go, string field, string value)
         {
             foreach (Component c in go.GetComponents<Component>())
                 foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field))
-                    f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    if (typeof(Component).IsAssignableFrom(f.FieldType))
+                    {
+                        if ((f.GetValue(c) as Component) != null)
+                            Object.DestroyImmediate(((Component)f.GetValue(c)).gameObject);
+                        var child = new GameObject(field.TrimStart('_'));
+                        child.transform.SetParent(c.transform, false);
+                        f.SetValue(c, Runtime.AddComponent(child, StandIn.FindType(value), 1, true));
+                    }
+                    else
+                        f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         // A table line "Some/Folder/* = ..." covers every path under that folder (the longest such prefix wins).

@@ -1,5 +1,9 @@
 /*
- * A member's rank in an alliance; zero is the undefined rank.
+ * A member's rank in an alliance; zero is the undefined rank. The callers name the same five steps
+ * under several names (the member list, the market aid list and the hall aid list each name the four
+ * ranks of members their own way), so each step is one value and its other names are aliases of it.
+ * Higher ranks have higher values: callers compare ranks (a recruiter changes only ranks not above
+ * their own, joining is a move above NoAllianceRank, the rank popup offers the ranks below the viewer's).
  */
 using ProtoBuf;
 
@@ -9,27 +13,27 @@ namespace BelneVo.Flibustiers.Common.Api
     public enum AllianceMemberRank
     {
         UndefinedRank = 0,
-        ALLIANCE_OWNER = 1,
-        AdminRank = 2,
-        Admiral = 3,
-        BUCCANEER = 4,
-        CAPTAIN = 5,
-        Chairman = 6,
-        Chief = 7,
-        ChiefRank = 8,
-        CoLeader = 9,
-        Indulgent = 10,
-        Leader = 11,
-        Lieutenant = 12,
-        MERCHANT_BARON = 13,
-        Member = 14,
-        Midshipman = 15,
-        Minion = 16,
-        Newbie = 17,
-        NoAllianceRank = 18,
-        None = 19,
-        NotAMember = 20,
-        Officer = 21,
-        Superadmin = 22,
+        NoAllianceRank = 1,
+        None = NoAllianceRank,
+        NotAMember = NoAllianceRank,
+        Minion = NoAllianceRank,
+        Newbie = NoAllianceRank,
+        Indulgent = NoAllianceRank,
+        BUCCANEER = 2,
+        Midshipman = BUCCANEER,
+        Member = BUCCANEER,
+        CAPTAIN = 3,
+        Lieutenant = CAPTAIN,
+        Officer = CAPTAIN,
+        MERCHANT_BARON = 4,
+        Admiral = MERCHANT_BARON,
+        CoLeader = MERCHANT_BARON,
+        AdminRank = MERCHANT_BARON,
+        ALLIANCE_OWNER = 5,
+        Superadmin = ALLIANCE_OWNER,
+        Leader = ALLIANCE_OWNER,
+        Chairman = ALLIANCE_OWNER,
+        Chief = ALLIANCE_OWNER,
+        ChiefRank = ALLIANCE_OWNER,
     }
 }
