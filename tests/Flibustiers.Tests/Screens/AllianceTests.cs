@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Linq;
 using BelneVo.Flibustiers.Common.Api;
 using Xunit;
 
@@ -11,9 +14,13 @@ namespace Flibustiers.Tests
         const string Popups = "UIRoot/Manager/popupsContainer/";
         const string MyAlliance = Pages + "Alliance(Clone)/Alliance_MyAllianceTab(Clone)";
 
-        static GameRun OpenAlliance()
+        const string Create = Pages + "AllianceCreate(Clone)/Alliance_CreateTab(Clone)";
+        const string Toggle = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+
+        /// <summary>The game in the city, the alliance button tapped: the user's alliance, or with no alliance the creation window.</summary>
+        static GameRun OpenAlliance(bool inAlliance = true)
         {
-            var run = new GameRun();
+            var run = new GameRun(inAlliance ? null : Path.Combine(AppContext.BaseDirectory, "data-noalliance"));
             run.Tap("HudController/Hud/BottomHud/HudBottomAlliance");
             run.Host.Frames(20);
             return run;
@@ -56,6 +63,42 @@ namespace Flibustiers.Tests
             var bought = run.Call<AllianceShopItemBought>("BuyAllianceShopItems");
             Assert.Equal("CardStone_1K", bought.ItemId);
             Assert.Equal(2UL, bought.Quantity);
+        }
+            [Fact]
+        public void NewAllianceIsCreatedWithTheNameAndTagTyped()
+        {
+            using var run = OpenAlliance(inAlliance: false);
+            run.Host.TypeText(Create + ".AllianceName", "Brethren");
+            run.Host.TypeText(Create + ".AllianceTag", "BRT");
+            run.Tap(Create + ".CreateAlliance");
+
+            var created = run.Call<CreateAllianceParams>("CreateAlliance");
+            Assert.Equal("Brethren", created.AllianceName);
+            Assert.Equal("BRT", created.AllianceTag);
+        }
+
+        [Fact]
+        public void EmptyAllianceNameIsRefusedAndNothingIsSent()
+        {
+            using var run = OpenAlliance(inAlliance: false);
+            run.Host.TypeText(Create + ".AllianceTag", "BRT");
+            run.Tap(Create + ".CreateAlliance");
+            run.Host.Frames(20);
+
+            Assert.Contains("OkDialogPopUp", run.Host.Show());
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "CreateAlliance");
+        }
+
+        [Fact]
+        public void OpenAllianceFromTheListIsJoined()
+        {
+            using var run = OpenAlliance(inAlliance: false);
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            run.Host.Frames(20);
+            run.Tap(Pages + "AllianceCreate(Clone)/Alliance_ListTab(Clone)/itemsContainer/itemPrefab(Clone).JoinToAlliance");
+
+            Assert.Equal(8, run.Call<AllianceId>("JoinAlliance").Id);
         }
     }
 }
