@@ -192,18 +192,26 @@ namespace UnityEngine
         }
 
         // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field;
-        // for a component field, the class of the component the prefab's child held there (a subclass of the field's type).
+        // for a component field, the class of the component the prefab's child held there (a subclass of the field's
+        // type, or one more component beside it). "field.inner:value" sets a field of the child a component field holds.
         static void SetValue(GameObject go, string field, string value)
         {
+            int dot = field.IndexOf('.');
             foreach (Component c in go.GetComponents<Component>())
-                foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field))
-                    if (typeof(Component).IsAssignableFrom(f.FieldType))
+                foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == (dot > 0 ? field.Substring(0, dot) : field)))
+                    if (dot > 0)
+                    {
+                        if ((f.GetValue(c) as Component) != null)
+                            SetValue(((Component)f.GetValue(c)).gameObject, field.Substring(dot + 1), value);
+                    }
+                    else if (typeof(Component).IsAssignableFrom(f.FieldType))
                     {
                         if ((f.GetValue(c) as Component) != null)
                             Object.DestroyImmediate(((Component)f.GetValue(c)).gameObject);
                         var child = new GameObject(field.TrimStart('_'));
                         child.transform.SetParent(c.transform, false);
-                        f.SetValue(c, Runtime.AddComponent(child, StandIn.FindType(value), 1, true));
+                        Component added = Runtime.AddComponent(child, StandIn.FindType(value), 1, true);
+                        f.SetValue(c, f.FieldType.IsInstanceOfType(added) ? added : child.GetComponent(f.FieldType));
                     }
                     else
                         f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));

@@ -100,5 +100,37 @@ namespace Flibustiers.Tests
 
             Assert.Equal(8, run.Call<AllianceId>("JoinAlliance").Id);
         }
+            [Fact]
+        public void ChiefRenamesTheAllianceWithTheRenameCard()
+        {
+            using var run = OpenAlliance();
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#3");
+            run.Tap(Pages + "Alliance(Clone)/Alliance_ManagementTab(Clone).ChangeAllianceName");
+            Assert.True(run.Host.TypeText(Popups + "AllianceChangeNamePopup(Clone).NameInput", "Red Flags"));
+            run.Tap(Popups + "AllianceChangeNamePopup(Clone)/cardContainer/RenameAllianceItem(Clone).Apply");
+
+            var renamed = run.Call<AllianceName>("ChangeAllianceName");
+            Assert.Equal("Red Flags", renamed.Name);
+            Assert.Equal("BLK", renamed.Tag);
+        }
+
+        [Fact]
+        public void MemberIsExpelledFromTheMemberMenuWithTheMessageTyped()
+        {
+            using var run = OpenAlliance();
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            run.Host.Frames(20);
+            run.Tap(Pages + "Alliance(Clone)/Alliance_MembershipTab(Clone)/infiniteScroll/m_Content/MemberPrefab(Clone)#5.OpenUserMenuPopup");
+            run.Tap(Popups + "UserMenuPopup(Clone).ExpelFromAllianceClick");
+            run.Host.Frames(60);
+            Assert.True(run.Host.TypeText(Popups + "AllianceExpelMemberPopup(Clone).Message", "Deserter"));
+            run.Tap(Popups + "AllianceExpelMemberPopup(Clone).ExpelMember");
+
+            var expel = run.Call<ExpelMemberRequest>("ExpelMember");
+            Assert.Equal(5, expel.MemberId.Id);
+            Assert.Equal("Deserter", expel.OptionalMessage);
+        }
     }
 }
