@@ -132,5 +132,19 @@ namespace Flibustiers.Tests
             Assert.Equal(5, expel.MemberId.Id);
             Assert.Equal("Deserter", expel.OptionalMessage);
         }
+            [Fact]
+        public void JoiningAMatesJointAttackSendsThatAttack()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenOnslaughts");
+            run.Host.Frames(20);
+            run.Tap(Pages + "JointAttackList(Clone)/ShrineOfWarJointAttacksTab(Clone)/itemsContainer/itemPrefab(Clone).OnClick_ShowAttackFullInfo");
+            run.Tap(Pages + "JointAttackInfo(Clone)/JointAttackInfoTab(Clone)/itemsContainer/itemPrefab(Clone)#2.JoinClick");
+            run.Tap(Pages + "ChooseArmy(Clone)/ChooseArmyTab(Clone).Attack");
+
+            var join = run.Call<JointAttackParticipantCharacteristics>("ParticipateInJointAttack");
+            Assert.Equal(2, join.JointAttackId.UserId.Id);
+            Assert.Equal(1, join.JointAttackId.Id.SecondPart);
+        }
     }
 }
