@@ -146,5 +146,23 @@ namespace Flibustiers.Tests
             Assert.Equal(2, join.JointAttackId.UserId.Id);
             Assert.Equal(1, join.JointAttackId.Id.SecondPart);
         }
+            [Fact]
+        public void HallTaxIsChangedToTheValueOnTheSlider()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Pages + "MenuUIController(Clone)/MenuTab(Clone).ShowAllianceHalls");
+            run.Tap(Pages + "AllianceHallListWindow(Clone)/AllianceHallListTab(Clone)/container/itemPrefab(Clone).ShowInfo");
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            run.Host.Frames(20);
+            var tab = Pages + "AllianceHallInfoWindow(Clone)/AllianceHallResourcesTab(Clone)";
+            run.Tap(tab + "/smartSlider.Increase");
+            run.Tap(tab + ".OnSetTaxClick");
+
+            var tax = run.Call<ChangeAHTaxRequest>("ChangeTax");
+            Assert.Equal(1, tax.HallId.Id);
+            Assert.Equal(6, tax.NewTaxPercent);
+        }
     }
 }
