@@ -910,8 +910,9 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         AllianceParticipantKind = 1,
         UserParticipantKind = 2,
-        Alliance = 3,
-        Individual = 4,
+        // The shorter names the ladder screens give the same two kinds.
+        Alliance = AllianceParticipantKind,
+        Individual = UserParticipantKind,
         Logistics = 5,
     }
 
@@ -921,15 +922,17 @@ namespace BelneVo.Flibustiers.Common.Api
         EndedLadder = 1,
         ActiveLadder = 2,
         UpcomingLadder = 3,
-        ActionEvent = 4,
-        Active = 5,
-        Archived = 6,
-        EventEnd = 7,
-        EventStart = 8,
-        Forever = 9,
-        InProgress = 10,
-        Permanent = 11,
-        Upcoming = 12,
+        // The other names callers give the same three times: the calendar's archived, active and upcoming
+        // lists, the events list's sections, and the timer that counts to a ladder's end or start.
+        Archived = EndedLadder,
+        Forever = EndedLadder,
+        Active = ActiveLadder,
+        InProgress = ActiveLadder,
+        ActionEvent = ActiveLadder,
+        Permanent = ActiveLadder,
+        EventEnd = ActiveLadder,
+        Upcoming = UpcomingLadder,
+        EventStart = UpcomingLadder,
     }
 
     [ProtoContract]

@@ -164,5 +164,32 @@ namespace Flibustiers.Tests
             Assert.Equal(1, tax.HallId.Id);
             Assert.Equal(6, tax.NewTaxPercent);
         }
+            [Fact]
+        public void LadderFromTheEventsCalendarAsksForTheUsersLeague()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/TopCityHud/HudButtonEvents");
+            run.Host.Frames(20);
+            run.Tap(Pages + "Events(Clone)/EventsTab(Clone)/itemsContainer/itemPrefab(Clone).ShowDetailClick");
+
+            var ladder = run.Call<LadderId>("GetMyLadderLeague");
+            Assert.Equal(1, ladder.Id);
+            Assert.Equal(LadderGoalKind.ResourcesGoal, ladder.DescriptorId.GoalKind);
+            run.Host.Frames(20);
+            Assert.Contains("EventInfo(Clone)/EventsInfoTab(Clone)", run.Host.Show());
+        }
+
+        [Fact]
+        public void ClanWarsShowsTheRivalsOfTheAllianceInTheCurrentStage()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Pages + "MenuUIController(Clone)/MenuTab(Clone).ShowClanWars");
+
+            var rivals = run.Call<CvCAllianceAndStageInfo>("CvCGetRivalsInfoForAlliance");
+            Assert.Equal(7, rivals.Alliance.Id);
+            Assert.Equal(3, rivals.TournamentId.Id);
+            Assert.Equal(1, rivals.StageNumber.StageNumber);
+        }
     }
 }
