@@ -191,5 +191,23 @@ namespace Flibustiers.Tests
             Assert.Equal(3, rivals.TournamentId.Id);
             Assert.Equal(1, rivals.StageNumber.StageNumber);
         }
+            [Fact]
+        public void ChiefMayNotLeaveButHandsLeadershipToTheMemberChosen()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".QuitAlliance");
+            run.Host.Frames(20);
+            Assert.Contains("YesNoDialogPopUp", run.Host.Show());
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+            run.Host.Frames(20);
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "QuitAlliance");
+
+            run.Tap(Pages + "AllianceTransferPower(Clone)/Alliance_TransferPowerTab(Clone)/itemsContainer/MemberPrefab(Clone)#4.AppointChief");
+            run.Host.Frames(20);
+            run.Tap(Popups + "AllianceTransferPowerPopup(Clone).AppointChief");
+
+            Assert.Equal(2, run.Call<UserId>("ChangeAllianceChief").Id);
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "QuitAlliance");
+        }
     }
 }
