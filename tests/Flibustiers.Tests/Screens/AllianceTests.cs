@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using BelneVo.Flibustiers.Common.Api;
 using Xunit;
+using Void = BelneVo.Flibustiers.Common.Api.Void;
 
 namespace Flibustiers.Tests
 {
@@ -208,6 +209,21 @@ namespace Flibustiers.Tests
 
             Assert.Equal(2, run.Call<UserId>("ChangeAllianceChief").Id);
             Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "QuitAlliance");
+        }
+            [Fact]
+        public void MemberDemotedFromChiefLeavesAfterConfirming()
+        {
+            using var run = new GameRun();
+            run.Server.Notify("AllianceRankChanged", new AllianceMemberStatusNotification(new AllianceId { Id = 7 }, AllianceMemberRank.Member, AllianceMemberRole.NoRole));
+            run.Host.Frames(20);
+            run.Tap("HudController/Hud/BottomHud/HudBottomAlliance");
+            run.Host.Frames(20);
+            run.Tap(MyAlliance + ".QuitAlliance");
+            run.Host.Frames(20);
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+
+            Assert.NotNull(run.Call<Void>("QuitAlliance"));
+            Assert.DoesNotContain("AllianceTransferPower(Clone)", run.Host.Show());
         }
     }
 }
