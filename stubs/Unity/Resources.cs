@@ -192,8 +192,8 @@ namespace UnityEngine
         }
 
         // A "field:value" entry: the plain value (bool, number, enum, text) the prefab held in that serialized field;
-        // for a component field, the class of the component the prefab's child held there (a subclass of the field's
-        // type, or one more component beside it). "field.inner:value" sets a field of the child a component field holds.
+        // for a component field, the classes ("A+B") of the components the prefab's child held there (a subclass of the
+        // field's type, or more components beside it). "field.inner:value" sets a field of the child a component field holds.
         static void SetValue(GameObject go, string field, string value)
         {
             int dot = field.IndexOf('.');
@@ -210,8 +210,9 @@ namespace UnityEngine
                             Object.DestroyImmediate(((Component)f.GetValue(c)).gameObject);
                         var child = new GameObject(field.TrimStart('_'));
                         child.transform.SetParent(c.transform, false);
-                        Component added = Runtime.AddComponent(child, StandIn.FindType(value), 1, true);
-                        f.SetValue(c, f.FieldType.IsInstanceOfType(added) ? added : child.GetComponent(f.FieldType));
+                        foreach (string cls in value.Split('+'))
+                            Runtime.AddComponent(child, StandIn.FindType(cls), 1, true);
+                        f.SetValue(c, child.GetComponent(f.FieldType));
                     }
                     else
                         f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, value) : Convert.ChangeType(value, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));

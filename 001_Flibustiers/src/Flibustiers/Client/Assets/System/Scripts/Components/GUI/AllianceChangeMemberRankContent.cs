@@ -59,7 +59,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {
             ClearContainer();
             _toggles.Clear();
-            var ranks = Enum.GetValues(typeof(AllianceMemberRank)).Cast<AllianceMemberRank>().ToList();
+            var ranks = Enum.GetValues(typeof(AllianceMemberRank)).Cast<AllianceMemberRank>().Distinct().ToList();
             // Goes through the enum in reverse, so higher enum values are listed first.
             for (int i = ranks.Count - 1; i >= 0; i--)
             {
