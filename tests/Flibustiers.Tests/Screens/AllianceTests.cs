@@ -211,13 +211,14 @@ namespace Flibustiers.Tests
             Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "QuitAlliance");
         }
             [Fact]
-        public void MemberDemotedFromChiefLeavesAfterConfirming()
+        public void MemberDemotedFromChiefHasNoManagementTabAndLeavesAfterConfirming()
         {
             using var run = new GameRun();
             run.Server.Notify("AllianceRankChanged", new AllianceMemberStatusNotification(new AllianceId { Id = 7 }, AllianceMemberRank.Member, AllianceMemberRole.NoRole));
             run.Host.Frames(20);
             run.Tap("HudController/Hud/BottomHud/HudBottomAlliance");
             run.Host.Frames(20);
+            Assert.DoesNotContain(Toggle + "#4", run.Host.Show());
             run.Tap(MyAlliance + ".QuitAlliance");
             run.Host.Frames(20);
             run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
