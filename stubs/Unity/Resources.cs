@@ -174,7 +174,7 @@ namespace UnityEngine
                     CollectionList(go, cls.Substring(1).Split(':'));
                 foreach (string cls in classes.Where(c => c.Contains(":") && !c.StartsWith("+")))
                     SetValue(go, cls.Substring(0, cls.IndexOf(':')), cls.Substring(cls.IndexOf(':') + 1));
-                foreach (string cls in classes.Where(c => c.IndexOf('+') > 0))
+                foreach (string cls in classes.Where(c => c.IndexOf('+') > 0 && !c.Contains(":")))
                     AddToField(go, cls.Substring(0, cls.IndexOf('+')), cls.Substring(cls.IndexOf('+') + 1));
             }
             else
@@ -200,8 +200,10 @@ namespace UnityEngine
 
         // A "field:value" entry: the plain value (bool, number, enum, text, a vector as "x;y") the prefab held in that
         // serialized field; for an array of components or objects, a count: that many blank children, as the prefab's
-        // list of slots held; "field:@PATH" the view the table gives for PATH nested in this one, "field:@PATH;@PATH"
-        // an array of them; "part.field:value" that field of the object the prefab's field "part" holds.
+        // list of slots held; for a component field, the classes ("A+B") of the components the prefab's child held there
+        // (a subclass of the field's type, or more components beside it); "field:@PATH" the view the table gives for PATH
+        // nested in this one, "field:@PATH;@PATH" an array of them; "part.field:value" that field of the object the
+        // prefab's field "part" holds.
         static void SetValue(GameObject go, string field, string value)
         {
             int dot = field.IndexOf('.');
@@ -226,6 +228,16 @@ namespace UnityEngine
                             Object.DestroyImmediate(blankObject);
                         object view = Nested(go, f.FieldType == typeof(GameObject) ? typeof(Transform) : f.FieldType, value).GetValue(0);
                         f.SetValue(c, f.FieldType == typeof(GameObject) ? ((Component)view).gameObject : view);
+                    }
+                    else if (typeof(Component).IsAssignableFrom(f.FieldType))
+                    {
+                        if ((f.GetValue(c) as Component) != null)
+                            Object.DestroyImmediate(((Component)f.GetValue(c)).gameObject);
+                        var child = new GameObject(field.TrimStart('_'));
+                        child.transform.SetParent(c.transform, false);
+                        foreach (string cls in value.Split('+'))
+                            Runtime.AddComponent(child, StandIn.FindType(cls), 1, true);
+                        f.SetValue(c, child.GetComponent(f.FieldType));
                     }
                     else if (f.FieldType.IsArray && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)))
                     {

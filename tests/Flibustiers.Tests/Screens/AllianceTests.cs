@@ -1,0 +1,230 @@
+using System;
+using System.IO;
+using System.Linq;
+using BelneVo.Flibustiers.Common.Api;
+using Xunit;
+using Void = BelneVo.Flibustiers.Common.Api.Void;
+
+namespace Flibustiers.Tests
+{
+    /// <summary>Alliance jobs (18-25) as a player runs them from the HUD's alliance button.</summary>
+    [Collection("Engine")]
+    public class AllianceTests
+    {
+        const string Pages = "UIRoot/Manager/pagesContainer/";
+        const string Popups = "UIRoot/Manager/popupsContainer/";
+        const string MyAlliance = Pages + "Alliance(Clone)/Alliance_MyAllianceTab(Clone)";
+
+        const string Create = Pages + "AllianceCreate(Clone)/Alliance_CreateTab(Clone)";
+        const string Toggle = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+
+        /// <summary>The game in the city, the alliance button tapped: the user's alliance, or with no alliance the creation window.</summary>
+        static GameRun OpenAlliance(bool inAlliance = true)
+        {
+            var run = new GameRun(inAlliance ? null : Path.Combine(AppContext.BaseDirectory, "data-noalliance"));
+            run.Tap("HudController/Hud/BottomHud/HudBottomAlliance");
+            run.Host.Frames(20);
+            return run;
+        }
+
+        [Fact]
+        public void WallMessageReachesTheServerWithTheTextTyped()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenMessageWall");
+            run.Tap(Pages + "AllianceMessageWall(Clone)/Alliance_MessageWallTab(Clone).WriteWallMessage");
+            Assert.True(run.Host.TypeText(Popups + "AllianceWriteWallMessagePopup(Clone).Input", "Ahoy mates"));
+            run.Tap(Popups + "AllianceWriteWallMessagePopup(Clone).ApplyMessage");
+
+            var post = run.Call<AlliancePostWallMessageRequest>("PostAllianceWallMessage");
+            Assert.Equal("Ahoy mates", post.Text);
+            Assert.Equal(7, post.AllianceId.Id);
+        }
+            [Fact]
+        public void HelpGoesToTheMemberWhoseTimerWasTapped()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenHelpAllianceMembers");
+            run.Host.Frames(20);
+            run.Tap(Pages + "AllianceHelpUpgrade(Clone)/Alliance_HelpUpgradeTab(Clone)/itemsContainer/itemPrefab(Clone)#2.HelpClick");
+
+            var help = run.Call<AllianceHelpId>("HelpAllianceMember");
+            Assert.Equal(3, help.UserId.Id);
+        }
+            [Fact]
+        public void ShopSellsTheCountChosenOnTheSlider()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenAllianceStore");
+            run.Host.Frames(20);
+            run.Tap(Pages + "AllianceStore(Clone)/AllianceShopTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).Buy");
+            run.Tap(Popups + "AllianceShopItemPopup(Clone)/slider.Increase");
+            run.Tap(Popups + "AllianceShopItemPopup(Clone).BuyAllianceShopItem");
+
+            var bought = run.Call<AllianceShopItemBought>("BuyAllianceShopItems");
+            Assert.Equal("CardStone_1K", bought.ItemId);
+            Assert.Equal(2UL, bought.Quantity);
+        }
+            [Fact]
+        public void NewAllianceIsCreatedWithTheNameAndTagTyped()
+        {
+            using var run = OpenAlliance(inAlliance: false);
+            run.Host.TypeText(Create + ".AllianceName", "Brethren");
+            run.Host.TypeText(Create + ".AllianceTag", "BRT");
+            run.Tap(Create + ".CreateAlliance");
+
+            var created = run.Call<CreateAllianceParams>("CreateAlliance");
+            Assert.Equal("Brethren", created.AllianceName);
+            Assert.Equal("BRT", created.AllianceTag);
+        }
+
+        [Fact]
+        public void EmptyAllianceNameIsRefusedAndNothingIsSent()
+        {
+            using var run = OpenAlliance(inAlliance: false);
+            run.Host.TypeText(Create + ".AllianceTag", "BRT");
+            run.Tap(Create + ".CreateAlliance");
+            run.Host.Frames(20);
+
+            Assert.Contains("OkDialogPopUp", run.Host.Show());
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "CreateAlliance");
+        }
+
+        [Fact]
+        public void OpenAllianceFromTheListIsJoined()
+        {
+            using var run = OpenAlliance(inAlliance: false);
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            run.Host.Frames(20);
+            run.Tap(Pages + "AllianceCreate(Clone)/Alliance_ListTab(Clone)/itemsContainer/itemPrefab(Clone).JoinToAlliance");
+
+            Assert.Equal(8, run.Call<AllianceId>("JoinAlliance").Id);
+        }
+            [Fact]
+        public void ChiefRenamesTheAllianceWithTheRenameCard()
+        {
+            using var run = OpenAlliance();
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#3");
+            run.Tap(Pages + "Alliance(Clone)/Alliance_ManagementTab(Clone).ChangeAllianceName");
+            Assert.True(run.Host.TypeText(Popups + "AllianceChangeNamePopup(Clone).NameInput", "Red Flags"));
+            run.Tap(Popups + "AllianceChangeNamePopup(Clone)/cardContainer/RenameAllianceItem(Clone).Apply");
+
+            var renamed = run.Call<AllianceName>("ChangeAllianceName");
+            Assert.Equal("Red Flags", renamed.Name);
+            Assert.Equal("BLK", renamed.Tag);
+        }
+
+        [Fact]
+        public void MemberIsExpelledFromTheMemberMenuWithTheMessageTyped()
+        {
+            using var run = OpenAlliance();
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            run.Host.Frames(20);
+            run.Tap(Pages + "Alliance(Clone)/Alliance_MembershipTab(Clone)/infiniteScroll/m_Content/MemberPrefab(Clone)#5.OpenUserMenuPopup");
+            run.Tap(Popups + "UserMenuPopup(Clone).ExpelFromAllianceClick");
+            run.Host.Frames(60);
+            Assert.True(run.Host.TypeText(Popups + "AllianceExpelMemberPopup(Clone).Message", "Deserter"));
+            run.Tap(Popups + "AllianceExpelMemberPopup(Clone).ExpelMember");
+
+            var expel = run.Call<ExpelMemberRequest>("ExpelMember");
+            Assert.Equal(5, expel.MemberId.Id);
+            Assert.Equal("Deserter", expel.OptionalMessage);
+        }
+            [Fact]
+        public void JoiningAMatesJointAttackSendsThatAttack()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenOnslaughts");
+            run.Host.Frames(20);
+            run.Tap(Pages + "JointAttackList(Clone)/ShrineOfWarJointAttacksTab(Clone)/itemsContainer/itemPrefab(Clone).OnClick_ShowAttackFullInfo");
+            run.Tap(Pages + "JointAttackInfo(Clone)/JointAttackInfoTab(Clone)/itemsContainer/itemPrefab(Clone)#2.JoinClick");
+            run.Tap(Pages + "ChooseArmy(Clone)/ChooseArmyTab(Clone).Attack");
+
+            var join = run.Call<JointAttackParticipantCharacteristics>("ParticipateInJointAttack");
+            Assert.Equal(2, join.JointAttackId.UserId.Id);
+            Assert.Equal(1, join.JointAttackId.Id.SecondPart);
+        }
+            [Fact]
+        public void HallTaxIsChangedToTheValueOnTheSlider()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Pages + "MenuUIController(Clone)/MenuTab(Clone).ShowAllianceHalls");
+            run.Tap(Pages + "AllianceHallListWindow(Clone)/AllianceHallListTab(Clone)/container/itemPrefab(Clone).ShowInfo");
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            run.Host.Frames(20);
+            var tab = Pages + "AllianceHallInfoWindow(Clone)/AllianceHallResourcesTab(Clone)";
+            run.Tap(tab + "/smartSlider.Increase");
+            run.Tap(tab + ".OnSetTaxClick");
+
+            var tax = run.Call<ChangeAHTaxRequest>("ChangeTax");
+            Assert.Equal(1, tax.HallId.Id);
+            Assert.Equal(6, tax.NewTaxPercent);
+        }
+            [Fact]
+        public void LadderFromTheEventsCalendarAsksForTheUsersLeague()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/TopCityHud/HudButtonEvents");
+            run.Host.Frames(20);
+            run.Tap(Pages + "Events(Clone)/EventsTab(Clone)/itemsContainer/itemPrefab(Clone).ShowDetailClick");
+
+            var ladder = run.Call<LadderId>("GetMyLadderLeague");
+            Assert.Equal(1, ladder.Id);
+            Assert.Equal(LadderGoalKind.ResourcesGoal, ladder.DescriptorId.GoalKind);
+            run.Host.Frames(20);
+            Assert.Contains("EventInfo(Clone)/EventsInfoTab(Clone)", run.Host.Show());
+        }
+
+        [Fact]
+        public void ClanWarsShowsTheRivalsOfTheAllianceInTheCurrentStage()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Pages + "MenuUIController(Clone)/MenuTab(Clone).ShowClanWars");
+
+            var rivals = run.Call<CvCAllianceAndStageInfo>("CvCGetRivalsInfoForAlliance");
+            Assert.Equal(7, rivals.Alliance.Id);
+            Assert.Equal(3, rivals.TournamentId.Id);
+            Assert.Equal(1, rivals.StageNumber.StageNumber);
+        }
+            [Fact]
+        public void ChiefMayNotLeaveButHandsLeadershipToTheMemberChosen()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".QuitAlliance");
+            run.Host.Frames(20);
+            Assert.Contains("YesNoDialogPopUp", run.Host.Show());
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+            run.Host.Frames(20);
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "QuitAlliance");
+
+            run.Tap(Pages + "AllianceTransferPower(Clone)/Alliance_TransferPowerTab(Clone)/itemsContainer/MemberPrefab(Clone)#4.AppointChief");
+            run.Host.Frames(20);
+            run.Tap(Popups + "AllianceTransferPowerPopup(Clone).AppointChief");
+
+            Assert.Equal(2, run.Call<UserId>("ChangeAllianceChief").Id);
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "QuitAlliance");
+        }
+            [Fact]
+        public void MemberDemotedFromChiefHasNoManagementTabAndLeavesAfterConfirming()
+        {
+            using var run = new GameRun();
+            run.Server.Notify("AllianceRankChanged", new AllianceMemberStatusNotification(new AllianceId { Id = 7 }, AllianceMemberRank.Member, AllianceMemberRole.NoRole));
+            run.Host.Frames(20);
+            run.Tap("HudController/Hud/BottomHud/HudBottomAlliance");
+            run.Host.Frames(20);
+            Assert.DoesNotContain(Toggle + "#4", run.Host.Show());
+            run.Tap(MyAlliance + ".QuitAlliance");
+            run.Host.Frames(20);
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+
+            Assert.NotNull(run.Call<Void>("QuitAlliance"));
+            Assert.DoesNotContain("AllianceTransferPower(Clone)", run.Host.Show());
+        }
+    }
+}
