@@ -29,25 +29,23 @@ namespace GameServer
         private readonly GameDataFile _gameData;
         private readonly UserFile _user;
         private readonly byte[] _gdBytes;
-        private readonly string _callsFolder;
         private readonly string _dataFolder;
         private TcpListener _listener;
 
         /// <summary>
-        /// dataFolder holds gamedata.json and user.json; by default the data folder beside the
-        /// program.
+        /// dataFolder holds user.json and what differs from the data folder beside the program
+        /// (gamedata.json, calls/, players.json), which is read for what it lacks; by default that folder itself.
         /// </summary>
         public Server(string dataFolder = null)
         {
-            dataFolder = dataFolder ?? Path.Combine(AppContext.BaseDirectory, "data");
-            _gameData = DataFiles.Load<GameDataFile>(Path.Combine(dataFolder, "gamedata.json"));
+            dataFolder = dataFolder ?? DefaultFolder;
+            _dataFolder = dataFolder;
+            _gameData = DataFiles.Load<GameDataFile>(DataFile("gamedata.json"));
             _user = DataFiles.Load<UserFile>(Path.Combine(dataFolder, "user.json"));
             _gameData.ServerVersion = _gameData.ServerVersion ?? new ServerVersion();
             _gameData.ServerVersion.GDVersion = _gameData.Header.GDVersion;
             _gameData.ServerVersion.ApiVersion = _gameData.Header.ApiVersion;
             _gdBytes = PackGameData(_gameData.Header, _gameData.Bundle);
-            _callsFolder = Path.Combine(dataFolder, "calls");
-            _dataFolder = dataFolder;
             Log = Console.WriteLine;
 
             _handlers = new Dictionary<string, Func<object, object>>
@@ -68,6 +66,15 @@ namespace GameServer
                 { "GetUserInfo", request => OtherPlayer((UserId)request).UserInfo },
                 { "ApplyItem", request => ApplyItem((InventoryItemId)request) },
             };
+        }
+
+        private static readonly string DefaultFolder = Path.Combine(AppContext.BaseDirectory, "data");
+
+        /// <summary>A data file from the server's data folder, else from the default one.</summary>
+        private string DataFile(string name)
+        {
+            var own = Path.Combine(_dataFolder, name);
+            return File.Exists(own) ? own : Path.Combine(DefaultFolder, name);
         }
 
         /// <summary>Where each log line goes; the console by default.</summary>
@@ -219,7 +226,7 @@ namespace GameServer
         /// </summary>
         private object CallAnswer(string name, Type responseType)
         {
-            var file = Path.Combine(_callsFolder, name + ".json");
+            var file = DataFile(Path.Combine("calls", name + ".json"));
             return File.Exists(file) ? DataFiles.Load(file, responseType) : Activator.CreateInstance(responseType);
         }
 
@@ -283,7 +290,7 @@ namespace GameServer
         /// </summary>
         private UserStats OtherPlayer(UserId userId)
         {
-            var file = Path.Combine(_dataFolder, "players.json");
+            var file = DataFile("players.json");
             var players = File.Exists(file) ? DataFiles.Load<List<UserStats>>(file) : new List<UserStats>();
             return players.FirstOrDefault(player => player.UserInfo.UserId.Id == userId.Id)
                 ?? new UserStats { UserInfo = new UserInfoCropped { UserId = userId } };
