@@ -168,6 +168,9 @@ namespace UnityEngine
                     if (go.GetComponents(t).Length == 0)
                         Runtime.AddComponent(go, t, 0, true);
                 }
+                // A window's tab is saved hidden: it shows when its window activates it.
+                if (go.GetComponents<Component>().Any(c => IsTab(c.GetType())))
+                    go._activeSelf = false;
                 foreach (string cls in classes.Where(c => c.StartsWith("-")))
                     LeaveEmpty(go, cls.Substring(1));
                 foreach (string cls in classes.Where(c => c.StartsWith("+")))
@@ -181,6 +184,14 @@ namespace UnityEngine
                 go._autoAdd = true;
             Loaded[key] = go;
             return go;
+        }
+
+        static bool IsTab(Type type)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+                if (t.Name == "ATab")
+                    return true;
+            return false;
         }
 
         // A "-field" entry: that serialized field of the prefab's components stays unassigned, as on the real prefab,
