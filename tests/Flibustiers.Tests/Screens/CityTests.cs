@@ -48,5 +48,65 @@ namespace Flibustiers.Tests
             Assert.NotNull(run.Host.Find(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)"));
             Assert.False(Sent(run, "Upgrade"));
         }
+        const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+        const string UnitInfo = Pages + "CombatUnitInfo(Clone)/CombatUnitInfoTab(Clone)";
+
+        /// <summary>Switches the open window's tab strip from its first tab to another.</summary>
+        static void ShowTab(GameRun run, int number)
+        {
+            run.Tap(Tabs);
+            run.Tap(Tabs + "#" + number);
+        }
+
+        [Fact]
+        public void TaskQueueShownTheBeastsTimerSpedUpAndCancelledAndABusyQueueRefused()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/TopCityHud/HudButtonTaskQueue");
+            Assert.NotNull(run.Host.Find(Pages + "TaskQueue(Clone)/BuilderQueueTab(Clone)/widgets1"));
+            run.Tap(Pages + "TaskQueue(Clone).OnBackClick");
+
+            TapPlace(run, 11);
+            ShowTab(run, 3);
+            var training = Pages + "Menagerie(Clone)/MenagerieTrainingTab(Clone)/timer";
+            run.Tap(training + ".Boost");
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)/itemsContainer/itemPrefab(Clone).Apply");
+            var boost = run.Call<BoostRequest>("BoostTimer");
+            Assert.Equal("beasts-1", boost.TimerId.Id);
+            Assert.Equal("CardTimeBoost_300", boost.InventoryId);
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone).OnBackClick");
+            run.Tap(training + ".Cancel");
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+            Assert.NotNull(run.Call<Void>("CancelBeastsTrain"));
+
+            // The beasts' queue still runs: another beast is refused with the queue shown.
+            ShowTab(run, 2);
+            run.Tap(Pages + "Menagerie(Clone)/MenagerieTroopsTab(Clone)/Troops/BeastTier(Clone)/TroppTypeItemCollection/TroopCard(Clone).OpenTrainTab");
+            run.Tap(UnitInfo + ".TrainForResources");
+            Assert.NotNull(run.Host.Find(Popups + "UnitsProcessInfoPopUp(Clone)"));
+            Assert.False(Sent(run, "TrainBeasts"));
+        }
+
+        [Fact]
+        public void TroopsTrainedFromTheBarracksAndTooManyForTheFoodRefused()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 1);
+            ShowTab(run, 2);
+            var cards = Pages + "Barracks(Clone)/BarracksTroopsTab(Clone)/Troops/TroopTier(Clone)/TroppTypeItemCollection/TroopCard(Clone)";
+            run.Tap(cards + "#2.OpenTrainTab");
+            Assert.True(run.Host.TypeText(UnitInfo + "/trainSlider.ValueText", "150"));
+            run.Tap(UnitInfo + ".TrainForResources");
+            // 150 infantry want 7500 food, the user holds 5000: the shop opens, nothing is sent.
+            Assert.NotNull(run.Host.Find(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)"));
+            Assert.False(Sent(run, "TrainUnits"));
+
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone).OnBackClick");
+            Assert.True(run.Host.TypeText(UnitInfo + "/trainSlider.ValueText", "30"));
+            run.Tap(UnitInfo + ".TrainForResources");
+            var train = run.Call<TrainRequest>("TrainUnits");
+            Assert.Equal("Infantry1", train.UnitType.Name);
+            Assert.Equal(30UL, train.Amount);
+        }
     }
 }
