@@ -121,10 +121,10 @@ namespace BelneVo.Flibustiers.Common.Api
         ArmyResurrection = Ressurection,
         BoostLack = 14,
         BoosterLack = BoostersLack,
-        ChestLack = 16,
+        ChestLack = Ressurection,
         GfxEffectsLack = 17,
         Gold = 18,
-        NoMaterialsEnoughForgeWorkshop = 19,
+        NoMaterialsEnoughForgeWorkshop = ReagentsLack,
         None = UndefinedType,
     }
 

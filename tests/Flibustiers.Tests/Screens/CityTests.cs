@@ -108,5 +108,25 @@ namespace Flibustiers.Tests
             Assert.Equal("Infantry1", train.UnitType.Name);
             Assert.Equal(30UL, train.Amount);
         }
+        [Fact]
+        public void DeadResurrectedAsTypedAndAllOfThemRefusedForGold()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 7);
+            ShowTab(run, 3);
+            var tab = Pages + "Hospital(Clone)/HospitalResurrectionTab(Clone)";
+            // 1000 dead infantry cost more gold than the user's 100.
+            run.Tap(tab + ".SelectAll");
+            run.Tap(tab + ".Resurrect");
+            Assert.NotNull(run.Host.Find(Popups + "NotEnoughGoldPopup(Clone)"));
+            Assert.False(Sent(run, "ResurrectDeadUnits"));
+
+            run.Tap(Popups + "NotEnoughGoldPopup(Clone).OnBackClick");
+            Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone).SelectedCount", "10"));
+            run.Tap(tab + ".Resurrect");
+            var troops = run.Call<MultipleTroopsRequest>("ResurrectDeadUnits").Troops;
+            Assert.Equal("Infantry1", troops.Single().CombatUnitType.Name);
+            Assert.Equal(10UL, troops.Single().Amount);
+        }
     }
 }
