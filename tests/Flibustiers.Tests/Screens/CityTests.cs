@@ -128,5 +128,27 @@ namespace Flibustiers.Tests
             Assert.Equal("Infantry1", troops.Single().CombatUnitType.Name);
             Assert.Equal(10UL, troops.Single().Amount);
         }
+        [Fact]
+        public void ResearchStartedFromTheAcademyAndOneShortOfIronRefused()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 2);
+            ShowTab(run, 2);
+            // The categories in the enum's order: Military is the third.
+            run.Tap(Pages + "Academy(Clone)/ResearchCategoriesTab(Clone)/itemsContainer/itemPrefab(Clone)#3.OpenResearchGroup");
+            var cards = Pages + "ResearchCards(Clone)/ResearchTreeTab(Clone)/itemsContainer/cardPrefab(Clone)";
+            var info = Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone)";
+            run.Tap(cards + "#2.ShowInformation");
+            run.Tap(info + "/upgradePanel.ResourceButtonClick");
+            // Gunnery wants 8000 iron, the user holds 1000.
+            Assert.NotNull(run.Host.Find(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)"));
+            Assert.False(Sent(run, "StartResearch"));
+
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone).OnBackClick");
+            run.Tap(info + ".OnBackClick");
+            run.Tap(cards + ".ShowInformation");
+            run.Tap(info + "/upgradePanel.ResourceButtonClick");
+            Assert.Equal("Research_Archery", run.Call<ResearchId>("StartResearch").Id);
+        }
     }
 }
