@@ -36,7 +36,7 @@ namespace BelneVo.Flibustiers.Common.Api
         HeroHouse = 25,
         HeroSection = 26,
         Hospital = 27,
-        House = 28,
+        House = HeroHouse,
         HudHero = 29,
         Invalid = 30,
         IronMine = 31,

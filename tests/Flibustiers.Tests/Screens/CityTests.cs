@@ -150,5 +150,25 @@ namespace Flibustiers.Tests
             run.Tap(info + "/upgradePanel.ResourceButtonClick");
             Assert.Equal("Research_Archery", run.Call<ResearchId>("StartResearch").Id);
         }
+        [Fact]
+        public void HeroRenamedWithTheCardAndATooShortNameRefused()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 5);
+            ShowTab(run, 2);
+            var doll = Pages + "HeroHouse(Clone)/HeroDollTab(Clone)";
+            var popup = Popups + "HeroChangeNamePopup(Clone)";
+            run.Tap(doll + ".ChangeName");
+            Assert.True(run.Host.TypeText(popup + ".NameInput", "Barbossa"));
+            run.Tap(popup + "/cardContainer/renameHeroItem(Clone).Apply");
+            Assert.Equal("Barbossa", run.Call<ChangeNameRequest>("ChangeHeroName").Name);
+
+            run.Tap(doll + ".ChangeName");
+            Assert.True(run.Host.TypeText(popup + ".NameInput", "Bo"));
+            run.Tap(popup + "/cardContainer/renameHeroItem(Clone).Apply");
+            run.Host.Frames(20);
+            Assert.NotNull(run.Host.Find(Popups + "OkDialogPopUp(Clone)"));
+            Assert.Single(run.Server.Calls, call => call.MethodName == "ChangeHeroName");
+        }
     }
 }
