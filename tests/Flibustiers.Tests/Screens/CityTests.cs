@@ -170,5 +170,22 @@ namespace Flibustiers.Tests
             Assert.NotNull(run.Host.Find(Popups + "OkDialogPopUp(Clone)"));
             Assert.Single(run.Server.Calls, call => call.MethodName == "ChangeHeroName");
         }
+        [Fact]
+        public void MaterialsCombinedInTheForgeAndTooFewRefused()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 12);
+            ShowTab(run, 2);
+            var tab = Pages + "Forge(Clone)/Forge_MaterialsTab(Clone)";
+            // The tab selects the material with the most to fuse: five of Material1.
+            run.Tap(tab + ".Craft");
+            Assert.Equal("Material1_1", run.Call<MaterialId>("CombineMaterials").Id);
+
+            // Two of Material2 are fewer than the four a combination takes.
+            run.Tap(tab + "/Materials/MaterialCard(Clone)#2.OnWidgetButtonClick");
+            run.Tap(tab + ".Craft");
+            Assert.NotNull(run.Host.Find(Popups + "NotEnoughMaterialsPopup(Clone)"));
+            Assert.Single(run.Server.Calls, call => call.MethodName == "CombineMaterials");
+        }
     }
 }
