@@ -151,10 +151,16 @@ namespace Flibustiers.Tests
             Assert.Equal("Research_Archery", run.Call<ResearchId>("StartResearch").Id);
         }
         [Fact]
-        public void HeroRenamedWithTheCardAndATooShortNameRefused()
+        public void HeroTalentMasteredRenamedWithTheCardAndATooShortNameRefused()
         {
             using var run = new GameRun();
             TapPlace(run, 5);
+            ShowTab(run, 3);
+            run.Tap(Pages + "HeroHouse(Clone)/HeroMainSkillsTreeTab(Clone)/itemsContainer/cardPrefab(Clone).ShowTalentInformation");
+            run.Tap(Pages + "HeroSkillsUpgrade(Clone)/HeroSkillUpgradeTab(Clone).Upgrade");
+            Assert.Equal("Talent_Cutlass", run.Call<TalentId>("MasterTalent").Id);
+            run.Tap(Pages + "HeroSkillsUpgrade(Clone).OnBackClick");
+
             ShowTab(run, 2);
             var doll = Pages + "HeroHouse(Clone)/HeroDollTab(Clone)";
             var popup = Popups + "HeroChangeNamePopup(Clone)";
