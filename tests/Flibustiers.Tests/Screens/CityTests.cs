@@ -177,7 +177,7 @@ namespace Flibustiers.Tests
             Assert.Single(run.Server.Calls, call => call.MethodName == "ChangeHeroName");
         }
         [Fact]
-        public void MaterialsCombinedInTheForgeAndTooFewRefused()
+        public void ItemEquippedFromTheForgeStockMaterialsCombinedAndTooFewRefused()
         {
             using var run = new GameRun();
             TapPlace(run, 12);
@@ -192,6 +192,13 @@ namespace Flibustiers.Tests
             run.Tap(tab + ".Craft");
             Assert.NotNull(run.Host.Find(Popups + "NotEnoughMaterialsPopup(Clone)"));
             Assert.Single(run.Server.Calls, call => call.MethodName == "CombineMaterials");
+
+            run.Tap(Popups + "NotEnoughMaterialsPopup(Clone).OnBackClick");
+            ShowTab(run, 4);
+            run.Tap(Pages + "Forge(Clone)/Forge_StockTab(Clone).EnableInventory");
+            run.Tap(Pages + "Forge(Clone)/Forge_StockTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).OnWidgetButtonClick");
+            run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
+            Assert.Equal(101, run.Call<EquipmentItemUid>("EquipItem").Uid);
         }
     }
 }
