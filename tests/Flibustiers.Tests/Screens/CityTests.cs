@@ -88,12 +88,18 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void TroopsTrainedFromTheBarracksAndTooManyForTheFoodRefused()
+        public void TroopsDismissedTrainedFromTheBarracksAndTooManyForTheFoodRefused()
         {
             using var run = new GameRun();
             TapPlace(run, 1);
             ShowTab(run, 2);
             var cards = Pages + "Barracks(Clone)/BarracksTroopsTab(Clone)/Troops/TroopTier(Clone)/TroppTypeItemCollection/TroopCard(Clone)";
+            run.Tap(cards + "#2.OpenWithDismiss");
+            Assert.True(run.Host.TypeText(UnitInfo + "/dismissSlider.ValueText", "5"));
+            run.Tap(UnitInfo + ".Dismiss");
+            Assert.Equal(5UL, run.Call<TrainRequest>("DismissUnits").Amount);
+            run.Tap(UnitInfo + ".OnBackClick");
+
             run.Tap(cards + "#2.OpenTrainTab");
             Assert.True(run.Host.TypeText(UnitInfo + "/trainSlider.ValueText", "150"));
             run.Tap(UnitInfo + ".TrainForResources");
