@@ -115,10 +115,16 @@ namespace Flibustiers.Tests
             Assert.Equal(30UL, train.Amount);
         }
         [Fact]
-        public void DeadResurrectedAsTypedAndAllOfThemRefusedForGold()
+        public void WoundedHealingSpedUpDeadResurrectedAsTypedAndAllOfThemRefusedForGold()
         {
             using var run = new GameRun();
             TapPlace(run, 7);
+            ShowTab(run, 2);
+            run.Tap(Pages + "Hospital(Clone)/HospitalHealingTab(Clone)/itemsContainer/prefab(Clone).Boost");
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)/itemsContainer/itemPrefab(Clone).Apply");
+            Assert.Equal("heal-1", run.Call<BoostRequest>("BoostTimer").TimerId.Id);
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone).OnBackClick");
+
             ShowTab(run, 3);
             var tab = Pages + "Hospital(Clone)/HospitalResurrectionTab(Clone)";
             // 1000 dead infantry cost more gold than the user's 100.
