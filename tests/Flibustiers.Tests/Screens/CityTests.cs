@@ -189,9 +189,16 @@ namespace Flibustiers.Tests
             Assert.Single(run.Server.Calls, call => call.MethodName == "ChangeHeroName");
         }
         [Fact]
-        public void ItemEquippedFromTheForgeStockMaterialsCombinedAndTooFewRefused()
+        public void GemsFusedMaterialsCombinedTooFewRefusedAndAnItemEquipped()
         {
             using var run = new GameRun();
+            // Four of Gem1 fuse in the workshop's fuse tab.
+            TapPlace(run, 17);
+            ShowTab(run, 2);
+            run.Tap(Pages + "Workshop(Clone)/Workshop_FuseGemsTab(Clone).Fuse");
+            Assert.Equal("Gem1_1", run.Call<GemId>("FuseGems").Id);
+            run.Tap(Pages + "Workshop(Clone).OnBackClick");
+
             TapPlace(run, 12);
             ShowTab(run, 2);
             var tab = Pages + "Forge(Clone)/Forge_MaterialsTab(Clone)";
