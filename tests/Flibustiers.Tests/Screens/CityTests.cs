@@ -163,7 +163,7 @@ namespace Flibustiers.Tests
             Assert.Equal("Research_Archery", run.Call<ResearchId>("StartResearch").Id);
         }
         [Fact]
-        public void HeroTalentMasteredRenamedWithTheCardAndATooShortNameRefused()
+        public void HeroTalentMasteredSkinChangedRenamedAndATooShortNameRefused()
         {
             using var run = new GameRun();
             TapPlace(run, 5);
@@ -175,6 +175,10 @@ namespace Flibustiers.Tests
 
             ShowTab(run, 2);
             var doll = Pages + "HeroHouse(Clone)/HeroDollTab(Clone)";
+            run.Tap(doll + "/changeSkinPanel/group/scrollItemRef(Clone)#2.OnClick");
+            run.Tap(doll + "/changeSkinPanel.OnSaveButtonClick");
+            Assert.Equal(1u, run.Call<HeroSkinInfo>("ChangeHero").Skin);
+
             var popup = Popups + "HeroChangeNamePopup(Clone)";
             run.Tap(doll + ".ChangeName");
             Assert.True(run.Host.TypeText(popup + ".NameInput", "Barbossa"));
