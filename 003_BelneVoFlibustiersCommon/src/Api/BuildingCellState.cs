@@ -27,7 +27,7 @@ namespace BelneVo.Flibustiers.Common.Api
         InUse = 16,
         Inactive = 17,
         None = 18,
-        Normal = 19,
+        Normal = Active,
         NotUsed = 20,
         OnUpgrade = 21,
         Ready = 22,
@@ -35,6 +35,6 @@ namespace BelneVo.Flibustiers.Common.Api
         Repointed = 24,
         TearingDown = 25,
         UnderConstruction = 26,
-        Upgrading = 27,
+        Upgrading = UnderConstruction,
     }
 }

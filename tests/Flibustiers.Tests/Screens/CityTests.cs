@@ -27,27 +27,52 @@ namespace Flibustiers.Tests
         static bool Sent(GameRun run, string method) => run.Server.Calls.Any(call => call.MethodName == method);
 
         [Fact]
-        public void BuildOnAFreePlaceDemolishAndAnUpgradeShortOfIron()
+        public void BuildCancelDemolishAndUpgradesShortOfIronOrWithTheBuilderBusyRefused()
         {
             using var run = new GameRun();
+            // The hospital's next level wants 5000 iron, the user holds 1000: the shop opens instead.
+            TapPlace(run, 7);
+            run.Tap(Pages + "Hospital(Clone)/GeneralInfoTab(Clone)/upgradePanel.ResourceButtonClick");
+            Assert.NotNull(run.Host.Find(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)"));
+            Assert.False(Sent(run, "Upgrade"));
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone).OnBackClick");
+            run.Tap(Pages + "Hospital(Clone).OnBackClick");
+
             TapPlace(run, 30);
             run.Tap(Pages + "ConstructionWindow(Clone)/ConstructionTab(Clone)/upgradePanel.ResourceButtonClick");
             var build = run.Call<BuildRequest>("Build");
             Assert.Equal(30, build.Cell.Id);
             Assert.Equal(BuildingType.Sawmill, build.BuildingType);
 
+            // The server starts the build: its timer and the place's new cell. The builder is busy.
+            var timer = new TimerId { Id = "build-30" };
+            run.Server.Notify("TimerAdded", new TimerInfo { Id = timer, TimerKind = TimerKind.BuildTimer,
+                StartTime = System.DateTime.UtcNow.Ticks, FinishTime = System.DateTime.UtcNow.AddHours(1).Ticks });
+            run.Server.Notify("BuildingChanged", new BuildingChangedNotification { CellId = new CityCellId(30), Action = BuildAction.AddedToEnity,
+                Building = new CityCell { Building = new BuildingWithLevel { BuildingType = BuildingType.Sawmill, Level = 0 },
+                    State = BuildingCellState.UnderConstruction, TimerId = timer } });
+            run.Host.Frames(20);
+
+            // An upgrade while the builder works opens the task queue and sends nothing.
+            TapPlace(run, 21);
+            run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone)/upgradePanel.ResourceButtonClick");
+            Assert.NotNull(run.Host.Find(Pages + "TaskQueue(Clone)/BuilderQueueTab(Clone)"));
+            Assert.False(Sent(run, "Upgrade"));
+            run.Tap(Pages + "TaskQueue(Clone).OnBackClick");
+            run.Tap(Pages + "GeneralInformation(Clone).OnBackClick");
+
+            TapPlace(run, 30);
+            run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone)/upgradeTimer.Cancel");
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+            Assert.Equal(30, run.Call<CityCellId>("CancelBuilding").Id);
+            run.Tap(Pages + "GeneralInformation(Clone).OnBackClick");
+
             TapPlace(run, 21);
             run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone).DestroyBuilding");
             run.Tap(Popups + "DestroyBuildingPopup(Clone).DestroyInTime");
             Assert.Equal(21, run.Call<CityCellId>("DeconstructBuilding").Id);
-
-            // The hospital's next level wants 5000 iron, the user holds 1000: the shop opens instead.
-            run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone).OnBackClick");
-            TapPlace(run, 7);
-            run.Tap(Pages + "Hospital(Clone)/GeneralInfoTab(Clone)/upgradePanel.ResourceButtonClick");
-            Assert.NotNull(run.Host.Find(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)"));
-            Assert.False(Sent(run, "Upgrade"));
         }
+
         const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
         const string UnitInfo = Pages + "CombatUnitInfo(Clone)/CombatUnitInfoTab(Clone)";
 
