@@ -218,7 +218,7 @@ namespace Flibustiers.Tests
             Assert.Single(run.Server.Calls, call => call.MethodName == "ChangeHeroName");
         }
         [Fact]
-        public void GemsFusedMaterialsCombinedTooFewRefusedAndAnItemEquipped()
+        public void GemsFusedMaterialsCombinedTooFewRefusedAnItemDismantledAndEquipped()
         {
             using var run = new GameRun();
             // Four of Gem1 fuse in the workshop's fuse tab.
@@ -244,7 +244,16 @@ namespace Flibustiers.Tests
             run.Tap(Popups + "NotEnoughMaterialsPopup(Clone).OnBackClick");
             ShowTab(run, 4);
             run.Tap(Pages + "Forge(Clone)/Forge_StockTab(Clone).EnableInventory");
-            run.Tap(Pages + "Forge(Clone)/Forge_StockTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).OnWidgetButtonClick");
+            var stockItem = Pages + "Forge(Clone)/Forge_StockTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).OnWidgetButtonClick";
+            run.Tap(stockItem);
+            run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Dismantle");
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+            Assert.Equal(101, run.Call<EquipmentItemUid>("DismantleItem").Uid);
+            // The stand-in server keeps the item: it is still in the stock to equip.
+            run.Host.Frames(20);
+            run.Tap(Pages + "Forge(Clone)/Forge_StockTab(Clone).EnableMaterials");
+            run.Tap(Pages + "Forge(Clone)/Forge_StockTab(Clone).EnableInventory");
+            run.Tap(stockItem);
             run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
             Assert.Equal(101, run.Call<EquipmentItemUid>("EquipItem").Uid);
         }
