@@ -1,11 +1,14 @@
 // Stand-in for the game server. It answers each call by its name in IActionService: the start-path
-// calls and the suggested quests from the two data files, purchase validation always unpaid, every
-// other call from data/calls/NAME.json when that file exists, else with an empty response of its type. It logs every call with its request's fields and
-// can push notifications by the names INotifyServiceListener knows.
+// calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
+// their call files, another player from players.json, a chat post or private mail passed on as a notification,
+// purchase validation always unpaid, every other call from data/calls/NAME.json when that file exists, else with
+// an empty response of its type. It logs every call with its request's fields and can push notifications by the
+// names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -27,6 +30,7 @@ namespace GameServer
         private readonly UserFile _user;
         private readonly byte[] _gdBytes;
         private readonly string _callsFolder;
+        private readonly string _dataFolder;
         private TcpListener _listener;
 
         /// <summary>
@@ -43,6 +47,7 @@ namespace GameServer
             _gameData.ServerVersion.ApiVersion = _gameData.Header.ApiVersion;
             _gdBytes = PackGameData(_gameData.Header, _gameData.Bundle);
             _callsFolder = Path.Combine(dataFolder, "calls");
+            _dataFolder = dataFolder;
             Log = Console.WriteLine;
 
             _handlers = new Dictionary<string, Func<object, object>>
@@ -54,6 +59,13 @@ namespace GameServer
                 { "GetFullState", request => GetFullState() },
                 { "GetAllSuggestedQuests", request => GetAllSuggestedQuests() },
                 { "ValidateCapturedProduct", request => new BoolAck(false) },
+                { "GetKingdomChat2", request => GetKingdomChat((KingdomChatRequest)request) },
+                { "PostKingdomChatMessage", request => PostChat("KingdomChatMessageReceived", (ChatMessageRequest)request) },
+                { "PostAllianceChatMessage", request => PostChat("AllianceChatMessageReceived", (ChatMessageRequest)request) },
+                { "GetPrivateMailList", request => GetPrivateMailList((UserId)request) },
+                { "PostPrivateMail", request => PostPrivateMail((PrivateMailRequest)request) },
+                { "GetUserInfoEx", request => OtherPlayer((UserId)request) },
+                { "GetUserInfo", request => OtherPlayer((UserId)request).UserInfo },
             };
         }
 
@@ -208,6 +220,72 @@ namespace GameServer
         {
             var file = Path.Combine(_callsFolder, name + ".json");
             return File.Exists(file) ? DataFiles.Load(file, responseType) : Activator.CreateInstance(responseType);
+        }
+
+        /// <summary>
+        /// The kingdom chat's messages from calls/GetKingdomChat2.json in the asked channel: those
+        /// without a language for the kingdom, those in the asked language for that language's
+        /// channel; older than the asked time when one is given.
+        /// </summary>
+        private ChatMessageList GetKingdomChat(KingdomChatRequest request)
+        {
+            var all = (ChatMessageList)CallAnswer("GetKingdomChat2", typeof(ChatMessageList));
+            return new ChatMessageList
+            {
+                Messages = all.Messages.Where(message => (message.Language ?? "") == (request.Language ?? "")
+                    && (request.BeforeTicks == 0 || message.TimeUtcTicks < request.BeforeTicks)).ToList(),
+            };
+        }
+
+        /// <summary>
+        /// A chat post: the channel's players, the poster among them, get it as a notification.
+        /// </summary>
+        private BoolAck PostChat(string notification, ChatMessageRequest request)
+        {
+            var me = _user.State.UserInfo;
+            Notify(notification, new ChatMessageEntry
+            {
+                UserId = me.UserId, UserName = me.UserName, Text = request.Text, Language = request.Language,
+                TimeUtcTicks = DateTime.UtcNow.Ticks, CurrentKingdomId = me.CurrentKingdomId,
+            });
+            return BoolAck.True;
+        }
+
+        /// <summary>
+        /// The thread with the asked user, from the mailbox GetPrivateMailbox answers; an empty one
+        /// when there is none.
+        /// </summary>
+        private PrivateMailList GetPrivateMailList(UserId userId)
+        {
+            var mailbox = (PrivateMailbox)CallAnswer("GetPrivateMailbox", typeof(PrivateMailbox));
+            return mailbox.MailLists.FirstOrDefault(list => list.SecondUserId.Id == userId.Id)
+                ?? new PrivateMailList { SecondUserId = userId };
+        }
+
+        /// <summary>
+        /// A private mail: sender and addressee get it as a notification.
+        /// </summary>
+        private BoolAck PostPrivateMail(PrivateMailRequest request)
+        {
+            var me = _user.State.UserInfo;
+            Notify("PrivateMailReceived", new PrivateMailNotification
+            {
+                FromUserId = me.UserId, FromUserName = me.UserName, ToUserId = request.ToUserId, Text = request.Text,
+                TimeUtcTicks = DateTime.UtcNow.Ticks,
+            });
+            return BoolAck.True;
+        }
+
+        /// <summary>
+        /// Another player by id, from players.json in the data folder (the other players the data
+        /// names); a player with that id and nothing more when it is not there.
+        /// </summary>
+        private UserStats OtherPlayer(UserId userId)
+        {
+            var file = Path.Combine(_dataFolder, "players.json");
+            var players = File.Exists(file) ? DataFiles.Load<List<UserStats>>(file) : new List<UserStats>();
+            return players.FirstOrDefault(player => player.UserInfo.UserId.Id == userId.Id)
+                ?? new UserStats { UserInfo = new UserInfoCropped { UserId = userId } };
         }
 
         private RegistrationResponse Register()

@@ -171,8 +171,11 @@ namespace Flibustiers.Tests
             using var run = new GameRun();
             TapPlace(run, 2);
             ShowTab(run, 2);
-            // The categories in the enum's order: Military is the third.
-            run.Tap(Pages + "Academy(Clone)/ResearchCategoriesTab(Clone)/itemsContainer/itemPrefab(Clone)#3.OpenResearchGroup");
+            // One category a research group: the Military one.
+            var categories = Pages + "Academy(Clone)/ResearchCategoriesTab(Clone)/itemsContainer/itemPrefab(Clone)#";
+            var military = Enumerable.Range(1, 20).First(n => run.Host.Find(categories + n)
+                .GetComponent<Flibustiers.Client.Assets.System.Scripts.Components.GUI.ResearchCategoriesTabItem>().ResearchGroup == ResearchVisualGroup.Military);
+            run.Tap(categories + military + ".OpenResearchGroup");
             var cards = Pages + "ResearchCards(Clone)/ResearchTreeTab(Clone)/itemsContainer/cardPrefab(Clone)";
             var info = Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone)";
             run.Tap(cards + "#2.ShowInformation");
