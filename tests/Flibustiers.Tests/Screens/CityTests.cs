@@ -221,7 +221,7 @@ namespace Flibustiers.Tests
             Assert.Single(run.Server.Calls, call => call.MethodName == "ChangeHeroName");
         }
         [Fact]
-        public void GemsFusedMaterialsCombinedTooFewRefusedAnItemDismantledAndEquipped()
+        public void GemsFusedAndDestroyedMaterialsCombinedTooFewRefusedAnItemDismantledAndEquipped()
         {
             using var run = new GameRun();
             // Four of Gem1 fuse in the workshop's fuse tab.
@@ -249,6 +249,13 @@ namespace Flibustiers.Tests
             run.Tap(Pages + "Forge(Clone)/Forge_StockTab(Clone).EnableInventory");
             var stockItem = Pages + "Forge(Clone)/Forge_StockTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).OnWidgetButtonClick";
             run.Tap(stockItem);
+            // The item's first gem slot holds Gem1_2: the slot's button offers to extract or destroy it.
+            run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone)/equipmentItemWidget.RemoveGem(1)");
+            run.Tap(Popups + "GemExtractPopup(Clone).OnDestroyGemClicked");
+            var destroy = run.Call<DestroyGemRequest>("DestroyGem");
+            Assert.Equal(101, destroy.EquipmentItemUid.Uid);
+            Assert.Equal(0, destroy.GemSlot);
+            run.Host.Frames(20);
             run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Dismantle");
             run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
             Assert.Equal(101, run.Call<EquipmentItemUid>("DismantleItem").Uid);
