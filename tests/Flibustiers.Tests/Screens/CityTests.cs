@@ -221,7 +221,7 @@ namespace Flibustiers.Tests
             Assert.Single(run.Server.Calls, call => call.MethodName == "ChangeHeroName");
         }
         [Fact]
-        public void GemsFusedAndDestroyedMaterialsCombinedTooFewRefusedAnItemDismantledAndEquipped()
+        public void GemsFusedDestroyedAndEmbeddedMaterialsCombinedTooFewRefusedAnItemDismantledAndEquipped()
         {
             using var run = new GameRun();
             // Four of Gem1 fuse in the workshop's fuse tab.
@@ -256,6 +256,14 @@ namespace Flibustiers.Tests
             Assert.Equal(101, destroy.EquipmentItemUid.Uid);
             Assert.Equal(0, destroy.GemSlot);
             run.Host.Frames(20);
+            // Its second slot is free: Gem2 from the gem cache goes in.
+            run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone)/equipmentItemWidget.OpenInsertWindow(2)");
+            run.Tap(Pages + "GemsCache(Clone)/Workshop_CacheTab(Clone)/itemsContainer/itemPrefab(Clone).OnWidgetButtonClick");
+            run.Tap(Popups + "GemInfoPopUp(Clone).Insert");
+            var embed = run.Call<EmbedGemRequest>("EmbedGem");
+            Assert.Equal("Gem2_1", embed.GemId.Id);
+            Assert.Equal(1, embed.GemSlot);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone)") != null, 100));
             run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Dismantle");
             run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
             Assert.Equal(101, run.Call<EquipmentItemUid>("DismantleItem").Uid);
