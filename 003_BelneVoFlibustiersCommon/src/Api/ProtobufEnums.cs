@@ -910,6 +910,7 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         AllianceParticipantKind = 1,
         UserParticipantKind = 2,
+        // The shorter names the ladder screens give the same two kinds.
         Alliance = AllianceParticipantKind,
         Individual = UserParticipantKind,
         Logistics = 5,
@@ -921,15 +922,17 @@ namespace BelneVo.Flibustiers.Common.Api
         EndedLadder = 1,
         ActiveLadder = 2,
         UpcomingLadder = 3,
-        ActionEvent = 4,
-        Active = ActiveLadder,
+        // The other names callers give the same three times: the calendar's archived, active and upcoming
+        // lists, the events list's sections, and the timer that counts to a ladder's end or start.
         Archived = EndedLadder,
-        EventEnd = 7,
-        EventStart = 8,
-        Forever = 9,
+        Forever = EndedLadder,
+        Active = ActiveLadder,
         InProgress = ActiveLadder,
-        Permanent = 11,
+        ActionEvent = ActiveLadder,
+        Permanent = ActiveLadder,
+        EventEnd = ActiveLadder,
         Upcoming = UpcomingLadder,
+        EventStart = UpcomingLadder,
     }
 
     [ProtoContract]
