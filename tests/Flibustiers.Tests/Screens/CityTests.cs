@@ -27,26 +27,253 @@ namespace Flibustiers.Tests
         static bool Sent(GameRun run, string method) => run.Server.Calls.Any(call => call.MethodName == method);
 
         [Fact]
-        public void BuildOnAFreePlaceDemolishAndAnUpgradeShortOfIron()
+        public void BuildCancelDemolishAndUpgradesShortOfIronOrWithTheBuilderBusyRefused()
         {
             using var run = new GameRun();
+            // The hospital's next level wants 5000 iron, the user holds 1000: the shop opens instead.
+            TapPlace(run, 7);
+            run.Tap(Pages + "Hospital(Clone)/GeneralInfoTab(Clone)/upgradePanel.ResourceButtonClick");
+            Assert.NotNull(run.Host.Find(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)"));
+            Assert.False(Sent(run, "Upgrade"));
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone).OnBackClick");
+            run.Tap(Pages + "Hospital(Clone).OnBackClick");
+
             TapPlace(run, 30);
             run.Tap(Pages + "ConstructionWindow(Clone)/ConstructionTab(Clone)/upgradePanel.ResourceButtonClick");
             var build = run.Call<BuildRequest>("Build");
             Assert.Equal(30, build.Cell.Id);
             Assert.Equal(BuildingType.Sawmill, build.BuildingType);
 
+            // The server starts the build: its timer and the place's new cell. The builder is busy.
+            var timer = new TimerId { Id = "build-30" };
+            run.Server.Notify("TimerAdded", new TimerInfo { Id = timer, TimerKind = TimerKind.BuildTimer,
+                StartTime = System.DateTime.UtcNow.Ticks, FinishTime = System.DateTime.UtcNow.AddHours(1).Ticks });
+            run.Server.Notify("BuildingChanged", new BuildingChangedNotification { CellId = new CityCellId(30), Action = BuildAction.AddedToEnity,
+                Building = new CityCell { Building = new BuildingWithLevel { BuildingType = BuildingType.Sawmill, Level = 0 },
+                    State = BuildingCellState.UnderConstruction, TimerId = timer } });
+            run.Host.Frames(20);
+
+            // An upgrade while the builder works opens the task queue and sends nothing.
+            TapPlace(run, 21);
+            run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone)/upgradePanel.ResourceButtonClick");
+            Assert.NotNull(run.Host.Find(Pages + "TaskQueue(Clone)/BuilderQueueTab(Clone)"));
+            Assert.False(Sent(run, "Upgrade"));
+            run.Tap(Pages + "TaskQueue(Clone).OnBackClick");
+            run.Tap(Pages + "GeneralInformation(Clone).OnBackClick");
+
+            TapPlace(run, 30);
+            run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone)/upgradeTimer.Cancel");
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+            Assert.Equal(30, run.Call<CityCellId>("CancelBuilding").Id);
+            run.Tap(Pages + "GeneralInformation(Clone).OnBackClick");
+
             TapPlace(run, 21);
             run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone).DestroyBuilding");
             run.Tap(Popups + "DestroyBuildingPopup(Clone).DestroyInTime");
             Assert.Equal(21, run.Call<CityCellId>("DeconstructBuilding").Id);
+        }
 
-            // The hospital's next level wants 5000 iron, the user holds 1000: the shop opens instead.
-            run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone).OnBackClick");
-            TapPlace(run, 7);
-            run.Tap(Pages + "Hospital(Clone)/GeneralInfoTab(Clone)/upgradePanel.ResourceButtonClick");
+        const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+        const string UnitInfo = Pages + "CombatUnitInfo(Clone)/CombatUnitInfoTab(Clone)";
+
+        /// <summary>Switches the open window's tab strip from its first tab to another.</summary>
+        static void ShowTab(GameRun run, int number)
+        {
+            run.Tap(Tabs);
+            run.Tap(Tabs + "#" + number);
+        }
+
+        [Fact]
+        public void TaskQueueShownTheBeastsTimerSpedUpAndCancelledAndABusyQueueRefused()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/TopCityHud/HudButtonTaskQueue");
+            Assert.NotNull(run.Host.Find(Pages + "TaskQueue(Clone)/BuilderQueueTab(Clone)/widgets1"));
+            run.Tap(Pages + "TaskQueue(Clone).OnBackClick");
+
+            TapPlace(run, 11);
+            ShowTab(run, 3);
+            var training = Pages + "Menagerie(Clone)/MenagerieTrainingTab(Clone)/timer";
+            run.Tap(training + ".Boost");
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)/itemsContainer/itemPrefab(Clone).Apply");
+            var boost = run.Call<BoostRequest>("BoostTimer");
+            Assert.Equal("beasts-1", boost.TimerId.Id);
+            Assert.Equal("CardTimeBoost_300", boost.InventoryId);
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone).OnBackClick");
+            run.Tap(training + ".Cancel");
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+            Assert.NotNull(run.Call<Void>("CancelBeastsTrain"));
+
+            // The beasts' queue still runs: another beast is refused with the queue shown.
+            ShowTab(run, 2);
+            run.Tap(Pages + "Menagerie(Clone)/MenagerieTroopsTab(Clone)/Troops/BeastTier(Clone)/TroppTypeItemCollection/TroopCard(Clone).OpenTrainTab");
+            run.Tap(UnitInfo + ".TrainForResources");
+            Assert.NotNull(run.Host.Find(Popups + "UnitsProcessInfoPopUp(Clone)"));
+            Assert.False(Sent(run, "TrainBeasts"));
+        }
+
+        [Fact]
+        public void TroopsDismissedTrainedFromTheBarracksAndTooManyForTheFoodRefused()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 1);
+            ShowTab(run, 2);
+            var cards = Pages + "Barracks(Clone)/BarracksTroopsTab(Clone)/Troops/TroopTier(Clone)/TroppTypeItemCollection/TroopCard(Clone)";
+            run.Tap(cards + "#2.OpenWithDismiss");
+            Assert.True(run.Host.TypeText(UnitInfo + "/dismissSlider.ValueText", "5"));
+            run.Tap(UnitInfo + ".Dismiss");
+            Assert.Equal(5UL, run.Call<TrainRequest>("DismissUnits").Amount);
+            run.Tap(UnitInfo + ".OnBackClick");
+
+            run.Tap(cards + "#2.OpenTrainTab");
+            Assert.True(run.Host.TypeText(UnitInfo + "/trainSlider.ValueText", "150"));
+            run.Tap(UnitInfo + ".TrainForResources");
+            // 150 infantry want 7500 food, the user holds 5000: the shop opens, nothing is sent.
             Assert.NotNull(run.Host.Find(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)"));
-            Assert.False(Sent(run, "Upgrade"));
+            Assert.False(Sent(run, "TrainUnits"));
+
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone).OnBackClick");
+            Assert.True(run.Host.TypeText(UnitInfo + "/trainSlider.ValueText", "30"));
+            run.Tap(UnitInfo + ".TrainForResources");
+            var train = run.Call<TrainRequest>("TrainUnits");
+            Assert.Equal("Infantry1", train.UnitType.Name);
+            Assert.Equal(30UL, train.Amount);
+        }
+        [Fact]
+        public void WoundedHealingSpedUpDeadResurrectedAsTypedAndAllOfThemRefusedForGold()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 7);
+            ShowTab(run, 2);
+            run.Tap(Pages + "Hospital(Clone)/HospitalHealingTab(Clone)/itemsContainer/prefab(Clone).Boost");
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)/itemsContainer/itemPrefab(Clone).Apply");
+            Assert.Equal("heal-1", run.Call<BoostRequest>("BoostTimer").TimerId.Id);
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone).OnBackClick");
+
+            ShowTab(run, 3);
+            var tab = Pages + "Hospital(Clone)/HospitalResurrectionTab(Clone)";
+            // 1000 dead infantry cost more gold than the user's 100.
+            run.Tap(tab + ".SelectAll");
+            run.Tap(tab + ".Resurrect");
+            Assert.NotNull(run.Host.Find(Popups + "NotEnoughGoldPopup(Clone)"));
+            Assert.False(Sent(run, "ResurrectDeadUnits"));
+
+            run.Tap(Popups + "NotEnoughGoldPopup(Clone).OnBackClick");
+            Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone).SelectedCount", "10"));
+            run.Tap(tab + ".Resurrect");
+            var troops = run.Call<MultipleTroopsRequest>("ResurrectDeadUnits").Troops;
+            Assert.Equal("Infantry1", troops.Single().CombatUnitType.Name);
+            Assert.Equal(10UL, troops.Single().Amount);
+        }
+        [Fact]
+        public void ResearchStartedFromTheAcademyAndOneShortOfIronRefused()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 2);
+            ShowTab(run, 2);
+            // One category a research group: the Military one.
+            var categories = Pages + "Academy(Clone)/ResearchCategoriesTab(Clone)/itemsContainer/itemPrefab(Clone)#";
+            var military = Enumerable.Range(1, 20).First(n => run.Host.Find(categories + n)
+                .GetComponent<Flibustiers.Client.Assets.System.Scripts.Components.GUI.ResearchCategoriesTabItem>().ResearchGroup == ResearchVisualGroup.Military);
+            run.Tap(categories + military + ".OpenResearchGroup");
+            var cards = Pages + "ResearchCards(Clone)/ResearchTreeTab(Clone)/itemsContainer/cardPrefab(Clone)";
+            var info = Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone)";
+            run.Tap(cards + "#2.ShowInformation");
+            run.Tap(info + "/upgradePanel.ResourceButtonClick");
+            // Gunnery wants 8000 iron, the user holds 1000.
+            Assert.NotNull(run.Host.Find(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)"));
+            Assert.False(Sent(run, "StartResearch"));
+
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone).OnBackClick");
+            run.Tap(info + ".OnBackClick");
+            run.Tap(cards + ".ShowInformation");
+            run.Tap(info + "/upgradePanel.ResourceButtonClick");
+            Assert.Equal("Research_Archery", run.Call<ResearchId>("StartResearch").Id);
+        }
+        [Fact]
+        public void HeroTalentMasteredSkinChangedRenamedAndATooShortNameRefused()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 5);
+            ShowTab(run, 3);
+            run.Tap(Pages + "HeroHouse(Clone)/HeroMainSkillsTreeTab(Clone)/itemsContainer/cardPrefab(Clone).ShowTalentInformation");
+            run.Tap(Pages + "HeroSkillsUpgrade(Clone)/HeroSkillUpgradeTab(Clone).Upgrade");
+            Assert.Equal("Talent_Cutlass", run.Call<TalentId>("MasterTalent").Id);
+            run.Tap(Pages + "HeroSkillsUpgrade(Clone).OnBackClick");
+
+            ShowTab(run, 2);
+            var doll = Pages + "HeroHouse(Clone)/HeroDollTab(Clone)";
+            run.Tap(doll + "/changeSkinPanel/group/scrollItemRef(Clone)#2.OnClick");
+            run.Tap(doll + "/changeSkinPanel.OnSaveButtonClick");
+            Assert.Equal(1u, run.Call<HeroSkinInfo>("ChangeHero").Skin);
+
+            var popup = Popups + "HeroChangeNamePopup(Clone)";
+            run.Tap(doll + ".ChangeName");
+            Assert.True(run.Host.TypeText(popup + ".NameInput", "Barbossa"));
+            run.Tap(popup + "/cardContainer/renameHeroItem(Clone).Apply");
+            Assert.Equal("Barbossa", run.Call<ChangeNameRequest>("ChangeHeroName").Name);
+
+            run.Tap(doll + ".ChangeName");
+            Assert.True(run.Host.TypeText(popup + ".NameInput", "Bo"));
+            run.Tap(popup + "/cardContainer/renameHeroItem(Clone).Apply");
+            run.Host.Frames(20);
+            Assert.NotNull(run.Host.Find(Popups + "OkDialogPopUp(Clone)"));
+            Assert.Single(run.Server.Calls, call => call.MethodName == "ChangeHeroName");
+        }
+        [Fact]
+        public void GemsFusedDestroyedAndEmbeddedMaterialsCombinedTooFewRefusedAnItemDismantledAndEquipped()
+        {
+            using var run = new GameRun();
+            // Four of Gem1 fuse in the workshop's fuse tab.
+            TapPlace(run, 17);
+            ShowTab(run, 2);
+            run.Tap(Pages + "Workshop(Clone)/Workshop_FuseGemsTab(Clone).Fuse");
+            Assert.Equal("Gem1_1", run.Call<GemId>("FuseGems").Id);
+            run.Tap(Pages + "Workshop(Clone).OnBackClick");
+
+            TapPlace(run, 12);
+            ShowTab(run, 2);
+            var tab = Pages + "Forge(Clone)/Forge_MaterialsTab(Clone)";
+            // The tab selects the material with the most to fuse: five of Material1.
+            run.Tap(tab + ".Craft");
+            Assert.Equal("Material1_1", run.Call<MaterialId>("CombineMaterials").Id);
+
+            // Two of Material2 are fewer than the four a combination takes.
+            run.Tap(tab + "/Materials/MaterialCard(Clone)#2.OnWidgetButtonClick");
+            run.Tap(tab + ".Craft");
+            Assert.NotNull(run.Host.Find(Popups + "NotEnoughMaterialsPopup(Clone)"));
+            Assert.Single(run.Server.Calls, call => call.MethodName == "CombineMaterials");
+
+            run.Tap(Popups + "NotEnoughMaterialsPopup(Clone).OnBackClick");
+            ShowTab(run, 4);
+            run.Tap(Pages + "Forge(Clone)/Forge_StockTab(Clone).EnableInventory");
+            var stockItem = Pages + "Forge(Clone)/Forge_StockTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).OnWidgetButtonClick";
+            run.Tap(stockItem);
+            // The item's first gem slot holds Gem1_2: the slot's button offers to extract or destroy it.
+            run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone)/equipmentItemWidget.RemoveGem(1)");
+            run.Tap(Popups + "GemExtractPopup(Clone).OnDestroyGemClicked");
+            var destroy = run.Call<DestroyGemRequest>("DestroyGem");
+            Assert.Equal(101, destroy.EquipmentItemUid.Uid);
+            Assert.Equal(0, destroy.GemSlot);
+            run.Host.Frames(20);
+            // Its second slot is free: Gem2 from the gem cache goes in.
+            run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone)/equipmentItemWidget.OpenInsertWindow(2)");
+            run.Tap(Pages + "GemsCache(Clone)/Workshop_CacheTab(Clone)/itemsContainer/itemPrefab(Clone).OnWidgetButtonClick");
+            run.Tap(Popups + "GemInfoPopUp(Clone).Insert");
+            var embed = run.Call<EmbedGemRequest>("EmbedGem");
+            Assert.Equal("Gem2_1", embed.GemId.Id);
+            Assert.Equal(1, embed.GemSlot);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone)") != null, 100));
+            run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Dismantle");
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+            Assert.Equal(101, run.Call<EquipmentItemUid>("DismantleItem").Uid);
+            // The stand-in server keeps the item: it is still in the stock to equip.
+            run.Host.Frames(20);
+            run.Tap(Pages + "Forge(Clone)/Forge_StockTab(Clone).EnableMaterials");
+            run.Tap(Pages + "Forge(Clone)/Forge_StockTab(Clone).EnableInventory");
+            run.Tap(stockItem);
+            run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
+            Assert.Equal(101, run.Call<EquipmentItemUid>("EquipItem").Uid);
         }
     }
 }
