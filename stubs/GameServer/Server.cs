@@ -25,6 +25,7 @@ namespace GameServer
         private readonly Dictionary<string, Func<object, object>> _handlers;
         private readonly GameDataFile _gameData;
         private readonly UserFile _user;
+        private readonly KingdomFile _kingdom;
         private readonly byte[] _gdBytes;
         private readonly string _callsFolder;
         private TcpListener _listener;
@@ -43,6 +44,8 @@ namespace GameServer
             _gameData.ServerVersion.ApiVersion = _gameData.Header.ApiVersion;
             _gdBytes = PackGameData(_gameData.Header, _gameData.Bundle);
             _callsFolder = Path.Combine(dataFolder, "calls");
+            var kingdomFile = Path.Combine(dataFolder, "kingdom.json");
+            _kingdom = File.Exists(kingdomFile) ? DataFiles.Load<KingdomFile>(kingdomFile) : new KingdomFile();
             Log = Console.WriteLine;
 
             _handlers = new Dictionary<string, Func<object, object>>
@@ -54,6 +57,9 @@ namespace GameServer
                 { "GetFullState", request => GetFullState() },
                 { "GetAllSuggestedQuests", request => GetAllSuggestedQuests() },
                 { "ValidateCapturedProduct", request => new BoolAck(false) },
+                { "GetKingdomObjects", request => _kingdom.Objects((KingdomArea)request, MyUserId) },
+                { "GetSingleObject", request => _kingdom.Single((KingdomLocation)request, MyUserId) },
+                { "GetKingdomCellInfo", request => _kingdom.Info((KingdomLocation)request) },
             };
         }
 
@@ -208,6 +214,11 @@ namespace GameServer
         {
             var file = Path.Combine(_callsFolder, name + ".json");
             return File.Exists(file) ? DataFiles.Load(file, responseType) : Activator.CreateInstance(responseType);
+        }
+
+        private long MyUserId
+        {
+            get { return _user.State.UserInfo.UserId.Id; }
         }
 
         private RegistrationResponse Register()

@@ -1,4 +1,5 @@
-// Stands in for the Unity engine: UnityEngine.Events (UnityEvent keeps runtime listeners and calls them in order).
+// Stands in for the Unity engine: UnityEngine.Events (UnityEvent keeps runtime listeners and calls them in order, after
+// the persistent calls a scene or prefab wired in the inspector; a clone's persistent calls point at the clone's objects).
 using System;
 using System.Collections.Generic;
 
@@ -14,11 +15,32 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> _listeners = new List<Delegate>();
+        internal readonly List<KeyValuePair<Object, string>> _persistent = new List<KeyValuePair<Object, string>>();
 
-        public int GetPersistentEventCount() { return 0; }
-        public string GetPersistentMethodName(int index) { return ""; }
-        public Object GetPersistentTarget(int index) { return null; }
+        public int GetPersistentEventCount() { return _persistent.Count; }
+        public string GetPersistentMethodName(int index) { return _persistent[index].Value; }
+        public Object GetPersistentTarget(int index) { return _persistent[index].Key; }
         public void SetPersistentListenerState(int index, UnityEventCallState state) { }
+
+        // The host's handle: a call the inspector wired (the target's public method, given the event's arguments).
+        public void AddPersistentListener(Object target, string methodName)
+        {
+            _persistent.Add(new KeyValuePair<Object, string>(target, methodName));
+        }
+
+        protected void CallPersistent(params object[] args)
+        {
+            foreach (KeyValuePair<Object, string> call in _persistent.ToArray())
+                if (call.Key)
+                    try
+                    {
+                        call.Key.GetType().GetMethod(call.Value, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.Invoke(call.Key, args);
+                    }
+                    catch (System.Reflection.TargetInvocationException e)
+                    {
+                        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                    }
+        }
 
         public void RemoveAllListeners() { _listeners.Clear(); }
 
@@ -57,6 +79,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            CallPersistent();
             foreach (Delegate d in _listeners.ToArray())
                 ((UnityAction)d)();
         }
@@ -70,6 +93,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            CallPersistent(arg0);
             foreach (Delegate d in _listeners.ToArray())
                 ((UnityAction<T0>)d)(arg0);
         }
@@ -83,6 +107,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1)
         {
+            CallPersistent(arg0, arg1);
             foreach (Delegate d in _listeners.ToArray())
                 ((UnityAction<T0, T1>)d)(arg0, arg1);
         }
@@ -96,6 +121,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0, T1 arg1, T2 arg2)
         {
+            CallPersistent(arg0, arg1, arg2);
             foreach (Delegate d in _listeners.ToArray())
                 ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
         }

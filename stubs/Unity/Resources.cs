@@ -172,6 +172,7 @@ namespace UnityEngine
             }
             else
                 go._autoAdd = true;
+            StandIn.PrefabBuilder?.Invoke(path, go);
             Loaded[key] = go;
             return go;
         }

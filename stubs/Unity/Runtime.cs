@@ -640,6 +640,16 @@ namespace UnityEngine
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string || v is decimal)
                 return true;
+            if (v is Events.UnityEventBase && current is Events.UnityEventBase)
+            {
+                // The fresh event gets the inspector's calls, aimed at the clone's objects.
+                foreach (KeyValuePair<Object, string> call in ((Events.UnityEventBase)v)._persistent)
+                {
+                    Object target;
+                    ((Events.UnityEventBase)current).AddPersistentListener(call.Key != null && map.TryGetValue(call.Key, out target) ? target : call.Key, call.Value);
+                }
+                return false;
+            }
             if (v is Delegate || v is Events.UnityEventBase)
                 return false;
             if (t.IsArray)

@@ -24,6 +24,10 @@ namespace UnityEngine
         // Called by SceneManager.LoadScene/LoadSceneAsync with the scene's name; creates that scene's root objects.
         public static Action<string> SceneBuilder { get; set; }
 
+        // Called with a prefab's path and its blank asset object once Resources has built it from the view table: the
+        // host wires what the prefab held beyond components and plain values (a camera's placement, a ground collider).
+        public static Action<string, GameObject> PrefabBuilder { get; set; }
+
         // The scenes in build order (LoadScene(int)).
         public static List<string> BuildScenes { get; } = new List<string>();
 

@@ -125,8 +125,16 @@ namespace Utils
                 _waiting.Clear();
             }
 
+            /// <summary>
+            /// Callers instantiate without waiting for LoadAsync; the prefab is then loaded at once.
+            /// </summary>
             public T Instantiate<T>(Transform parent = null) where T : Component
             {
+                if (!IsCompleted)
+                {
+                    Prefab = Resources.Load<GameObject>(_path);
+                    IsCompleted = true;
+                }
                 GameObject instance;
                 if (_free.Count > 0)
                 {

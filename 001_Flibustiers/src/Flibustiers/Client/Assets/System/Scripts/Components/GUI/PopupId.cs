@@ -79,6 +79,6 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     ReferralRewardPopup,
     GhostCityPopUp,
     MonsterGreyPopUp,
-    MonsterRedPopUp
+    MonsterRedPopUp = MonsterPopUp
   }
 }

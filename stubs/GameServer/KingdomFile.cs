@@ -1,0 +1,58 @@
+// Stand-in for the game server: data/kingdom.json, the map cells of the user's kingdom as a plain list. The
+// answers that depend on the area or the cell asked for are built from it: GetKingdomObjects packs the area's
+// rows with the project's own KingdomObjectCompressor; GetSingleObject and GetKingdomCellInfo answer one cell.
+using System.Collections.Generic;
+using System.Linq;
+using BelneVo.Flibustiers.Common.Api;
+using BelneVo.Flibustiers.Common.KingdomObjectsEx;
+
+namespace GameServer
+{
+    public class KingdomFile
+    {
+        public List<KingdomCell> Cells { get; set; } = new List<KingdomCell>();
+
+        public class KingdomCell
+        {
+            public int X { get; set; }
+            public int Y { get; set; }
+            public KingdomCellObject Object { get; set; }
+            /// <summary>The city's owner (cities), as the cell info shows it.</summary>
+            public UserInfoCropped Owner { get; set; }
+        }
+
+        KingdomCell At(int x, int y)
+        {
+            return Cells.FirstOrDefault(c => c.X == x && c.Y == y);
+        }
+
+        public CompressedKingdomObjectsResponse Objects(KingdomArea area, long myUserId)
+        {
+            var compressor = new KingdomObjectCompressor();
+            for (var y = area.Y; y < area.Y + area.Height; y++)
+            {
+                var row = new CompressedKingdomObjectsRow();
+                for (var x = area.X; x < area.X + area.Width; x++)
+                {
+                    var cell = At(x, y);
+                    var cellObject = cell == null ? new KingdomCellObject() : cell.Object;
+                    row.Cells.Add(compressor.Compress(cellObject, cell?.Owner?.UserId, cellObject.ShouldShowCityShield,
+                        cellObject.NpcOwnerUser != null && cellObject.NpcOwnerUser.Id == myUserId, null));
+                }
+                compressor.Rows.Add(row);
+            }
+            return compressor.Result;
+        }
+
+        public KingdomCellObjectRpc Single(KingdomLocation location, long myUserId)
+        {
+            var cell = At(location.X, location.Y);
+            return (cell == null ? new KingdomCellObject() : cell.Object).ToRpcCell(myUserId, cell?.Owner?.UserId);
+        }
+
+        public KingdomCellInfo Info(KingdomLocation location)
+        {
+            return new KingdomCellInfo { CityOwnerInfo = At(location.X, location.Y)?.Owner };
+        }
+    }
+}

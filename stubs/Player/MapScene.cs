@@ -1,0 +1,112 @@
+// Stand-in for the Unity player: what the kingdom map's prefab held beyond its components (Prefabs/Map,
+// MapViewPrefab): one camera object looking down on the map (Camera, MobileTouchCamera, the touch input and the
+// camera angle) and the ground the camera's rays hit (a flat BoxCollider under the whole map). A tap on a map
+// object is a finger on the map: the touch input reports the object's point on screen. The army picker's tab held
+// its list of troops: a CollectionBinder on "Troops" cloning a TroopSelectItem row, set up by the tab's SetupTroop.
+using System.Linq;
+using UnityEngine;
+
+namespace Player
+{
+    public static class MapScene
+    {
+        const string View = "Map.View.MapViewPrefab";
+
+        public const string ChooseArmyTab = "UIPrefabs/Tabs/ChooseArmy/ChooseArmyTab";
+
+        public static void Build(string path, GameObject prefab)
+        {
+            if (path == ChooseArmyTab)
+            {
+                List(prefab, "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.ChooseArmyTab", "Troops",
+                    "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.TroopSelectItem", "SetupTroop");
+                return;
+            }
+
+            var type = Host.TypeOf(View);
+            var view = type == null ? null : prefab.GetComponent(type);
+            if (view == null)
+            {
+                return;
+            }
+            var camera = new GameObject("Camera");
+            camera.transform.SetParent(prefab.transform, false);
+            camera.transform.localPosition = new Vector3(0, 30, 0);
+            camera.transform.localRotation = Quaternion.Euler(60, 0, 0);
+            camera.AddComponent<Camera>();
+            var touch = camera.AddComponent<BitBenderGames.MobileTouchCamera>();
+            touch.IsEnableInput = true;
+            Host.Set(prefab, View, "_camera", camera.GetComponent<Camera>());
+            Host.Set(prefab, View, "_touchCamera", touch);
+            Host.Set(prefab, View, "_inputController", camera.AddComponent<BitBenderGames.TouchInputController>());
+            Host.Set(prefab, View, "_cameraAngle", camera.AddComponent<BitBenderGames.MobileCameraAngle>());
+
+            var ground = new GameObject("Ground");
+            ground.transform.SetParent(prefab.transform, false);
+            var collider = ground.AddComponent<BoxCollider>();
+            collider.size = new Vector3(100000, 0, 100000);
+            Host.Set(prefab, View, "_collider", collider);
+
+            // The ground tile the map falls back to when its background data is missing (MapBackgroundProvider).
+            const string tileType = "Map.View.Components.MapBackgroundCellPrefab";
+            var tile = Host.Child(prefab, "Ground_04", tileType, ("_id", "Ground_04"));
+            var tiles = System.Array.CreateInstance(Host.TypeOf(tileType), 1);
+            tiles.SetValue(Host.Part(tile), 0);
+            Host.Set(prefab, View, "_backgroundCellPrefabs", tiles);
+        }
+
+        /// <summary>
+        /// A list the prefab's view held: a container with a CollectionBinder reading the tab's collection, an inactive
+        /// row template with the row's class, and the setup call the inspector wired.
+        /// </summary>
+        static void List(GameObject prefab, string tab, string collection, string row, string setup)
+        {
+            var source = prefab.GetComponent(Host.TypeOf(tab));
+            var list = new GameObject(collection.ToLowerInvariant());
+            list.transform.SetParent(prefab.transform, false);
+            var template = new GameObject(Host.TypeOf(row).Name);
+            template.transform.SetParent(prefab.transform, false);
+            Host.Add(template, row);
+            StandIn.Fill(Host.Part(template));
+            template.SetActive(false);
+            var binder = list.AddComponent<Binding.CollectionBinder>();
+            Host.Set(list, "Binding.CollectionBinder", "_source", source);
+            Host.Set(list, "Binding.CollectionBinder", "_path", collection);
+            Host.Set(list, "Binding.CollectionBinder", "_container", list.transform);
+            Host.Set(list, "Binding.CollectionBinder", "_prefab", template);
+            var field = typeof(Binding.CollectionBinder).GetField("_setupEvent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            ((UnityEngine.Events.UnityEventBase)field.GetValue(binder)).AddPersistentListener(source, setup);
+        }
+
+        /// <summary>The map cell a cell's view stands on ("x,y"), or null for any other object.</summary>
+        public static string Cell(GameObject go)
+        {
+            var parent = go.transform.parent;
+            if (parent == null || parent.name != "Cells" || parent.parent == null || parent.parent.parent != null)
+            {
+                return null;
+            }
+            var point = Flibustiers.Client.Assets.System.Core.Game.State.MapManager.View.Converter.WorldToMap(go.transform.position);
+            return point.x + "," + point.y;
+        }
+
+        /// <summary>
+        /// A finger on a map object: the map's touch input gets the object's point on the map camera's screen.
+        /// False when the object is not under a map camera.
+        /// </summary>
+        public static bool Tap(GameObject go)
+        {
+            var input = Object.FindObjectsOfType<BitBenderGames.TouchInputController>().FirstOrDefault(i => i.isActiveAndEnabled);
+            var camera = input == null ? null : input.GetComponent<Camera>();
+            if (camera == null || !go.activeInHierarchy || go.GetComponentInParent<Canvas>() != null)
+            {
+                return false;
+            }
+            var field = typeof(BitBenderGames.TouchInputController).GetField("OnInputClick",
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var click = field.GetValue(input) as System.Action<Vector3, bool, bool>;
+            click?.Invoke(camera.WorldToScreenPoint(go.transform.position), false, false);
+            return click != null;
+        }
+    }
+}
