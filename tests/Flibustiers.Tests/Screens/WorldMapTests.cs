@@ -1,0 +1,85 @@
+using System.Linq;
+using System.Reflection;
+using BelneVo.Flibustiers.Common.Api;
+using Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Scripts.Components.State;
+using Xunit;
+
+namespace Flibustiers.Tests
+{
+    /// <summary>
+    /// World map jobs (12-17, 44) as a player does them: from the city's HUD to the kingdom map,
+    /// a tap on a cell, the popup's action and the window it opens, down to the call the server gets.
+    /// The server stand-in's kingdom (data/kingdom.json) has the user's city at 100,200.
+    /// </summary>
+    [Collection("Engine")]
+    public class WorldMapTests
+    {
+        const string ChooseArmyTab = "UIRoot/Manager/pagesContainer/ChooseArmy(Clone)/ChooseArmyTab(Clone)";
+
+        public WorldMapTests()
+        {
+            // The map's prefabs load through a loader kept on a DontDestroyOnLoad object that a
+            // previous run's reset destroyed; the game makes it again on first use.
+            typeof(UnityEngine.AsyncPrefabResourceLoaderManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        /// <summary>Taps and runs frames until the object at path is on screen.</summary>
+        static void TapUntil(GameRun run, string tap, string path)
+        {
+            run.Tap(tap);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(path) != null, 200), "no " + path + " on screen:\n" + run.Host.Show());
+        }
+
+        /// <summary>Switches to the kingdom map and waits until its cells came in.</summary>
+        static void ToKingdomMap(GameRun run)
+        {
+            run.Tap("HudController/Hud/BottomHud/HudBottomMain");
+            Assert.True(run.Host.FramesUntil(() => MapObject(run, "100,200") != null, 500), "the map shows no cells:\n" + run.Host.Show());
+        }
+
+        /// <summary>The path of the map object standing on a cell, as show prints it.</summary>
+        static string MapObject(GameRun run, string cell)
+        {
+            var line = run.Host.Show().Split('\n').FirstOrDefault(l => l.Contains("[cell " + cell + "]"));
+            return line?.Substring(0, line.IndexOf("  "));
+        }
+
+        [Fact]
+        public void KingdomMapHoldsTheCellsTheServerPackedAroundTheCity()
+        {
+            using var run = new GameRun();
+
+            ToKingdomMap(run);
+
+            Assert.Equal(GameState.Kingdom, Game.Manager.CurrentState);
+            var area = run.Call<KingdomArea>("GetKingdomObjects");
+            Assert.InRange(100, area.X, area.X + area.Width - 1);
+            Assert.InRange(200, area.Y, area.Y + area.Height - 1);
+            var grid = Game.State.MapManager.Context.CurrentKingdom.Grid;
+            Assert.Equal("Port Royal", grid.Get(new KingdomLocation(104, 198)).Data.CityName);
+            Assert.Equal(KingdomCellObjectType.Monster, grid.Get(new KingdomLocation(98, 202)).ObjectType);
+            Assert.Null(grid.Get(new KingdomLocation(101, 201))?.Data);
+        }
+
+        [Fact]
+        public void AttackOnAnotherCitySendsTheChosenArmy()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+
+            TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
+            run.Tap("UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).Capture");
+            run.Tap(ChooseArmyTab + ".ChooseAll");
+            run.Tap(ChooseArmyTab + ".Attack");
+
+            var march = run.Call<StartArmyMarchRequest>("StartArmyMarch");
+            Assert.NotNull(march);
+            Assert.Equal(104, march.ArmyChars.Destination.X);
+            Assert.Equal(198, march.ArmyChars.Destination.Y);
+            var troop = Assert.Single(march.ArmyChars.Army.Troops);
+            Assert.Equal("Infantry1", troop.CombatUnitType.Name);
+            Assert.Equal(50ul, troop.Amount);
+        }
+    }
+}
