@@ -164,7 +164,7 @@ public class Market_ResourcesHelpTab : AnItemsTab
         {
             if (resource == ResourceType.None || resource == ResourceType.AnyCrystal)
                 continue;
-            Market_ResourcesHelpTabItem item = SpawnWidget(_itemsContainer, _itemPrefab);
+            Market_ResourcesHelpTabItem item = SpawnWidget(_itemsContainer, _itemPrefab, true);
             item.Initialize(resource, OnValueChanged, _canSendCount);
         }
     }

@@ -1,8 +1,8 @@
 // Stand-in for the Unity player: what the kingdom map's prefab held beyond its components (Prefabs/Map,
 // MapViewPrefab): one camera object looking down on the map (Camera, MobileTouchCamera, the touch input and the
 // camera angle) and the ground the camera's rays hit (a flat BoxCollider under the whole map). A tap on a map
-// object is a finger on the map: the touch input reports the object's point on screen. The army picker's tab held
-// its list of troops: a CollectionBinder on "Troops" cloning a TroopSelectItem row, set up by the tab's SetupTroop.
+// object is a finger on the map: the touch input reports the object's point on screen. The empty cell's popup held the row
+// its restrictions are cloned from; the convoy's resource rows a slider, its range bound to the row's MaxValue; the army picker's tab held its list of troops: a CollectionBinder on "Troops" cloning a TroopSelectItem row, set up by the tab's SetupTroop.
 using System.Linq;
 using UnityEngine;
 
@@ -13,9 +13,35 @@ namespace Player
         const string View = "Map.View.MapViewPrefab";
 
         public const string ChooseArmyTab = "UIPrefabs/Tabs/ChooseArmy/ChooseArmyTab";
+        public const string EmptyCellPopUp = "UIPrefabs/Popups/EmptyCellPopUp";
+        public const string ResourcesHelpTab = "UIPrefabs/Tabs/MarketResourcesHelp/MarketResourcesHelpTab";
 
         public static void Build(string path, GameObject prefab)
         {
+            if (path == EmptyCellPopUp)
+            {
+                // The row its restrictions are cloned from.
+                var content = prefab.GetComponent(Host.TypeOf("Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.MoveCityRestrictionsContent"));
+                var row = (GameObject)content.GetType().GetField("_restrictionItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(content);
+                Host.Add(row, "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.RestrictionItem");
+                return;
+            }
+            if (path == ResourcesHelpTab)
+            {
+                // Each resource row's amount field, its text read into the row's SelectedText.
+                var tab = prefab.GetComponent(Host.TypeOf("Market_ResourcesHelpTab"));
+                var row = (Component)tab.GetType().GetField("_itemPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tab);
+                var amount = new GameObject("amount");
+                amount.transform.SetParent(row.transform, false);
+                var slider = amount.AddComponent<UnityEngine.UI.Slider>();
+                slider.wholeNumbers = true;
+                slider.onValueChanged.AddPersistentListener(row, "OnSliderValueChanged", slider);
+                var range = amount.AddComponent<Binding.SliderMaxValueBinder>();
+                Host.Set(amount, "Binding.SliderMaxValueBinder", "_source", row);
+                Host.Set(amount, "Binding.SliderMaxValueBinder", "_path", "MaxValue");
+                Host.Set(amount, "Binding.SliderMaxValueBinder", "_slider", slider);
+                return;
+            }
             if (path == ChooseArmyTab)
             {
                 List(prefab, "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.ChooseArmyTab", "Troops",
@@ -96,16 +122,29 @@ namespace Player
         /// </summary>
         public static bool Tap(GameObject go)
         {
+            return go.activeInHierarchy && go.GetComponentInParent<Canvas>() == null && Tap(go.transform.position);
+        }
+
+        /// <summary>A finger on the map cell "x,y", whatever stands on it ("tap cell 101,201").</summary>
+        public static bool TapCell(string cell)
+        {
+            var xy = cell.Split(',');
+            var world = Flibustiers.Client.Assets.System.Core.Game.State.MapManager.View.Converter.MapToWorld(new Point(int.Parse(xy[0]), int.Parse(xy[1])));
+            return Tap((Vector3)world);
+        }
+
+        static bool Tap(Vector3 world)
+        {
             var input = Object.FindObjectsOfType<BitBenderGames.TouchInputController>().FirstOrDefault(i => i.isActiveAndEnabled);
             var camera = input == null ? null : input.GetComponent<Camera>();
-            if (camera == null || !go.activeInHierarchy || go.GetComponentInParent<Canvas>() != null)
+            if (camera == null)
             {
                 return false;
             }
             var field = typeof(BitBenderGames.TouchInputController).GetField("OnInputClick",
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             var click = field.GetValue(input) as System.Action<Vector3, bool, bool>;
-            click?.Invoke(camera.WorldToScreenPoint(go.transform.position), false, false);
+            click?.Invoke(camera.WorldToScreenPoint(world), false, false);
             return click != null;
         }
     }

@@ -16,6 +16,7 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> _listeners = new List<Delegate>();
         internal readonly List<KeyValuePair<Object, string>> _persistent = new List<KeyValuePair<Object, string>>();
+        internal readonly List<Object> _arguments = new List<Object>();
 
         public int GetPersistentEventCount() { return _persistent.Count; }
         public string GetPersistentMethodName(int index) { return _persistent[index].Value; }
@@ -23,23 +24,28 @@ namespace UnityEngine.Events
         public void SetPersistentListenerState(int index, UnityEventCallState state) { }
 
         // The host's handle: a call the inspector wired (the target's public method, given the event's arguments).
-        public void AddPersistentListener(Object target, string methodName)
+        public void AddPersistentListener(Object target, string methodName, Object argument = null)
         {
             _persistent.Add(new KeyValuePair<Object, string>(target, methodName));
+            _arguments.Add(argument);
         }
 
         protected void CallPersistent(params object[] args)
         {
-            foreach (KeyValuePair<Object, string> call in _persistent.ToArray())
+            for (int i = 0; i < _persistent.Count; i++)
+            {
+                KeyValuePair<Object, string> call = _persistent[i];
                 if (call.Key)
                     try
                     {
-                        call.Key.GetType().GetMethod(call.Value, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.Invoke(call.Key, args);
+                        // A call wired with an object argument passes that object instead of the event's arguments.
+                        call.Key.GetType().GetMethod(call.Value, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.Invoke(call.Key, _arguments[i] != null ? new object[] { _arguments[i] } : args);
                     }
                     catch (System.Reflection.TargetInvocationException e)
                     {
                         System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                     }
+            }
         }
 
         public void RemoveAllListeners() { _listeners.Clear(); }

@@ -643,10 +643,13 @@ namespace UnityEngine
             if (v is Events.UnityEventBase && current is Events.UnityEventBase)
             {
                 // The fresh event gets the inspector's calls, aimed at the clone's objects.
-                foreach (KeyValuePair<Object, string> call in ((Events.UnityEventBase)v)._persistent)
+                var from = (Events.UnityEventBase)v;
+                for (int i = 0; i < from._persistent.Count; i++)
                 {
-                    Object target;
-                    ((Events.UnityEventBase)current).AddPersistentListener(call.Key != null && map.TryGetValue(call.Key, out target) ? target : call.Key, call.Value);
+                    Object target, argument;
+                    Object key = from._persistent[i].Key, arg = from._arguments[i];
+                    ((Events.UnityEventBase)current).AddPersistentListener(key != null && map.TryGetValue(key, out target) ? target : key, from._persistent[i].Value,
+                        arg != null && map.TryGetValue(arg, out argument) ? argument : arg);
                 }
                 return false;
             }

@@ -85,6 +85,14 @@ namespace UnityEngine
                 field.onEndEdit.Invoke(field.text);
                 return;
             }
+            // A slider: the finger drags it to the number typed.
+            UI.Slider slider = go != null ? go.GetComponentInParent<UI.Slider>() : null;
+            float number;
+            if (slider != null && float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number))
+            {
+                slider.value = number;
+                return;
+            }
             // Another text entry control (a Selectable with a string "text" property): set it and tell its listeners.
             UI.Selectable other = go != null ? go.GetComponentInParent<UI.Selectable>() : null;
             System.Reflection.PropertyInfo prop = other != null ? other.GetType().GetProperty("text", typeof(string)) : null;

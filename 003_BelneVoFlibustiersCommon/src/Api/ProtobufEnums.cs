@@ -1567,7 +1567,7 @@ namespace BelneVo.Flibustiers.Common.Api
         Gem = 12,
         GoldGong = 13,
         Lumber = 14,
-        None = 15,
+        None = UnknownResource,
         Order = 16,
         Ore = 17,
         Resources = 18,
