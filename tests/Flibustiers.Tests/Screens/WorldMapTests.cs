@@ -81,5 +81,52 @@ namespace Flibustiers.Tests
             Assert.Equal("Infantry1", troop.CombatUnitType.Name);
             Assert.Equal(50ul, troop.Amount);
         }
+
+        [Fact]
+        public void HudShowsTheIncomingAttackAndTheFreeShieldGoesToTheServer()
+        {
+            using var run = new GameRun();
+
+            TapUntil(run, "HudController/Hud/TopCityHud/HudButtonIncomingAttack", "UIRoot/Manager/pagesContainer/IncomingAttackList(Clone)/IncomingAttackListTab(Clone)/itemsContainer/item(Clone)");
+            Assert.Equal(2, Game.State.MapManager.Context.IncomingAttack.GetDatas().Single().AttackerInfo.UserId.Id);
+            TapUntil(run, "UIRoot/Manager/windowsShell/title/closeButton", "HudController/Hud/TopCityHud/HudButtonFreeShield");
+
+            TapUntil(run, "HudController/Hud/TopCityHud/HudButtonFreeShield", "UIRoot/Manager/popupsContainer/FreeShieldPopup(Clone)");
+            run.Tap("UIRoot/Manager/popupsContainer/FreeShieldPopup(Clone).ApplyShield");
+            Assert.NotNull(run.Call<Void>("ActivateFreeShield"));
+        }
+
+        [Fact]
+        public void EmptyCellMovesTheCityThere()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+
+            TapUntil(run, "cell 101,203", "UIRoot/Manager/popupsContainer/EmptyCellPopUp(Clone)");
+            run.Tap("UIRoot/Manager/popupsContainer/EmptyCellPopUp(Clone).MoveCity");
+
+            var to = run.Call<KingdomLocation>("TeleportCity");
+            Assert.Equal(101, to.X);
+            Assert.Equal(203, to.Y);
+        }
+
+        [Fact]
+        public void ConvoyCarriesTheAmountSetOnTheResourceRow()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+            TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
+            const string tab = "UIRoot/Manager/pagesContainer/MarketResourcesHelp(Clone)/MarketResourcesHelpTab(Clone)";
+
+            TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).SendHelp", tab);
+            Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone)/amount", "300"));
+            run.Tap(tab + ".SendResources");
+
+            var convoy = run.Call<StartTradeConvoyRequest>("StartTradeConvoy");
+            Assert.Equal(2, convoy.Receiver.Id);
+            var food = Assert.Single(convoy.Resources.Resources);
+            Assert.Equal(ResourceType.Food, food.ResourceType);
+            Assert.Equal(300ul, food.Amount);
+        }
     }
 }
