@@ -1,8 +1,8 @@
 // Stand-in for the Unity player: what the kingdom map's prefab held beyond its components (Prefabs/Map,
 // MapViewPrefab): one camera object looking down on the map (Camera, MobileTouchCamera, the touch input and the
 // camera angle) and the ground the camera's rays hit (a flat BoxCollider under the whole map). A tap on a map
-// object is a finger on the map: the touch input reports the object's point on screen. The empty cell's popup held the row
-// its restrictions are cloned from; the convoy's resource rows a slider, its range bound to the row's MaxValue; the army picker's tab held its list of troops: a CollectionBinder on "Troops" cloning a TroopSelectItem row, set up by the tab's SetupTroop.
+// object is a finger on the map: the touch input reports the object's point on screen. The empty cell's and the monster's popups held
+// the row their restrictions are cloned from; the convoy's resource rows a slider, its range bound to the row's MaxValue; the army picker's tab held its list of troops: a CollectionBinder on "Troops" cloning a TroopSelectItem row, set up by the tab's SetupTroop.
 using System.Linq;
 using UnityEngine;
 
@@ -14,15 +14,18 @@ namespace Player
 
         public const string ChooseArmyTab = "UIPrefabs/Tabs/ChooseArmy/ChooseArmyTab";
         public const string EmptyCellPopUp = "UIPrefabs/Popups/EmptyCellPopUp";
+        public const string MonsterPopUp = "UIPrefabs/Popups/MonsterPopUp";
         public const string ResourcesHelpTab = "UIPrefabs/Tabs/MarketResourcesHelp/MarketResourcesHelpTab";
 
+        /// <summary>What a loaded prefab held beyond the view table's components, for the prefabs named here.</summary>
         public static void Build(string path, GameObject prefab)
         {
-            if (path == EmptyCellPopUp)
+            if (path == EmptyCellPopUp || path == MonsterPopUp)
             {
                 // The row its restrictions are cloned from.
-                var content = prefab.GetComponent(Host.TypeOf("Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.MoveCityRestrictionsContent"));
-                var row = (GameObject)content.GetType().GetField("_restrictionItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(content);
+                var content = prefab.GetComponent(Host.TypeOf(path == EmptyCellPopUp ? "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.MoveCityRestrictionsContent"
+                    : "Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents.Kingdom.MonsterRestrictionsInfo"));
+                var row = (GameObject)content.GetType().GetField("_restrictionItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(content);
                 Host.Add(row, "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.RestrictionItem");
                 return;
             }
@@ -50,8 +53,7 @@ namespace Player
             }
 
             var type = Host.TypeOf(View);
-            var view = type == null ? null : prefab.GetComponent(type);
-            if (view == null)
+            if (path != "Prefabs/Map" || type == null || prefab.GetComponent(type) == null)
             {
                 return;
             }

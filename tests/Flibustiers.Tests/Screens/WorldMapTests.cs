@@ -128,5 +128,18 @@ namespace Flibustiers.Tests
             Assert.Equal(ResourceType.Food, food.ResourceType);
             Assert.Equal(300ul, food.Amount);
         }
+
+        [Fact]
+        public void HeroAttackWithoutEnergyIsRefusedBeforeTheServer()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+            TapUntil(run, "cell 96,204", "UIRoot/Manager/popupsContainer/MonsterPopUp(Clone)");
+
+            TapUntil(run, "UIRoot/Manager/popupsContainer/MonsterPopUp(Clone).OneHitAttack", "UIRoot/Manager/popupsContainer/RemainEnergyPopUp(Clone)");
+
+            run.Host.Frames(30);
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "StartHeroMarch");
+        }
     }
 }
