@@ -2,7 +2,7 @@
 // MapViewPrefab): one camera object looking down on the map (Camera, MobileTouchCamera, the touch input and the
 // camera angle) and the ground the camera's rays hit (a flat BoxCollider under the whole map). A tap on a map
 // object is a finger on the map: the touch input reports the object's point on screen. The empty cell's and the monster's popups held
-// the row their restrictions are cloned from; the convoy's resource rows a slider, its range bound to the row's MaxValue; the army picker's tab held its list of troops: a CollectionBinder on "Troops" cloning a TroopSelectItem row, set up by the tab's SetupTroop.
+// the row their restrictions are cloned from, the markers' tab its marker and filter rows, the marker's popup its type rows and comment field; the convoy's resource rows a slider, its range bound to the row's MaxValue; the army picker's tab held its list of troops: a CollectionBinder on "Troops" cloning a TroopSelectItem row, set up by the tab's SetupTroop.
 using System.Linq;
 using UnityEngine;
 
@@ -15,18 +15,39 @@ namespace Player
         public const string ChooseArmyTab = "UIPrefabs/Tabs/ChooseArmy/ChooseArmyTab";
         public const string EmptyCellPopUp = "UIPrefabs/Popups/EmptyCellPopUp";
         public const string MonsterPopUp = "UIPrefabs/Popups/MonsterPopUp";
+        public const string MarkersTab = "UIPrefabs/Tabs/Markers/MarkersTab";
+        public const string MarkerInfoPopUp = "UIPrefabs/Popups/MarkerInfoPopUp";
         public const string ResourcesHelpTab = "UIPrefabs/Tabs/MarketResourcesHelp/MarketResourcesHelpTab";
 
         /// <summary>What a loaded prefab held beyond the view table's components, for the prefabs named here.</summary>
         public static void Build(string path, GameObject prefab)
         {
-            if (path == EmptyCellPopUp || path == MonsterPopUp)
+            const string restriction = "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.RestrictionItem";
+            if (path == EmptyCellPopUp)
             {
-                // The row its restrictions are cloned from.
-                var content = prefab.GetComponent(Host.TypeOf(path == EmptyCellPopUp ? "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.MoveCityRestrictionsContent"
-                    : "Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents.Kingdom.MonsterRestrictionsInfo"));
-                var row = (GameObject)content.GetType().GetField("_restrictionItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(content);
-                Host.Add(row, "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.RestrictionItem");
+                Row(prefab, "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.MoveCityRestrictionsContent", "_restrictionItem", restriction);
+                return;
+            }
+            if (path == MonsterPopUp)
+            {
+                Row(prefab, "Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents.Kingdom.MonsterRestrictionsInfo", "_restrictionItem", restriction);
+                return;
+            }
+            if (path == MarkerInfoPopUp)
+            {
+                const string content = "Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents.Kingdom.MarkerInfoContent";
+                Row(prefab, content, "_markerTypePrefab", "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs.MarkerTypeItem");
+                // The marker's comment field, its text written into the popup's Comment.
+                var comment = new GameObject("comment");
+                comment.transform.SetParent(prefab.transform, false);
+                comment.AddComponent<UnityEngine.UI.InputField>().onEndEdit.AddPersistentListener(prefab.GetComponent(Host.TypeOf(content)), "set_Comment");
+                return;
+            }
+            if (path == MarkersTab)
+            {
+                const string tab = "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs.Kingdom_MarkersTab";
+                Row(prefab, tab, "_markerItemPrefab", "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs.Kingdom_MarkersTabItem");
+                Row(prefab, tab, "_filterItemPrefab", "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs.MarkerTypeItem");
                 return;
             }
             if (path == ResourcesHelpTab)
@@ -81,6 +102,15 @@ namespace Player
             var tiles = System.Array.CreateInstance(Host.TypeOf(tileType), 1);
             tiles.SetValue(Host.Part(tile), 0);
             Host.Set(prefab, View, "_backgroundCellPrefabs", tiles);
+        }
+
+        /// <summary>The class on the row template a GameObject field of the prefab's view holds.</summary>
+        static void Row(GameObject prefab, string view, string field, string row)
+        {
+            var content = prefab.GetComponent(Host.TypeOf(view));
+            var template = (GameObject)content.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(content);
+            Host.Add(template, row);
+            StandIn.Fill(Host.Part(template));
         }
 
         /// <summary>

@@ -141,5 +141,24 @@ namespace Flibustiers.Tests
             run.Host.Frames(30);
             Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "StartHeroMarch");
         }
+
+        [Fact]
+        public void EditedMarkerGoesToTheServerWithItsComment()
+        {
+            using var run = new GameRun();
+            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)");
+            const string row = "UIRoot/Manager/pagesContainer/Markers(Clone)/MarkersTab(Clone)/itemsContainer/markerItemPrefab(Clone)";
+            const string popup = "UIRoot/Manager/popupsContainer/MarkerInfoPopUp(Clone)";
+            TapUntil(run, "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowLandmarks", row);
+
+            TapUntil(run, row + ".EditMarker", popup);
+            Assert.True(run.Host.TypeText(popup + "/comment", "Pirate nest"));
+            run.Tap(popup + ".SaveMarker");
+
+            var marker = run.Call<KingdomMarkerRequest>("SetMarker");
+            Assert.Equal(104, marker.Location.X);
+            Assert.Equal(198, marker.Location.Y);
+            Assert.Equal("Pirate nest", marker.Comment);
+        }
     }
 }
