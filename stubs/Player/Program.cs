@@ -15,8 +15,14 @@ namespace Player
             var resources = Option(args, "--resources", Host.FindResources());
             var split = server.LastIndexOf(':');
             var host = new Host(Path.GetFullPath(data), resources, server.Substring(0, split), int.Parse(server.Substring(split + 1)));
-            host.Start();
+            var scene = Option(args, "--scene", Host.BootScene);
+            MapEditorScene.LockCells = Option(args, "--lock", MapEditorScene.LockCells);
+            host.Start(scene);
             host.Frames(int.Parse(Option(args, "--frames", "300")));
+            if (scene == MapEditorScene.Name)
+            {
+                MapEditorScene.Run();
+            }
 
             string line;
             while (!StandIn.QuitRequested && (line = Console.ReadLine()) != null)

@@ -160,5 +160,32 @@ namespace Flibustiers.Tests
             Assert.Equal(198, marker.Location.Y);
             Assert.Equal("Pirate nest", marker.Comment);
         }
+
+        [Fact]
+        public void MapEditorGraphLocksItsCellsOnTheEditorsMap()
+        {
+            UnityEngine.StandIn.Reset();
+            var data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "flib-editor-" + System.Guid.NewGuid().ToString("N"));
+            try
+            {
+                var host = new Player.Host(data, Player.Host.FindResources(), GameServer.Server.Host, 1) { FrameMilliseconds = 2 };
+                Player.MapEditorScene.LockCells = "100,201 101,201";
+                host.Start(Player.MapEditorScene.Name);
+                Map.View.Controllers.MapGridLockCellsController locks = null;
+                Assert.True(host.FramesUntil(() => (locks = Map.MapEditorStartBehaviour.Instance?.Kingdom.Context.Manager.View.ViewContext?
+                    .Get<Map.View.Controllers.MapGridLockCellsController>())?.Loaded == true, 300));
+
+                Player.MapEditorScene.Run();
+
+                Assert.True(locks.IsLocked(100, 201));
+                Assert.True(locks.IsLocked(101, 201));
+                Assert.False(locks.IsLocked(102, 201));
+            }
+            finally
+            {
+                UnityEngine.StandIn.Reset();
+                System.IO.Directory.Delete(data, true);
+            }
+        }
     }
 }
