@@ -85,6 +85,8 @@ namespace Player
             {
                 Control(topKingdom, Buttons + type, click);
             }
+            // The kingdom map's button to the kingdoms overview.
+            Control(topKingdom, "BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.KingdomsMapButtonController", "OpenKingdomsMap");
             foreach (var (type, click) in BottomBar)
             {
                 Control(bottom, (type == "HudBottomMain" ? Buttons : Bottom) + type, click);

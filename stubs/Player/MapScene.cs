@@ -1,7 +1,8 @@
 // Stand-in for the Unity player: what the kingdom map's prefab held beyond its components (Prefabs/Map,
 // MapViewPrefab): one camera object looking down on the map (Camera, MobileTouchCamera, the touch input and the
 // camera angle) and the ground the camera's rays hit (a flat BoxCollider under the whole map). A tap on a map
-// object is a finger on the map: the touch input reports the object's point on screen. The empty cell's and the monster's popups held
+// object is a finger on the map: the touch input reports the object's point on screen. The kingdoms overview's
+// prefab (KingdomsMap) held its camera and a tile of eight kingdom slots. The empty cell's and the monster's popups held
 // the row their restrictions are cloned from, the markers' tab its marker and filter rows, the marker's popup its type rows and comment field; the convoy's resource rows a slider, its range bound to the row's MaxValue; the army picker's tab held its list of troops: a CollectionBinder on "Troops" cloning a TroopSelectItem row, set up by the tab's SetupTroop.
 using System.Linq;
 using UnityEngine;
@@ -17,6 +18,7 @@ namespace Player
         public const string MonsterPopUp = "UIPrefabs/Popups/MonsterPopUp";
         public const string MarkersTab = "UIPrefabs/Tabs/Markers/MarkersTab";
         public const string MarkerInfoPopUp = "UIPrefabs/Popups/MarkerInfoPopUp";
+        public const string KingdomsMap = "KingdomsMap";
         public const string ResourcesHelpTab = "UIPrefabs/Tabs/MarketResourcesHelp/MarketResourcesHelpTab";
 
         /// <summary>What a loaded prefab held beyond the view table's components, for the prefabs named here.</summary>
@@ -31,6 +33,35 @@ namespace Player
             if (path == MonsterPopUp)
             {
                 Row(prefab, "Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents.Kingdom.MonsterRestrictionsInfo", "_restrictionItem", restriction);
+                return;
+            }
+            if (path == KingdomsMap)
+            {
+                // The overview's view: one camera object (Camera and MobileTouchCamera), the tooltip and tile
+                // templates kept inactive, a tile holding eight kingdom slots, each with its anchor.
+                var view = (Component)Field(prefab.GetComponent(Host.TypeOf("KingdomsMapPrefab")), "_mapView");
+                var overviewCamera = new GameObject("Camera");
+                overviewCamera.transform.SetParent(view.transform, false);
+                overviewCamera.transform.localPosition = new Vector3(0, 0, -30);
+                overviewCamera.AddComponent<Camera>();
+                Host.Set(view.gameObject, "KingdomsMapView", "_camera", overviewCamera.GetComponent<Camera>());
+                Host.Set(view.gameObject, "KingdomsMapView", "_touchCamera", overviewCamera.AddComponent<BitBenderGames.MobileTouchCamera>());
+                ((Component)Field(view, "_tooltip")).gameObject.SetActive(false);
+                var kingdomsTile = (Component)Field(view, "_mapTile");
+                var slots = new System.Collections.Generic.List<Component>();
+                for (var i = 0; i < 8; i++)
+                {
+                    var slot = Host.Child(kingdomsTile.gameObject, "kingdom" + i, "KingdomPrefab");
+                    Host.Set(slot, "KingdomPrefab", "_anchor", slot.transform);
+                    slots.Add(Host.Part(slot));
+                }
+                var array = System.Array.CreateInstance(Host.TypeOf("KingdomPrefab"), slots.Count);
+                for (var i = 0; i < slots.Count; i++)
+                {
+                    array.SetValue(slots[i], i);
+                }
+                Host.Set(kingdomsTile.gameObject, "KingdomsMapTilePrefab", "_kingdoms", array);
+                kingdomsTile.gameObject.SetActive(false);
                 return;
             }
             if (path == MarkerInfoPopUp)
@@ -102,6 +133,19 @@ namespace Player
             var tiles = System.Array.CreateInstance(Host.TypeOf(tileType), 1);
             tiles.SetValue(Host.Part(tile), 0);
             Host.Set(prefab, View, "_backgroundCellPrefabs", tiles);
+        }
+
+        static object Field(object target, string name)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var field = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (field != null)
+                {
+                    return field.GetValue(target);
+                }
+            }
+            return null;
         }
 
         /// <summary>The class on the row template a GameObject field of the prefab's view holds.</summary>

@@ -187,5 +187,21 @@ namespace Flibustiers.Tests
                 System.IO.Directory.Delete(data, true);
             }
         }
+
+        [Fact]
+        public void KingdomsOverviewMigratesToTheChosenKingdom()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+            const string info = "UIRoot/Manager/pagesContainer/KingdomInfo(Clone)/KingdomInfoTab(Clone)";
+
+            TapUntil(run, "HudController/Hud/TopKingdomHud/KingdomsMapButtonController", "KingdomsMap(Clone)/mapView/mapTile(Clone)/kingdom1");
+            Assert.Equal(GameState.KingdomsMap, Game.Manager.CurrentState);
+            TapUntil(run, "KingdomsMap(Clone)/mapView/mapTile(Clone)/kingdom1.ShowKingdomInfo", info);
+            TapUntil(run, info + ".GoToKingdom", "UIRoot/Manager/popupsContainer/YesNoDialogPopUp(Clone)");
+            run.Tap("UIRoot/Manager/popupsContainer/YesNoDialogPopUp(Clone).Accept");
+
+            Assert.Equal(2, run.Call<KingdId>("MoveToDifferentKingdom").Id);
+        }
     }
 }
