@@ -24,7 +24,7 @@ namespace BelneVo.Flibustiers.Common.Api
         Empty = 13,
         Free = 14,
         HaveBuildingTimer = 15,
-        InUse = 16,
+        InUse = Normal,
         Inactive = 17,
         None = 18,
         Normal = 19,
