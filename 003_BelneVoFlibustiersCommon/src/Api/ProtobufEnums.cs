@@ -869,7 +869,7 @@ namespace BelneVo.Flibustiers.Common.Api
         Ruins = PassiveRuins,
         Siege = 48,
         StatueUnion = 49,
-        Town = 50,
+        Town = UserCity,
         Undefined = 51,
         UnloadedRuins = 52,
         Village = 53,
