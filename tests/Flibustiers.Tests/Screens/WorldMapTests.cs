@@ -69,7 +69,7 @@ namespace Flibustiers.Tests
             ToKingdomMap(run);
 
             TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
-            run.Tap("UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).Capture");
+            TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).Capture", ChooseArmyTab);
             run.Tap(ChooseArmyTab + ".ChooseAll");
             run.Tap(ChooseArmyTab + ".Attack");
 
