@@ -864,7 +864,7 @@ namespace BelneVo.Flibustiers.Common.Api
         PlayerCityPve = NpcCitadel,
         PlayerCityPvp = UserCity,
         Resource = 44,
-        ResourceSource = 45,
+        ResourceSource = ResourceGenerator,
         Ruin = 46,
         Ruins = PassiveRuins,
         Siege = 48,
