@@ -203,5 +203,24 @@ namespace Flibustiers.Tests
 
             Assert.Equal(2, run.Call<KingdId>("MoveToDifferentKingdom").Id);
         }
+
+        [Fact]
+        public void StationedReinforcementIsSentBackFromTheGarrison()
+        {
+            using var run = new GameRun();
+            const string menu = "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)";
+            const string row = "UIRoot/Manager/pagesContainer/Garrison(Clone)/GarrisonReinforcementsTab(Clone)/itemsContainer/itemPrefab(Clone)";
+            const string detail = "UIRoot/Manager/pagesContainer/ReinforcementDetail(Clone)/ReinforcementDetailTab(Clone)";
+            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", menu);
+            TapUntil(run, menu + ".OpenGarrison", "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle#2");
+            run.Tap("UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle");
+            TapUntil(run, "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle#2", row);
+
+            TapUntil(run, row + ".ShowDetails", detail);
+            run.Tap(detail + ".SendBackClick");
+
+            var expelled = run.Call<MarchId>("ExpelReinforcements");
+            Assert.Equal(3, expelled.UserId.Id);
+        }
     }
 }
