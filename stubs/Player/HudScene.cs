@@ -85,8 +85,9 @@ namespace Player
             {
                 Control(topKingdom, Buttons + type, click);
             }
-            // The kingdom map's button to the kingdoms overview.
+            // The kingdom map's button to the kingdoms overview, and its navigation panel (go to coordinates).
             Control(topKingdom, "BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.KingdomsMapButtonController", "OpenKingdomsMap");
+            Control(topKingdom, "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.NavigationUI", "ShowMoveController");
             foreach (var (type, click) in BottomBar)
             {
                 Control(bottom, (type == "HudBottomMain" ? Buttons : Bottom) + type, click);

@@ -60,6 +60,17 @@ namespace Flibustiers.Tests
             Assert.Equal("Port Royal", grid.Get(new KingdomLocation(104, 198)).Data.CityName);
             Assert.Equal(KingdomCellObjectType.Monster, grid.Get(new KingdomLocation(98, 202)).ObjectType);
             Assert.Null(grid.Get(new KingdomLocation(101, 201))?.Data);
+
+            // Go to coordinates: the map asks for the area around them.
+            const string popup = "UIRoot/Manager/popupsContainer/KingdomMoveByCoordinatesPopUp(Clone)";
+            TapUntil(run, "HudController/Hud/TopKingdomHud/NavigationUI", popup);
+            Assert.True(run.Host.TypeText(popup + "/xPosition", "300"));
+            Assert.True(run.Host.TypeText(popup + "/yPosition", "600"));
+            run.Tap(popup + ".Move");
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(call => call.MethodName == "GetKingdomObjects") == 2, 500));
+            area = (KingdomArea)run.Server.Calls.Last(call => call.MethodName == "GetKingdomObjects").Request;
+            Assert.InRange(300, area.X, area.X + area.Width - 1);
+            Assert.InRange(600, area.Y, area.Y + area.Height - 1);
         }
 
         [Fact]
