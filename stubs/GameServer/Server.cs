@@ -28,6 +28,7 @@ namespace GameServer
         private readonly Dictionary<string, Func<object, object>> _handlers;
         private readonly GameDataFile _gameData;
         private readonly UserFile _user;
+        private readonly KingdomFile _kingdom;
         private readonly byte[] _gdBytes;
         private readonly string _dataFolder;
         private TcpListener _listener;
@@ -46,6 +47,7 @@ namespace GameServer
             _gameData.ServerVersion.GDVersion = _gameData.Header.GDVersion;
             _gameData.ServerVersion.ApiVersion = _gameData.Header.ApiVersion;
             _gdBytes = PackGameData(_gameData.Header, _gameData.Bundle);
+            _kingdom = File.Exists(DataFile("kingdom.json")) ? DataFiles.Load<KingdomFile>(DataFile("kingdom.json")) : new KingdomFile();
             Log = Console.WriteLine;
 
             _handlers = new Dictionary<string, Func<object, object>>
@@ -65,6 +67,9 @@ namespace GameServer
                 { "GetUserInfoEx", request => OtherPlayer((UserId)request) },
                 { "GetUserInfo", request => OtherPlayer((UserId)request).UserInfo },
                 { "ApplyItem", request => ApplyItem((InventoryItemId)request) },
+                { "GetKingdomObjects", request => _kingdom.Objects((KingdomArea)request, MyUserId) },
+                { "GetSingleObject", request => _kingdom.Single((KingdomLocation)request, MyUserId) },
+                { "GetKingdomCellInfo", request => _kingdom.Info((KingdomLocation)request) },
             };
         }
 
@@ -301,6 +306,11 @@ namespace GameServer
         {
             return _user.State.Inventory.Items.Exists(held => held.Itemid == item.Id && held.Count > 0)
                 ? BoolAck.True : new BoolAck(false, ErrorMessageId.ItemNotFound);
+        }
+
+        private long MyUserId
+        {
+            get { return _user.State.UserInfo.UserId.Id; }
         }
 
         private RegistrationResponse Register()

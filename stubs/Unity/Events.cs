@@ -1,5 +1,5 @@
-// Stands in for the Unity engine: UnityEngine.Events (UnityEvent calls the calls its prefab wired, then its runtime
-// listeners, in order).
+// Stands in for the Unity engine: UnityEngine.Events (UnityEvent keeps runtime listeners and calls them in order, after
+// the persistent calls a scene or prefab wired in the inspector; a clone's persistent calls point at the clone's objects).
 using System;
 using System.Collections.Generic;
 
@@ -15,13 +15,38 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> _listeners = new List<Delegate>();
-        // The calls a prefab wired in the inspector: a target and its method's name; clones keep them, retargeted.
         internal readonly List<KeyValuePair<Object, string>> _persistent = new List<KeyValuePair<Object, string>>();
+        internal readonly List<Object> _arguments = new List<Object>();
 
         public int GetPersistentEventCount() { return _persistent.Count; }
         public string GetPersistentMethodName(int index) { return _persistent[index].Value; }
         public Object GetPersistentTarget(int index) { return _persistent[index].Key; }
         public void SetPersistentListenerState(int index, UnityEventCallState state) { }
+
+        // The host's handle: a call the inspector wired (the target's public method, given the event's arguments).
+        public void AddPersistentListener(Object target, string methodName, Object argument = null)
+        {
+            _persistent.Add(new KeyValuePair<Object, string>(target, methodName));
+            _arguments.Add(argument);
+        }
+
+        protected void CallPersistent(params object[] args)
+        {
+            for (int i = 0; i < _persistent.Count; i++)
+            {
+                KeyValuePair<Object, string> call = _persistent[i];
+                if (call.Key)
+                    try
+                    {
+                        // A call wired with an object argument passes that object instead of the event's arguments.
+                        call.Key.GetType().GetMethod(call.Value, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.Invoke(call.Key, _arguments[i] != null ? new object[] { _arguments[i] } : args);
+                    }
+                    catch (System.Reflection.TargetInvocationException e)
+                    {
+                        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                    }
+            }
+        }
 
         public void RemoveAllListeners() { _listeners.Clear(); }
 
@@ -36,13 +61,6 @@ namespace UnityEngine.Events
             int i = _listeners.LastIndexOf(d);
             if (i >= 0)
                 _listeners.RemoveAt(i);
-        }
-
-        protected void CallPersistent(params object[] args)
-        {
-            foreach (KeyValuePair<Object, string> call in _persistent.ToArray())
-                if (call.Key)
-                    call.Key.GetType().GetMethod(call.Value)?.Invoke(call.Key, args);
         }
 
         protected void Call(params object[] args)

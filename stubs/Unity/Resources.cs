@@ -182,6 +182,7 @@ namespace UnityEngine
             }
             else
                 go._autoAdd = true;
+            StandIn.PrefabBuilder?.Invoke(path, go);
             Loaded[key] = go;
             return go;
         }
@@ -316,7 +317,7 @@ namespace UnityEngine
             fields.First(f => f.Name == "_prefab").SetValue(binder, ((Component)Nested(list, typeof(Transform), parts[1]).GetValue(0)).gameObject);
             System.Reflection.FieldInfo setup = fields.First(f => f.Name == "_setupEvent");
             var wired = (UnityEngine.Events.UnityEventBase)(setup.GetValue(binder) ?? Activator.CreateInstance(setup.FieldType, true));
-            wired._persistent.Add(new KeyValuePair<Object, string>(source, parts[2]));
+            wired.AddPersistentListener(source, parts[2]);
             setup.SetValue(binder, wired);
         }
 

@@ -642,9 +642,19 @@ namespace UnityEngine
             Type t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string || v is decimal)
                 return true;
-            if (v is Events.UnityEventBase wired && current is Events.UnityEventBase fresh)
-                foreach (KeyValuePair<Object, string> call in wired._persistent)
-                    fresh._persistent.Add(new KeyValuePair<Object, string>(call.Key != null && map.TryGetValue(call.Key, out Object target) ? target : call.Key, call.Value));
+            if (v is Events.UnityEventBase && current is Events.UnityEventBase)
+            {
+                // The fresh event gets the inspector's calls, aimed at the clone's objects.
+                var from = (Events.UnityEventBase)v;
+                for (int i = 0; i < from._persistent.Count; i++)
+                {
+                    Object target, argument;
+                    Object key = from._persistent[i].Key, arg = from._arguments[i];
+                    ((Events.UnityEventBase)current).AddPersistentListener(key != null && map.TryGetValue(key, out target) ? target : key, from._persistent[i].Value,
+                        arg != null && map.TryGetValue(arg, out argument) ? argument : arg);
+                }
+                return false;
+            }
             if (v is Delegate || v is Events.UnityEventBase)
                 return false;
             if (t.IsArray)

@@ -24,6 +24,10 @@ namespace UnityEngine
         // Called by SceneManager.LoadScene/LoadSceneAsync with the scene's name; creates that scene's root objects.
         public static Action<string> SceneBuilder { get; set; }
 
+        // Called with a prefab's path and its blank asset object once Resources has built it from the view table: the
+        // host wires what the prefab held beyond components and plain values (a camera's placement, a ground collider).
+        public static Action<string, GameObject> PrefabBuilder { get; set; }
+
         // The scenes in build order (LoadScene(int)).
         public static List<string> BuildScenes { get; } = new List<string>();
 
@@ -86,6 +90,14 @@ namespace UnityEngine
             if (dropdown != null && int.TryParse(text, out int option))
             {
                 dropdown.value = option;
+                return;
+            }
+            // A slider: the finger drags it to the number typed.
+            UI.Slider slider = go != null ? go.GetComponentInParent<UI.Slider>() : null;
+            float number;
+            if (slider != null && float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number))
+            {
+                slider.value = number;
                 return;
             }
             // Another text entry control (a Selectable with a string "text" property): set it and tell its listeners.

@@ -1,0 +1,237 @@
+using System.Linq;
+using System.Reflection;
+using BelneVo.Flibustiers.Common.Api;
+using Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Scripts.Components.State;
+using Xunit;
+
+namespace Flibustiers.Tests
+{
+    /// <summary>
+    /// World map jobs (12-17, 44) as a player does them: from the city's HUD to the kingdom map,
+    /// a tap on a cell, the popup's action and the window it opens, down to the call the server gets.
+    /// The server stand-in's kingdom (data/kingdom.json) has the user's city at 100,200.
+    /// </summary>
+    [Collection("Engine")]
+    public class WorldMapTests
+    {
+        const string ChooseArmyTab = "UIRoot/Manager/pagesContainer/ChooseArmy(Clone)/ChooseArmyTab(Clone)";
+
+        public WorldMapTests()
+        {
+            // The map's prefabs load through a loader kept on a DontDestroyOnLoad object that a
+            // previous run's reset destroyed; the game makes it again on first use.
+            typeof(UnityEngine.AsyncPrefabResourceLoaderManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        }
+
+        /// <summary>Taps and runs frames until the object at path is on screen.</summary>
+        static void TapUntil(GameRun run, string tap, string path)
+        {
+            run.Tap(tap);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(path) != null, 500), "no " + path + " on screen:\n" + run.Host.Show());
+        }
+
+        /// <summary>Switches to the kingdom map and waits until its cells came in.</summary>
+        static void ToKingdomMap(GameRun run)
+        {
+            run.Tap("HudController/Hud/BottomHud/HudBottomMain");
+            Assert.True(run.Host.FramesUntil(() => MapObject(run, "100,200") != null, 500), "the map shows no cells:\n" + run.Host.Show());
+        }
+
+        /// <summary>The path of the map object standing on a cell, as show prints it.</summary>
+        static string MapObject(GameRun run, string cell)
+        {
+            var line = run.Host.Show().Split('\n').FirstOrDefault(l => l.Contains("[cell " + cell + "]"));
+            return line?.Substring(0, line.IndexOf("  "));
+        }
+
+        [Fact]
+        public void KingdomMapHoldsTheCellsTheServerPackedAroundTheCity()
+        {
+            using var run = new GameRun();
+
+            ToKingdomMap(run);
+
+            Assert.Equal(GameState.Kingdom, Game.Manager.CurrentState);
+            var area = run.Call<KingdomArea>("GetKingdomObjects");
+            Assert.InRange(100, area.X, area.X + area.Width - 1);
+            Assert.InRange(200, area.Y, area.Y + area.Height - 1);
+            var grid = Game.State.MapManager.Context.CurrentKingdom.Grid;
+            Assert.Equal("Port Royal", grid.Get(new KingdomLocation(104, 198)).Data.CityName);
+            Assert.Equal(KingdomCellObjectType.Monster, grid.Get(new KingdomLocation(98, 202)).ObjectType);
+            Assert.Null(grid.Get(new KingdomLocation(101, 201))?.Data);
+
+            // Go to coordinates: the map asks for the area around them.
+            const string popup = "UIRoot/Manager/popupsContainer/KingdomMoveByCoordinatesPopUp(Clone)";
+            TapUntil(run, "HudController/Hud/TopKingdomHud/NavigationUI", popup);
+            Assert.True(run.Host.TypeText(popup + "/xPosition", "300"));
+            Assert.True(run.Host.TypeText(popup + "/yPosition", "600"));
+            run.Tap(popup + ".Move");
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(call => call.MethodName == "GetKingdomObjects") == 2, 500));
+            area = (KingdomArea)run.Server.Calls.Last(call => call.MethodName == "GetKingdomObjects").Request;
+            Assert.InRange(300, area.X, area.X + area.Width - 1);
+            Assert.InRange(600, area.Y, area.Y + area.Height - 1);
+        }
+
+        [Fact]
+        public void AttackOnAnotherCitySendsTheChosenArmy()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+
+            TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
+            TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).Capture", ChooseArmyTab);
+            run.Tap(ChooseArmyTab + ".ChooseAll");
+            run.Tap(ChooseArmyTab + ".Attack");
+
+            var march = run.Call<StartArmyMarchRequest>("StartArmyMarch");
+            Assert.NotNull(march);
+            Assert.Equal(104, march.ArmyChars.Destination.X);
+            Assert.Equal(198, march.ArmyChars.Destination.Y);
+            var troop = Assert.Single(march.ArmyChars.Army.Troops);
+            Assert.Equal("Infantry1", troop.CombatUnitType.Name);
+            Assert.Equal(50ul, troop.Amount);
+        }
+
+        [Fact]
+        public void HudShowsTheIncomingAttackAndTheFreeShieldGoesToTheServer()
+        {
+            using var run = new GameRun();
+
+            TapUntil(run, "HudController/Hud/TopCityHud/HudButtonIncomingAttack", "UIRoot/Manager/pagesContainer/IncomingAttackList(Clone)/IncomingAttackListTab(Clone)/itemsContainer/item(Clone)");
+            Assert.Equal(2, Game.State.MapManager.Context.IncomingAttack.GetDatas().Single().AttackerInfo.UserId.Id);
+            TapUntil(run, "UIRoot/Manager/windowsShell/title/closeButton", "HudController/Hud/TopCityHud/HudButtonFreeShield");
+
+            TapUntil(run, "HudController/Hud/TopCityHud/HudButtonFreeShield", "UIRoot/Manager/popupsContainer/FreeShieldPopup(Clone)");
+            run.Tap("UIRoot/Manager/popupsContainer/FreeShieldPopup(Clone).ApplyShield");
+            Assert.NotNull(run.Call<Void>("ActivateFreeShield"));
+        }
+
+        [Fact]
+        public void EmptyCellMovesTheCityThere()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+
+            TapUntil(run, "cell 101,203", "UIRoot/Manager/popupsContainer/EmptyCellPopUp(Clone)");
+            run.Tap("UIRoot/Manager/popupsContainer/EmptyCellPopUp(Clone).MoveCity");
+
+            var to = run.Call<KingdomLocation>("TeleportCity");
+            Assert.Equal(101, to.X);
+            Assert.Equal(203, to.Y);
+        }
+
+        [Fact]
+        public void ConvoyCarriesTheAmountSetOnTheResourceRow()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+            TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
+            const string tab = "UIRoot/Manager/pagesContainer/MarketResourcesHelp(Clone)/MarketResourcesHelpTab(Clone)";
+
+            TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).SendHelp", tab);
+            Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone)/amount", "300"));
+            run.Tap(tab + ".SendResources");
+
+            var convoy = run.Call<StartTradeConvoyRequest>("StartTradeConvoy");
+            Assert.Equal(2, convoy.Receiver.Id);
+            var food = Assert.Single(convoy.Resources.Resources);
+            Assert.Equal(ResourceType.Food, food.ResourceType);
+            Assert.Equal(300ul, food.Amount);
+        }
+
+        [Fact]
+        public void HeroAttackWithoutEnergyIsRefusedBeforeTheServer()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+            TapUntil(run, "cell 96,204", "UIRoot/Manager/popupsContainer/MonsterPopUp(Clone)");
+
+            TapUntil(run, "UIRoot/Manager/popupsContainer/MonsterPopUp(Clone).OneHitAttack", "UIRoot/Manager/popupsContainer/RemainEnergyPopUp(Clone)");
+
+            run.Host.Frames(30);
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "StartHeroMarch");
+        }
+
+        [Fact]
+        public void EditedMarkerGoesToTheServerWithItsComment()
+        {
+            using var run = new GameRun();
+            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)");
+            const string row = "UIRoot/Manager/pagesContainer/Markers(Clone)/MarkersTab(Clone)/itemsContainer/markerItemPrefab(Clone)";
+            const string popup = "UIRoot/Manager/popupsContainer/MarkerInfoPopUp(Clone)";
+            TapUntil(run, "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowLandmarks", row);
+
+            TapUntil(run, row + ".EditMarker", popup);
+            Assert.True(run.Host.TypeText(popup + "/comment", "Pirate nest"));
+            run.Tap(popup + ".SaveMarker");
+
+            var marker = run.Call<KingdomMarkerRequest>("SetMarker");
+            Assert.Equal(104, marker.Location.X);
+            Assert.Equal(198, marker.Location.Y);
+            Assert.Equal("Pirate nest", marker.Comment);
+        }
+
+        [Fact]
+        public void MapEditorGraphLocksItsCellsOnTheEditorsMap()
+        {
+            UnityEngine.StandIn.Reset();
+            var data = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "flib-editor-" + System.Guid.NewGuid().ToString("N"));
+            try
+            {
+                var host = new Player.Host(data, Player.Host.FindResources(), GameServer.Server.Host, 1) { FrameMilliseconds = 2 };
+                Player.MapEditorScene.LockCells = "100,201 101,201";
+                host.Start(Player.MapEditorScene.Name);
+                Map.View.Controllers.MapGridLockCellsController locks = null;
+                Assert.True(host.FramesUntil(() => (locks = Map.MapEditorStartBehaviour.Instance?.Kingdom.Context.Manager.View.ViewContext?
+                    .Get<Map.View.Controllers.MapGridLockCellsController>())?.Loaded == true, 300));
+
+                Player.MapEditorScene.Run();
+
+                Assert.True(locks.IsLocked(100, 201));
+                Assert.True(locks.IsLocked(101, 201));
+                Assert.False(locks.IsLocked(102, 201));
+            }
+            finally
+            {
+                UnityEngine.StandIn.Reset();
+                System.IO.Directory.Delete(data, true);
+            }
+        }
+
+        [Fact]
+        public void KingdomsOverviewMigratesToTheChosenKingdom()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+            const string info = "UIRoot/Manager/pagesContainer/KingdomInfo(Clone)/KingdomInfoTab(Clone)";
+
+            TapUntil(run, "HudController/Hud/TopKingdomHud/KingdomsMapButtonController", "KingdomsMap(Clone)/mapView/mapTile(Clone)/kingdom1");
+            Assert.Equal(GameState.KingdomsMap, Game.Manager.CurrentState);
+            TapUntil(run, "KingdomsMap(Clone)/mapView/mapTile(Clone)/kingdom1.ShowKingdomInfo", info);
+            TapUntil(run, info + ".GoToKingdom", "UIRoot/Manager/popupsContainer/YesNoDialogPopUp(Clone)");
+            run.Tap("UIRoot/Manager/popupsContainer/YesNoDialogPopUp(Clone).Accept");
+
+            Assert.Equal(2, run.Call<KingdId>("MoveToDifferentKingdom").Id);
+        }
+
+        [Fact]
+        public void StationedReinforcementIsSentBackFromTheGarrison()
+        {
+            using var run = new GameRun();
+            const string menu = "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)";
+            const string row = "UIRoot/Manager/pagesContainer/Garrison(Clone)/GarrisonReinforcementsTab(Clone)/itemsContainer/itemPrefab(Clone)";
+            const string detail = "UIRoot/Manager/pagesContainer/ReinforcementDetail(Clone)/ReinforcementDetailTab(Clone)";
+            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", menu);
+            TapUntil(run, menu + ".OpenGarrison", "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle#2");
+            run.Tap("UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle");
+            TapUntil(run, "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle#2", row);
+
+            TapUntil(run, row + ".ShowDetails", detail);
+            run.Tap(detail + ".SendBackClick");
+
+            var expelled = run.Call<MarchId>("ExpelReinforcements");
+            Assert.Equal(3, expelled.UserId.Id);
+        }
+    }
+}
