@@ -17,6 +17,7 @@ namespace Flibustiers.Tests
             using var run = new GameRun();
 
             var calls = run.Server.Calls.Select(call => call.MethodName).ToList();
+            Assert.Contains("Register", calls);
             Assert.True(calls.IndexOf("Register") < calls.IndexOf("Login"));
             Assert.True(calls.IndexOf("GetFullState") < calls.IndexOf("ClientInitialized"));
         }
