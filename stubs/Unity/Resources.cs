@@ -2,8 +2,8 @@
 // view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
 // sets a plain one, "field:N" gives an array field N blank slots, "field:@PATH" a view of the table nested in it,
 // "field.inner:value" sets a field of the object it holds, "field+Class" gives that object a child carrying Class,
-// "+Property:PATH:Setup" a bound list), art is a
-// blank placeholder.
+// "+Property:PATH:Setup" a bound list, "field.event>Method" the call the inspector wired on that event of the object
+// or objects the field holds), art is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -157,7 +157,7 @@ namespace UnityEngine
             string[] classes;
             if (Table.TryGetValue(path, out classes) || TryPrefix(path, out classes))
             {
-                foreach (string cls in classes.Where(c => !c.StartsWith("-") && !c.Contains(":") && !c.Contains("+")))
+                foreach (string cls in classes.Where(c => !c.StartsWith("-") && !c.Contains(":") && !c.Contains("+") && !c.Contains(">")))
                 {
                     Type t = StandIn.FindType(cls);
                     if (t == null || !typeof(Component).IsAssignableFrom(t))
@@ -179,6 +179,8 @@ namespace UnityEngine
                     SetValue(go, cls.Substring(0, cls.IndexOf(':')), cls.Substring(cls.IndexOf(':') + 1));
                 foreach (string cls in classes.Where(c => c.IndexOf('+') > 0 && !c.Contains(":")))
                     AddToField(go, cls.Substring(0, cls.IndexOf('+')), cls.Substring(cls.IndexOf('+') + 1));
+                foreach (string cls in classes.Where(c => c.Contains(">")))
+                    Wire(go, cls.Substring(0, cls.IndexOf('>')), cls.Substring(cls.IndexOf('>') + 1));
             }
             else
                 go._autoAdd = true;
@@ -294,6 +296,34 @@ namespace UnityEngine
                     if (held == null && f.FieldType.IsInstanceOfType(added))
                         f.SetValue(c, added);
                 }
+        }
+
+        // A "field.event>Method" entry: the inspector's call on that event (a toggle's onValueChanged) of the object the
+        // view's field holds, or of each one of an array field, to the view's Method, handed the component that raised it
+        // when Method takes one (a toggle telling which one it is), else the event's own arguments.
+        static void Wire(GameObject go, string field, string method)
+        {
+            int dot = field.LastIndexOf('.');
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                System.Reflection.MethodInfo m = c.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                if (m == null)
+                    continue;
+                foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field.Substring(0, dot)))
+                {
+                    object value = f.GetValue(c);
+                    foreach (object item in value as Array ?? new[] { value })
+                    {
+                        GameObject held = item as GameObject ?? (item as Component)?.gameObject;
+                        foreach (Component sender in held == null ? new Component[0] : held.GetComponents<Component>())
+                        {
+                            var e = sender.GetType().GetProperty(field.Substring(dot + 1))?.GetValue(sender) as Events.UnityEventBase;
+                            System.Reflection.ParameterInfo[] p = m.GetParameters();
+                            e?.AddPersistentListener(c, method, p.Length == 1 && p[0].ParameterType.IsInstanceOfType(sender) ? sender : null);
+                        }
+                    }
+                }
+            }
         }
 
         // A "+Property:PATH:Setup" entry (PATH with or without "@"): the list the prefab bound to the collection property

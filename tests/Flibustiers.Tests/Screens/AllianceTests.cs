@@ -226,5 +226,77 @@ namespace Flibustiers.Tests
             Assert.NotNull(run.Call<Void>("QuitAlliance"));
             Assert.DoesNotContain("AllianceTransferPower(Clone)", run.Host.Show());
         }
+
+        [Fact]
+        public void PlayerWhoseProfileIsOpenIsInvitedToTheAlliance()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Pages + "MenuUIController(Clone)/MenuTab(Clone).ShowRatings");
+            run.Host.Frames(20);
+            run.Tap(Pages + "Ranking(Clone)/RankingKingdomUsersTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).ShowUserInfo");
+            Assert.Equal(3, run.Call<UserId>("GetUserInfoEx").Id);
+            run.Host.Frames(20);
+            run.Tap(Pages + "PlayerInfo(Clone)/PlayerInfoTab(Clone).SendInviteToAlliance");
+
+            Assert.Equal(3, run.Call<UserId>("InviteUser").Id);
+        }
+
+        [Fact]
+        public void MemberGetsTheRankChosenInTheRankPopup()
+        {
+            const string rankPopup = Popups + "AllianceHallChangeMemberRankPopup(Clone)";
+            using var run = OpenAlliance();
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            run.Host.Frames(20);
+            run.Tap(Pages + "Alliance(Clone)/Alliance_MembershipTab(Clone)/infiniteScroll/m_Content/MemberPrefab(Clone)#5.OpenUserMenuPopup");
+            run.Host.Frames(20);
+            run.Tap(Popups + "UserMenuPopup(Clone).ChangeRankClick");
+            run.Host.Frames(20);
+            run.Tap(rankPopup + "/itemsContainer/itemPrefab(Clone)#2");
+            run.Tap(rankPopup + ".ChangeRank");
+
+            var change = run.Call<ChangeMemberRankRequest>("ChangeAllianceMemberRank");
+            Assert.Equal(5, change.UserId.Id);
+            Assert.Equal(AllianceMemberRank.CAPTAIN, change.NewRank);
+        }
+
+        const string BannerEditor = Pages + "AllianceBannerEditor(Clone)/Alliance_BannerEditorTab(Clone)";
+
+        static GameRun OpenBannerEditor()
+        {
+            var run = OpenAlliance();
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#3");
+            run.Tap(Pages + "Alliance(Clone)/Alliance_ManagementTab(Clone).ChangeAllianceBanner");
+            return run;
+        }
+
+        [Fact]
+        public void BannerTakesTheColourAndLogoChosenInTheEditor()
+        {
+            using var run = OpenBannerEditor();
+            run.Tap(BannerEditor + "/colorToggles5");
+            run.Tap(BannerEditor + "/tabToggles1");
+            run.Tap(BannerEditor + ".SetNext");
+            run.Tap(BannerEditor + "/cardContainer/cardWidget(Clone).Apply");
+
+            var banner = run.Call<AllianceBanner>("ChangeAllianceBanner");
+            Assert.Equal(5, banner.AllianceColorCode);
+            Assert.Equal(3, banner.AllianceLogoSkin);
+            Assert.Equal(1, banner.AllianceShieldSkin);
+        }
+
+        [Fact]
+        public void BannerSavedUnchangedSendsNothing()
+        {
+            using var run = OpenBannerEditor();
+            run.Tap(BannerEditor + "/cardContainer/cardWidget(Clone).Apply");
+            run.Host.Frames(20);
+
+            Assert.DoesNotContain("AllianceBannerEditor(Clone)", run.Host.Show());
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "ChangeAllianceBanner");
+        }
     }
 }
