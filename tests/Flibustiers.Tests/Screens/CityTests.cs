@@ -275,5 +275,28 @@ namespace Flibustiers.Tests
             run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
             Assert.Equal(101, run.Call<EquipmentItemUid>("EquipItem").Uid);
         }
+        [Fact]
+        public void ItemCraftedFromTheForgesRecipeAndTheHelmetTakenOffTheHeroDoll()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 12);
+            ShowTab(run, 3);
+            run.Tap(Pages + "Forge(Clone)/Forge_EquipmentTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).Craft");
+            run.Tap(Pages + "CraftEquipmentItem(Clone)/CraftEquipmentItemTab(Clone).CraftForTime");
+            // The recipe's slots take the best of each material owned.
+            var craft = run.Call<FilledCraftRequest>("CraftItem");
+            Assert.Equal("Equipment1", craft.EquipmentDescriptorCroppedId);
+            Assert.Equal(new[] { "Material1_1", "Material2_1" }, craft.Ingredients);
+            run.Tap(Pages + "CraftEquipmentItem(Clone).OnBackClick");
+            run.Tap(Pages + "Forge(Clone).OnBackClick");
+
+            TapPlace(run, 5);
+            ShowTab(run, 2);
+            // The doll's third slot is the helmet: its list starts with the one worn.
+            run.Tap(Pages + "HeroHouse(Clone)/HeroDollTab(Clone).EquipSlot(2)");
+            run.Tap(Pages + "EquipmentItems(Clone)/EquipmentItemsTab(Clone)/itemsContainer/itemPrefab(Clone).OpenEquipmentInfo");
+            run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
+            Assert.Equal(102, run.Call<EquipmentItemUid>("UnequipItem").Uid);
+        }
     }
 }
