@@ -298,5 +298,17 @@ namespace Flibustiers.Tests
             run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
             Assert.Equal(102, run.Call<EquipmentItemUid>("UnequipItem").Uid);
         }
+        [Fact]
+        public void HeroLevelUpPushedShowsTheNewLevelsRewardsAndLeadsToTheTalents()
+        {
+            using var run = new GameRun();
+            run.Server.Notify("HeroLevelChanged", new HeroLevelInfo { NewLevel = 2 });
+            var window = "UIRoot/Manager/topWindowsShell/LevelUpWindow(Clone)";
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(window) != null, 100));
+            Assert.Equal(2u, Game.State.Hero.HeroInfo.Level);
+            Assert.Contains(".NewLevel \"2\" .Influence \"+50\" .Gold \"+20\"", run.Host.Show());
+            run.Tap(window + ".OpenHeroSkillTab");
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(Pages + "HeroSkills(Clone)/HeroMainSkillsTreeTab(Clone)") != null, 100));
+        }
     }
 }
