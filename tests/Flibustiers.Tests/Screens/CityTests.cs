@@ -310,5 +310,18 @@ namespace Flibustiers.Tests
             run.Tap(window + ".OpenHeroSkillTab");
             Assert.True(run.Host.FramesUntil(() => run.Host.Find(Pages + "HeroSkills(Clone)/HeroMainSkillsTreeTab(Clone)") != null, 100));
         }
+        [Fact]
+        public void TroopSkinShownUnderTheUnitsNameWithNoCall()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 1);
+            ShowTab(run, 2);
+            var calls = run.Server.Calls.Count;
+            run.Tap(Pages + "Barracks(Clone)/BarracksTroopsTab(Clone)/Troops/TroopTier(Clone)/TroppTypeItemCollection/TroopCard(Clone)#2.OpenSkin");
+            Assert.NotNull(run.Host.Find(Pages + "CombatUnitSkin(Clone)/CombatUnitSkinTab(Clone)"));
+            Assert.Contains("windowsShell/title/title  \"Infantry1_name\"", run.Host.Show());
+            run.Host.Frames(20);
+            Assert.Equal(calls, run.Server.Calls.Count);
+        }
     }
 }
