@@ -276,7 +276,7 @@ namespace Flibustiers.Tests
             Assert.Equal(101, run.Call<EquipmentItemUid>("EquipItem").Uid);
         }
         [Fact]
-        public void ItemCraftedFromTheForgesRecipeAndTheHelmetTakenOffTheHeroDoll()
+        public void ItemCraftedFromTheForgesRecipeTheHelmetTakenOffTheHeroDollAndKeptOnWhileHeMarches()
         {
             using var run = new GameRun();
             TapPlace(run, 12);
@@ -297,6 +297,14 @@ namespace Flibustiers.Tests
             run.Tap(Pages + "EquipmentItems(Clone)/EquipmentItemsTab(Clone)/itemsContainer/itemPrefab(Clone).OpenEquipmentInfo");
             run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
             Assert.Equal(102, run.Call<EquipmentItemUid>("UnequipItem").Uid);
+
+            // The hero sails off on a march: what he wears stays on, with a warning and no call.
+            run.Server.Notify("HeroChanged", new HeroInfo { NameInfo = new HeroNameInfo { Name = "Jack" }, Level = 1,
+                InMarch = new MarchId { Id = new ProtoGuid { FirstPart = 13, SecondPart = 1 }, UserId = new UserId { Id = 1 } } });
+            Assert.True(run.Host.FramesUntil(() => Game.State.Hero.InMarch, 100));
+            run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
+            Assert.NotNull(run.Host.Find(Popups + "OkDialogPopUp(Clone)"));
+            Assert.Single(run.Server.Calls, call => call.MethodName == "UnequipItem");
         }
         [Fact]
         public void HeroLevelUpPushedShowsTheNewLevelsRewardsAndLeadsToTheTalents()
