@@ -275,5 +275,61 @@ namespace Flibustiers.Tests
             run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
             Assert.Equal(101, run.Call<EquipmentItemUid>("EquipItem").Uid);
         }
+        [Fact]
+        public void ItemCraftedFromTheForgesRecipeTheHelmetTakenOffTheHeroDollAndKeptOnWhileHeMarches()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 12);
+            ShowTab(run, 3);
+            run.Tap(Pages + "Forge(Clone)/Forge_EquipmentTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).Craft");
+            run.Tap(Pages + "CraftEquipmentItem(Clone)/CraftEquipmentItemTab(Clone).CraftForTime");
+            // The recipe's slots take the best of each material owned.
+            var craft = run.Call<FilledCraftRequest>("CraftItem");
+            Assert.Equal("Equipment1", craft.EquipmentDescriptorCroppedId);
+            Assert.Equal(new[] { "Material1_1", "Material2_1" }, craft.Ingredients);
+            run.Tap(Pages + "CraftEquipmentItem(Clone).OnBackClick");
+            run.Tap(Pages + "Forge(Clone).OnBackClick");
+
+            TapPlace(run, 5);
+            ShowTab(run, 2);
+            // The doll's third slot is the helmet: its list starts with the one worn.
+            run.Tap(Pages + "HeroHouse(Clone)/HeroDollTab(Clone).EquipSlot(2)");
+            run.Tap(Pages + "EquipmentItems(Clone)/EquipmentItemsTab(Clone)/itemsContainer/itemPrefab(Clone).OpenEquipmentInfo");
+            run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
+            Assert.Equal(102, run.Call<EquipmentItemUid>("UnequipItem").Uid);
+
+            // The hero sails off on a march: what he wears stays on, with a warning and no call.
+            run.Server.Notify("HeroChanged", new HeroInfo { NameInfo = new HeroNameInfo { Name = "Jack" }, Level = 1,
+                InMarch = new MarchId { Id = new ProtoGuid { FirstPart = 13, SecondPart = 1 }, UserId = new UserId { Id = 1 } } });
+            Assert.True(run.Host.FramesUntil(() => Game.State.Hero.InMarch, 100));
+            run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
+            Assert.NotNull(run.Host.Find(Popups + "OkDialogPopUp(Clone)"));
+            Assert.Single(run.Server.Calls, call => call.MethodName == "UnequipItem");
+        }
+        [Fact]
+        public void HeroLevelUpPushedShowsTheNewLevelsRewardsAndLeadsToTheTalents()
+        {
+            using var run = new GameRun();
+            run.Server.Notify("HeroLevelChanged", new HeroLevelInfo { NewLevel = 2 });
+            var window = "UIRoot/Manager/topWindowsShell/LevelUpWindow(Clone)";
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(window) != null, 100));
+            Assert.Equal(2u, Game.State.Hero.HeroInfo.Level);
+            Assert.Contains(".NewLevel \"2\" .Influence \"+50\" .Gold \"+20\"", run.Host.Show());
+            run.Tap(window + ".OpenHeroSkillTab");
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(Pages + "HeroSkills(Clone)/HeroMainSkillsTreeTab(Clone)") != null, 100));
+        }
+        [Fact]
+        public void TroopSkinShownUnderTheUnitsNameWithNoCall()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 1);
+            ShowTab(run, 2);
+            var calls = run.Server.Calls.Count;
+            run.Tap(Pages + "Barracks(Clone)/BarracksTroopsTab(Clone)/Troops/TroopTier(Clone)/TroppTypeItemCollection/TroopCard(Clone)#2.OpenSkin");
+            Assert.NotNull(run.Host.Find(Pages + "CombatUnitSkin(Clone)/CombatUnitSkinTab(Clone)"));
+            Assert.Contains("windowsShell/title/title  \"Infantry1_name\"", run.Host.Show());
+            run.Host.Frames(20);
+            Assert.Equal(calls, run.Server.Calls.Count);
+        }
     }
 }
