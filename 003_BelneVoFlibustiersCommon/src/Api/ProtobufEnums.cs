@@ -1131,7 +1131,7 @@ namespace BelneVo.Flibustiers.Common.Api
         Returning = MovingBackward,
         Scouting = 46,
         Shelf = 47,
-        ToTarget = 48,
+        ToTarget = MovingForward,
         Waiting = 49,
     }
 

@@ -94,6 +94,46 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void MarchUnderWayIsRecalledFromTheMarchList()
+        {
+            using var run = new GameRun();
+            const string row = "UIRoot/Manager/pagesContainer/Staff(Clone)/StaffMarchesTab(Clone)/Marches/MarchItem(Clone)";
+            const string popup = "UIRoot/Manager/popupsContainer/RecallMarchPopup(Clone)";
+            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)");
+            TapUntil(run, "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowMarches", row);
+
+            TapUntil(run, row + ".DismissMarch", popup + "/cardContainer/itemWidget(Clone)");
+            run.Tap(popup + "/cardContainer/itemWidget(Clone).Apply");
+
+            var recalled = run.Call<MarchId>("RecallMarch");
+            Assert.Equal(13, recalled.Id.FirstPart);
+            Assert.Equal(1, recalled.UserId.Id);
+        }
+
+        [Fact]
+        public void MarchWithEveryMarchSlotUsedIsRefusedBeforeTheServer()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+            // A second march under way fills the user's two march slots.
+            run.Server.Notify("MarchStatusChanged", new MarchInfo
+            {
+                MarchId = new MarchId { Id = new ProtoGuid { FirstPart = 14, SecondPart = 1 }, UserId = new UserId { Id = 1 } },
+                MarchKind = 1, MarchState = (int)MarchState.MovingForward,
+                TimerInfo = new TimerInfo("march14", 639331488000000000, 641868192000000000, TimerKind.MarchTimer),
+                SourceLocation = new KingdomLocation(100, 200), DestinationLocation = new KingdomLocation(98, 198),
+            });
+            Assert.True(run.Host.FramesUntil(() => Game.State.MapManager.Context.UserMarches.Count == 2, 200));
+            TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
+
+            TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).Capture", "UIRoot/Manager/popupsContainer/OkDialogPopUp(Clone)");
+
+            run.Host.Frames(30);
+            Assert.Null(run.Host.Find(ChooseArmyTab));
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "StartArmyMarch");
+        }
+
+        [Fact]
         public void HudShowsTheIncomingAttackAndTheFreeShieldGoesToTheServer()
         {
             using var run = new GameRun();
