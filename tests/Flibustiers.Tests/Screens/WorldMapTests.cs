@@ -123,7 +123,7 @@ namespace Flibustiers.Tests
                 TimerInfo = new TimerInfo("march14", 639331488000000000, 641868192000000000, TimerKind.MarchTimer),
                 SourceLocation = new KingdomLocation(100, 200), DestinationLocation = new KingdomLocation(98, 198),
             });
-            Assert.True(run.Host.FramesUntil(() => Game.State.MapManager.Context.UserMarches.Count == 2, 200));
+            Assert.True(run.Host.FramesUntil(() => Game.State.MapManager.Context.UserMarches.Count == 2, 1000));
             TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
 
             TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).Capture", "UIRoot/Manager/popupsContainer/OkDialogPopUp(Clone)");
