@@ -208,6 +208,19 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void ReferralMiniTutorialWalkedThroughIsMarkedDone()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonReferral");
+            run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
+            run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
+            run.Tap("UIRoot/Manager/adaptivePanel/CampaignTutorialLockImage(Clone)");
+            var done = run.Call<TutorialProgressPair>("SetTutorialProgressEx");
+            Assert.Equal((long)MiniTutorialKind.Referral, done.Key);
+            Assert.Equal(1, done.Data);
+        }
+
+        [Fact]
         public void ConsoleCommandOfTheDebugScreenReachesTheServer()
         {
             using var run = new GameRun(DataBeside("data-cheats"));
