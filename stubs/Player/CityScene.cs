@@ -36,23 +36,23 @@ namespace Player
                     : Enum.Parse(Host.TypeOf("BelneVo.Flibustiers.Common.Api.BuildingType"), "Undefined");
                 Host.Set(place, City + "PlaceComponent", "_exactBuilding", exact);
             }
-            Set(root, "Places", places);
-            Set(root, "Buildings", Blank(root, "Buildings"));
+            Host.Replace(root, "CityRoot", "Places", places);
+            Host.Replace(root, "CityRoot", "Buildings", Blank(root, "Buildings"));
 
             // One camera object: the viewport, the touch camera and the root's main camera.
             var camera = Blank(root, "CityCamera");
             camera.AddComponent<Camera>();
             camera.AddComponent<BitBenderGames.MobileTouchCamera>();
             Host.Add(camera, City + "CityViewport");
-            Set(root, "Viewport", Host.Part(camera));
-            Set(root, "TouchCamera", camera.GetComponent<BitBenderGames.MobileTouchCamera>());
-            Set(root, "MainCamera", camera.GetComponent<Camera>());
+            Host.Replace(root, "CityRoot", "Viewport", Host.Part(camera));
+            Host.Replace(root, "CityRoot", "TouchCamera", camera.GetComponent<BitBenderGames.MobileTouchCamera>());
+            Host.Replace(root, "CityRoot", "MainCamera", camera.GetComponent<Camera>());
 
             // The badge template stays inactive; the tooltips take clones of it from a pool.
             var flag = Blank(root, "LevelFlag");
             Host.Add(flag, City + "BuildingLevelIconComponent");
             flag.SetActive(false);
-            Set(root, "LevelFlag", flag);
+            Host.Replace(root, "CityRoot", "LevelFlag", flag);
 
             // The city root shows and hides its own object.
             Host.Set(root, "CityRoot", "_roots", new[] { root });
@@ -64,25 +64,6 @@ namespace Player
             var go = new GameObject(name);
             go.transform.SetParent(parent.transform, false);
             return go;
-        }
-
-        /// <summary>Sets a CityRoot field, dropping the blank child the stand-in filled it with.</summary>
-        static void Set(GameObject root, string field, object value)
-        {
-            var type = Host.TypeOf("CityRoot");
-            FieldInfo info = null;
-            for (var t = type; t != null && info == null; t = t.BaseType)
-            {
-                info = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            }
-            var target = root.GetComponent(type);
-            var blank = info.GetValue(target) as UnityEngine.Object;
-            var blankObject = blank is Component c ? c.gameObject : blank as GameObject;
-            if (blankObject != null && blankObject.transform.parent == root.transform && blankObject.name == field.TrimStart('_'))
-            {
-                UnityEngine.Object.DestroyImmediate(blankObject);
-            }
-            info.SetValue(target, value);
         }
 
         /// <summary>The cells reserved for one building: CityDescriptor.BuildingPresetsWithBarracks.</summary>

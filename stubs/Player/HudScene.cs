@@ -66,15 +66,15 @@ namespace Player
             var root = Host.Root("HudController", false, "HudController");
 
             var hud = Host.Child(root, "Hud", Hud + "HudMobile");
-            Replace(root, "HudController", "_hud", Host.Part(hud));
+            Host.Replace(root, "HudController", "_hud", Host.Part(hud));
 
             var topCity = Panel(hud, "TopCityHud", true);
             var topKingdom = Panel(hud, "TopKingdomHud", false);
             var bottom = Panel(hud, "BottomHud", true);
             bottom.AddComponent<Canvas>();
-            Replace(hud, Hud + "HudMobile", "TopCityHud", topCity.transform);
-            Replace(hud, Hud + "HudMobile", "TopKingdomHud", topKingdom.transform);
-            Replace(hud, Hud + "HudMobile", "BottomHud", bottom.GetComponent<Canvas>());
+            Host.Replace(hud, Hud + "HudMobile", "TopCityHud", topCity.transform);
+            Host.Replace(hud, Hud + "HudMobile", "TopKingdomHud", topKingdom.transform);
+            Host.Replace(hud, Hud + "HudMobile", "BottomHud", bottom.GetComponent<Canvas>());
 
             ResourceBar(topCity);
             foreach (var (type, click) in TopCity)
@@ -156,31 +156,6 @@ namespace Player
                 items.Add(component);
             }
             Host.Set(bar, control, "_resourcesList", items);
-        }
-
-        /// <summary>
-        /// Sets a field the stand-in already filled with a blank child, and drops that child.
-        /// </summary>
-        static void Replace(GameObject go, string component, string field, object value)
-        {
-            var type = Host.TypeOf(component);
-            var target = type == null ? null : go.GetComponent(type);
-            FieldInfo info = null;
-            for (var t = type; t != null && info == null; t = t.BaseType)
-            {
-                info = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            }
-            if (target == null || info == null)
-            {
-                return;
-            }
-            var blank = info.GetValue(target) as UnityEngine.Object;
-            var blankObject = blank is Component c ? c.gameObject : blank as GameObject;
-            if (blankObject != null && blankObject.transform.parent == go.transform && blankObject.name == field.TrimStart('_'))
-            {
-                UnityEngine.Object.DestroyImmediate(blankObject);
-            }
-            info.SetValue(target, value);
         }
     }
 }

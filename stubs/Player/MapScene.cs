@@ -39,15 +39,15 @@ namespace Player
             {
                 // The overview's view: one camera object (Camera and MobileTouchCamera), the tooltip and tile
                 // templates kept inactive, a tile holding eight kingdom slots, each with its anchor.
-                var view = (Component)Field(prefab.GetComponent(Host.TypeOf("KingdomsMapPrefab")), "_mapView");
+                var view = (Component)Host.Field(prefab.GetComponent(Host.TypeOf("KingdomsMapPrefab")), "_mapView");
                 var overviewCamera = new GameObject("Camera");
                 overviewCamera.transform.SetParent(view.transform, false);
                 overviewCamera.transform.localPosition = new Vector3(0, 0, -30);
                 overviewCamera.AddComponent<Camera>();
                 Host.Set(view.gameObject, "KingdomsMapView", "_camera", overviewCamera.GetComponent<Camera>());
                 Host.Set(view.gameObject, "KingdomsMapView", "_touchCamera", overviewCamera.AddComponent<BitBenderGames.MobileTouchCamera>());
-                ((Component)Field(view, "_tooltip")).gameObject.SetActive(false);
-                var kingdomsTile = (Component)Field(view, "_mapTile");
+                ((Component)Host.Field(view, "_tooltip")).gameObject.SetActive(false);
+                var kingdomsTile = (Component)Host.Field(view, "_mapTile");
                 var slots = new System.Collections.Generic.List<Component>();
                 for (var i = 0; i < 8; i++)
                 {
@@ -133,19 +133,6 @@ namespace Player
             var tiles = System.Array.CreateInstance(Host.TypeOf(tileType), 1);
             tiles.SetValue(Host.Part(tile), 0);
             Host.Set(prefab, View, "_backgroundCellPrefabs", tiles);
-        }
-
-        static object Field(object target, string name)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var field = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-                if (field != null)
-                {
-                    return field.GetValue(target);
-                }
-            }
-            return null;
         }
 
         /// <summary>The class on the row template a GameObject field of the prefab's view holds.</summary>
