@@ -197,6 +197,20 @@ namespace UnityEngine
             return false;
         }
 
+        // The object a serialized field holds: the GameObject itself, or the one its component sits on.
+        static GameObject Held(object value)
+        {
+            return value as GameObject ?? (value as Component)?.gameObject;
+        }
+
+        // The blank child the stand-in filled a field with, dropped before the field gets what the prefab held.
+        static void DropHeld(GameObject go, object value)
+        {
+            GameObject held = Held(value);
+            if (held != null && held != go)
+                Object.DestroyImmediate(held);
+        }
+
         // A "-field" entry: that serialized field of the prefab's components stays unassigned, as on the real prefab,
         // instead of holding the blank child the stand-in fills it with.
         static void LeaveEmpty(GameObject go, string field)
@@ -204,10 +218,7 @@ namespace UnityEngine
             foreach (Component c in go.GetComponents<Component>())
                 foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == field))
                 {
-                    Object value = f.GetValue(c) as Object;
-                    GameObject child = value as GameObject ?? (value as Component)?.gameObject;
-                    if (child != null && child != go)
-                        Object.DestroyImmediate(child);
+                    DropHeld(go, f.GetValue(c));
                     f.SetValue(c, null);
                 }
         }
@@ -226,7 +237,7 @@ namespace UnityEngine
                 {
                     if (dot >= 0)
                     {
-                        GameObject held = f.GetValue(c) as GameObject ?? (f.GetValue(c) as Component)?.gameObject;
+                        GameObject held = Held(f.GetValue(c));
                         if (held != null && held != go)
                             SetValue(held, field.Substring(dot + 1), value);
                         continue;
@@ -236,17 +247,13 @@ namespace UnityEngine
                         f.SetValue(c, Nested(go, element, value));
                     else if (value.StartsWith("@"))
                     {
-                        Object blank = f.GetValue(c) as Object;
-                        GameObject blankObject = blank as GameObject ?? (blank as Component)?.gameObject;
-                        if (blankObject != null && blankObject != go)
-                            Object.DestroyImmediate(blankObject);
+                        DropHeld(go, f.GetValue(c));
                         object view = Nested(go, f.FieldType == typeof(GameObject) ? typeof(Transform) : f.FieldType, value).GetValue(0);
                         f.SetValue(c, f.FieldType == typeof(GameObject) ? ((Component)view).gameObject : view);
                     }
                     else if (typeof(Component).IsAssignableFrom(f.FieldType))
                     {
-                        if ((f.GetValue(c) as Component) != null)
-                            Object.DestroyImmediate(((Component)f.GetValue(c)).gameObject);
+                        DropHeld(go, f.GetValue(c));
                         var child = new GameObject(field.TrimStart('_'));
                         child.transform.SetParent(c.transform, false);
                         foreach (string cls in value.Split('+'))
@@ -284,8 +291,7 @@ namespace UnityEngine
             foreach (Component c in go.GetComponents<Component>())
                 foreach (System.Reflection.FieldInfo f in Runtime.SerializedFields(c.GetType()).Where(f => f.Name == (dot < 0 ? field : field.Substring(0, dot))))
                 {
-                    Object value = f.GetValue(c) as Object;
-                    GameObject held = value as GameObject ?? (value as Component)?.gameObject;
+                    GameObject held = Held(f.GetValue(c));
                     if (dot >= 0 && held != null && held != go)
                         AddToField(held, field.Substring(dot + 1), cls);
                     if (dot >= 0 || t == null)
@@ -314,7 +320,7 @@ namespace UnityEngine
                     object value = f.GetValue(c);
                     foreach (object item in value as Array ?? new[] { value })
                     {
-                        GameObject held = item as GameObject ?? (item as Component)?.gameObject;
+                        GameObject held = Held(item);
                         foreach (Component sender in held == null ? new Component[0] : held.GetComponents<Component>())
                         {
                             var e = sender.GetType().GetProperty(field.Substring(dot + 1))?.GetValue(sender) as Events.UnityEventBase;
