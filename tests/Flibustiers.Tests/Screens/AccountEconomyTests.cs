@@ -183,15 +183,10 @@ namespace Flibustiers.Tests
             Assert.False(run.Call<NotificationPreferences>("SetNotificationPreferences").SendAtNight);
         }
 
-        static string DataBeside(string name)
-        {
-            return System.IO.Path.Combine(System.AppContext.BaseDirectory, name);
-        }
-
         [Fact]
         public void TutorialUserFinishingTheFirstActSendsItsProgress()
         {
-            using var run = new GameRun(DataBeside("data-tutorial"));
+            using var run = new GameRun("data-tutorial");
             Assert.True(Flibustiers.Client.Assets.System.Core.Game.TutorialManager.TutorialInProgress);
             run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
             run.Tap(Top + "HudButtonQuests");
@@ -223,7 +218,7 @@ namespace Flibustiers.Tests
         [Fact]
         public void ConsoleCommandOfTheDebugScreenReachesTheServer()
         {
-            using var run = new GameRun(DataBeside("data-cheats"));
+            using var run = new GameRun("data-cheats");
             Assert.True(Flibustiers.Client.Assets.System.Core.Game.ServerInfo.SupportsCheats);
             run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
             run.Tap(Menu + ".ShowDebugSettings");

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using BelneVo.Flibustiers.Common.Api;
 using Xunit;
@@ -21,7 +19,7 @@ namespace Flibustiers.Tests
         /// <summary>The game in the city, the alliance button tapped: the user's alliance, or with no alliance the creation window.</summary>
         static GameRun OpenAlliance(bool inAlliance = true)
         {
-            var run = new GameRun(inAlliance ? null : Path.Combine(AppContext.BaseDirectory, "data-noalliance"));
+            var run = new GameRun(inAlliance ? null : "data-noalliance");
             run.Tap("HudController/Hud/BottomHud/HudBottomAlliance");
             run.Host.Frames(20);
             return run;

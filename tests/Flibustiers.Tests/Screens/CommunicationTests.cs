@@ -191,7 +191,7 @@ namespace Flibustiers.Tests
         [Fact]
         public void AModeratorBansAReportedPlayerForTheChosenTime()
         {
-            using var run = new GameRun(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data-moderator"));
+            using var run = new GameRun("data-moderator");
             run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
             run.Tap(Menu + ".OpenChatModeration");
             TapShown(run, "UIRoot/Manager/pagesContainer/ChatModeration(Clone)/ChatModerationTab(Clone).GetUserForBan");

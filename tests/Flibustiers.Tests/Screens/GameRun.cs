@@ -9,8 +9,8 @@ using Xunit;
 namespace Flibustiers.Tests
 {
     /// <summary>
-    /// The game as the Player runs it, in-process: the server stand-in on a loopback port (its data
-    /// folder, or the one shipped beside it) and the client on the engine stand-in, started until
+    /// The game as the Player runs it, in-process: the server stand-in on a loopback port (the data
+    /// folder of that name shipped beside it, such as "data-tutorial", or its default one) and the client on the engine stand-in, started until
     /// it is in the city. Screen tests tap through it as a person would and read the server's calls.
     /// Tests using it go in the "Engine" collection.
     /// </summary>
@@ -21,7 +21,7 @@ namespace Flibustiers.Tests
         public GameRun(string serverData = null)
         {
             StandIn.Reset();
-            Server = new GameServer.Server(serverData) { Log = _ => { } };
+            Server = new GameServer.Server(serverData == null ? null : Path.Combine(AppContext.BaseDirectory, serverData)) { Log = _ => { } };
             Server.Start(0);
             Host = new Player.Host(_data, Player.Host.FindResources(), GameServer.Server.Host, Server.Port) { FrameMilliseconds = 2 };
             Host.Start();
