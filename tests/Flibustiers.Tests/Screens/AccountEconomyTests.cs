@@ -235,7 +235,7 @@ namespace Flibustiers.Tests
             run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
             run.Tap(Menu + ".ShowAccount");
             const string rows = Pages + "AccountMenu(Clone)/SocialAccountsTab(Clone)/SocialCollection/SocialServiceItem(Clone)";
-            Assert.True(run.Host.FramesUntil(() => run.Host.Find(rows + "#3") != null, 300));
+            run.Shows(rows + "#3", 300);
             run.Tap(rows + ".Link");
             run.Host.Frames(20);
             Assert.False(Flibustiers.Client.System.Scripts.Facebook.FBService.Instance.IsLoggedIn);

@@ -263,7 +263,7 @@ namespace Flibustiers.Tests
             var embed = run.Call<EmbedGemRequest>("EmbedGem");
             Assert.Equal("Gem2_1", embed.GemId.Id);
             Assert.Equal(1, embed.GemSlot);
-            Assert.True(run.Host.FramesUntil(() => run.Host.Find(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone)") != null, 100));
+            run.Shows(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone)", 100);
             run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Dismantle");
             run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
             Assert.Equal(101, run.Call<EquipmentItemUid>("DismantleItem").Uid);
@@ -312,11 +312,11 @@ namespace Flibustiers.Tests
             using var run = new GameRun();
             run.Server.Notify("HeroLevelChanged", new HeroLevelInfo { NewLevel = 2 });
             var window = "UIRoot/Manager/topWindowsShell/LevelUpWindow(Clone)";
-            Assert.True(run.Host.FramesUntil(() => run.Host.Find(window) != null, 100));
+            run.Shows(window, 100);
             Assert.Equal(2u, Game.State.Hero.HeroInfo.Level);
             Assert.Contains(".NewLevel \"2\" .Influence \"+50\" .Gold \"+20\"", run.Host.Show());
             run.Tap(window + ".OpenHeroSkillTab");
-            Assert.True(run.Host.FramesUntil(() => run.Host.Find(Pages + "HeroSkills(Clone)/HeroMainSkillsTreeTab(Clone)") != null, 100));
+            run.Shows(Pages + "HeroSkills(Clone)/HeroMainSkillsTreeTab(Clone)", 100);
         }
         [Fact]
         public void TroopSkinShownUnderTheUnitsNameWithNoCall()

@@ -16,7 +16,7 @@ namespace Flibustiers.Tests
         /// <summary>Waits until the object is on screen: popups and lists come a few frames late.</summary>
         static void Shown(GameRun run, string path)
         {
-            Assert.True(run.Host.FramesUntil(() => run.Host.Find(path) != null, 300), "no " + path + " on screen:\n" + run.Host.Show());
+            run.Shows(path, 300);
             run.Host.Frames(10);
         }
 

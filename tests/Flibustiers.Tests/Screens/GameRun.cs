@@ -39,6 +39,12 @@ namespace Flibustiers.Tests
             Host.Frames(5);
         }
 
+        /// <summary>Runs frames until the object is on screen (popups and lists come a few frames late); fails if it never is.</summary>
+        public void Shows(string path, int frames)
+        {
+            Assert.True(Host.FramesUntil(() => Host.Find(path) != null, frames), "no " + path + " on screen:\n" + Host.Show());
+        }
+
         /// <summary>Runs frames until the server has had the named call; its request, or null.</summary>
         public T Call<T>(string method, int frames = 500) where T : class
         {

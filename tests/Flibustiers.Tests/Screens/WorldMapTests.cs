@@ -28,7 +28,7 @@ namespace Flibustiers.Tests
         static void TapUntil(GameRun run, string tap, string path)
         {
             run.Tap(tap);
-            Assert.True(run.Host.FramesUntil(() => run.Host.Find(path) != null, 500), "no " + path + " on screen:\n" + run.Host.Show());
+            run.Shows(path, 500);
         }
 
         /// <summary>Switches to the kingdom map and waits until its cells came in.</summary>
