@@ -47,7 +47,7 @@ namespace GameServer
             _gameData.ServerVersion.GDVersion = _gameData.Header.GDVersion;
             _gameData.ServerVersion.ApiVersion = _gameData.Header.ApiVersion;
             _gdBytes = PackGameData(_gameData.Header, _gameData.Bundle);
-            _kingdom = File.Exists(DataFile("kingdom.json")) ? DataFiles.Load<KingdomFile>(DataFile("kingdom.json")) : new KingdomFile();
+            _kingdom = (KingdomFile)DataOrEmpty("kingdom.json", typeof(KingdomFile));
             Log = Console.WriteLine;
 
             _handlers = new Dictionary<string, Func<object, object>>
@@ -231,8 +231,14 @@ namespace GameServer
         /// </summary>
         private object CallAnswer(string name, Type responseType)
         {
-            var file = DataFile(Path.Combine("calls", name + ".json"));
-            return File.Exists(file) ? DataFiles.Load(file, responseType) : Activator.CreateInstance(responseType);
+            return DataOrEmpty(Path.Combine("calls", name + ".json"), responseType);
+        }
+
+        /// <summary>A data file mapped onto the type, or an empty one of the type when no folder holds it.</summary>
+        private object DataOrEmpty(string name, Type type)
+        {
+            var file = DataFile(name);
+            return File.Exists(file) ? DataFiles.Load(file, type) : Activator.CreateInstance(type);
         }
 
         /// <summary>
@@ -295,8 +301,7 @@ namespace GameServer
         /// </summary>
         private UserStats OtherPlayer(UserId userId)
         {
-            var file = DataFile("players.json");
-            var players = File.Exists(file) ? DataFiles.Load<List<UserStats>>(file) : new List<UserStats>();
+            var players = (List<UserStats>)DataOrEmpty("players.json", typeof(List<UserStats>));
             return players.FirstOrDefault(player => player.UserInfo.UserId.Id == userId.Id)
                 ?? new UserStats { UserInfo = new UserInfoCropped { UserId = userId } };
         }
