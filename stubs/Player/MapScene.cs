@@ -85,7 +85,7 @@ namespace Player
             {
                 // Each resource row's amount field, its text read into the row's SelectedText.
                 var tab = prefab.GetComponent(Host.TypeOf("Market_ResourcesHelpTab"));
-                var row = (Component)tab.GetType().GetField("_itemPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(tab);
+                var row = (Component)Host.Field(tab, "_itemPrefab");
                 var amount = new GameObject("amount");
                 amount.transform.SetParent(row.transform, false);
                 var slider = amount.AddComponent<UnityEngine.UI.Slider>();
@@ -139,7 +139,7 @@ namespace Player
         static void Row(GameObject prefab, string view, string field, string row)
         {
             var content = prefab.GetComponent(Host.TypeOf(view));
-            var template = (GameObject)content.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(content);
+            var template = (GameObject)Host.Field(content, field);
             Host.Add(template, row);
             StandIn.Fill(Host.Part(template));
         }
