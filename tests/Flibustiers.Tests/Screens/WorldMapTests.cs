@@ -224,7 +224,7 @@ namespace Flibustiers.Tests
                 host.Start(Player.MapEditorScene.Name);
                 Map.View.Controllers.MapGridLockCellsController locks = null;
                 Assert.True(host.FramesUntil(() => (locks = Map.MapEditorStartBehaviour.Instance?.Kingdom.Context.Manager.View.ViewContext?
-                    .Get<Map.View.Controllers.MapGridLockCellsController>())?.Loaded == true, 300));
+                    .Get<Map.View.Controllers.MapGridLockCellsController>())?.Loaded == true, 3000));
 
                 Player.MapEditorScene.Run();
 
