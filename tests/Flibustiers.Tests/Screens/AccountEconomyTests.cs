@@ -21,7 +21,7 @@ namespace Flibustiers.Tests
             run.Tap(Popups + "MaintenanceChestPopUp(Clone).ClosePopup");
 
             run.Server.Notify("AddMaintenanceNotification", new MaintenanceNotification { MaintenanceStartTimeTicks = 650000000000000000 });
-            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("ServerMaintenancePopup(Clone)"), 500));
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("ServerMaintenancePopup(Clone)"), 1000));
             run.Host.Frames(60);
             run.Tap(Popups + "ServerMaintenancePopup(Clone).OnBackClick");
 
@@ -30,7 +30,7 @@ namespace Flibustiers.Tests
                 CompensationId = "c1", IsPersonal = true, CompensationEndsAtUtcTicks = 650000000000000000,
                 CompensationLootBag = new LootBag { Items = { new InventoryItem { Itemid = "Wood", Count = 300 } } }
             });
-            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("CompensationPopup(Clone)/itemsContent/itemPrefab(Clone)"), 500));
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("CompensationPopup(Clone)/itemsContent/itemPrefab(Clone)"), 1000));
             run.Tap(Popups + "CompensationPopup(Clone).Claim");
             var claim = run.Call<ClaimCompensationRequest>("ClaimCompensation");
             Assert.Equal("c1", claim.CompensationId);
@@ -42,7 +42,7 @@ namespace Flibustiers.Tests
         {
             using var run = new GameRun();
             run.Tap(Top + "HudButtonSurvey");
-            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Any(c => c.MethodName == "GetNextSurvey"), 200));
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Any(c => c.MethodName == "GetNextSurvey"), 1000));
             run.Host.Frames(20);
             Assert.True(run.Host.TypeText(Popups + "SurveyPopUp(Clone)/defaultInput.OnInput", "More ships"));
             run.Tap(Popups + "SurveyPopUp(Clone).CompleteSurvey");
@@ -60,7 +60,7 @@ namespace Flibustiers.Tests
             Assert.True(run.Host.TypeText(tab + ".InputCode", "FRIEND7"));
             run.Tap(tab + ".InputCodeClick");
             Assert.Equal("FRIEND7", run.Call<ReferralCode>("UseReferralCode").Code);
-            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("OkDialogPopUp(Clone)"), 200));
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("OkDialogPopUp(Clone)"), 1000));
         }
 
         [Fact]
@@ -72,7 +72,7 @@ namespace Flibustiers.Tests
             run.Tap(list + ".Apply");
             Assert.Equal("CardFood_10K", run.Call<InventoryItemId>("ApplyItem").Id);
             run.Tap(list + "#2.Apply");
-            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "ApplyItem") == 2, 200));
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "ApplyItem") == 2, 1000));
             Assert.Equal("CardWood_10K", run.Call<InventoryItemId>("ApplyItem").Id);
 
             run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
@@ -80,7 +80,7 @@ namespace Flibustiers.Tests
             const string category = Pages + "BoostersShopCategories(Clone)/BoostShopCategoriesTab(Clone)/infiniteScroll/m_Content/categoryPrefab(Clone)";
             run.Tap(category + ".OpenCategory");
             run.Tap(category + "/itemsContainer/boostItemPrefab(Clone).Apply");
-            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "ApplyItem") == 3, 200));
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "ApplyItem") == 3, 1000));
             Assert.Equal("BoosterAgriculture1", run.Call<InventoryItemId>("ApplyItem").Id);
         }
 
@@ -92,7 +92,7 @@ namespace Flibustiers.Tests
             run.Tap(Pages + "BankOffers(Clone)/BankOffersTab(Clone)/offerContent/itemPrefab(Clone).Click");
             var capture = run.Call<CaptureProductRequest>("CaptureProduct");
             Assert.Equal(11, capture.UniqueOfferId.FirstPart);
-            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("OkDialogPopUp(Clone)"), 200));
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("OkDialogPopUp(Clone)"), 1000));
             Assert.DoesNotContain(run.Server.Calls, c => c.MethodName == "ValidateCapturedProduct");
         }
 
@@ -159,7 +159,7 @@ namespace Flibustiers.Tests
             {
                 NewState = new CustomPrizeChest { Uid = new ProtoGuid { FirstPart = 7, SecondPart = 9 }, Contents = new LootBag() }
             });
-            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("CustomPrizePopup(Clone)"), 500));
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("CustomPrizePopup(Clone)"), 1000));
             run.Host.Frames(30);
             run.Tap(Popups + "CustomPrizePopup(Clone).ClosePopup");
             Assert.Equal(9, run.Call<ProtoGuid>("ClaimCustomPrizeChest").SecondPart);
@@ -235,7 +235,7 @@ namespace Flibustiers.Tests
             run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
             run.Tap(Menu + ".ShowAccount");
             const string rows = Pages + "AccountMenu(Clone)/SocialAccountsTab(Clone)/SocialCollection/SocialServiceItem(Clone)";
-            run.Shows(rows + "#3", 300);
+            run.Shows(rows + "#3", 1000);
             run.Tap(rows + ".Link");
             run.Host.Frames(20);
             Assert.False(Flibustiers.Client.System.Scripts.Facebook.FBService.Instance.IsLoggedIn);

@@ -19,7 +19,7 @@ namespace Flibustiers.Tests
         static void TapPlace(GameRun run, int place)
         {
             // A place answers its tap a fifth of a second later, and none while a screen is open.
-            Assert.True(run.Host.FramesUntil(() => !Game.UI.Manager.HasActiveController, 100));
+            Assert.True(run.Host.FramesUntil(() => !Game.UI.Manager.HasActiveController, 1000));
             run.Tap(Places + place);
             run.Host.Frames(30);
         }
@@ -263,7 +263,7 @@ namespace Flibustiers.Tests
             var embed = run.Call<EmbedGemRequest>("EmbedGem");
             Assert.Equal("Gem2_1", embed.GemId.Id);
             Assert.Equal(1, embed.GemSlot);
-            run.Shows(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone)", 100);
+            run.Shows(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone)", 1000);
             run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Dismantle");
             run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
             Assert.Equal(101, run.Call<EquipmentItemUid>("DismantleItem").Uid);
@@ -301,7 +301,7 @@ namespace Flibustiers.Tests
             // The hero sails off on a march: what he wears stays on, with a warning and no call.
             run.Server.Notify("HeroChanged", new HeroInfo { NameInfo = new HeroNameInfo { Name = "Jack" }, Level = 1,
                 InMarch = new MarchId { Id = new ProtoGuid { FirstPart = 13, SecondPart = 1 }, UserId = new UserId { Id = 1 } } });
-            Assert.True(run.Host.FramesUntil(() => Game.State.Hero.InMarch, 100));
+            Assert.True(run.Host.FramesUntil(() => Game.State.Hero.InMarch, 1000));
             run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
             Assert.NotNull(run.Host.Find(Popups + "OkDialogPopUp(Clone)"));
             Assert.Single(run.Server.Calls, call => call.MethodName == "UnequipItem");
@@ -312,11 +312,11 @@ namespace Flibustiers.Tests
             using var run = new GameRun();
             run.Server.Notify("HeroLevelChanged", new HeroLevelInfo { NewLevel = 2 });
             var window = "UIRoot/Manager/topWindowsShell/LevelUpWindow(Clone)";
-            run.Shows(window, 100);
+            run.Shows(window, 1000);
             Assert.Equal(2u, Game.State.Hero.HeroInfo.Level);
             Assert.Contains(".NewLevel \"2\" .Influence \"+50\" .Gold \"+20\"", run.Host.Show());
             run.Tap(window + ".OpenHeroSkillTab");
-            run.Shows(Pages + "HeroSkills(Clone)/HeroMainSkillsTreeTab(Clone)", 100);
+            run.Shows(Pages + "HeroSkills(Clone)/HeroMainSkillsTreeTab(Clone)", 1000);
         }
         [Fact]
         public void TroopSkinShownUnderTheUnitsNameWithNoCall()

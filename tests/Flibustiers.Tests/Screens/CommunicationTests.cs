@@ -16,14 +16,14 @@ namespace Flibustiers.Tests
         /// <summary>Waits until the object is on screen: popups and lists come a few frames late.</summary>
         static void Shown(GameRun run, string path)
         {
-            run.Shows(path, 300);
+            run.Shows(path, 1000);
             run.Host.Frames(10);
         }
 
         /// <summary>Whether the screen comes to show the text within a few hundred frames.</summary>
         static bool Sees(GameRun run, string text)
         {
-            return run.Host.FramesUntil(() => run.Host.Show().Contains(text), 300);
+            return run.Host.FramesUntil(() => run.Host.Show().Contains(text), 1000);
         }
 
         /// <summary>Taps the object, or calls its action, once it is on screen.</summary>

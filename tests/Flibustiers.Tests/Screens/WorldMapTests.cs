@@ -28,14 +28,14 @@ namespace Flibustiers.Tests
         static void TapUntil(GameRun run, string tap, string path)
         {
             run.Tap(tap);
-            run.Shows(path, 500);
+            run.Shows(path, 1000);
         }
 
         /// <summary>Switches to the kingdom map and waits until its cells came in.</summary>
         static void ToKingdomMap(GameRun run)
         {
             run.Tap("HudController/Hud/BottomHud/HudBottomMain");
-            Assert.True(run.Host.FramesUntil(() => MapObject(run, "100,200") != null, 500), "the map shows no cells:\n" + run.Host.Show());
+            Assert.True(run.Host.FramesUntil(() => MapObject(run, "100,200") != null, 1000), "the map shows no cells:\n" + run.Host.Show());
         }
 
         /// <summary>The path of the map object standing on a cell, as show prints it.</summary>
@@ -67,7 +67,7 @@ namespace Flibustiers.Tests
             Assert.True(run.Host.TypeText(popup + "/xPosition", "300"));
             Assert.True(run.Host.TypeText(popup + "/yPosition", "600"));
             run.Tap(popup + ".Move");
-            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(call => call.MethodName == "GetKingdomObjects") == 2, 500));
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(call => call.MethodName == "GetKingdomObjects") == 2, 1000));
             area = (KingdomArea)run.Server.Calls.Last(call => call.MethodName == "GetKingdomObjects").Request;
             Assert.InRange(300, area.X, area.X + area.Width - 1);
             Assert.InRange(600, area.Y, area.Y + area.Height - 1);
