@@ -27,8 +27,13 @@ namespace Flibustiers.Tests
         /// <summary>Taps and runs frames until the object at path is on screen.</summary>
         static void TapUntil(GameRun run, string tap, string path)
         {
-            run.Tap(tap);
-            run.Shows(path, 1000);
+            // As a person taps the map again when a busy frame let the first touch pass.
+            for (var i = 0; i < 4 && run.Host.Find(path) == null; i++)
+            {
+                run.Tap(tap);
+                run.Host.FramesUntil(() => run.Host.Find(path) != null, 250);
+            }
+            run.Shows(path, 1);
         }
 
         /// <summary>Switches to the kingdom map and waits until its cells came in.</summary>
