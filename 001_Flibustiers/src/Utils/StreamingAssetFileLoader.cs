@@ -29,7 +29,9 @@ namespace Utils
             if (_task == null)
             {
                 _task = new UnityTask<byte[]>(_dispatcher);
-                _coroutineProvider.StartCoroutine(Load());
+                // The read is a coroutine, so it starts on the main thread even when a worker asks
+                // (a map grid's load runs its body on the thread pool).
+                _dispatcher.Dispatch(() => _coroutineProvider.StartCoroutine(Load()));
             }
             return _task;
         }

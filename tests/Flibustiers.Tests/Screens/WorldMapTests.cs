@@ -36,11 +36,19 @@ namespace Flibustiers.Tests
             run.Shows(path, 1);
         }
 
-        /// <summary>Switches to the kingdom map and waits until its cells came in.</summary>
+        /// <summary>
+        /// Switches to the kingdom map and waits until its cells came in and the lock and decor grids,
+        /// which the map's taps wait for, are read (the first read in a process can take seconds).
+        /// </summary>
         static void ToKingdomMap(GameRun run)
         {
             run.Tap("HudController/Hud/BottomHud/HudBottomMain");
             Assert.True(run.Host.FramesUntil(() => MapObject(run, "100,200") != null, 1000), "the map shows no cells:\n" + run.Host.Show());
+            var map = Game.State.MapManager.Context;
+            bool locks = false, decor = false;
+            map.GameProvider.LockCellProvider.GetGridAsync(map.Lifetime, _ => locks = true);
+            map.GameProvider.DecorProvider.GetGrid().Then(_ => decor = true);
+            Assert.True(run.Host.FramesUntil(() => locks && decor, 5000), "the map's grids were not read");
         }
 
         /// <summary>The path of the map object standing on a cell, as show prints it.</summary>
