@@ -1,5 +1,5 @@
 // Stand-in for the Unity player: entry point. Starts the game on the engine stand-in and reads typed
-// commands: show, tap NAME, type NAME TEXT, wait N, quit (see README, "Run the game").
+// commands: show, tap NAME, type NAME TEXT, key NAME, wait N, quit (see README, "Run the game").
 using System;
 using System.IO;
 using UnityEngine;
@@ -45,13 +45,24 @@ namespace Player
                         Console.WriteLine(words.Length > 1 && host.TypeText(words[1], words.Length > 2 ? words[2] : "") ? "ok" : "no such input");
                         host.Frames(1);
                         break;
+                    case "key":
+                        if (words.Length > 1 && Enum.TryParse(words[1], out KeyCode key))
+                        {
+                            StandIn.PressKey(key);
+                            Console.WriteLine("ok");
+                        }
+                        else
+                        {
+                            Console.WriteLine("no such key");
+                        }
+                        break;
                     case "wait":
                         host.Frames(words.Length > 1 ? int.Parse(words[1]) : 1);
                         break;
                     case "quit":
                         return 0;
                     default:
-                        Console.WriteLine("commands: show | tap NAME | tap NAME.Action | type NAME TEXT | type NAME.Property TEXT | wait N | quit");
+                        Console.WriteLine("commands: show | tap NAME | tap NAME.Action | type NAME TEXT | type NAME.Property TEXT | key NAME | wait N | quit");
                         break;
                 }
             }

@@ -1,5 +1,5 @@
-// Stands in for the Unity engine: Input. The host drives the game through StandIn.Tap, so no pointer, touch or key
-// is ever down here.
+// Stands in for the Unity engine: Input. The host drives the game through StandIn.Tap, so no pointer or touch is ever
+// down here; a key is down for the frame StandIn.PressKey runs.
 namespace UnityEngine
 {
     public enum TouchPhase
@@ -124,7 +124,9 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKey(string name) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        internal static readonly System.Collections.Generic.HashSet<KeyCode> KeysDown = new System.Collections.Generic.HashSet<KeyCode>();
+
+        public static bool GetKeyDown(KeyCode key) { return KeysDown.Contains(key); }
         public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetKeyUp(string name) { return false; }

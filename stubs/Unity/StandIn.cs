@@ -75,6 +75,14 @@ namespace UnityEngine
             Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));
         }
 
+        // What pressing a key does: Input.GetKeyDown reports it during the next frame only (Escape is a phone's back key).
+        public static void PressKey(KeyCode key)
+        {
+            Input.KeysDown.Add(key);
+            Frame();
+            Input.KeysDown.Clear();
+        }
+
         // What typing into the object does: sets the InputField's text and ends the edit.
         public static void Type(GameObject go, string text)
         {

@@ -166,7 +166,7 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void ChatLanguageIsChosenAndPushPreferencesSent()
+        public void ChatLanguageIsChosenPushPreferencesSentAndTheBackKeyQuits()
         {
             using var run = new GameRun();
             run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
@@ -181,6 +181,12 @@ namespace Flibustiers.Tests
             Assert.True(run.Host.TypeText(Pages + "PushSettings(Clone)/PushSettingsTab(Clone).NightMode", "true"));
             run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
             Assert.False(run.Call<NotificationPreferences>("SetNotificationPreferences").SendAtNight);
+
+            // Quit: the back key in the city asks, and the answer quits.
+            UnityEngine.StandIn.PressKey(UnityEngine.KeyCode.Escape);
+            run.Shows(Popups + "ExitGamePopup(Clone)", 100);
+            run.Tap(Popups + "ExitGamePopup(Clone).ExitGame");
+            Assert.True(UnityEngine.StandIn.QuitRequested);
         }
 
         [Fact]
