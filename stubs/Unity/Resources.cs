@@ -173,8 +173,11 @@ namespace UnityEngine
                     go._activeSelf = false;
                 foreach (string cls in classes.Where(c => c.StartsWith("-")))
                     LeaveEmpty(go, cls.Substring(1));
-                foreach (string cls in classes.Where(c => c.StartsWith("+")))
-                    CollectionList(go, cls.Substring(1).Split(':'));
+                foreach (string[] parts in classes.Where(c => c.StartsWith("+")).Select(c => c.Substring(1).Split(':')))
+                    if (parts.Length == 2)
+                        Bound(go, parts);
+                    else
+                        CollectionList(go, parts);
                 foreach (string cls in classes.Where(c => c.Contains(":") && !c.StartsWith("+")))
                     SetValue(go, cls.Substring(0, cls.IndexOf(':')), cls.Substring(cls.IndexOf(':') + 1));
                 foreach (string cls in classes.Where(c => c.IndexOf('+') > 0 && !c.Contains(":")))
@@ -357,6 +360,22 @@ namespace UnityEngine
             setup.SetValue(binder, wired);
         }
 
+        // A "+Property:Binder" entry: a child holding the binder class Binder (a Binding.ABinder) that reads the view's
+        // Property, as a binder of the prefab did (a panel shown while a flag holds; reading it may build what it shows).
+        static void Bound(GameObject go, string[] parts)
+        {
+            Type binderType = StandIn.FindType(parts[1]), bindable = StandIn.FindType("Binding.APropertyBindableBehaviour");
+            Component source = go.GetComponents<Component>().FirstOrDefault(c => bindable != null && bindable.IsInstanceOfType(c));
+            if (binderType == null || source == null)
+                return;
+            var child = new GameObject(parts[0], false);
+            child.transform.SetParent(go.transform, false);
+            Component binder = Runtime.AddComponent(child, binderType, 0, true);
+            System.Reflection.FieldInfo[] fields = Runtime.SerializedFields(binderType).ToArray();
+            fields.First(f => f.Name == "_source").SetValue(binder, source);
+            fields.First(f => f.Name == "_path").SetValue(binder, parts[0]);
+        }
+
         static Array Nested(GameObject go, Type element, string value)
         {
             string[] paths = value.Split(';').Select(p => Normalize(p.TrimStart('@'))).ToArray();
@@ -366,7 +385,7 @@ namespace UnityEngine
                 GameObject child = Prefab(paths[i]);
                 Loaded.Remove(typeof(GameObject).FullName + ":" + paths[i]);
                 child.transform.SetParent(go.transform, false);
-                views.SetValue(child.GetComponent(element), i);
+                views.SetValue(element == typeof(GameObject) ? (object)child : child.GetComponent(element), i);
             }
             return views;
         }

@@ -97,6 +97,18 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void FreeDailyCrystalsAreClaimedAndTheirChestFliesAway()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonBank");
+            run.Tap("UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle#2");
+            run.Shows("DailyOfferChestScene(Clone)", 100);
+            run.Tap(Pages + "BankOffers(Clone)/BankCrystalsTab(Clone).PurchaseDailyOffer");
+            Assert.Equal(21, run.Call<BankOffer>("ClaimFreeDailyBankOffer").OfferId);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find("DailyOfferChestScene(Clone)") == null, 1000), "the claimed chest stays");
+        }
+
+        [Fact]
         public void VipPointsAreBoughtFromTheVipScreen()
         {
             using var run = new GameRun();
