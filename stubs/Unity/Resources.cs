@@ -226,8 +226,8 @@ namespace UnityEngine
                 }
         }
 
-        // A "field:value" entry: the plain value (bool, number, enum, text, a vector as "x;y") the prefab held in that
-        // serialized field; for an array of components or objects, a count: that many blank children, as the prefab's
+        // A "field:value" entry: the plain value (bool, number, enum, text, a vector as "x;y", enum values as "A;B") the
+        // prefab held in that serialized field; for an array of components or objects, a count: that many blank children, as the prefab's
         // list of slots held; for a component field, the classes ("A+B") of the components the prefab's child held there
         // (a subclass of the field's type, or more components beside it); "field:@PATH" the view the table gives for PATH
         // nested in this one, "field:@PATH;@PATH" an array of them; "part.field:value" that field of the object the
@@ -272,6 +272,14 @@ namespace UnityEngine
                             child.transform.SetParent(c.transform, false);
                             items.SetValue(element == typeof(GameObject) ? (object)child : Runtime.AddComponent(child, element, 1, true), i);
                         }
+                        f.SetValue(c, items);
+                    }
+                    else if (f.FieldType.IsArray && element.IsEnum)
+                    {
+                        string[] names = value.Split(';');
+                        Array items = Array.CreateInstance(element, names.Length);
+                        for (int i = 0; i < names.Length; i++)
+                            items.SetValue(Enum.Parse(element, names[i]), i);
                         f.SetValue(c, items);
                     }
                     else

@@ -140,6 +140,16 @@ namespace Flibustiers.Tests
             Assert.Equal(30UL, train.Amount);
         }
         [Fact]
+        public void TroopsWindowsBeastsTabListsTheMenageriesBeasts()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomTroops");
+            ShowTab(run, 2);
+            run.Shows(Pages + "Troops(Clone)/MenagerieUnionTab(Clone)/itemsContainer/MenagerieTroopsTab(Clone)/Troops/BeastTier(Clone)/TroppTypeItemCollection/TroopCard(Clone)", 100);
+            Assert.Contains(".Name \"Beasts1_name\"", run.Host.Show());
+        }
+
+        [Fact]
         public void WoundedHealingSpedUpDeadResurrectedAsTypedAndAllOfThemRefusedForGold()
         {
             using var run = new GameRun();
