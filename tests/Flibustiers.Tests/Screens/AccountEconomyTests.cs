@@ -143,7 +143,7 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void DailyQuestIsStartedAndAFinishedOneCollected()
+        public void DailyQuestIsStartedAFinishedOneCollectedAndTheAllianceBoosterBought()
         {
             using var run = new GameRun();
             run.Tap(Top + "HudButtonQuests");
@@ -154,6 +154,11 @@ namespace Flibustiers.Tests
             Assert.Equal("dq1", run.Call<DailyQuestId>("StartDailyQuest").Id);
             run.Tap(list + "#2.ClaimClick");
             Assert.Equal("dq2", run.Call<DailyQuestId>("CollectDailyQuest").Id);
+
+            // With no alliance quests the alliance tab offers its booster card, bought by the card's id.
+            run.Tap(Pages + "Quests(Clone)/QuestsUnionTab(Clone).ShowTab(1)");
+            run.Tap(Pages + "Quests(Clone)/QuestsUnionTab(Clone)/itemsContainer/DailyQuests_AllianceTab/itemCardContainer/itemCardPrefab(Clone).Buy");
+            Assert.Equal("BasicBoosterAlliance", run.Call<InventoryItemId>("BuyItem").Id);
         }
 
         const string Menu = Pages + "MenuUIController(Clone)/MenuTab(Clone)";
