@@ -4,7 +4,8 @@ public partial class KingdomsMapView
 {
     /// <summary>
     /// The part of the map plane (x, y at the map's depth) the camera sees: the rectangle between
-    /// the world points under the view's lower-left and upper-right corners. False with no camera.
+    /// the world points under the view's lower-left and upper-right corners, from the map's lower
+    /// edge on. False with no camera.
     /// </summary>
     bool GetCameraBounds(out Rect rect)
     {
@@ -20,7 +21,9 @@ public partial class KingdomsMapView
         float depth = Mathf.Abs(camera.transform.position.z);
         Vector3 min = camera.ViewportToWorldPoint(new Vector3(0f, 0f, depth));
         Vector3 max = camera.ViewportToWorldPoint(new Vector3(1f, 1f, depth));
-        rect = Rect.MinMaxRect(Mathf.Min(min.x, max.x), Mathf.Min(min.y, max.y), Mathf.Max(min.x, max.x), Mathf.Max(min.y, max.y));
+        // Only the map's part counts: it begins half a tile before the first tile's centre.
+        rect = Rect.MinMaxRect(Mathf.Max(Mathf.Min(min.x, max.x), -_tileSize.x / 2), Mathf.Max(Mathf.Min(min.y, max.y), -_tileSize.y / 2),
+            Mathf.Max(min.x, max.x), Mathf.Max(min.y, max.y));
         return true;
     }
 }

@@ -41,8 +41,11 @@ namespace Player
                 // templates kept inactive, a tile holding eight kingdom slots, each with its anchor.
                 var view = (Component)Host.Field(prefab.GetComponent(Host.TypeOf("KingdomsMapPrefab")), "_mapView");
                 var overviewCamera = new GameObject("Camera");
-                overviewCamera.transform.SetParent(view.transform, false);
+                overviewCamera.transform.SetParent(prefab.transform, false);
                 overviewCamera.transform.localPosition = new Vector3(0, 0, -30);
+                // The view lays its tiles out on its own x and z; turned up, they face the camera in the x, y plane
+                // the view's camera bounds and FocusKingdom work in.
+                view.transform.localRotation = Quaternion.Euler(-90, 0, 0);
                 overviewCamera.AddComponent<Camera>();
                 Host.Set(view.gameObject, "KingdomsMapView", "_camera", overviewCamera.GetComponent<Camera>());
                 Host.Set(view.gameObject, "KingdomsMapView", "_touchCamera", overviewCamera.AddComponent<BitBenderGames.MobileTouchCamera>());
