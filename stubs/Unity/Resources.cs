@@ -2,8 +2,8 @@
 // view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
 // sets a plain one, "field:N" gives an array field N blank slots, "field:@PATH" a view of the table nested in it,
 // "field.inner:value" sets a field of the object it holds, "field+Class" gives that object a child carrying Class,
-// "+Property:PATH:Setup" a bound list, "field.event>Method" the call the inspector wired on that event of the object
-// or objects the field holds), art is a blank placeholder.
+// "+Property:PATH:Setup" a bound list, "+Property:Binder" a binder reading that property, "field.event>Method" the
+// call the inspector wired on that event of the object or objects the field holds), art is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -352,14 +352,11 @@ namespace UnityEngine
             Component source = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetMethod(parts[2]) != null);
             if (binderType == null || source == null)
                 return;
-            var list = new GameObject(parts[0], false);
-            list.transform.SetParent(go.transform, false);
-            Component binder = Runtime.AddComponent(list, binderType, 0, true);
+            Component binder = BinderChild(go, parts[0], binderType, source);
+            GameObject list = binder.gameObject;
             foreach (string field in new[] { "_container", "_prefab" })
                 LeaveEmpty(list, field);
             System.Reflection.FieldInfo[] fields = Runtime.SerializedFields(binderType).ToArray();
-            fields.First(f => f.Name == "_source").SetValue(binder, source);
-            fields.First(f => f.Name == "_path").SetValue(binder, parts[0]);
             fields.First(f => f.Name == "_container").SetValue(binder, list.transform);
             fields.First(f => f.Name == "_prefab").SetValue(binder, ((Component)Nested(list, typeof(Transform), parts[1]).GetValue(0)).gameObject);
             System.Reflection.FieldInfo setup = fields.First(f => f.Name == "_setupEvent");
@@ -374,14 +371,20 @@ namespace UnityEngine
         {
             Type binderType = StandIn.FindType(parts[1]), bindable = StandIn.FindType("Binding.APropertyBindableBehaviour");
             Component source = go.GetComponents<Component>().FirstOrDefault(c => bindable != null && bindable.IsInstanceOfType(c));
-            if (binderType == null || source == null)
-                return;
-            var child = new GameObject(parts[0], false);
+            if (binderType != null && source != null)
+                BinderChild(go, parts[0], binderType, source);
+        }
+
+        // A child of the view named for its Property, holding a binder of that class that reads Property from source.
+        static Component BinderChild(GameObject go, string property, Type binderType, Component source)
+        {
+            var child = new GameObject(property, false);
             child.transform.SetParent(go.transform, false);
             Component binder = Runtime.AddComponent(child, binderType, 0, true);
             System.Reflection.FieldInfo[] fields = Runtime.SerializedFields(binderType).ToArray();
             fields.First(f => f.Name == "_source").SetValue(binder, source);
-            fields.First(f => f.Name == "_path").SetValue(binder, parts[0]);
+            fields.First(f => f.Name == "_path").SetValue(binder, property);
+            return binder;
         }
 
         static Array Nested(GameObject go, Type element, string value)

@@ -75,7 +75,7 @@ namespace UnityEngine
             Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));
         }
 
-        // What pressing a key does: Input.GetKeyDown reports it during the next frame only (Escape is a phone's back key).
+        // What pressing a key does: Input.GetKeyDown reports it for one frame, run here (Escape is a phone's back key).
         public static void PressKey(KeyCode key)
         {
             Input.KeysDown.Add(key);
