@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: Resources. Text assets come from the project's Resources folder, prefabs from the
 // view table prefabs.txt (blank objects holding the named components, "-field" leaves a field unassigned, "field:value"
-// sets a plain one, "field:N" gives an array field N blank slots, "field:@PATH" a view of the table nested in it,
+// sets a plain one, "field:N" gives an array or list field N blank slots, "field:@PATH" a view of the table nested in it,
 // "field.inner:value" sets a field of the object it holds, "field+Class" gives that object a child carrying Class,
 // "+Property:PATH:Setup" a bound list, "+Property:Binder" a binder reading that property, "field.event>Method" the
 // call the inspector wired on that event of the object or objects the field holds), art is a blank placeholder.
@@ -126,6 +126,9 @@ namespace UnityEngine
                     JsonUtility.FromJsonOverwrite(File.ReadAllText(json), so);
                 else
                     (so as ISerializationCallbackReceiver)?.OnAfterDeserialize();
+                // A group of the game's mixer the asset routes to (an audio library's output), which its JSON can't name: a blank group.
+                foreach (System.Reflection.FieldInfo f in JsonUtility.Fields(type).Where(f => f.GetValue(so) == null && f.FieldType == typeof(Audio.AudioMixerGroup)))
+                    f.SetValue(so, new Audio.AudioMixerGroup { name = f.Name.TrimStart('_') });
                 return so;
             }
             if (type == typeof(Material))
@@ -227,8 +230,8 @@ namespace UnityEngine
         }
 
         // A "field:value" entry: the plain value (bool, number, enum, text, a vector as "x;y", enum values as "A;B") the
-        // prefab held in that serialized field; for an array of components or objects, a count: that many blank children, as the prefab's
-        // list of slots held; for a component field, the classes ("A+B") of the components the prefab's child held there
+        // prefab held in that serialized field; for an array or list of components or objects, a count: that many blank children, as the prefab's
+        // list of slots held; for an array of other values (colours), a count: that many blank values; for a component field, the classes ("A+B") of the components the prefab's child held there
         // (a subclass of the field's type, or more components beside it); "field:@PATH" the view the table gives for PATH
         // nested in this one, "field:@PATH;@PATH" an array of them; "part.field:value" that field of the object the
         // prefab's field "part" holds.
@@ -245,7 +248,8 @@ namespace UnityEngine
                             SetValue(held, field.Substring(dot + 1), value);
                         continue;
                     }
-                    Type element = f.FieldType.GetElementType();
+                    bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+                    Type element = list ? f.FieldType.GetGenericArguments()[0] : f.FieldType.GetElementType();
                     if (value.StartsWith("@") && f.FieldType.IsArray)
                         f.SetValue(c, Nested(go, element, value));
                     else if (value.StartsWith("@"))
@@ -263,7 +267,7 @@ namespace UnityEngine
                             Runtime.AddComponent(child, StandIn.FindType(cls), 1, true);
                         f.SetValue(c, child.GetComponent(f.FieldType));
                     }
-                    else if (f.FieldType.IsArray && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)))
+                    else if ((f.FieldType.IsArray || list) && (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)))
                     {
                         Array items = Array.CreateInstance(element, int.Parse(value));
                         for (int i = 0; i < items.Length; i++)
@@ -272,7 +276,7 @@ namespace UnityEngine
                             child.transform.SetParent(c.transform, false);
                             items.SetValue(element == typeof(GameObject) ? (object)child : Runtime.AddComponent(child, element, 1, true), i);
                         }
-                        f.SetValue(c, items);
+                        f.SetValue(c, list ? Activator.CreateInstance(f.FieldType, items) : items);
                     }
                     else if (f.FieldType.IsArray && element.IsEnum)
                     {
@@ -282,6 +286,8 @@ namespace UnityEngine
                             items.SetValue(Enum.Parse(element, names[i]), i);
                         f.SetValue(c, items);
                     }
+                    else if (f.FieldType.IsArray)
+                        f.SetValue(c, Array.CreateInstance(element, int.Parse(value)));
                     else
                     {
                         string[] xy = value.Split(';');

@@ -164,13 +164,24 @@ namespace Flibustiers.Tests
         const string Menu = Pages + "MenuUIController(Clone)/MenuTab(Clone)";
 
         [Fact]
-        public void DailyChestIsOpenedAndACustomPrizeClaimed()
+        public void DailyChestIsOpenedAndClaimedAndACustomPrizeClaimed()
         {
             using var run = new GameRun();
             run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
             run.Tap(Menu + ".ShowDailyBonus");
-            run.Tap(Pages + "DailyBonusWindow(Clone)/DailyBonusTab(Clone).OnBuyButtonClick");
+            const string tab = Pages + "DailyBonusWindow(Clone)/DailyBonusTab(Clone)";
+            run.Tap(tab + ".OnBuyButtonClick");
             Assert.NotNull(run.Call<Void>("OpenGachaChest"));
+
+            run.Server.Notify("GachaChestAvailableToClaim", new GachaChestAvailableLootState
+            {
+                AcquiredRarity = 2, AcquiredAtDay = 1,
+                AcquiredLoot = new LootBag { Items = { new InventoryItem { Itemid = "Wood", Count = 300 }, new InventoryItem { Itemid = "Gold", Count = 50 } } }
+            });
+            run.Shows(tab + "/rewardContainers1/rewardItemPrefab(Clone)", 1000);
+            Assert.Contains(".Name \"Gold_Name\"", run.Host.Show());
+            run.Tap(tab + ".OnClaimButtonClick");
+            Assert.NotNull(run.Call<Void>("ClaimGachaChest"));
 
             run.Server.Notify("CustomPrizeChestStateChanged", new CustomPrizeChestStateChangedNotification
             {
