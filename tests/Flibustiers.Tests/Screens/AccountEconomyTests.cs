@@ -38,17 +38,26 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void SurveyAnswerTypedIsSubmitted()
+        public void SurveyAnswersAreSubmittedAndThePopupClosesAfterTheLast()
         {
             using var run = new GameRun();
             run.Tap(Top + "HudButtonSurvey");
             Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Any(c => c.MethodName == "GetNextSurvey"), 1000));
             run.Host.Frames(20);
-            Assert.True(run.Host.TypeText(Popups + "SurveyPopUp(Clone)/defaultInput.OnInput", "More ships"));
-            run.Tap(Popups + "SurveyPopUp(Clone).CompleteSurvey");
+            const string survey = Popups + "SurveyPopUp(Clone)";
+            Assert.True(run.Host.TypeText(survey + "/defaultInput.OnInput", "More ships"));
+            run.Tap(survey + ".SendAnswer");
             var answer = run.Call<SubmitedAnswers>("CreateSubmitedAnswers").Answers.Single();
             Assert.Equal("More ships", answer.Comment);
             Assert.Equal(1u, answer.QuestionId);
+
+            run.Shows(survey + "/AnswersCollection/SurveyAnswer(Clone)#2", 1000);
+            run.Tap(survey + "/AnswersCollection/SurveyAnswer(Clone)#2.Click");
+            run.Tap(survey + ".CompleteSurvey");
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "CreateSubmitedAnswers") == 2, 500));
+            answer = ((SubmitedAnswers)run.Server.Calls.Last(c => c.MethodName == "CreateSubmitedAnswers").Request).Answers.Single();
+            Assert.Equal(3u, answer.AnswerId);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(survey) == null, 500), "the survey stayed open:\n" + run.Host.Show());
         }
 
         [Fact]
