@@ -38,6 +38,19 @@ namespace Flibustiers.Tests
             Assert.Equal("Ahoy mates", post.Text);
             Assert.Equal(7, post.AllianceId.Id);
         }
+
+        [Fact]
+        public void StatisticsListTheFiguresTheServerAnswers()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenStatistic");
+            Assert.Equal(7, run.Call<AllianceId>("GetAllianceStatistic").Id);
+            const string rows = Pages + "AllianceStatistics(Clone)/Alliance_StatisticTab(Clone)/_statistics/AllianceStatItem(Clone)";
+            run.Shows(rows + "#40", 500);
+            var screen = run.Host.Show();
+            Assert.Contains(rows + "  .Key \"AlStat_AskedHelps\" .Value \"40\"", screen);
+            Assert.Contains(rows + "#3  .Key \"AlStat_RatioHelps\" .Value \"0.9\"", screen);
+        }
             [Fact]
         public void HelpGoesToTheMemberWhoseTimerWasTapped()
         {
