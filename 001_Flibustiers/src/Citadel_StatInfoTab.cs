@@ -661,13 +661,13 @@ public class Citadel_StatInfoTab : AnItemsTab {
     }
 
     private void AddCategory(string title) {
-        GenericBindableWidget w = SpawnWidget<GenericBindableWidget>(_itemsContainer, _categoryPrefab);
+        GenericBindableWidget w = SpawnWidget<GenericBindableWidget>(_itemsContainer, _categoryPrefab, true);
         w.SetValue("Title", I2.Loc.ScriptLocalization.Get(title));
         w.MakeBindReadyAndRebindAll();
     }
 
     private void AddTitle3(string title1, string title2, string title3) {
-        GenericBindableWidget w = SpawnWidget<GenericBindableWidget>(_itemsContainer, _item3TitlePrefab);
+        GenericBindableWidget w = SpawnWidget<GenericBindableWidget>(_itemsContainer, _item3TitlePrefab, true);
         w.SetValue("Title1", I2.Loc.ScriptLocalization.Get(title1));
         w.SetValue("Title2", I2.Loc.ScriptLocalization.Get(title2));
         w.SetValue("Title3", I2.Loc.ScriptLocalization.Get(title3));
@@ -679,7 +679,7 @@ public class Citadel_StatInfoTab : AnItemsTab {
     /// by contrast, takes a localization key.
     /// </summary>
     private void AddLocalizedItemValue(string title, string value, bool valueIsNegative = false) {
-        GenericBindableWidget w = SpawnWidget<GenericBindableWidget>(_itemsContainer, _item2Prefab);
+        GenericBindableWidget w = SpawnWidget<GenericBindableWidget>(_itemsContainer, _item2Prefab, true);
         w.SetValue("Title", title);
         w.SetValue("Value", value);
         w.SetValue("ValueIsNegative", valueIsNegative);
@@ -687,7 +687,7 @@ public class Citadel_StatInfoTab : AnItemsTab {
     }
 
     private void AddItemValue(string title, string value, bool valueIsNegative = false) {
-        GenericBindableWidget w = SpawnWidget<GenericBindableWidget>(_itemsContainer, _item2Prefab);
+        GenericBindableWidget w = SpawnWidget<GenericBindableWidget>(_itemsContainer, _item2Prefab, true);
         w.SetValue("Title", I2.Loc.ScriptLocalization.Get(title));
         w.SetValue("Value", value);
         w.SetValue("ValueIsNegative", valueIsNegative);
@@ -699,7 +699,7 @@ public class Citadel_StatInfoTab : AnItemsTab {
     /// negative-style flag.
     /// </summary>
     private void AddItem2Value(string title, string value1, string value2, bool value1IsNegative = false, bool value2IsNegative = false) {
-        GenericBindableWidget w = SpawnWidget<GenericBindableWidget>(_itemsContainer, _item3Prefab);
+        GenericBindableWidget w = SpawnWidget<GenericBindableWidget>(_itemsContainer, _item3Prefab, true);
         w.SetValue("Title", I2.Loc.ScriptLocalization.Get(title));
         w.SetValue("Value1", value1);
         w.SetValue("Value2", value2);

@@ -142,6 +142,25 @@ namespace Flibustiers.Tests
             Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "ChangeCityName");
         }
 
+        [Fact]
+        public void AttackStatisticsDetailListsThePlayersAttacks()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap("UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowProfile");
+            const string toggle = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+            run.Tap(toggle + "#2");
+            run.Tap(toggle + "#3");
+            Assert.NotNull(run.Call<Void>("GetMyStatistics"));
+            TapShown(run, "UIRoot/Manager/pagesContainer/Citadel(Clone)/CitadelStaticticsTab(Clone)/itemsContainer/item(Clone)#6");
+
+            const string rows = "UIRoot/Manager/pagesContainer/CitadelStatisticsInfo(Clone)/CitadelStatInfoTab(Clone)/itemsContainer/";
+            Shown(run, rows + "item2Prefab(Clone)");
+            var screen = run.Host.Show();
+            Assert.Contains(rows + "categoryPrefab(Clone)  [tap] .Title \"Attack_Stat\"", screen);
+            Assert.Contains(rows + "item2Prefab(Clone)  [tap] .Title \"AttackTotalStat\" .Value \"3\"", screen);
+        }
+
         const string Menu = "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)";
 
         [Fact]
