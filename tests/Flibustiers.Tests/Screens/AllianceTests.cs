@@ -145,12 +145,15 @@ namespace Flibustiers.Tests
             Assert.Equal("Deserter", expel.OptionalMessage);
         }
             [Fact]
-        public void JoiningAMatesJointAttackSendsThatAttack()
+        public void AMatesJointAttackShowsItsTargetAndJoiningSendsThatAttack()
         {
             using var run = OpenAlliance();
             run.Tap(MyAlliance + ".OpenOnslaughts");
             run.Host.Frames(20);
+            const string target = "/infoDefencerWidget  [ShowInfo] [GoToLocation] .TargetName \"Blackbeard\" .TargetLocation \"120:220\"";
+            Assert.Contains(Pages + "JointAttackList(Clone)/ShrineOfWarJointAttacksTab(Clone)/itemsContainer/itemPrefab(Clone)" + target, run.Host.Show());
             run.Tap(Pages + "JointAttackList(Clone)/ShrineOfWarJointAttacksTab(Clone)/itemsContainer/itemPrefab(Clone).OnClick_ShowAttackFullInfo");
+            Assert.Contains(Pages + "JointAttackInfo(Clone)/JointAttackInfoTab(Clone)/attackInfoWidget" + target, run.Host.Show());
             run.Tap(Pages + "JointAttackInfo(Clone)/JointAttackInfoTab(Clone)/itemsContainer/itemPrefab(Clone)#2.JoinClick");
             run.Tap(Pages + "ChooseArmy(Clone)/ChooseArmyTab(Clone).Attack");
 
