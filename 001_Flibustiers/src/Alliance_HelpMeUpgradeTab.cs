@@ -40,7 +40,7 @@ public class Alliance_HelpMeUpgradeTab : AnItemsTab
         // duplicates.
         ClearContainer(_itemsContainer);
 
-        var timers = Game.Timers.GetAllTimers().Where(t => t.SecondsToFinish() > 0 && (t.TimerKind == TimerKind.Build || t.TimerKind == TimerKind.Upgrade)).ToArray();
+        var timers = Game.Timers.GetAllTimers().Where(t => t.SecondsToFinish() > 0 && (t.TimerKind == TimerKind.BuildTimer || t.TimerKind == TimerKind.ResearchTimer)).ToArray();
         // This is true whenever such a timer exists, even if CanAskForHelp rejects them all. Help
         // entries do not affect it.
         HaveRequests = timers.Any();

@@ -91,7 +91,7 @@ public class Alliance_HelpUpgradeItem : APropertyBindableBehaviour
         _isMy = true;
         _help = null;
         _timerInfo = timerInfo;
-        isBuilding = timerInfo.TimerKind == TimerKind.Building;
+        isBuilding = timerInfo.TimerKind == TimerKind.BuildTimer;
         if (isBuilding)
         {
             // A non-building timer is taken to belong to the current active research in the lab.

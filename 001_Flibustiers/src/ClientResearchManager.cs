@@ -52,7 +52,7 @@ public class ClientResearchManager : IResearchManager
     /// </summary>
     public int TotalResearchersCount => 1 /*Default researchers count*/+ (int)Game.State.BoostsBag.GetCurrentValue(BoostKind.ResearchLaboratory);
 
-    public int ResearchersInProcess => Game.Timers.GetAllTimers().Count(info => info.TimerKind == TimerKind.Research);
+    public int ResearchersInProcess => Game.Timers.GetAllTimers().Count(info => info.TimerKind == TimerKind.ResearchTimer);
 
 
     protected void FireUpdate(ResearchInfo researchInfo)

@@ -211,7 +211,7 @@ public class Hospital_HealingTab : AnItemsTab
 
     private void CheckForHealTimer()
     {
-        var healTimer = Game.Timers.GetAllTimers().Find(t => t.TimerKind == TimerKind.Healing);
+        var healTimer = Game.Timers.GetAllTimers().Find(t => t.TimerKind == TimerKind.HealTimer);
         IsHealingProcess = healTimer != null;
         if (IsHealingProcess)
             _healingTimerProgressBar.Initialize(healTimer.Id);

@@ -286,7 +286,7 @@ public static class InputEventScript
   /// <summary>
   /// True as soon as any research timer exists, whatever its state.
   /// </summary>
-  public static bool HaveResearchProcess() => ((IEnumerable<TimerInfo>) Game.Timers.GetAllTimers()).Any<TimerInfo>((Func<TimerInfo, bool>) (t => t.TimerKind == TimerKind.Reseach));
+  public static bool HaveResearchProcess() => ((IEnumerable<TimerInfo>) Game.Timers.GetAllTimers()).Any<TimerInfo>((Func<TimerInfo, bool>) (t => t.TimerKind == TimerKind.ResearchTimer));
 
   private static IUnityTask<BoolAck> SendUpgradeInfoToServer(
     CityCellId cityCellId,

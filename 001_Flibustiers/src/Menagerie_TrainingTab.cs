@@ -89,7 +89,7 @@ public class Menagerie_TrainingTab : ATab
             if (wrapper == null)
                 return;
             
-            if (wrapper.TimerKind == TimerKind.TrainBeasts)
+            if (wrapper.TimerKind == TimerKind.BeastsTrainTimer)
             {
                 SetupTimer();
                 RebindAll();
@@ -109,7 +109,7 @@ public class Menagerie_TrainingTab : ATab
         // was.
         if (HasTrainings)
         {
-            _timer.Initialize(TimerKind.TrainBeasts);
+            _timer.Initialize(TimerKind.BeastsTrainTimer);
         }
     }
 }

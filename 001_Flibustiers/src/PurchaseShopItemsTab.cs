@@ -534,10 +534,10 @@ public class PurchaseShopItemsTab : AnItemsTab
 
         // These timer kinds skip the VIP timer boost when the baseline and the recommendation are
         // calculated.
-        var usingVipBoost = !(timerInfo.TimerKind == TimerKind.Library
-                              || timerInfo.TimerKind == TimerKind.ProduceMilitary
-                              || timerInfo.TimerKind == TimerKind.Hospital
-                              || timerInfo.TimerKind == TimerKind.HospitalOpened);
+        var usingVipBoost = !(timerInfo.TimerKind == TimerKind.TrainTimer
+                              || timerInfo.TimerKind == TimerKind.BeastsTrainTimer
+                              || timerInfo.TimerKind == TimerKind.DailyQuestTimer
+                              || timerInfo.TimerKind == TimerKind.HealTimer);
 
         SortForBoostTimer(ref shopItemDescriptors, timerId, updateIniTime, usingVipBoost);
 
@@ -773,9 +773,9 @@ public class PurchaseShopItemsTab : AnItemsTab
 
         switch (timerInfo.TimerKind)
         {
-            case TimerKind.BuildUp:
+            case TimerKind.HiddenTimer:
                 break;
-            case TimerKind.BuildUpFortification:
+            case TimerKind.BuildTimer:
             {
                 var cityCell = Game.State.City.GetCellWithTimer(timerId);
                 // The next level (Level + 1) is logged because the boost speeds up the upgrade to
@@ -783,45 +783,45 @@ public class PurchaseShopItemsTab : AnItemsTab
                 AnalyticsContext.LogBuildBoostEvent(cityCell.Building.BuildingType, cityCell.Building.Level + 1, itemId.NumberText);
                 break;
             }
-            case TimerKind.Library:
+            case TimerKind.TrainTimer:
                 break;
-            case TimerKind.ProduceMilitary:
+            case TimerKind.BeastsTrainTimer:
                 break;
-            case TimerKind.ProduceMilitary2:
+            case TimerKind.ResearchTimer:
             {
                 var research = Game.State.ResearchLab.GetResearchByTimer(timerId);
                 AnalyticsContext.LogResearchBoostEvent(research.Research.ResearchId, research.Research.Level + 1, itemId.NumberText);
                 break;
             }
-            case TimerKind.Laboratory:
+            case TimerKind.MarchTimer:
                 break;
-            case TimerKind.Hospital:
+            case TimerKind.DailyQuestTimer:
                 break;
-            case TimerKind.BuildUpShrineOfFortune:
+            case TimerKind.DailyQuestRefresh:
                 break;
-            case TimerKind.CraftWeapon:
+            case TimerKind.CraftTimer:
             {
                 var item = Game.Data.GetEquipmentItemDescriptor(Game.State.CraftQueue.CraftingEquipment);
                 AnalyticsContext.LogCraftEquipmentBoostEvent(item.CroppedId, item.EquipmentSlot, itemId.NumberText);
                 break;
             }
-            case TimerKind.HospitalOpened:
+            case TimerKind.HealTimer:
                 break;
-            case TimerKind.EmbassyUnitsHeal:
+            case TimerKind.SustainedAttackTimer:
                 break;
-            case TimerKind.RebuildTower:
+            case TimerKind.DailyChestReset:
                 break;
-            case TimerKind.VipTimer:
+            case TimerKind.DailyChestOpen:
                 break;
-            case TimerKind.CraftRing:
+            case TimerKind.Vip:
                 break;
-            case TimerKind.HatchEggCommon:
+            case TimerKind.FuseTimer:
                 break;
-            case TimerKind.HatchEggRare:
+            case TimerKind.CardBoosterTimer:
                 break;
-            case TimerKind.HatchEggEpic:
+            case TimerKind.WaitingForJointAttackStartTimer:
                 break;
-            case TimerKind.HatchEggLegendary:
+            case TimerKind.MarchingInJointAttackTimer:
                 break;
             default:
                 Debug.LogError("timerInfo.TimerKind: ArgumentOutOfRangeException");

@@ -76,12 +76,12 @@ public class QueueTaskWidget: APropertyBindableBehaviour
                 return null;
             switch (_currentTimer.TimerKind)
             {
-                case TimerKind.Building:
+                case TimerKind.BuildTimer:
                     var cell = State.City.GetCellWithTimer(_currentTimer.Id);
                     if (cell == null)
                         return null;
                     return IconPreloader.LoadIcon(cell.Building.BuildingType, cell.Building.Level);
-                case TimerKind.ResearchElement:
+                case TimerKind.ResearchTimer:
                     var research = State.ResearchLab.GetResearchByTimer(_currentTimer.Id);      
                     var researchDescriptor = Data.GetDescriptorForResearch(research.Research.ResearchId);
                         
@@ -100,13 +100,13 @@ public class QueueTaskWidget: APropertyBindableBehaviour
                 return string.Empty;
             switch (_currentTimer.TimerKind)
             {
-                case TimerKind.Building:
+                case TimerKind.BuildTimer:
                     var cell = State.City.GetCellWithTimer(_currentTimer.Id);
                     if (cell == null)
                         return string.Empty;
                     int maxLevel = Data.GetMaxLevel(cell.Building.BuildingType);
                     return string.Format(ScriptLocalization.LevelOfMax, cell.Building.Level, maxLevel);
-                case TimerKind.ResearchElement:
+                case TimerKind.ResearchTimer:
                     var research = State.ResearchLab.GetResearchByTimer(_currentTimer.Id);
                     int maxResearchLvl = Data.GetMaxLevel(research.Research.ResearchId);
                     return string.Format(ScriptLocalization.LevelOfMax, research.Research.Level, maxResearchLvl);
@@ -127,12 +127,12 @@ public class QueueTaskWidget: APropertyBindableBehaviour
                 return string.Empty;
             switch (_currentTimer.TimerKind)
             {
-                case TimerKind.Building:
+                case TimerKind.BuildTimer:
                     var cell = State.City.GetCellWithTimer(_currentTimer.Id);
                     if (cell == null)
                         return null;
                     return cell.Building.BuildingType.GetLocalizedName();
-                case TimerKind.ResearchElement:
+                case TimerKind.ResearchTimer:
                     var research = State.ResearchLab.GetResearchByTimer(_currentTimer.Id);
                     return Data.GetDescriptorForResearch(research.Research.ResearchId).GetLocalizedName();
                 default:
@@ -154,13 +154,13 @@ public class QueueTaskWidget: APropertyBindableBehaviour
 
             switch (_currentTimer.TimerKind)
             {
-                case TimerKind.Building:
+                case TimerKind.BuildTimer:
                     var cell = State.City.GetCellWithTimer(_currentTimer.Id);
                     if (cell == null)
                         return string.Empty;
 
                     return cell.State == BuildingCellState.BeingDeconstructed ? ScriptLocalization.BuildingDeconstruction : string.Format(unlocalizedTimerDescription, cell.Building.BuildingType.GetLocalizedName().GetColoredText(defaultColor),cell.Building.Level + 1);
-                case TimerKind.ResearchElement:
+                case TimerKind.ResearchTimer:
 
                     if (State.ResearchLab.CheckQueueIsEmpty())
                         return string.Empty;

@@ -122,20 +122,20 @@ public class TimersUIPanel : UIController
 
         switch (Game.Timers.GetTimerInfo(timerId).TimerKind)
         {
-            case TimerKind.Flourishing:
-            case TimerKind.DaughterCityCreation:
-            case TimerKind.VasselageRequest:
-            case TimerKind.PlayerShop:
-            case TimerKind.PathakaGame:
-            case TimerKind.UserCoinsCollectionNotification:
-            case TimerKind.NewCitizensNotification:
-            case TimerKind.UserSafeOpeningNotification:
+            case TimerKind.HiddenTimer:
+            case TimerKind.DailyQuestRefresh:
+            case TimerKind.SustainedAttackTimer:
+            case TimerKind.DailyChestReset:
+            case TimerKind.DailyChestOpen:
+            case TimerKind.Vip:
+            case TimerKind.CardBoosterTimer:
+            case TimerKind.WaitingForJointAttackStartTimer:
                 return true;
         }
 
         bool inverse = false;
 
-        if (timerInfo.TimerKind == TimerKind.March)
+        if (timerInfo.TimerKind == TimerKind.MarchTimer)
         {
             var marchInfo = Game.State.MapManager.Context.UserMarches.GetMarchWithTimer(timerId, false);
             
@@ -148,7 +148,7 @@ public class TimersUIPanel : UIController
             // Outbound marches and constructing buildings set Inverse on the widget.
             inverse = (MarchState)marchInfo.MarchState == MarchState.Marching;
         }
-        else if (timerInfo.TimerKind == TimerKind.Building)
+        else if (timerInfo.TimerKind == TimerKind.BuildTimer)
         {
             var cell = Game.State.City.GetCellWithTimer(timerId);
             

@@ -69,7 +69,7 @@ public class TrainingTab : ATab
             if (wrapper == null)
                 return;
 
-            if (wrapper.TimerKind == TimerKind.TrainUnit)
+            if (wrapper.TimerKind == TimerKind.TrainTimer)
             {
                 SetupTimer();
                 RebindAll();
@@ -87,7 +87,7 @@ public class TrainingTab : ATab
     {
         if (HasTrainings)
         {
-            _timer.Initialize(TimerKind.TrainUnit);
+            _timer.Initialize(TimerKind.TrainTimer);
         }
     }
 }

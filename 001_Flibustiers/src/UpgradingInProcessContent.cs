@@ -31,7 +31,7 @@ public class UpgradingInProcessContent : PopupContent
         {
             // The timer is looked up again on every refresh, so a finished timer is seen even if
             // no event arrived.
-            _currentTimer = Game.Timers.GetAllTimers().Find(t => t.TimerKind == TimerKind.TimerKindConstructing);
+            _currentTimer = Game.Timers.GetAllTimers().Find(t => t.TimerKind == TimerKind.BuildTimer);
 
             if (_currentTimer == null)
             {
@@ -65,7 +65,7 @@ public class UpgradingInProcessContent : PopupContent
     [Binding.Bindable]
     private float SliderValue()
     {
-        _currentTimer = Game.Timers.GetAllTimers().Find(t => t.TimerKind == TimerKind.TimerKindConstructing);
+        _currentTimer = Game.Timers.GetAllTimers().Find(t => t.TimerKind == TimerKind.BuildTimer);
 
         if (_currentTimer == null)
         {
@@ -95,7 +95,7 @@ public class UpgradingInProcessContent : PopupContent
 
     public override void Open(object data = null)
     {
-        _currentTimer = Game.Timers.GetAllTimers().Find(t => t.TimerKind == TimerKind.TimerKindConstructing);
+        _currentTimer = Game.Timers.GetAllTimers().Find(t => t.TimerKind == TimerKind.BuildTimer);
 
         // State is set before base Open so the first binding already sees Boost.
         if (_currentTimer != null)

@@ -94,11 +94,18 @@ namespace Flibustiers.Tests
             TapPlace(run, 11);
             ShowTab(run, 3);
             var training = Pages + "Menagerie(Clone)/MenagerieTrainingTab(Clone)/timer";
+            // The timer's name is the term of the protocol's kind.
+            Assert.Contains("/timer  [Boost] [BoostForFree] [AskForHelp] [Cancel] [OpenActivity] [UpdateKindLocalization] [Refresh] .KindName \"TimerKind_BeastsTrainTimer_Name\"", run.Host.Show());
             run.Tap(training + ".Boost");
+            var errors = new System.Collections.Generic.List<string>();
+            UnityEngine.Application.logMessageReceived += (text, stack, type) => { if (type == UnityEngine.LogType.Error) errors.Add(text); };
             run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)/itemsContainer/itemPrefab(Clone).Apply");
             var boost = run.Call<BoostRequest>("BoostTimer");
             Assert.Equal("beasts-1", boost.TimerId.Id);
             Assert.Equal("CardTimeBoost_300", boost.InventoryId);
+            // The shop tracks the speed-up of a beasts timer once the server has answered.
+            run.Host.Frames(30);
+            Assert.Empty(errors);
             run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone).OnBackClick");
             run.Tap(training + ".Cancel");
             run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");

@@ -594,7 +594,7 @@ namespace Flibustiers.Client.Assets.System.Core
 			}
 			
 			var timer = Game.Timers.GetTimerInfo(timerId);
-			if (timer != null && timer.TimerKind == TimerKind.Construction)
+			if (timer != null && timer.TimerKind == TimerKind.BuildTimer)
 			{
 				var cell = Game.State.City.GetCellWithTimer(timerId);
 				// A construction still in CircleConstructStart state cannot ask for help yet.
@@ -604,7 +604,7 @@ namespace Flibustiers.Client.Assets.System.Core
 				}
 			}
 			// Only construction and envoy timers may ask for alliance help.
-			return timer != null && (timer.TimerKind == TimerKind.Construction || timer.TimerKind == TimerKind.Envoy);
+			return timer != null && (timer.TimerKind == TimerKind.BuildTimer || timer.TimerKind == TimerKind.ResearchTimer);
 		}
 
 		public bool CanAnimateHelp(TimerId timerId)
@@ -626,7 +626,7 @@ namespace Flibustiers.Client.Assets.System.Core
 			{
 				return false;
 			}
-			if (timer.TimerKind == TimerKind.Construction)
+			if (timer.TimerKind == TimerKind.BuildTimer)
 			{
 				var cell = Game.State.City.GetCellWithTimer(timerId);
 				if (cell.State == BuildingCellState.CircleConstructStart)
@@ -634,7 +634,7 @@ namespace Flibustiers.Client.Assets.System.Core
 					return false;
 				}
 			}
-			return timer.TimerKind == TimerKind.Construction || timer.TimerKind == TimerKind.Envoy;
+			return timer.TimerKind == TimerKind.BuildTimer || timer.TimerKind == TimerKind.ResearchTimer;
 		}
 
 		public void SendResourcesHelp(UserInfoCropped userInfo)

@@ -28,7 +28,7 @@ namespace Flibustiers.Client.Assets.System.Core
             {
                 var maxBuilders = 1 /*always have 1 default builder!*/ 
                                   + (int)Game.State.BoostsBag.GetCurrentValue(BoostKind.City_Builders);
-                var busyBuilders = Game.Timers.GetAllTimers().Where((info) => info.TimerKind == TimerKind.CreateBuildingTimer).Count();
+                var busyBuilders = Game.Timers.GetAllTimers().Where((info) => info.TimerKind == TimerKind.BuildTimer).Count();
                 // The result is kept between 0 and 2. With 3 possible and 0 busy it gives 2; with
                 // 1 possible and 2 busy it gives 0.
                 var freeBuilders = Mathf.Clamp(maxBuilders - busyBuilders, 0, 2);
@@ -46,7 +46,7 @@ namespace Flibustiers.Client.Assets.System.Core
             }
         }
 
-        public int BuildersInProcess => Game.Timers.GetAllTimers().Where((info) => info.TimerKind == TimerKind.CreateBuildingTimer).Count();
+        public int BuildersInProcess => Game.Timers.GetAllTimers().Where((info) => info.TimerKind == TimerKind.BuildTimer).Count();
         public int TotalBuildersCount => Game.Data.GetGameConsts().MaxNumberOfActiveBuilders;
 
         /// <summary>

@@ -174,11 +174,11 @@ namespace Flibustiers.Client.Assets.System.Core
             TimerInfo activeTimer = null;
             foreach (var timerInfo in Game.Timers.GetAllTimers())
             {
-                if (timerInfo.TimerKind != TimerKind.DailyQuestInProgress && timerInfo.TimerKind != TimerKind.DailyQuestActiveEvent)
+                if (timerInfo.TimerKind != TimerKind.DailyQuestTimer && timerInfo.TimerKind != TimerKind.DailyQuestActiveEvent)
                     continue;
                 if (activeTimer == null)
                     activeTimer = timerInfo;
-                if (activeTimer != null && activeTimer.FinishTime > timerInfo.FinishTime && timerInfo.TimerKind == TimerKind.DailyQuestInProgress)
+                if (activeTimer != null && activeTimer.FinishTime > timerInfo.FinishTime && timerInfo.TimerKind == TimerKind.DailyQuestTimer)
                     activeTimer = timerInfo;
             }
             return activeTimer == null ? null : activeTimer.Id;

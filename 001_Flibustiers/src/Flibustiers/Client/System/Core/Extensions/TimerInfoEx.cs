@@ -46,32 +46,32 @@ namespace Flibustiers.Client.System.Core.Extensions
         {
             switch (timerKind)
             {
-                case TimerKind.Construction:
+                case TimerKind.BuildTimer:
                     {
                         return IconPreloader.LoadExternalSprite("04_build");
                     }
-                case TimerKind.TroopsRaising:
+                case TimerKind.TrainTimer:
                     {
                         return IconPreloader.LoadExternalSprite("06_troops_training");
                     }
-                case TimerKind.Research:
+                case TimerKind.ResearchTimer:
                     {
                         return IconPreloader.LoadExternalSprite("05_knowledge");
                     }
-                case TimerKind.RaidForming:
+                case TimerKind.MarchTimer:
                     {
                         return IconPreloader.LoadExternalSprite("marches_number");
                     }
-                case TimerKind.Wounds:
+                case TimerKind.HealTimer:
                     {
                         return IconPreloader.LoadExternalSprite("22_lives");
                     }
-                case TimerKind.SpecResourceProduction:
-                case TimerKind.TreasureProduction:
+                case TimerKind.CraftTimer:
+                case TimerKind.FuseTimer:
                     {
                         return IconPreloader.LoadExternalSprite("12_poduction");
                     }
-                case TimerKind.LimboGameTurn:
+                case TimerKind.BeastsTrainTimer:
                     {
                         return IconPreloader.LoadExternalSprite("beasts");
                     }
@@ -99,10 +99,10 @@ namespace Flibustiers.Client.System.Core.Extensions
         {
             switch (timerInfo.TimerKind)
             {
-                case TimerKind.Construction:
-                case TimerKind.Research:
-                case TimerKind.SpecResourceProduction:
-                case TimerKind.TreasureProduction:
+                case TimerKind.BuildTimer:
+                case TimerKind.ResearchTimer:
+                case TimerKind.CraftTimer:
+                case TimerKind.FuseTimer:
                     {
                         return true;
                     }
@@ -119,7 +119,7 @@ namespace Flibustiers.Client.System.Core.Extensions
         /// </summary>
         public static bool IsInverse(this TimerInfo timerInfo)
         {
-            if (timerInfo.TimerKind == TimerKind.RaidForming)
+            if (timerInfo.TimerKind == TimerKind.MarchTimer)
             {
                 MarchInfo march = Game.State.MapManager.Context.UserMarches.GetMarchWithTimer(timerInfo.Id);
 
@@ -131,7 +131,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                 return (MarchState)march.MarchState == MarchState.Backing;
             }
 
-            if (timerInfo.TimerKind == TimerKind.Construction)
+            if (timerInfo.TimerKind == TimerKind.BuildTimer)
             {
                 CityCell city = Game.State.City.GetCellWithTimer(timerInfo.Id);
 

@@ -34,7 +34,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                     return string.Empty;
                 }
 
-                if (_timerInfo.TimerKind == TimerKind.Build)
+                if (_timerInfo.TimerKind == TimerKind.BuildTimer)
                 {
                     var cityCell = Game.State.City.GetCellWithTimer(_timerInfo.Id);
 
@@ -58,7 +58,7 @@ namespace Flibustiers.Client.System.Scripts.Components
         /// Falls back to Build when there is no timer, so the enum binding always has a value.
         /// </summary>
         [Binding.Bindable(ReturnType = typeof(TimerKind))]
-        private Enum TimerKindEnum => _timerInfo == null ? TimerKind.Build : _timerInfo.TimerKind;
+        private Enum TimerKindEnum => _timerInfo == null ? TimerKind.BuildTimer : _timerInfo.TimerKind;
 
         [Binding.Bindable]
         private AsyncSprite KindIcon
@@ -93,7 +93,7 @@ namespace Flibustiers.Client.System.Scripts.Components
 
                 switch (_timerInfo.TimerKind)
                 {
-                    case TimerKind.Build:
+                    case TimerKind.BuildTimer:
                     {
                         var cityCell = Flibustiers.Client.Assets.System.Core.Game.State.City.GetCellWithTimer(_timerInfo.Id);
 
@@ -115,7 +115,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                             cityCell.Building.Level + 1);
                     }
 
-                    case TimerKind.Research:
+                    case TimerKind.ResearchTimer:
                     {
                         if (Game.State.ResearchLab.CheckQueueIsEmpty())
                         {
@@ -133,7 +133,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                             research.Research.Level + 1);
                     }
 
-                    case TimerKind.TrainUnit:
+                    case TimerKind.TrainTimer:
                     {
                         if (Game.State.UserArmy.IsTrainQueueEmpty())
                         {
@@ -150,7 +150,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                             troop.CombatUnitType.GetLocalizedName().GetColoredText(white));
                     }
 
-                    case TimerKind.TrainBeast:
+                    case TimerKind.BeastsTrainTimer:
                     {
                         if (Game.State.UserArmy.IsBeastsTrainQueueEmpty())
                         {
@@ -165,7 +165,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                             beast.CombatUnitType.GetLocalizedName().GetColoredText(white));
                     }
 
-                    case TimerKind.Heal:
+                    case TimerKind.HealTimer:
                     {
                         if (Game.State.UserArmy.IsHealQueueEmpty())
                         {
@@ -182,14 +182,14 @@ namespace Flibustiers.Client.System.Scripts.Components
                             armiesHealingAmount.ToString());
                     }
 
-                    case TimerKind.Craft:
+                    case TimerKind.CraftTimer:
                     {
                         return string.Format(
                             desc,
                             I2.Loc.ScriptLocalization.Get(Game.State.CraftQueue.CraftingEquipment + "_Name").GetColoredText(white));
                     }
 
-                    case TimerKind.Fuse:
+                    case TimerKind.FuseTimer:
                     {
                         var gem = new ItemId(Game.State.GemFuseQueue.GemInFuse);
 
@@ -347,7 +347,7 @@ namespace Flibustiers.Client.System.Scripts.Components
 
             // March boosts are opened with the march id, not the timer id. Every other kind passes
             // the timer id.
-            if (_timerInfo.TimerKind == TimerKind.March)
+            if (_timerInfo.TimerKind == TimerKind.MarchTimer)
             {
                 var march = Flibustiers.Client.Assets.System.Core.Game.State.MapManager.Context.UserMarches.GetMarchWithTimer(_timerId);
                 Game.UI.GetTab<PurchaseShopItemsTab>(WindowId.PurchaseShopItems)
@@ -422,7 +422,7 @@ namespace Flibustiers.Client.System.Scripts.Components
 
             switch (_timerInfo.TimerKind)
             {
-                case TimerKind.Build:
+                case TimerKind.BuildTimer:
                 {
                     var cellSource = Game.State.City.GetCellWithTimer(_timerInfo.Id);
 
@@ -459,7 +459,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                     });
                     break;
                 }
-                case TimerKind.Research:
+                case TimerKind.ResearchTimer:
                 {
                     // The research is captured now, and its id is read when the player accepts.
                     var research = Game.State.ResearchLab.GetResearchByTimer(_timerInfo.Id);
@@ -483,7 +483,7 @@ namespace Flibustiers.Client.System.Scripts.Components
 
                     break;
                 }
-                case TimerKind.TrainUnit:
+                case TimerKind.TrainTimer:
                 {
                     Game.UI.OpenPopup(PopupId.YesNoDialogPopUp, new YesNoContent.Data
                     {
@@ -496,7 +496,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                     });
                     break;
                 }
-                case TimerKind.TrainBeast:
+                case TimerKind.BeastsTrainTimer:
                 {
                     Game.UI.OpenPopup(PopupId.YesNoDialogPopUp, new YesNoContent.Data
                     {
@@ -509,7 +509,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                     });
                     break;
                 }
-                case TimerKind.Craft:
+                case TimerKind.CraftTimer:
                 {
                     Game.UI.OpenPopup(PopupId.YesNoDialogPopUp, new YesNoContent.Data
                     {
@@ -522,7 +522,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                     });
                     break;
                 }
-                case TimerKind.Fuse:
+                case TimerKind.FuseTimer:
                 {
                     Game.UI.OpenPopup(PopupId.YesNoDialogPopUp, new YesNoContent.Data
                     {
@@ -535,7 +535,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                     });
                     break;
                 }
-                case TimerKind.Heal:
+                case TimerKind.HealTimer:
                 {
                     Game.UI.OpenPopup(PopupId.YesNoDialogPopUp, new YesNoContent.Data
                     {
@@ -558,7 +558,7 @@ namespace Flibustiers.Client.System.Scripts.Components
         {
             switch (_timerInfo.TimerKind)
             {
-                case TimerKind.Build:
+                case TimerKind.BuildTimer:
                 {
                     var cell = Game.State.City.GetCellWithTimer(_timerId);
 
@@ -584,19 +584,19 @@ namespace Flibustiers.Client.System.Scripts.Components
                     break;
                 }
 
-                case TimerKind.TrainUnit:
+                case TimerKind.TrainTimer:
                 {
                     Game.UI.GetTab<TroopsTab>(WindowId.BarracksWide, 1).ShowProgress();
                     break;
                 }
 
-                case TimerKind.TrainBeast:
+                case TimerKind.BeastsTrainTimer:
                 {
                     Game.UI.GetTab<Menagerie_TrainingTab>(WindowId.Menagerie, 2).Open();
                     break;
                 }
 
-                case TimerKind.Research:
+                case TimerKind.ResearchTimer:
                 {
                     var id = Game.State.City.GetCellId(BuildingType.TheAcademy);
 
@@ -618,20 +618,20 @@ namespace Flibustiers.Client.System.Scripts.Components
                     break;
                 }
 
-                case TimerKind.March:
+                case TimerKind.MarchTimer:
                 {
                     var march = Flibustiers.Client.Assets.System.Core.Game.State.MapManager.Context.UserMarches.GetMarchWithTimer(_timerId);
                     Game.UI.GetTab<MarchInfoTab>(WindowId.MarchInfo).Open(march);
                     break;
                 }
 
-                case TimerKind.Craft:
+                case TimerKind.CraftTimer:
                 {
                     Game.UI.GetTab<Forge_CraftItemTab>(WindowId.CraftEquipmentItem)
                         .Open(Game.Data.GetCraftRecipeDescriptor(Game.State.CraftQueue.CraftingEquipment));
                     break;
                 }
-                case TimerKind.Heal:
+                case TimerKind.HealTimer:
                 {
                     // Heal and Fuse open the screen of the highest-level building of that type.
                     // When there is no such building, nothing opens.
@@ -645,7 +645,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                     Game.UI.GetTab<Hospital_HealingTabNew>(WindowId.Hospital, 1).Open(sourceId);
                     break;
                 }
-                case TimerKind.Fuse:
+                case TimerKind.FuseTimer:
                 {
                     var cityCellId = Game.State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Workshop);
 
@@ -657,7 +657,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                     Game.UI.GetTab<Workshop_FuseGemsTab>(WindowId.Workshop, 1).Open(cityCellId);
                     break;
                 }
-                case TimerKind.JointAttack:
+                case TimerKind.MarchingInJointAttackTimer:
                 {
                     Game.UI.GetTab<ShrineOfWar_JointAttacksTab>(WindowId.JointAttackList).Open();
                     break;
@@ -754,10 +754,10 @@ namespace Flibustiers.Client.System.Scripts.Components
         {
             switch (_timerInfo.TimerKind)
             {
-                case TimerKind.Build:
-                case TimerKind.Research:
-                case TimerKind.Craft:
-                case TimerKind.Fuse:
+                case TimerKind.BuildTimer:
+                case TimerKind.ResearchTimer:
+                case TimerKind.CraftTimer:
+                case TimerKind.FuseTimer:
                     return true;
                 default:
                     return false;
@@ -766,7 +766,7 @@ namespace Flibustiers.Client.System.Scripts.Components
 
         private bool DoNotShowButtons()
         {
-            return _timerInfo.TimerKind == TimerKind.JointAttack;
+            return _timerInfo.TimerKind == TimerKind.MarchingInJointAttackTimer;
         }
     }
 }

@@ -133,7 +133,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
             if (IsTraining && _trainingTimer != null)
             {
-                _trainingTimer.Initialize(TimerKind.TroopsTraining);
+                _trainingTimer.Initialize(TimerKind.TrainTimer);
             }
         }
 

@@ -96,14 +96,14 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {
             switch (timerKind)
             {
-                case TimerKind.ResourceHire:
-                case TimerKind.HeroTraining:
-                case TimerKind.MakeRug:
-                case TimerKind.HeroQuest:
-                case TimerKind.ShipRepair:
-                case TimerKind.FreeShield:
-                case TimerKind.NpcUnitHire:
-                case TimerKind.Unknown:
+                case TimerKind.DailyQuestRefresh:
+                case TimerKind.SustainedAttackTimer:
+                case TimerKind.DailyChestReset:
+                case TimerKind.DailyChestOpen:
+                case TimerKind.Vip:
+                case TimerKind.CardBoosterTimer:
+                case TimerKind.WaitingForJointAttackStartTimer:
+                case TimerKind.HiddenTimer:
                     return false;
                 default:
                     return true;
@@ -164,13 +164,13 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI
             var timerInfo = Game.Timers.GetTimerInfo(timerId);
             // A missing timer maps to Unknown, which CanAddTimer rejects, so the later timerInfo
             // accesses never see null.
-            var timerKind = timerInfo?.TimerKind ?? TimerKind.Unknown;
+            var timerKind = timerInfo?.TimerKind ?? TimerKind.HiddenTimer;
             if (!CanAddTimer(timerKind))
             {
                 return false;
             }
             var inverse = false;
-            if (timerInfo.TimerKind == TimerKind.March)
+            if (timerInfo.TimerKind == TimerKind.MarchTimer)
             {
                 var march = Game.State.MapManager.Context.UserMarches.GetMarchWithTimer(timerId);
                 if (march == null)
@@ -186,7 +186,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI
                     inverse = true;
                 }
             }
-            else if (timerInfo.TimerKind == TimerKind.ImproveBuilding)
+            else if (timerInfo.TimerKind == TimerKind.BuildTimer)
             {
                 var cityCell = Game.State.City.GetCellWithTimer(timerId);
 

@@ -152,7 +152,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 						ToList();
 
 					//запрет на конструкцию, если она уже зафаршмачена в очередь.
-					foreach (var timer in Timers.GetAllTimers().Where(t => t.TimerKind == TimerKind.Build))
+					foreach (var timer in Timers.GetAllTimers().Where(t => t.TimerKind == TimerKind.BuildTimer))
 					{
 						CityCell cell = State.City.GetCellWithTimer(timer.Id);
 						if (cell != null && buildingTypes.Contains(cell.Building.BuildingType))

@@ -50,7 +50,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             TimerInfo timerInfo = Game.Timers.GetTimerInfo(timerId);
             // Non-training timers are skipped; a null info still passes, since a finished timer
             // may no longer be found.
-            if (timerInfo != null && timerInfo.TimerKind != TimerKind.ArmyTrain)
+            if (timerInfo != null && timerInfo.TimerKind != TimerKind.TrainTimer)
             {
                 return;
             }

@@ -296,7 +296,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
                 TimerInfo = new TimerInfo() {
                     BoostSeconds = 0,
                     FinishTime = Game.TimeSource.Now.Ticks + new TimeSpan(0, 0, 0, seconds).Ticks,
-                    TimerKind = TimerKind.March,
+                    TimerKind = TimerKind.MarchTimer,
                     Id = new TimerId { Id = "tutorial"},
                     StartTime = Game.TimeSource.Now.Ticks
                 }

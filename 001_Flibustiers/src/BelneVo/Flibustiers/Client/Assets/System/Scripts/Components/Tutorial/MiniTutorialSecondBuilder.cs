@@ -35,7 +35,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
             bool CanStartBuildings()
             {
-                var builderTimers = Game.Timers.GetAllTimers().Where(info => info.TimerKind == TimerKind.Builder);
+                var builderTimers = Game.Timers.GetAllTimers().Where(info => info.TimerKind == TimerKind.BuildTimer);
 
                 // True only with exactly one builder timer, no free builder, and a job that is not
                 // free to speed up.

@@ -55,7 +55,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 {
                     CreateRestrictionItem().Init("NoArmyOutsideRestriction", () => !Game.State.MapManager.Context.UserMarches.Any()),
                     CreateRestrictionItem().Init("NoReinforcementInTownRestriction", () => Game.State.ReinforcementManager.StationedReinforcementsCount <= 0),
-                    CreateRestrictionItem().Init("NoOnslaughtRestriction", () => !Timers.GetAllTimers().Any(timer => timer.TimerKind == TimerKind.OnslaughtWindow)),
+                    CreateRestrictionItem().Init("NoOnslaughtRestriction", () => !Timers.GetAllTimers().Any(timer => timer.TimerKind == TimerKind.SustainedAttackTimer)),
                 };
             }
 

@@ -401,7 +401,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
             // An ongoing training of this unit type replaces any earlier state with IsTraining.
             if (IsTraining) {
-                _trainingTimer.Initialize(Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast ? BelneVo.Flibustiers.Common.Api.TimerKind.INDIVIDUAL_UNIT_SQUAD_TRAINING : BelneVo.Flibustiers.Common.Api.TimerKind.COMBAT_UNIT_TRAINING);
+                _trainingTimer.Initialize(Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast ? BelneVo.Flibustiers.Common.Api.TimerKind.BeastsTrainTimer : BelneVo.Flibustiers.Common.Api.TimerKind.TrainTimer);
                 _troopTabState = TroopTabState.IsTraining;
             }
 
@@ -546,7 +546,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             // Training started by proxy counts the same as training the player started.
             if (notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_STARTED ||
                 notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_STARTED_BY_PROXY) {
-                _trainingTimer.Initialize(Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast ? BelneVo.Flibustiers.Common.Api.TimerKind.INDIVIDUAL_UNIT_SQUAD_TRAINING : BelneVo.Flibustiers.Common.Api.TimerKind.COMBAT_UNIT_TRAINING);
+                _trainingTimer.Initialize(Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast ? BelneVo.Flibustiers.Common.Api.TimerKind.BeastsTrainTimer : BelneVo.Flibustiers.Common.Api.TimerKind.TrainTimer);
                 _troopTabState = TroopTabState.IsTraining;
             }
 
@@ -618,7 +618,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 if (!Game.State.UserArmy.IsBeastsTrainQueueEmpty()) {
                     UnitsProcessInfoContent.Data data = new UnitsProcessInfoContent.Data {
                         Description = ScriptLocalization.units_training_description,
-                        TimerId = Game.Timers.GetTimerInfo(BelneVo.Flibustiers.Common.Api.TimerKind.INDIVIDUAL_UNIT_SQUAD_TRAINING).Id,
+                        TimerId = Game.Timers.GetTimerInfo(BelneVo.Flibustiers.Common.Api.TimerKind.BeastsTrainTimer).Id,
                         Troops = Game.State.UserArmy.BeastTraining
                     };
                     Game.UI.OpenPopup(PopupId.UnitsProcessInfoPopUp, data);
@@ -634,7 +634,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 if (!Game.State.UserArmy.IsTrainQueueEmpty()) {
                     UnitsProcessInfoContent.Data data = new UnitsProcessInfoContent.Data {
                         Description = ScriptLocalization.units_training_description,
-                        TimerId = Game.Timers.GetTimerInfo(BelneVo.Flibustiers.Common.Api.TimerKind.COMBAT_UNIT_TRAINING).Id,
+                        TimerId = Game.Timers.GetTimerInfo(BelneVo.Flibustiers.Common.Api.TimerKind.TrainTimer).Id,
                         Troops = Game.State.UserArmy.Training
                     };
                     Game.UI.OpenPopup(PopupId.UnitsProcessInfoPopUp, data);

@@ -99,7 +99,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorSh
                 // For a city timer, a missing cell gives an empty label and a cell under
                 // deconstruction gets the deconstruction text; every other case uses the timer
                 // kind's own localized name.
-                if (_timerInfo.TimerKind == TimerKind.City)
+                if (_timerInfo.TimerKind == TimerKind.BuildTimer)
                 {
                     if (Game.State.City.GetCellWithTimer(_timerInfo.Id) is var c && c == null)
                     {
