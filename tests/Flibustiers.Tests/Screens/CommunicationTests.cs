@@ -106,6 +106,9 @@ namespace Flibustiers.Tests
 
             Assert.Equal(101UL, run.Call<ReportId>("MarkReportAsRead").Id);
             Assert.True(Sees(run, ".Title \"SuccessfulDefence\""));
+            // The siege's details: the defender's and the attacker's panels, then the losses.
+            Assert.True(Sees(run, "PersonalReportInfoTab(Clone)/topPanel/itemsContainer/userInfo(Clone)/textName#2  \"Edward\""));
+            Assert.Contains("PersonalReportInfoTab(Clone)/content/horizontalBlockWithTitle(Clone)/textHeader#2  \"Losses\"", run.Host.Show());
         }
 
         const string CityName = "UIRoot/Manager/popupsContainer/CityChangeNamePopUp(Clone)";

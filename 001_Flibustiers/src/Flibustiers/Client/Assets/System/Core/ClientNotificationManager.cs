@@ -243,7 +243,7 @@ namespace Flibustiers.Client.Assets.System.Core
                 return;
             switch ((ReportKind) report.Report.ReportKind)
             {
-                case ReportKind.EventPersonal:
+                case ReportKind.PersonalEventGoalReportKind:
                     string itemName =
                         ((LadderGoalKind) report.Report.LadderEventReport.EventGoalKind).GetLocalizedName().GetColoredText(Color.white);
                     var consoleString = string.Format(ScriptLocalization.LadderPersonal_Notif, itemName);
@@ -253,7 +253,7 @@ namespace Flibustiers.Client.Assets.System.Core
                     Notify(new ClientNotification(NotificationEvent.Ladder,
                         report.Report.LadderEventReport.AcquiredReward.Items));
                     break;
-                case ReportKind.EventAlliance:
+                case ReportKind.AllianceEventGoalReportKind:
                     itemName = ((LadderGoalKind) report.Report.LadderEventReport.EventGoalKind).GetLocalizedName().GetColoredText(Color
                         .white);
                     consoleString = string.Format(ScriptLocalization.LadderAlliance_Notif, itemName);

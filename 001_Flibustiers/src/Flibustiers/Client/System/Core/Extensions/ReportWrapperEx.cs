@@ -47,15 +47,15 @@ namespace Flibustiers.Client.System.Core.Extensions {
         public static UserId GetUserId(this ReportWrapper report, bool initiator) {
             switch ((ReportKind)report.ReportKind) {
                 case ReportKind.JointAttackReportKind:
-                case ReportKind.NpcCitadelJointAttackReport:
+                case ReportKind.NpcCitadelJointAttackBattleReport:
                 return initiator ? GetIdExInternal(report.JointAttackReport.AttackerId, report.JointAttackReport.ObsoleteAttackerId) : GetIdExInternal(report.JointAttackReport.DefenderId, report.JointAttackReport.ObsoleteDefenderId);
-                case ReportKind.Attack:
+                case ReportKind.FieldReportKind:
                     return initiator ? GetIdExInternal(report.FieldBattleReport.AttackerId, report.FieldBattleReport.ObsoleteAttacker) : GetIdExInternal(report.FieldBattleReport.DefenderId, report.FieldBattleReport.ObsoleteDefender);
-                case ReportKind.MonsterAttend:
-                case ReportKind.SuccessfulGathering:
-                case ReportKind.NPCSiege:
-                case ReportKind.RuinSiege:
-                case ReportKind.RuinEspionage:
+                case ReportKind.MonsterReportKind:
+                case ReportKind.ResourceGatheringReportKind:
+                case ReportKind.NPCSiegeReportKind:
+                case ReportKind.RuinSiegeReportKind:
+                case ReportKind.RuinEspionageReportKind:
                 return initiator ? State.StartUserInfo.UserId : null;
                 case ReportKind.SiegeReportKind:
                     return initiator ? GetIdExInternal(report.SiegeBattleReport.AttackerId, report.SiegeBattleReport.ObsoleteAttackerId) : GetIdExInternal(report.SiegeBattleReport.DefenderId, report.SiegeBattleReport.ObsoleteDefenderId);
@@ -81,7 +81,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
         public static UserReportInfo GetUserInfo(this ReportWrapper report, bool initiator) {
             switch ((ReportKind)report.ReportKind) {
                 case ReportKind.JointAttackReportKind:
-                case ReportKind.NpcCitadelJointAttackReport:
+                case ReportKind.NpcCitadelJointAttackBattleReport:
                     if (report.JointAttackReport.AttackerInfo == null) {
                         report.JointAttackReport.AttackerInfo = ReportInfoContainer.FromUserInfo(report.JointAttackReport.ObsoleteAttackerInfo);
                     }
@@ -90,7 +90,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                     }
                     return initiator ? report.JointAttackReport.AttackerInfo.UserReportInfo : report.JointAttackReport.DefenderInfo.UserReportInfo;
 
-                case ReportKind.Attack:
+                case ReportKind.FieldReportKind:
                     if (report.FieldBattleReport.AttackerInfo == null) {
                         report.FieldBattleReport.AttackerInfo = ReportInfoContainer.FromUserInfo(report.FieldBattleReport.ObsoleteAttackerInfo);
                     }
@@ -106,8 +106,8 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         report.SiegeBattleReport.DefenderInfo = ReportInfoContainer.FromUserInfo(report.SiegeBattleReport.ObsoleteDefenderInfo);
                     }
                     return initiator ? report.SiegeBattleReport.AttackerInfo.UserReportInfo : report.SiegeBattleReport.DefenderInfo.UserReportInfo;
-                case ReportKind.TradeConvoy:
-                case ReportKind.TradeConvoyReportKind:
+                case ReportKind.TradeReportKind:
+                case ReportKind.AllianceHallTradeReportKind:
                     if (report.TradeConvoyReport.SenderInfo == null) {
                         report.TradeConvoyReport.SenderInfo = ReportInfoContainer.FromUserInfo(report.TradeConvoyReport.ObsoleteSenderInfo);
                     }
@@ -117,7 +117,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                     return initiator ? report.TradeConvoyReport.SenderInfo.UserReportInfo : report.TradeConvoyReport.ReceiverInfo.UserReportInfo;
                 // For reinforcements the sides swap with Arrived. When Arrived is true the sender
                 // is the initiator; when false the receiver is.
-                case ReportKind.ReinforcementArrived:
+                case ReportKind.ReinforcementReportKind:
                     if (report.ReinforcementReport.SenderInfo == null) {
                         report.ReinforcementReport.SenderInfo = ReportInfoContainer.FromUserInfo(report.ReinforcementReport.ObsoleteSenderInfo);
                     }
@@ -133,11 +133,11 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         report.EspionageReport.DefenderInfo = ReportInfoContainer.FromUserInfo(report.EspionageReport.ObsoleteDefenderInfo);
                     }
                     return initiator ? report.EspionageReport.AttackerInfo.UserReportInfo : report.EspionageReport.DefenderInfo.UserReportInfo;
-                case ReportKind.NPCSiege:
-                case ReportKind.RuinSiege:
-                case ReportKind.NPCEspionage:
-                case ReportKind.RuinEspionage:
-                case ReportKind.MonsterAttend:
+                case ReportKind.NPCSiegeReportKind:
+                case ReportKind.RuinSiegeReportKind:
+                case ReportKind.NPCEspionageReportKind:
+                case ReportKind.RuinEspionageReportKind:
+                case ReportKind.MonsterReportKind:
                     return new UserReportInfo {
                         UserInfo = State.StartUserInfo,
                     };
@@ -154,7 +154,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
         public static ReportInfoContainer GetReportInfoContainer(this ReportWrapper report, bool initiator) {
             switch ((ReportKind)report.ReportKind) {
                 case ReportKind.JointAttackReportKind:
-                case ReportKind.NpcCitadelJointAttackReport:
+                case ReportKind.NpcCitadelJointAttackBattleReport:
                     if (report.JointAttackReport.AttackerInfo == null) {
                         report.JointAttackReport.AttackerInfo = ReportInfoContainer.FromUserInfo(report.JointAttackReport.ObsoleteAttackerInfo);
                     }
@@ -163,7 +163,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                     }
                     return initiator ? report.JointAttackReport.AttackerInfo : report.JointAttackReport.DefenderInfo;
 
-                case ReportKind.Attack:
+                case ReportKind.FieldReportKind:
                     if (report.FieldBattleReport.AttackerInfo == null) {
                         report.FieldBattleReport.AttackerInfo = ReportInfoContainer.FromUserInfo(report.FieldBattleReport.ObsoleteAttackerInfo);
                     }
@@ -179,8 +179,8 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         report.SiegeBattleReport.DefenderInfo = ReportInfoContainer.FromUserInfo(report.SiegeBattleReport.ObsoleteDefenderInfo);
                     }
                     return initiator ? report.SiegeBattleReport.AttackerInfo : report.SiegeBattleReport.DefenderInfo;
-                case ReportKind.TradeConvoy:
-                case ReportKind.TradeConvoyReportKind:
+                case ReportKind.TradeReportKind:
+                case ReportKind.AllianceHallTradeReportKind:
                     if (report.TradeConvoyReport.SenderInfo == null) {
                         report.TradeConvoyReport.SenderInfo = ReportInfoContainer.FromUserInfo(report.TradeConvoyReport.ObsoleteSenderInfo);
                     }
@@ -188,7 +188,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         report.TradeConvoyReport.ReceiverInfo = ReportInfoContainer.FromUserInfo(report.TradeConvoyReport.ObsoleteReceiverInfo);
                     }
                     return initiator ? report.TradeConvoyReport.SenderInfo : report.TradeConvoyReport.ReceiverInfo;
-                case ReportKind.ReinforcementArrived:
+                case ReportKind.ReinforcementReportKind:
                     if (report.ReinforcementReport.SenderInfo == null) {
                         report.ReinforcementReport.SenderInfo = ReportInfoContainer.FromUserInfo(report.ReinforcementReport.ObsoleteSenderInfo);
                     }
@@ -204,11 +204,11 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         report.EspionageReport.DefenderInfo = ReportInfoContainer.FromUserInfo(report.EspionageReport.ObsoleteDefenderInfo);
                     }
                     return initiator ? report.EspionageReport.AttackerInfo : report.EspionageReport.DefenderInfo;
-                case ReportKind.NPCSiege:
-                case ReportKind.RuinSiege:
-                case ReportKind.NPCEspionage:
-                case ReportKind.RuinEspionage:
-                case ReportKind.MonsterAttend:
+                case ReportKind.NPCSiegeReportKind:
+                case ReportKind.RuinSiegeReportKind:
+                case ReportKind.NPCEspionageReportKind:
+                case ReportKind.RuinEspionageReportKind:
+                case ReportKind.MonsterReportKind:
                     return new ReportInfoContainer {
                         UserReportInfo = new UserReportInfo {
                             UserInfo = State.StartUserInfo
@@ -227,37 +227,37 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// </summary>
         public static ReportIconType GetIconType(this ReportWrapper report) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.Attack:
+                case ReportKind.FieldReportKind:
                 case ReportKind.SiegeReportKind:
                     // Only the winning side's membership is checked. If neither side is ours, an
                     // initiator win reads as FailedDefence and a defender win as FailedAttack.
                     return GetBattleResult(report) == BattleResult.InitiatorWon ? (report.IsMeOrSameClan(true) ? ReportIconType.SuccessfulAttack : ReportIconType.FailedDefence) : (report.IsMeOrSameClan(false) ? ReportIconType.SuccessfulDefence : ReportIconType.FailedAttack);
-                case ReportKind.MonsterAttend:
+                case ReportKind.MonsterReportKind:
                     return ReportIconType.SuccessfulAttack;
-                case ReportKind.SuccessfulGathering:
+                case ReportKind.ResourceGatheringReportKind:
                     return ReportIconType.SuccessfulGathering;
-                case ReportKind.TradeConvoy:
-                case ReportKind.TradeConvoyReportKind:
+                case ReportKind.TradeReportKind:
+                case ReportKind.AllianceHallTradeReportKind:
                     return ReportIconType.ReceivedTradeConvoy;
-                case ReportKind.ReinforcementArrived:
+                case ReportKind.ReinforcementReportKind:
                     // An arrived reinforcement shows as received; otherwise it shows as sent. This
                     // follows the same Arrived flag that swaps the sides in GetUserInfo.
                     return report.ReinforcementReport.Arrived ? ReportIconType.ReinforcementRecieved : ReportIconType.ReinforcementSend;
-                case ReportKind.NPCSiege:
-                case ReportKind.RuinSiege:
-                case ReportKind.NpcRuinSiege:
+                case ReportKind.NPCSiegeReportKind:
+                case ReportKind.RuinSiegeReportKind:
+                case ReportKind.NpcRuinSiegeReportKind:
                     // NpcRuinSiege is listed here and in GetBattleResult, but GetUserId and
                     // GetUserInfo fall to their default for it, which returns null.
                     return GetBattleResult(report) == BattleResult.InitiatorWon ? ReportIconType.SuccessfulAttack : ReportIconType.FailedAttack;
-                case ReportKind.NPCEspionage:
-                case ReportKind.RuinEspionage:
+                case ReportKind.NPCEspionageReportKind:
+                case ReportKind.RuinEspionageReportKind:
                     return GetBattleResult(report) == BattleResult.InitiatorWon ? ReportIconType.SuccessfulEspionage : ReportIconType.FailedEspionage;
                 case ReportKind.EspionageReportKind:
                     return GetBattleResult(report) == BattleResult.InitiatorWon ? (report.IsMeOrSameClan(true) ? ReportIconType.SuccessfulEspionage : ReportIconType.SuccessfulDefenceEspionage) : (report.IsMeOrSameClan(false) ? ReportIconType.FailedDefenceEspionage : ReportIconType.FailedEspionage);
                 case ReportKind.JointAttackReportKind:
-                case ReportKind.NpcCitadelJointAttackReport:
+                case ReportKind.NpcCitadelJointAttackBattleReport:
                     return GetBattleResult(report) == BattleResult.InitiatorWon ? (report.IsMeOrSameClan(true) ? ReportIconType.SuccessfulJointAttack : ReportIconType.SuccessfulDefenceJointAttack) : (report.IsMeOrSameClan(false) ? ReportIconType.FailedJointAttack : ReportIconType.FailedDefenceJointAttack);
-                case ReportKind.PurposeMismatch:
+                case ReportKind.MarchPurposeMismatchKind:
                     return ReportIconType.MarchPurposeMismatchKind;
             }
             return ReportIconType.None;
@@ -339,17 +339,17 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// </summary>
         public static BattleResult GetBattleResult(this ReportWrapper report) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.Attack:
+                case ReportKind.FieldReportKind:
                     return report.FieldBattleReport.BattleResult;
-                case ReportKind.RuinSiege:
+                case ReportKind.RuinSiegeReportKind:
                     return report.RuinSiegeBattleReport.BattleResult;
-                case ReportKind.RuinEspionage:
+                case ReportKind.RuinEspionageReportKind:
                     return report.RuinEspionageReport.BattleResult;
-                case ReportKind.NPCSiege:
+                case ReportKind.NPCSiegeReportKind:
                     return report.NPCSiegeReport.BattleResult;
-                case ReportKind.NpcRuinSiege:
+                case ReportKind.NpcRuinSiegeReportKind:
                     return report.NpcRuinSiegeReport.BattleResult;
-                case ReportKind.NPCEspionage:
+                case ReportKind.NPCEspionageReportKind:
                     return report.NPCEspionageReport.BattleResult;
                 case ReportKind.SiegeReportKind:
                     return report.SiegeBattleReport.BattleResult;
@@ -357,7 +357,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                     return report.EspionageReport.Succeeded ? BattleResult.InitiatorWon : BattleResult.DefenderWon;
                 case ReportKind.JointAttackReportKind:
                     return report.JointAttackReport.BattleResult;
-                case ReportKind.NpcCitadelJointAttackReport:
+                case ReportKind.NpcCitadelJointAttackBattleReport:
                     return report.NpcCitadelJointAttackReport.BattleResult;
                 default:
                     return BattleResult.InitiatorWon;
@@ -369,7 +369,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// local player, or else if its info belongs to our alliance.
         /// </summary>
         public static bool IsMeOrSameClan(this ReportWrapper report, bool initiator) {
-            if (report.ReportKind == (int)ReportKind.PurposeMismatch) {
+            if (report.ReportKind == (int)ReportKind.MarchPurposeMismatchKind) {
                 return true;
             }
             // Calling GetAttackerInfo/GetDefenderInfo here also fills missing info fields from the
@@ -417,8 +417,8 @@ namespace Flibustiers.Client.System.Core.Extensions {
         {
             switch ((ReportKind)report.ReportKind)
             {
-                case ReportKind.TradeConvoy:
-				case ReportKind.TradeConvoyReportKind:
+                case ReportKind.TradeReportKind:
+				case ReportKind.AllianceHallTradeReportKind:
                     // The sender info is filled from the obsolete field here because
                     // GetLocationName reads it directly.
                     if (report.TradeConvoyReport.SenderInfo == null)
@@ -426,23 +426,23 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         report.TradeConvoyReport.SenderInfo = ReportInfoContainer.FromUserInfo(report.TradeConvoyReport.ObsoleteSenderInfo);
                     }
                     return string.Format(ScriptLocalization.location, new object[] { report.TradeConvoyReport.SenderInfo.GetLocationName() });
-                case ReportKind.MonsterAttend:
+                case ReportKind.MonsterReportKind:
                     return string.Format(ScriptLocalization.attack_to, new object[] { report.GetNPCLocalizedName(KingdomCellObjectType.Monster) });
-                case ReportKind.SuccessfulGathering:
+                case ReportKind.ResourceGatheringReportKind:
                     // Monster camps use a fixed title. Other spots are localized by the enum name,
                     // so each ResourceSpotKind name needs a matching localization key.
                     return report.ResourceYieldReport.SpotKind == ResourceSpotKind.MonsterCamp ? string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.monster_camp_title }) : string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.Get(report.ResourceYieldReport.SpotKind.ToString()) });
-                case ReportKind.Attack:
+                case ReportKind.FieldReportKind:
                     return string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.Get(report.FieldBattleReport.DepositKind.ToString()) });
-                case ReportKind.NPCSiege:
+                case ReportKind.NPCSiegeReportKind:
                     return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName((KingdomCellObjectType)report.NPCSiegeReport.NPCType) });
-                case ReportKind.NPCEspionage:
+                case ReportKind.NPCEspionageReportKind:
                     return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName((KingdomCellObjectType)report.NPCEspionageReport.NPCType) });
-                case ReportKind.NpcCitadelJointAttackReport:
+                case ReportKind.NpcCitadelJointAttackBattleReport:
                     return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName(KingdomCellObjectType.NPCCitadel) });
-                case ReportKind.RuinEspionage:
-                case ReportKind.RuinSiege:
-                case ReportKind.NpcRuinSiege:
+                case ReportKind.RuinEspionageReportKind:
+                case ReportKind.RuinSiegeReportKind:
+                case ReportKind.NpcRuinSiegeReportKind:
                     return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName(KingdomCellObjectType.Ruin) });
                 // For player-versus-player kinds, the text depends on who is viewing. If the local
                 // player attacked, or the target is the player's own, only the defender location
@@ -465,13 +465,13 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         return string.Format(ScriptLocalization.location, new object[] { report.GetDefenderInfo().GetLocationName() });
                     }
                     return string.Format(ScriptLocalization.attack_to_from, new object[] { report.GetDefenderInfo().GetLocationName(), report.GetAttackerInfo().GetLocationName() });
-                case ReportKind.ReinforcementArrived:
+                case ReportKind.ReinforcementReportKind:
                     if (report.ReinforcementReport.SenderInfo == null)
                     {
                         report.ReinforcementReport.SenderInfo = ReportInfoContainer.FromUserInfo(report.ReinforcementReport.ObsoleteSenderInfo);
                     }
                     return string.Format(ScriptLocalization.location, new object[] { report.ReinforcementReport.SenderInfo.UserReportInfo.UserInfo.GetCityName() });
-                case ReportKind.PurposeMismatch:
+                case ReportKind.MarchPurposeMismatchKind:
                     return string.Format(ScriptLocalization.location, new object[] { State.PlayerName });
             }
             return String.Empty;
@@ -493,7 +493,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// kinds return 0 when there is no hero info.
         /// </summary>
         public static uint GetHeroStartLevel(this ReportWrapper report, bool initiator = true) {
-            if (report.ReportKind == (int)ReportKind.MonsterAttend) {
+            if (report.ReportKind == (int)ReportKind.MonsterReportKind) {
                 return report.MonsterBattleReport.PlayerInfo.UserReportInfo.HeroInfo.Level;
             }
             return (uint)(report.GetHeroInfo(initiator)?.Level ?? 0);
@@ -507,35 +507,35 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// </summary>
         public static KingdomLocation GetLocation(this ReportWrapper report, bool initiator = false) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.TradeConvoy:
-                case ReportKind.TradeConvoyReportKind:
+                case ReportKind.TradeReportKind:
+                case ReportKind.AllianceHallTradeReportKind:
                     return initiator ? report.TradeConvoyReport.SenderInfo.GetLocation() : report.TradeConvoyReport.ReceiverInfo.GetLocation();
                 case ReportKind.JointAttackReportKind:
-                case ReportKind.NpcCitadelJointAttackReport:
+                case ReportKind.NpcCitadelJointAttackBattleReport:
                     return initiator ? report.JointAttackReport.AttackerInfo.GetLocation() : report.JointAttackReport.DefenderInfo.GetLocation();
-                case ReportKind.Attack:
+                case ReportKind.FieldReportKind:
                     return report.FieldBattleReport.DepositLocation;
-                case ReportKind.MonsterAttend:
+                case ReportKind.MonsterReportKind:
                     return report.MonsterBattleReport.MonsterLocation;
                 case ReportKind.SiegeReportKind:
                     return initiator ? report.SiegeBattleReport.AttackerInfo.GetLocation() : report.SiegeBattleReport.DefenderInfo.GetLocation();
-                case ReportKind.SuccessfulGathering:
+                case ReportKind.ResourceGatheringReportKind:
                     return report.ResourceYieldReport.Destination;
                 case ReportKind.EspionageReportKind:
                     return initiator ? report.EspionageReport.AttackerInfo.GetLocation() : report.EspionageReport.DefenderInfo.GetLocation();
-                case ReportKind.ReinforcementArrived:
+                case ReportKind.ReinforcementReportKind:
                     // Reinforcements always return the sender's location, whatever the initiator
                     // flag says.
                     return report.ReinforcementReport.SenderInfo.GetLocation();
-                case ReportKind.PurposeMismatch:
+                case ReportKind.MarchPurposeMismatchKind:
                     return report.PurposeMismatchReport.Destination;
-                case ReportKind.NPCSiege:
+                case ReportKind.NPCSiegeReportKind:
                     return report.NPCSiegeReport.NPCLocation;
-                case ReportKind.NPCEspionage:
+                case ReportKind.NPCEspionageReportKind:
                     return report.NPCEspionageReport.NPCLocation;
-                case ReportKind.RuinSiege:
+                case ReportKind.RuinSiegeReportKind:
                     return report.RuinSiegeBattleReport.RuinLocation;
-                case ReportKind.RuinEspionage:
+                case ReportKind.RuinEspionageReportKind:
                     return report.RuinEspionageReport.RuinLocation;
             }
             return State.MapManager.Context.User.Location;
@@ -553,38 +553,36 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// surviving army, which is null for kinds that GetArmySurvived does not list.
         /// </summary>
         public static ArmyState GetArmy(this ReportWrapper report) {
-            if (report.ReportKind == (int)ReportKind.Espionage) {
+            if (report.ReportKind == (int)ReportKind.EspionageReportKind) {
                 return report.EspionageReport.DefenderArmy;
             }
             return report.GetArmySurvived(true);
         }
 
         /// <summary>
-        /// Only the base kind values are handled. The *ReportKind variants and
-        /// JointAttackReportKind return null here, even though other methods accept them. Gathering
-        /// and reinforcement ignore the initiator flag.
+        /// Gathering and reinforcement ignore the initiator flag.
         /// </summary>
         public static ArmyState GetArmySurvived(this ReportWrapper report, bool initiator) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.JointAttack:
-                case ReportKind.NpcCitadelJointAttackReport:
+                case ReportKind.JointAttackReportKind:
+                case ReportKind.NpcCitadelJointAttackBattleReport:
                     // NpcCitadelJointAttackReport reads JointAttackReport, not
                     // NpcCitadelJointAttackReport, while GetBattleResult reads the latter for this
                     // kind.
                     return initiator ? report.JointAttackReport.TotalSurvivedAttackerArmy : report.JointAttackReport.SurvivedDefenderArmy;
-                case ReportKind.Attack:
+                case ReportKind.FieldReportKind:
                     return initiator ? report.FieldBattleReport.SurvivedAttackerArmy : report.FieldBattleReport.SurvivedDefenderArmy;
-                case ReportKind.Siege:
+                case ReportKind.SiegeReportKind:
                     return initiator ? report.SiegeBattleReport.SurvivedAttackerArmy : report.SiegeBattleReport.SurvivedDefenderArmy;
-                case ReportKind.SuccessfulGathering:
+                case ReportKind.ResourceGatheringReportKind:
                     return report.ResourceYieldReport.SurvivedArmy;
-                case ReportKind.ReinforcementArrived:
+                case ReportKind.ReinforcementReportKind:
                     return report.ReinforcementReport.Reinforcement;
-                case ReportKind.Espionage:
+                case ReportKind.EspionageReportKind:
                     return initiator ? report.EspionageReport.SurvivedAttackerSpies : report.EspionageReport.SurvivedDefenderSpies;
-                case ReportKind.RuinEspionage:
+                case ReportKind.RuinEspionageReportKind:
                     return initiator ? report.RuinEspionageReport.SurvivedAttackerSpies : report.RuinEspionageReport.SurvivedDefenderSpies;
-                case ReportKind.RuinSiege:
+                case ReportKind.RuinSiegeReportKind:
                     return initiator ? report.RuinSiegeBattleReport.SurvivedAttackerArmy : report.RuinSiegeBattleReport.SurvivedDefenderArmy;
                 default:
                     return null;
@@ -597,20 +595,20 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// </summary>
         public static ArmyDelta GetArmyLosses(this ReportWrapper report, bool initiator) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.NpcCitadelJointAttackReport:
-                case ReportKind.JointAttack:
+                case ReportKind.NpcCitadelJointAttackBattleReport:
+                case ReportKind.JointAttackReportKind:
                     return initiator ? report.JointAttackReport.TotalAttackerLosses : report.JointAttackReport.DefenderLosses;
-                case ReportKind.Attack:
+                case ReportKind.FieldReportKind:
                     return initiator ? report.FieldBattleReport.AttackerLosses : report.FieldBattleReport.DefenderLosses;
-                case ReportKind.Siege:
+                case ReportKind.SiegeReportKind:
                     return initiator ? report.SiegeBattleReport.AttackerLosses : report.SiegeBattleReport.DefenderLosses;
-                case ReportKind.SuccessfulGathering:
+                case ReportKind.ResourceGatheringReportKind:
                     return report.ResourceYieldReport.Losses;
-                case ReportKind.Espionage:
+                case ReportKind.EspionageReportKind:
                     return initiator ? report.EspionageReport.AttackerLosses : report.EspionageReport.DefenderLosses;
-                case ReportKind.RuinSiege:
+                case ReportKind.RuinSiegeReportKind:
                     return initiator ? report.RuinSiegeBattleReport.AttackerLosses : report.RuinSiegeBattleReport.DefenderLosses;
-                case ReportKind.RuinEspionage:
+                case ReportKind.RuinEspionageReportKind:
                     return initiator ? report.RuinEspionageReport.AttackerLosses : report.RuinEspionageReport.DefenderLosses;
                 default:
                     return null;
@@ -623,20 +621,20 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// </summary>
         public static long GetHeroXpDelta(this ReportWrapper report, bool initiator = true) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.NpcCitadelJointAttackReport:
-                case ReportKind.JointAttack:
+                case ReportKind.NpcCitadelJointAttackBattleReport:
+                case ReportKind.JointAttackReportKind:
                     return (long)(initiator ? report.JointAttackReport.AttackerInfo.UserReportInfo.GainedHeroExperience : report.JointAttackReport.DefenderInfo.UserReportInfo.GainedHeroExperience);
-                case ReportKind.Attack:
+                case ReportKind.FieldReportKind:
                     return (long)(initiator ? report.FieldBattleReport.AttackerInfo.UserReportInfo.GainedHeroExperience : report.FieldBattleReport.DefenderInfo.UserReportInfo.GainedHeroExperience);
-                case ReportKind.Siege:
+                case ReportKind.SiegeReportKind:
                     return (long)(initiator ? report.SiegeBattleReport.AttackerInfo.UserReportInfo.GainedHeroExperience : report.SiegeBattleReport.DefenderInfo.UserReportInfo.GainedHeroExperience);
-                case ReportKind.MonsterAttend:
+                case ReportKind.MonsterReportKind:
                     return (long)report.MonsterBattleReport.PlayerInfo.UserReportInfo.GainedHeroExperience;
-                case ReportKind.Espionage:
+                case ReportKind.EspionageReportKind:
                     return (long)(initiator ? report.EspionageReport.AttackerInfo.UserReportInfo.GainedHeroExperience : report.EspionageReport.DefenderInfo.UserReportInfo.GainedHeroExperience);
-                case ReportKind.RuinSiege:
+                case ReportKind.RuinSiegeReportKind:
                     return (long)report.RuinSiegeBattleReport.AttackerInfo.UserReportInfo.GainedHeroExperience;
-                case ReportKind.RuinEspionage:
+                case ReportKind.RuinEspionageReportKind:
                     return (long)report.RuinEspionageReport.AttackerInfo.UserReportInfo.GainedHeroExperience;
                 default:
                     return 0;
@@ -649,15 +647,15 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// </summary>
         public static ulong GetTotalHeroXp(this ReportWrapper report, bool initiator = true) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.TradeConvoy:
-                case ReportKind.ReinforcementArrived:
-                case ReportKind.Attack:
-                case ReportKind.Siege:
-                case ReportKind.Espionage:
-                case ReportKind.JointAttack:
-                case ReportKind.RuinSiege:
+                case ReportKind.TradeReportKind:
+                case ReportKind.ReinforcementReportKind:
+                case ReportKind.FieldReportKind:
+                case ReportKind.SiegeReportKind:
+                case ReportKind.EspionageReportKind:
+                case ReportKind.JointAttackReportKind:
+                case ReportKind.RuinSiegeReportKind:
                     return 0;
-                case ReportKind.MonsterAttend:
+                case ReportKind.MonsterReportKind:
                     return report.MonsterBattleReport.PlayerInfo.UserReportInfo.HeroExperienceBefore;
                 default:
                     return 0;
@@ -670,16 +668,16 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// </summary>
         public static HeroInfo GetHeroInfo(this ReportWrapper report, bool initiator = true) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.TradeConvoy:
-                case ReportKind.ReinforcementArrived:
-                case ReportKind.Attack:
-                case ReportKind.Siege:
-                case ReportKind.Espionage:
-                case ReportKind.JointAttack:
-                case ReportKind.NpcCitadelJointAttackReport:
-                case ReportKind.RuinSiege:
+                case ReportKind.TradeReportKind:
+                case ReportKind.ReinforcementReportKind:
+                case ReportKind.FieldReportKind:
+                case ReportKind.SiegeReportKind:
+                case ReportKind.EspionageReportKind:
+                case ReportKind.JointAttackReportKind:
+                case ReportKind.NpcCitadelJointAttackBattleReport:
+                case ReportKind.RuinSiegeReportKind:
                     return report.GetUserInfo(initiator).HeroInfo;
-                case ReportKind.MonsterAttend:
+                case ReportKind.MonsterReportKind:
                     return initiator ? report.MonsterBattleReport.PlayerInfo.UserReportInfo.HeroInfo : null;
                 default:
                     return null;
@@ -692,19 +690,19 @@ namespace Flibustiers.Client.System.Core.Extensions {
         /// </summary>
         public static IEnumerable<InventoryItem> GetRewards(this ReportWrapper report) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.MonsterAttend:
+                case ReportKind.MonsterReportKind:
                     return report.MonsterBattleReport.Rewards.Items;
-                case ReportKind.SuccessfulGathering:
+                case ReportKind.ResourceGatheringReportKind:
                     return report.ResourceYieldReport.ResourceYield.Items;
-                case ReportKind.Siege:
+                case ReportKind.SiegeReportKind:
                     return report.SiegeBattleReport.StolenLoot == null ? Enumerable.Empty<InventoryItem>() : report.SiegeBattleReport.StolenLoot.Items;
-                case ReportKind.TradeConvoy:
+                case ReportKind.TradeReportKind:
                     return report.TradeConvoyReport.ReceivedResources.Items;
-                case ReportKind.Espionage:
+                case ReportKind.EspionageReportKind:
 					return report.EspionageReport.DefenderResources == null ? Enumerable.Empty<InventoryItem>() : report.EspionageReport.DefenderResources.Items;
-                case ReportKind.RuinEspionage:
+                case ReportKind.RuinEspionageReportKind:
                     return report.RuinEspionageReport.DefenderResources == null ? Enumerable.Empty<InventoryItem>() : report.RuinEspionageReport.DefenderResources.Items;
-                case ReportKind.RuinSiege:
+                case ReportKind.RuinSiegeReportKind:
                     return report.RuinSiegeBattleReport.StolenLoot == null ? Enumerable.Empty<InventoryItem>() : report.RuinSiegeBattleReport.StolenLoot.Items;
                 default:
                     return Enumerable.Empty<InventoryItem>();
@@ -728,20 +726,20 @@ namespace Flibustiers.Client.System.Core.Extensions {
 
         public static ExtendedBoostList GetBoosters(this ReportWrapper report, bool is_me) {
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.Attack:
+                case ReportKind.FieldReportKind:
                     return is_me ? report.FieldBattleReport.AttackerBoosts : report.FieldBattleReport.DefenderBoosts;
-                case ReportKind.Siege:
+                case ReportKind.SiegeReportKind:
                     return is_me ? report.SiegeBattleReport.AttackerBoosts : report.SiegeBattleReport.DefenderBoosts;
-                case ReportKind.MonsterAttend:
+                case ReportKind.MonsterReportKind:
                     return is_me ? report.MonsterBattleReport.Boosts : null;
-                case ReportKind.SuccessfulGathering:
+                case ReportKind.ResourceGatheringReportKind:
                     // Gathering returns a new, empty list, so it never shows boosts.
                     return new ExtendedBoostList();
-                case ReportKind.Espionage:
+                case ReportKind.EspionageReportKind:
                     return is_me ? report.EspionageReport.AttackerBoosts : report.EspionageReport.DefenderBoosts;
-                case ReportKind.RuinEspionage:
+                case ReportKind.RuinEspionageReportKind:
                     return is_me ? report.RuinEspionageReport.AttackerBoosts : null;
-                case ReportKind.RuinSiege:
+                case ReportKind.RuinSiegeReportKind:
                     return is_me ? report.RuinSiegeBattleReport.AttackerBoosts : null;
                 default:
                     return null;
@@ -755,15 +753,15 @@ namespace Flibustiers.Client.System.Core.Extensions {
         public static KingdomCellObjectRpc GetKingdomCellObject(this ReportWrapper report) {
             KingdomCellObjectRpc target = new KingdomCellObjectRpc();
             switch ((ReportKind)report.ReportKind) {
-                case ReportKind.RuinEspionage:
+                case ReportKind.RuinEspionageReportKind:
                     target.ObjectType = (int)KingdomCellObjectType.Ruin;
                     target.ObjectLevel = report.RuinEspionageReport.RuinLevel;
                     break;
-                case ReportKind.RuinSiege:
+                case ReportKind.RuinSiegeReportKind:
                     target.ObjectType = (int)KingdomCellObjectType.Ruin;
                     target.ObjectLevel = report.RuinSiegeBattleReport.RuinLevel;
                     break;
-                case ReportKind.SuccessfulGathering:
+                case ReportKind.ResourceGatheringReportKind:
                     target.ObjectType = (int)KingdomCellObjectType.Resource;
                     target.GeneratorKind = (int)report.ResourceYieldReport.SpotKind;
                     target.ObjectLevel = report.ResourceYieldReport.SpotLevel;
@@ -814,21 +812,21 @@ namespace Flibustiers.Client.System.Core.Extensions {
 
             switch ((ReportKind)_report.Report.ReportKind)
             {
-                case ReportKind.LadderEvent:
+                case ReportKind.PersonalEventGoalReportKind:
                     {
                         string score = string.Format(useColor ? colorWhite : "{0}", _report.Report.LadderEventReport.PassedPoints.ToCommaString());
                         string goal = string.Format(useColor ? colorWhite : "{0}", ((LadderGoalKind)_report.Report.LadderEventReport.EventGoalKind).GetLocalizedName());
                         text = string.Format(text, score, goal);
                         break;
                     }
-                case ReportKind.LadderEventCompleted:
+                case ReportKind.AllianceEventGoalReportKind:
                     {
                         string score = string.Format(useColor ? colorWhite : "{0}", _report.Report.LadderEventReport.PassedPoints.ToCommaString());
                         string goal = string.Format(useColor ? colorWhite : "{0}", ((LadderGoalKind)_report.Report.LadderEventReport.EventGoalKind).GetLocalizedName());
                         text = string.Format(text, score, goal);
                         break;
                     }
-                case ReportKind.EventLadderPeriodWinner:
+                case ReportKind.PersonalLadderWinReportKind:
                     {
                         string score = string.Format(useColor ? colorWhite : "{0}", _report.Report.LadderWinReport.TotalScore.ToCommaString());
                         string pos = string.Format(useColor ? colorWhite : "{0}", _report.Report.LadderWinReport.Position);
@@ -836,7 +834,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         text = string.Format(text, score, pos, goal);
                         break;
                     }
-                case ReportKind.EventLadderFinalWinner:
+                case ReportKind.AllianceLadderWinReportKind:
                     {
                         string score = string.Format(useColor ? colorWhite : "{0}", _report.Report.LadderWinReport.TotalScore.ToCommaString());
                         string pos = string.Format(useColor ? colorWhite : "{0}", _report.Report.LadderWinReport.Position);
@@ -911,7 +909,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                     }
                 // The template key depends on the action, as "ChiefReport_<ActionKind>_Desc",
                 // instead of the kind's own description.
-                case ReportKind.AllianceMembershipChangeReportForChief:
+                case ReportKind.ChiefReportMembershipChanged:
                     {
                         locatePart = string.Format(useColor ? "\n" + colorWhite + "\n" : "{0}", _report.Report.AllianceMembershipChangeReportForChief.TargetUser.UserName);
                         text = ScriptLocalization.Get("ChiefReport_" + _report.Report.AllianceMembershipChangeReportForChief.ActionKind + "_Desc");
@@ -926,7 +924,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                     }
                 // The whole template is wrapped in green before the hall name is inserted, so the
                 // placeholder sits inside the color tag. A lost hall uses red in the same way.
-                case ReportKind.AllianceHallCapturedReportKind:
+                case ReportKind.AllianceHallConqueredReportKind:
                     {
                         locatePart = string.Format(useColor ? "\n" + colorWhite + "\n" : "{0}", _report.Report.AllianceHallOwnerChangedReport.CurrentAHInfo.GetLocalizedName());
                         if (useColor)
@@ -946,12 +944,12 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         text = string.Format(text, locatePart);
                         break;
                     }
-                case ReportKind.CvCGoalReportKind:
+                case ReportKind.CvCEventGoalReportKind:
                     {
                         text = string.Format(ScriptLocalization.CvCEventGoalReportKind_Desc, _report.Report.CvCGoalReport.PassedPoints);
                         break;
                     }
-                case ReportKind.StageReportKind:
+                case ReportKind.CvCStageReportKind:
                     {
                         if (_report.Report.StageReport.MyAllianceWon)
                         {
@@ -963,26 +961,26 @@ namespace Flibustiers.Client.System.Core.Extensions {
                         }
                         break;
                     }
-                case ReportKind.TournamentReportKind:
+                case ReportKind.CvCTournamentReportKind:
                     {
                         text = string.Format(ScriptLocalization.CvCTournamentReportKind_Desc, _report.Report.TournamentReport.FinalScore);
                         break;
                     }
                 // Referral texts insert the citadel level from the game constants, not from the
                 // report.
-                case ReportKind.ReferralInviterRewardedReortKind:
+                case ReportKind.ReferralProgramCompletedByMyCodeReportKind:
                     {
                         int maxLevel = Client.Assets.System.Core.Game.Data.GetGameConsts().ReferralRewardCitadelLevel;
                         text = string.Format(text, maxLevel);
                         break;
                     }
-                case ReportKind.ReferralInviteeReferenceReceived:
+                case ReportKind.ReferralProgramCompletedReportKind:
                     {
                         int citadelLvlReward = Client.Assets.System.Core.Game.Data.GetGameConsts().ReferralRewardCitadelLevel;
                         text = string.Format(text, citadelLvlReward);
                         break;
                     }
-                case ReportKind.RefProgramMilestoneAchievedReportKind:
+                case ReportKind.ReferralProgramMilestoneAchievedReportKind:
                     {
                         int cnt = _report.Report.RefProgramMilestoneAchievedReport.AcquiredReward.CompletedReferralPrograms;
                         int citadelLvlReward = Client.Assets.System.Core.Game.Data.GetGameConsts().ReferralRewardCitadelLevel;
@@ -1005,7 +1003,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                 case ReportKind.AllianceMembersMessageReportKind:
                     iconName = "ClanIconMessageClansmen";
                     break;
-                case ReportKind.AllianceLadderReportKind:
+                case ReportKind.AllianceWallMessageReportKind:
                     iconName = "ClanIconMessageWall";
                     break;
                 case ReportKind.AllianceInvitationReportKind:
@@ -1016,19 +1014,19 @@ namespace Flibustiers.Client.System.Core.Extensions {
                 case ReportKind.AllianceChiefChangedReportKind:
                     iconName = "ClanIconIncomingRequests";
                     break;
-                case ReportKind.LadderEvent:
-                case ReportKind.LadderEventCompleted:
-                case ReportKind.EventLadderPeriodWinner:
-                case ReportKind.EventLadderFinalWinner:
+                case ReportKind.PersonalEventGoalReportKind:
+                case ReportKind.AllianceEventGoalReportKind:
+                case ReportKind.PersonalLadderWinReportKind:
+                case ReportKind.AllianceLadderWinReportKind:
                     iconName = "MailIconMail";
                     break;
-                case ReportKind.CvCGoalReportKind:
+                case ReportKind.CvCEventGoalReportKind:
                     iconName = "130-Alliance-Admission-Rules";
                     break;
-                case ReportKind.StageReportKind:
+                case ReportKind.CvCStageReportKind:
                     iconName = "122-Allince-Sent-Invitations";
                     break;
-                case ReportKind.TournamentReportKind:
+                case ReportKind.CvCTournamentReportKind:
                     iconName = "31-Unit-Stats-Attack";
                     break;
                 default:
@@ -1056,18 +1054,18 @@ namespace Flibustiers.Client.System.Core.Extensions {
             {
                 switch ((ReportKind)_report.ReportKind)
                 {
-                    case ReportKind.RuinSiege:
-                    case ReportKind.NpcRuinSiege:
+                    case ReportKind.RuinSiegeReportKind:
+                    case ReportKind.NpcRuinSiegeReportKind:
                         if (_report.RuinSiegeBattleReport.RuinName == "NPC")
                             return ScriptLocalization.Get("UnnamedRuins_Title");
 
                         return string.Format(rpc.GetName(), _report.RuinSiegeBattleReport.RuinName);
-                    case ReportKind.RuinEspionage:
+                    case ReportKind.RuinEspionageReportKind:
                         if (_report.RuinEspionageReport.RuinName == "NPC")
                             return ScriptLocalization.Get("UnnamedRuins_Title");
 
                         return string.Format(rpc.GetName(), _report.RuinEspionageReport.RuinName);
-                    case ReportKind.MonsterAttend:
+                    case ReportKind.MonsterReportKind:
                         rpc.MonsterKindId = _report.MonsterBattleReport.MonsterKindId;
                         return rpc.GetName();
                 }

@@ -41,7 +41,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         public override void Init(ReportWrapper report)
         {
-            if (report != null && (ReportKind)report.ReportKind == ReportKind.MonsterBattle)
+            if (report != null && (ReportKind)report.ReportKind == ReportKind.MonsterReportKind)
             {
                 _monsterReport = report.MonsterBattleReport;
                 base.Init(report);

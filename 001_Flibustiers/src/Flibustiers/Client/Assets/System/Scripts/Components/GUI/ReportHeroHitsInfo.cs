@@ -26,7 +26,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         public override void Init(ReportWrapper report)
         {
             // Non-monster reports leave bindings unready so the getters never read a null report.
-            if (report != null && (ReportKind)report.ReportKind == ReportKind.MonsterBattle)
+            if (report != null && (ReportKind)report.ReportKind == ReportKind.MonsterReportKind)
             {
                 _monsterReport = report.MonsterBattleReport;
                 base.Init(report);

@@ -42,7 +42,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     {
       get
       {
-        return _report.ReportKind == (int)global::BelneVo.Flibustiers.Common.Api.ReportKind.CapitalSpyReport &&
+        return _report.ReportKind == (int)global::BelneVo.Flibustiers.Common.Api.ReportKind.EspionageReportKind &&
                !_report.IsMeOrSameClan(IsInitiator) && _report.IsWinner(IsInitiator);
       }
     }

@@ -38,7 +38,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
           case ReportKind.BankTransferIncome:
           case ReportKind.BankTransferOutcome:
             return IsInitiator ? ScriptLocalization.Sender : ScriptLocalization.Receiver;
-          case ReportKind.CapitalSpyReport:
+          case ReportKind.EspionageReportKind:
             return IsInitiator ? ScriptLocalization.Spied : ScriptLocalization.Defender;
           default:
             return IsInitiator ? ScriptLocalization.Attacker : ScriptLocalization.Defender;
@@ -79,7 +79,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {
           // A side without user info takes the monster report's influence in monster reports and
           // "0" otherwise.
-          return _report.ReportKind == (int)ReportKind.Monster ? _report.MonsterBattleReport.Influence.ToResourceString() : "0";
+          return _report.ReportKind == (int)ReportKind.MonsterReportKind ? _report.MonsterBattleReport.Influence.ToResourceString() : "0";
         }
         return _userInfo.UserInfo.Influence.ToResourceString();
       }

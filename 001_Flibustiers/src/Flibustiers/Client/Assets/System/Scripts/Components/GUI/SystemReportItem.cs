@@ -100,12 +100,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
             switch ((ReportKind) _report.Report.ReportKind)
             {
-                case ReportKind.ChiefReportAllianceMembershipChange:
+                case ReportKind.ChiefReportMembershipChanged:
                     reportTypeText =
                         ScriptLocalization.Get("ChiefReport_" + _report.Report.AllianceMembershipChangeReportForChief.ActionKind +
                                                "_Name");
                     break;
-                case ReportKind.CvCStageResult:
+                case ReportKind.CvCStageReportKind:
                     // Stage result titles differ for victory and defeat and both insert the stage
                     // number.
                     if (_report.Report.StageReport.MyAllianceWon)

@@ -258,14 +258,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
             switch ((ReportKind)report.ReportKind)
             {
-                case ReportKind.MarchMismatchReport:
+                case ReportKind.MarchPurposeMismatchKind:
                     InitGeneralInfo(true);
                     InitTopPanel();
                     _marchMismatch.Init(report.PurposeMismatchReport);
                     
                     break;
 
-                case ReportKind.ResourceYieldReport:
+                case ReportKind.ResourceGatheringReportKind:
                     InitGeneralInfo(true);
                     InitTopPanel();
                     
@@ -282,7 +282,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     
                     break;
 
-                case ReportKind.MonsterBattleReport:
+                case ReportKind.MonsterReportKind:
                     // Older reports carry only the obsolete user info field. The container is
                     // built from it once and written back onto the report, so later views skip
                     // this step. The same fallback is used for every kind below.
@@ -298,8 +298,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     
                     break;
 
-                case ReportKind.TradeConvoyReport:
-                case ReportKind.MineyardTradeConvoyReport:
+                case ReportKind.TradeReportKind:
+                case ReportKind.AllianceHallTradeReportKind:
                     if (report.TradeConvoyReport.SenderInfo == null)
                         report.TradeConvoyReport.SenderInfo = ReportInfoContainer.FromUserInfo(report.TradeConvoyReport.ObsoleteSenderInfo);
                     if (report.TradeConvoyReport.ReceiverInfo == null)
@@ -315,7 +315,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     
                     break;
 
-                case ReportKind.ReinforcementReport:
+                case ReportKind.ReinforcementReportKind:
                     if (report.ReinforcementReport.SenderInfo == null)
                         report.ReinforcementReport.SenderInfo = ReportInfoContainer.FromUserInfo(report.ReinforcementReport.ObsoleteSenderInfo);
                     if (report.ReinforcementReport.ReceiverInfo == null)
@@ -333,8 +333,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     
                     break;
                 
-                case ReportKind.RuinSiegeBattleReport:
-                case ReportKind.RuinSiegeBattleReport1:
+                case ReportKind.RuinSiegeReportKind:
+                case ReportKind.NpcRuinSiegeReportKind:
                     var ruinReport = report.RuinSiegeBattleReport;
                     
                     InitGeneralInfo();
@@ -359,7 +359,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     
                     break;
 
-                case ReportKind.NpcCitadelJointAttackReport1:
+                case ReportKind.NpcCitadelJointAttackBattleReport:
                     var jointAttackReport = report.NpcCitadelJointAttackReport;
                     
                     InitGeneralInfo();
@@ -378,7 +378,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     
                     break;
                 
-                case ReportKind.NpcSiegeBattleReport:
+                case ReportKind.NPCSiegeReportKind:
                     var npcSiegeReport = report.NPCSiegeReport;
                     
                     InitGeneralInfo();
@@ -397,8 +397,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     
                     break;
                 
-                case ReportKind.SiegeBattleReport:
-                case ReportKind.AllianceHallEspionageReport:
+                case ReportKind.SiegeReportKind:
+                case ReportKind.AllianceHallSiegeReportKind:
                     if (report.SiegeBattleReport.AttackerInfo == null)
                         report.SiegeBattleReport.AttackerInfo = ReportInfoContainer.FromUserInfo(report.SiegeBattleReport.ObsoleteAttackerInfo);
                     
@@ -428,7 +428,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     
                     break;
 
-                case ReportKind.RuinEspionageBattleReport:
+                case ReportKind.RuinEspionageReportKind:
                     var ruinEspionageReport = report.RuinEspionageReport;
 
                     bool ruinWon = ruinEspionageReport.BattleResult == BattleResult.AttackersWon;
@@ -454,7 +454,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     
                     break;
 
-                case ReportKind.NPCEspionageReport:
+                case ReportKind.NPCEspionageReportKind:
                     var npcEspionageReport = report.NPCEspionageReport;
 
                     bool won1 = npcEspionageReport.BattleResult == BattleResult.AttackersWon;
@@ -479,8 +479,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     
                     break;
 
-                case ReportKind.EspionageReport:
-                case ReportKind.ClassicMineHiringReport:
+                case ReportKind.EspionageReportKind:
+                case ReportKind.AllianceHallEspionageReportKind:
                     if (report.EspionageReport.AttackerInfo == null)
                         report.EspionageReport.AttackerInfo = ReportInfoContainer.FromUserInfo(report.EspionageReport.ObsoleteAttackerInfo);
     
@@ -509,7 +509,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     
                     break;
                     
-                case ReportKind.FieldBattleReport:
+                case ReportKind.FieldReportKind:
                     if (report.FieldBattleReport.AttackerInfo == null)
                         report.FieldBattleReport.AttackerInfo = ReportInfoContainer.FromUserInfo(report.FieldBattleReport.ObsoleteAttackerInfo);
     
@@ -553,8 +553,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                         FillLossTroopsShort(fbReport.SurvivedAttackerArmy, fbReport.AttackerLosses, panel.Container, fbReport.BattleResult == BattleResult.DefendersWon);
                     }
                     break;
-                case ReportKind.JointAttackReport:
-                case ReportKind.MineyardJointAttackReport:
+                case ReportKind.JointAttackReportKind:
+                case ReportKind.AllianceHallJointAttackReportKind:
                     if (report.JointAttackReport.AttackerInfo == null)
                         report.JointAttackReport.AttackerInfo = ReportInfoContainer.FromUserInfo(report.JointAttackReport.ObsoleteAttackerInfo);
     
@@ -615,7 +615,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             // The mismatch block is shown only for mismatch reports and is hidden for all others,
             // so a mismatch block from a previous report never carries over.
-            var notMarch = (ReportKind)_report.Report.ReportKind != ReportKind.MarchMismatchReport;
+            var notMarch = (ReportKind)_report.Report.ReportKind != ReportKind.MarchPurposeMismatchKind;
             _marchMismatch.gameObject.SetActive(notMarch == false);
             // The top panel is not a child of _content, so ClearContent leaves it alone and it has
             // to be cleared here.

@@ -77,12 +77,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
                 switch ((ReportKind)_report.Report.ReportKind)
                 {
-                    case ReportKind.MonsterAttack:
-                    case ReportKind.Patrol:
-                    case ReportKind.ContractCardCombat:
-                    case ReportKind.EmpireRevenuePayment:
+                    case ReportKind.MonsterReportKind:
+                    case ReportKind.ResourceGatheringReportKind:
+                    case ReportKind.ReinforcementReportKind:
+                    case ReportKind.TradeReportKind:
                         return ScriptLocalization.Success;
-                    case ReportKind.WorldPvPInterception:
+                    case ReportKind.MarchPurposeMismatchKind:
                         return ScriptLocalization.Failure;
                     default:
                         // For other kinds success is judged by whether the attacker won and the
@@ -146,7 +146,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             get
             {
-                return _report == null ? ReportKind.None : (ReportKind)_report.Report.ReportKind;
+                return _report == null ? ReportKind.Unspecified : (ReportKind)_report.Report.ReportKind;
             }
         }
 
@@ -165,7 +165,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
                 switch ((ReportKind)_report.Report.ReportKind)
                 {
-                    case ReportKind.EmpireRevenuePayment:
+                    case ReportKind.TradeReportKind:
                         return ScriptLocalization.Received;
                     case ReportKind.PirateBattle:
                         return ScriptLocalization.Resources;
@@ -187,7 +187,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
                 switch ((ReportKind)_report.Report.ReportKind)
                 {
-                    case ReportKind.ContractCardCombat:
+                    case ReportKind.ReinforcementReportKind:
                         return ScriptLocalization.Reinforcement;
                     case ReportKind.PirateBattle:
                         return ScriptLocalization.ArmyProvider_Name;
@@ -335,7 +335,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             InventoryItem item = (InventoryItem)data;
             var uiWidget = obj.GetComponent<GenericItemWidget>();
             // Item widgets get the loss flag for reports the player lost, except revenue payments.
-            uiWidget.Init(item, (ReportKind)_report.Report.ReportKind != ReportKind.EmpireRevenuePayment && !IsWinnerMeOrSameAlliance);
+            uiWidget.Init(item, (ReportKind)_report.Report.ReportKind != ReportKind.TradeReportKind && !IsWinnerMeOrSameAlliance);
             uiWidget.MakeBindReadyAndRebindAll();
         }
 
