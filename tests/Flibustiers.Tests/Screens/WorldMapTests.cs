@@ -121,6 +121,11 @@ namespace Flibustiers.Tests
             var recalled = run.Call<MarchId>("RecallMarch");
             Assert.Equal(13, recalled.Id.FirstPart);
             Assert.Equal(1, recalled.UserId.Id);
+
+            // Back home, the server says the march returned: it leaves the map and the list.
+            run.Server.Notify("MarchStatusChanged", new MarchInfo { MarchId = recalled, MarchKind = (int)MarchKind.ArmyMarch,
+                MarchState = (int)MarchState.Returned, SourceLocation = new KingdomLocation(100, 200), DestinationLocation = new KingdomLocation(102, 204) });
+            Assert.True(run.Host.FramesUntil(() => Game.State.MapManager.Context.UserMarches.Count == 0 && run.Host.Find(row) == null, 1000));
         }
 
         [Fact]
