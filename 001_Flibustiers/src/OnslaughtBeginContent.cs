@@ -84,7 +84,7 @@ public class OnslaughtBeginContent : Flibustiers.Client.Assets.System.Scripts.Co
         {
             Game.UI.Manager.Back(true);
             // Long-range and harvester units are left out of onslaught marches.
-            Game.UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy, 0).Open(_targetData.Location, MarchKind.Onslaught, unitType => unitType.Kind != CombatUnitKind.LongRange && unitType.Kind != CombatUnitKind.Harvester, _userId, _targetData.HallId, selected);
+            Game.UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy, 0).Open(_targetData.Location, MarchKind.JoinAttackMarch, unitType => unitType.Kind != CombatUnitKind.LongRange && unitType.Kind != CombatUnitKind.Harvester, _userId, _targetData.HallId, selected);
         }
         else
         { 
@@ -106,7 +106,7 @@ public class OnslaughtBeginContent : Flibustiers.Client.Assets.System.Scripts.Co
                     }
 
                     Game.UI.Manager.Back(true);
-                    Game.UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy, 0).Open(_targetData.Location, MarchKind.Onslaught, unitType => unitType.Kind != CombatUnitKind.LongRange && unitType.Kind != CombatUnitKind.Harvester, _userId, _targetData.HallId, selected);
+                    Game.UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy, 0).Open(_targetData.Location, MarchKind.JoinAttackMarch, unitType => unitType.Kind != CombatUnitKind.LongRange && unitType.Kind != CombatUnitKind.Harvester, _userId, _targetData.HallId, selected);
                 });
             }
         }

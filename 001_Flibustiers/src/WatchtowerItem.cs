@@ -96,8 +96,8 @@ public abstract class WatchtowerItem : APropertyBindableBehaviour
 
 		if (data != null)
 		{
-			var isTrainingMarch = data.MarchKind == (int) BelneVo.Flibustiers.Common.Api.MarchKind.MarchToSpy 
-				|| data.MarchKind == (int) BelneVo.Flibustiers.Common.Api.MarchKind.MarchToAttack
+			var isTrainingMarch = data.MarchKind == (int) BelneVo.Flibustiers.Common.Api.MarchKind.SpyMarch 
+				|| data.MarchKind == (int) BelneVo.Flibustiers.Common.Api.MarchKind.ArmyMarch
 				|| data.MarchKind == (int) BelneVo.Flibustiers.Common.Api.MarchKind.MarchToRentObject;
 
 			var isSomethingToDo = data.MarchState == (int) MarchState.Marching

@@ -1,5 +1,5 @@
 /*
- * Tells whether a march kind is aggressive: true only for Pillage, Attack and AttackMonster. The
+ * Tells whether a march kind is aggressive: true only for Pillage, ArmyMarch and HeroMarch. The
  * int overload accepts raw values held in int fields.
  */
 using BelneVo.Flibustiers.Common.Utils;
@@ -15,8 +15,8 @@ namespace BelneVo.Flibustiers.Common.Api
 		public static bool IsAgressiveMarch(int marchKind)
 		{
 			return marchKind == (int)MarchKind.Pillage
-				|| marchKind == (int)MarchKind.Attack
-				|| marchKind == (int)MarchKind.AttackMonster;
+				|| marchKind == (int)MarchKind.ArmyMarch
+				|| marchKind == (int)MarchKind.HeroMarch;
 		}
 	}
 }

@@ -156,7 +156,7 @@ namespace Map.Managers
 
         private bool IsValidMarchKind(MarchKind kind)
         {
-            return kind == MarchKind.Sale || kind == MarchKind.Defense || kind == MarchKind.CampTransfer;
+            return kind == MarchKind.ArmyMarch || kind == MarchKind.JoinAttackMarch || kind == MarchKind.SpyMarch;
         }
 
         private IUnityTask<IncomingAttacksList> GetIncomingMarches()

@@ -76,7 +76,7 @@ namespace Map.Managers
                 Destination = destination,
                 WithHero = withHero
             };
-            if (marchKind == MarchKind.ARMY)
+            if (marchKind == MarchKind.ArmyMarch)
             {
                 var request = new StartArmyMarchRequest
                 {

@@ -44,8 +44,8 @@ namespace Map.Managers
             // gathering, convoys and returning marches never do.
             return ((MarchState)marchInfo.MarchState == MarchState.ToTarget || (MarchState)marchInfo.MarchState == MarchState.Scouting) &&
                    ((MarchKind)marchInfo.MarchKind == MarchKind.BATTLE || 
-                    (MarchKind)marchInfo.MarchKind == MarchKind.ARMY || 
-                    (MarchKind)marchInfo.MarchKind == MarchKind.WORLD_BOSS_BATTLE ||
+                    (MarchKind)marchInfo.MarchKind == MarchKind.ArmyMarch || 
+                    (MarchKind)marchInfo.MarchKind == MarchKind.HeroMarch ||
                     (MarchKind)marchInfo.MarchKind == MarchKind.KILLBOUNTY_BATTLE) &&
                    marchInfo.DestinationInfo != null;
         }

@@ -134,14 +134,14 @@ namespace Map.Providers
         {
             switch (marchKind)
             {
-                case MarchKind.Spy:
-                case MarchKind.SimpleTransports:
+                case MarchKind.SpyMarch:
+                case MarchKind.TradeConvoyMarch:
                     return $"Prefabs/Marches/{marchKind}";
-                case MarchKind.Attack:
-                case MarchKind.Defense:
+                case MarchKind.ArmyMarch:
+                case MarchKind.JoinAttackMarch:
                     return $"Prefabs/Marches/{marchKind}_{GetMarchPrefabIndexByCitadel(marchOwnerCitadelLevel)}";
                 case MarchKind.Gather:
-                case MarchKind.AllianceHallReinforce:
+                case MarchKind.ReinforcingMarch:
                 case MarchKind.ReturnHome:
                     {
                         return
@@ -324,9 +324,9 @@ namespace Map.Providers
             var color = MarchColor.Gray;
             switch (kind)
             {
-                case MarchKind.Defense:
-                case MarchKind.Spy:
-                case MarchKind.AllianceHallReinforce:
+                case MarchKind.JoinAttackMarch:
+                case MarchKind.SpyMarch:
+                case MarchKind.ReinforcingMarch:
                 {
                     if (ownerType.IsSelf())
                     {
@@ -342,7 +342,7 @@ namespace Map.Providers
                     }
                     break;
                 }
-                case MarchKind.Attack:
+                case MarchKind.ArmyMarch:
                 {
                     if (ownerType.IsSelf())
                     {
@@ -356,7 +356,7 @@ namespace Map.Providers
                 }
                 case MarchKind.ReturnHome:
                 case MarchKind.Gather:
-                case MarchKind.SimpleTransports:
+                case MarchKind.TradeConvoyMarch:
                 {
                     if (ownerType.IsSelf() || (ownerType.IsClan() &&
                                                moveType.Any(MarchMoveType.MoveToSelf, MarchMoveType.MoveFromSelf)))

@@ -112,7 +112,7 @@ namespace Map.View.Controllers
 			{
 				// When a defence march that targets a castle ends, it turns into a fight rather
 				// than a removal, and its container is kept in the map.
-				if (container.MarchKind == MarchKind.Defence)
+				if (container.MarchKind == MarchKind.JoinAttackMarch)
 				{
 					MapCell cell = KingdomManager.Grid.Get((Point)container.March.To);
 					if (cell != null && cell.ObjectType == KingdomCellObjectType.Castle)
@@ -168,7 +168,7 @@ namespace Map.View.Controllers
 
 			if (_map.TryGetValue(id, out container))
 			{
-				if (container.MarchKind == MarchKind.Defence)
+				if (container.MarchKind == MarchKind.JoinAttackMarch)
 				{
 					MapCell from = KingdomManager.Grid.Get((Point)container.March.From);
 					MapCell to = KingdomManager.Grid.Get((Point)container.March.To);

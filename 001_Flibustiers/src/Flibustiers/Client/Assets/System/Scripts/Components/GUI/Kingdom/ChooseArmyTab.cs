@@ -249,7 +249,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             });
         }
 
-        bool CheckForAbility(Predicate<CombatUnitType> predicate, MarchKind marchKind = MarchKind.Attack)
+        bool CheckForAbility(Predicate<CombatUnitType> predicate, MarchKind marchKind = MarchKind.ArmyMarch)
         {
             var anyHasTroops =
                 Game.State.UserArmy.CityArmy.Any(troop => troop.Amount > 0 && predicate(troop.CombatUnitType));
@@ -287,7 +287,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             switch (marchKind)
             {
-                case MarchKind.Reinforcement:
+                case MarchKind.ReinforcingMarch:
                     return ScriptLocalization.not_enough_army_reinforcement;
                 default:
                     return ScriptLocalization.not_enough_army;
@@ -297,32 +297,32 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         public void OpenAttack(KingdomLocation target)
         {
             var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spy);
-            Open(target, MarchKind.Attack, predicate);
+            Open(target, MarchKind.ArmyMarch, predicate);
         }
         
         public void OpenAttackAllianceHall(KingdomLocation target, AllianceHallId hallId)
         {
             var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spy);
-            Open(target, MarchKind.Attack, predicate, null, hallId);
+            Open(target, MarchKind.ArmyMarch, predicate, null, hallId);
         }
 
         public void OpenSpy(KingdomLocation target)
         {
             var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind == CombatUnitKind.Spy);
-            Open(target, MarchKind.Spy, predicate);
+            Open(target, MarchKind.SpyMarch, predicate);
         }
         
         public void OpenSpyAllianceHall(KingdomLocation target, AllianceHallId hallId)
         {
             var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind == CombatUnitKind.Spy);
-            Open(target, MarchKind.Spy, predicate, null, hallId);
+            Open(target, MarchKind.SpyMarch, predicate, null, hallId);
         }
 
         public void OpenReinforcement(KingdomLocation target, UserId userId)
         {
             var predicate =
                 new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Beast);
-            Open(target, MarchKind.Reinforcement, predicate, userId);
+            Open(target, MarchKind.ReinforcingMarch, predicate, userId);
         }
         
         public void OpenReinforcementAllianceHall(KingdomLocation target, AllianceHallId hallId, bool closeAllUIOnSuccess = true)
@@ -330,7 +330,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             _closeAllUIOnSuccess = closeAllUIOnSuccess;
             var predicate =
                 new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Beast);
-            Open(target, MarchKind.Reinforcement, predicate, null, hallId);
+            Open(target, MarchKind.ReinforcingMarch, predicate, null, hallId);
         }
 
         public void OpenJoinToJointAttack(KingdomLocation target, MarchId jointAttackMarchId)
@@ -343,7 +343,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             Open(new Data()
             {
                 Target = target,
-                Kind = MarchKind.JoinToJointAttack,
+                Kind = MarchKind.JointAttackParticipantMarch,
                 Predicate = predicate,
                 JointAttackMarchId = jointAttackMarchId
             });
@@ -361,7 +361,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             {
                 Target = target,
                 CampaignSpendArmyRequest = req,
-                Kind = MarchKind.Reinforcement,
+                Kind = MarchKind.ReinforcingMarch,
                 Predicate = predicate,
                 IsNpc = true
             });
@@ -375,13 +375,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spy
                                                                       && unitType.Kind != CombatUnitKind.Beast);
             
-            if (!CheckForAbility(predicate, MarchKind.SendReinforcementAsJointAttack))
+            if (!CheckForAbility(predicate, MarchKind.JoinAttackMarch))
                 return;
 
             Open(new Data()
             {
                 Target = target,
-                Kind = MarchKind.SendReinforcementAsJointAttack,
+                Kind = MarchKind.JoinAttackMarch,
                 Predicate = predicate,
                 IsNpc = true,
                 JointAttackStartSpan = jointAttackStartSpan
@@ -661,10 +661,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             
             switch(this._data.Kind)
             {
-            case MarchKind.Spy:
-            case MarchKind.SendReinforcementAsJointAttack:
-            case MarchKind.JoinToJointAttack:
-            case MarchKind.Attack:
+            case MarchKind.SpyMarch:
+            case MarchKind.JoinAttackMarch:
+            case MarchKind.JointAttackParticipantMarch:
+            case MarchKind.ArmyMarch:
                 isAggressiveMarchKind = true;
                 break;
             default:
@@ -690,7 +690,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 // joint attack.
                 isAggressiveTarget = (Game.State.AlliancesManager.IsMyAlliance(cell.CityAllianceId) == false)
                                      || (Game.State.AlliancesManager.IsMyAlliance(cell.CityAllianceId) 
-                                        && (_data.Kind == MarchKind.SendReinforcementAsJointAttack || _data.Kind == MarchKind.JoinToJointAttack));
+                                        && (_data.Kind == MarchKind.JoinAttackMarch || _data.Kind == MarchKind.JointAttackParticipantMarch));
                 break;
             default:
                 isAggressiveTarget = false;
@@ -722,8 +722,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             switch (_data.Kind)
             {
-                case MarchKind.Attack:
-                case MarchKind.Spy:
+                case MarchKind.ArmyMarch:
+                case MarchKind.SpyMarch:
                     // A tutorial target sends no real march. It reports success directly, which
                     // closes the UI.
                     if (Game.State.MapManager.Tutorial.CheckForTutorial(_data.Target))
@@ -736,12 +736,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                             .StartMarch(_data.Kind, _currentArmyState, _data.Target, _heroInfo.IsHeroChosen, _data.HallId)
                             .Then(UpdateCanAttack);
                     break;
-                case MarchKind.Reinforcement:
+                case MarchKind.ReinforcingMarch:
                     Game.State.MapManager.Context.UserMarches
                         .StartReinfocementMarsh(_currentArmyState, _data.Target, _heroInfo.IsHeroChosen, GetTargetId())
                         .Then(UpdateCanAttack);
                     break;
-                case MarchKind.SendReinforcementAsJointAttack:
+                case MarchKind.JoinAttackMarch:
                     var jointAttackRequest = new JointAttackRequest()
                     {
                         Army = _currentArmyState,
@@ -758,7 +758,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 
                     Game.Rpc.InitiateJointAttack(jointAttackRequest).Then(UpdateCanAttack);
                     break;
-                case MarchKind.JoinToJointAttack:
+                case MarchKind.JointAttackParticipantMarch:
                     var request = new JointAttackParticipantCharacteristics()
                     {
                         Army = _currentArmyState,
