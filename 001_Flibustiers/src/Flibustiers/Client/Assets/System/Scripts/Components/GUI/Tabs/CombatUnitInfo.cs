@@ -543,7 +543,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 _troopItem.Initialize(_unitType, Game.State.UserArmy.GetTotalAmount(_unitType), true);
             }
 
-            // Training started by proxy counts the same as training the player started.
+            // A beasts training start counts the same as a troops training start.
             if (notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_STARTED ||
                 notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_STARTED_BY_PROXY) {
                 _trainingTimer.Initialize(Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast ? BelneVo.Flibustiers.Common.Api.TimerKind.BeastsTrainTimer : BelneVo.Flibustiers.Common.Api.TimerKind.TrainTimer);
