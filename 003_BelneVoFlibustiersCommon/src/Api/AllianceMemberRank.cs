@@ -18,7 +18,6 @@ namespace BelneVo.Flibustiers.Common.Api
         NotAMember = NoAllianceRank,
         Minion = NoAllianceRank,
         Newbie = NoAllianceRank,
-        Indulgent = NoAllianceRank,
         BUCCANEER = 2,
         Midshipman = BUCCANEER,
         Member = BUCCANEER,

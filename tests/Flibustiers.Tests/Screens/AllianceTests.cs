@@ -252,6 +252,9 @@ namespace Flibustiers.Tests
             run.Host.Frames(20);
             run.Tap(Popups + "UserMenuPopup(Clone).ChangeRankClick");
             run.Host.Frames(20);
+            // The ranks below the chief's, down to Billy's own, the lowest (checked); no undefined rank.
+            Assert.Contains(rankPopup + "/itemsContainer/itemPrefab(Clone)#3  [tap] [x]", run.Host.Show());
+            Assert.DoesNotContain(rankPopup + "/itemsContainer/itemPrefab(Clone)#4", run.Host.Show());
             run.Tap(rankPopup + "/itemsContainer/itemPrefab(Clone)#2");
             run.Tap(rankPopup + ".ChangeRank");
 

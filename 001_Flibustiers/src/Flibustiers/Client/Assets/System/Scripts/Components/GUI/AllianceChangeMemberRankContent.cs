@@ -64,8 +64,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             for (int i = ranks.Count - 1; i >= 0; i--)
             {
                 var r = ranks[i];
-                // Indulgent and Member are never offered here.
-                if (r == AllianceMemberRank.Indulgent || r == AllianceMemberRank.Member) continue;
+                // UndefinedRank and NotAMember are never offered here.
+                if (r == AllianceMemberRank.UndefinedRank || r == AllianceMemberRank.NotAMember) continue;
                 // Only ranks strictly below the viewer's own rank are listed.
                 if (r >= Game.State.StartUserInfo.Rank) continue;
                 
