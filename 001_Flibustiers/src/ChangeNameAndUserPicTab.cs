@@ -273,7 +273,7 @@ public class ChangeNameAndUserPicTab : ATab
 
     public void ButtonClick_FacebookLogin()
     {
-        Core.Game.State.SocialManager.LoginService(SocialPlatformKind.Facebook)
+        Core.Game.State.SocialManager.LoginService(SocialPlatformKind.FB)
             .Then(res =>
                   {
                       if (res)
@@ -286,7 +286,7 @@ public class ChangeNameAndUserPicTab : ATab
 
     private void ProcessFBLinking()
     {
-        Core.Game.State.SocialManager.CheckLinkedAccount(SocialPlatformKind.Facebook)
+        Core.Game.State.SocialManager.CheckLinkedAccount(SocialPlatformKind.FB)
             .Then(response =>
                   {
                       // A true result means the social account is already linked elsewhere, so the
@@ -294,11 +294,11 @@ public class ChangeNameAndUserPicTab : ATab
                       if (response.Result.Result)
                       {
                           Core.Game.UI.OpenPopup(PopupId.SocialLinkConflictPopup,
-                                                 new SocialLinkConflictContent.SocialData(response, SocialPlatformKind.Facebook));
+                                                 new SocialLinkConflictContent.SocialData(response, SocialPlatformKind.FB));
                       }
                       else
                       {
-                          Core.Game.State.SocialManager.LinkService(SocialPlatformKind.Facebook)
+                          Core.Game.State.SocialManager.LinkService(SocialPlatformKind.FB)
                               .Then(resp =>
                                     {
                                         if (!resp.Result)

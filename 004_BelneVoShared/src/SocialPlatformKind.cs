@@ -11,19 +11,6 @@ namespace BelneVo.Shared
         MRG,
         MoyMir,
         GC,
-        GPS,
-        FaceBook = FB,
-        Facebook = FB,
-        GameCenter = GC,
-        GooglePlay = GPS,
-        MailRu = MRG,
-        Ok = OK,
-        Vk = VK,
-        FacebookWebGl = 7,
-        MRGC = 8,
-        MRGCWebGL = 9,
-        MailRuWebGL = 10,
-        OdnoklassnikiWebGl = 11,
-        VkWebGl = 12,
+        GPS
     }
 }

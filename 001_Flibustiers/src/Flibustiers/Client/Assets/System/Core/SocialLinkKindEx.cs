@@ -16,13 +16,13 @@ namespace Flibustiers.Client.Assets.System.Core {
         /// </summary>
         public static string GetSocialPrefix(this SocialPlatformKind kind) {
             switch (kind) {
-                case SocialPlatformKind.FaceBook: return "fb";
-                case SocialPlatformKind.GameCenter: return "gc";
-                case SocialPlatformKind.GooglePlay: return "gp";
-                case SocialPlatformKind.Vk: return "vkwebgl_";
-                case SocialPlatformKind.Ok: return "ok_";
-                case SocialPlatformKind.MailRu: return "mrg_";
-                case SocialPlatformKind.MailRuWebGL: return "mrgwebgl_";
+                case SocialPlatformKind.FB: return "fb";
+                case SocialPlatformKind.GC: return "gc";
+                case SocialPlatformKind.GPS: return "gp";
+                case SocialPlatformKind.VK: return "vkwebgl_";
+                case SocialPlatformKind.OK: return "ok_";
+                case SocialPlatformKind.MRG: return "mrg_";
+                case SocialPlatformKind.MoyMir: return "mrgwebgl_";
             }
 
             return string.Empty;
@@ -35,13 +35,13 @@ namespace Flibustiers.Client.Assets.System.Core {
         /// </summary>
         [CanBeNull]
         public static SocialPlatformKind? GetSocialLinkKind(this string socialId) {
-            if (socialId.Contains("fb")) return SocialPlatformKind.FaceBook;
-            if (socialId.Contains("gc")) return SocialPlatformKind.GameCenter;
-            if (socialId.Contains("gp")) return SocialPlatformKind.GooglePlay;
-            if (socialId.Contains("vkwebgl_")) return SocialPlatformKind.Vk;
-            if (socialId.Contains("ok_")) return SocialPlatformKind.Ok;
-            if (socialId.Contains("mrg_")) return SocialPlatformKind.MailRu;
-            if (socialId.Contains("mrgwebgl_")) return SocialPlatformKind.MailRuWebGL;
+            if (socialId.Contains("fb")) return SocialPlatformKind.FB;
+            if (socialId.Contains("gc")) return SocialPlatformKind.GC;
+            if (socialId.Contains("gp")) return SocialPlatformKind.GPS;
+            if (socialId.Contains("vkwebgl_")) return SocialPlatformKind.VK;
+            if (socialId.Contains("ok_")) return SocialPlatformKind.OK;
+            if (socialId.Contains("mrg_")) return SocialPlatformKind.MRG;
+            if (socialId.Contains("mrgwebgl_")) return SocialPlatformKind.MoyMir;
             return null;
         }
 
@@ -60,16 +60,16 @@ namespace Flibustiers.Client.Assets.System.Core {
                 return null;
 
             switch (kind) {
-                case SocialPlatformKind.FaceBook: return FBService.Instance;
-                case SocialPlatformKind.GameCenter: return GameCenterService.Instance;
-                case SocialPlatformKind.GooglePlay: return GooglePlayService.Instance;
+                case SocialPlatformKind.FB: return FBService.Instance;
+                case SocialPlatformKind.GC: return GameCenterService.Instance;
+                case SocialPlatformKind.GPS: return GooglePlayService.Instance;
             }
 
             return null;
         }
 
         public static AsyncSprite GetIcon(this SocialPlatformKind kind) {
-            // For example, FaceBook gives "account_FaceBook" before ToUnderscore converts it.
+            // For example, FB gives "account_FB" before ToUnderscore converts it.
             string iconName = $"account_{kind.ToString()}".ToUnderscore();
             return Game.ResourceProvider.GetSprite(iconName);
         }

@@ -77,13 +77,13 @@ namespace Flibustiers.Client.Assets.System.Core {
         /// pattern.
         /// </summary>
         public bool IsFacebookLinked => !(Game.State.StartUserInfo.FbId().IsNullOrEmpty() &&
-                                          !Game.State.StartUserInfo.SocialId.StartsWith(SocialPlatformKind.FaceBook.GetSocialPrefix()));
+                                          !Game.State.StartUserInfo.SocialId.StartsWith(SocialPlatformKind.FB.GetSocialPrefix()));
         public bool IsGooglePlayLinked => !(Game.State.StartUserInfo.GpId().IsNullOrEmpty() &&
-                                            !Game.State.StartUserInfo.SocialId.StartsWith(SocialPlatformKind.GooglePlay.GetSocialPrefix()));
+                                            !Game.State.StartUserInfo.SocialId.StartsWith(SocialPlatformKind.GPS.GetSocialPrefix()));
         public bool IsGameCenterLinked => !(Game.State.StartUserInfo.GcId().IsNullOrEmpty() && 
-                                            !Game.State.StartUserInfo.SocialId.StartsWith(SocialPlatformKind.GameCenter.GetSocialPrefix()));
+                                            !Game.State.StartUserInfo.SocialId.StartsWith(SocialPlatformKind.GC.GetSocialPrefix()));
         public bool IsVKontakteLinked => !(Game.State.StartUserInfo.VkId().IsNullOrEmpty() && 
-                                           !Game.State.StartUserInfo.SocialId.StartsWith(SocialPlatformKind.Vk.GetSocialPrefix()));
+                                           !Game.State.StartUserInfo.SocialId.StartsWith(SocialPlatformKind.VK.GetSocialPrefix()));
         /// <summary>
         /// Any language other than Russian falls back to English, so news requests only ever use
         /// "ru" or "en".

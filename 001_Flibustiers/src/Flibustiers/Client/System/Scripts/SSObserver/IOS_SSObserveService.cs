@@ -76,7 +76,7 @@ namespace Flibustiers.Client.System.Scripts.SSObserver
             if (!Game.State.SocialManager.IsFacebookLoggedIn)
             {
                 var data = imgData;
-                Game.State.SocialManager.LoginService(SocialPlatformKind.Facebook).Then(res =>
+                Game.State.SocialManager.LoginService(SocialPlatformKind.FB).Then(res =>
                 {
                     if (res)
                     {

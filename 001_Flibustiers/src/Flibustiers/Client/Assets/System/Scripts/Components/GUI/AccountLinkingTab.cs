@@ -71,13 +71,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		public void LinkToFB()
 		{
 			StartLinking();
-			Game.State.SocialManager.LoginService(SocialPlatformKind.Facebook)
+			Game.State.SocialManager.LoginService(SocialPlatformKind.FB)
 				.Then((res) =>
 				{
 					// Linking proceeds only after a successful Facebook login.
 					if (res)
 					{
-						ProcessLinking(SocialPlatformKind.Facebook);
+						ProcessLinking(SocialPlatformKind.FB);
 					}
 					LoginResponce(res);
 				});		
@@ -85,7 +85,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		
 		public void UnlinkFB()
 		{
-			Game.State.SocialManager.UnlinkService(SocialPlatformKind.Facebook);
+			Game.State.SocialManager.UnlinkService(SocialPlatformKind.FB);
 			RebindAll();
 		}
 
@@ -98,8 +98,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			// Android uses Google Play and every other platform uses Game Center; unlinking picks
 			// its target by the same rule.
 			var kind = Application.platform == RuntimePlatform.Android
-				? SocialPlatformKind.GooglePlay
-				: SocialPlatformKind.GameCenter;
+				? SocialPlatformKind.GPS
+				: SocialPlatformKind.GC;
 
 			Game.State.SocialManager.LoginService(kind)
 				.Then((res) =>
@@ -129,8 +129,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		public void UnlinkSocialPlatforms()
 		{
 			var kind = Application.platform == RuntimePlatform.Android
-				? SocialPlatformKind.GooglePlay
-				: SocialPlatformKind.GameCenter;
+				? SocialPlatformKind.GPS
+				: SocialPlatformKind.GC;
 
 			Game.State.SocialManager.UnlinkService(kind)
 				.Then((res) =>

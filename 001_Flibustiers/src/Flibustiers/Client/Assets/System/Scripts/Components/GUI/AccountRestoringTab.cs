@@ -19,7 +19,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		[Bindable]
 		public bool ShowVKButton => false;
 		[Bindable(ReturnType = typeof(SocialPlatformKind))]
-		public Enum SocialEnum => SocialPlatformKind.GooglePlay;
+		public Enum SocialEnum => SocialPlatformKind.GPS;
 
         public override void Open()
         {
@@ -47,8 +47,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		{
 			StartLinking();
 			var kind = Application.platform == RuntimePlatform.Android
-				? SocialPlatformKind.GooglePlay
-				: SocialPlatformKind.GameCenter;
+				? SocialPlatformKind.GPS
+				: SocialPlatformKind.GC;
 
 			ProcessRestoring(kind);
 		}
@@ -58,7 +58,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		/// </summary>
 		public void RestoreFromFB()
 		{
-			ProcessRestoring(SocialPlatformKind.Facebook);
+			ProcessRestoring(SocialPlatformKind.FB);
 		}
 
 		private void ProcessRestoring(SocialPlatformKind kind)

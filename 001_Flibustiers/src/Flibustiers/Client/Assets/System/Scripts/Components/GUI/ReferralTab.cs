@@ -229,7 +229,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         public void ShareClick()
         {
-            Game.State.SocialManager.LoginService(SocialPlatformKind.Facebook).Then(res =>
+            Game.State.SocialManager.LoginService(SocialPlatformKind.FB).Then(res =>
             {
                 if (res)
                 {

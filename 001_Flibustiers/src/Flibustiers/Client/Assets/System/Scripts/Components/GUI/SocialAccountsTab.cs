@@ -21,11 +21,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     public class SocialAccountsTab : ATab
     {
         /// <summary>
-        /// Only MRGC is returned here, so the GooglePlay branch in CanLinkPlayCenter is never
+        /// Only MRG is returned here, so the GPS branch in CanLinkPlayCenter is never
         /// reached.
         /// </summary>
         [Binding.Bindable(ReturnType = typeof(SocialPlatformKind))]
-        private Enum SocialKind => SocialPlatformKind.MRGC;
+        private Enum SocialKind => SocialPlatformKind.MRG;
 
         [Binding.Bindable]
         private Binding.Collection SocialCollection => new Binding.Collection(m_accountsList);
@@ -43,7 +43,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         /// </summary>
         private bool CanLinkFacebook()
         {
-            var socialLinkInfo = GetLinkInfo(SocialPlatformKind.FacebookWebGl);
+            var socialLinkInfo = GetLinkInfo(SocialPlatformKind.FB);
             return Application.platform != RuntimePlatform.WebGLPlayer && socialLinkInfo == null;
         }
         
@@ -51,8 +51,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         { 
             switch ((SocialPlatformKind)SocialKind)
             {
-                case SocialPlatformKind.MRGC:
-                case SocialPlatformKind.GooglePlay:
+                case SocialPlatformKind.MRG:
+                case SocialPlatformKind.GPS:
                     var socialLinkInfo = GetLinkInfo((SocialPlatformKind)SocialKind);
                     return (socialLinkInfo == null);
                 default:
@@ -116,16 +116,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                 switch (IFrameParameters.SocialId)
                 {
                     case SocialId.Vk:
-                        socialLinkInfo.SocialLinkKindId = (int)SocialPlatformKind.VkWebGl;
+                        socialLinkInfo.SocialLinkKindId = (int)SocialPlatformKind.VK;
                         break;
                     case SocialId.Fb:
-                        socialLinkInfo.SocialLinkKindId = (int)SocialPlatformKind.FacebookWebGl;
+                        socialLinkInfo.SocialLinkKindId = (int)SocialPlatformKind.FB;
                         break;
                     case SocialId.Ok:
-                        socialLinkInfo.SocialLinkKindId = (int)SocialPlatformKind.OdnoklassnikiWebGl;
+                        socialLinkInfo.SocialLinkKindId = (int)SocialPlatformKind.OK;
                         break;
                     case  SocialId.MRGC:
-                        socialLinkInfo.SocialLinkKindId = (int)SocialPlatformKind.MRGCWebGL;
+                        socialLinkInfo.SocialLinkKindId = (int)SocialPlatformKind.MoyMir;
                         break;
                     default:
                         // An unknown host platform leaves the server list unbound, because this
@@ -145,7 +145,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                 // existing entries in the new list.
                 if (CanLinkFacebook())
                 {
-                    SocialLinkInfo socialLinkInfo = new SocialLinkInfo() {SocialLinkKindId = (int)SocialPlatformKind.FacebookWebGl};
+                    SocialLinkInfo socialLinkInfo = new SocialLinkInfo() {SocialLinkKindId = (int)SocialPlatformKind.FB};
                     m_accountsList.Add(socialLinkInfo);
                 }
 
