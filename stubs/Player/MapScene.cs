@@ -3,7 +3,7 @@
 // camera angle) and the ground the camera's rays hit (a flat BoxCollider under the whole map). A tap on a map
 // object is a finger on the map: the touch input reports the object's point on screen. The kingdoms overview's
 // prefab (KingdomsMap) held its camera and a tile of eight kingdom slots. The empty cell's and the monster's popups held
-// the row their restrictions are cloned from, the markers' tab its marker and filter rows, the marker's popup its type rows and comment field; the convoy's resource rows a slider, its range bound to the row's MaxValue; the army picker's tab held its list of troops: a CollectionBinder on "Troops" cloning a TroopSelectItem row, set up by the tab's SetupTroop.
+// the row their restrictions are cloned from, the markers' tab its marker and filter rows, the marker's popup its type rows and comment field; the convoy's resource rows a slider, its range bound to the row's MaxValue; the army picker's tab held its list of troops: a CollectionBinder on "Troops" cloning a TroopSelectItem row, set up by the tab's SetupTroop, the row's slider bound to its SliderProgress.
 using System.Linq;
 using UnityEngine;
 
@@ -102,8 +102,15 @@ namespace Player
             }
             if (path == ChooseArmyTab)
             {
-                List(prefab, "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.ChooseArmyTab", "Troops",
+                var troop = List(prefab, "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.ChooseArmyTab", "Troops",
                     "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.TroopSelectItem", "SetupTroop");
+                // Each troop row's slider, bound both ways to the row's SliderProgress: a drag sets the row's count.
+                var slider = (UnityEngine.UI.Slider)Host.Field(Host.Part(troop), "_slider");
+                slider.wholeNumbers = true;
+                slider.gameObject.AddComponent<Binding.SliderBinder>();
+                Host.Set(slider.gameObject, "Binding.SliderBinder", "_source", Host.Part(troop));
+                Host.Set(slider.gameObject, "Binding.SliderBinder", "_path", "SliderProgress");
+                Host.Set(slider.gameObject, "Binding.SliderBinder", "_slider", slider);
                 return;
             }
 
@@ -149,9 +156,9 @@ namespace Player
 
         /// <summary>
         /// A list the prefab's view held: a container with a CollectionBinder reading the tab's collection, an inactive
-        /// row template with the row's class, and the setup call the inspector wired.
+        /// row template with the row's class, and the setup call the inspector wired. Returns the row template.
         /// </summary>
-        static void List(GameObject prefab, string tab, string collection, string row, string setup)
+        static GameObject List(GameObject prefab, string tab, string collection, string row, string setup)
         {
             var source = prefab.GetComponent(Host.TypeOf(tab));
             var list = new GameObject(collection.ToLowerInvariant());
@@ -168,6 +175,7 @@ namespace Player
             Host.Set(list, "Binding.CollectionBinder", "_prefab", template);
             var field = typeof(Binding.CollectionBinder).GetField("_setupEvent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             ((UnityEngine.Events.UnityEventBase)field.GetValue(binder)).AddPersistentListener(source, setup);
+            return template;
         }
 
         /// <summary>The map cell a cell's view stands on ("x,y"), or null for any other object.</summary>

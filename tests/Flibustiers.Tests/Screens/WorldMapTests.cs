@@ -95,6 +95,11 @@ namespace Flibustiers.Tests
             TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
             TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).Capture", ChooseArmyTab);
             run.Tap(ChooseArmyTab + ".ChooseAll");
+            Assert.Contains(".HeadcountText \"50/100\"", run.Host.Show());
+            // The troop row's slider dragged down from all 50 to 17.
+            Assert.True(run.Host.TypeText(ChooseArmyTab + "/troops/TroopSelectItem(Clone)/slider", "17"));
+            run.Host.Frames(2);
+            Assert.Contains(".HeadcountText \"17/100\"", run.Host.Show());
             run.Tap(ChooseArmyTab + ".Attack");
 
             var march = run.Call<StartArmyMarchRequest>("StartArmyMarch");
@@ -103,7 +108,7 @@ namespace Flibustiers.Tests
             Assert.Equal(198, march.ArmyChars.Destination.Y);
             var troop = Assert.Single(march.ArmyChars.Army.Troops);
             Assert.Equal("Infantry1", troop.CombatUnitType.Name);
-            Assert.Equal(50ul, troop.Amount);
+            Assert.Equal(17ul, troop.Amount);
         }
 
         [Fact]
