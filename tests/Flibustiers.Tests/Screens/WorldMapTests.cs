@@ -231,6 +231,26 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void MarkerAddedFromACellGoesToTheServerWithThatCell()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+            const string popup = "UIRoot/Manager/popupsContainer/MarkerInfoPopUp(Clone)";
+            TapUntil(run, "cell 101,203", "UIRoot/Manager/popupsContainer/EmptyCellPopUp(Clone)");
+
+            run.Tap("UIRoot/Manager/popupsContainer/EmptyCellPopUp(Clone).OpenMarkerInfo");
+            // The marker's popup shows once the cell's popup has hidden.
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains(".LocationText \"1:101:203\""), 1000), run.Host.Show());
+            Assert.True(run.Host.TypeText(popup + "/comment", "Cove"));
+            run.Tap(popup + ".SaveMarker");
+
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Any(call => call.Request is KingdomMarkerRequest { Location: { X: 101, Y: 203 } }), 500));
+            var marker = (KingdomMarkerRequest)run.Server.Calls.Last(call => call.MethodName == "SetMarker").Request;
+            Assert.Equal("Cove", marker.Comment);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(popup) == null, 200), "the marker's popup stayed open");
+        }
+
+        [Fact]
         public void MapEditorGraphLocksItsCellsOnTheEditorsMap()
         {
             UnityEngine.StandIn.Reset();
