@@ -232,6 +232,9 @@ namespace Flibustiers.Tests
             run.Tap(Top + "HudButtonReferral");
             run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
             run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
+            // The last step waits for the tap on the lock image, however late it comes.
+            run.Host.Frames(30);
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "SetTutorialProgressEx");
             run.Tap("UIRoot/Manager/adaptivePanel/CampaignTutorialLockImage(Clone)");
             var done = run.Call<TutorialProgressPair>("SetTutorialProgressEx");
             Assert.Equal((long)MiniTutorialKind.Referral, done.Key);
