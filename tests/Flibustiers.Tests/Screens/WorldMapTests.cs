@@ -95,6 +95,11 @@ namespace Flibustiers.Tests
             TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
             TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).Capture", ChooseArmyTab);
             run.Tap(ChooseArmyTab + ".ChooseAll");
+            Assert.Contains(".HeadcountText \"50/100\"", run.Host.Show());
+            // The troop row's slider dragged down from all 50 to 17.
+            Assert.True(run.Host.TypeText(ChooseArmyTab + "/troops/TroopSelectItem(Clone)/slider", "17"));
+            run.Host.Frames(2);
+            Assert.Contains(".HeadcountText \"17/100\"", run.Host.Show());
             run.Tap(ChooseArmyTab + ".Attack");
 
             var march = run.Call<StartArmyMarchRequest>("StartArmyMarch");
@@ -103,7 +108,7 @@ namespace Flibustiers.Tests
             Assert.Equal(198, march.ArmyChars.Destination.Y);
             var troop = Assert.Single(march.ArmyChars.Army.Troops);
             Assert.Equal("Infantry1", troop.CombatUnitType.Name);
-            Assert.Equal(50ul, troop.Amount);
+            Assert.Equal(17ul, troop.Amount);
         }
 
         [Fact]
@@ -228,6 +233,26 @@ namespace Flibustiers.Tests
             Assert.Equal(104, marker.Location.X);
             Assert.Equal(198, marker.Location.Y);
             Assert.Equal("Pirate nest", marker.Comment);
+        }
+
+        [Fact]
+        public void MarkerAddedFromACellGoesToTheServerWithThatCell()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+            const string popup = "UIRoot/Manager/popupsContainer/MarkerInfoPopUp(Clone)";
+            TapUntil(run, "cell 101,203", "UIRoot/Manager/popupsContainer/EmptyCellPopUp(Clone)");
+
+            run.Tap("UIRoot/Manager/popupsContainer/EmptyCellPopUp(Clone).OpenMarkerInfo");
+            // The marker's popup shows once the cell's popup has hidden.
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains(".LocationText \"1:101:203\""), 1000), run.Host.Show());
+            Assert.True(run.Host.TypeText(popup + "/comment", "Cove"));
+            run.Tap(popup + ".SaveMarker");
+
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Any(call => call.Request is KingdomMarkerRequest { Location: { X: 101, Y: 203 } }), 500));
+            var marker = (KingdomMarkerRequest)run.Server.Calls.Last(call => call.MethodName == "SetMarker").Request;
+            Assert.Equal("Cove", marker.Comment);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(popup) == null, 200), "the marker's popup stayed open");
         }
 
         [Fact]
