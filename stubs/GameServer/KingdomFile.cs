@@ -1,6 +1,7 @@
 // Stand-in for the game server: data/kingdom.json, the map cells of the user's kingdom as a plain list. The
 // answers that depend on the area or the cell asked for are built from it: GetKingdomObjects packs the area's
-// rows with the project's own KingdomObjectCompressor; GetSingleObject and GetKingdomCellInfo answer one cell.
+// rows with the project's own KingdomObjectCompressor, and the alliances its cells name from the file's
+// alliance table; GetSingleObject and GetKingdomCellInfo answer one cell.
 using System.Collections.Generic;
 using System.Linq;
 using BelneVo.Flibustiers.Common.Api;
@@ -11,6 +12,9 @@ namespace GameServer
     public class KingdomFile
     {
         public List<KingdomCell> Cells { get; set; } = new List<KingdomCell>();
+
+        /// <summary>The alliances the cells name (cities, marches, conquered halls).</summary>
+        public List<AllianceInfoCropped> Alliances { get; set; } = new List<AllianceInfoCropped>();
 
         public class KingdomCell
         {
@@ -41,7 +45,10 @@ namespace GameServer
                 }
                 compressor.Rows.Add(row);
             }
-            return compressor.Result;
+            // The compressor leaves a blank for each alliance's info; the area's table is filled whole.
+            var result = compressor.Result;
+            result.AllianceInfos = result.AllianceIds.Select(id => Alliances.First(alliance => alliance.AllianceId.Equals(id))).ToList();
+            return result;
         }
 
         public KingdomCellObjectRpc Single(KingdomLocation location, long myUserId)

@@ -87,7 +87,7 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void AttackOnAnotherCitySendsTheChosenArmy()
+        public void AttackAndScoutingOnAnotherCitySendTheTroopsOfEachKind()
         {
             using var run = new GameRun();
             ToKingdomMap(run);
@@ -104,6 +104,20 @@ namespace Flibustiers.Tests
             var troop = Assert.Single(march.ArmyChars.Army.Troops);
             Assert.Equal("Infantry1", troop.CombatUnitType.Name);
             Assert.Equal(50ul, troop.Amount);
+            // The server took the march: the picker closes.
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(ChooseArmyTab) == null, 500));
+
+            TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
+            TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).Spy", ChooseArmyTab);
+            run.Tap(ChooseArmyTab + ".ChooseAll");
+            run.Tap(ChooseArmyTab + ".Attack");
+
+            var scouting = run.Call<StartEspionageMarchRequest>("StartEspionageMarch");
+            Assert.Equal(104, scouting.ArmyChars.Destination.X);
+            var spies = Assert.Single(scouting.ArmyChars.Army.Troops);
+            Assert.Equal(CombatUnitKind.Spy, spies.CombatUnitType.Kind);
+            Assert.Equal(10ul, spies.Amount);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(ChooseArmyTab) == null, 500));
         }
 
         [Fact]
@@ -175,35 +189,88 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void ConvoyCarriesTheAmountSetOnTheResourceRow()
+        public void ConvoyToAnAllyCarriesTheAmountsSetOnTheResourceRows()
         {
             using var run = new GameRun();
             ToKingdomMap(run);
-            TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
+            // Calico's city is of the user's alliance, as the map's packed alliance table says.
+            Assert.Contains("CityTooltip(Clone)/allianceName  \"[BLK] Black Flags\"", run.Host.Show());
+            const string popup = "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)";
+            TapUntil(run, MapObject(run, "104,200"), popup);
+            var actions = run.Host.Find(popup).GetComponent<Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.UserCityAction>();
+            Assert.True(actions.SameAlliance);
+            Assert.True(actions.CanSendResources);
             const string tab = "UIRoot/Manager/pagesContainer/MarketResourcesHelp(Clone)/MarketResourcesHelpTab(Clone)";
 
-            TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).SendHelp", tab);
+            TapUntil(run, popup + ".SendHelp", tab);
             Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone)/amount", "300"));
+            Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone)/amount#2", "200"));
             run.Tap(tab + ".SendResources");
 
             var convoy = run.Call<StartTradeConvoyRequest>("StartTradeConvoy");
-            Assert.Equal(2, convoy.Receiver.Id);
-            var food = Assert.Single(convoy.Resources.Resources);
-            Assert.Equal(ResourceType.Food, food.ResourceType);
-            Assert.Equal(300ul, food.Amount);
+            Assert.Equal(4, convoy.Receiver.Id);
+            Assert.Equal(104, convoy.Destination.Location.X);
+            Assert.Equal(200, convoy.Destination.Location.Y);
+            Assert.Equal(2, convoy.Resources.Resources.Count);
+            Assert.Contains(convoy.Resources.Resources, r => r.ResourceType == ResourceType.Food && r.Amount == 300);
+            Assert.Contains(convoy.Resources.Resources, r => r.ResourceType == ResourceType.Stone && r.Amount == 200);
         }
 
         [Fact]
-        public void HeroAttackWithoutEnergyIsRefusedBeforeTheServer()
+        public void MarketFromTheMenuListsTheMembersAndOpensTheConvoyToTheOneChosen()
+        {
+            using var run = new GameRun();
+            const string menu = "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)";
+            const string toggle = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+            const string calico = "UIRoot/Manager/pagesContainer/Market(Clone)/MarketAidTab(Clone)/itemsContainer/MemberPrefab(Clone)#4";
+            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", menu);
+            TapUntil(run, menu + ".OpenMarket", "UIRoot/Manager/pagesContainer/Market(Clone)/GeneralInfoTab(Clone)");
+            run.Tap(toggle);
+            TapUntil(run, toggle + "#2", calico);
+
+            TapUntil(run, calico + ".SendResourcesHelp", "UIRoot/Manager/pagesContainer/MarketResourcesHelp(Clone)/MarketResourcesHelpTab(Clone)");
+
+            Assert.Contains(".PlayerName \"Calico\"", run.Host.Show());
+        }
+
+        [Fact]
+        public void ReinforcementGoesToTheAllyWithTheChosenTroops()
         {
             using var run = new GameRun();
             ToKingdomMap(run);
-            TapUntil(run, "cell 96,204", "UIRoot/Manager/popupsContainer/MonsterPopUp(Clone)");
+            TapUntil(run, MapObject(run, "104,200"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
 
-            TapUntil(run, "UIRoot/Manager/popupsContainer/MonsterPopUp(Clone).OneHitAttack", "UIRoot/Manager/popupsContainer/RemainEnergyPopUp(Clone)");
+            TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).SendReinforcement", ChooseArmyTab);
+            run.Tap(ChooseArmyTab + ".ChooseAll");
+            run.Tap(ChooseArmyTab + ".Attack");
+
+            var reinforcement = run.Call<StartReinforcementMarchRequest>("StartReinforcementMarch");
+            Assert.Equal(4, reinforcement.ReceiverId.UserId.Id);
+            Assert.Equal(60ul, reinforcement.Army.Count);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(ChooseArmyTab) == null, 500));
+        }
+
+        [Fact]
+        public void HeroAttacksTheMonsterItHasTheEnergyForAndIsRefusedTheOtherBeforeTheServer()
+        {
+            const string popup = "UIRoot/Manager/popupsContainer/MonsterPopUp(Clone)";
+            using var run = new GameRun();
+            ToKingdomMap(run);
+            TapUntil(run, "cell 98,202", popup);
+
+            run.Tap(popup + ".OneHitAttack");
+
+            var march = run.Call<StartHeroMarchRequest>("StartHeroMarch");
+            Assert.Equal(98, march.Destination.X);
+            Assert.Equal(202, march.Destination.Y);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(popup) == null, 500));
+
+            // The level-5 monster costs 50 energy, the hero has 20.
+            TapUntil(run, "cell 96,204", popup);
+            TapUntil(run, popup + ".OneHitAttack", "UIRoot/Manager/popupsContainer/RemainEnergyPopUp(Clone)");
 
             run.Host.Frames(30);
-            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "StartHeroMarch");
+            Assert.Single(run.Server.Calls, call => call.MethodName == "StartHeroMarch");
         }
 
         [Fact]
@@ -223,6 +290,27 @@ namespace Flibustiers.Tests
             Assert.Equal(104, marker.Location.X);
             Assert.Equal(198, marker.Location.Y);
             Assert.Equal("Pirate nest", marker.Comment);
+        }
+
+        [Fact]
+        public void NavigatorSavesTheChosenLevelRangeAsTheQuickSearchFilter()
+        {
+            using var run = new GameRun();
+            const string menu = "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)";
+            const string tab = "UIRoot/Manager/pagesContainer/Watchtower(Clone)/WatchtowerNavigatorTab(Clone)";
+            const string levels = "UIRoot/Manager/popupsContainer/ToggleListSelectorPopup(Clone)/itemsContainer/itemPrefab(Clone)";
+            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", menu);
+            TapUntil(run, menu + ".ShowNavigator", tab);
+
+            TapUntil(run, tab + ".LocationLevelFilterClick", levels + "#2");
+            run.Tap(levels + "#2");
+            run.Tap(tab + ".SaveCurrentToFastFilter");
+
+            // The cities of levels 1 to 3, the second of the level ranges.
+            var filter = run.Call<WatchTowerRequest>("SetWatchTowerFilter");
+            Assert.Equal((int)KingdomCellObjectType.UserCity, filter.ObjectType);
+            Assert.Equal(1, filter.Range.MinimalLevel);
+            Assert.Equal(3, filter.Range.MaximalLevel);
         }
 
         [Fact]

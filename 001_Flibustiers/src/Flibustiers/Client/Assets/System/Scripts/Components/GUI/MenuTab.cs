@@ -282,7 +282,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         public void OpenMarket()
         {
-            UI.GetTab<GeneralInfoTab>(WindowId.Market).Open(BuildingType.TradingBase);
+            UI.GetTab<GeneralInfoTab>(WindowId.Market).Open(BuildingType.Market);
         }
 
         public void OpenUserName()

@@ -35,7 +35,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         }
 
         [Bindable]
-        public bool CanSendResources => Game.State.City.BuildingContstructed(BuildingType.MarketToolbox);
+        public bool CanSendResources => Game.State.City.BuildingContstructed(BuildingType.Market);
 
         [Bindable]
         public bool CanSendReinforcement => Game.State.UserArmy.UserArmy.CityTroops.Any(troop => troop.Amount != 0);
