@@ -1,9 +1,10 @@
 // Stand-in for the game server. It answers each call by its name in IActionService: the start-path
 // calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
 // their call files, another player from players.json, a chat post or private mail passed on as a notification,
-// purchase validation always unpaid, every other call from data/calls/NAME.json when that file exists, else with
-// an empty response of its type. It logs every call with its request's fields and can push notifications by the
-// names INotifyServiceListener knows.
+// purchase validation always unpaid, the alliances whose name or tag holds the search word, the alliance under the
+// name it was renamed to, every other call from data/calls/NAME.json when that file exists, else with an empty
+// response of its type. It logs every call with its request's fields and can push notifications by the names
+// INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,6 +32,7 @@ namespace GameServer
         private readonly KingdomFile _kingdom;
         private readonly byte[] _gdBytes;
         private readonly string _dataFolder;
+        private AllianceName _allianceName;
         private TcpListener _listener;
 
         /// <summary>
@@ -70,6 +72,9 @@ namespace GameServer
                 { "GetKingdomObjects", request => _kingdom.Objects((KingdomArea)request, MyUserId) },
                 { "GetSingleObject", request => _kingdom.Single((KingdomLocation)request, MyUserId) },
                 { "GetKingdomCellInfo", request => _kingdom.Info((KingdomLocation)request) },
+                { "GetAlliancesListExtended", request => SearchAlliances((GetAlliancesRequest)request) },
+                { "ChangeAllianceName", request => ChangeAllianceName((AllianceName)request) },
+                { "GetAllianceInfo", request => MyAllianceInfo() },
             };
         }
 
@@ -304,6 +309,38 @@ namespace GameServer
             var players = (List<UserStats>)DataOrEmpty("players.json", typeof(List<UserStats>));
             return players.FirstOrDefault(player => player.UserInfo.UserId.Id == userId.Id)
                 ?? new UserStats { UserInfo = new UserInfoCropped { UserId = userId } };
+        }
+
+        /// <summary>The alliances of the call's file whose name or tag holds the search word, whatever its case.</summary>
+        private AllianceList SearchAlliances(GetAlliancesRequest request)
+        {
+            var all = (AllianceList)CallAnswer("GetAlliancesListExtended", typeof(AllianceList));
+            var found = all.List.Where(alliance => alliance.AllianceName.Contains(request.SearchKeyWord, StringComparison.OrdinalIgnoreCase)
+                || alliance.AllianceTag.Contains(request.SearchKeyWord, StringComparison.OrdinalIgnoreCase)).ToList();
+            return new AllianceList { List = found, TotalFound = found.Count };
+        }
+
+        /// <summary>The call's answer from its file; when it succeeds, the alliance goes by the new name and tag.</summary>
+        private BoolAck ChangeAllianceName(AllianceName name)
+        {
+            var answer = (BoolAck)CallAnswer("ChangeAllianceName", typeof(BoolAck));
+            if (answer.Result)
+            {
+                _allianceName = name;
+            }
+            return answer;
+        }
+
+        /// <summary>The user's alliance from its call's file, under the name it was last renamed to.</summary>
+        private AllianceInfo MyAllianceInfo()
+        {
+            var alliance = (AllianceInfo)CallAnswer("GetAllianceInfo", typeof(AllianceInfo));
+            if (_allianceName != null)
+            {
+                alliance.AllianceName = _allianceName.Name;
+                alliance.AllianceTag = _allianceName.Tag;
+            }
+            return alliance;
         }
 
         /// <summary>An item is applied only when the user holds one.</summary>

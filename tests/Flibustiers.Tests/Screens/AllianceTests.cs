@@ -89,6 +89,23 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void AllianceSearchListsOnlyTheAlliancesWhoseNameHoldsTheWord()
+        {
+            const string list = Pages + "AllianceCreate(Clone)/Alliance_ListTab(Clone)";
+            using var run = OpenAlliance(inAlliance: false);
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            run.Host.Frames(20);
+
+            Assert.True(run.Host.TypeText(list + ".SearchText", "dog"));
+            run.Tap(list + ".Search");
+
+            Assert.True(run.Host.FramesUntil(() => !run.Host.Show().Contains(".AllianceName \"Black Flags\""), 500));
+            Assert.Equal("dog", ((GetAlliancesRequest)run.Server.Calls.Last(call => call.MethodName == "GetAlliancesListExtended").Request).SearchKeyWord);
+            Assert.Contains(".AllianceName \"Sea Dogs\"", run.Host.Show());
+        }
+
+        [Fact]
         public void OpenAllianceFromTheListIsJoined()
         {
             using var run = OpenAlliance(inAlliance: false);
@@ -112,6 +129,11 @@ namespace Flibustiers.Tests
             var renamed = run.Call<AllianceName>("ChangeAllianceName");
             Assert.Equal("Red Flags", renamed.Name);
             Assert.Equal("BLK", renamed.Tag);
+            // Renamed: the popup closes and the alliance's own tab shows the new name.
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(Popups + "AllianceChangeNamePopup(Clone)") == null, 500));
+            run.Tap(Toggle + "#3");
+            run.Tap(Toggle);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains(".AllianceName \"Red Flags\""), 500));
         }
 
         [Fact]
@@ -191,7 +213,7 @@ namespace Flibustiers.Tests
             Assert.Equal(1, rivals.StageNumber.StageNumber);
         }
             [Fact]
-        public void ChiefMayNotLeaveButHandsLeadershipToTheMemberChosen()
+        public void ChiefMayNotLeaveUntilLeadershipGoesToTheMemberChosen()
         {
             using var run = OpenAlliance();
             run.Tap(MyAlliance + ".QuitAlliance");
@@ -206,7 +228,8 @@ namespace Flibustiers.Tests
             run.Tap(Popups + "AllianceTransferPowerPopup(Clone).AppointChief");
 
             Assert.Equal(2, run.Call<UserId>("ChangeAllianceChief").Id);
-            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "QuitAlliance");
+            // Leadership handed over, the former chief leaves.
+            Assert.NotNull(run.Call<Void>("QuitAlliance"));
         }
             [Fact]
         public void MemberDemotedFromChiefHasNoManagementTabAndLeavesAfterConfirming()
