@@ -190,6 +190,7 @@ public class ReportsManager
                 foreach (var id in ids)
                 {
                     list.RemoveAll(r => r.ReportId == id);
+                    NotifyReportsChanged(id, type);
                 }
             }
             else

@@ -1,10 +1,10 @@
 // Stand-in for the game server. It answers each call by its name in IActionService: the start-path
 // calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
 // their call files, another player from players.json, a chat post or private mail passed on as a notification,
-// purchase validation always unpaid, the alliances whose name or tag holds the search word, the alliance under the
-// name it was renamed to, every other call from data/calls/NAME.json when that file exists, else with an empty
-// response of its type. It logs every call with its request's fields and can push notifications by the names
-// INotifyServiceListener knows.
+// purchase validation always unpaid, the alliances whose name or tag holds the search word, the reports less those
+// deleted in this run, the alliance under the name it was renamed to, every other call from data/calls/NAME.json
+// when that file exists, else with an empty response of its type. It logs every call with its request's fields and
+// can push notifications by the names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +32,7 @@ namespace GameServer
         private readonly KingdomFile _kingdom;
         private readonly byte[] _gdBytes;
         private readonly string _dataFolder;
+        private readonly HashSet<ulong> _deletedReports = new HashSet<ulong>();
         private AllianceName _allianceName;
         private TcpListener _listener;
 
@@ -73,6 +74,10 @@ namespace GameServer
                 { "GetSingleObject", request => _kingdom.Single((KingdomLocation)request, MyUserId) },
                 { "GetKingdomCellInfo", request => _kingdom.Info((KingdomLocation)request) },
                 { "GetAlliancesListExtended", request => SearchAlliances((GetAlliancesRequest)request) },
+                { "GetReports", request => Reports("GetReports") },
+                { "GetSystemReports", request => Reports("GetSystemReports") },
+                { "DeleteReport", request => DeleteReports("DeleteReport", ((ReportId)request).Id) },
+                { "DeleteReports", request => DeleteReports("DeleteReports", ((ReportIds)request).Ids) },
                 { "ChangeAllianceName", request => ChangeAllianceName((AllianceName)request) },
                 { "GetAllianceInfo", request => MyAllianceInfo() },
             };
@@ -318,6 +323,25 @@ namespace GameServer
             var found = all.List.Where(alliance => alliance.AllianceName.Contains(request.SearchKeyWord, StringComparison.OrdinalIgnoreCase)
                 || alliance.AllianceTag.Contains(request.SearchKeyWord, StringComparison.OrdinalIgnoreCase)).ToList();
             return new AllianceList { List = found, TotalFound = found.Count };
+        }
+
+        /// <summary>A report list of its call's file, without the reports deleted in this run.</summary>
+        private ReportContainer Reports(string name)
+        {
+            var reports = (ReportContainer)CallAnswer(name, typeof(ReportContainer));
+            reports.Reports.RemoveAll(report => _deletedReports.Contains(report.ReportId));
+            return reports;
+        }
+
+        /// <summary>The call's answer from its file; when it succeeds, the reports are kept out of the lists from then on.</summary>
+        private BoolAck DeleteReports(string name, params ulong[] ids)
+        {
+            var answer = (BoolAck)CallAnswer(name, typeof(BoolAck));
+            if (answer.Result)
+            {
+                _deletedReports.UnionWith(ids);
+            }
+            return answer;
         }
 
         /// <summary>The call's answer from its file; when it succeeds, the alliance goes by the new name and tag.</summary>

@@ -108,6 +108,30 @@ namespace Flibustiers.Tests
             Assert.True(Sees(run, ".Title \"SuccessfulDefence\""));
         }
 
+        [Fact]
+        public void ReportDeletedAloneAndTwoDeletedTogetherAreGoneFromTheReloadedList()
+        {
+            const string reports = "UIRoot/Manager/pagesContainer/Mail(Clone)/ReportsTab(Clone)";
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMail");
+            Assert.True(Sees(run, ".Type \"FailedAttack\""));
+            run.Tap(reports + "/infiniteScroll/m_Content/itemPrefab(Clone).OpenDetailInfo");
+            TapShown(run, "UIRoot/Manager/pagesContainer/PersonalReportInfo(Clone)/PersonalReportInfoTab(Clone).Remove");
+            Assert.Equal(102UL, run.Call<ReportId>("DeleteReport").Id);
+            Shown(run, reports);
+
+            // The two battle reports checked on the list and removed together.
+            foreach (var type in new[] { "SuccessfulDefence", "FailedAttack" })
+            {
+                var row = run.Host.Show().Split('\n').First(line => line.Contains(".Type \"" + type + "\""));
+                Assert.True(run.Host.TypeText(row.Substring(0, row.IndexOf("  ")) + ".Checked", "true"));
+            }
+            run.Tap(reports + ".Remove");
+
+            Assert.Equal(new ulong[] { 101, 100 }, run.Call<ReportIds>("DeleteReports").Ids);
+            Assert.True(run.Host.FramesUntil(() => !run.Host.Show().Contains(reports + "/infiniteScroll/m_Content/itemPrefab(Clone)"), 1000));
+        }
+
         const string CityName = "UIRoot/Manager/popupsContainer/CityChangeNamePopUp(Clone)";
 
         static void OpenCityRename(GameRun run)
