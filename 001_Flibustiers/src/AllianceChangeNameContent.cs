@@ -55,7 +55,7 @@ public class AllianceChangeNameContent : PopupContent
 
     private void InitCard()
     {
-        _item = Game.State.Inventory.GetEx(ItemKind.ChangeAllianceName.ToString());
+        _item = Game.State.Inventory.GetEx(ItemKind.CardChangeAllianceName.ToString());
 
         // Removes earlier cards, so repeated calls after inventory changes leave exactly one card.
         foreach (Transform tr in _cardContainer.transform)
@@ -87,7 +87,7 @@ public class AllianceChangeNameContent : PopupContent
     {
         // The card is rebuilt only for these two kinds, but the bindings are refreshed on every
         // change.
-        if (items.Items.Any(item => item.Kind == ItemKind.CaptainMask || item.Kind == ItemKind.ChangeAllianceName))
+        if (items.Items.Any(item => item.Kind == ItemKind.CaptainMask || item.Kind == ItemKind.CardChangeAllianceName))
         {
             InitCard();
         }

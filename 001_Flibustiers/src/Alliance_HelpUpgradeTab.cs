@@ -23,9 +23,9 @@ public class Alliance_HelpUpgradeTab : AnItemsTab
 	/// <summary>
 	/// Single-unit items used only to resolve the loyalty and prestige icons shown in the header.
 	/// </summary>
-	private InventoryItem _loyaltyItem = new InventoryItem(new ItemId(ItemKind.Item_AllianceHelpLoyaltyPoints).CroppedId, 1uL);
+	private InventoryItem _loyaltyItem = new InventoryItem(new ItemId(ItemKind.LoyaltyPoints).CroppedId, 1uL);
 
-	private InventoryItem _prestigeItem = new InventoryItem(new ItemId(ItemKind.Item_AlliancePrestige).CroppedId, 1uL);
+	private InventoryItem _prestigeItem = new InventoryItem(new ItemId(ItemKind.PrestigePoints).CroppedId, 1uL);
 
 	[Binding.Bindable]
 	private AsyncSprite LoyaltyIcon => IconPreloader.LoadIcon(_loyaltyItem);

@@ -64,7 +64,7 @@ public class BoostersShopCategoriesTab : AnItemsTab, IContentFiller
         // Several shop items can share one BoostKind, so duplicates are skipped and each kind
         // appears once.
         foreach (var shopItem 
-            in Game.Data.GetAllShopItems().Where(a => a.IsEnabled && (new ItemId(a.Id)).Kind == ItemKind.Boost))
+            in Game.Data.GetAllShopItems().Where(a => a.IsEnabled && (new ItemId(a.Id)).Kind == ItemKind.Booster))
         {
             var kind = Game.Data.GetBooster(shopItem.Id).Value.Kind;
             var activeBooster = Game.State.Boosters.GetActiveBooster(kind);

@@ -38,7 +38,7 @@ public class CityChangeNameContent : PopupContent
 
   private void InitCard()
   {
-    this._item = Game.Inventory.GetEx(ItemKind.ChangeCityNameCard.ToString());
+    this._item = Game.Inventory.GetEx(ItemKind.CardChangeCityName.ToString());
     foreach (Transform transform in this._genericItemContainer.transform)
       UnityEngine.Object.Destroy((UnityEngine.Object) transform.gameObject);
     GenericItemWidget componentInChildren = UnityEngine.Object.Instantiate<GenericItemWidget>(this.RenameCityItem, (Transform) this._genericItemContainer);
@@ -63,7 +63,7 @@ public class CityChangeNameContent : PopupContent
     if (!items.Items.Any<InventoryItem>((Func<InventoryItem, bool>) (item =>
     {
       if (item.Kind != ItemKind.ChangeUserNameCard)
-        return item.Kind == ItemKind.ChangeCityNameCard;
+        return item.Kind == ItemKind.CardChangeCityName;
       return true;
     })))
       return;

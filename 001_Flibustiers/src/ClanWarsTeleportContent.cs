@@ -35,11 +35,11 @@ public class ClanWarsTeleportContent : PopupContent
 		base.Show(data);
 		if (IsPlayerOnEnemyKingdom)
 		{
-			_inventoryItem = Game.Inventory.GetEx(ItemKind.CvCTournamentReturnBonusScroll.ToString());
+			_inventoryItem = Game.Inventory.GetEx(ItemKind.CvCKingdomReturnCard.ToString());
 		}
 		else
 		{
-			_inventoryItem = Game.Inventory.GetEx(ItemKind.CvCTournamentTransitionScroll.ToString());
+			_inventoryItem = Game.Inventory.GetEx(ItemKind.CvCKingdomTeleportCard.ToString());
 		}
 		_item.Init(_inventoryItem);
 		_item.SetCanApply(true);
@@ -52,7 +52,7 @@ public class ClanWarsTeleportContent : PopupContent
 	private void ApplayTeleport(ItemId itemId)
 	{
 		// Any scroll other than the transition scroll is treated as the return scroll.
-		if (itemId.Kind == ItemKind.CvCTournamentTransitionScroll)
+		if (itemId.Kind == ItemKind.CvCKingdomTeleportCard)
 		{
 			Game.ClanWarsManager.TeleportToRivalAllianceKingdom();
 		}

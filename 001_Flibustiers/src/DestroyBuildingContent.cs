@@ -52,7 +52,7 @@ public class DestroyBuildingContent : PopupContent
 	    var building = Game.State.City.GetCell(_cellId).Building;
 
         _validationResult = Game.RequirementsManager.ValidateBuildingRequirements(building.BuildingType, building.Level, Game.TimeSource.Now);
-        _card = ItemId.Make(ItemKind.ReverseTimeCard);
+        _card = ItemId.Make(ItemKind.CardDeleteBuilding);
 
         MakeBindReadyAndRebindAll();
 	    base.Show(data);
@@ -60,7 +60,7 @@ public class DestroyBuildingContent : PopupContent
 
 	public void DestryImmediate()
 	{
-	    var boostCard = Game.State.Inventory.GetEx(ItemKind.ReverseTimeCard.ToString());
+	    var boostCard = Game.State.Inventory.GetEx(ItemKind.CardDeleteBuilding.ToString());
         // With no card, the player is sent to the buy popup instead of the request.
         if (boostCard.Count == 0)
         {

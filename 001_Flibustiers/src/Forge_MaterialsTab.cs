@@ -437,7 +437,7 @@ public class Forge_MaterialsTab : ATab
     
     /// <summary>
     /// Any resource in the change skips the refresh. Without resources, it refreshes only when a
-    /// HeroFragment item is present.
+    /// Material item is present.
     /// </summary>
     private void RebindOnInventoryChanged(InventoryItems list)
     {
@@ -446,7 +446,7 @@ public class Forge_MaterialsTab : ATab
         bool isReadyForRefresh = false;
         foreach (var inventoryItem in list.Items)
         {
-            if (inventoryItem.Kind != ItemKind.HeroFragment) continue;
+            if (inventoryItem.Kind != ItemKind.Material) continue;
             isReadyForRefresh = true;
             break;
         }

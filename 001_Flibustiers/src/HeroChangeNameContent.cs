@@ -37,9 +37,9 @@ public class HeroChangeNameContent : PopupContent
     }
     private void InitCard() 
     {
-        // The card is looked up by ItemKind.RPG's name; the listener below also reacts to
+        // The card is looked up by ItemKind.CardChangeHeroName's name; the listener below also reacts to
         // RenameMeCard.
-        _item = Game.State.Inventory.GetEx(ItemKind.RPG.ToString());
+        _item = Game.State.Inventory.GetEx(ItemKind.CardChangeHeroName.ToString());
 
         ShopItemDescriptor descriptor = Game.Data.GetShopItemById(_item.CroppedId);
 
@@ -71,7 +71,7 @@ public class HeroChangeNameContent : PopupContent
 
     private void OnInventoryChanged_UpdateState(InventoryItems items)
     {
-        if (items.Items.Any(item=> item.Kind == ItemKind.RenameMeCard || item.Kind == ItemKind.RPG))
+        if (items.Items.Any(item=> item.Kind == ItemKind.RenameMeCard || item.Kind == ItemKind.CardChangeHeroName))
         {      
             InitCard();
         }

@@ -320,7 +320,7 @@ public class Hospital_HealingTab : AnItemsTab
                 case ItemKind.Food:
                     _foodCost = inventory.Count;
                     break;
-                case ItemKind.Lumber:
+                case ItemKind.Wood:
                     _lumebrCost = inventory.Count;
                     break;
                 case ItemKind.Iron:

@@ -302,7 +302,7 @@ public class JointAttack_TabItem : APropertyBindableBehaviour
     {
         // Recall uses an item from the inventory. With a count of zero, the buy popup opens first
         // and the recall is sent only after the purchase.
-        var teleportItemCount = Game.State.Inventory.GetEx(ItemKind.recall.ToString());
+        var teleportItemCount = Game.State.Inventory.GetEx(ItemKind.CardRecallMarch.ToString());
         if (teleportItemCount.Count == 0)
         {
             Game.UI.OpenPopup(PopupId.BuyCardPopup, new Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents.BuyCardContent.Data
@@ -331,7 +331,7 @@ public class JointAttack_TabItem : APropertyBindableBehaviour
 
     public void UnlockItemClick()
     {
-        var inventoryItem = Game.State.Inventory.GetEx(ItemKind.unlockjointattackarmyslot.ToString());
+        var inventoryItem = Game.State.Inventory.GetEx(ItemKind.CardGroupAttackSlot.ToString());
         // An unlock card is needed for the slot. If there is none, the unlock request waits for a
         // purchase through the buy popup.
         if (inventoryItem.Count == 0)

@@ -100,7 +100,7 @@ public class UserChangeAvatarContent : PopupContent
     /// </summary>
     private void InitCard()
     {
-        _item = Core.Game.State.Inventory.GetEx(ItemKind.ChangeAvatarCard.ToString());
+        _item = Core.Game.State.Inventory.GetEx(ItemKind.CardChangePlayerAvatar.ToString());
 
         var shopItem = Core.Game.Data.GetShopItemById(_item.CroppedId);
 
@@ -140,7 +140,7 @@ public class UserChangeAvatarContent : PopupContent
     private void OnInventoryChanged_UpdateState(InventoryItems items)
     {
         // Misc changes also rebuild the card, since they may affect its shop entry.
-        if(items.Items.Any(item => item.Kind == ItemKind.Misc || item.Kind == ItemKind.ChangeAvatarCard))
+        if(items.Items.Any(item => item.Kind == ItemKind.Misc || item.Kind == ItemKind.CardChangePlayerAvatar))
         {
             InitCard();
         }

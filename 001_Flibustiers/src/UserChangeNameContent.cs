@@ -63,7 +63,7 @@ public class UserChangeNameContent : PopupContent
 
     private void InitCard()
     {
-        _item = Core.Game.State.Inventory.GetEx(ItemKind.ChangeNameCard.ToString());
+        _item = Core.Game.State.Inventory.GetEx(ItemKind.CardChangePlayerName.ToString());
 
         var shopItem = Core.Game.Data.GetShopItemById(_item.CroppedId);
 
@@ -89,7 +89,7 @@ public class UserChangeNameContent : PopupContent
 
     private void OnInventoryChanged_UpdateState(InventoryItems items)
     {
-        if(items.Items.Any(item => item.Kind == ItemKind.Misc || item.Kind == ItemKind.ChangeNameCard))
+        if(items.Items.Any(item => item.Kind == ItemKind.Misc || item.Kind == ItemKind.CardChangePlayerName))
         {
             InitCard();
         }

@@ -26,7 +26,7 @@ namespace BelneVo.Flibustiers.Common.Api
         public static readonly ItemId Influence = new ItemId(ItemKind.Influence);
         public static readonly ItemId VipPoints = new ItemId(ItemKind.VipPoints);
         public static readonly ItemId HeroSkillPoints = new ItemId(ItemKind.HeroSkillPoints);
-        public static readonly ItemId HeroInvaderSkillPoints = new ItemId(ItemKind.HeroInvaderSkillPoints);
+        public static readonly ItemId HeroInvaderSkillPoints = new ItemId(ItemKind.HeroSkillPointsInvaders);
 
         public static readonly ItemId CardRefreshDailyQuest = new ItemId(ItemKind.CardRefreshDailyQuest);
         public static readonly ItemId CardRefreshClanQuest = new ItemId(ItemKind.CardRefreshClanQuest);
@@ -37,7 +37,7 @@ namespace BelneVo.Flibustiers.Common.Api
         public static readonly ItemId CardChangePlayerAvatar = new ItemId(ItemKind.CardChangePlayerAvatar);
         public static readonly ItemId CardChangeCityName = new ItemId(ItemKind.CardChangeCityName);
         public static readonly ItemId CardRecallMarch = new ItemId(ItemKind.CardRecallMarch);
-        public static readonly ItemId CardTeleportCity = new ItemId(ItemKind.CardTeleportCity);
+        public static readonly ItemId CardTeleportCity = new ItemId(ItemKind.CardTeleport);
         public static readonly ItemId CardMoveToDifferentKingdom = new ItemId(ItemKind.CardMoveToDifferentKingdom);
         public static readonly ItemId LoyaltyPoints = new ItemId(ItemKind.LoyaltyPoints);
         public static readonly ItemId PrestigePoints = new ItemId(ItemKind.PrestigePoints);

@@ -394,7 +394,7 @@ namespace BelneVo.Flibustiers.Common.GD
                 ItemKind.Card_VIP,
                 ItemKind.Card_VIP_Trial,
                 ItemKind.Card_Warlord,
-                ItemKind.Card_Hero_Energy,
+                ItemKind.CardHeroEnergy,
                 ItemKind.Card_Artisan_Tier1,
                 ItemKind.Card_Artisan_Tier2,
                 ItemKind.Card_Artisan_Tier3,

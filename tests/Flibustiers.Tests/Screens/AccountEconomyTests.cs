@@ -81,7 +81,7 @@ namespace Flibustiers.Tests
             run.Tap(category + ".OpenCategory");
             run.Tap(category + "/itemsContainer/boostItemPrefab(Clone).Apply");
             Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "ApplyItem") == 3, 1000));
-            Assert.Equal("BoosterAgriculture1", run.Call<InventoryItemId>("ApplyItem").Id);
+            Assert.Equal("Booster1", run.Call<InventoryItemId>("ApplyItem").Id);
         }
 
         [Fact]

@@ -197,8 +197,8 @@ namespace Flibustiers.Client.Assets.System.Core
             // Both entries carry the same amount, so a change of 5 shows 5 of each point kind.
             var items = new List<InventoryItem>()
             {
-                new InventoryItem(new ItemId(ItemKind.AllianceShopPoint).ToString(), amount),
-                new InventoryItem(new ItemId(ItemKind.PartOfAllianceShopPoint).ToString(), amount)
+                new InventoryItem(new ItemId(ItemKind.LoyaltyPoints).ToString(), amount),
+                new InventoryItem(new ItemId(ItemKind.PrestigePoints).ToString(), amount)
             };
             Notify(new ClientNotification(NotificationEvent.AllianceMembersHelped, items));
         }

@@ -19,7 +19,7 @@ namespace Flibustiers.Client.System.Core.Extensions
         public static bool IsResource(this InventoryItem @this)
         {
             // GoldGong is not listed here, unlike ItemKind.IsResource.
-            return @this.Kind == ItemKind.Food || @this.Kind == ItemKind.Ore || @this.Kind == ItemKind.Gold
+            return @this.Kind == ItemKind.Food || @this.Kind == ItemKind.Iron || @this.Kind == ItemKind.Gold
                 || @this.Kind == ItemKind.Wood || @this.Kind == ItemKind.Stone;
         }
 

@@ -22,7 +22,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                 case ItemKind.VipItem:
                 case ItemKind.HeroEquipment:
                 case ItemKind.HeroItem: 
-                case ItemKind.BC_TimeBoosterKind:
+                case ItemKind.CardTimeBoost:
                 case ItemKind.Booster:
                     return true;
                 default:
@@ -35,7 +35,7 @@ namespace Flibustiers.Client.System.Core.Extensions
             // Resource boosters fall under Resources, while generic Booster items are split below.
             switch (@this.Kind)
             {
-                case ItemKind.Ore:
+                case ItemKind.Iron:
                 case ItemKind.Food: 
                 case ItemKind.Wood:
                 case ItemKind.Stone:
@@ -48,7 +48,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                 case ItemKind.BoosterRunicCarving:
                 case ItemKind.BoosterManufactury:
                     return ItemCategory.Resources;
-                case ItemKind.BC_TimeBoosterKind:
+                case ItemKind.CardTimeBoost:
                     return ItemCategory.TimeBooster;
                 case ItemKind.VipTicket:
                 case ItemKind.VipItem:
@@ -231,7 +231,7 @@ namespace Flibustiers.Client.System.Core.Extensions
             // Chests, gift bags and time boosters are excluded; every other kind counts as
             // applicable from the shop.
             return
-                @this.Kind != ItemKind.BC_TimeBoosterKind &&
+                @this.Kind != ItemKind.CardTimeBoost &&
                 @this.Kind != ItemKind.BoosterGiftBags &&
                 @this.Kind != ItemKind.HeroEquipmentChest &&
                 @this.Kind != ItemKind.EquipmentChest;
@@ -268,8 +268,8 @@ namespace Flibustiers.Client.System.Core.Extensions
             {
                 case ItemKind.Food:
                     return ResourceType.Food;
-                case ItemKind.Ore:
-                    return ResourceType.Ore;
+                case ItemKind.Iron:
+                    return ResourceType.Iron;
                 case ItemKind.Gold:
                     return ResourceType.Gold;
                 case ItemKind.Wood:
@@ -292,7 +292,7 @@ namespace Flibustiers.Client.System.Core.Extensions
             {
                 case ItemKind.Food:
                     return true;
-                case ItemKind.Ore:
+                case ItemKind.Iron:
                     return true;
                 case ItemKind.Gold:
                     return true;

@@ -219,8 +219,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 				{
 					return ETeleportsPanelState.StageNotActive;
 				}
-				var teleport = Inventory.GetEx(ItemKind.TeleportByAncientTeleport.ToString());
-				var teleportReturn = Inventory.GetEx(ItemKind.TeleportReturnByAncientTeleport.ToString());
+				var teleport = Inventory.GetEx(ItemKind.CvCKingdomTeleportCard.ToString());
+				var teleportReturn = Inventory.GetEx(ItemKind.CvCKingdomReturnCard.ToString());
 				// Only the teleport for the user's current side counts: forward when at home,
 				// return when away.
 				if (ClanWarsManager.UserIsAtHomeKingdom && teleport.Count > 0)
@@ -272,14 +272,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			// whatever it last showed.
 			if (ClanWarsManager.UserIsAtHomeKingdom)
 			{
-				var teleport = Inventory.GetEx(ItemKind.TeleportByAncientTeleport.ToString());
+				var teleport = Inventory.GetEx(ItemKind.CvCKingdomTeleportCard.ToString());
 				_itemTeleport.Init(teleport, false, false);
 				_itemTeleport.SetCount(teleport.Count);
 				_itemTeleport.MakeBindReadyAndRebindAll();
 			}
 			else
 			{
-				var teleportReturn = Inventory.GetEx(ItemKind.TeleportReturnByAncientTeleport.ToString());
+				var teleportReturn = Inventory.GetEx(ItemKind.CvCKingdomReturnCard.ToString());
 				_itemTeleportReturn.Init(teleportReturn, false, false);
 				_itemTeleportReturn.SetCount(teleportReturn.Count);
 				_itemTeleportReturn.MakeBindReadyAndRebindAll();

@@ -478,7 +478,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			});
 			Game.State.Inventory.OnListenInventoryChanged(LifetimeDefinition.Lifetime, delegate(InventoryItems items)
 			{
-				if (items.Items.Any((InventoryItem item) => item.Kind == ItemKind.BasicXp))
+				if (items.Items.Any((InventoryItem item) => item.Kind == ItemKind.XP))
 				{
 					RaisePropertyChanged("XpProgress");
 					RaisePropertyChanged("HalfXpProgress");

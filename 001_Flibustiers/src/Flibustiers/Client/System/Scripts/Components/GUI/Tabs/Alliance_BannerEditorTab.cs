@@ -94,7 +94,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
             {
                 // The card is rebuilt only when flag or flag-colour items change, so its Buy
                 // button and counts stay current.
-                if (items.Items.Any(item => item.Kind == ItemKind.ClnFlagColor || item.Kind == ItemKind.ClnFlag))
+                if (items.Items.Any(item => item.Kind == ItemKind.ClnFlagColor || item.Kind == ItemKind.CardChangeAllianceBanner))
                 {
                     InitCard();
                 }
@@ -186,7 +186,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         /// </summary>
         private void InitCard()
         {
-            var item = Game.State.Inventory.GetEx(ItemKind.ClnFlag.ToString());
+            var item = Game.State.Inventory.GetEx(ItemKind.CardChangeAllianceBanner.ToString());
 
             foreach (Transform child in _cardContainer.transform)
             {

@@ -146,7 +146,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs {
       widget.SetValue("Icon", IconPreloader.LoadIcon(itemId));
       widget.SetValue("Name", itemId.GetLocalizedName());
 
-      if (itemId.Kind == ItemKind.Craft) {
+      if (itemId.Kind == ItemKind.Equipment) {
         var bestRarity = HaveEquipment(AllItems, itemId);
         widget.SetValue("Meet", bestRarity != ItemRarityKind.None);
 

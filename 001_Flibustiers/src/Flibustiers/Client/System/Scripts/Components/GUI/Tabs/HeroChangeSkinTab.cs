@@ -89,16 +89,16 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
         private void InitCard()
         {
-            _cardItem = Flibustiers.Client.Assets.System.Core.Game.State.Inventory.GetEx(ItemKind.ChangeIconCards.ToString());
+            _cardItem = Flibustiers.Client.Assets.System.Core.Game.State.Inventory.GetEx(ItemKind.CardChangeHero.ToString());
             RaisePropertyChanged(nameof(CardCountText));
         }
         
         private void OnInventoryChanged_UpdateState(InventoryItems items)
         {
             // Both change-card kinds trigger a refresh, though the count is read only from
-            // ChangeIconCards.
+            // CardChangeHero.
             if (items.Items.Any(item => item.Kind == ItemKind.ChangeSkinCards ||
-                                        item.Kind == ItemKind.ChangeIconCards))
+                                        item.Kind == ItemKind.CardChangeHero))
             {
                 InitCard();
             }
@@ -163,7 +163,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
                 _onPopUpCancel = true;
                 Flibustiers.Client.Assets.System.Core.Game.UI.OpenPopup(PopupId.BuyCardPopup, new BuyCardContent.Data()
                 {
-                    itemKind = ItemKind.ChangeIconCards,
+                    itemKind = ItemKind.CardChangeHero,
                     BuyAndApply = true,
                     OnApplyAction = () => ApplySkin(_selectedIndex)
                 });

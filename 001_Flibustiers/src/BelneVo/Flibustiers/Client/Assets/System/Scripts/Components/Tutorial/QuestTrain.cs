@@ -32,7 +32,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         {
             var id = new ItemId(_unitId);
             // Beast units are trained at the animal farm, all others at the barracks.
-            _isBeasts = id.Kind == ItemKind.CombatUnitBeast;
+            _isBeasts = id.Kind == ItemKind.Beasts;
             buildingTarget = _isBeasts ? BuildingType.animalfarm : BuildingType.barracks;
             
             cell = Game.State.City.GetCellIdOfMaxLevelBuilding(buildingTarget);

@@ -53,7 +53,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
         private void InitCard()
         {
             // Fetches the card entry even when the count is zero, so a buy option can be shown.
-            _item = Game.State.Inventory.GetEx(ItemKind.FastMarchCard.ToString());
+            _item = Game.State.Inventory.GetEx(ItemKind.CardRecallMarch.ToString());
 
             var id = _item.CroppedId;
             var shopItemDescriptor = Game.Data.GetShopItemById(id);

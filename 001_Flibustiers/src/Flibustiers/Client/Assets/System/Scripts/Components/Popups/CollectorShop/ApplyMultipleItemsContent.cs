@@ -422,7 +422,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorSh
                         _shopKind = Kind.ResourceCard;
                         break;
                     }
-                case ItemKind.TimerBooster:
+                case ItemKind.CardTimeBoost:
                     {
                         _shopKind = Kind.TimeBooster;
                         break;
