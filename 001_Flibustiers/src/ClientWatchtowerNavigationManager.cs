@@ -31,7 +31,7 @@ public class ClientWatchtowerNavigationManager : Flibustiers.Client.Assets.Syste
             return new WatchTowerRequest
             {
                 GeneratorKind = (int)KingdomCellGeneratorType.Undefined,
-                ObjectType = (int)KingdomCellObjectType.Invader,
+                ObjectType = (int)KingdomCellObjectType.Monster,
                 GeneratorIsMonsterHideout = false,
                 PageNumber = 0,
                 IsDescendingLevelOrder = true,

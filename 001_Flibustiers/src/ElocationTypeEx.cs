@@ -9,9 +9,9 @@ public static class ElocationTypeEx
     {
         switch (locationType)
         {
-            case ELocationType.Invader: return KingdomCellObjectType.Invader;
-            case ELocationType.Town: return KingdomCellObjectType.Town;
-            case ELocationType.Ruins: return KingdomCellObjectType.Ruins;
+            case ELocationType.Invader: return KingdomCellObjectType.Monster;
+            case ELocationType.Town: return KingdomCellObjectType.UserCity;
+            case ELocationType.Ruins: return KingdomCellObjectType.PassiveRuins;
             // All generator kinds and the monster hideout count as constructions at the cell
             // level.
             case ELocationType.Farmlands:
@@ -21,9 +21,9 @@ public static class ElocationTypeEx
             case ELocationType.HewersCamp:
             case ELocationType.LumberjacksShed:
             case ELocationType.InvadersLair:
-                return KingdomCellObjectType.Construction;
+                return KingdomCellObjectType.ResourceGenerator;
         }
-        return KingdomCellObjectType.Undefined;
+        return KingdomCellObjectType.EmptyKingdomCell;
     }
 
     public static string GetLocalizedName(this ELocationType locationType)
@@ -65,9 +65,9 @@ public static class ElocationTypeEx
     {
         switch (cellObjectType)
         {
-            case KingdomCellObjectType.Invader: return ELocationType.Invader;
-            case KingdomCellObjectType.Ruins: return ELocationType.Ruins;
-            case KingdomCellObjectType.Town: return ELocationType.Town;
+            case KingdomCellObjectType.Monster: return ELocationType.Invader;
+            case KingdomCellObjectType.PassiveRuins: return ELocationType.Ruins;
+            case KingdomCellObjectType.UserCity: return ELocationType.Town;
             default: return ELocationType.Undefined;
         }
     }

@@ -49,7 +49,7 @@ public class Market_ResourcesHelpTab : AnItemsTab
     {
         get
         {
-            return _data.IsNpc ? IconPreloader.LoadNpcPreview(KingdomCellObjectType.InfectedCitadel) : IconPreloader.LoadAvatar(_data.UserInfo.UserAvatarInfo, false);
+            return _data.IsNpc ? IconPreloader.LoadNpcPreview(KingdomCellObjectType.NpcCitadel) : IconPreloader.LoadAvatar(_data.UserInfo.UserAvatarInfo, false);
         }
     }
 

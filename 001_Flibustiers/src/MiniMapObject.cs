@@ -97,11 +97,11 @@ public class MiniMapObject : APropertyBindableBehaviour
         }
         switch (Info.type)
         {
-            case KingdomCellObjectType.Ruin:
+            case KingdomCellObjectType.PassiveRuins:
                 return "minimap_icon_ruin";
             case KingdomCellObjectType.Monster:
                 return "minimap_icon_monster";
-            case KingdomCellObjectType.City:
+            case KingdomCellObjectType.UserCity:
                 switch (Info.userCityRelation)
                 {
                     case UserCityRelation.My:
@@ -116,7 +116,7 @@ public class MiniMapObject : APropertyBindableBehaviour
                     default:
                         return "minimap_icon_city_green";
                 }
-            case KingdomCellObjectType.Generator:
+            case KingdomCellObjectType.ResourceGenerator:
                 switch (Info.generatorType)
                 {
                     case KingdomCellGeneratorType.Forest:
@@ -135,7 +135,7 @@ public class MiniMapObject : APropertyBindableBehaviour
                     default:
                         return "minimap_icon_food";
                 }
-            case KingdomCellObjectType.AH:
+            case KingdomCellObjectType.AllianceHall:
                 // AH icons are named per id, e.g. ahId 3 gives "minimap_icon_ah_3".
                 return $"minimap_icon_ah_{Info.ahId}";
             default:
@@ -150,13 +150,13 @@ public class MiniMapObject : APropertyBindableBehaviour
         var size = 75f;
         switch (Info.type)
         {
-            case KingdomCellObjectType.AH:
+            case KingdomCellObjectType.AllianceHall:
                 size = 200;
                 break;
-            case KingdomCellObjectType.Ruin:
+            case KingdomCellObjectType.PassiveRuins:
                 size = 100f;
                 break;
-            case KingdomCellObjectType.City when Info.userCityRelation == UserCityRelation.My:
+            case KingdomCellObjectType.UserCity when Info.userCityRelation == UserCityRelation.My:
                 size = 100f;
                 break;
         }

@@ -259,14 +259,14 @@ public class MiniMapTab : AnItemsTab
         // replies come. The last call uses the same Monster generator as ruins, but the hideout
         // flag makes it request monster lairs instead.
         SpawnWatchTowerObject(KingdomCellObjectType.UnloadedRuins, KingdomCellGeneratorType.Monster);
-        SpawnWatchTowerObject(KingdomCellObjectType.Ruins, KingdomCellGeneratorType.Monster);
-        SpawnWatchTowerObject(KingdomCellObjectType.ResourceSource, KingdomCellGeneratorType.Bonus);
-        SpawnWatchTowerObject(KingdomCellObjectType.ResourceSource, KingdomCellGeneratorType.Tavern);
-        SpawnWatchTowerObject(KingdomCellObjectType.ResourceSource, KingdomCellGeneratorType.Siniestro);
-        SpawnWatchTowerObject(KingdomCellObjectType.ResourceSource, KingdomCellGeneratorType.Fleet);
-        SpawnWatchTowerObject(KingdomCellObjectType.ResourceSource, KingdomCellGeneratorType.Navy);
-        SpawnWatchTowerObject(KingdomCellObjectType.ResourceSource, KingdomCellGeneratorType.Binnacle);
-        SpawnWatchTowerObject(KingdomCellObjectType.ResourceSource, KingdomCellGeneratorType.Monster, true);
+        SpawnWatchTowerObject(KingdomCellObjectType.PassiveRuins, KingdomCellGeneratorType.Monster);
+        SpawnWatchTowerObject(KingdomCellObjectType.ResourceGenerator, KingdomCellGeneratorType.Bonus);
+        SpawnWatchTowerObject(KingdomCellObjectType.ResourceGenerator, KingdomCellGeneratorType.Tavern);
+        SpawnWatchTowerObject(KingdomCellObjectType.ResourceGenerator, KingdomCellGeneratorType.Siniestro);
+        SpawnWatchTowerObject(KingdomCellObjectType.ResourceGenerator, KingdomCellGeneratorType.Fleet);
+        SpawnWatchTowerObject(KingdomCellObjectType.ResourceGenerator, KingdomCellGeneratorType.Navy);
+        SpawnWatchTowerObject(KingdomCellObjectType.ResourceGenerator, KingdomCellGeneratorType.Binnacle);
+        SpawnWatchTowerObject(KingdomCellObjectType.ResourceGenerator, KingdomCellGeneratorType.Monster, true);
 
         if (Game.State.AlliancesManager.UserAllianceId != null)
         {
@@ -286,7 +286,7 @@ public class MiniMapTab : AnItemsTab
                                        .Init(Lifetime, new MiniMapObject.MiniMapObjectInfo
                                                        {
                                                            location = member.UserLocation,
-                                                           type = KingdomCellObjectType.Building,
+                                                           type = KingdomCellObjectType.UserCity,
                                                            userCityRelation = MiniMapObject.UserCityRelation.Ally,
                                                            name = member.CityName
                                                        });
@@ -312,7 +312,7 @@ public class MiniMapTab : AnItemsTab
            .Init(Lifetime, new MiniMapObject.MiniMapObjectInfo
                            {
                                location = Game.State.MapManager.Context.User.Location,
-                               type = KingdomCellObjectType.Building,
+                               type = KingdomCellObjectType.UserCity,
                                name = Game.State.StartUserInfo.CityName,
                                userCityRelation = MiniMapObject.UserCityRelation.My
                            });
@@ -587,13 +587,13 @@ public class MiniMapTab : AnItemsTab
                                                                       });
                 break;
             case MiniMapSortingType.Resources:
-                _objectsList.Where(o => o.Info.type == KingdomCellObjectType.ResourceSource && !o.Info.isMonsterLair).ForEach(a =>
+                _objectsList.Where(o => o.Info.type == KingdomCellObjectType.ResourceGenerator && !o.Info.isMonsterLair).ForEach(a =>
                                                                                                     {
                                                                                                         a.SetShown(value);
                                                                                                     });
                 break;
             case MiniMapSortingType.Ruins:
-                _objectsList.Where(o => o.Info.type == KingdomCellObjectType.Ruins).ForEach(a =>
+                _objectsList.Where(o => o.Info.type == KingdomCellObjectType.PassiveRuins).ForEach(a =>
                                                                                             {
                                                                                                 a.SetShown(value);
                                                                                             });

@@ -27,7 +27,7 @@ public class PersonalReportMonsterInfo : MonoBehaviour
 
         _textLocation.text = monsterReport.MonsterLocation.ToTagString();
         _imageMonsterAvatar.Set(monsterReport.GetIcon());
-        _textMonsterName.text = report.GetNPCLocalizedName(KingdomCellObjectType.KingdomObjectTypeMonster);
+        _textMonsterName.text = report.GetNPCLocalizedName(KingdomCellObjectType.Monster);
         _textLevel.text = monsterReport.MonsterLevel.ToString();
 
         // Max health comes from the descriptor for this kind and level, so both sliders are

@@ -220,17 +220,17 @@ public class UIRoot : MonoBehaviour, ConnectionManager.IWatcher
             case KingdomCellObjectType.Home:
                 OpenPopup(PopupId.MonsterPopUp, location);
                 break;
-            case KingdomCellObjectType.Empty:
+            case KingdomCellObjectType.EmptyKingdomCell:
                 OpenPopup(PopupId.EmptyCellPopUp, location);
                 break;
             case KingdomCellObjectType.Monster:
                 // Monster kind id 0 selects the grey popup; any other id selects the red one.
                 OpenPopup(cell.Data.MonsterKindId == 0 ? PopupId.MonsterGreyPopUp : PopupId.MonsterRedPopUp, location);
                 break;
-            case KingdomCellObjectType.Ghost:
+            case KingdomCellObjectType.GhostCity:
                 OpenPopup(PopupId.GhostCityPopUp, location);
                 break;
-            case KingdomCellObjectType.PlayerCityPvp:
+            case KingdomCellObjectType.UserCity:
                 OpenPopup(PopupId.UserCityPopUp, location);
                 break;
             case KingdomCellObjectType.AllianceHall:
@@ -238,16 +238,16 @@ public class UIRoot : MonoBehaviour, ConnectionManager.IWatcher
                 // location.
                 OpenPopup(PopupId.AllianceHallPopUp, cell.Data.AllianceHallId);
                 break;
-            case KingdomCellObjectType.NpcCastle:
+            case KingdomCellObjectType.NPCOrcs:
                 OpenPopup(PopupId.NpcOrcsPopup, location);
                 break;
-            case KingdomCellObjectType.NpcOutpost:
+            case KingdomCellObjectType.NPCVillage:
                 OpenPopup(PopupId.NpcVillagePopup, location);
                 break;
-            case KingdomCellObjectType.Ruins:
+            case KingdomCellObjectType.PassiveRuins:
                 OpenPopup(PopupId.RuinsPopUp, location);
                 break;
-            case KingdomCellObjectType.PlayerCityPve:
+            case KingdomCellObjectType.NpcCitadel:
                 OpenPopup(PopupId.NpcCitadelPopup, location);
                 break;
         }

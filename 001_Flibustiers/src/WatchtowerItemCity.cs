@@ -106,7 +106,7 @@ public class WatchtowerItemCity : WatchtowerItem
 	{
 		// Attacking a town of level 6 or below while the player's best arsenal is above level 6
 		// asks for confirmation first.
-		if (_obj.ObjectType == (int) KingdomCellObjectType.City && _obj.ObjectLevel <= 6 && Game.State.City.GetMaxLevelBuildingByType(BuildingType.Arsenal).Level > 6)
+		if (_obj.ObjectType == (int) KingdomCellObjectType.UserCity && _obj.ObjectLevel <= 6 && Game.State.City.GetMaxLevelBuildingByType(BuildingType.Arsenal).Level > 6)
 		{
 			Game.UI.Manager.OpenPopup(PopupId.YesNoDialogPopUp, new YesNoContent.Data
 			{

@@ -122,7 +122,7 @@ public class WatchtowerItemGenerator : WatchtowerItem
 
 			   switch (objectType)
 			   {
-				   case KingdomCellObjectType.Resource:
+				   case KingdomCellObjectType.ResourceGenerator:
 					   Rpc.GetKingdomCellInfo(_obj.Location)
 						   .Then(o =>
 						   {
@@ -132,7 +132,7 @@ public class WatchtowerItemGenerator : WatchtowerItem
 							   _needUpdate = true;
 						   });
 					   break;
-				   case KingdomCellObjectType.Ruins:
+				   case KingdomCellObjectType.PassiveRuins:
 					   RuinInDecline = info.RuinsData.PassiveRuinState == (int) PassiveRuinState.InDecline;
 					   break;
 
@@ -183,7 +183,7 @@ public class WatchtowerItemGenerator : WatchtowerItem
 			_textResourceCount.text = _obj.ResourcesAmount.ToResourceString(false);
 		}
 
-		if (_obj.ObjectType == (int) KingdomCellObjectType.Ruins)
+		if (_obj.ObjectType == (int) KingdomCellObjectType.PassiveRuins)
 		{
 			_textRuinsName.gameObject.SetActive(true);
 			_textRuinsName.text = _obj.UserInfo == null ? string.Empty : _obj.UserInfo.CityName;
@@ -235,7 +235,7 @@ public class WatchtowerItemGenerator : WatchtowerItem
 			{
 				status = ScriptLocalization.MarchStateMovingForward;
 			}
-			else if (_obj.ObjectType == (int) KingdomCellObjectType.Ruins)
+			else if (_obj.ObjectType == (int) KingdomCellObjectType.PassiveRuins)
 			{
 				status = RuinInDecline ? ScriptLocalization.Ruins_DeclineState : ScriptLocalization.Ruins_ActiveState;
 

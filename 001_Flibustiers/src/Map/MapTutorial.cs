@@ -116,7 +116,7 @@ namespace Map
                 // The resource is level 1 and has no march attached.
                 TutorialObject = new KingdomCellObjectRpc()
                 {
-                    ObjectType = (int)KingdomCellObjectType.Resource,
+                    ObjectType = (int)KingdomCellObjectType.ResourceGenerator,
                     GeneratorKind = (int)TutorialSettingsHelper.TutorialGeneratorType,
                     ObjectLevel = 1,
                     MarchId = null,
@@ -136,7 +136,7 @@ namespace Map
                             {
                                 Data = new KingdomCellObjectRpc()
                                 {
-                                    ObjectType = (int)KingdomCellObjectType.Citadel,
+                                    ObjectType = (int)KingdomCellObjectType.NpcCitadel,
                                     ObjectLevel = Flibustiers.Client.Assets.System.Core.Game.State.City.CitadelLevel,
                                     CityName = Flibustiers.Client.Assets.System.Core.Game.State.StartUserInfo.CityName,
                                     ShouldShowCityShield = true,

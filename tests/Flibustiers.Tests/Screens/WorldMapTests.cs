@@ -73,6 +73,9 @@ namespace Flibustiers.Tests
             Assert.Equal("Port Royal", grid.Get(new KingdomLocation(104, 198)).Data.CityName);
             Assert.Equal(KingdomCellObjectType.Monster, grid.Get(new KingdomLocation(98, 202)).ObjectType);
             Assert.Null(grid.Get(new KingdomLocation(101, 201))?.Data);
+            // The NPC village and camp are named by their kind.
+            Assert.Contains("NpcTooltip(Clone)/name  \"C_FriendVillageNpc_Name\"", run.Host.Show());
+            Assert.Contains("NpcTooltip(Clone)/name#2  \"C_OrcVillageNpc_Name\"", run.Host.Show());
 
             // Go to coordinates: the map asks for the area around them.
             const string popup = "UIRoot/Manager/popupsContainer/KingdomMoveByCoordinatesPopUp(Clone)";

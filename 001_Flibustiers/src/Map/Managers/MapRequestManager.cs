@@ -203,7 +203,7 @@ namespace Map.Managers
                 {
                     KingdomCellObjectRpc data = decompressor.Decompress(cell);
 
-                    if (data != null && (KingdomCellObjectType)data.ObjectType != KingdomCellObjectType.None)
+                    if (data != null && (KingdomCellObjectType)data.ObjectType != KingdomCellObjectType.EmptyKingdomCell)
                     {
                         objects.Add(new CellData()
                         {

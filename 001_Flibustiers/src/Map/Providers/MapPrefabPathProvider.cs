@@ -25,7 +25,7 @@ namespace Map.Providers
             {
                 case KingdomCellObjectType.Monster:
                     return GetMonsterPrefabPath(monsterKind);
-                case KingdomCellObjectType.Generator:
+                case KingdomCellObjectType.ResourceGenerator:
                     {
                         // A generator carrying a monster kind is shown as a treasure deposit
                         // instead of a resource deposit.
@@ -33,21 +33,21 @@ namespace Map.Providers
                             ? GetResourcesPrefabPath(generatorKind, objectLevel)
                             : GetMonsterDepositPrefabPath(generatorKind, objectLevel);
                     }
-                case KingdomCellObjectType.City:
+                case KingdomCellObjectType.UserCity:
                     return GetCityPrefabPath(objectLevel);
-                case KingdomCellObjectType.AbandonedCity:
+                case KingdomCellObjectType.GhostCity:
                     return GetGhostCityPrefabPath(objectLevel);
                 case KingdomCellObjectType.AllianceHall:
                     // Reads allianceHall without a null check, so an AllianceHall cell must always
                     // come with hall info.
                     return GetAllianceHallPath((AllianceHallBonusKind) allianceHall.AllianceHallBonusKind);
-                case KingdomCellObjectType.villageOrc:
+                case KingdomCellObjectType.NPCOrcs:
                     return GetNpcOrcs(objectLevel);
-                case KingdomCellObjectType.VillageHumans:
+                case KingdomCellObjectType.NPCVillage:
                     return GetNpcVillage(objectLevel);
-                case KingdomCellObjectType.Ruins:
+                case KingdomCellObjectType.PassiveRuins:
                     return GetPassiveRuins(objectLevel);
-                case KingdomCellObjectType.villageMercenary:
+                case KingdomCellObjectType.NpcCitadel:
                     return GetNpcCitadel();
             }
 
@@ -271,21 +271,21 @@ namespace Map.Providers
             {
                 case KingdomCellObjectType.Monster:
                     return "Prefabs/UI/MosterTooltip";
-                case KingdomCellObjectType.Generator:
+                case KingdomCellObjectType.ResourceGenerator:
                     return "Prefabs/UI/DepositTooltip";
-                case KingdomCellObjectType.AbandonedCity:
+                case KingdomCellObjectType.GhostCity:
                     return "Prefabs/UI/CityTooltip";
-                case KingdomCellObjectType.City:
+                case KingdomCellObjectType.UserCity:
                     return "Prefabs/UI/CityTooltip";
                 case KingdomCellObjectType.AllianceHall:
                     return "Prefabs/UI/AllianceHallTooltip";
-                case KingdomCellObjectType.villageOrc:
+                case KingdomCellObjectType.NPCOrcs:
                     return "Prefabs/UI/NpcTooltip";
-                case KingdomCellObjectType.villageMercenary:
+                case KingdomCellObjectType.NpcCitadel:
                     return "Prefabs/UI/NpcTooltip";
-                case KingdomCellObjectType.VillageHumans:
+                case KingdomCellObjectType.NPCVillage:
                     return "Prefabs/UI/NpcTooltip";
-                case KingdomCellObjectType.Ruins:
+                case KingdomCellObjectType.PassiveRuins:
                     return "Prefabs/UI/CityTooltip";
             }
 

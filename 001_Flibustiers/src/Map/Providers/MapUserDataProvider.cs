@@ -26,7 +26,7 @@ namespace Map.Providers
 
             // Only cities, generators, alliance halls and fortresses can have an owner; all other
             // cell types are None.
-            if (AnyType(cell.ObjectType, KingdomCellObjectType.City, KingdomCellObjectType.Generator, KingdomCellObjectType.AllianceHall, KingdomCellObjectType.Fortress))
+            if (AnyType(cell.ObjectType, KingdomCellObjectType.UserCity, KingdomCellObjectType.ResourceGenerator, KingdomCellObjectType.AllianceHall, KingdomCellObjectType.Fortress))
             {
                 var clanId = this.UserAllianceId;
                 var userLocation = _mapContext.User.Location;
@@ -43,8 +43,8 @@ namespace Map.Providers
 
                 // Outside self and alliance, only cities and occupied generators count as Enemy;
                 // an empty generator, hall or fortress stays None.
-                var isEnemyCity = cell.ObjectType == KingdomCellObjectType.City;
-                var isEnemyDeposit = cell.ObjectType == KingdomCellObjectType.Generator && data.MarchId != null;
+                var isEnemyCity = cell.ObjectType == KingdomCellObjectType.UserCity;
+                var isEnemyDeposit = cell.ObjectType == KingdomCellObjectType.ResourceGenerator && data.MarchId != null;
 
                 if (isEnemyCity || isEnemyDeposit)
                     return CellOwnerType.Enemy;

@@ -26,7 +26,7 @@ namespace Map.Utils
             {
                 case KingdomCellObjectType.Monster:
                     return Flibustiers.Client.Assets.System.Core.Game.Data.GetMonsterKindStr(cellObject.MonsterKindId);
-                case KingdomCellObjectType.MapGenerator:
+                case KingdomCellObjectType.ResourceGenerator:
                     if (IsCamp(cellObject))
                     {
                         return $"{Flibustiers.Client.Assets.System.Core.Game.Data.GetMonsterKindStr(cellObject.MonsterKindId)}_camp";
@@ -56,7 +56,7 @@ namespace Map.Utils
         /// </summary>
         public static bool IsCamp(this KingdomCellObjectRpc cellObject)
         {
-            return cellObject != null && (KingdomCellObjectType)cellObject.ObjectType == KingdomCellObjectType.MapGenerator && cellObject.MonsterKindId != 0;
+            return cellObject != null && (KingdomCellObjectType)cellObject.ObjectType == KingdomCellObjectType.ResourceGenerator && cellObject.MonsterKindId != 0;
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Map.Utils
             {
                 case KingdomCellObjectType.Monster:
                     return $"Assets/Kingdom/Mobs/{Flibustiers.Client.Assets.System.Core.Game.Data.GetMonsterKindStr(cellObject.MonsterKindId)}/{Flibustiers.Client.Assets.System.Core.Game.Data.GetMonsterKindStr(cellObject.MonsterKindId)}";
-                case KingdomCellObjectType.MapGenerator:
+                case KingdomCellObjectType.ResourceGenerator:
                     if (IsCamp(cellObject))
                     {
                         return $"Assets/Kingdom/MapObjects/Camp/{cellObject.ToPrefabName()}";

@@ -31,8 +31,8 @@ namespace Map.View
             _coroutineProvider = context.Context.GameProvider.CoroutineProvider;
             if (_data != null && ViewContext != null && !ViewReleased && 
                 Position.Equals(mapCell.X, mapCell.Y) && 
-                (KingdomCellObjectType)_data.ObjectType == KingdomCellObjectType.Pirate && 
-                mapCell.ObjectType != KingdomCellObjectType.Pirate
+                (KingdomCellObjectType)_data.ObjectType == KingdomCellObjectType.Monster && 
+                mapCell.ObjectType != KingdomCellObjectType.Monster
                 )
             {
                 StopCoroutine();
@@ -120,7 +120,7 @@ namespace Map.View
             {
                 switch ((KingdomCellObjectType)_data.ObjectType)
                 {
-                    case KingdomCellObjectType.Pirate:
+                    case KingdomCellObjectType.Monster:
                     {
                         var monsterMove = View.GetComponent<MapViewMonsterAnimationComponent>();
                         if (monsterMove != null)
@@ -139,7 +139,7 @@ namespace Map.View
                 }
                 switch ((KingdomCellObjectType)_data.ObjectType)
                 {
-                    case KingdomCellObjectType.City:
+                    case KingdomCellObjectType.UserCity:
                     case KingdomCellObjectType.KingdomHall:
                     {
                         // Cities and halls get a fixed yaw from their coordinates, so the same

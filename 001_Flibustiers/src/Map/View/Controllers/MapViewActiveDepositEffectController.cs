@@ -33,7 +33,7 @@ namespace Map.View.Controllers
 
         private void UpdateHandler(MapCell cell)
         {
-            if (cell.ObjectType == KingdomCellObjectType.Deposit)
+            if (cell.ObjectType == KingdomCellObjectType.ResourceGenerator)
             {
                 // Shows the effect once a march is on the deposit and hides it when the march is
                 // gone; an existing effect is not added twice.
@@ -58,7 +58,7 @@ namespace Map.View.Controllers
         {
             // Only deposits with a march get an effect; _map.Add throws if the point already has
             // one.
-            if (cell.ObjectType == KingdomCellObjectType.Deposit && cell.Data.MarchId != null)
+            if (cell.ObjectType == KingdomCellObjectType.ResourceGenerator && cell.Data.MarchId != null)
             {
                 var point = Factory.Pop();
                 point.SetContent(ViewContext, ViewContext.EffectsPrefabPathProvider.GetActiveDepositPrefabPath(), cell.Point);

@@ -311,7 +311,7 @@ namespace Map.View.Controllers
                 foreach (var position in positions)
                 {
                     var mapCell = _grid.Get(position);
-                    if (mapCell != null && mapCell.ObjectType != BelneVo.Flibustiers.Common.Api.KingdomCellObjectType.Nothing)
+                    if (mapCell != null && mapCell.ObjectType != BelneVo.Flibustiers.Common.Api.KingdomCellObjectType.EmptyKingdomCell)
                     {
                         result = true;
                         break;

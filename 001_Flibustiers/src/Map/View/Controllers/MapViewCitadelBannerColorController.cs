@@ -30,7 +30,7 @@ namespace Map.View.Controllers
         {
             // Only citadels with data are coloured; the view must exist in the cell controller,
             // because this runs after the cell was added or updated.
-            if (mapCell.ObjectType == KingdomCellObjectType.Citadel && mapCell.Data != null)
+            if (mapCell.ObjectType == KingdomCellObjectType.NpcCitadel && mapCell.Data != null)
             {
                 var cell = _cellController.Get(mapCell.Point);
                 var lifetime = cell.Lifetime;

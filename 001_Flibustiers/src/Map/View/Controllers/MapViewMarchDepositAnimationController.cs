@@ -57,7 +57,7 @@ namespace Map.View.Controllers
         
         private void CellAddHandler(Map.Objects.MapCell cell)
         {
-            if (cell.ObjectType == KingdomCellObjectType.Deposit)
+            if (cell.ObjectType == KingdomCellObjectType.ResourceGenerator)
             {
                 // Only deposits with an active march get an animation; the prefab is chosen from
                 // the owner's citadel level.
@@ -123,7 +123,7 @@ namespace Map.View.Controllers
                 }
 
                 Map.Objects.MapCell cell = KingdomManager.Grid.Get(marchTo);
-                if (cell != null && cell.ObjectType == KingdomCellObjectType.Deposit)
+                if (cell != null && cell.ObjectType == KingdomCellObjectType.ResourceGenerator)
                 {
                     // The moving march view is handed over to the deposit cell instead of being
                     // destroyed, so the model is reused at the target.

@@ -87,7 +87,7 @@ namespace Map.View.Controllers
         /// </summary>
         private void CellUpdateHandler(MapCell cell)
         {
-            if ((KingdomCellObjectType)cell.Data.ObjectType != KingdomCellObjectType.City)
+            if ((KingdomCellObjectType)cell.Data.ObjectType != KingdomCellObjectType.UserCity)
             {
                 CellRemoveHandler(cell.Point);
             }
@@ -104,7 +104,7 @@ namespace Map.View.Controllers
 
         private void CellAddedHandler(MapCell cell)
         {
-            if (cell.ObjectType != KingdomCellObjectType.City)
+            if (cell.ObjectType != KingdomCellObjectType.UserCity)
             {
                 return;
             }
@@ -226,7 +226,7 @@ namespace Map.View.Controllers
             var cellView = _cellController.Get(toPoint);
             // A target cell that is not loaded yet is handled later by CellAddedHandler, which
             // reads _marchTo.
-            if (cellView == null || (KingdomCellObjectType)cellView.Data.ObjectType != KingdomCellObjectType.City)
+            if (cellView == null || (KingdomCellObjectType)cellView.Data.ObjectType != KingdomCellObjectType.UserCity)
             {
                 return;
             }

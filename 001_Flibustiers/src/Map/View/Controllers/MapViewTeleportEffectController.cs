@@ -56,7 +56,7 @@ namespace Map.View.Controllers
 
 		private void CellAddHandler(MapCell mapCell, bool isNotification)
 		{
-			if (mapCell.ObjectType == KingdomCellObjectType.City || mapCell.ObjectType == KingdomCellObjectType.StatueUnion)
+			if (mapCell.ObjectType == KingdomCellObjectType.UserCity || mapCell.ObjectType == KingdomCellObjectType.StatueUnion)
 			{
 				// Only notification-driven changes animate. Plain grid loading shows no effect.
 				if (!isNotification)
@@ -72,7 +72,7 @@ namespace Map.View.Controllers
 
 		private void CellRemoveHandler(MapCell mapCell, bool isNotification)
 		{
-			if (mapCell.ObjectType == KingdomCellObjectType.City || mapCell.ObjectType == KingdomCellObjectType.StatueUnion)
+			if (mapCell.ObjectType == KingdomCellObjectType.UserCity || mapCell.ObjectType == KingdomCellObjectType.StatueUnion)
 			{
 				if (!isNotification)
 				{

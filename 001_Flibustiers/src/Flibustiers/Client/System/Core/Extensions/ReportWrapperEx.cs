@@ -439,11 +439,11 @@ namespace Flibustiers.Client.System.Core.Extensions {
                 case ReportKind.NPCEspionage:
                     return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName((KingdomCellObjectType)report.NPCEspionageReport.NPCType) });
                 case ReportKind.NpcCitadelJointAttackReport:
-                    return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName(KingdomCellObjectType.NPCCitadel) });
+                    return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName(KingdomCellObjectType.NpcCitadel) });
                 case ReportKind.RuinEspionage:
                 case ReportKind.RuinSiege:
                 case ReportKind.NpcRuinSiege:
-                    return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName(KingdomCellObjectType.Ruin) });
+                    return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName(KingdomCellObjectType.PassiveRuins) });
                 // For player-versus-player kinds, the text depends on who is viewing. If the local
                 // player attacked, or the target is the player's own, only the defender location
                 // is shown. If an ally attacked, it reads attacker-to-defender. If the local
@@ -756,15 +756,15 @@ namespace Flibustiers.Client.System.Core.Extensions {
             KingdomCellObjectRpc target = new KingdomCellObjectRpc();
             switch ((ReportKind)report.ReportKind) {
                 case ReportKind.RuinEspionage:
-                    target.ObjectType = (int)KingdomCellObjectType.Ruin;
+                    target.ObjectType = (int)KingdomCellObjectType.PassiveRuins;
                     target.ObjectLevel = report.RuinEspionageReport.RuinLevel;
                     break;
                 case ReportKind.RuinSiege:
-                    target.ObjectType = (int)KingdomCellObjectType.Ruin;
+                    target.ObjectType = (int)KingdomCellObjectType.PassiveRuins;
                     target.ObjectLevel = report.RuinSiegeBattleReport.RuinLevel;
                     break;
                 case ReportKind.SuccessfulGathering:
-                    target.ObjectType = (int)KingdomCellObjectType.Resource;
+                    target.ObjectType = (int)KingdomCellObjectType.ResourceGenerator;
                     target.GeneratorKind = (int)report.ResourceYieldReport.SpotKind;
                     target.ObjectLevel = report.ResourceYieldReport.SpotLevel;
                     // For monster camps the spot level is also used as the monster kind id.
@@ -1049,7 +1049,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
             KingdomCellObjectRpc rpc = new KingdomCellObjectRpc();
             rpc.ObjectType = (int)type;
 
-            if (type == KingdomCellObjectType.NPCCitadel)
+            if (type == KingdomCellObjectType.NpcCitadel)
                 return ScriptLocalization.Get("CCitadelNpc_Name");
 
             if (_report != null)

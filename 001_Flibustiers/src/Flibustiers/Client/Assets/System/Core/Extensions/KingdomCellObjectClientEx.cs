@@ -33,19 +33,19 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
                         // All NPC monsters share one key; other monsters use their kind string as
                         // the key.
                         return Game.Data.IsNpcMonster(cellObj.MonsterKindId) ? "C_RuinsNpc_Name" : Game.Data.GetMonsterKindStr(cellObj.MonsterKindId);
-                    case KingdomCellObjectType.Generator:
+                    case KingdomCellObjectType.ResourceGenerator:
                         // Generators with no monster kind are named after their generator type;
                         // others are monster camps.
                         return cellObj.MonsterKindId == 0 ? ((KingdomCellGeneratorType)cellObj.GeneratorKind).ToString() : "monster_camp_title";
-                    case KingdomCellObjectType.City:
+                    case KingdomCellObjectType.UserCity:
                         return string.IsNullOrEmpty(cellObj.CityName) ? "UserCity" : cellObj.CityName;
-                    case KingdomCellObjectType.FriendVillage:
+                    case KingdomCellObjectType.NPCVillage:
                         return "C_FriendVillageNpc_Name";
-                    case KingdomCellObjectType.OrkVillage:
+                    case KingdomCellObjectType.NPCOrcs:
                         return "C_OrcVillageNpc_Name";
-                    case KingdomCellObjectType.Citadel:
+                    case KingdomCellObjectType.NpcCitadel:
                         return "CCitadelNpc_Name";
-                    case KingdomCellObjectType.Ruins:
+                    case KingdomCellObjectType.PassiveRuins:
                         // Unowned or NPC ruins get an unnamed title; owned ruins use a template
                         // that takes the city name.
                         return (cellObj.IsNpc || StringUtil.IsNullOrEmpty(cellObj.CityName) || cellObj.CityName.Contains("NPC")) ? "UnnamedRuins_Title" : "Ruins_Name";    
@@ -60,7 +60,7 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
 
         public static string GetName(this KingdomCellObjectRpc cellObj)
         {
-            if (cellObj != null && cellObj.ObjectType == (int)KingdomCellObjectType.City)
+            if (cellObj != null && cellObj.ObjectType == (int)KingdomCellObjectType.UserCity)
             {
                 return string.IsNullOrEmpty(cellObj.CityName) ? ScriptLocalization.UserCity : cellObj.CityName;
             }
@@ -72,7 +72,7 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
                 return Game.State.AllianceHallManager.GetAllianceHallInfo(cellObj.AllianceHallId).Info.GetLocalizedName();
             }
             
-            if (cellObj != null && cellObj.ObjectType == (int)KingdomCellObjectType.Ruins)
+            if (cellObj != null && cellObj.ObjectType == (int)KingdomCellObjectType.PassiveRuins)
             {
                 // Owned ruins fill the owner's name into the key's template.
                 if (!cellObj.IsNpc && cellObj.CityName != "NPC" && !string.IsNullOrEmpty(cellObj.CityName))
@@ -160,15 +160,15 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
             switch ((KingdomCellObjectType)cellObj.ObjectType)
             {
                 case KingdomCellObjectType.Monster: return Game.Data.IsNpcMonster(cellObj.MonsterKindId) ? ScriptLocalization.C_RuinsNpc_Desc :ScriptLocalization.invader_description;
-                case KingdomCellObjectType.Generator: 
+                case KingdomCellObjectType.ResourceGenerator: 
                     // Generator descriptions follow the same split as GetNameKey.
                     return cellObj.MonsterKindId == 0 ? ScriptLocalization.Get($"{(KingdomCellGeneratorType)cellObj.GeneratorKind}_description") : ScriptLocalization.monster_camp_description;
-                case KingdomCellObjectType.City: return ScriptLocalization.user_city_description;
+                case KingdomCellObjectType.UserCity: return ScriptLocalization.user_city_description;
                 
-                case KingdomCellObjectType.OrkVillage: return ScriptLocalization.C_OrcVillageNpc_Desc;
-                case KingdomCellObjectType.FriendVillage: return ScriptLocalization.C_FriendVillageNpc_Desc;
-                case KingdomCellObjectType.Citadel: return ScriptLocalization.Get("CCitadelNpc_Desc");
-                case KingdomCellObjectType.Ruins: return ScriptLocalization.Ruins_Desc;
+                case KingdomCellObjectType.NPCOrcs: return ScriptLocalization.C_OrcVillageNpc_Desc;
+                case KingdomCellObjectType.NPCVillage: return ScriptLocalization.C_FriendVillageNpc_Desc;
+                case KingdomCellObjectType.NpcCitadel: return ScriptLocalization.Get("CCitadelNpc_Desc");
+                case KingdomCellObjectType.PassiveRuins: return ScriptLocalization.Ruins_Desc;
                 
                 default: return ScriptLocalization.Westeland_description ;
             }

@@ -685,7 +685,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             case KingdomCellObjectType.Fortpost:
                 isAggressiveTarget = (cell.MarchId != null);
                 break;
-            case KingdomCellObjectType.City:
+            case KingdomCellObjectType.UserCity:
                 // A city of your own alliance still counts as hostile when it is the target of a
                 // joint attack.
                 isAggressiveTarget = (Game.State.AlliancesManager.IsMyAlliance(cell.CityAllianceId) == false)

@@ -26,7 +26,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 
                 switch ((KingdomCellObjectType) _cellObj.ObjectType)
                 {
-                    case KingdomCellObjectType.Siege:
+                    case KingdomCellObjectType.SatelliteCity:
                         // Shown only for a siege on an unowned cell or one owned by someone other
                         // than the siege starter; a player besieging their own cell gets no duel
                         // view.
@@ -104,7 +104,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 {
                     switch ((KingdomCellObjectType)_cellObj.ObjectType)
                     {
-                        case KingdomCellObjectType.Siege:
+                        case KingdomCellObjectType.SatelliteCity:
                             _attackerUserId = _cellObj.SatelliteData.SiegeData.StartedBy.UserId;
                             // Owner is null on a neutral cell, so no defender profile is fetched
                             // and the computer-controlled defender panel is used instead.
@@ -160,7 +160,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 if (_defenderInfo != null)
                     _defenderInfoPanel.Init(_defenderInfo, !isMySiege, BattleState.Defender.GetLocalization());
                 else
-                    _npcInfoPanel.Init(null, KingdomCellObjectType.Siege, _cellObj.ObjectLevel, _location, true, BattleState.Defender.GetLocalization(), true);
+                    _npcInfoPanel.Init(null, KingdomCellObjectType.SatelliteCity, _cellObj.ObjectLevel, _location, true, BattleState.Defender.GetLocalization(), true);
 
                 RebindAll();
             }

@@ -345,7 +345,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     FillInfo(ruinReport.AttackerInfo, winner, BattleState.Attacker.GetLocalization());
                     // The NPC side is drawn as the winner whenever the attacker did not win. The
                     // same rule holds for the other NPC cases.
-                    FillNPCInfo(report, KingdomCellObjectType.Ruin, ruinReport.RuinLevel, ruinReport.RuinLocation, !winner, BattleState.Defender.GetLocalization());
+                    FillNPCInfo(report, KingdomCellObjectType.PassiveRuins, ruinReport.RuinLevel, ruinReport.RuinLocation, !winner, BattleState.Defender.GetLocalization());
                     
                     // The loot is called trophies only when the attacker won. Otherwise the same
                     // block is titled as a result.
@@ -371,7 +371,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     
                     // The joint-attack citadel has no level or location in the report, so the
                     // level is fixed at 1 and the location comes from the report itself.
-                    FillNPCInfo(report, KingdomCellObjectType.NpcCastle, 1, report.GetLocation(), !attackWon, BattleState.Defender.GetLocalization());
+                    FillNPCInfo(report, KingdomCellObjectType.NPCOrcs, 1, report.GetLocation(), !attackWon, BattleState.Defender.GetLocalization());
                     
                     FillAttackerLosses(jointAttackReport.TotalSurvivedAttackerArmy, jointAttackReport.SurvivedDefenderArmy,
                         jointAttackReport.TotalAttackerLosses, jointAttackReport.DefenderLosses, attackWon);
@@ -437,7 +437,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     InitTopPanel();
                     
                     FillInfo(ruinEspionageReport.AttackerInfo, ruinWon, BattleState.Attacker.GetLocalization());
-                    FillNPCInfo(report, KingdomCellObjectType.Ruin, ruinEspionageReport.RuinLevel, ruinEspionageReport.RuinLocation, !ruinWon, BattleState.Defender.GetLocalization());
+                    FillNPCInfo(report, KingdomCellObjectType.PassiveRuins, ruinEspionageReport.RuinLevel, ruinEspionageReport.RuinLocation, !ruinWon, BattleState.Defender.GetLocalization());
 
                     // Spy intel, meaning resources and the defender's army, is shown only after a
                     // successful espionage. A failed attempt shows only the losses.
