@@ -30,7 +30,7 @@ public class ClientWatchtowerNavigationManager : Flibustiers.Client.Assets.Syste
             var maxLevel = GetMonsterUnlockedLvl(); 
             return new WatchTowerRequest
             {
-                GeneratorKind = (int)KingdomCellGeneratorType.Undefined,
+                GeneratorKind = (int)KingdomCellGeneratorType.EmptyGenerator,
                 ObjectType = (int)KingdomCellObjectType.Monster,
                 GeneratorIsMonsterHideout = false,
                 PageNumber = 0,

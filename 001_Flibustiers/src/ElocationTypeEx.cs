@@ -36,15 +36,15 @@ public static class ElocationTypeEx
     {
         switch (locationType)
         {
-            case ELocationType.Farmlands: return KingdomCellGeneratorType.Farmlands;
-            case ELocationType.GoldFields: return KingdomCellGeneratorType.GoldFields;
+            case ELocationType.Farmlands: return KingdomCellGeneratorType.FoodGenerator;
+            case ELocationType.GoldFields: return KingdomCellGeneratorType.GoldGenerator;
             // The default label sits mid-switch, but order does not matter, so only the listed
             // generators map and InvadersLair gives Undefined.
-            default: return KingdomCellGeneratorType.Undefined;
-            case ELocationType.IronDeposits: return KingdomCellGeneratorType.IronDeposits;
-            case ELocationType.SilverAltar: return KingdomCellGeneratorType.SilverAltar;
-            case ELocationType.HewersCamp: return KingdomCellGeneratorType.HewersCamp;
-            case ELocationType.LumberjacksShed: return KingdomCellGeneratorType.LumberjacksShed;
+            default: return KingdomCellGeneratorType.EmptyGenerator;
+            case ELocationType.IronDeposits: return KingdomCellGeneratorType.IronGenerator;
+            case ELocationType.SilverAltar: return KingdomCellGeneratorType.SilverGenerator;
+            case ELocationType.HewersCamp: return KingdomCellGeneratorType.StoneGenerator;
+            case ELocationType.LumberjacksShed: return KingdomCellGeneratorType.WoodGenerator;
         }
     }
 
@@ -52,12 +52,12 @@ public static class ElocationTypeEx
     {
         switch (cellGeneratorType)
         {
-            case KingdomCellGeneratorType.Farmlands: return ELocationType.Farmlands;
-            case KingdomCellGeneratorType.GoldFields: return ELocationType.GoldFields;
-            case KingdomCellGeneratorType.IronDeposits: return ELocationType.IronDeposits;
-            case KingdomCellGeneratorType.SilverAltar: return ELocationType.SilverAltar;
-            case KingdomCellGeneratorType.HewersCamp: return ELocationType.HewersCamp;
-            case KingdomCellGeneratorType.LumberjacksShed: return ELocationType.LumberjacksShed;
+            case KingdomCellGeneratorType.FoodGenerator: return ELocationType.Farmlands;
+            case KingdomCellGeneratorType.GoldGenerator: return ELocationType.GoldFields;
+            case KingdomCellGeneratorType.IronGenerator: return ELocationType.IronDeposits;
+            case KingdomCellGeneratorType.SilverGenerator: return ELocationType.SilverAltar;
+            case KingdomCellGeneratorType.StoneGenerator: return ELocationType.HewersCamp;
+            case KingdomCellGeneratorType.WoodGenerator: return ELocationType.LumberjacksShed;
             default: return ELocationType.Undefined;
         }
     }

@@ -119,17 +119,17 @@ public class MiniMapObject : APropertyBindableBehaviour
             case KingdomCellObjectType.ResourceGenerator:
                 switch (Info.generatorType)
                 {
-                    case KingdomCellGeneratorType.Forest:
+                    case KingdomCellGeneratorType.WoodGenerator:
                         return "minimap_icon_wood";
-                    case KingdomCellGeneratorType.Cattle:
+                    case KingdomCellGeneratorType.FoodGenerator:
                         return "minimap_icon_food";
-                    case KingdomCellGeneratorType.Fish:
+                    case KingdomCellGeneratorType.GoldGenerator:
                         return "minimap_icon_gold";
-                    case KingdomCellGeneratorType.Iron:
+                    case KingdomCellGeneratorType.IronGenerator:
                         return "minimap_icon_steel";
-                    case KingdomCellGeneratorType.Marble:
+                    case KingdomCellGeneratorType.StoneGenerator:
                         return "minimap_icon_stone";
-                    case KingdomCellGeneratorType.Silver:
+                    case KingdomCellGeneratorType.SilverGenerator:
                         return "minimap_icon_silver";
                     // Unknown generator types fall back to the food icon.
                     default:

@@ -1,6 +1,6 @@
 /*
- * Maps map-cell generator types to resource spot kinds and lists every generator type except None.
- * Any generator type without its own case, including None, maps to InvalidSpot.
+ * Maps map-cell generator types to resource spot kinds and lists every generator type except EmptyGenerator.
+ * Any generator type without its own case, including EmptyGenerator, maps to InvalidSpot.
  */
 using System;
 using System.Linq;
@@ -38,7 +38,7 @@ namespace BelneVo.Flibustiers.Common.Api
         {
             get
             {
-                return Enum.GetValues(typeof(KingdomCellGeneratorType)).Cast<KingdomCellGeneratorType>().Where(x => x != KingdomCellGeneratorType.None).ToArray();
+                return Enum.GetValues(typeof(KingdomCellGeneratorType)).Cast<KingdomCellGeneratorType>().Where(x => x != KingdomCellGeneratorType.EmptyGenerator).ToArray();
             }
         }
     }

@@ -36,25 +36,25 @@ namespace Map.View.GUI {
             // GeneratorKind is cast to the enum. A value with no matching case leaves the previous
             // sprite in place, which matters because tooltips may be reused.
             switch ((KingdomCellGeneratorType)data.GeneratorKind) {
-                case KingdomCellGeneratorType.Food:
+                case KingdomCellGeneratorType.FoodGenerator:
                     _depsitImage.sprite = _foodGeneratorSprite;
                     break;
-                case KingdomCellGeneratorType.Wood:
+                case KingdomCellGeneratorType.WoodGenerator:
                     _depsitImage.sprite = _woodGeneratorSprite;
                     break;
-                case KingdomCellGeneratorType.Stone:
+                case KingdomCellGeneratorType.StoneGenerator:
                     _depsitImage.sprite = _stoneGeneratorSprite;
                     break;
-                case KingdomCellGeneratorType.Iron:
+                case KingdomCellGeneratorType.IronGenerator:
                     _depsitImage.sprite = _ironGeneratorSprite;
                     break;
-                case KingdomCellGeneratorType.Silver:
+                case KingdomCellGeneratorType.SilverGenerator:
                     _depsitImage.sprite = _silverGeneratorSprite;
                     break;
-                case KingdomCellGeneratorType.Gold:
+                case KingdomCellGeneratorType.GoldGenerator:
                     _depsitImage.sprite = _goldGeneratorSprite;
                     break;
-                case KingdomCellGeneratorType.None:
+                case KingdomCellGeneratorType.EmptyGenerator:
                     _depsitImage.sprite = null;
                     break;
             }

@@ -167,7 +167,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 var collectingResources = true;
                 // On a resource cell, the march needs non-zero carrying capacity before it can be
                 // sent. Other targets skip this check.
-                if (_cellObj != null && _cellObj.GeneratorKind != (byte) KingdomCellGeneratorType.None)
+                if (_cellObj != null && _cellObj.GeneratorKind != (byte) KingdomCellGeneratorType.EmptyGenerator)
                 {
                     collectingResources = marchResourcesCapacity != 0;
                 }
