@@ -93,7 +93,7 @@ public class AllianceHall_ResourcesHelpTab : AnItemsTab
         // Unknown and the aggregate Resources value are not real resources and get no slider.
         foreach (ResourceType resource in Enum.GetValues(typeof(ResourceType)))
         {
-            if (resource == ResourceType.Unknown || resource == ResourceType.Resources)
+            if (resource == ResourceType.UnknownResource || resource == ResourceType.Resources)
             {
                 continue;
             }

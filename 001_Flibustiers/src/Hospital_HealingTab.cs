@@ -134,7 +134,7 @@ public class Hospital_HealingTab : AnItemsTab
     [Binding.Bindable]
     private bool LumberIsEnough
     {
-        get { return _lumebrCost <= State.Inventory.GetResource(ResourceType.Lumber); }
+        get { return _lumebrCost <= State.Inventory.GetResource(ResourceType.Wood); }
     }
 
     [Binding.Bindable]
@@ -429,7 +429,7 @@ public class Hospital_HealingTab : AnItemsTab
     public void OnWoodClick()
     {
         if (!LumberIsEnough)
-            Game.UI.Manager.GetTab<PurchaseShopItemsTab>(WindowId.PurchaseShopItems).Open(ResourceType.Lumber);
+            Game.UI.Manager.GetTab<PurchaseShopItemsTab>(WindowId.PurchaseShopItems).Open(ResourceType.Wood);
     }
 
     public void OnStoneClick()

@@ -159,10 +159,10 @@ public class Market_ResourcesHelpTab : AnItemsTab
     private void FillResources()
     {
         ClearContainer(_itemsContainer);
-        // The None and AnyCrystal entries are skipped, giving one row per real resource.
+        // The UnknownResource and AnyCrystal entries are skipped, giving one row per real resource.
         foreach (ResourceType resource in Enum.GetValues(typeof(ResourceType)))
         {
-            if (resource == ResourceType.None || resource == ResourceType.AnyCrystal)
+            if (resource == ResourceType.UnknownResource || resource == ResourceType.AnyCrystal)
                 continue;
             Market_ResourcesHelpTabItem item = SpawnWidget(_itemsContainer, _itemPrefab, true);
             item.Initialize(resource, OnValueChanged, _canSendCount);

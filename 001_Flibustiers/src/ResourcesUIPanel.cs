@@ -35,7 +35,7 @@ public class ResourcesUIPanel : Binding.APropertyBindableBehaviour
     _resourceCollection = new Binding.Collection(
       Enum.GetValues(typeof(ResourceType))
         .Cast<ResourceType>()
-        .Where(type => type != ResourceType.None));
+        .Where(type => type != ResourceType.UnknownResource));
     // The subscription is tied to the game lifetime, not to this component.
     Game.State.Inventory.OnListenInventoryChanged(_lifeTime, OnListenResourceChange);
     MakeBindReadyAndRebindAll();

@@ -1481,16 +1481,10 @@ namespace BelneVo.Flibustiers.Common.Api
         AnyCrystal = 7,
         Coin = 8,
         Deuteronium = 9,
-        DrablGem = 10,
         Equipment = 11,
         Gem = 12,
         GoldGong = 13,
-        Lumber = 14,
-        None = UnknownResource,
-        Order = 16,
-        Ore = 17,
         Resources = 18,
-        Unknown = UnknownResource,
     }
 
     [ProtoContract]

@@ -97,6 +97,14 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void GoldOnTheHudOpensTheBank()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudResourcesControl/Gold");
+            run.Shows(Pages + "BankOffers(Clone)/BankOffersTab(Clone)", 100);
+        }
+
+        [Fact]
         public void FreeDailyCrystalsAreClaimedAndTheirChestFliesAway()
         {
             using var run = new GameRun();

@@ -279,7 +279,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                 case ItemKind.GoldGong:
                     return ResourceType.GoldGong;
                 default:
-                    return ResourceType.None;
+                    return ResourceType.UnknownResource;
             }
         }
 

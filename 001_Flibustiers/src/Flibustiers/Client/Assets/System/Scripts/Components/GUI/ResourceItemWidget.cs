@@ -55,8 +55,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
       // type.
       _resourceType = resourceType;
       SetupAmount(item.Count);
-      // Order gets a slightly larger share of the row width than the other resources.
-      _layoutElement.flexibleWidth = _resourceType == ResourceType.Order ? 1.2f : 1f;
+      // Gold gets a slightly larger share of the row width than the other resources.
+      _layoutElement.flexibleWidth = _resourceType == ResourceType.Gold ? 1.2f : 1f;
       MakeBindReadyAndRebindAll();
     }
     public void SetupAmount(ulong amount)
@@ -69,9 +69,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     }
     public void OpenBuy()
     {
-      if (_resourceType == ResourceType.Order)
+      if (_resourceType == ResourceType.Gold)
       {
-        // Order opens the bank offers window at tab index 1 instead of the purchase shop.
+        // Gold opens the bank offers window at tab index 1 instead of the purchase shop.
         Game.UI.GetTab(WindowId.BankOffers, 1).Open();
         return;
       }

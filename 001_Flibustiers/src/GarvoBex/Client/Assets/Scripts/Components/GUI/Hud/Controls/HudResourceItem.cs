@@ -84,8 +84,8 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Controls
         }
         public void OnValueClick()
         {
-            // The DrablGem value opens bank offers; every other resource opens the shop tab.
-            bool isDrablGem = _resourceType == ResourceType.DrablGem;
+            // The Gold value opens bank offers; every other resource opens the shop tab.
+            bool isDrablGem = _resourceType == ResourceType.Gold;
             
             if (isDrablGem)
             {
