@@ -150,7 +150,7 @@ public class BoostersShopCategoriesItem : APropertyBindableBehaviour
                             {
                                 if (!result.Result)
                                 {
-                                    if (result.ErrorMessageId == ErrorMessageId.NotEnoughMoney)
+                                    if (result.ErrorMessageId == ErrorMessageId.NotEnoughGold)
                                     {
                                         UI.OpenPopup(PopupId.NotEnoughGoldPopup, itemId);
                                     }

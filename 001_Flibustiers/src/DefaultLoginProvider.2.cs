@@ -59,7 +59,7 @@ public class LoginProviderBase
             // timeout.
             if( response == null)
             {
-                _onConnectionFail(ErrorMessageId.CommonServerNetworkError_Timeout);
+                _onConnectionFail(ErrorMessageId.OperationTimedOut);
                 yield break;
             }
 
@@ -80,7 +80,7 @@ public class LoginProviderBase
                     _onRedirect( response.RedirectHost);
                     yield break;
                 }
-                else if (response.RegistrationResult.ErrorMessageId == ErrorMessageId.YouAreBanned)
+                else if (response.RegistrationResult.ErrorMessageId == ErrorMessageId.UserIsBanned)
                 {
                     // Bans are shown through the login-failure path, so the registration result is
                     // wrapped in a LoginResponse along with the maintenance end time.
@@ -171,7 +171,7 @@ public class LoginProviderBase
                  loginResponse.LoginResult.ErrorMessageId == ErrorMessageId.AccountExpired)
         {
             LoginTokenData = null;
-            _onConnectionFail(ErrorMessageId.CommonServerNetworkError_NotConnected);
+            _onConnectionFail(ErrorMessageId.ServerIsUnreachable);
             yield break;
         }
         _onLoginFailed(loginResponse);

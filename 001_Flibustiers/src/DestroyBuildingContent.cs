@@ -96,7 +96,7 @@ public class DestroyBuildingContent : PopupContent
                 {
                     // A full task queue opens the task queue tab so a slot can be freed. Any other
                     // failure shows its error, and the popup stays open.
-                    if (res.ErrorMessageId == ErrorMessageId.TaskQueueIsFull90)
+                    if (res.ErrorMessageId == ErrorMessageId.BuildQueueIsNotEmpty)
                     {
                         Game.UI.Manager.GetTab(WindowId.TaskQueue, 0).Open();
                     }

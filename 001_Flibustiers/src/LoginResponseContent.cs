@@ -99,14 +99,14 @@ public class LoginResponseContent : APropertyBindableBehaviour
             case ErrorMessageId.UserIsOffline:
                 _responseContent = ResponseContentType.UserIsOffline;
                 break;
-            case ErrorMessageId.ClientOutdated:
-            case ErrorMessageId.ClientTooNew:
+            case ErrorMessageId.UnsupportedClientVersion:
+            case ErrorMessageId.UnsupportedApiVersion:
                 _responseContent = ResponseContentType.UnsupportedVersion;
                 break;
-            case ErrorMessageId.NotConnectedToServer:
+            case ErrorMessageId.ServerIsUnreachable:
                 _responseContent = ResponseContentType.NoInternetConnection;
                 break;
-            case ErrorMessageId.UserDoesntExist:
+            case ErrorMessageId.UnknownUser:
                 // Missing user is treated as connection loss when the device reports no network.
                 _responseContent = Application.internetReachability == NetworkReachability.NotReachable
                                        ? ResponseContentType.NoInternetConnection

@@ -330,7 +330,7 @@ public class UIRoot : MonoBehaviour, ConnectionManager.IWatcher
     {
         // Only the first error is kept; once LastError is set, later failures neither overwrite it
         // nor trigger another restart.
-        if (Game.Root.LastError != ErrorMessageId.None)
+        if (Game.Root.LastError != ErrorMessageId.Empty)
             return;
 
         if (Game.OnPause == false)

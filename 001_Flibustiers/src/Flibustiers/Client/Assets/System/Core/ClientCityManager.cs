@@ -134,7 +134,7 @@ namespace Flibustiers.Client.Assets.System.Core
             {
                 var cellId = new CityCellId { Id = i };
                 var error = CanBuildThere(Game.Data, cellId, buildingType);
-                if (error != ErrorMessageId.SUCCESS)
+                if (error != ErrorMessageId.Empty)
                 {
                     continue;
                 }
@@ -151,7 +151,7 @@ namespace Flibustiers.Client.Assets.System.Core
             {
                 var cellId = new CityCellId() {Id = i};
                 var error = CanBuildThere(Game.Data, cellId, buildingType);
-                if (error != ErrorMessageId.SUCCESS)
+                if (error != ErrorMessageId.Empty)
                 {
                     continue;
                 }
@@ -171,7 +171,7 @@ namespace Flibustiers.Client.Assets.System.Core
                 var cellId = new CityCellId { Id = i };
                 
                 var error = CanBuildThere(Game.Data, cellId, buildingType);
-                if (error != ErrorMessageId.SUCCESS)
+                if (error != ErrorMessageId.Empty)
                 {
                     continue;
                 }

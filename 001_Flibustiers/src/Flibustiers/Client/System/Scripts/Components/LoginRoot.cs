@@ -147,12 +147,12 @@ namespace Flibustiers.Client.System.Scripts.Components
             
             // An error carried over from before this scene is shown instead of connecting. The
             // ping routine is started and the error is cleared, so it is not shown twice.
-            if (Game.Root.LastError != ErrorMessageId._NONE_)
+            if (Game.Root.LastError != ErrorMessageId.Empty)
             {
                 ShowConnectionProblemWindow(Game.Root.LastError);
                 
                 Game.ConnectionManager.StartPingCoroutine();
-                Game.Root.LastError = ErrorMessageId._NONE_;
+                Game.Root.LastError = ErrorMessageId.Empty;
 
                 yield break;
             }
@@ -275,7 +275,7 @@ namespace Flibustiers.Client.System.Scripts.Components
 
             // During maintenance the ping routine is started as well, whether or not the app is
             // paused.
-            if (reason == ErrorMessageId.A900_MAINTENANCE_IS_ON) 
+            if (reason == ErrorMessageId.ServerMaintenance) 
             {
                 Game.ConnectionManager.StartPingCoroutine();
             }

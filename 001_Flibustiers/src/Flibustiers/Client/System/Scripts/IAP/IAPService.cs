@@ -203,7 +203,7 @@ namespace Flibustiers.Client.System.Scripts.IAP
                     AnalyticsContext.LogIAPValidationSuccessEvent(e.purchasedProduct.definition.storeSpecificId);
                 }
             }
-            else if (validation.ErrorMessageId == ErrorMessageId.ProductPurchaseValidationProductAlreadyPurchased
+            else if (validation.ErrorMessageId == ErrorMessageId.ProductAlreadyConsumed
                      || validation.ErrorMessageId == ErrorMessageId.ProductPurchaseValidationProductWasNeverPaid)
             {
                 // Confirms pending purchase if we have  ProductPurchaseValidationProductAlreadyPurchased or ProductPurchaseValidationProductWasNeverPaid error: 

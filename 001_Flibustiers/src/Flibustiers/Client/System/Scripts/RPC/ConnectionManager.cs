@@ -414,7 +414,7 @@ namespace Flibustiers.Client.System.Scripts.RPC
             yield return null;
             if (!IsNetworkReachable())
             {
-                ConnectionFail(ErrorMessageId.NetworkNotReachable);
+                ConnectionFail(ErrorMessageId.NoInternetConnection);
             }
         }
 

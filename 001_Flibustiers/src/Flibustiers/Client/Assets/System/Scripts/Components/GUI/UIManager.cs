@@ -368,7 +368,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {
             Debug.LogWarning("[UIManager] - ShowError: " + errorMessageId);
 
-            if (errorMessageId == ErrorMessageId.GoldAmountNotEnough)
+            if (errorMessageId == ErrorMessageId.NotEnoughGold)
             {
                 Flibustiers.Client.Assets.System.Core.Game.UI.OpenPopup(PopupId.NotEnoughGoldPopup, payload);
             }

@@ -790,7 +790,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             if (Game.State.BoostsBag.GetCurrentValue(BoostKind.GemMaxAvailableLevel) <
                 (ulong)((int)selectedGem.Rarity + 1))
             {
-                Game.UI.Manager.ShowError(ErrorMessageId.WorkshopLevelLessThenGemBeingFused);
+                Game.UI.Manager.ShowError(ErrorMessageId.GemFuseRarityTooHigh);
                 return false;
             }
             return true;
