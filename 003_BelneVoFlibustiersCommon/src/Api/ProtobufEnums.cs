@@ -1400,15 +1400,6 @@ namespace BelneVo.Flibustiers.Common.Api
     public enum ResearchVisualGroup
     {
         Economy = 0, Espionage, Military, Research, Invaders, Beast,
-        BarbariansState = 6,
-        Economic = Economy,
-        Economics = Economy,
-        ExpertiseAndBeasts = 9,
-        ExpertiseAndInvaders = 10,
-        ExpertiseAndLearning = 11,
-        Monster = 12,
-        Spy = Espionage,
-        Torp = 14,
     }
 
     [ProtoContract]

@@ -181,10 +181,13 @@ namespace Flibustiers.Tests
             using var run = new GameRun();
             TapPlace(run, 2);
             ShowTab(run, 2);
-            // One category a research group: the Military one.
+            // One category a research group, six in all: the Military one is the third.
             var categories = Pages + "Academy(Clone)/ResearchCategoriesTab(Clone)/itemsContainer/itemPrefab(Clone)#";
-            var military = Enumerable.Range(1, 20).First(n => run.Host.Find(categories + n)
-                .GetComponent<Flibustiers.Client.Assets.System.Scripts.Components.GUI.ResearchCategoriesTabItem>().ResearchGroup == ResearchVisualGroup.Military);
+            Assert.NotNull(run.Host.Find(categories + 6));
+            Assert.Null(run.Host.Find(categories + 7));
+            const int military = 3;
+            Assert.Equal(ResearchVisualGroup.Military, run.Host.Find(categories + military)
+                .GetComponent<Flibustiers.Client.Assets.System.Scripts.Components.GUI.ResearchCategoriesTabItem>().ResearchGroup);
             run.Tap(categories + military + ".OpenResearchGroup");
             var cards = Pages + "ResearchCards(Clone)/ResearchTreeTab(Clone)/itemsContainer/cardPrefab(Clone)";
             var info = Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone)";

@@ -51,22 +51,22 @@ public class ResearchCategoriesTab : AnItemsTab
 
         // Groups without a case here still get a TutorialAnchor, left at its default kind.
         switch (categorie){
-            case ResearchVisualGroup.Economic:
+            case ResearchVisualGroup.Economy:
                 action.anchorKind = TutorialAnchorKind.AcademyEconomic;
                 break;
             case ResearchVisualGroup.Espionage:
                 action.anchorKind = TutorialAnchorKind.AcademySpy;
                 break;
-            case ResearchVisualGroup.BarbariansState:
+            case ResearchVisualGroup.Invaders:
                 action.anchorKind = TutorialAnchorKind.AcademyInviders;
                 break;
             case ResearchVisualGroup.Military:
                 action.anchorKind = TutorialAnchorKind.AcademyMilitary;
                 break;
-            case ResearchVisualGroup.Torp:
+            case ResearchVisualGroup.Research:
                 action.anchorKind = TutorialAnchorKind.AcademyLearning;
                 break;
-            case ResearchVisualGroup.Monster:
+            case ResearchVisualGroup.Beast:
                 action.anchorKind = TutorialAnchorKind.AcademyBeasts;
                 break;
         }            

@@ -237,7 +237,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
             // Forces the Economics group open and points at it; the last argument of arrow.Show
             // appears to control scrolling inside the container's grandparent.
-            Transform target = tab.InitResearchVisualGroupForTutorial(ResearchVisualGroup.Economics);
+            Transform target = tab.InitResearchVisualGroupForTutorial(ResearchVisualGroup.Economy);
             
             arrow.Show(target, tab.ItemsContainer.parent.parent, ArrowDirection.ToUp, true);
         }

@@ -182,17 +182,17 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         {
             switch (_visualGroup)
             {
-                case ResearchVisualGroup.Economic:
+                case ResearchVisualGroup.Economy:
                     return TutorialAnchorKind.AcademyEconomic;
-                case ResearchVisualGroup.ExpertiseAndLearning: 
+                case ResearchVisualGroup.Research: 
                     return TutorialAnchorKind.AcademyLearning;
-                case ResearchVisualGroup.Spy:
+                case ResearchVisualGroup.Espionage:
                     return TutorialAnchorKind.AcademySpy;
-                case ResearchVisualGroup.ExpertiseAndInvaders:
+                case ResearchVisualGroup.Invaders:
                     return TutorialAnchorKind.AcademyInviders;
                 case ResearchVisualGroup.Military:
                     return TutorialAnchorKind.AcademyMilitary;
-                case ResearchVisualGroup.ExpertiseAndBeasts:
+                case ResearchVisualGroup.Beast:
                     return TutorialAnchorKind.AcademyBeasts;
             }
             // Unmapped groups give none, so no category anchor matches and category taps end the
