@@ -237,28 +237,28 @@ public class Citadel_StatInfoTab : AnItemsTab {
             string val = string.Format("+{0}%", b.Value / 10.0f);
 
             switch((ProviderKind)b.BoostWithProvider.ProviderId.ProviderKind) {
-                case ProviderKind.City:
+                case ProviderKind.VipProvider:
                     provider = resourceBoostKind.GetLocalizedName();
                     provider = string.Format(I2.Loc.ScriptLocalization.VipBonus_Stat, provider);
                     break;
 
-                case ProviderKind.Research:
+                case ProviderKind.ResearchProvider:
                     ResearchDescriptor researchsDescriptor = Game.Data.GetDescriptorForResearch(b.BoostWithProvider.ProviderId.ResearchId.Id);
                     provider = string.Format(I2.Loc.ScriptLocalization.ResearchBonus_Stat, researchsDescriptor.GetLocalizedName());
                     break;
 
-                case ProviderKind.Talent:
+                case ProviderKind.HeroTalentProvider:
                     HeroTalentDescriptor heroTalentsDescriptor = Game.Data.GetDescriptorForTalent(b.BoostWithProvider.ProviderId.TalentId);
                     provider = string.Format(I2.Loc.ScriptLocalization.TalentBonus_Stat, heroTalentsDescriptor.GetLocalizedName());
                     break;
 
-                case ProviderKind.Equipment:
+                case ProviderKind.HeroEquipmentProvider:
                     EquipmentItem equipment = Game.State.Equipment.GetEx(b.BoostWithProvider.ProviderId.EquipmentItemUID);
                     ItemId itemId = new ItemId(equipment.CroppedId());
                     provider = string.Format(I2.Loc.ScriptLocalization.EquipmentBonus_Stat, itemId.GetLocalizedName());
                     break;
 
-                case ProviderKind.Set:
+                case ProviderKind.SetProvider:
                     // A set boost is looked up again over all equipped sets, using only the first
                     // level's boosts. Each matching boost in each set gives its own row, so one
                     // set bonus can show as several rows.
@@ -279,7 +279,7 @@ public class Citadel_StatInfoTab : AnItemsTab {
                     provider = string.Empty;
                     break;
 
-                case ProviderKind.Citadel:
+                case ProviderKind.BoostCardProvider:
                     provider = string.Format(I2.Loc.ScriptLocalization.BoostBonus_Stat, b.BoostWithProvider.BoostKind.GetLocalizedName());
                     break;
             }

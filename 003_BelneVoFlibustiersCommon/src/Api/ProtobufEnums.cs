@@ -1149,12 +1149,6 @@ namespace BelneVo.Flibustiers.Common.Api
         SetProvider,
         AllianceHallProvider,
         SatelliteProvider,
-        Citadel = 15,
-        City = 16,
-        Equipment = 17,
-        Research = 18,
-        Set = 19,
-        Talent = 20,
     }
 
     [ProtoContract]
