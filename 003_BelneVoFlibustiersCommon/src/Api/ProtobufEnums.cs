@@ -1413,11 +1413,6 @@ namespace BelneVo.Flibustiers.Common.Api
         SpentOnResearches = 10,
         SentToAllianceMates = 11,
         StolenByOtherPlayers = 12,
-        LootGathered = 13,
-        StorageLimitResourceGathered = 14,
-        TradeConvoyIncoming = 15,
-        TradeConvoyOutgoing = 16,
-        WorkerExtractableGathered = 17,
     }
 
     [ProtoContract]

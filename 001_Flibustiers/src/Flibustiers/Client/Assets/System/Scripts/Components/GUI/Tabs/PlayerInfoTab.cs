@@ -208,11 +208,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             // Each total adds up every entry of one change type, for example entries of 100 and 50
             // give 150. ulong keeps large lifetime totals from going negative.
             ulong produced = 0;
-            statsByType.Where(t => t.ChangeType == ResourceChangeType.WorkerExtractableGathered).ForEach(r => produced += r.Amount);
+            statsByType.Where(t => t.ChangeType == ResourceChangeType.ProducedInResourceLocations).ForEach(r => produced += r.Amount);
             ulong producedInTown = 0;
-            statsByType.Where(t => t.ChangeType == ResourceChangeType.StorageLimitResourceGathered).ForEach(r => producedInTown += r.Amount);
+            statsByType.Where(t => t.ChangeType == ResourceChangeType.ProducedInTown).ForEach(r => producedInTown += r.Amount);
             ulong stolen = 0;
-            statsByType.Where(t => t.ChangeType == ResourceChangeType.LootGathered).ForEach(r => stolen += r.Amount);
+            statsByType.Where(t => t.ChangeType == ResourceChangeType.StolenFromOtherPlayers).ForEach(r => stolen += r.Amount);
 
             dict.Add("ProducedResourcesStat", produced.ToCommaString());
             dict.Add("ProducedResourcesInTownStat", producedInTown.ToCommaString());
@@ -223,8 +223,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             {
                 var convoysSent = _userStats.Statistic.CompressedResourceStatistics.TotalTradeConvoysSent;
                 var convoysReseived = _userStats.Statistic.CompressedResourceStatistics.TotalTradeConvoysSent;
-                var convoyResReseived = _userStats.Statistic.CompressedResourceStatistics.StatisticsByType.FirstOrDefault(i => i.ChangeType == ResourceChangeType.TradeConvoyIncoming);
-                var convoyResSend = _userStats.Statistic.CompressedResourceStatistics.StatisticsByType.FirstOrDefault(i => i.ChangeType == ResourceChangeType.TradeConvoyOutgoing);
+                var convoyResReseived = _userStats.Statistic.CompressedResourceStatistics.StatisticsByType.FirstOrDefault(i => i.ChangeType == ResourceChangeType.ReceivedFromClansmen);
+                var convoyResSend = _userStats.Statistic.CompressedResourceStatistics.StatisticsByType.FirstOrDefault(i => i.ChangeType == ResourceChangeType.SentToAllianceMates);
                 // A change type with no entry counts as zero.
                 var convoysResourcesSent = (ulong)(convoyResReseived == null ? 0 : convoyResReseived.Amount);
                 var convoysResourcesReceived = (ulong)(convoyResSend == null ? 0 : convoyResSend.Amount);
