@@ -1379,14 +1379,14 @@ namespace BelneVo.Flibustiers.Common.Api
     public enum ResearchState
     {
         ResearchNormal = 0, ResearchUpgrading = 1,
-        Completed = 2,
-        Constraint = 3,
-        Finished = 4,
+        Completed = ResearchNormal,
+        Constraint = ResearchNormal,
+        Finished = ResearchNormal,
         Idle = ResearchNormal,
         InProcess = ResearchUpgrading,
         InProgress = ResearchUpgrading,
-        NotStarted = 8,
-        Upgrades = 9,
+        NotStarted = ResearchNormal,
+        Upgrades = ResearchUpgrading,
         Upgrading = ResearchUpgrading,
     }
 
