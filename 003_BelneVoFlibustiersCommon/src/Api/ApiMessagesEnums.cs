@@ -123,7 +123,7 @@ namespace BelneVo.Flibustiers.Common.Api
         BoosterLack = BoostersLack,
         ChestLack = Ressurection,
         GfxEffectsLack = 17,
-        Gold = 18,
+        Gold = CrystalsLack,
         NoMaterialsEnoughForgeWorkshop = ReagentsLack,
         None = UndefinedType,
     }
