@@ -1508,9 +1508,6 @@ namespace BelneVo.Flibustiers.Common.Api
         CheckBox = 2,
         Rate = 3,
         CommentOnly = 4,
-        SurveyQuestionTypeFreeAnswer = 5,
         SurveyQuestionTypeFreeQuestion = 6,
-        SurveyQuestionTypeMultiAnswer = 7,
-        SurveyQuestionTypeSingleAnswer = 8,
     }
 }

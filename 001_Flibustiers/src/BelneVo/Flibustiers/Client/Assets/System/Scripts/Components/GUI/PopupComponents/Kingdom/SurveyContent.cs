@@ -31,7 +31,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
         [Binding.Bindable(ReturnType = typeof(SurveyQuestionType))]
         private Enum QuestionType
         {
-            get { return _currentQuestion == null ? SurveyQuestionType.SurveyQuestionTypeFreeAnswer : _currentQuestion.QuestionType; }
+            get { return _currentQuestion == null ? SurveyQuestionType.CommentOnly : _currentQuestion.QuestionType; }
         }
 
         [Binding.Bindable]
@@ -188,7 +188,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
                 {
                     // In free-answer mode the input counts as a selectable answer; in
                     // free-question mode it only holds the comment text.
-                    case SurveyQuestionType.SurveyQuestionTypeFreeAnswer:
+                    case SurveyQuestionType.CommentOnly:
                         _defaultInput.gameObject.SetActive(true);
                         _defaultInput.Init(_comment, null, () => SelectAnswer(_defaultInput));
                         _answers.Add(_defaultInput);
@@ -240,10 +240,10 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
         {
             switch (_currentQuestion.QuestionType)
             {
-                case SurveyQuestionType.SurveyQuestionTypeMultiAnswer:
+                case SurveyQuestionType.CheckBox:
                     answer.IsOn = !answer.IsOn;
                     break;
-                case SurveyQuestionType.SurveyQuestionTypeSingleAnswer:
+                case SurveyQuestionType.Radio:
                 case SurveyQuestionType.SurveyQuestionTypeFreeQuestion:
                     foreach (var ans in _answers)
                     {
@@ -251,7 +251,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
                         ans.IsOn = ans.Id == answer.Id;
                     }
                     break;
-                case SurveyQuestionType.SurveyQuestionTypeFreeAnswer:
+                case SurveyQuestionType.CommentOnly:
                     answer.IsOn = true;
                     break;
             }
