@@ -325,8 +325,6 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         UsualAttack = 1,
         SerialAttack = 2,
-        EnchanceHit = 3,
-        OneHit = 4,
     }
 
     [ProtoContract]

@@ -247,7 +247,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 // Disabled until the server answers, so a second tap cannot send a duplicate
                 // attack; it is only turned back on after a failure.
                 EnableOneHit = false;
-                Game.State.MapManager.Context.UserMarches.AttackMonster(_location, HeroAttackType.OneHit).Then(serverAnswer =>
+                Game.State.MapManager.Context.UserMarches.AttackMonster(_location, HeroAttackType.UsualAttack).Then(serverAnswer =>
                 {
                     if (serverAnswer.Result) 
                     {
@@ -272,7 +272,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             if (CheckHit(true))
             {
                 EnableEnchanceHit = false;
-                Game.State.MapManager.Context.UserMarches.AttackMonster(_location, HeroAttackType.EnchanceHit).Then(serverAnswer =>
+                Game.State.MapManager.Context.UserMarches.AttackMonster(_location, HeroAttackType.SerialAttack).Then(serverAnswer =>
                 {
                     if (serverAnswer.Result) 
                     {
