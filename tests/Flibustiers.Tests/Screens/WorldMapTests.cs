@@ -197,7 +197,7 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void HeroAttackWithoutEnergyIsRefusedBeforeTheServer()
+        public void HeroAttackWithoutEnergyIsRefusedBeforeTheServerAndWithItSentAsAUsualAttack()
         {
             using var run = new GameRun();
             ToKingdomMap(run);
@@ -207,6 +207,13 @@ namespace Flibustiers.Tests
 
             run.Host.Frames(30);
             Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "StartHeroMarch");
+
+            // With energy the single hit goes out as the protocol's usual attack.
+            run.Tap("UIRoot/Manager/popupsContainer/RemainEnergyPopUp(Clone).OnBackClick");
+            run.Server.Notify("InventoryChanged", new InventoryItems { Items = { new InventoryItem { Itemid = "Energy", Count = 1000 } } });
+            run.Host.Frames(30);
+            run.Tap("UIRoot/Manager/popupsContainer/MonsterPopUp(Clone).OneHitAttack");
+            Assert.Equal(HeroAttackType.UsualAttack, run.Call<StartHeroMarchRequest>("StartHeroMarch").HeroAttackType);
         }
 
         [Fact]
