@@ -1,10 +1,9 @@
 /// <summary>
-/// Button modes: show information, add a new entry, no button (Empty), or create.
+/// Button modes: show information, add a new entry, or no button (Empty).
 /// </summary>
 public enum ButtonType
 {
 	ShowInfo,
 	AddNew,
-	Empty,
-	Create
+	Empty
 }

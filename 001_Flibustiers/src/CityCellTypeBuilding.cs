@@ -31,10 +31,10 @@ public class CityCellTypeBuilding : APropertyBindableBehaviour
 	private BuildingType _buildingType;
 
 	/// <summary>
-	/// An inactive cell shows the Create button; any other state shows Empty.
+	/// An inactive cell shows the AddNew button; any other state shows Empty.
 	/// </summary>
 	[Bindable(ReturnType = typeof(ButtonType))]
-	private Enum ButtonState => (_cell.State != BuildingCellState.Inactive) ? ButtonType.Empty : ButtonType.Create;
+	private Enum ButtonState => (_cell.State != BuildingCellState.Inactive) ? ButtonType.Empty : ButtonType.AddNew;
 
 	[Bindable]
 	private AsyncSprite Icon => IconPreloader.LoadIcon(_cellId) ?? IconPreloader.LoadIcon(_buildingType, 1L);
