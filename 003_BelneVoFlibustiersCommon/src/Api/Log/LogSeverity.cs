@@ -13,6 +13,5 @@ namespace BelneVo.Flibustiers.Common.Api.Log
         Info = 3,
         Warn = 4,
         Error = 5,
-        Warning = 6,
     };
 }
