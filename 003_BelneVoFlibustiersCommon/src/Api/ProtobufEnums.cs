@@ -302,7 +302,6 @@ namespace BelneVo.Flibustiers.Common.Api
         UserCityBelowLevelOrNotInAlliance = 4,
         NotMemberOfAlliance = 5,
         ShrineOfWarNotBuilt = 6,
-        NeedKnowledge = 7,
     }
 
     [ProtoContract]

@@ -33,7 +33,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
                 // True only when knowledge is the sole failed prerequisite; with any other failure
                 // alongside it the full list is shown instead.
                 return HaveRestrictions && _marchPrerequisites.FailedPrerequisitesID.Count == 1
-                    && _marchPrerequisites.FailedPrerequisitesID.Contains(FailedMarchPrerequisitesId.NeedKnowledge);
+                    && _marchPrerequisites.FailedPrerequisitesID.Contains(FailedMarchPrerequisitesId.MonsterLevelTooHigh);
             }
         }
 
