@@ -1071,7 +1071,6 @@ namespace BelneVo.Flibustiers.Common.Api
     public enum PassiveRuinState
     {
         GeneratingReinforcements = 1, InDecline = 2,
-        Active = 3,
     }
 
     //Prefix

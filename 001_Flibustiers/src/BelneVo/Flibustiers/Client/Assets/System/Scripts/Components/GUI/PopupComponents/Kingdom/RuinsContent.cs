@@ -45,7 +45,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
         public float ProgressValue => _timerInfo == null ? 0 : _timerInfo.Progress;
 
         [Bindable]
-        private bool ShowLoot => _currentState == PassiveRuinState.Active &&
+        private bool ShowLoot => _currentState == PassiveRuinState.GeneratingReinforcements &&
                                  !BelneVo.Flibustiers.Common.Utils.StringUtil.IsNullOrEmpty(_char.ShowLootId);
 
         [Bindable(ReturnType = typeof(PassiveRuinState))]
@@ -120,7 +120,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
 
             _currentState = (PassiveRuinState) _ruinsData.PassiveRuinState;
             _timerInfo = new PeriodicTimer();
-            if (_currentState == PassiveRuinState.Active)
+            if (_currentState == PassiveRuinState.GeneratingReinforcements)
             {
                 _timerInfo.StartTime = _ruinsData.LastArmyRefresh;
                 // Minutes from the config are converted to seconds, the unit TimeLeft works in.
