@@ -1426,7 +1426,6 @@ namespace BelneVo.Flibustiers.Common.Api
         SilverSpot = 5,
         GoldSpot = 6,
         InvaderSpot = 7,
-        MonsterCamp = 8,
     }
 
     [ProtoContract]

@@ -431,7 +431,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                 case ReportKind.SuccessfulGathering:
                     // Monster camps use a fixed title. Other spots are localized by the enum name,
                     // so each ResourceSpotKind name needs a matching localization key.
-                    return report.ResourceYieldReport.SpotKind == ResourceSpotKind.MonsterCamp ? string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.monster_camp_title }) : string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.Get(report.ResourceYieldReport.SpotKind.ToString()) });
+                    return report.ResourceYieldReport.SpotKind == ResourceSpotKind.InvaderSpot ? string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.monster_camp_title }) : string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.Get(report.ResourceYieldReport.SpotKind.ToString()) });
                 case ReportKind.Attack:
                     return string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.Get(report.FieldBattleReport.DepositKind.ToString()) });
                 case ReportKind.NPCSiege:
@@ -768,7 +768,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                     target.GeneratorKind = (int)report.ResourceYieldReport.SpotKind;
                     target.ObjectLevel = report.ResourceYieldReport.SpotLevel;
                     // For monster camps the spot level is also used as the monster kind id.
-                    if (report.ResourceYieldReport.SpotKind == ResourceSpotKind.MonsterCamp) {
+                    if (report.ResourceYieldReport.SpotKind == ResourceSpotKind.InvaderSpot) {
                         target.MonsterKindId = report.ResourceYieldReport.SpotLevel;
                     }
                     break;
