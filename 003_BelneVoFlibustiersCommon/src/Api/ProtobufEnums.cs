@@ -1487,7 +1487,7 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         Incoming = 1,
         Sent = 2,
-        BySubmitter = 3,
+        BySubmitter = Sent,
         In = Incoming,
         Out = Sent,
         ReceivedInvitation = Incoming,
