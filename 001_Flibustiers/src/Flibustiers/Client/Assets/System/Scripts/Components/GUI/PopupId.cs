@@ -78,7 +78,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     ClanWarsTeleportPopup,
     ReferralRewardPopup,
     GhostCityPopUp,
-    MonsterGreyPopUp,
+    MonsterGreyPopUp = MonsterPopUp,
     MonsterRedPopUp = MonsterPopUp
   }
 }
