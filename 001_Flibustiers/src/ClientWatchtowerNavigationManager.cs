@@ -30,8 +30,8 @@ public class ClientWatchtowerNavigationManager : Flibustiers.Client.Assets.Syste
             var maxLevel = GetMonsterUnlockedLvl(); 
             return new WatchTowerRequest
             {
-                GeneratorKind = (int)KingdomCellGeneratorType.Undefined,
-                ObjectType = (int)KingdomCellObjectType.Invader,
+                GeneratorKind = (int)KingdomCellGeneratorType.EmptyGenerator,
+                ObjectType = (int)KingdomCellObjectType.Monster,
                 GeneratorIsMonsterHideout = false,
                 PageNumber = 0,
                 IsDescendingLevelOrder = true,

@@ -9,9 +9,9 @@ public static class ElocationTypeEx
     {
         switch (locationType)
         {
-            case ELocationType.Invader: return KingdomCellObjectType.Invader;
-            case ELocationType.Town: return KingdomCellObjectType.Town;
-            case ELocationType.Ruins: return KingdomCellObjectType.Ruins;
+            case ELocationType.Invader: return KingdomCellObjectType.Monster;
+            case ELocationType.Town: return KingdomCellObjectType.UserCity;
+            case ELocationType.Ruins: return KingdomCellObjectType.PassiveRuins;
             // All generator kinds and the monster hideout count as constructions at the cell
             // level.
             case ELocationType.Farmlands:
@@ -21,9 +21,9 @@ public static class ElocationTypeEx
             case ELocationType.HewersCamp:
             case ELocationType.LumberjacksShed:
             case ELocationType.InvadersLair:
-                return KingdomCellObjectType.Construction;
+                return KingdomCellObjectType.ResourceGenerator;
         }
-        return KingdomCellObjectType.Undefined;
+        return KingdomCellObjectType.EmptyKingdomCell;
     }
 
     public static string GetLocalizedName(this ELocationType locationType)
@@ -36,15 +36,15 @@ public static class ElocationTypeEx
     {
         switch (locationType)
         {
-            case ELocationType.Farmlands: return KingdomCellGeneratorType.Farmlands;
-            case ELocationType.GoldFields: return KingdomCellGeneratorType.GoldFields;
+            case ELocationType.Farmlands: return KingdomCellGeneratorType.FoodGenerator;
+            case ELocationType.GoldFields: return KingdomCellGeneratorType.GoldGenerator;
             // The default label sits mid-switch, but order does not matter, so only the listed
             // generators map and InvadersLair gives Undefined.
-            default: return KingdomCellGeneratorType.Undefined;
-            case ELocationType.IronDeposits: return KingdomCellGeneratorType.IronDeposits;
-            case ELocationType.SilverAltar: return KingdomCellGeneratorType.SilverAltar;
-            case ELocationType.HewersCamp: return KingdomCellGeneratorType.HewersCamp;
-            case ELocationType.LumberjacksShed: return KingdomCellGeneratorType.LumberjacksShed;
+            default: return KingdomCellGeneratorType.EmptyGenerator;
+            case ELocationType.IronDeposits: return KingdomCellGeneratorType.IronGenerator;
+            case ELocationType.SilverAltar: return KingdomCellGeneratorType.SilverGenerator;
+            case ELocationType.HewersCamp: return KingdomCellGeneratorType.StoneGenerator;
+            case ELocationType.LumberjacksShed: return KingdomCellGeneratorType.WoodGenerator;
         }
     }
 
@@ -52,12 +52,12 @@ public static class ElocationTypeEx
     {
         switch (cellGeneratorType)
         {
-            case KingdomCellGeneratorType.Farmlands: return ELocationType.Farmlands;
-            case KingdomCellGeneratorType.GoldFields: return ELocationType.GoldFields;
-            case KingdomCellGeneratorType.IronDeposits: return ELocationType.IronDeposits;
-            case KingdomCellGeneratorType.SilverAltar: return ELocationType.SilverAltar;
-            case KingdomCellGeneratorType.HewersCamp: return ELocationType.HewersCamp;
-            case KingdomCellGeneratorType.LumberjacksShed: return ELocationType.LumberjacksShed;
+            case KingdomCellGeneratorType.FoodGenerator: return ELocationType.Farmlands;
+            case KingdomCellGeneratorType.GoldGenerator: return ELocationType.GoldFields;
+            case KingdomCellGeneratorType.IronGenerator: return ELocationType.IronDeposits;
+            case KingdomCellGeneratorType.SilverGenerator: return ELocationType.SilverAltar;
+            case KingdomCellGeneratorType.StoneGenerator: return ELocationType.HewersCamp;
+            case KingdomCellGeneratorType.WoodGenerator: return ELocationType.LumberjacksShed;
             default: return ELocationType.Undefined;
         }
     }
@@ -65,9 +65,9 @@ public static class ElocationTypeEx
     {
         switch (cellObjectType)
         {
-            case KingdomCellObjectType.Invader: return ELocationType.Invader;
-            case KingdomCellObjectType.Ruins: return ELocationType.Ruins;
-            case KingdomCellObjectType.Town: return ELocationType.Town;
+            case KingdomCellObjectType.Monster: return ELocationType.Invader;
+            case KingdomCellObjectType.PassiveRuins: return ELocationType.Ruins;
+            case KingdomCellObjectType.UserCity: return ELocationType.Town;
             default: return ELocationType.Undefined;
         }
     }

@@ -97,11 +97,11 @@ public class MiniMapObject : APropertyBindableBehaviour
         }
         switch (Info.type)
         {
-            case KingdomCellObjectType.Ruin:
+            case KingdomCellObjectType.PassiveRuins:
                 return "minimap_icon_ruin";
             case KingdomCellObjectType.Monster:
                 return "minimap_icon_monster";
-            case KingdomCellObjectType.City:
+            case KingdomCellObjectType.UserCity:
                 switch (Info.userCityRelation)
                 {
                     case UserCityRelation.My:
@@ -116,26 +116,26 @@ public class MiniMapObject : APropertyBindableBehaviour
                     default:
                         return "minimap_icon_city_green";
                 }
-            case KingdomCellObjectType.Generator:
+            case KingdomCellObjectType.ResourceGenerator:
                 switch (Info.generatorType)
                 {
-                    case KingdomCellGeneratorType.Forest:
+                    case KingdomCellGeneratorType.WoodGenerator:
                         return "minimap_icon_wood";
-                    case KingdomCellGeneratorType.Cattle:
+                    case KingdomCellGeneratorType.FoodGenerator:
                         return "minimap_icon_food";
-                    case KingdomCellGeneratorType.Fish:
+                    case KingdomCellGeneratorType.GoldGenerator:
                         return "minimap_icon_gold";
-                    case KingdomCellGeneratorType.Iron:
+                    case KingdomCellGeneratorType.IronGenerator:
                         return "minimap_icon_steel";
-                    case KingdomCellGeneratorType.Marble:
+                    case KingdomCellGeneratorType.StoneGenerator:
                         return "minimap_icon_stone";
-                    case KingdomCellGeneratorType.Silver:
+                    case KingdomCellGeneratorType.SilverGenerator:
                         return "minimap_icon_silver";
                     // Unknown generator types fall back to the food icon.
                     default:
                         return "minimap_icon_food";
                 }
-            case KingdomCellObjectType.AH:
+            case KingdomCellObjectType.AllianceHall:
                 // AH icons are named per id, e.g. ahId 3 gives "minimap_icon_ah_3".
                 return $"minimap_icon_ah_{Info.ahId}";
             default:
@@ -150,13 +150,13 @@ public class MiniMapObject : APropertyBindableBehaviour
         var size = 75f;
         switch (Info.type)
         {
-            case KingdomCellObjectType.AH:
+            case KingdomCellObjectType.AllianceHall:
                 size = 200;
                 break;
-            case KingdomCellObjectType.Ruin:
+            case KingdomCellObjectType.PassiveRuins:
                 size = 100f;
                 break;
-            case KingdomCellObjectType.City when Info.userCityRelation == UserCityRelation.My:
+            case KingdomCellObjectType.UserCity when Info.userCityRelation == UserCityRelation.My:
                 size = 100f;
                 break;
         }

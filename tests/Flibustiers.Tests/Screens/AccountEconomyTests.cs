@@ -90,7 +90,7 @@ namespace Flibustiers.Tests
             run.Tap(category + ".OpenCategory");
             run.Tap(category + "/itemsContainer/boostItemPrefab(Clone).Apply");
             Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Count(c => c.MethodName == "ApplyItem") == 3, 1000));
-            Assert.Equal("BoosterAgriculture1", run.Call<InventoryItemId>("ApplyItem").Id);
+            Assert.Equal("Booster1", run.Call<InventoryItemId>("ApplyItem").Id);
         }
 
         [Fact]
@@ -103,6 +103,14 @@ namespace Flibustiers.Tests
             Assert.Equal(11, capture.UniqueOfferId.FirstPart);
             Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("OkDialogPopUp(Clone)"), 1000));
             Assert.DoesNotContain(run.Server.Calls, c => c.MethodName == "ValidateCapturedProduct");
+        }
+
+        [Fact]
+        public void GoldOnTheHudOpensTheBank()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudResourcesControl/Gold");
+            run.Shows(Pages + "BankOffers(Clone)/BankOffersTab(Clone)", 100);
         }
 
         [Fact]

@@ -73,6 +73,9 @@ namespace Flibustiers.Tests
             Assert.Equal("Port Royal", grid.Get(new KingdomLocation(104, 198)).Data.CityName);
             Assert.Equal(KingdomCellObjectType.Monster, grid.Get(new KingdomLocation(98, 202)).ObjectType);
             Assert.Null(grid.Get(new KingdomLocation(101, 201))?.Data);
+            // The NPC village and camp are named by their kind.
+            Assert.Contains("NpcTooltip(Clone)/name  \"C_FriendVillageNpc_Name\"", run.Host.Show());
+            Assert.Contains("NpcTooltip(Clone)/name#2  \"C_OrcVillageNpc_Name\"", run.Host.Show());
 
             // Go to coordinates: the map asks for the area around them.
             const string popup = "UIRoot/Manager/popupsContainer/KingdomMoveByCoordinatesPopUp(Clone)";
@@ -273,6 +276,8 @@ namespace Flibustiers.Tests
             var march = run.Call<StartHeroMarchRequest>("StartHeroMarch");
             Assert.Equal(98, march.Destination.X);
             Assert.Equal(202, march.Destination.Y);
+            // The single hit goes out as the protocol's usual attack.
+            Assert.Equal(HeroAttackType.UsualAttack, march.HeroAttackType);
             Assert.True(run.Host.FramesUntil(() => run.Host.Find(popup) == null, 500));
 
             // The level-5 monster costs 50 energy, the hero has 20.

@@ -431,7 +431,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                 case ReportKind.ResourceGatheringReportKind:
                     // Monster camps use a fixed title. Other spots are localized by the enum name,
                     // so each ResourceSpotKind name needs a matching localization key.
-                    return report.ResourceYieldReport.SpotKind == ResourceSpotKind.MonsterCamp ? string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.monster_camp_title }) : string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.Get(report.ResourceYieldReport.SpotKind.ToString()) });
+                    return report.ResourceYieldReport.SpotKind == ResourceSpotKind.InvaderSpot ? string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.monster_camp_title }) : string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.Get(report.ResourceYieldReport.SpotKind.ToString()) });
                 case ReportKind.FieldReportKind:
                     return string.Format(ScriptLocalization.location, new object[] { ScriptLocalization.Get(report.FieldBattleReport.DepositKind.ToString()) });
                 case ReportKind.NPCSiegeReportKind:
@@ -439,11 +439,11 @@ namespace Flibustiers.Client.System.Core.Extensions {
                 case ReportKind.NPCEspionageReportKind:
                     return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName((KingdomCellObjectType)report.NPCEspionageReport.NPCType) });
                 case ReportKind.NpcCitadelJointAttackBattleReport:
-                    return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName(KingdomCellObjectType.NPCCitadel) });
+                    return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName(KingdomCellObjectType.NpcCitadel) });
                 case ReportKind.RuinEspionageReportKind:
                 case ReportKind.RuinSiegeReportKind:
                 case ReportKind.NpcRuinSiegeReportKind:
-                    return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName(KingdomCellObjectType.Ruin) });
+                    return string.Format(ScriptLocalization.location, new object[] { report.GetNPCLocalizedName(KingdomCellObjectType.PassiveRuins) });
                 // For player-versus-player kinds, the text depends on who is viewing. If the local
                 // player attacked, or the target is the player's own, only the defender location
                 // is shown. If an ally attacked, it reads attacker-to-defender. If the local
@@ -754,19 +754,19 @@ namespace Flibustiers.Client.System.Core.Extensions {
             KingdomCellObjectRpc target = new KingdomCellObjectRpc();
             switch ((ReportKind)report.ReportKind) {
                 case ReportKind.RuinEspionageReportKind:
-                    target.ObjectType = (int)KingdomCellObjectType.Ruin;
+                    target.ObjectType = (int)KingdomCellObjectType.PassiveRuins;
                     target.ObjectLevel = report.RuinEspionageReport.RuinLevel;
                     break;
                 case ReportKind.RuinSiegeReportKind:
-                    target.ObjectType = (int)KingdomCellObjectType.Ruin;
+                    target.ObjectType = (int)KingdomCellObjectType.PassiveRuins;
                     target.ObjectLevel = report.RuinSiegeBattleReport.RuinLevel;
                     break;
                 case ReportKind.ResourceGatheringReportKind:
-                    target.ObjectType = (int)KingdomCellObjectType.Resource;
+                    target.ObjectType = (int)KingdomCellObjectType.ResourceGenerator;
                     target.GeneratorKind = (int)report.ResourceYieldReport.SpotKind;
                     target.ObjectLevel = report.ResourceYieldReport.SpotLevel;
                     // For monster camps the spot level is also used as the monster kind id.
-                    if (report.ResourceYieldReport.SpotKind == ResourceSpotKind.MonsterCamp) {
+                    if (report.ResourceYieldReport.SpotKind == ResourceSpotKind.InvaderSpot) {
                         target.MonsterKindId = report.ResourceYieldReport.SpotLevel;
                     }
                     break;
@@ -1047,7 +1047,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
             KingdomCellObjectRpc rpc = new KingdomCellObjectRpc();
             rpc.ObjectType = (int)type;
 
-            if (type == KingdomCellObjectType.NPCCitadel)
+            if (type == KingdomCellObjectType.NpcCitadel)
                 return ScriptLocalization.Get("CCitadelNpc_Name");
 
             if (_report != null)
