@@ -98,7 +98,7 @@ public class Hero_BonusesTab : AnItemsTab
 
     private void AddCategory(string title)
     {
-        GenericBindableWidget addedWidget = SpawnWidget(_itemsContainer, _categoryPrefab);
+        GenericBindableWidget addedWidget = SpawnWidget(_itemsContainer, _categoryPrefab, true);
         addedWidget.SetValue(nameof(GenericBindableWidget.Title), I2.Loc.ScriptLocalization.Get(title));
         
         addedWidget.MakeBindReadyAndRebindAll();
@@ -106,7 +106,7 @@ public class Hero_BonusesTab : AnItemsTab
 
     private void AddLocalizedItemValue(string title, string value, bool valueIsNegative = false)
     {
-        GenericBindableWidget addedWidget = SpawnWidget(_itemsContainer, _item2Prefab);
+        GenericBindableWidget addedWidget = SpawnWidget(_itemsContainer, _item2Prefab, true);
         
         addedWidget.SetValue(nameof(GenericBindableWidget.Title), title);
         addedWidget.SetValue(nameof(GenericBindableWidget.Value), value);

@@ -31,14 +31,14 @@ public class UpgradeBoostsPanel : BoostsPanel
     {
         // Each row gets its own separator, so two rows add two separators after the boosts.
         InstantiateLayoutSeparator();
-        var widget = SpawnWidget<GenericBindableWidget>(_itemsContainer, _influenceAndXPPrefab);
+        var widget = SpawnWidget<GenericBindableWidget>(_itemsContainer, _influenceAndXPPrefab, true);
         widget.SetValue("Icon",
                         IconPreloader.LoadExternalSprite("xp_bonus_percent_pic"));
         widget.SetValue("Name", I2.Loc.ScriptLocalization.Experience);
         widget.SetValue("Value", string.Format("+{0}", experience.ToCommaString()));
 
         InstantiateLayoutSeparator();
-        var widgetInfluence = SpawnWidget<GenericBindableWidget>(_itemsContainer, _influenceAndXPPrefab);
+        var widgetInfluence = SpawnWidget<GenericBindableWidget>(_itemsContainer, _influenceAndXPPrefab, true);
         widgetInfluence.SetValue("Icon",
              IconPreloader.LoadExternalSprite("15_power"));
         widgetInfluence.SetValue("Name", I2.Loc.ScriptLocalization.Influence);

@@ -221,6 +221,10 @@ namespace Flibustiers.Tests
             Assert.Equal("Talent_Cutlass", run.Call<TalentId>("MasterTalent").Id);
             run.Tap(Pages + "HeroSkillsUpgrade(Clone).OnBackClick");
 
+            // The bonuses tab lists what the learned talents give.
+            ShowTab(run, 5);
+            Assert.Contains("HeroBonusesTab(Clone)/itemsContainer/item2Prefab(Clone)  [tap] .Title \"Talent_Cutlass_Name\" .Value \"25%\"", run.Host.Show());
+
             ShowTab(run, 2);
             var doll = Pages + "HeroHouse(Clone)/HeroDollTab(Clone)";
             run.Tap(doll + "/changeSkinPanel/group/scrollItemRef(Clone)#2.OnClick");
