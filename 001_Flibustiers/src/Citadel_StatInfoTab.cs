@@ -143,9 +143,9 @@ public class Citadel_StatInfoTab : AnItemsTab {
     private void FillFoodStatistics() {
         AddCategory("General_Stat");
         long foodProductionPerHour = Game.State.BoostsBag.GetFoodProductionPerHour();
-        // Consumption is the current FoodConsumption value reduced by the VIP food-consumption
+        // Consumption is the army upkeep reduced by the upkeep-reduction
         // percentage. The two rows below show it combined with production and on its own.
-        long foodConsumptionPerHour = (long)Game.State.BoostsBag.DecreaseByPercent(Game.State.BoostsBag.GetCurrentValue(BoostKind.FoodConsumption), BoostKind.VIPFoodConsumption);
+        long foodConsumptionPerHour = (long)Game.State.BoostsBag.DecreaseByPercent(Game.State.BoostsBag.GetCurrentValue(BoostKind.ArmyUpkeepValue), BoostKind.ArmyUpkeepReductionPercent);
         AddItemValue("FoodPerHourExludConsumption_Stat", foodProductionPerHour.ToCommaString());
         AddItemValue("FoodPerHourIncludConsumption_Stat", (foodProductionPerHour + foodConsumptionPerHour).ToCommaString());
         // Consumption is displayed with a leading minus and flagged so the row uses the negative
@@ -154,8 +154,8 @@ public class Citadel_StatInfoTab : AnItemsTab {
         AddItemValue("YouHave_Stat", Game.State.Inventory.GetResource(ResourceType.Food).ToCommaString());
         AddItemValue("Capacity_Farm_Stat", GetBuildingResourceCapacityByType(BuildingType.Farm).ToCommaString());
         AddItemValue("Capacity_StoreHouse_Stat", GetStoreHouseCapacity().ToCommaString());
-        FillResourcesBoostsCategory(BoostKind.FoodProductionPerHour);
-        FillResourceBuildingCategory(BuildingType.Farm, BoostKind.BasicFoodProductionPerHour);
+        FillResourcesBoostsCategory(BoostKind.FoodProductionSpeedPercent);
+        FillResourceBuildingCategory(BuildingType.Farm, BoostKind.FoodProductionByBuildingsPerHourValue);
 
         AddCategory("Upkeep_Stat");
         AddTitle3("WarriorsType_Stat", "HeadCount_Stat", "Consumption_Stat");
@@ -175,7 +175,7 @@ public class Citadel_StatInfoTab : AnItemsTab {
             // Upkeep is the per-unit cost times the headcount, then reduced by the VIP
             // troop-upkeep percentage. For example, an upkeep of 2 with 500 units is 1000 before
             // the reduction.
-            ulong troopConsumption = Game.State.BoostsBag.DecreaseByPercent(ctype.Upkeep * troop.Amount, BoostKind.VIPTroopsUpkeep);
+            ulong troopConsumption = Game.State.BoostsBag.DecreaseByPercent(ctype.Upkeep * troop.Amount, BoostKind.ArmyUpkeepReductionPercent);
             AddItem2Value(troop.CombatUnitType + "_name", troop.Amount.ToCommaString(), "-" + troopConsumption.ToCommaString(), false, true);
         }
     }
@@ -186,8 +186,8 @@ public class Citadel_StatInfoTab : AnItemsTab {
         AddItemValue("YouHave_Stat", Game.State.Inventory.GetResource(ResourceType.Wood).ToCommaString());
         AddItemValue("Capacity_Sawmill_Stat", GetBuildingResourceCapacityByType(BuildingType.Sawmill).ToCommaString());
         AddItemValue("Capacity_StoreHouse_Stat", GetStoreHouseCapacity().ToCommaString());
-        FillResourcesBoostsCategory(BoostKind.WoodProductionPerHour);
-        FillResourceBuildingCategory(BuildingType.Sawmill, BoostKind.BasicWoodProductionPerHour);
+        FillResourcesBoostsCategory(BoostKind.WoodProductionSpeedPercent);
+        FillResourceBuildingCategory(BuildingType.Sawmill, BoostKind.WoodProductionByBuildingsPerHourValue);
     }
 
     private void FillStoneStatistics() {
@@ -196,8 +196,8 @@ public class Citadel_StatInfoTab : AnItemsTab {
         AddItemValue("YouHave_Stat", Game.State.Inventory.GetResource(ResourceType.Stone).ToCommaString());
         AddItemValue("Capacity_Quarry_Stat", GetBuildingResourceCapacityByType(BuildingType.Quarry).ToCommaString());
         AddItemValue("Capacity_StoreHouse_Stat", GetStoreHouseCapacity().ToCommaString());
-        FillResourcesBoostsCategory(BoostKind.StoneProductionPerHour);
-        FillResourceBuildingCategory(BuildingType.Quarry, BoostKind.BasicStoneProductionPerHour);
+        FillResourcesBoostsCategory(BoostKind.StoneProductionSpeedPercent);
+        FillResourceBuildingCategory(BuildingType.Quarry, BoostKind.StoneProductionByBuildingsPerHourValue);
     }
 
     private void FillSilverStatistics() {
@@ -207,8 +207,8 @@ public class Citadel_StatInfoTab : AnItemsTab {
         AddItemValue("Capacity_Villa_Stat", GetBuildingResourceCapacityByType(BuildingType.Villa).ToCommaString());
         // Silver gets a fixed "0" because storehouses give no silver capacity.
         AddItemValue("Capacity_StoreHouse_Stat", "0"); //no capacity boost for silver
-        FillResourcesBoostsCategory(BoostKind.SilverProductionPerHour);
-        FillResourceBuildingCategory(BuildingType.Villa, BoostKind.BasicSilverProductionPerHour);
+        FillResourcesBoostsCategory(BoostKind.SilverProductionSpeedPercent);
+        FillResourceBuildingCategory(BuildingType.Villa, BoostKind.SilverProductionByBuildingsPerHourValue);
     }
 
     private void FillIronStatistics() {
@@ -217,13 +217,13 @@ public class Citadel_StatInfoTab : AnItemsTab {
         AddItemValue("YouHave_Stat", Game.State.Inventory.GetResource(ResourceType.Iron).ToCommaString());
         AddItemValue("Capacity_Mine_Stat", GetBuildingResourceCapacityByType(BuildingType.Mine).ToCommaString());
         AddItemValue("Capacity_StoreHouse_Stat", GetStoreHouseCapacity().ToCommaString());
-        FillResourcesBoostsCategory(BoostKind.IronProductionPerHour);
-        FillResourceBuildingCategory(BuildingType.Mine, BoostKind.BasicIronProductionPerHour);
+        FillResourcesBoostsCategory(BoostKind.IronProductionSpeedPercent);
+        FillResourceBuildingCategory(BuildingType.Mine, BoostKind.IronProductionByBuildingsPerHourValue);
     }
 
     private void FillResourcesBoostsCategory(BoostKind resourceBoostKind) {
         List<BoostValueWithProvider> boosts = Game.State.BoostsBag.GetExtendedCurrentBoostSnapshot(true).Boosts.FindAll(b =>
-                b.BoostWithProvider.BoostKind == resourceBoostKind || b.BoostWithProvider.BoostKind == BoostKind.AllProductionPerHour);
+                b.BoostWithProvider.BoostKind == resourceBoostKind || b.BoostWithProvider.BoostKind == BoostKind.ResourceProductionSpeedPercent);
 
         // With no matching boosts, the Bonuses header is not shown at all.
         if(boosts.Count == 0) return;
@@ -264,9 +264,9 @@ public class Citadel_StatInfoTab : AnItemsTab {
                     // set bonus can show as several rows.
                     foreach(SetDescriptor set in Game.State.Inventory.GetEquippedSets()) {
                         foreach(SimpleBoostValue boost in set.Levels[0].ProvidedBoosts) {
-                            // AllProductionPerHour raises every resource, so it is listed under
+                            // ResourceProductionSpeedPercent raises every resource, so it is listed under
                             // each resource alongside that resource's own boost kind.
-                            if(boost.Kind != resourceBoostKind && boost.Kind != BoostKind.AllProductionPerHour) continue;
+                            if(boost.Kind != resourceBoostKind && boost.Kind != BoostKind.ResourceProductionSpeedPercent) continue;
 
                             itemId = new ItemId(set.CroppedId);
                             provider = string.Format(I2.Loc.ScriptLocalization.SetStat_Bonus, itemId.GetLocalizedName());
@@ -336,9 +336,9 @@ public class Citadel_StatInfoTab : AnItemsTab {
 
         foreach (BuildingWithLevel warehouse in warehouses) {
             BuildingLevelDescriptor levelDescriptor = Game.Data.GetDescriptorForBuilding(BuildingType.Storehouse, warehouse.Level);
-            SimpleBoostValue boost = levelDescriptor.Boosts.Find(b => b.Kind == BoostKind.ResourceForSave);
+            SimpleBoostValue boost = levelDescriptor.Boosts.Find(b => b.Kind == BoostKind.ResourcesProtectionValue);
 
-            // A storehouse level without a ResourceForSave boost adds nothing to the total.
+            // A storehouse level without a ResourcesProtectionValue boost adds nothing to the total.
             if(boost != null) storeHouseCapacity += boost.Value;
         }
 
@@ -550,45 +550,45 @@ public class Citadel_StatInfoTab : AnItemsTab {
 
     private void FillBuildingsStatistics() {
         AddCategory("Military_Stat");
-        AddItemValue("WarriorsTrainingSpeedBonusStat" , this.GetBoostValue(BoostKind.TroopQueueTimePercent));
-        AddItemValue("NumberOfWarriorsInTrainigStat"  , this.GetBoostValue(BoostKind.TroopQueueSize));
-        AddItemValue("NumberOfTroopsInMarchStat"      , this.GetBoostValue(BoostKind.MarchingArmyUnitsSize));
-        AddItemValue("NumberOfMarchesStat"            , this.GetBoostValue(BoostKind.MarchesCount));
-        AddItemValue("HospitalCapacityStat"           , this.GetBoostValue(BoostKind.HospitalCapacity));
+        AddItemValue("WarriorsTrainingSpeedBonusStat" , this.GetBoostValue(BoostKind.TrainSpeedPercent));
+        AddItemValue("NumberOfWarriorsInTrainigStat"  , this.GetBoostValue(BoostKind.TrainCapacityValue));
+        AddItemValue("NumberOfTroopsInMarchStat"      , this.GetBoostValue(BoostKind.MarchCapacityValue));
+        AddItemValue("NumberOfMarchesStat"            , this.GetBoostValue(BoostKind.MarchesNumberValue));
+        AddItemValue("HospitalCapacityStat"           , this.GetBoostValue(BoostKind.HospitalCapacityValue));
         AddItemValue("NumberOfReinfocementTroopsStat" , this.GetBoostValue(BoostKind.HutTroopLimit));
         AddItemValue("TownDefenceBonusStat"           , this.GetBoostValue(BoostKind.CityTroopsDefenseBoost));
-        AddItemValue("WotchTowerRadiusStat" , this.GetBoostValue(BoostKind.WitchtowerRadius));
+        AddItemValue("WotchTowerRadiusStat" , this.GetBoostValue(BoostKind.WatchTowerRangeValue));
 
         AddCategory("ResourcesAid_Stat");
-        AddItemValue("ResourcesCountForTradeStat" , this.GetBoostValue(BoostKind.ConvoyResourcesAmount));
-        AddItemValue("ConvoySpeedBonusStat"       , this.GetBoostValue(BoostKind.ConvoySpeedBonus));
+        AddItemValue("ResourcesCountForTradeStat" , this.GetBoostValue(BoostKind.ResourceHelpCapacityValue));
+        AddItemValue("ConvoySpeedBonusStat"       , this.GetBoostValue(BoostKind.ConvoySpeedPercent));
         AddItemValue("ConvoysRateStat"            , this.GetBoostValue(BoostKind.ConvoyTransfersRate));
 
         AddCategory("Misc_Stat");
-        AddItemValue("CraftingSpeedBonusStat"       , this.GetBoostValue(BoostKind.CraftDuration));
-        AddItemValue("KnowldgeUpgradeSpeedBonusStat", this.GetBoostValue(BoostKind.ResearchTime));
-        AddItemValue("HerosExperienceBonusStat"     , this.GetBoostValue(BoostKind.HeroExperience));
-        AddItemValue("GemsMaxClassAtFusingStat"     , this.GetBoostValue(BoostKind.GemUpgradeClass));
-        AddItemValue("GemsFusingSpeedBonusStat"     , this.GetBoostValue(BoostKind.GemUpgradeTime));
+        AddItemValue("CraftingSpeedBonusStat"       , this.GetBoostValue(BoostKind.CraftingSpeedPercent));
+        AddItemValue("KnowldgeUpgradeSpeedBonusStat", this.GetBoostValue(BoostKind.ResearchSpeedPercent));
+        AddItemValue("HerosExperienceBonusStat"     , this.GetBoostValue(BoostKind.XPBonusPercent));
+        AddItemValue("GemsMaxClassAtFusingStat"     , this.GetBoostValue(BoostKind.GemMaxFuseRarityValue));
+        AddItemValue("GemsFusingSpeedBonusStat"     , this.GetBoostValue(BoostKind.FuseSpeedPercent));
      }
 
     /// <summary>
     /// Formats a boost for display. The specific kinds are checked before the name-suffix rules, so
-    /// WitchtowerRadius and GemUpgradeClass never fall through to the generic formats.
+    /// WatchTowerRangeValue and GemMaxFuseRarityValue never fall through to the generic formats.
     /// </summary>
     private string GetBoostValue(BoostKind kind) {
         ulong val = Game.State.BoostsBag.GetCurrentValue(kind);
 
-        if(kind == BoostKind.WitchtowerRadius) {
+        if(kind == BoostKind.WatchTowerRangeValue) {
             return val + " " + I2.Loc.ScriptLocalization.distance;
         }
-        if(kind == BoostKind.GemUpgradeClass){
+        if(kind == BoostKind.GemMaxFuseRarityValue){
             // A zero class means gem fusing is not available yet, so a red X is shown instead of a
             // rarity.
             if (val == 0) {
                 return "<color=red>X</color>";
             }
-            // A non-zero GemUpgradeClass value is read directly as an ItemRarityKind and shown as
+            // A non-zero GemMaxFuseRarityValue value is read directly as an ItemRarityKind and shown as
             // its coloured rarity name.
             var rarity = (ItemRarityKind)val;
             return rarity.GetLocalizedNameColored();

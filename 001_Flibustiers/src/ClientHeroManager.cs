@@ -88,7 +88,7 @@ public class ClientHeroManager {
 
     public TimeSpan EnergyRecoveryTime(ulong requiredEnergy) {
         
-        var maxEnergy = Game.State.BoostsBag.GetCurrentValue(BoostKind.EnergyCapacityLimit);
+        var maxEnergy = Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue);
         var currentEnergyLevel = Math.Min(maxEnergy, Game.State.Inventory.Energy.Count);
         // Only the shortfall counts: need 50, have 20 gives 30; current energy is capped at the
         // capacity limit first.

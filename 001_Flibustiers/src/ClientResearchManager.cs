@@ -47,10 +47,10 @@ public class ClientResearchManager : IResearchManager
         }
     }
     /// <summary>
-    /// One base researcher plus the current ResearchLaboratory boost value. For example, a boost of
+    /// One base researcher plus the current SecondResearch boost value. For example, a boost of
     /// 1 gives 2 researchers.
     /// </summary>
-    public int TotalResearchersCount => 1 /*Default researchers count*/+ (int)Game.State.BoostsBag.GetCurrentValue(BoostKind.ResearchLaboratory);
+    public int TotalResearchersCount => 1 /*Default researchers count*/+ (int)Game.State.BoostsBag.GetCurrentValue(BoostKind.SecondResearch);
 
     public int ResearchersInProcess => Game.Timers.GetAllTimers().Count(info => info.TimerKind == TimerKind.ResearchTimer);
 
@@ -140,14 +140,14 @@ public class ClientResearchManager : IResearchManager
     }
 
     /// <summary>
-    /// A second research slot is counted only while the ResearchLaboratory booster's timer still
+    /// A second research slot is counted only while the SecondResearch booster's timer still
     /// has time left.
     /// </summary>
     public bool CheckQueueIsEmpty()
     {
         bool isAdditionalResearcherActivated = false;
 
-        var booster = Game.State.Boosters.GetActiveBooster(BoostKind.ResearchLaboratory);
+        var booster = Game.State.Boosters.GetActiveBooster(BoostKind.SecondResearch);
         if (booster != null && booster.TimerId != null)
         {
             var bTimer = Game.Timers.GetTimerInfo(booster.TimerId);

@@ -115,7 +115,7 @@ public class Forge_CraftItemTab : AnItemsTab
         {
             // Shows the craft time after the player's crafting-time reduction boost, not the raw
             // recipe time.
-            return Game.State.BoostsBag.DecreaseByPercent(_recipeDesc.CraftTimeInSecs, BoostKind.CraftingTimeReductionPercent).ToTimeString();
+            return Game.State.BoostsBag.DecreaseByPercent(_recipeDesc.CraftTimeInSecs, BoostKind.CraftingSpeedPercent).ToTimeString();
         }
     }
 

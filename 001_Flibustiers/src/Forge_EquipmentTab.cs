@@ -73,9 +73,9 @@ public class Forge_EquipmentTab : AnItemsTab, IContentFiller
         get
         {
             // Found once and cached: the first research whose first level grants
-            // CraftTierAvailable; First throws if no research has that boost.
+            // ItemTierUnlock; First throws if no research has that boost.
             if (string.IsNullOrEmpty(_forgeResearchId))
-                _forgeResearchId = Game.Data.GetAllResearches().First(r => r.Levels[0].Boosts.Any(b => b.Kind == BoostKind.CraftTierAvailable))
+                _forgeResearchId = Game.Data.GetAllResearches().First(r => r.Levels[0].Boosts.Any(b => b.Kind == BoostKind.ItemTierUnlock))
                     .ResearchId;
 
             return _forgeResearchId;
@@ -191,13 +191,13 @@ public class Forge_EquipmentTab : AnItemsTab, IContentFiller
 
     /// <summary>
     /// An equipmentCount of -1 accepts any set size; otherwise the set must have exactly that many
-    /// components and a tier no higher than the CraftSetTierAvailable boost.
+    /// components and a tier no higher than the SetTierUnlock boost.
     /// </summary>
     private static bool FilterSets(SetDescriptor descriptor, int equipmentCount)
     {
         var set = Game.Data.GetEquipmentSetDescriptor(descriptor.CroppedId);
         return set.CanCraft && (equipmentCount == -1 || equipmentCount == set.EquipmentComponentsCroppedIds.Count)
-            && Game.State.BoostsBag.GetCurrentValue(BoostKind.CraftSetTierAvailable) >= (ulong)descriptor.Tier;
+            && Game.State.BoostsBag.GetCurrentValue(BoostKind.SetTierUnlock) >= (ulong)descriptor.Tier;
     }
 
     public void Open(EquipmentKind kind)
@@ -437,11 +437,11 @@ public class Forge_EquipmentTab : AnItemsTab, IContentFiller
                 return false;
 
             // A set piece also needs the set tier boost, on top of the general craft tier below.
-            if(!string.IsNullOrEmpty(descriptor.CroppedSetId) && Game.State.BoostsBag.GetCurrentValue(BoostKind.CraftSetTierAvailable) < (ulong)descriptor.Tier)
+            if(!string.IsNullOrEmpty(descriptor.CroppedSetId) && Game.State.BoostsBag.GetCurrentValue(BoostKind.SetTierUnlock) < (ulong)descriptor.Tier)
                 return false;
 
             return descriptor.CanCraft && (descriptor.EquipmentSlot).IsInCategory(_equipmentKind) &&
-                   Game.State.BoostsBag.GetCurrentValue(BoostKind.CraftTierAvailable) >= (ulong)descriptor.Tier;
+                   Game.State.BoostsBag.GetCurrentValue(BoostKind.ItemTierUnlock) >= (ulong)descriptor.Tier;
         }
         catch
         {

@@ -103,9 +103,9 @@ public class Forge_MaterialsStandaloneTab : Forge_MaterialsTab
         if (descriptor.Tier == 0)
             return false;
 
-        if(!string.IsNullOrEmpty(descriptor.CroppedSetId) && Game.State.BoostsBag.GetCurrentValue(BoostKind.CraftSetTierAvailable) < (ulong)descriptor.Tier)
+        if(!string.IsNullOrEmpty(descriptor.CroppedSetId) && Game.State.BoostsBag.GetCurrentValue(BoostKind.SetTierUnlock) < (ulong)descriptor.Tier)
             return false;
 
-        return descriptor.CanCraft && Game.State.BoostsBag.GetCurrentValue(BoostKind.CraftTierAvailable) >= (ulong)descriptor.Tier;
+        return descriptor.CanCraft && Game.State.BoostsBag.GetCurrentValue(BoostKind.ItemTierUnlock) >= (ulong)descriptor.Tier;
     }
 }

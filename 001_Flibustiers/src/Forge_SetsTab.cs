@@ -32,7 +32,7 @@ public class Forge_SetsTab : AnItemsTab
             if (string.IsNullOrEmpty(_forgeResearchId))
             {
                 _forgeResearchId = Game.Data.GetAllResearches()
-                    .First(r => r.Levels[0].Boosts.Any(b => b.Kind == BoostKind.ResearchRewardCraftTime)).ResearchId;
+                    .First(r => r.Levels[0].Boosts.Any(b => b.Kind == BoostKind.SetTierUnlock)).ResearchId;
             }
 
             return _forgeResearchId;
@@ -122,14 +122,14 @@ public class Forge_SetsTab : AnItemsTab
 
     /// <summary>
     /// equipmentCount -1 matches any size. A set shows only when its tier is not above the player's
-    /// PlayerExperienceEnclosure value.
+    /// SetTierUnlock value.
     /// </summary>
     private static bool FilterSets(SetDescriptor descriptor, int equipmentCount)
     {
         var setDescriptor = Game.Data.GetEquipmentSetDescriptor(descriptor.CroppedId);
         return (equipmentCount == -1 ||
                 equipmentCount == setDescriptor.EquipmentComponentsCroppedIds.Count) &&
-               !(Game.State.BoostsBag.GetCurrentValue(BoostKind.PlayerExperienceEnclosure) < (ulong)descriptor.Tier);
+               !(Game.State.BoostsBag.GetCurrentValue(BoostKind.SetTierUnlock) < (ulong)descriptor.Tier);
     }
 
     public void OpenSetResearch()

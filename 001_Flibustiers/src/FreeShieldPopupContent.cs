@@ -57,7 +57,7 @@ public class FreeShieldPopupContent : PopupContent
     {
         get
         {
-            var shield = Game.State.Boosters.GetActiveBooster(BoostKind.MassivShield);
+            var shield = Game.State.Boosters.GetActiveBooster(BoostKind.AttackImmuneFlag);
             if (shield == null)
             {
                 return ScriptLocalization.FreeShield_NoShield;

@@ -46,7 +46,7 @@ public class Garrison_ReadyToJointAttakTab : AnItemsTab
         // Both totals are reset on every renewal, so the sum never carries over from an earlier
         // call.
         _totalReinforcement = 0;
-        _totalCapacity = State.BoostsBag.GetCurrentValue(BoostKind.JointAttackMaxRecruit);
+        _totalCapacity = State.BoostsBag.GetCurrentValue(BoostKind.TroopsInJointAttackValue);
 
         if (data.Any())
         {

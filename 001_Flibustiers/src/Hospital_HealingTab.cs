@@ -44,7 +44,7 @@ public class Hospital_HealingTab : AnItemsTab
     [Binding.Bindable]
     private float HospitalCapacity
     {
-        get { return (float)State.BoostsBag.GetCurrentValue(BoostKind.HospitalCapacity); }
+        get { return (float)State.BoostsBag.GetCurrentValue(BoostKind.HospitalCapacityValue); }
     }
 
     [Binding.Bindable]

@@ -26,7 +26,7 @@ public class Hospital_HealingTabNew : AnItemsTab
                 // included in the used capacity.
                 count += (int)data.InProgress.Count;
             }
-            int cap = (int)State.BoostsBag.GetCurrentValue(BoostKind.HospitalCapacity);
+            int cap = (int)State.BoostsBag.GetCurrentValue(BoostKind.HospitalCapacityValue);
             return $"{count.ToCommaString()} / {cap.ToCommaString()}"; 
         }
     }

@@ -129,7 +129,7 @@ public class Market_ResourcesHelpTab : AnItemsTab
         ResetResources();
         Game.State.Inventory.OnListenInventoryChanged(Lifetime, RefreshResources);
 
-        _canSendCount = Game.State.BoostsBag.GetCurrentValue(BoostKind.AllianceCaravanPerSelectionLimit);
+        _canSendCount = Game.State.BoostsBag.GetCurrentValue(BoostKind.ResourceHelpCapacityValue);
         // The loss boost is divided by ten for the percentage label, e.g. a boost value of 260
         // shows as 26%.
         _rate = (int)Game.State.BoostsBag.GetCurrentValue(BoostKind.CaravanMaxResourcesLoss) / 10;

@@ -59,7 +59,7 @@ public class PersonalReportHeroInfo : MonoBehaviour
         long energyParamAfter = report.MonsterBattleReport.Energy;
         long energyParamLoss = (long) Mathf.Abs(report.MonsterBattleReport.EnergyDelta.Delta);
         // The maximum is at least the current energy, so both sliders stay within 0..1.
-        long energyParamMax = (long) Mathf.Max(Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMax), energyParamAfter);
+        long energyParamMax = (long) Mathf.Max(Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue), energyParamAfter);
 
         _sliderEnergyBefore.value = energyParamAfter / (float) energyParamMax;
         // For example after = 80, loss = 20, max = 100 gives 0.8 and 0.6.

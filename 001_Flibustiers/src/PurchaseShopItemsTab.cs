@@ -199,7 +199,7 @@ public class PurchaseShopItemsTab : AnItemsTab
         get
         {
             return Game.State.Inventory.Energy.Count.ToCommaString() + "/" +
-                   Game.State.BoostsBag.GetCurrentValue(BoostKind.EnergyMax).ToCommaString();
+                   Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue).ToCommaString();
         }
     }
 
@@ -208,7 +208,7 @@ public class PurchaseShopItemsTab : AnItemsTab
     {
         // When the maximum energy is 0, the float division gives infinity or NaN instead of
         // throwing.
-        get { return Game.State.Inventory.Energy.Count/(float) Game.State.BoostsBag.GetCurrentValue(BoostKind.EnergyMax); }
+        get { return Game.State.Inventory.Energy.Count/(float) Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue); }
     }
 
     [Bindable]
@@ -569,7 +569,7 @@ public class PurchaseShopItemsTab : AnItemsTab
         // down.
         if (updateIniTime)
         {
-            var boostValue = usingVipBoost ? Game.State.BoostsBag.GetCurrentValue(BoostKind.VipTimerBoost) : (ulong)0;
+            var boostValue = usingVipBoost ? Game.State.BoostsBag.GetCurrentValue(BoostKind.FreeTimerValue) : (ulong)0;
             _iniTimerSecondsToFinish = timerInfo.SecondsToFinish();
             // The VIP boost is capped at remaining − 1, so the baseline never drops below 1
             // second. Example: 100 s remaining with a 300 s boost gives 100 − 99 = 1. If 0 s
@@ -611,7 +611,7 @@ public class PurchaseShopItemsTab : AnItemsTab
     private int GetRecommendedItemIndex(List<ShopItemDescriptor> list, TimerId timerId, bool usingVipBoost = true)
     {
         var timerInfo = Game.Timers.GetTimerInfo(timerId);
-        var boostValue = usingVipBoost ? Game.State.BoostsBag.GetCurrentValue(BoostKind.VipTimerBoost) : (ulong)0;
+        var boostValue = usingVipBoost ? Game.State.BoostsBag.GetCurrentValue(BoostKind.FreeTimerValue) : (ulong)0;
 
         var timerSeconds = timerInfo.SecondsToFinish();
         // This caps the boost with the activation baseline, not with the current seconds. After

@@ -26,10 +26,8 @@ public class QueueTaskWidget: APropertyBindableBehaviour
         {
             switch (_boostKind)
             {
-                // For this widget ResearchQueueSize stands for the builder queue,
-                // ResearchSpeedUpgrade for research.
-                case BoostKind.ResearchQueueSize: return ScriptLocalization.Build;
-                case BoostKind.ResearchSpeedUpgrade: return ScriptLocalization.Update;
+                case BoostKind.SecondBuild: return ScriptLocalization.Build;
+                case BoostKind.SecondResearch: return ScriptLocalization.Update;
                 default: return ScriptLocalization.Upgrade;
             }                        
         }
@@ -46,7 +44,7 @@ public class QueueTaskWidget: APropertyBindableBehaviour
                 _processState = ProcessState.Finished;
                 return string.Empty;
             }
-            if (_currentTimer.SecondsToFinish(TimeSource.Now) < State.BoostsBag.GetCurrentValue(BoostKind.BoostForFreeInSeconds))
+            if (_currentTimer.SecondsToFinish(TimeSource.Now) < State.BoostsBag.GetCurrentValue(BoostKind.FreeTimerValue))
             {
                 // A full rebind is made only when entering BoostForFree, so the buttons swap once
                 // instead of every tick.
@@ -209,7 +207,7 @@ public class QueueTaskWidget: APropertyBindableBehaviour
     {
         switch (_boostKind)
         {
-            case BoostKind.ResearchQueueSize:
+            case BoostKind.SecondBuild:
                 TaskQueueTab currentTabParent = gameObject.GetComponentInParent<TaskQueueTab>();
                 if (currentTabParent != null && currentTabParent.RelativeCellId != null)
                 {
@@ -310,7 +308,7 @@ public class QueueTaskWidget: APropertyBindableBehaviour
                 }
 
                 break;
-            case BoostKind.ResearchSpeedUpgrade:
+            case BoostKind.SecondResearch:
                 var cellId2 = State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Academy);
                 UI.GetTab<ResearchCategoriesTab>(WindowId.Academy, 1).Open(cellId2);
                 break;
@@ -326,14 +324,14 @@ public class QueueTaskWidget: APropertyBindableBehaviour
         }
         switch (_boostKind)
         {
-            case BoostKind.ResearchQueueSize:
+            case BoostKind.SecondBuild:
                 var cell = State.City.GetCellWithTimer(_currentTimer.Id);
                 if (cell != null)
                 {
                     UI.GetTab<GeneralInfoTab>(WindowId.GeneralInformation).Open(State.City.GetCellId(cell));
                 }
                 break;
-            case BoostKind.ResearchSpeedUpgrade:
+            case BoostKind.SecondResearch:
                 var researchInfo = State.ResearchLab.GetResearchByTimer(_currentTimer.Id);
                 UI.GetTab<GeneralInfoTab>(WindowId.GeneralInformation).Open(researchInfo.Research.ResearchId);
                 break;

@@ -36,10 +36,8 @@ public class TaskQueueTab : ATab
 
     private void FillWidgets()
     {
-        // For the queue widget ResearchQueueSize stands for the builder queue and
-        // ResearchSpeedUpgrade for research.
         var timerKind = _tabKind == TabKind.Building ? TimerKind.BuildTimer : TimerKind.ResearchTimer;
-        var boostKind = _tabKind == TabKind.Building ? BoostKind.ResearchQueueSize : BoostKind.ResearchSpeedUpgrade;
+        var boostKind = _tabKind == TabKind.Building ? BoostKind.SecondBuild : BoostKind.SecondResearch;
         var timers = Game.Timers.GetAllTimers().Where(info => info.TimerKind == timerKind).ToList();
         for (var i = 0; i < _widgets.Length; i++)
         {

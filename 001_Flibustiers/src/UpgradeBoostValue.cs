@@ -75,7 +75,7 @@ public class UpgradeBoostValue : SimpleBoostValue
 
     string GetSignValue(ulong val)
     {
-        if (this.Kind == BoostKind.DistanceLevelValue)
+        if (this.Kind == BoostKind.WatchTowerRangeValue)
         {
             return string.Format("{0} {1}", val, ScriptLocalization.distance);
         }

@@ -42,7 +42,7 @@ public class UpgradingInProcessContent : PopupContent
 
             // Below the free-skip boost value the state switches to free. With a 300 second boost,
             // 299 seconds left means free.
-            if (_currentTimer.SecondsToFinish(Game.TimeSource.Now) < Game.State.BoostsBag.GetCurrentValue(BoostKind.BoostKindTimeSkipForFree))
+            if (_currentTimer.SecondsToFinish(Game.TimeSource.Now) < Game.State.BoostsBag.GetCurrentValue(BoostKind.FreeTimerValue))
             {
                 // Rebinding only on a change of state avoids rebinding on every tick.
                 if (_processState != ProcessState.BoostForFree)

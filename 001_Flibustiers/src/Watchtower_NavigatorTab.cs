@@ -167,7 +167,7 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
 
     void OnBoostBagChanged_UpdateRadius(SimpleBoostsList boosts)
     {
-        var hasRadiusUpdate = boosts.Boosts.Any(boost => boost.Kind == BoostKind.WatchTowerExtension);
+        var hasRadiusUpdate = boosts.Boosts.Any(boost => boost.Kind == BoostKind.WatchTowerRangeValue);
         if (hasRadiusUpdate)
         {
             RaisePropertyChanged("SearchRangeValue");

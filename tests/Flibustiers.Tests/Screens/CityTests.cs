@@ -245,6 +245,13 @@ namespace Flibustiers.Tests
             Assert.Single(run.Server.Calls, call => call.MethodName == "ChangeHeroName");
         }
         [Fact]
+        public void HudShowsTheTimeTheHeroTakesToRefillHisEnergy()
+        {
+            // 20 energy of the 100 the server's boosts allow, one a minute: 80 minutes to go.
+            using var run = new GameRun();
+            Assert.Contains("HudHeroControl  [OnpenHeroInfo] [OpenRanking] .HeroLevel \"1\" .EnergyRemainTimeText \" 1HourFormat 20MinuteFormat", run.Host.Show());
+        }
+        [Fact]
         public void GemsFusedDestroyedAndEmbeddedMaterialsCombinedTooFewRefusedAnItemDismantledAndEquipped()
         {
             using var run = new GameRun();

@@ -289,6 +289,16 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void MarkersListCountsTheMarkersAgainstTheLimitTheServerGives()
+        {
+            using var run = new GameRun();
+            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)");
+            TapUntil(run, "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowLandmarks", "UIRoot/Manager/pagesContainer/Markers(Clone)/MarkersTab(Clone)/itemsContainer/markerItemPrefab(Clone)");
+
+            Assert.Contains("MarkersTab(Clone)  [Open] [OpenShop] [OnBackClick] .CurrentLandmarkAmount \"1/5\"", run.Host.Show());
+        }
+
+        [Fact]
         public void EditedMarkerGoesToTheServerWithItsComment()
         {
             using var run = new GameRun();

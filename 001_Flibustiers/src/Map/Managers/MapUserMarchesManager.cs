@@ -135,10 +135,10 @@ namespace Map.Managers
         
         public int AvailableMarchesCount
         {
-            // Free march slots: the COMMANDER_ARMIES_COUNT boost minus every stored march,
+            // Free march slots: the MarchesNumberValue boost minus every stored march,
             // whatever its state or kind. It can go negative if the boost drops below the current
             // count.
-            get { return (int) Game.State.BoostsBag.GetCurrentValue(BoostKind.COMMANDER_ARMIES_COUNT) - _map.Count; }
+            get { return (int) Game.State.BoostsBag.GetCurrentValue(BoostKind.MarchesNumberValue) - _map.Count; }
         }
 
         public bool Any()

@@ -27,7 +27,7 @@ namespace Flibustiers.Client.Assets.System.Core
             get
             {
                 var maxBuilders = 1 /*always have 1 default builder!*/ 
-                                  + (int)Game.State.BoostsBag.GetCurrentValue(BoostKind.City_Builders);
+                                  + (int)Game.State.BoostsBag.GetCurrentValue(BoostKind.SecondBuild);
                 var busyBuilders = Game.Timers.GetAllTimers().Where((info) => info.TimerKind == TimerKind.BuildTimer).Count();
                 // The result is kept between 0 and 2. With 3 possible and 0 busy it gives 2; with
                 // 1 possible and 2 busy it gives 0.
@@ -219,7 +219,7 @@ namespace Flibustiers.Client.Assets.System.Core
 
         public bool CheckQueueIsEmpty()
         {
-            var freeBooster = Game.State.Boosters.GetActiveBooster(BoostKind.City_Builders);
+            var freeBooster = Game.State.Boosters.GetActiveBooster(BoostKind.SecondBuild);
             var boosterRunning = false;
             // The builder booster counts only while its timer still has seconds left.
             if (freeBooster != null)

@@ -56,7 +56,7 @@ namespace Flibustiers.Client.Assets.System.Core
         /// <summary>
         /// Current energy as a fraction of the boosted energy maximum.
         /// </summary>
-        public float EnergyFillProgress => (float)Energy.Count / Game.State.BoostsBag.GetCurrentValue(BoostKind.EnergyMax);
+        public float EnergyFillProgress => (float)Energy.Count / Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue);
 
         #endregion
 

@@ -91,7 +91,7 @@ namespace Flibustiers.Client.System.Core.Extensions
             // Free only when the remaining seconds are nonzero and strictly below the current Time
             // boost value; with a 300 boost, 299 seconds qualifies and 300 does not.
             return (timerInfo.SecondsToFinish() <
-                Game.State.BoostsBag.GetCurrentValue(BoostKind.Time) &&
+                Game.State.BoostsBag.GetCurrentValue(BoostKind.FreeTimerValue) &&
                     timerInfo.SecondsToFinish() != 0L);
         }
 

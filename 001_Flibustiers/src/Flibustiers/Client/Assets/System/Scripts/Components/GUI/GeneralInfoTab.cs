@@ -424,7 +424,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                     NextLevel = nextLevel,
                     Kind = boost.Kind,
                     Value = previousValue == null ? 0 : previousValue.Value,
-                    ValueNext = (ulong)(boost.Kind == BoostKind.MaxStolenCredits ? Game.Data.GetMonsterLevelByUnlockResearchId(_researchId.Id) : (long)boost.Value),
+                    ValueNext = (ulong)(boost.Kind == BoostKind.MonsterAttackLevelValue ? Game.Data.GetMonsterLevelByUnlockResearchId(_researchId.Id) : (long)boost.Value),
                     ValueMax = maxValue == null ? 0 : maxValue.Value,
                 });
             }

@@ -87,10 +87,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		private float HalfEnergyProgress => Mathf.Min(Game.State.Inventory.EnergyFillProgress * HeroProgressBarPercent, HeroProgressBarPercent);
 
 		[Binding.Bindable]
-		private string EnergyRemainTimeText => Game.State.Hero.EnergyRecoveryTime(Game.State.BoostsBag.GetCurrentValue(BoostKind.EnergyRecoveryTime)).ToTimerStr();
+		private string EnergyRemainTimeText => Game.State.Hero.EnergyRecoveryTime(Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue)).ToTimerStr();
 
 		[Binding.Bindable]
-		private bool ShowEnergyRemainTimer => Game.State.Hero.EnergyRecoveryTime(Game.State.BoostsBag.GetCurrentValue(BoostKind.EnergyRecoveryTime)).TotalMinutes > 0.0;
+		private bool ShowEnergyRemainTimer => Game.State.Hero.EnergyRecoveryTime(Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue)).TotalMinutes > 0.0;
 
 		[Binding.Bindable]
 		private Color HeroAvatarColor

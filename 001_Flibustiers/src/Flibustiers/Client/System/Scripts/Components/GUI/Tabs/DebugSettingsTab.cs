@@ -169,7 +169,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         {
             // Tops energy up to the boosted maximum. If current energy is above the maximum, the
             // ulong difference wraps around.
-            this.AddToInventory(new InventoryItem { Itemid = ItemIds.Energy.Str, Count = Game.State.BoostsBag.GetCurrentValue(BoostKind.EnergyMax) - Game.State.Inventory.Energy.Count });
+            this.AddToInventory(new InventoryItem { Itemid = ItemIds.Energy.Str, Count = Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue) - Game.State.Inventory.Energy.Count });
         }
 
         /// <summary>

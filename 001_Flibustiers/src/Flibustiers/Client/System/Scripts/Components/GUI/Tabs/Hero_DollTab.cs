@@ -142,7 +142,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 		{
 			get
 			{
-				return Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroMaxEnergy).ToCommaString();
+				return Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue).ToCommaString();
 			}
 		}
 

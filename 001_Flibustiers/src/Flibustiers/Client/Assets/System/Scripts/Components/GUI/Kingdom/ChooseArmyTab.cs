@@ -108,7 +108,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         public string HeadcountWithoutBeastsText => string.Format("{0}/{1}", HeadcountWithoutBeasts.ToCommaString(), MaxHeadcount.ToCommaString());
 
         [Bindable]
-        public ulong BeastsMaxHeadcount => Game.State.BoostsBag.GetCurrentValue(BoostKind.BeastLimit);
+        public ulong BeastsMaxHeadcount => Game.State.BoostsBag.GetCurrentValue(BoostKind.BeastsMaxSizeInMarchValue);
 
         [Bindable]
         public string BeastsHeadcountText => string.Format("{0}/{1}", BeastsHeadcount .ToCommaString(), BeastsMaxHeadcount.ToCommaString());
@@ -262,7 +262,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 });
                 return false;
             }
-            else if (Game.State.BoostsBag.GetCurrentValue(BoostKind.MaxMarches) <=
+            else if (Game.State.BoostsBag.GetCurrentValue(BoostKind.MarchesNumberValue) <=
                      (ulong) Game.State.MapManager.Context.UserMarches.Count)
             {
                 Game.UI.OpenPopup(PopupId.OkDialogPopUp, new OkContent.Data

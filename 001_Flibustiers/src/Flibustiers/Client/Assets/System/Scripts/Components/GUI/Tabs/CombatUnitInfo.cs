@@ -115,16 +115,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         public string Attack {
             get {
                 // The infantry boost is the default for any kind the switch does not list.
-                BelneVo.Flibustiers.Common.Api.BoostKind boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_INFANTRY_ATTACK_PROBABILITY_UP;
+                BelneVo.Flibustiers.Common.Api.BoostKind boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.InfantryAttackPercent;
                 switch (_unitType.Kind) {
-                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Archer: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_ARCHER_ATTACK_PROBABILITY_UP; break;
-                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_BEAST_ATTACK_PROBABILITY_UP; break;
+                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Archer: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.ArchersAttackPercent; break;
+                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.BeastsAttackPercent; break;
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Corsair: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_CORSAIR_ATTACK_PROBABILITY_UP; break;
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Gunman: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_GUNNER_ATTACK_PROBABILITY_UP; break;
-                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Horseman: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_HORSEMAN_ATTACK_PROBABILITY_UP; break;
+                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Horseman: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.CavalryAttackPercent; break;
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Watchtower: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_DEFENCE_TOWER_ATTACK_PROBABILITY_UP; break;
                 }
-                ulong increasedAttack = Game.State.BoostsBag.IncreaseByPercent(Descriptor.Attack,boostKind,BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_PROBABILITY_UP);
+                ulong increasedAttack = Game.State.BoostsBag.IncreaseByPercent(Descriptor.Attack,boostKind,BelneVo.Flibustiers.Common.Api.BoostKind.UnitsAttackPercent);
                 // The difference is taken as unsigned, so it relies on the boosted value being at
                 // least the base value. For beasts it is formatted with commas as a string. For
                 // other kinds it stays a number, so the "##.##" format in the returned text
@@ -168,16 +168,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         [Binding.Bindable]
         public string Defence {
             get {
-                BelneVo.Flibustiers.Common.Api.BoostKind boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_INFANTRY_LIFE_PROBABILITY_UP;
+                BelneVo.Flibustiers.Common.Api.BoostKind boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.InfantryDefencePercent;
                 switch (_unitType.Kind) {
-                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Archer: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_ARCHER_LIFE_PROBABILITY_UP; break;
-                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_BEAST_LIFE_PROBABILITY_UP; break;
+                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Archer: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.ArchersDefencePercent; break;
+                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.BeastsDefencePercent; break;
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Corsair: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_CORSAIR_LIFE_PROBABILITY_UP; break;
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Gunman: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_GUNNER_LIFE_PROBABILITY_UP; break;
-                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Horseman: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_HORSEMAN_LIFE_PROBABILITY_UP; break;
+                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Horseman: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.CavalryDefencePercent; break;
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Watchtower: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_DEFENCE_TOWER_LIFE_PROBABILITY_UP; break;
                 }
-                ulong increasedDefence = Game.State.BoostsBag.IncreaseByPercent(Descriptor.Defence, boostKind, BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_LIFE_PROBABILITY_UP);
+                ulong increasedDefence = Game.State.BoostsBag.IncreaseByPercent(Descriptor.Defence, boostKind, BelneVo.Flibustiers.Common.Api.BoostKind.UnitsDefencePercent);
                 object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast ? (increasedDefence - Descriptor.Defence).ToCommaString() : (object)(increasedDefence - Descriptor.Defence);
 
                 // Same scaling as Attack: the scale is the larger of twice the base value and the
@@ -212,7 +212,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         public string Health {
             get {
                 // Health uses one boost kind for all unit kinds, unlike Attack and Defence.
-                ulong increasedHealth = Game.State.BoostsBag.IncreaseByPercent(Descriptor.Health,BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_MAX_LIFE_UP);
+                ulong increasedHealth = Game.State.BoostsBag.IncreaseByPercent(Descriptor.Health,BelneVo.Flibustiers.Common.Api.BoostKind.UnitsHealthPercent);
 
                 object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast ? (increasedHealth - Descriptor.Health).ToCommaString() : (object)(increasedHealth - Descriptor.Health);
 
@@ -266,7 +266,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         [Binding.Bindable]
         public string TrainBeastCount(string localeId) {
             // Shows used enclosure space against the maximum number of places.
-            return string.Format(ScriptLocalization.Get(localeId) + " {0}/{1}", BeastsSizeSum, Game.State.BoostsBag.GetCurrentValue(BelneVo.Flibustiers.Common.Api.BoostKind.B_MAXIMUM_ZOO_PLACE));
+            return string.Format(ScriptLocalization.Get(localeId) + " {0}/{1}", BeastsSizeSum, Game.State.BoostsBag.GetCurrentValue(BelneVo.Flibustiers.Common.Api.BoostKind.BeastsMaxAliveNumberValue));
         }
 
         [Binding.Bindable]
@@ -711,15 +711,15 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             if (Descriptor.UnitType.Kind != BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast) {
                 // Non-beast training capacity is the planned queue size, raised by the percentage
                 // queue-size boost.
-                return Game.State.BoostsBag.IncreaseByPercent(Game.State.BoostsBag.GetCurrentValue(BelneVo.Flibustiers.Common.Api.BoostKind.PLANNED_QUE_SIZE_FOR_UNIT_TRAINING), BelneVo.Flibustiers.Common.Api.BoostKind.QUE_SIZE_FOR_UNIT_TRAINING);
+                return Game.State.BoostsBag.IncreaseByPercent(Game.State.BoostsBag.GetCurrentValue(BelneVo.Flibustiers.Common.Api.BoostKind.TrainCapacityValue), BelneVo.Flibustiers.Common.Api.BoostKind.UnitsTrainQueueSizePercent);
             } else {
-                ulong zooCapacity = Game.State.BoostsBag.GetCurrentValue(BelneVo.Flibustiers.Common.Api.BoostKind.B_MAXIMUM_ZOO_PLACE);
+                ulong zooCapacity = Game.State.BoostsBag.GetCurrentValue(BelneVo.Flibustiers.Common.Api.BoostKind.BeastsMaxAliveNumberValue);
                 // Free enclosure space is divided by this beast's size and floored at zero when
                 // the enclosure is over-full. It is then capped by the beast queue size, and the
                 // cast truncates. For example, 100 places with 70 used and size 4 gives 7.5, which
                 // becomes 7.
                 float maxCount = Mathf.Max(0, (1f * zooCapacity - BeastsSizeSum) / Descriptor.Size);
-                return (ulong)Mathf.Min(maxCount, Game.State.BoostsBag.GetCurrentValue(BelneVo.Flibustiers.Common.Api.BoostKind.TRAIN_BEAST_MAX_QUEUE_SIZE));
+                return (ulong)Mathf.Min(maxCount, Game.State.BoostsBag.GetCurrentValue(BelneVo.Flibustiers.Common.Api.BoostKind.BeastsTrainCapacityValue));
             }
         }
 

@@ -100,7 +100,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         private int MaxBookmarkCount
         {
             // The limit comes from a boost value and is truncated to int, so 19.9 becomes 19.
-            get { return (int)Game.State.BoostsBag.GetCurrentValue(BoostKind.BookmarkMaxCount); }
+            get { return (int)Game.State.BoostsBag.GetCurrentValue(BoostKind.LandmarkMaxAmount); }
         }
 
         public override void Open()

@@ -51,13 +51,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
     {
       get
       {
-        var foodCount = Game.State.BoostsBag.GetCurrentValue(BoostKind.CityFoodProduction);
+        var foodCount = Game.State.BoostsBag.GetCurrentValue(BoostKind.FoodProductionByBuildingsPerHourValue);
         // Production is raised by the two consumption boost percentages before it is compared
         // against consumption below.
         foodCount = Game.State.BoostsBag.IncreaseByPercent(foodCount, BoostKind.FoodConsumptionCity, BoostKind.FoodConsumptionResearch);
-        var foodConsumption = Game.State.BoostsBag.GetCurrentValue(BoostKind.FoodConsumptionBuildingTime);
+        var foodConsumption = Game.State.BoostsBag.GetCurrentValue(BoostKind.ArmyUpkeepValue);
         foodConsumption =
-          Game.State.BoostsBag.DecreaseByPercent(foodConsumption, BoostKind.FoodConsumptionReduction);
+          Game.State.BoostsBag.DecreaseByPercent(foodConsumption, BoostKind.ArmyUpkeepReductionPercent);
         // Consumption equal to production is already drawn in red, not only when it exceeds it.
         var consumptionText = foodConsumption >= foodCount
                               ? $"<color=#AC3439>{foodConsumption.ToCommaString()}</color>"

@@ -127,7 +127,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     ? "0"
                     : Game.State.BoostsBag.DecreaseByPercent(
                         _nextLevelItemInfo.FuseTime,
-                        BoostKind.GemUpgradeTimeDecreasePercent).ToTimeString();
+                        BoostKind.FuseSpeedPercent).ToTimeString();
             }
         }
 

@@ -221,13 +221,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorSh
 
         // Energy
         [Binding.Bindable]
-        private string EnergyPoints => $"{ExpectedEnergy.ToCommaString()}/{Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyLimit).ToCommaString()}";
+        private string EnergyPoints => $"{ExpectedEnergy.ToCommaString()}/{Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue).ToCommaString()}";
 
         /// <summary>
         /// Ratio of expected energy to the hero energy limit from the boosts bag.
         /// </summary>
         [Binding.Bindable]
-        private float EnergyProgress => (float)ExpectedEnergy / Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyLimit);
+        private float EnergyProgress => (float)ExpectedEnergy / Game.State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue);
 
         private float ExpectedEnergy
         {
@@ -376,7 +376,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorSh
             // decrement first, clamped so the needed time never goes below zero.
             if (_timerInfo.CanFinishTimerForFree() && Game.State.VipStatusManager.VipStatusIsActive)
             {
-                _neededTimerTime -= (long) Game.State.BoostsBag.GetCurrentValue(BoostKind.TimerFreeDecrement);
+                _neededTimerTime -= (long) Game.State.BoostsBag.GetCurrentValue(BoostKind.FreeTimerValue);
                 _neededTimerTime = (long)Mathf.Clamp(_neededTimerTime, 0f, float.MaxValue);
             }
 

@@ -36,13 +36,13 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
         /// read it the same way.
         /// </summary>
         [Bindable]
-        private string EnergyRemainTimeText => State.Hero.EnergyRecoveryTime(State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyRestoreUpTime)).ToTimerStr();
+        private string EnergyRemainTimeText => State.Hero.EnergyRecoveryTime(State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue)).ToTimerStr();
 
         /// <summary>
         /// Only a positive remaining time shows the timer; zero or less hides it.
         /// </summary>
         [Bindable]
-        private bool ShowEnergyRemainTimer => State.Hero.EnergyRecoveryTime(State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyRestoreUpTime)).TotalMinutes > 0;
+        private bool ShowEnergyRemainTimer => State.Hero.EnergyRecoveryTime(State.BoostsBag.GetCurrentValue(BoostKind.HeroEnergyMaxValue)).TotalMinutes > 0;
         
         [Bindable]
         private string Influence => State.Inventory.Influence.Count.ToCommaString();

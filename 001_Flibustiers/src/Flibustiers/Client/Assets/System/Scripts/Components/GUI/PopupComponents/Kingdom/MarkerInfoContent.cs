@@ -83,7 +83,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
         /// </summary>
         private int BookmarkCount => Game.State.MapManager.Context.Bookmark.GetCollection(global::Utils.ListPool<Bookmark>.Pop()).Count;
 
-        private int MaxBookmarkCount => (int)BoostsBag.GetCurrentValue(BoostKind.BookmarkAmount);
+        private int MaxBookmarkCount => (int)BoostsBag.GetCurrentValue(BoostKind.LandmarkMaxAmount);
 
         private bool _changeTypeInProgress;
 
