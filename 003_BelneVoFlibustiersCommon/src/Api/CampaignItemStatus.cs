@@ -1,5 +1,6 @@
 /*
- * The progress of a campaign chapter, act or quest.
+ * The progress of a campaign chapter, act or quest. The other names the screens read are
+ * aliases of the three the server sends.
  */
 using ProtoBuf;
 
@@ -11,15 +12,15 @@ namespace BelneVo.Flibustiers.Common.Api
         STARTED = 0,
         DONE = 1,
         CLAIMED = 2,
-        Active = 3,
-        Started = 4,
-        InProgress = 5,
-        Progress = 6,
-        Completed = 7,
-        Claimed = 8,
-        ClaimReceived = 9,
-        Rewarded = 10,
-        Issued = 11,
-        Ended = 12,
+        Active = STARTED,
+        Started = STARTED,
+        InProgress = STARTED,
+        Progress = STARTED,
+        Completed = DONE,
+        Ended = DONE,
+        Claimed = CLAIMED,
+        ClaimReceived = CLAIMED,
+        Rewarded = CLAIMED,
+        Issued = CLAIMED,
     }
 }

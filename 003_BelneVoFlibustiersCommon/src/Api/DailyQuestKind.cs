@@ -9,12 +9,12 @@ namespace BelneVo.Flibustiers.Common.Api
     public enum DailyQuestKind
     {
         UserQuest = 0,
-        Adventure = 1,
+        Adventure = UserQuest,
         AllianceQuest = 2,
-        AllianceSeas = 3,
-        BandList = 4,
-        Lucky = 5,
+        AllianceSeas = AllianceQuest,
+        BandList = AllianceQuest,
+        Lucky = PremiumQuest,
         PremiumQuest = 6,
-        VipStatus = 7,
+        VipStatus = PremiumQuest,
     }
 }

@@ -10,9 +10,9 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         QuestAvailableState = 0,
         Active = 1,
-        ClaimReward = 2,
+        ClaimReward = Rewarded,
         Completed = 3,
-        Enough = 4,
+        Enough = QuestAvailableState,
         Expired = 5,
         InProgress = 6,
         Rewarded = 7,

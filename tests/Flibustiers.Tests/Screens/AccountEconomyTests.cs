@@ -149,6 +149,15 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void CampaignTabCountsTheActsTasksAndTheDoneOnes()
+        {
+            // The act itself and its quest still started are the tasks; the quest done is the one done.
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonQuests");
+            Assert.Contains("tabPrefab(Clone)  .Caption \"C_Campaign_Name\" .NotificationCount \"2\" .CompletedNotificationCount \"1\"", run.Host.Show());
+        }
+
+        [Fact]
         public void CompletedSuggestedQuestIsClaimed()
         {
             using var run = new GameRun();
@@ -167,9 +176,10 @@ namespace Flibustiers.Tests
             run.Tap(Tabs);
             run.Tap(Tabs + "#3");
             const string list = Pages + "Quests(Clone)/QuestsUnionTab(Clone)/itemsContainer/DailyQuests_PersonalTab/itemsContainer/itemPrefab(Clone)";
-            run.Tap(list + ".StartClick");
+            // The finished quest is listed first, above the one still to start.
+            run.Tap(list + "#2.StartClick");
             Assert.Equal("dq1", run.Call<DailyQuestId>("StartDailyQuest").Id);
-            run.Tap(list + "#2.ClaimClick");
+            run.Tap(list + ".ClaimClick");
             Assert.Equal("dq2", run.Call<DailyQuestId>("CollectDailyQuest").Id);
 
             // With no alliance quests the alliance tab offers its booster card, bought by the card's id.

@@ -55,19 +55,19 @@ namespace Flibustiers.Client.Assets.System.Core
             switch (questKind)
             {
                 case DailyQuestKind.Lucky:
-                    var luckyBoost = vipDescriptor.Boosts.Find(value => value.Kind == BoostKind.AutoLucky);
+                    var luckyBoost = vipDescriptor.Boosts.Find(value => value.Kind == BoostKind.AutoCompleteVipQuestsFlag);
                     if (luckyBoost != null && luckyBoost.Value == 1)
                         return true;                        
 
                     break;
                 case DailyQuestKind.Adventure:
-                    var adventureBoost = vipDescriptor.Boosts.Find(value => value.Kind == BoostKind.AutoMission);
+                    var adventureBoost = vipDescriptor.Boosts.Find(value => value.Kind == BoostKind.AutoCompleteQuestsFlag);
                     if (adventureBoost != null && adventureBoost.Value == 1)
                         return true;                        
 
                     break;
                 case DailyQuestKind.BandList:
-                    var bandListBoost = vipDescriptor.Boosts.Find(value => value.Kind == BoostKind.AutoBandList);
+                    var bandListBoost = vipDescriptor.Boosts.Find(value => value.Kind == BoostKind.AutoCompleteClanQuestsFlag);
 
                     if (bandListBoost != null && bandListBoost.Value == 1)
                         return true;
