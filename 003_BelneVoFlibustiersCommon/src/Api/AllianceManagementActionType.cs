@@ -18,7 +18,7 @@ namespace BelneVo.Flibustiers.Common.Api
         AllianceInvitesAndRequestsManagement = 7,
         AllianceWall = 8,
         AssigningRolesAndRank = 9,
-        CanViewApplications = 10,
+        CanViewApplications = AllianceInvitesAndRequestsManagement,
         ChangeAHTax = 11,
         DesireToSendMessageToMembers = 12,
         DismissMember = 13,
