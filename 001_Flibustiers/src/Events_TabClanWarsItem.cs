@@ -37,7 +37,7 @@ public class Events_TabClanWarsItem : Binding.APropertyBindableBehaviour {
                 case CvCCurrentTournamentState.Registration:
                     finishTime = _tournamentEvent.StartTimeUtcTicks;
                     break;
-                case CvCCurrentTournamentState.Running:
+                case CvCCurrentTournamentState.EventInProcess:
                     // A running tournament can have no active stage event; the timer is blank
                     // then.
                     if (_stageEvent == null) {
@@ -88,7 +88,7 @@ public class Events_TabClanWarsItem : Binding.APropertyBindableBehaviour {
     private string GetLongDescription() {
         // A finished stage inside a running tournament gets its own message instead of the
         // tournament-state text.
-        if (_tournamentEvent.CvCTournamentData.TournamentState == CvCCurrentTournamentState.Running) {
+        if (_tournamentEvent.CvCTournamentData.TournamentState == CvCCurrentTournamentState.EventInProcess) {
             if (Game.State.ClanWarsManager.CurrentStageState == EStageState.Finished) {
                 return ScriptLocalization.CvCStageFinished_Popup;
             }

@@ -9,11 +9,11 @@ namespace BelneVo.Flibustiers.Common.Api
     public enum BattleResult
     {
         AttackerWon = 0,
-        Attacker = 1,
-        AttackersWon = 2,
+        Attacker = AttackerWon,
+        AttackersWon = AttackerWon,
         DefenderWon = 3,
-        DefendersWon = 4,
-        InitiatorWon = 5,
+        DefendersWon = DefenderWon,
+        InitiatorWon = AttackerWon,
         Loose = 6,
     }
 }

@@ -10,7 +10,7 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         KingdomChat = 1,
         AllianceChat = 2,
-        Global = 3,
-        Alliance = 4,
+        Global = KingdomChat,
+        Alliance = AllianceChat,
     }
 }

@@ -9,10 +9,7 @@ namespace BelneVo.Flibustiers.Common.Api
     public enum CvCCurrentTournamentState
     {
         NoTournament = 0,
-        Upcoming = 1,
         Registration = 2,
-        Running = 3,
-        Ongoing = 4,
         EventInProcess = 5,
         Finished = 6,
     }

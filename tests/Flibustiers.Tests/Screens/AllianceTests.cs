@@ -217,6 +217,19 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void ClanWarsCardOfTheEventsCalendarCountsDownTheStageAndOpensTheRivals()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/TopCityHud/HudButtonEvents");
+            run.Host.Frames(20);
+            const string card = Pages + "Events(Clone)/EventsTab(Clone)/clanWarsEventPrefab";
+            Assert.Contains("clanWarsEventPrefab  [Init] [OnItemClick_ShowEventInfo] .EventDescriptionLong \"EventInProcess\" .EventDescriptionShort \"Active\" .EventTimer \" 1548WeekFormat", run.Host.Show());
+
+            run.Tap(card + ".OnItemClick_ShowEventInfo");
+            Assert.Equal(3, run.Call<CvCAllianceAndStageInfo>("CvCGetRivalsInfoForAlliance").TournamentId.Id);
+        }
+
+        [Fact]
         public void ClanWarsShowsTheRivalsOfTheAllianceInTheCurrentStage()
         {
             using var run = new GameRun();

@@ -37,7 +37,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 				// stage is active, else by stage state the stage start, end, or end plus archive
 				// time.
 				long ticks = 0L;
-				if (clanWarsTournamentEvent.CvCTournamentData.TournamentState == BelneVo.Flibustiers.Common.Api.CvCCurrentTournamentState.Upcoming)
+				if (clanWarsTournamentEvent.CvCTournamentData.TournamentState == BelneVo.Flibustiers.Common.Api.CvCCurrentTournamentState.Registration)
 				{
 					ticks = clanWarsTournamentEvent.StartTimeUtcTicks;
 				}
@@ -81,7 +81,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 			get
 			{
 				CalendarItemData clanWarsTournamentEvent = Game.State.EventsCalendarManager.GetClanWarsTournamentEvent();
-				return clanWarsTournamentEvent != null && clanWarsTournamentEvent.CvCTournamentData.TournamentState == BelneVo.Flibustiers.Common.Api.CvCCurrentTournamentState.Ongoing;
+				return clanWarsTournamentEvent != null && clanWarsTournamentEvent.CvCTournamentData.TournamentState == BelneVo.Flibustiers.Common.Api.CvCCurrentTournamentState.EventInProcess;
 			}
 		}
 
