@@ -87,13 +87,13 @@ public class BuildingPreview : MonoBehaviour
 	{
 		switch (buildingType)
 		{
-		case BuildingType.MagicCitadel:
+		case BuildingType.Citadel:
 			return "UIPrefabs/BuildingInfo/BuildingPreviewCitadel";
 		case BuildingType.Walls:
 			return "UIPrefabs/BuildingInfo/BuildingPreviewWalls";
-		case BuildingType.Watchtower:
+		case BuildingType.WatchTower:
 			return "UIPrefabs/BuildingInfo/BuildingPreviewWatchtower";
-		case BuildingType.Storehouse:
+		case BuildingType.StoreHouse:
 			return "UIPrefabs/BuildingInfo/BuildingPreviewStorehouse";
 		default:
 			return "UIPrefabs/BuildingInfo/BuildingPreview";
@@ -108,10 +108,10 @@ public class BuildingPreview : MonoBehaviour
 		_buildingScale = Vector3.one;
 		switch (buildingType)
 		{
-		case BuildingType.Watchtower:
+		case BuildingType.WatchTower:
 		case BuildingType.Walls:
-		case BuildingType.MagicCitadel:
-		case BuildingType.Storehouse:
+		case BuildingType.Citadel:
+		case BuildingType.StoreHouse:
 			break;
 		default:
 			_buildingScale *= 0.7f;

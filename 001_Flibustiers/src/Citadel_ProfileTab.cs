@@ -78,7 +78,7 @@ public class Citadel_ProfileTab : ATab
   {
     get
     {
-      return IconPreloader.LoadIcon(Flibustiers.Client.Assets.System.Core.Game.State.City.GetCellId(BuildingType.Palace));
+      return IconPreloader.LoadIcon(Flibustiers.Client.Assets.System.Core.Game.State.City.GetCellId(BuildingType.Citadel));
     }
   }
 
@@ -105,7 +105,7 @@ public class Citadel_ProfileTab : ATab
   {
     get
     {
-      return Flibustiers.Client.Assets.System.Core.Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Palace).ToString();
+      return Flibustiers.Client.Assets.System.Core.Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Citadel).ToString();
     }
   }
 
@@ -178,7 +178,7 @@ public class Citadel_ProfileTab : ATab
   /// </summary>
   public override void Open()
   {
-    CityCellId cellId = Flibustiers.Client.Assets.System.Core.Game.State.City.GetCellId(BuildingType.Palace);
+    CityCellId cellId = Flibustiers.Client.Assets.System.Core.Game.State.City.GetCellId(BuildingType.Citadel);
     this.TimeInGame = string.Empty;
     this.OpenWindow((object) cellId);
   }

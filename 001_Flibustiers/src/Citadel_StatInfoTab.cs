@@ -332,10 +332,10 @@ public class Citadel_StatInfoTab : AnItemsTab {
     private ulong GetStoreHouseCapacity() {
         ulong storeHouseCapacity = 0;
 
-        List<BuildingWithLevel> warehouses = Game.State.City.GetConstructedBuildingsByType(BuildingType.Storehouse);
+        List<BuildingWithLevel> warehouses = Game.State.City.GetConstructedBuildingsByType(BuildingType.StoreHouse);
 
         foreach (BuildingWithLevel warehouse in warehouses) {
-            BuildingLevelDescriptor levelDescriptor = Game.Data.GetDescriptorForBuilding(BuildingType.Storehouse, warehouse.Level);
+            BuildingLevelDescriptor levelDescriptor = Game.Data.GetDescriptorForBuilding(BuildingType.StoreHouse, warehouse.Level);
             SimpleBoostValue boost = levelDescriptor.Boosts.Find(b => b.Kind == BoostKind.ResourceForSave);
 
             // A storehouse level without a ResourceForSave boost adds nothing to the total.

@@ -181,15 +181,15 @@ public class CityButtonsManager : AClientManager
             case BuildingType.ExpeditionRewards:
             case BuildingType.Marches:
                 return ButtonKind.MenuMarches;
-            case BuildingType.FarmResource:
+            case BuildingType.Farm:
                 return ButtonKind.CityFarm;
-            case BuildingType.WoodResource:
+            case BuildingType.Sawmill:
                 return ButtonKind.CitySawmill;
-            case BuildingType.StoneResource:
+            case BuildingType.Quarry:
                 return ButtonKind.CityQuarry;
-            case BuildingType.MetalResource:
+            case BuildingType.Mine:
                 return ButtonKind.CityMine;
-            case BuildingType.Lair:
+            case BuildingType.Villa:
                 return ButtonKind.CityVilla;
             default:
                 return ButtonKind.Empty;

@@ -42,7 +42,7 @@ public class Forge_MaterialsTab : ATab
     private bool   _reverseFilter;
     public  override void Open()
     {
-        CityCellId cellId = Game.State.City.GetCellId(BuildingType.ForgeWorkshop);
+        CityCellId cellId = Game.State.City.GetCellId(BuildingType.Forge);
         OpenWindow(cellId);
     }
     protected override void ActivateCore(object data)
@@ -225,7 +225,7 @@ public class Forge_MaterialsTab : ATab
         // Uses the same test as the RPC branch, so analytics records only combine requests that
         // were actually sent.
         if (_selectedItem != null && _selectedItem.Count >= 4)
-            AnalyticsContext.LogCombineMaterialsEvent(_selectedItem.CroppedId, _selectedItem.Rarity, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.ForgeWorkshop));
+            AnalyticsContext.LogCombineMaterialsEvent(_selectedItem.CroppedId, _selectedItem.Rarity, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Forge));
     }
 
     public void OpenMaterialsStore()

@@ -113,7 +113,7 @@ public static class InputEventScript
     KeyValuePair<string, string> payload = new KeyValuePair<string, string>("TrainBeasts", string.Format("{0}:{1}", (object) unitType, (object) amount));
     DoRequest(actionKind, v, (Action) (() => InputEventScript.SendBeastTrainInfoToServer(unitType, amount, actionKind).Then((Action<object>) null, (Action<Exception>) null, (Action<float>) null, callback)), callback, (object) payload);
     if (actionKind == ActionKind.ForResources && v.AreRequirementsSatisfied || actionKind == ActionKind.ForGold && v.AreGoldRequirementsSatisfied)
-      AnalyticsContext.LogBeastTrainStartedEvent(unitType, amount, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Kennel), actionKind == ActionKind.ForGold);
+      AnalyticsContext.LogBeastTrainStartedEvent(unitType, amount, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Menagerie), actionKind == ActionKind.ForGold);
     if (actionKind != ActionKind.ForResources || v.AreRequirementsSatisfied)
       return;
     Game.State.BankOffersManager.RegisterTriggeredOffer(unitType, amount);
@@ -148,7 +148,7 @@ public static class InputEventScript
         InputEventScript.SendBuildInfoToServer(Game.CityRoot.LastActivePlaceID, type, actionKind).Then((Action<object>) null, (Action<Exception>) null, (Action<float>) null, callback);
       }), callback, (object) payload);
       if (actionKind == ActionKind.ForResources && v.AreRequirementsSatisfied || actionKind == ActionKind.ForGold && v.AreGoldRequirementsSatisfied)
-        AnalyticsContext.LogBuildStartedEvent(type, 1, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.TownHall), Game.CityRoot.LastActivePlaceID, actionKind == ActionKind.ForGold);
+        AnalyticsContext.LogBuildStartedEvent(type, 1, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Citadel), Game.CityRoot.LastActivePlaceID, actionKind == ActionKind.ForGold);
       if (actionKind != ActionKind.ForResources || v.AreRequirementsSatisfied)
         return;
       Game.State.BankOffersManager.RegisterTriggeredOffer(new BuildRequest()
@@ -220,7 +220,7 @@ public static class InputEventScript
       KeyValuePair<string, string> payload = new KeyValuePair<string, string>("BuildingUpgrade", cell.Building.ToString());
       DoRequest(actionKind, v, (Action) (() => InputEventScript.SendUpgradeInfoToServer(cellId, actionKind).Then((Action<object>) null, (Action<Exception>) null, (Action<float>) null, callback)), callback, (object) payload);
       if (actionKind == ActionKind.ForResources && v.AreRequirementsSatisfied || actionKind == ActionKind.ForGold && v.AreGoldRequirementsSatisfied)
-        AnalyticsContext.LogBuildStartedEvent(cell.Building.BuildingType, cell.Building.Level + 1, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.TownHall), cellId.Id, actionKind == ActionKind.ForGold);
+        AnalyticsContext.LogBuildStartedEvent(cell.Building.BuildingType, cell.Building.Level + 1, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Citadel), cellId.Id, actionKind == ActionKind.ForGold);
       if (actionKind != ActionKind.ForResources || v.AreRequirementsSatisfied)
         return;
       Game.State.BankOffersManager.RegisterTriggeredOffer(cellId);
@@ -247,7 +247,7 @@ public static class InputEventScript
       KeyValuePair<string, string> payload = new KeyValuePair<string, string>("Research", researchId);
       DoRequest(actionKind, v, (Action) (() => InputEventScript.SendResearchRequest(researchId, actionKind).Then((Action<object>) null, (Action<Exception>) null, (Action<float>) null, callback)), callback, (object) payload);
       if (actionKind == ActionKind.ForResources && v.AreRequirementsSatisfied || actionKind == ActionKind.ForGold && v.AreGoldRequirementsSatisfied)
-        AnalyticsContext.LogResearchStartedEvent(researchId, research.Research.Level + 1, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.ResearchLab), actionKind == ActionKind.ForGold);
+        AnalyticsContext.LogResearchStartedEvent(researchId, research.Research.Level + 1, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Academy), actionKind == ActionKind.ForGold);
       if (actionKind != ActionKind.ForResources || v.AreRequirementsSatisfied)
         return;
       Game.State.BankOffersManager.RegisterTriggeredOffer(new ResearchId(researchId));

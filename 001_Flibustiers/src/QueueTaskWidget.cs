@@ -217,7 +217,7 @@ public class QueueTaskWidget: APropertyBindableBehaviour
                     return;
                 }
 
-                // First choice: an empty cell with no live timer whose fixed building is Invalid
+                // First choice: an empty cell with no live timer whose fixed building is None
                 // (anything may be built) or whose level 1 requirements are met.
                 List<CityCell> emptyCells = State.City.GetEmptyCityCells().FindAll(
                     c => c.TimerId == null || Timers.GetTimerInfo(c.TimerId) == null);
@@ -234,7 +234,7 @@ public class QueueTaskWidget: APropertyBindableBehaviour
 
                         recomendedPlaceComponent = Flibustiers.Client.Assets.System.Core.Game.CityRoot.GetPlaceComponent(cellId.Id);
 
-                        isFounded = recomendedPlaceComponent.ExactBuilding == BuildingType.Invalid ||
+                        isFounded = recomendedPlaceComponent.ExactBuilding == BuildingType.None ||
                                     RequirementsManager.ValidateBuildingRequirements(recomendedPlaceComponent.ExactBuilding, 1, TimeSource.Now).AreRequirementsSatisfied;
                         if (isFounded)
                             break;

@@ -52,7 +52,7 @@ public class SocialLinkConflictContent : PopupContent
         _fbData.Init(_data.resp.LinkedUser);
         var localUser = new BelneVo.Flibustiers.Common.Api.LinkedUser {
             Name          = Game.State.StartUserInfo.UserName,
-            CitadelLevel  = Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.BuildingTypeCitadel),
+            CitadelLevel  = Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Citadel),
             DateUserLinked  = _data.resp.MyDateUserLinked,
             DateUserCreated = _data.resp.MyDateUserCreated,
             Influence     = (long)Game.State.Inventory.Influence.Count,

@@ -43,7 +43,7 @@ public class Staff_GarrisonTab : AnItemsTab
 
     public override void Open()
     {
-        CityCellId cellId = Game.State.City.GetCellId( BuildingType.Barrack );
+        CityCellId cellId = Game.State.City.GetCellId( BuildingType.Barracks );
         if ( cellId != null )
         {
             OpenWindow( cellId );

@@ -56,7 +56,7 @@ public class Staff_TroopsTab : AnItemsTab
 
     public override void Open()
     {
-        CityCellId cellId = Game.State.City.GetCellIdOfMaxLevelBuilding( BuildingType.Barrack );
+        CityCellId cellId = Game.State.City.GetCellIdOfMaxLevelBuilding( BuildingType.Barracks );
         if ( cellId == null )
         {
             return;

@@ -143,7 +143,7 @@ public class UIRoot : MonoBehaviour, ConnectionManager.IWatcher
                 return Game.UI.GetTab<GeneralInfoTab>(WindowId.Forge, 0);
             case BuildingType.Workshop:
                 return Game.UI.GetTab<GeneralInfoTab>(WindowId.Workshop, 0);
-            case BuildingType.Watchtower:
+            case BuildingType.WatchTower:
                 return Game.UI.GetTab<GeneralInfoTab>(WindowId.Watchtower, 0);
             case BuildingType.Market:
                 return Game.UI.GetTab<GeneralInfoTab>(WindowId.Market, 0);
@@ -155,7 +155,7 @@ public class UIRoot : MonoBehaviour, ConnectionManager.IWatcher
                 return Game.UI.GetTab<GeneralInfoTab>(WindowId.Garrison, 0);
             case BuildingType.ShrineOfWar:
                 return Game.UI.GetTab<GeneralInfoTab>(WindowId.ShrineOfWar, 0);
-            case BuildingType.House:
+            case BuildingType.HeroHouse:
                 return Game.UI.GetTab<GeneralInfoTab>(WindowId.HeroHouseWide, 0);
             // Traps and resource buildings use the plain general tab while the tutorial runs and
             // the resource tab otherwise.

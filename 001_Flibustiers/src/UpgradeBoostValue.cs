@@ -111,15 +111,15 @@ public class CapacityBoostValue : UpgradeBoostValue
         {
             default:
                 return string.Empty;
-            case BuildingType.Granary:
+            case BuildingType.Farm:
                 return "82_food_storage_capacity";
-            case BuildingType.IronMine:
+            case BuildingType.Mine:
                 return "84_iron_storage_capacity";
             case BuildingType.Quarry:
                 return "86_stone_storage_capacity";
             case BuildingType.Sawmill:
                 return "88_wood_storage_capacity";
-            case BuildingType.Town:
+            case BuildingType.Villa:
                 return "90_silver_storage_capacity";
         }
     }

@@ -53,10 +53,10 @@ public class UserMenuContent : PopupContent
     [Bindable]
     private bool CanSendResources
     {
-        // Sending resources needs a built Warehouse and a target in the player's alliance.
+        // Sending resources needs a built market and a target in the player's alliance.
         get
         {
-            if(!Core.Game.State.City.BuildingContstructed(BuildingType.Warehouse)) return false;
+            if(!Core.Game.State.City.BuildingContstructed(BuildingType.Market)) return false;
             if (!IsMyAllianceUser) return false;
             return true;
         }

@@ -134,7 +134,7 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
             _selectedLevelIndex = 0;
         }
         _totalFoundCount = 0;
-        var targetIndex = Game.State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Watchtower);
+        var targetIndex = Game.State.City.GetCellIdOfMaxLevelBuilding(BuildingType.WatchTower);
         if (targetIndex == null)
         {
             return;

@@ -31,9 +31,9 @@ namespace Player
             {
                 var place = Host.Child(places, "Place" + i, City + "PlaceComponent",
                     ("PlaceID", i), ("PlaceType", Enum.ToObject(placeType, i < InsideCells ? 0 : 1)));
-                // A place bound to no building held Undefined, the others their preset.
+                // A place bound to no building held None, the others their preset.
                 var exact = presets != null && presets.Contains(Key(i)) ? presets[Key(i)]
-                    : Enum.Parse(Host.TypeOf("BelneVo.Flibustiers.Common.Api.BuildingType"), "Undefined");
+                    : Enum.Parse(Host.TypeOf("BelneVo.Flibustiers.Common.Api.BuildingType"), "None");
                 Host.Set(place, City + "PlaceComponent", "_exactBuilding", exact);
             }
             Host.Replace(root, "CityRoot", "Places", places);

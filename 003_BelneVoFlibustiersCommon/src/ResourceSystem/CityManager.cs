@@ -152,13 +152,13 @@ namespace BelneVo.Flibustiers.Common.ResourceSystem
         }
 
         /// <summary>
-        /// A cell is free when it holds nothing or the EmptyBuilding placeholder; its state is not
+        /// A cell is free when it holds nothing or the None placeholder; its state is not
         /// consulted. The id is not range-checked here, so callers must stay within 0 to 51.
         /// </summary>
         public bool CheckCellAvailable(CityCellId cellId)
         {
             var oldBuilding = Cells[cellId.Id].Building;
-            return oldBuilding == null || oldBuilding.BuildingType == BuildingType.EmptyBuilding;
+            return oldBuilding == null || oldBuilding.BuildingType == BuildingType.None;
         }
 
         public bool CheckIsCellInProgressState(CityCellId cellId)
@@ -259,7 +259,7 @@ namespace BelneVo.Flibustiers.Common.ResourceSystem
             {
                 return ErrorMessageId.InvalidCellId;
             }
-            if (building == BuildingType.EmptyBuilding)
+            if (building == BuildingType.None)
             {
                 return ErrorMessageId.InvalidRequest;
             }

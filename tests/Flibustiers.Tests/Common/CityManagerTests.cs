@@ -12,8 +12,8 @@ namespace Flibustiers.Tests
             var gd = new GameDataStorage(GameDataStorageTests.MakeData());
             var city = new TestCity(2);
             city.Put(0, BuildingType.Citadel, 2);
-            city.Put(26, BuildingType.Storehouse, 2);
-            city.Put(27, BuildingType.Storehouse, 1, BuildingCellState.Upgrading);
+            city.Put(26, BuildingType.StoreHouse, 2);
+            city.Put(27, BuildingType.StoreHouse, 1, BuildingCellState.Upgrading);
 
             Assert.False(city.CheckForAvailableBuilders(false));
             Assert.True(city.CheckForAvailableBuilders(true));
@@ -24,7 +24,7 @@ namespace Flibustiers.Tests
             Assert.Equal(ErrorMessageId.Empty, city.CanBuildThere(gd, new CityCellId(28), BuildingType.Workshop));
             Assert.Equal(28, city.SuggestCellforBuilding(gd, BuildingType.Workshop).Id);
 
-            Assert.Equal(3500UL, city.GetCapacitiesOfCities(gd)[BuildingType.Storehouse]);
+            Assert.Equal(3500UL, city.GetCapacitiesOfCities(gd)[BuildingType.StoreHouse]);
             Assert.Equal(ErrorMessageId.Empty, city.CanCancel(gd, new CityCellId(27)));
             Assert.Equal(ErrorMessageId.CannotCancel, city.CanCancel(gd, new CityCellId(26)));
         }

@@ -16,7 +16,7 @@ namespace Flibustiers.Tests
                 TestDataLoader.Level(2, 20, 2, 0)));
             data.Buildings.Add(TestDataLoader.BuildingWithLevels(BuildingType.Workshop, BuildingSlotKind.OusideCitadel,
                 TestDataLoader.Level(1, 100, 5, 0, TestDataLoader.Resource(ItemIds.Food.Str, 100), TestDataLoader.Building(BuildingType.Citadel, 2))));
-            data.Buildings.Add(TestDataLoader.BuildingWithLevels(BuildingType.Storehouse, BuildingSlotKind.OusideCitadel,
+            data.Buildings.Add(TestDataLoader.BuildingWithLevels(BuildingType.StoreHouse, BuildingSlotKind.OusideCitadel,
                 TestDataLoader.Level(1, 10, 1, 1000),
                 TestDataLoader.Level(2, 20, 2, 2500)));
 

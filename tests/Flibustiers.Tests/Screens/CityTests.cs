@@ -73,6 +73,34 @@ namespace Flibustiers.Tests
             Assert.Equal(21, run.Call<CityCellId>("DeconstructBuilding").Id);
         }
 
+        [Fact]
+        public void BuildingWindowsTitledByTheBuildingsTermAndOpenedFromTheMenu()
+        {
+            using var run = new GameRun();
+            const string Title = "UIRoot/Manager/windowsShell/title/title  ";
+            TapPlace(run, 5);
+            Assert.Contains(Title + "\"HeroHouse_Name\"", run.Host.Show());
+            run.Tap(Pages + "HeroHouse(Clone).OnBackClick");
+            TapPlace(run, 13);
+            Assert.Contains(Title + "\"WatchTower_Name\"", run.Host.Show());
+            run.Tap(Pages + "Watchtower(Clone).OnBackClick");
+            TapPlace(run, 1);
+            Assert.Contains(Title + "\"Barracks_Name\"", run.Host.Show());
+            run.Tap(Pages + "Barracks(Clone).OnBackClick");
+
+            // The menu's shortcuts open the building's window; closing it goes back to the menu.
+            const string Menu = Pages + "MenuUIController(Clone)/MenuTab(Clone)";
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".OpenHospital");
+            Assert.Contains(Title + "\"Hospital_Name\"", run.Host.Show());
+            run.Tap(Pages + "Hospital(Clone).OnBackClick");
+            run.Tap(Menu + ".OpenMenagerie");
+            Assert.Contains(Title + "\"Menagerie_Name\"", run.Host.Show());
+            run.Tap(Pages + "Menagerie(Clone).OnBackClick");
+            run.Tap(Menu + ".ShowForge");
+            Assert.Contains(Title + "\"Forge_Name\"", run.Host.Show());
+        }
+
         const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
         const string UnitInfo = Pages + "CombatUnitInfo(Clone)/CombatUnitInfoTab(Clone)";
 

@@ -146,10 +146,11 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void RenamingTheCityWithTheCardSendsTheNewNameAndTheProfileShowsIt()
+        public void TheProfileShowsTheCitadelsLevelAndRenamingTheCityWithTheCardSendsTheNewName()
         {
             using var run = new GameRun();
             OpenCityRename(run);
+            Assert.True(Sees(run, ".PalacesLevel \"1\""));
             Assert.True(run.Host.TypeText(CityName + ".NameInput", "Port Skull"));
             run.Tap(CityName + "/genericItemContainer/RenameCityItem(Clone).Apply");
 

@@ -598,7 +598,7 @@ namespace Flibustiers.Client.System.Scripts.Components
 
                 case TimerKind.ResearchTimer:
                 {
-                    var id = Game.State.City.GetCellId(BuildingType.TheAcademy);
+                    var id = Game.State.City.GetCellId(BuildingType.Academy);
 
                     if (id == null || Game.State.ResearchLab.ActiveResearch == null)
                     {

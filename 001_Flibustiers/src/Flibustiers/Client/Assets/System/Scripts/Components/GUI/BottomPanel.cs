@@ -174,7 +174,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {
             // A null cell id means no barracks exists; a cell with a level-0 building also counts
             // as none.
-            var barracksCellId = Game.State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Barrack);
+            var barracksCellId = Game.State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Barracks);
             if (barracksCellId != null)
             {
                 var barracks = Game.State.City.GetCell(barracksCellId);

@@ -33,10 +33,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         private List<BuildingType> _listToShow;
 
         /// <summary>
-        /// Starts as Undefined so the first ShowBuildingInfo call always differs from it and builds
+        /// Starts as None so the first ShowBuildingInfo call always differs from it and builds
         /// the 3D preview.
         /// </summary>
-        private BuildingType _selectedBuilding = BuildingType.Undefined;        
+        private BuildingType _selectedBuilding = BuildingType.None;        
 
         [Binding.Bindable]
         private string SelectedBuildingName { get { return _selectedBuilding.GetLocalizedName(); } }
@@ -71,7 +71,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
             // A place bound to one exact building offers only that building, and the selector is
             // hidden.
-            if(_placeComponent.ExactBuilding != BuildingType.Undefined)
+            if(_placeComponent.ExactBuilding != BuildingType.None)
             {
                 _listToShow.Add(_placeComponent.ExactBuilding);
             }

@@ -380,7 +380,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             // Only these building types show a storage capacity row; the rest return null and add
             // no row.
             bool is_avaliable_building = _buildingType == BuildingType.Warehouse ||
-                                         _buildingType == BuildingType.Shipyard ||
+                                         _buildingType == BuildingType.ShipYard ||
                                          _buildingType == BuildingType.Palace ||
                                          _buildingType == BuildingType.Tavern ||
                                          _buildingType == BuildingType.Temple;

@@ -140,14 +140,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         public void ShowForge()
         {
-            if (Game.State.City.BuildingContstructed(BuildingType.Smithy))
-                UI.GetTab<GeneralInfoTab>(WindowId.Forge).Open(BuildingType.Smithy);
+            if (Game.State.City.BuildingContstructed(BuildingType.Forge))
+                UI.GetTab<GeneralInfoTab>(WindowId.Forge).Open(BuildingType.Forge);
             else
             {
-                // When no smithy is built, the first quest triggered by finishing a level 1 smithy
+                // When no forge is built, the first quest triggered by finishing a level 1 forge
                 // is opened to guide the player. If no such quest exists, the click does nothing.
                 var tutorialQuest = Game.Data.GetAllQuests().FirstOrDefault(q => q.TriggerAction == QuestTrigger.BuildingConstructionFinished
-                                                                                 && q.TriggerBuilding.BuildingType == BuildingType.Smithy
+                                                                                 && q.TriggerBuilding.BuildingType == BuildingType.Forge
                                                                                  && q.TriggerBuilding.Level == 1);
                 if (tutorialQuest != null)
                     UI.GetTab<QuestInfoTab>(WindowId.QuestInfo).Open(tutorialQuest, false);
@@ -156,8 +156,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         public void ShowHero()
         {
-			// The tavern's cell id is passed so the hero screen opens bound to that building.
-			var cellId = Game.State.City.GetCellId(BuildingType.Tavern);
+			// The hero house's cell id is passed so the hero screen opens bound to that building.
+			var cellId = Game.State.City.GetCellId(BuildingType.HeroHouse);
 			UI.GetTab(WindowId.HeroHouseWide, 1).Open(cellId);
         }
 		
@@ -272,12 +272,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         public void OpenMenagerie()
         {
-            UI.GetTab<GeneralInfoTab>(WindowId.Menagerie).Open(BuildingType.AnimalFarm);
+            UI.GetTab<GeneralInfoTab>(WindowId.Menagerie).Open(BuildingType.Menagerie);
         }
 
         public void OpenHospital()
         {
-            UI.GetTab<GeneralInfoTab>(WindowId.Hospital).Open(BuildingType.Barn);
+            UI.GetTab<GeneralInfoTab>(WindowId.Hospital).Open(BuildingType.Hospital);
         }
 
         public void OpenMarket()

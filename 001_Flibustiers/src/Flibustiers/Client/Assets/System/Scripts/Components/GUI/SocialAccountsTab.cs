@@ -87,7 +87,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             var userInfo = new LinkedUser
             {
                 Name = Game.State.StartUserInfo.UserName,
-                CitadelLevel = Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Seat),
+                CitadelLevel = Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Citadel),
                 Influence = (long)Game.State.Inventory.Influence.Count,
                 Kingdom = Game.State.MapManager.Context.CurrentKingdomId,
                 UserId = Game.State.StartUserInfo.UserId

@@ -424,7 +424,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
 		public override void Open()
 		{
-			CityCellId cellId = Game.State.City.GetCellId(BuildingType.HeroSection);
+			CityCellId cellId = Game.State.City.GetCellId(BuildingType.HeroHouse);
 			this.OpenWindow(cellId);
 		}
 

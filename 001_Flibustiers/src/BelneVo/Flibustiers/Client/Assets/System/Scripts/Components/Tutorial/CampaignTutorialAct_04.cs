@@ -30,7 +30,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             LockBuildings();
             // LockBuildings runs first, then only the research lab is re-enabled, so it is the one
             // building the player can open.
-            SetBuildingAvailableState(BuildingType.ResearchLabUpdated, true);
+            SetBuildingAvailableState(BuildingType.Academy, true);
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             popup.ShowBigLocaleNoLock("CampaignTut7_Text");
             
             // The lab stays highlighted only while no research timer has been captured.
-            ShowBuilding(BuildingType.ResearchLabUpdated, delegate { return _researchTimer == null; });
+            ShowBuilding(BuildingType.Academy, delegate { return _researchTimer == null; });
         }
 
         void ProcessGeneralInfoTab(GeneralInfoTab tab)
@@ -178,7 +178,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             if (tab.GetTutorialValue() is BuildingType)
             {
                 BuildingType buildingType = (BuildingType) tab.GetTutorialValue();
-                if (buildingType != BuildingType.ResearchLabUpdated || IsComplete)
+                if (buildingType != BuildingType.Academy || IsComplete)
                 {
                     return;
                 }
@@ -277,7 +277,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             {
                 // Once complete, the lab's city button is set to inactive so it stops drawing
                 // attention.
-                ButtonKind kind = Game.State.CityButtonsManager.BuildingTypeToButtonKind(BuildingType.ResearchLabUpdated);
+                ButtonKind kind = Game.State.CityButtonsManager.BuildingTypeToButtonKind(BuildingType.Academy);
                 Game.State.CityButtonsManager.SetButtonState(kind, CityButtonsManager.CityButtonState.Inactive);
             }
         }

@@ -202,7 +202,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 {
                     // No null check here, unlike ProcessQuest's tavern case, so a marketplace has
                     // to exist when this act runs.
-                    var cid = State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Marketplace);
+                    var cid = State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Market);
                     TutorialManager.TutorialCityController.SetFocusToBuilding(cid.Id);
                     break;
                 }
@@ -245,7 +245,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             {
                 case CampaignQuestKindEnum.BuildTavern:
                     {
-                        var cid = State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Taver);
+                        var cid = State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Tavern);
                         if (cid == null)
                             break;
 
@@ -254,7 +254,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                     }
                 case CampaignQuestKindEnum.BuildMarketplace:
                     {
-                        var cid = State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Marketplace);
+                        var cid = State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Market);
                         TutorialManager.TutorialCityController.SetFocusToBuilding(cid.Id);
                         break;
                     }

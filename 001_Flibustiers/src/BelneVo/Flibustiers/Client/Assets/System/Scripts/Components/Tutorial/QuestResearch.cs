@@ -32,7 +32,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         
         public override void Start()
         {
-            var academyCell = Game.State.City.GetCellIdOfMaxLevelBuilding(BuildingType.researchbuilding);
+            var academyCell = Game.State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Academy);
             var wnd = Game.UI.GetTab<ResearchCategoriesTab>(WindowId.Academy, 1);
             wnd.Open(academyCell);
         }
@@ -63,7 +63,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             }
 
             // A tap on the academy building itself is part of the route.
-            if (obj is CityBuilding && ((CityBuilding)obj).BuildingType == BuildingType.researchbuilding)
+            if (obj is CityBuilding && ((CityBuilding)obj).BuildingType == BuildingType.Academy)
             {
                 return;
             }
@@ -133,7 +133,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         {
             // The academy's own upgrade tab: point to the research categories tab inside the same
             // window.
-            if (tab.ContentType == ContentType.Upgrade && tab.BuildingType == BuildingType.researchbuilding)
+            if (tab.ContentType == ContentType.Upgrade && tab.BuildingType == BuildingType.Academy)
             {
                 var wnd = tab.transform.parent.GetComponent<GenericWindow>();
                 arrow.Show(wnd.GetTabTransform(typeof(ResearchCategoriesTab)));

@@ -33,7 +33,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             var id = new ItemId(_unitId);
             // Beast units are trained at the animal farm, all others at the barracks.
             _isBeasts = id.Kind == ItemKind.Beasts;
-            buildingTarget = _isBeasts ? BuildingType.animalfarm : BuildingType.barracks;
+            buildingTarget = _isBeasts ? BuildingType.Menagerie : BuildingType.Barracks;
             
             cell = Game.State.City.GetCellIdOfMaxLevelBuilding(buildingTarget);
             if (cell == null)

@@ -129,7 +129,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             // All four conditions are required; if any one is missing, the refusal popup is shown
             // with every flag, so it can list each unmet requirement.
             bool allianceExists = Game.State.AlliancesManager.UserAllianceInfo != null;
-            bool hasShrine = Game.State.City.BuildingContstructed(BuildingType.WarShrine);
+            bool hasShrine = Game.State.City.BuildingContstructed(BuildingType.ShrineOfWar);
             // The target counts if it belongs to an alliance, or if its level is 15 or higher.
             bool isEnemyOwnedOrADecentEnemyObject = _cellObj.ContextAllianceInfoCropped != null || _cellObj.ObjectLevel >= 15;
             bool hasRights = Game.State.AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.EnableEncounteringEnemyArmy);

@@ -71,10 +71,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 			// This fixed order sets the display order of the types.
 			var buildType = new List<BuildingType>()
 			{
-				BuildingType.Town,
-				BuildingType.Granary,
+				BuildingType.Villa,
+				BuildingType.Farm,
 				BuildingType.Sawmill,
-				BuildingType.IronMine,
+				BuildingType.Mine,
 				BuildingType.Quarry
 			};
             

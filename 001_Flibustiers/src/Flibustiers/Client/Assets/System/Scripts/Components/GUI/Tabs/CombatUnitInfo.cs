@@ -271,8 +271,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         [Binding.Bindable]
         public bool MenagerieLevelIsMax => Game.State.City.BuildingOfLevelConstructed(new BelneVo.Flibustiers.Common.Api.BuildingWithLevel {
-            BuildingType = BelneVo.Flibustiers.Common.Api.BuildingType.Zoo,
-            Level = Game.Data.GetMaxLevel(BelneVo.Flibustiers.Common.Api.BuildingType.Zoo)
+            BuildingType = BelneVo.Flibustiers.Common.Api.BuildingType.Menagerie,
+            Level = Game.Data.GetMaxLevel(BelneVo.Flibustiers.Common.Api.BuildingType.Menagerie)
         });
 
         [Binding.Bindable]
@@ -691,7 +691,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         }
 
         public void OpenMenagerie() {
-            Game.UI.GetTab<GeneralInfoTab>(WindowId.Menagerie).Open(BelneVo.Flibustiers.Common.Api.BuildingType.Zoo);
+            Game.UI.GetTab<GeneralInfoTab>(WindowId.Menagerie).Open(BelneVo.Flibustiers.Common.Api.BuildingType.Menagerie);
         }
 
         /// <summary>
