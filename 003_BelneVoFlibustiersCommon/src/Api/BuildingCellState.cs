@@ -1,5 +1,6 @@
 /*
- * The state of one city cell; most rules count a building only while Normal or Upgrading.
+ * The state of one city cell; most rules count a building only while Normal or Upgrading. The
+ * screens read the four states under other names too: those are aliases.
  */
 using ProtoBuf;
 
@@ -9,32 +10,33 @@ namespace BelneVo.Flibustiers.Common.Api
     public enum BuildingCellState
     {
         EmptyCell = 0,
-        Active = 1,
-        BeingDeconstructed = 2,
-        Building = 3,
-        BuildingCellStateDeconstructing = 4,
-        BuildingComplete = 5,
-        BuildingUpgrade = 6,
-        Built = 7,
-        CircleConstructStart = 8,
-        Constructing = 9,
-        Deconstruct = 10,
-        Deconstructing = 11,
-        Deconstruction = 12,
-        Empty = 13,
-        Free = 14,
-        HaveBuildingTimer = 15,
+        Normal = 1,
+        Upgrading = 2,
+        Deconstructing = 3,
+        // A build timer's cell in this state can't ask the alliance for help yet.
+        CircleConstructStart = 4,
+        Empty = EmptyCell,
+        Free = EmptyCell,
+        Inactive = EmptyCell,
+        None = EmptyCell,
+        NotUsed = EmptyCell,
+        Active = Normal,
+        BuildingComplete = Normal,
+        Built = Normal,
         InUse = Normal,
-        Inactive = 17,
-        None = 18,
-        Normal = Active,
-        NotUsed = 20,
-        OnUpgrade = 21,
-        Ready = 22,
-        Repairing = 23,
-        Repointed = 24,
-        TearingDown = 25,
-        UnderConstruction = 26,
-        Upgrading = UnderConstruction,
+        Ready = Normal,
+        Building = Upgrading,
+        BuildingUpgrade = Upgrading,
+        Constructing = Upgrading,
+        HaveBuildingTimer = Upgrading,
+        OnUpgrade = Upgrading,
+        Repointed = Upgrading,
+        UnderConstruction = Upgrading,
+        BeingDeconstructed = Deconstructing,
+        BuildingCellStateDeconstructing = Deconstructing,
+        Deconstruct = Deconstructing,
+        Deconstruction = Deconstructing,
+        Repairing = Deconstructing,
+        TearingDown = Deconstructing,
     }
 }

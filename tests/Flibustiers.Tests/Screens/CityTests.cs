@@ -27,7 +27,7 @@ namespace Flibustiers.Tests
         static bool Sent(GameRun run, string method) => run.Server.Calls.Any(call => call.MethodName == method);
 
         [Fact]
-        public void BuildCancelDemolishAndUpgradesShortOfIronOrWithTheBuilderBusyRefused()
+        public void BuildCancelledDemolitionStartedAndCancelledAndUpgradesShortOfIronOrWithTheBuilderBusyRefused()
         {
             using var run = new GameRun();
             // The hospital's next level wants 5000 iron, the user holds 1000: the shop opens instead.
@@ -66,11 +66,28 @@ namespace Flibustiers.Tests
             run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
             Assert.Equal(30, run.Call<CityCellId>("CancelBuilding").Id);
             run.Tap(Pages + "GeneralInformation(Clone).OnBackClick");
+            // The server takes the cancelled site away: it leaves the city.
+            Assert.Contains(Places + "30/", run.Host.Show());
+            run.Server.Notify("BuildingChanged", new BuildingChangedNotification { CellId = new CityCellId(30), Action = BuildAction.RemovedFromEnity,
+                Building = new CityCell { Building = new BuildingWithLevel { BuildingType = BuildingType.Sawmill, Level = 0 }, State = BuildingCellState.UnderConstruction } });
+            Assert.True(run.Host.FramesUntil(() => !run.Host.Show().Contains(Places + "30/"), 500));
 
             TapPlace(run, 21);
             run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone).DestroyBuilding");
             run.Tap(Popups + "DestroyBuildingPopup(Clone).DestroyInTime");
             Assert.Equal(21, run.Call<CityCellId>("DeconstructBuilding").Id);
+
+            // The server starts the demolition: its timer is named so, and cancelling it cancels the demolition.
+            var demolition = new TimerId { Id = "demolish-21" };
+            run.Server.Notify("TimerAdded", new TimerInfo { Id = demolition, TimerKind = TimerKind.BuildTimer,
+                StartTime = System.DateTime.UtcNow.Ticks, FinishTime = System.DateTime.UtcNow.AddHours(1).Ticks });
+            run.Server.Notify("BuildingChanged", new BuildingChangedNotification { CellId = new CityCellId(21), Action = BuildAction.UpdateLevel,
+                Building = new CityCell { Building = new BuildingWithLevel { BuildingType = BuildingType.Sawmill, Level = 1 },
+                    State = BuildingCellState.Deconstructing, TimerId = demolition } });
+            run.Host.Frames(20);
+            Assert.Contains(".KindName \"BuildingDeconstruction\"", run.Host.Show());
+            run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone)/upgradeTimer.Cancel");
+            Assert.Equal(21, run.Call<CityCellId>("CancelBuildingDeconstruction").Id);
         }
 
         [Fact]
