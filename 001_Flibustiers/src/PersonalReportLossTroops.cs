@@ -64,7 +64,7 @@ public class PersonalReportLossTroops : MonoBehaviour
 
             // Heroes are matched to the loss entry at the same index and take that entry's unit
             // type. Other troops are matched by unit type.
-            if (surviveTroop.CombatUnitType.Kind == CombatUnitKind.CombatUnitKindHero)
+            if (surviveTroop.CombatUnitType.Kind == CombatUnitKind.Hero)
             {
                 if (i < loss.Troops.Count)
                 {

@@ -52,7 +52,7 @@ public class Staff_TroopsTab : AnItemsTab
     /// Unknown means no filter. Only the unfiltered view shows reinforcements and the building
     /// view.
     /// </summary>
-    private bool ShowDetailedInfo => this._unitKindFilter == CombatUnitKind.Unknown;
+    private bool ShowDetailedInfo => this._unitKindFilter == CombatUnitKind.UnknownType;
 
     public override void Open()
     {
@@ -68,7 +68,7 @@ public class Staff_TroopsTab : AnItemsTab
     protected override void ActivateCore( System.Object data )
     {
         // The filter is reset on every activation, so a kind passed earlier does not carry over.
-        this._unitKindFilter = CombatUnitKind.Unknown;
+        this._unitKindFilter = CombatUnitKind.UnknownType;
 
         if( data is CombatUnitKind )
         {
@@ -88,7 +88,7 @@ public class Staff_TroopsTab : AnItemsTab
 
     void ShowCityArmy()
     {
-        IsTroopsAvailable = Game.State.UserArmy.CityArmy.Any( unit => this._unitKindFilter == CombatUnitKind.Unknown || unit.CombatUnitType.Kind == this._unitKindFilter );
+        IsTroopsAvailable = Game.State.UserArmy.CityArmy.Any( unit => this._unitKindFilter == CombatUnitKind.UnknownType || unit.CombatUnitType.Kind == this._unitKindFilter );
         
         // The container is cleared and refilled only when matching troops exist, so an empty
         // result leaves the old items in place.
@@ -96,7 +96,7 @@ public class Staff_TroopsTab : AnItemsTab
         {
             this.ClearContainer( TroopsPanelContent );
             this.FillItems( TroopsPanelContent, this.TroopItemPrefab,
-                Game.State.UserArmy.CityArmy.Where( unit => this._unitKindFilter == CombatUnitKind.Unknown || unit.CombatUnitType.Kind == this._unitKindFilter ),
+                Game.State.UserArmy.CityArmy.Where( unit => this._unitKindFilter == CombatUnitKind.UnknownType || unit.CombatUnitType.Kind == this._unitKindFilter ),
                 ( i, d ) => { i.Initialize( d, true ); } );
         }
 

@@ -171,6 +171,8 @@ namespace Flibustiers.Tests
             TapPlace(run, 1);
             ShowTab(run, 2);
             var cards = Pages + "Barracks(Clone)/BarracksTroopsTab(Clone)/Troops/TroopTier(Clone)/TroppTypeItemCollection/TroopCard(Clone)";
+            // A card names its unit's kind by the kind's term.
+            Assert.Contains(".Name \"Archers1_name\" .Tier \"UnitsTier\" .Description \"Archers1_desc\" .Type \"Archers_name\"", run.Host.Show());
             run.Tap(cards + "#2.OpenWithDismiss");
             Assert.True(run.Host.TypeText(UnitInfo + "/dismissSlider.ValueText", "5"));
             run.Tap(UnitInfo + ".Dismiss");

@@ -123,7 +123,7 @@ namespace Flibustiers.Tests
             var scouting = run.Call<StartEspionageMarchRequest>("StartEspionageMarch");
             Assert.Equal(104, scouting.ArmyChars.Destination.X);
             var spies = Assert.Single(scouting.ArmyChars.Army.Troops);
-            Assert.Equal(CombatUnitKind.Spy, spies.CombatUnitType.Kind);
+            Assert.Equal(CombatUnitKind.Spies, spies.CombatUnitType.Kind);
             Assert.Equal(10ul, spies.Amount);
             Assert.True(run.Host.FramesUntil(() => run.Host.Find(ChooseArmyTab) == null, 500));
         }

@@ -340,7 +340,7 @@ namespace Flibustiers.Client.Assets.System.Core
             {
                 // Beast units use their own server call. Every other unit kind uses the
                 // combat-unit call.
-                case CombatUnitKind.Beast:
+                case CombatUnitKind.Beasts:
                     Game.Rpc.RegisterTriggeredOfferBeastUnitRequirementsMissed(request);
                     break;
                 default:

@@ -61,17 +61,17 @@ namespace Flibustiers.Client.System.Core.Extensions
         {
             switch (@this)
             {
-                case CombatUnitKind.Archer:
+                case CombatUnitKind.Archers:
                     return IconPreloader.LoadExternalSprite("20_archer");
-                case CombatUnitKind.War_Beast:
+                case CombatUnitKind.Beasts:
                     return IconPreloader.LoadExternalSprite("beasts");
-                case CombatUnitKind.Cavalery:
+                case CombatUnitKind.Cavalry:
                     return IconPreloader.LoadExternalSprite("18_troops_cavalery");
                 case CombatUnitKind.Infantry:
                     return IconPreloader.LoadExternalSprite("17_troops_infantry");
                 case CombatUnitKind.Siege:
                     return IconPreloader.LoadExternalSprite("21_troops_castle");
-                case CombatUnitKind.Spy:
+                case CombatUnitKind.Spies:
                     return IconPreloader.LoadExternalSprite("36_spy");
 
                 // New kinds added to the enum need their own case here, otherwise they get no

@@ -258,7 +258,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                     return CombatUnitKind.ChampionExperienced;
                 default:
                     // Non-unit kinds map to Undefined instead of throwing.
-                    return CombatUnitKind.Undefined;
+                    return CombatUnitKind.UnknownType;
             }
         }
 

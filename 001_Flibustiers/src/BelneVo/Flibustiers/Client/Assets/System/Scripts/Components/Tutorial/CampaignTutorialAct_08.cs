@@ -317,7 +317,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
         private void CreateTutorialReport() {
             var request = new TutorialReportRequest {
                 Location = Game.State.MapManager.Tutorial.TutorialLocation,
-                Troops = new Troop(new CombatUnitType(CombatUnitKind.MilitaryInfantry1, "Infantry1"), 10),
+                Troops = new Troop(new CombatUnitType(CombatUnitKind.Infantry, "Infantry1"), 10),
                 GeneratorType = TutorialSettingsHelper.TutorialGeneratorType
             };
             Game.Rpc.CreateTutorialReport(request);

@@ -52,7 +52,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         }
 
         [Bindable]
-        public bool BeastsInArmy => _data.CampaignSpendArmyRequest == null && Game.State.UserArmy.CityArmy.Where(troop => _data.Predicate(troop.CombatUnitType)).Any(troop => troop.CombatUnitType.Kind == CombatUnitKind.Beast);
+        public bool BeastsInArmy => _data.CampaignSpendArmyRequest == null && Game.State.UserArmy.CityArmy.Where(troop => _data.Predicate(troop.CombatUnitType)).Any(troop => troop.CombatUnitType.Kind == CombatUnitKind.Beasts);
 
         [Bindable]
         private bool ShowHeroButton => !_heroInfo.InMarch && _data.CampaignSpendArmyRequest == null;
@@ -100,7 +100,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             {
                 return (ulong) (_currentArmyState == null
                     ? 0
-                    : _currentArmyState.Troops.Where(t => t.CombatUnitType.Kind != CombatUnitKind.Beast).Sum(t => t.Amount));
+                    : _currentArmyState.Troops.Where(t => t.CombatUnitType.Kind != CombatUnitKind.Beasts).Sum(t => t.Amount));
             }
         }
 
@@ -120,7 +120,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             {
                 return (ulong)(_currentArmyState == null
                     ? 0
-                    : _currentArmyState.Troops.Where(t => t.CombatUnitType.Kind == CombatUnitKind.Beast).Sum(t => t.Amount * Game.Data.GetDescriptorForCombatUnit(t.CombatUnitType).Size));
+                    : _currentArmyState.Troops.Where(t => t.CombatUnitType.Kind == CombatUnitKind.Beasts).Sum(t => t.Amount * Game.Data.GetDescriptorForCombatUnit(t.CombatUnitType).Size));
             }
         }
 
@@ -296,32 +296,32 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 
         public void OpenAttack(KingdomLocation target)
         {
-            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spy);
+            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spies);
             Open(target, MarchKind.ArmyMarch, predicate);
         }
         
         public void OpenAttackAllianceHall(KingdomLocation target, AllianceHallId hallId)
         {
-            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spy);
+            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spies);
             Open(target, MarchKind.ArmyMarch, predicate, null, hallId);
         }
 
         public void OpenSpy(KingdomLocation target)
         {
-            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind == CombatUnitKind.Spy);
+            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind == CombatUnitKind.Spies);
             Open(target, MarchKind.SpyMarch, predicate);
         }
         
         public void OpenSpyAllianceHall(KingdomLocation target, AllianceHallId hallId)
         {
-            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind == CombatUnitKind.Spy);
+            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind == CombatUnitKind.Spies);
             Open(target, MarchKind.SpyMarch, predicate, null, hallId);
         }
 
         public void OpenReinforcement(KingdomLocation target, UserId userId)
         {
             var predicate =
-                new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Beast);
+                new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Beasts);
             Open(target, MarchKind.ReinforcingMarch, predicate, userId);
         }
         
@@ -329,14 +329,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             _closeAllUIOnSuccess = closeAllUIOnSuccess;
             var predicate =
-                new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Beast);
+                new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Beasts);
             Open(target, MarchKind.ReinforcingMarch, predicate, null, hallId);
         }
 
         public void OpenJoinToJointAttack(KingdomLocation target, MarchId jointAttackMarchId)
         {
-            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spy
-                                                                      && unitType.Kind != CombatUnitKind.Beast);
+            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spies
+                                                                      && unitType.Kind != CombatUnitKind.Beasts);
             if (!CheckForAbility(predicate))
                 return;
 
@@ -351,8 +351,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 
         public void OpenCampaignSpendArmy(KingdomLocation target, CampaignActOrQuestRequest req, ulong maxHeadcount)
         {
-            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spy
-                                                                      && unitType.Kind != CombatUnitKind.Beast);
+            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spies
+                                                                      && unitType.Kind != CombatUnitKind.Beasts);
             
             if (!CheckForAbility(predicate))
                 return;
@@ -372,8 +372,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 
         public void OpenNpcJointAttack(KingdomLocation target, JointAttackStartSpan jointAttackStartSpan)
         {
-            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spy
-                                                                      && unitType.Kind != CombatUnitKind.Beast);
+            var predicate = new Predicate<CombatUnitType>(unitType => unitType.Kind != CombatUnitKind.Spies
+                                                                      && unitType.Kind != CombatUnitKind.Beasts);
             
             if (!CheckForAbility(predicate, MarchKind.JoinAttackMarch))
                 return;
@@ -434,7 +434,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 return;
             foreach (var item in _items)
             {
-                if (item.Key.Kind == CombatUnitKind.Beast)
+                if (item.Key.Kind == CombatUnitKind.Beasts)
                 {
                     item.Value.SetupValue(0, false);
                 }
@@ -496,7 +496,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 
             if (isNew)
             {
-                if (troop.CombatUnitType.Kind == CombatUnitKind.Beast)
+                if (troop.CombatUnitType.Kind == CombatUnitKind.Beasts)
                     item.OnValueChanged += OnBeastCountChanged;
                 else
                     item.OnValueChanged += OnTroopCountChanged;
@@ -570,7 +570,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 if (_items.Count <= 0)
                     break;
                 
-                var last = _items.LastOrDefault(i => i.Key.Kind != CombatUnitKind.Beast && i.Value.Value != 0).Value;
+                var last = _items.LastOrDefault(i => i.Key.Kind != CombatUnitKind.Beasts && i.Value.Value != 0).Value;
                 // Picks the last non-beast item with a non-zero value, in dictionary order. Each
                 // pass either zeroes it or trims it so the non-beast total lands exactly on
                 // MaxHeadcount. Example: max 1000, total 1300, last item 500, so 1300 > 500 + 1000
@@ -593,7 +593,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             {
                 // Last throws when no beast has a non-zero value, so the null check below is only
                 // reached for a null item.
-                var lastBeast = _items.Last(i => i.Key.Kind == CombatUnitKind.Beast && i.Value.Value != 0).Value;
+                var lastBeast = _items.Last(i => i.Key.Kind == CombatUnitKind.Beasts && i.Value.Value != 0).Value;
                 if (lastBeast == null)
                     break;
 
@@ -829,7 +829,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             troops = troops.OrderBy(t => t.CombatUnitType.Kind).ThenBy(t => t.CombatUnitType.GetTier()).ToList();
             foreach (var troop in troops)
             {
-                var isBeast = troop.CombatUnitType.Kind == CombatUnitKind.Beast;
+                var isBeast = troop.CombatUnitType.Kind == CombatUnitKind.Beasts;
                 var beastResearch = Game.State.ResearchLab.GetResearch("Tech100");
                 // Beasts are skipped until Tech100 has at least one level.
                 if (troop.Amount == 0 || (_data.Predicate != null && !_data.Predicate(troop.CombatUnitType)) || beastResearch.Research.Level == 0 && isBeast)

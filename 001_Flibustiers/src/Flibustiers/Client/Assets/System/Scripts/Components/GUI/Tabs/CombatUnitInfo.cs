@@ -117,11 +117,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 // The infantry boost is the default for any kind the switch does not list.
                 BelneVo.Flibustiers.Common.Api.BoostKind boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_INFANTRY_ATTACK_PROBABILITY_UP;
                 switch (_unitType.Kind) {
-                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Archer: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_ARCHER_ATTACK_PROBABILITY_UP; break;
-                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_BEAST_ATTACK_PROBABILITY_UP; break;
+                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Archers: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_ARCHER_ATTACK_PROBABILITY_UP; break;
+                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_BEAST_ATTACK_PROBABILITY_UP; break;
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Corsair: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_CORSAIR_ATTACK_PROBABILITY_UP; break;
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Gunman: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_GUNNER_ATTACK_PROBABILITY_UP; break;
-                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Horseman: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_HORSEMAN_ATTACK_PROBABILITY_UP; break;
+                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Cavalry: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_HORSEMAN_ATTACK_PROBABILITY_UP; break;
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Watchtower: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_DEFENCE_TOWER_ATTACK_PROBABILITY_UP; break;
                 }
                 ulong increasedAttack = Game.State.BoostsBag.IncreaseByPercent(Descriptor.Attack,boostKind,BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_PROBABILITY_UP);
@@ -129,7 +129,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 // least the base value. For beasts it is formatted with commas as a string. For
                 // other kinds it stays a number, so the "##.##" format in the returned text
                 // applies to it.
-                object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast ? (increasedAttack - Descriptor.Attack).ToCommaString() : (object)(increasedAttack - Descriptor.Attack);
+                object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts ? (increasedAttack - Descriptor.Attack).ToCommaString() : (object)(increasedAttack - Descriptor.Attack);
 
                 // The bar scale is the larger of twice the base value and the boosted value, so an
                 // unboosted stat fills half the bar. For example, base 50 and boosted 60 give a
@@ -170,15 +170,15 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             get {
                 BelneVo.Flibustiers.Common.Api.BoostKind boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_INFANTRY_LIFE_PROBABILITY_UP;
                 switch (_unitType.Kind) {
-                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Archer: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_ARCHER_LIFE_PROBABILITY_UP; break;
-                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_BEAST_LIFE_PROBABILITY_UP; break;
+                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Archers: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_ARCHER_LIFE_PROBABILITY_UP; break;
+                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_BEAST_LIFE_PROBABILITY_UP; break;
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Corsair: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_CORSAIR_LIFE_PROBABILITY_UP; break;
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Gunman: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_GUNNER_LIFE_PROBABILITY_UP; break;
-                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Horseman: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_HORSEMAN_LIFE_PROBABILITY_UP; break;
+                    case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Cavalry: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_HORSEMAN_LIFE_PROBABILITY_UP; break;
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Watchtower: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_DEFENCE_TOWER_LIFE_PROBABILITY_UP; break;
                 }
                 ulong increasedDefence = Game.State.BoostsBag.IncreaseByPercent(Descriptor.Defence, boostKind, BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_LIFE_PROBABILITY_UP);
-                object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast ? (increasedDefence - Descriptor.Defence).ToCommaString() : (object)(increasedDefence - Descriptor.Defence);
+                object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts ? (increasedDefence - Descriptor.Defence).ToCommaString() : (object)(increasedDefence - Descriptor.Defence);
 
                 // Same scaling as Attack: the scale is the larger of twice the base value and the
                 // boosted value, so an unboosted stat fills half the bar.
@@ -214,7 +214,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 // Health uses one boost kind for all unit kinds, unlike Attack and Defence.
                 ulong increasedHealth = Game.State.BoostsBag.IncreaseByPercent(Descriptor.Health,BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_MAX_LIFE_UP);
 
-                object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast ? (increasedHealth - Descriptor.Health).ToCommaString() : (object)(increasedHealth - Descriptor.Health);
+                object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts ? (increasedHealth - Descriptor.Health).ToCommaString() : (object)(increasedHealth - Descriptor.Health);
 
                 float max = Math.Max(2f * Descriptor.Health, increasedHealth);
                 HealthCurrentPersent = 0;
@@ -278,7 +278,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         [Binding.Bindable]
         private bool IsBeast {
             get {
-                return _unitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast;
+                return _unitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts;
             }
         }
 
@@ -305,7 +305,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                                 .Concat(Game.State.UserArmy.HealingArmy)
                                 .Concat(Game.State.UserArmy.OutOfCityArmy)
                                 .Concat(Game.State.UserArmy.WoundedArmy)
-                        where troop.CombatUnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast
+                        where troop.CombatUnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts
                         select troop
                     )
                     .Sum(troop => troop.Amount * Game.Data.GetDescriptorForCombatUnit(troop.CombatUnitType).Size);
@@ -401,7 +401,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
             // An ongoing training of this unit type replaces any earlier state with IsTraining.
             if (IsTraining) {
-                _trainingTimer.Initialize(Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast ? BelneVo.Flibustiers.Common.Api.TimerKind.BeastsTrainTimer : BelneVo.Flibustiers.Common.Api.TimerKind.TrainTimer);
+                _trainingTimer.Initialize(Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts ? BelneVo.Flibustiers.Common.Api.TimerKind.BeastsTrainTimer : BelneVo.Flibustiers.Common.Api.TimerKind.TrainTimer);
                 _troopTabState = TroopTabState.IsTraining;
             }
 
@@ -546,7 +546,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             // A beasts training start counts the same as a troops training start.
             if (notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_STARTED ||
                 notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_STARTED_BY_PROXY) {
-                _trainingTimer.Initialize(Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast ? BelneVo.Flibustiers.Common.Api.TimerKind.BeastsTrainTimer : BelneVo.Flibustiers.Common.Api.TimerKind.TrainTimer);
+                _trainingTimer.Initialize(Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts ? BelneVo.Flibustiers.Common.Api.TimerKind.BeastsTrainTimer : BelneVo.Flibustiers.Common.Api.TimerKind.TrainTimer);
                 _troopTabState = TroopTabState.IsTraining;
             }
 
@@ -598,7 +598,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 // priority over the affordable count. Zero counts as no value.
                 _trainSlider.Init(maxCount, 1, 1, lastValue == 0 ? minValue : lastValue);
             } else {
-                if (_troopTabState == TroopTabState.OpenedForTrain && _unitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast) {
+                if (_troopTabState == TroopTabState.OpenedForTrain && _unitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts) {
                     _troopTabState = TroopTabState.NoSpaceForBeasts;
                 }
             }
@@ -612,7 +612,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         }
 
         public void TrainForResources(Action callback) {
-            if (Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast) {
+            if (Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts) {
                 // While the beast queue is busy, a popup shows the current queue instead of
                 // sending a request. The callback still runs in that case.
                 if (!Game.State.UserArmy.IsBeastsTrainQueueEmpty()) {
@@ -649,7 +649,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         }
 
         public void TrainForGold(Action callback) {
-            if (Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast) {
+            if (Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts) {
                 InputEventScript.BeastTrainRequest(Descriptor.UnitType, _trainSlider.Value, ActionKind.ForGold, callback);
             } else {
                 InputEventScript.TrainRequest(Descriptor.UnitType, _trainSlider.Value, ActionKind.ForGold, callback);
@@ -702,13 +702,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             if (CityTroop != null) {
                 Game.UI.GetTab<CombatUnitInfo>(WindowId.CombatUnitInfo).OpenForDismiss(_unitType);
             } else {
-                Game.UI.GetTab<Staff_TroopsTab>(WindowId.CombatUnitDismiss).Open(BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast);
+                Game.UI.GetTab<Staff_TroopsTab>(WindowId.CombatUnitDismiss).Open(BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts);
             }
         }
         #endregion
 
         private ulong CountTrainCapacity() {
-            if (Descriptor.UnitType.Kind != BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beast) {
+            if (Descriptor.UnitType.Kind != BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts) {
                 // Non-beast training capacity is the planned queue size, raised by the percentage
                 // queue-size boost.
                 return Game.State.BoostsBag.IncreaseByPercent(Game.State.BoostsBag.GetCurrentValue(BelneVo.Flibustiers.Common.Api.BoostKind.PLANNED_QUE_SIZE_FOR_UNIT_TRAINING), BelneVo.Flibustiers.Common.Api.BoostKind.QUE_SIZE_FOR_UNIT_TRAINING);
