@@ -8,15 +8,13 @@ namespace BelneVo.Flibustiers.Common.Api
     [ProtoContract]
     public enum AllianceMemberRole
     {
-        // Callers read roles as stored numbers too: 4 is the punished role (the three punished names
-        // are one role), 1 and 6 may manage the alliance store.
+        // Callers read roles as stored numbers too: 4 is the punished role, 1 and 6 may manage the
+        // alliance store.
         UndefinedRole = 0,
         AllianceWarrior = 1,
         AllianceMemberRole_Recruiter = 2,
         ChiefRole = 3,
         PunishedRole = 4,
-        IsPunished = PunishedRole,
-        Punished = PunishedRole,
         KrakenShark = 5,
         Newbie = 6,
         NoRole = 7,

@@ -163,7 +163,7 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
 
         public static bool IsPunishedByAlliance(this UserInfoCropped userInfo)
         {
-            return userInfo.AllianceMemberRoles.Contains((int)AllianceMemberRole.IsPunished);
+            return userInfo.AllianceMemberRoles.Contains((int)AllianceMemberRole.PunishedRole);
         }
 
         public static UnityTask<UserInfoCropped> GetUserInfo(this UserId userId)

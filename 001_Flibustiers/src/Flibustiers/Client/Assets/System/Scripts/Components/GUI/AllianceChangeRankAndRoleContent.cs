@@ -22,7 +22,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		private bool _initMode;
 
 		[Binding.Bindable]
-		private bool IsPunished => this._roles.Contains((int) AllianceMemberRole.Punished);
+		private bool IsPunished => this._roles.Contains((int) AllianceMemberRole.PunishedRole);
 
 		[Binding.Bindable]
 		public bool RankIsSelected(int rank)
@@ -110,11 +110,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		{
 			// Punished cannot be combined with other roles. Turning it on clears every other
 			// toggle, and _roles is rebuilt from the toggles that are left.
-			if (this._toggles.Any(role => role.isOn && role.Id == (int) AllianceMemberRole.Punished))
+			if (this._toggles.Any(role => role.isOn && role.Id == (int) AllianceMemberRole.PunishedRole))
 			{
 				this._toggles.ForEach(item =>
 				{
-					if(item.Id != (int) AllianceMemberRole.Punished)
+					if(item.Id != (int) AllianceMemberRole.PunishedRole)
 						item.isOn = false;
 				});
 				this._roles = this._toggles.Where(role => role.isOn).Select(role => role.Id).ToList();
@@ -132,7 +132,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 				// Without the management permission every toggle is locked. With it, the Punished
 				// toggle always stays usable and the other toggles lock while the member is
 				// punished.
-				if(toggle.Id == (int)AllianceMemberRole.Punished || !isAllowed)
+				if(toggle.Id == (int)AllianceMemberRole.PunishedRole || !isAllowed)
 					continue;
 
 				toggle.interactable = !this.IsPunished;
