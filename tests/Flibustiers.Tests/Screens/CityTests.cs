@@ -27,7 +27,7 @@ namespace Flibustiers.Tests
         static bool Sent(GameRun run, string method) => run.Server.Calls.Any(call => call.MethodName == method);
 
         [Fact]
-        public void BuildCancelDemolishAndUpgradesShortOfIronOrWithTheBuilderBusyRefused()
+        public void BuildCancelledDemolitionStartedAndCancelledAndUpgradesShortOfIronOrWithTheBuilderBusyRefused()
         {
             using var run = new GameRun();
             // The hospital's next level wants 5000 iron, the user holds 1000: the shop opens instead.
@@ -66,11 +66,56 @@ namespace Flibustiers.Tests
             run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
             Assert.Equal(30, run.Call<CityCellId>("CancelBuilding").Id);
             run.Tap(Pages + "GeneralInformation(Clone).OnBackClick");
+            // The server takes the cancelled site away: it leaves the city.
+            Assert.Contains(Places + "30/", run.Host.Show());
+            run.Server.Notify("BuildingChanged", new BuildingChangedNotification { CellId = new CityCellId(30), Action = BuildAction.RemovedFromEnity,
+                Building = new CityCell { Building = new BuildingWithLevel { BuildingType = BuildingType.Sawmill, Level = 0 }, State = BuildingCellState.UnderConstruction } });
+            Assert.True(run.Host.FramesUntil(() => !run.Host.Show().Contains(Places + "30/"), 500));
 
             TapPlace(run, 21);
             run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone).DestroyBuilding");
             run.Tap(Popups + "DestroyBuildingPopup(Clone).DestroyInTime");
             Assert.Equal(21, run.Call<CityCellId>("DeconstructBuilding").Id);
+
+            // The server starts the demolition: its timer is named so, and cancelling it cancels the demolition.
+            var demolition = new TimerId { Id = "demolish-21" };
+            run.Server.Notify("TimerAdded", new TimerInfo { Id = demolition, TimerKind = TimerKind.BuildTimer,
+                StartTime = System.DateTime.UtcNow.Ticks, FinishTime = System.DateTime.UtcNow.AddHours(1).Ticks });
+            run.Server.Notify("BuildingChanged", new BuildingChangedNotification { CellId = new CityCellId(21), Action = BuildAction.UpdateLevel,
+                Building = new CityCell { Building = new BuildingWithLevel { BuildingType = BuildingType.Sawmill, Level = 1 },
+                    State = BuildingCellState.Deconstructing, TimerId = demolition } });
+            run.Host.Frames(20);
+            Assert.Contains(".KindName \"BuildingDeconstruction\"", run.Host.Show());
+            run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone)/upgradeTimer.Cancel");
+            Assert.Equal(21, run.Call<CityCellId>("CancelBuildingDeconstruction").Id);
+        }
+
+        [Fact]
+        public void BuildingWindowsTitledByTheBuildingsTermAndOpenedFromTheMenu()
+        {
+            using var run = new GameRun();
+            const string Title = "UIRoot/Manager/windowsShell/title/title  ";
+            TapPlace(run, 5);
+            Assert.Contains(Title + "\"HeroHouse_Name\"", run.Host.Show());
+            run.Tap(Pages + "HeroHouse(Clone).OnBackClick");
+            TapPlace(run, 13);
+            Assert.Contains(Title + "\"WatchTower_Name\"", run.Host.Show());
+            run.Tap(Pages + "Watchtower(Clone).OnBackClick");
+            TapPlace(run, 1);
+            Assert.Contains(Title + "\"Barracks_Name\"", run.Host.Show());
+            run.Tap(Pages + "Barracks(Clone).OnBackClick");
+
+            // The menu's shortcuts open the building's window; closing it goes back to the menu.
+            const string Menu = Pages + "MenuUIController(Clone)/MenuTab(Clone)";
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".OpenHospital");
+            Assert.Contains(Title + "\"Hospital_Name\"", run.Host.Show());
+            run.Tap(Pages + "Hospital(Clone).OnBackClick");
+            run.Tap(Menu + ".OpenMenagerie");
+            Assert.Contains(Title + "\"Menagerie_Name\"", run.Host.Show());
+            run.Tap(Pages + "Menagerie(Clone).OnBackClick");
+            run.Tap(Menu + ".ShowForge");
+            Assert.Contains(Title + "\"Forge_Name\"", run.Host.Show());
         }
 
         const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
@@ -126,6 +171,8 @@ namespace Flibustiers.Tests
             TapPlace(run, 1);
             ShowTab(run, 2);
             var cards = Pages + "Barracks(Clone)/BarracksTroopsTab(Clone)/Troops/TroopTier(Clone)/TroppTypeItemCollection/TroopCard(Clone)";
+            // A card names its unit's kind by the kind's term.
+            Assert.Contains(".Name \"Archers1_name\" .Tier \"UnitsTier\" .Description \"Archers1_desc\" .Type \"Archers_name\"", run.Host.Show());
             run.Tap(cards + "#2.OpenWithDismiss");
             Assert.True(run.Host.TypeText(UnitInfo + "/dismissSlider.ValueText", "5"));
             run.Tap(UnitInfo + ".Dismiss");
