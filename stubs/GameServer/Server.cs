@@ -2,9 +2,9 @@
 // calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
 // their call files, another player from players.json, a chat post or private mail passed on as a notification,
 // purchase validation always unpaid, the alliances whose name or tag holds the search word, the reports less those
-// deleted in this run, the alliance under the name it was renamed to, every other call from data/calls/NAME.json
-// when that file exists, else with an empty response of its type. It logs every call with its request's fields and
-// can push notifications by the names INotifyServiceListener knows.
+// deleted in this run, the alliance under the name it was renamed to, the map objects a watchtower search asks for,
+// every other call from data/calls/NAME.json when that file exists, else with an empty response of its type. It logs
+// every call with its request's fields and can push notifications by the names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,6 +74,7 @@ namespace GameServer
                 { "GetSingleObject", request => _kingdom.Single((KingdomLocation)request, MyUserId) },
                 { "GetKingdomCellInfo", request => _kingdom.Info((KingdomLocation)request) },
                 { "GetAlliancesListExtended", request => SearchAlliances((GetAlliancesRequest)request) },
+                { "GetWatchTowerObjects", request => _kingdom.WatchTower((WatchTowerRequest)request, _user.State.UserInfo.UserLocation, MyUserId) },
                 { "GetReports", request => Reports("GetReports") },
                 { "GetSystemReports", request => Reports("GetSystemReports") },
                 { "DeleteReport", request => DeleteReports("DeleteReport", ((ReportId)request).Id) },

@@ -87,6 +87,14 @@ namespace Flibustiers.Tests
             area = (KingdomArea)run.Server.Calls.Last(call => call.MethodName == "GetKingdomObjects").Request;
             Assert.InRange(300, area.X, area.X + area.Width - 1);
             Assert.InRange(600, area.Y, area.Y + area.Height - 1);
+
+            // The mini-map: the watchtower's answer for the ruins' kind marks the ruins at 96,196.
+            const string ruins = "UIRoot/Manager/pagesContainer/MiniMapWindow(Clone)/MiniMapTab(Clone)/watchTowerObjects/miniMapObjectPrefab(Clone)";
+            TapUntil(run, "HudController/Hud/TopKingdomHud/HudButtonMinimap", ruins);
+            var marked = run.Host.Find(ruins).GetComponent<MiniMapObject>().Info;
+            Assert.Equal(KingdomCellObjectType.PassiveRuins, marked.type);
+            Assert.True(new KingdomLocation(96, 196).Equals(marked.location));
+            Assert.Null(run.Host.Find(ruins + "#2"));
         }
 
         [Fact]
@@ -328,14 +336,20 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void NavigatorSavesTheChosenLevelRangeAsTheQuickSearchFilter()
+        public void NavigatorListsTheObjectsOfTheChosenKindAndLevelAndSavesTheRangeAsTheQuickSearchFilter()
         {
             using var run = new GameRun();
             const string menu = "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)";
             const string tab = "UIRoot/Manager/pagesContainer/Watchtower(Clone)/WatchtowerNavigatorTab(Clone)";
             const string levels = "UIRoot/Manager/popupsContainer/ToggleListSelectorPopup(Clone)/itemsContainer/itemPrefab(Clone)";
+            const string rows = tab + "/infiniteScroll/m_Content/";
             TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", menu);
             TapUntil(run, menu + ".ShowNavigator", tab);
+
+            // The cities the watchtower finds, the user's own left out: Calico's, an ally's, and Blackbeard's.
+            run.Shows(rows + "itemCity(Clone)#2", 500);
+            Assert.Contains(rows + "itemCity(Clone)/textUserName  \"Calico\"", run.Host.Show());
+            Assert.Contains(rows + "itemCity(Clone)/textUserName#2  \"Blackbeard\"", run.Host.Show());
 
             TapUntil(run, tab + ".LocationLevelFilterClick", levels + "#2");
             run.Tap(levels + "#2");
@@ -346,6 +360,18 @@ namespace Flibustiers.Tests
             Assert.Equal((int)KingdomCellObjectType.UserCity, filter.ObjectType);
             Assert.Equal(1, filter.Range.MinimalLevel);
             Assert.Equal(3, filter.Range.MaximalLevel);
+
+            // The monsters (the eighth kind) of the first level: the level-1 monster alone, not the level-5 one.
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(levels) == null, 200), "the level popup stayed open");
+            TapUntil(run, tab + ".LocationTypeFilterClick", levels + "#8");
+            run.Tap(levels + "#8");
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(levels) == null, 200), "the kind popup stayed open");
+            TapUntil(run, tab + ".LocationLevelFilterClick", levels + "#2");
+            run.Tap(levels + "#2");
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Any(call => call.MethodName == "GetWatchTowerObjects"
+                && ((WatchTowerRequest)call.Request).Range.MaximalLevel == 1), 500));
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains(rows + "itemMonster(Clone)/textLocation  \"98:202\"")
+                && !run.Host.Show().Contains(rows + "itemMonster(Clone)#2"), 500), run.Host.Show());
         }
 
         [Fact]
