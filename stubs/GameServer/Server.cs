@@ -2,9 +2,10 @@
 // calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
 // their call files, another player from players.json, a chat post or private mail passed on as a notification,
 // purchase validation always unpaid, the alliances whose name or tag holds the search word, the reports less those
-// deleted in this run, the alliance under the name it was renamed to, the map objects a watchtower search asks for,
-// every other call from data/calls/NAME.json when that file exists, else with an empty response of its type. It logs
-// every call with its request's fields and can push notifications by the names INotifyServiceListener knows.
+// deleted in this run, the asked report from their lists' files, the alliance under the name it was renamed to, the
+// map objects a watchtower search asks for, every other call from data/calls/NAME.json when that file exists, else
+// with an empty response of its type. It logs every call with its request's fields and can push notifications by
+// the names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,6 +77,7 @@ namespace GameServer
                 { "GetAlliancesListExtended", request => SearchAlliances((GetAlliancesRequest)request) },
                 { "GetWatchTowerObjects", request => _kingdom.WatchTower((WatchTowerRequest)request, _user.State.UserInfo.UserLocation, MyUserId) },
                 { "GetReports", request => Reports("GetReports") },
+                { "GetReport", request => Report(((ReportId)request).Id) },
                 { "GetSystemReports", request => Reports("GetSystemReports") },
                 { "DeleteReport", request => DeleteReports("DeleteReport", ((ReportId)request).Id) },
                 { "DeleteReports", request => DeleteReports("DeleteReports", ((ReportIds)request).Ids) },
@@ -332,6 +334,13 @@ namespace GameServer
             var reports = (ReportContainer)CallAnswer(name, typeof(ReportContainer));
             reports.Reports.RemoveAll(report => _deletedReports.Contains(report.ReportId));
             return reports;
+        }
+
+        /// <summary>The asked report from the report lists' files, unless deleted in this run; an empty one when there is none.</summary>
+        private ReportWrapperWithId Report(ulong id)
+        {
+            return Reports("GetReports").Reports.Concat(Reports("GetSystemReports").Reports)
+                .FirstOrDefault(report => report.ReportId == id) ?? new ReportWrapperWithId();
         }
 
         /// <summary>The call's answer from its file; when it succeeds, the reports are kept out of the lists from then on.</summary>

@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
 using BelneVo.Flibustiers.Common.Api;
+using Flibustiers.Client.Assets.System.Core;
 using Xunit;
 
 namespace Flibustiers.Tests
@@ -133,6 +135,24 @@ namespace Flibustiers.Tests
 
             Assert.Equal(new ulong[] { 101, 100 }, run.Call<ReportIds>("DeleteReports").Ids);
             Assert.True(run.Host.FramesUntil(() => !run.Host.Show().Contains(reports + "/infiniteScroll/m_Content/itemPrefab(Clone)"), 1000));
+        }
+
+        [Fact]
+        public void LadderGoalReportTheServerPushesIsFetchedByItsIdAndGivesTheLadderNotice()
+        {
+            using var run = new GameRun();
+            var notices = Game.State.NotificationManager;
+            notices.Clear();
+            var shown = new List<ClientNotification>();
+            notices.SubscribeOnNewNotification(Game.Lifetime, () => shown.Add(notices.GetNextNotification()));
+            run.Server.Notify("ReportAcquired", new ReportAcquiredNotification
+            {
+                ReportId = 200, ReportKind = (int)ReportKind.PersonalEventGoalReportKind, ReportStats = new ReportStats { UnreadSystemReports = 1 },
+            });
+
+            Assert.Equal(200UL, run.Call<ReportId>("GetReport").Id);
+            Assert.True(run.Host.FramesUntil(() => shown.Count > 0, 1000), "no notice");
+            Assert.Equal(NotificationEvent.Ladder, shown[0].NotificationEvent);
         }
 
         const string CityName = "UIRoot/Manager/popupsContainer/CityChangeNamePopUp(Clone)";
