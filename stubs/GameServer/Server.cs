@@ -2,10 +2,10 @@
 // calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
 // their call files, another player from players.json, a chat post or private mail passed on as a notification,
 // purchase validation always unpaid, the alliances whose name or tag holds the search word, the reports less those
-// deleted in this run, the asked report from their lists' files, the alliance under the name it was renamed to, the
-// map objects a watchtower search asks for, every other call from data/calls/NAME.json when that file exists, else
-// with an empty response of its type. It logs every call with its request's fields and can push notifications by
-// the names INotifyServiceListener knows.
+// deleted in this run, the asked report or joint attack from their lists' files, the alliance under the name it was
+// renamed to, the map objects a watchtower search asks for, every other call from data/calls/NAME.json when that
+// file exists, else with an empty response of its type. It logs every call with its request's fields and can push
+// notifications by the names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,6 +83,7 @@ namespace GameServer
                 { "DeleteReports", request => DeleteReports("DeleteReports", ((ReportIds)request).Ids) },
                 { "ChangeAllianceName", request => ChangeAllianceName((AllianceName)request) },
                 { "GetAllianceInfo", request => MyAllianceInfo() },
+                { "GetJointAttackInfo", request => JointAttack((MarchId)request) },
             };
         }
 
@@ -375,6 +376,13 @@ namespace GameServer
                 alliance.AllianceTag = _allianceName.Tag;
             }
             return alliance;
+        }
+
+        /// <summary>The asked joint attack from GetAllJointAttacks' file; an empty one when there is none.</summary>
+        private JointAttackInfo JointAttack(MarchId id)
+        {
+            var attacks = (JointAttacksList)CallAnswer("GetAllJointAttacks", typeof(JointAttacksList));
+            return attacks.Infos.FirstOrDefault(attack => id.Equals(attack.JointAttackId)) ?? new JointAttackInfo();
         }
 
         /// <summary>An item is applied only when the user holds one.</summary>

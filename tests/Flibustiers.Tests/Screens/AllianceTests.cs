@@ -176,6 +176,13 @@ namespace Flibustiers.Tests
             Assert.Contains(Pages + "JointAttackList(Clone)/ShrineOfWarJointAttacksTab(Clone)/itemsContainer/itemPrefab(Clone)" + target, run.Host.Show());
             run.Tap(Pages + "JointAttackList(Clone)/ShrineOfWarJointAttacksTab(Clone)/itemsContainer/itemPrefab(Clone).OnClick_ShowAttackFullInfo");
             Assert.Contains(Pages + "JointAttackInfo(Clone)/JointAttackInfoTab(Clone)/attackInfoWidget" + target, run.Host.Show());
+
+            // The attack changes on the server: the open info asks for that attack again and shows it.
+            var attack = new MarchId { Id = new ProtoGuid { FirstPart = 2, SecondPart = 1 }, UserId = new UserId { Id = 2 } };
+            run.Server.Notify("JointAttackStateChanged", new JointAttackStateChangedNotification { JointAttackId = attack, CurrentNumberOfAttacks = 1 });
+            Assert.True(attack.Equals(run.Call<MarchId>("GetJointAttackInfo")));
+            run.Host.Frames(20);
+            Assert.Contains(Pages + "JointAttackInfo(Clone)/JointAttackInfoTab(Clone)/attackInfoWidget" + target, run.Host.Show());
             run.Tap(Pages + "JointAttackInfo(Clone)/JointAttackInfoTab(Clone)/itemsContainer/itemPrefab(Clone)#2.JoinClick");
             run.Tap(Pages + "ChooseArmy(Clone)/ChooseArmyTab(Clone).Attack");
 
