@@ -2,10 +2,11 @@
 // calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
 // their call files, another player from players.json, a chat post or private mail passed on as a notification,
 // purchase validation always unpaid, the alliances whose name or tag holds the search word, the reports less those
-// deleted in this run, the asked report or joint attack from their lists' files, the alliance under the name it was
-// renamed to, the map objects a watchtower search asks for, every other call from data/calls/NAME.json when that
-// file exists, else with an empty response of its type. It logs every call with its request's fields and can push
-// notifications by the names INotifyServiceListener knows.
+// deleted in this run, the asked report, joint attack or alliance from their lists' files (the user's alliance under
+// the name it was renamed to, its members, wall and statistics for it alone), the map objects a watchtower search
+// asks for, every other call from data/calls/NAME.json when that file exists, else with an empty response of its
+// type. It logs every call with its request's fields and can push notifications by the names INotifyServiceListener
+// knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -82,7 +83,10 @@ namespace GameServer
                 { "DeleteReport", request => DeleteReports("DeleteReport", ((ReportId)request).Id) },
                 { "DeleteReports", request => DeleteReports("DeleteReports", ((ReportIds)request).Ids) },
                 { "ChangeAllianceName", request => ChangeAllianceName((AllianceName)request) },
-                { "GetAllianceInfo", request => MyAllianceInfo() },
+                { "GetAllianceInfo", request => AllianceInfo((AllianceId)request) },
+                { "GetAllianceMembers", request => OfFileAlliance("GetAllianceMembers", (AllianceId)request) },
+                { "GetAllianceStatistic", request => OfFileAlliance("GetAllianceStatistic", (AllianceId)request) },
+                { "GetAllianceWallMessages", request => OfFileAlliance("GetAllianceWallMessages", (AllianceId)request) },
                 { "GetJointAttackInfo", request => JointAttack((MarchId)request) },
             };
         }
@@ -366,16 +370,33 @@ namespace GameServer
             return answer;
         }
 
-        /// <summary>The user's alliance from its call's file, under the name it was last renamed to.</summary>
-        private AllianceInfo MyAllianceInfo()
+        /// <summary>
+        /// The asked alliance: the one of its call's file (the user's, whose members, wall and statistics the call
+        /// files hold) under the name it was last renamed to, else the one of that id in the alliance list's file,
+        /// else an alliance with that id alone.
+        /// </summary>
+        private AllianceInfo AllianceInfo(AllianceId id)
         {
             var alliance = (AllianceInfo)CallAnswer("GetAllianceInfo", typeof(AllianceInfo));
+            if (!id.Equals(alliance.AllianceId))
+            {
+                var list = (AllianceList)CallAnswer("GetAlliancesListExtended", typeof(AllianceList));
+                return list.List.FirstOrDefault(other => id.Equals(other.AllianceId)) ?? new AllianceInfo { AllianceId = id };
+            }
             if (_allianceName != null)
             {
                 alliance.AllianceName = _allianceName.Name;
                 alliance.AllianceTag = _allianceName.Tag;
             }
             return alliance;
+        }
+
+        /// <summary>The call's answer from its file for the alliance of GetAllianceInfo's file; an empty one for any other.</summary>
+        private object OfFileAlliance(string name, AllianceId id)
+        {
+            var type = typeof(IActionService).GetMethod(name).ReturnType;
+            var alliance = (AllianceInfo)CallAnswer("GetAllianceInfo", typeof(AllianceInfo));
+            return id.Equals(alliance.AllianceId) ? CallAnswer(name, type) : Activator.CreateInstance(type);
         }
 
         /// <summary>The asked joint attack from GetAllJointAttacks' file; an empty one when there is none.</summary>

@@ -234,6 +234,18 @@ namespace Flibustiers.Tests
             Assert.Equal(7, rivals.Alliance.Id);
             Assert.Equal(3, rivals.TournamentId.Id);
             Assert.Equal(1, rivals.StageNumber.StageNumber);
+
+            // The rival's info is Sea Dogs', and its members' tab lists none of the user's mates.
+            run.Host.Frames(20);
+            run.Tap(Pages + "ClanWarsInfo(Clone)/ClanWars_CompetitionTab(Clone).ShowEnemyAllianceInfo");
+            Assert.Equal(8, run.Call<AllianceId>("GetAllianceInfo").Id);
+            run.Shows(Pages + "AllianceInfo(Clone)/Alliance_InfoTab(Clone)/infoWidget", 200);
+            Assert.Contains("/infoWidget  [ShowAllianceInfo] [SendRequest] [JoinToAlliance] .AllianceName \"Sea Dogs\"", run.Host.Show());
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#3");
+            Assert.Equal(8, run.Call<AllianceId>("GetAllianceMembers").Id);
+            run.Host.Frames(20);
+            Assert.DoesNotContain("Alliance_MembershipTab(Clone)/infiniteScroll/m_Content/MemberPrefab(Clone)", run.Host.Show());
         }
             [Fact]
         public void ChiefMayNotLeaveUntilLeadershipGoesToTheMemberChosen()
