@@ -3,10 +3,10 @@
 // their call files, another player from players.json, a chat post or private mail passed on as a notification,
 // purchase validation always unpaid, the alliances whose name or tag holds the search word, the reports less those
 // deleted in this run, the asked report, joint attack or alliance from their lists' files (the user's alliance under
-// the name it was renamed to, its members, wall and statistics for it alone), the map objects a watchtower search
-// asks for, every other call from data/calls/NAME.json when that file exists, else with an empty response of its
-// type. It logs every call with its request's fields and can push notifications by the names INotifyServiceListener
-// knows.
+// the name it was renamed to, its members, wall and statistics for it alone), the submissions of the asked kind, the
+// map objects a watchtower search asks for, every other call from data/calls/NAME.json when that file exists, else
+// with an empty response of its type. It logs every call with its request's fields and can push notifications by
+// the names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,6 +87,7 @@ namespace GameServer
                 { "GetAllianceMembers", request => OfFileAlliance("GetAllianceMembers", (AllianceId)request) },
                 { "GetAllianceStatistic", request => OfFileAlliance("GetAllianceStatistic", (AllianceId)request) },
                 { "GetAllianceWallMessages", request => OfFileAlliance("GetAllianceWallMessages", (AllianceId)request) },
+                { "GetAllianceSubmissionRequests", request => Submissions(((GetAllianceSubmissionsRequest)request).SubmissionType) },
                 { "GetJointAttackInfo", request => JointAttack((MarchId)request) },
             };
         }
@@ -397,6 +398,13 @@ namespace GameServer
             var type = typeof(IActionService).GetMethod(name).ReturnType;
             var alliance = (AllianceInfo)CallAnswer("GetAllianceInfo", typeof(AllianceInfo));
             return id.Equals(alliance.AllianceId) ? CallAnswer(name, type) : Activator.CreateInstance(type);
+        }
+
+        /// <summary>The call file's requests when they are of the asked kind (incoming or sent); none of the other kind.</summary>
+        private AllianceSubmissionRequestList Submissions(SubmissionType type)
+        {
+            var requests = (AllianceSubmissionRequestList)CallAnswer("GetAllianceSubmissionRequests", typeof(AllianceSubmissionRequestList));
+            return requests.SubmissionType == type ? requests : new AllianceSubmissionRequestList { SubmissionType = type };
         }
 
         /// <summary>The asked joint attack from GetAllJointAttacks' file; an empty one when there is none.</summary>

@@ -248,6 +248,24 @@ namespace Flibustiers.Tests
             Assert.DoesNotContain("Alliance_MembershipTab(Clone)/infiniteScroll/m_Content/MemberPrefab(Clone)", run.Host.Show());
         }
             [Fact]
+        public void ChiefSeesJacksRequestAmongTheIncomingAndNotAmongTheInvitationsSent()
+        {
+            using var run = OpenAlliance();
+            const string rows = Pages + "AllianceInvitations(Clone)/Alliance_InvitationTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone)";
+            run.Tap(MyAlliance + ".ViewIncomingRequests");
+            Assert.Equal(SubmissionType.Incoming, run.Call<GetAllianceSubmissionsRequest>("GetAllianceSubmissionRequests").SubmissionType);
+            run.Shows(rows, 200);
+            Assert.Contains(rows + "  [Accept] [Reject] [Recall] .Name \"Jack\"", run.Host.Show());
+
+            run.Tap(Pages + "AllianceInvitations(Clone).OnBackClick");
+            run.Tap(MyAlliance + ".ViewSentInvitations");
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Any(call => call.Request is GetAllianceSubmissionsRequest asked
+                && asked.SubmissionType == SubmissionType.Sent), 200));
+            run.Host.Frames(20);
+            Assert.DoesNotContain(rows, run.Host.Show());
+        }
+
+        [Fact]
         public void ChiefMayNotLeaveUntilLeadershipGoesToTheMemberChosen()
         {
             using var run = OpenAlliance();
