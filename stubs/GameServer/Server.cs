@@ -2,9 +2,11 @@
 // calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
 // their call files, another player from players.json, a chat post or private mail passed on as a notification,
 // purchase validation always unpaid, the alliances whose name or tag holds the search word, the reports less those
-// deleted in this run, the alliance under the name it was renamed to, every other call from data/calls/NAME.json
-// when that file exists, else with an empty response of its type. It logs every call with its request's fields and
-// can push notifications by the names INotifyServiceListener knows.
+// deleted in this run, the asked report, joint attack or alliance from their lists' files (the user's alliance under
+// the name it was renamed to, its members, wall and statistics for it alone), the submissions of the asked kind, the
+// map objects a watchtower search asks for, every other call from data/calls/NAME.json when that file exists, else
+// with an empty response of its type. It logs every call with its request's fields and can push notifications by
+// the names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,12 +76,19 @@ namespace GameServer
                 { "GetSingleObject", request => _kingdom.Single((KingdomLocation)request, MyUserId) },
                 { "GetKingdomCellInfo", request => _kingdom.Info((KingdomLocation)request) },
                 { "GetAlliancesListExtended", request => SearchAlliances((GetAlliancesRequest)request) },
+                { "GetWatchTowerObjects", request => _kingdom.WatchTower((WatchTowerRequest)request, _user.State.UserInfo.UserLocation, MyUserId) },
                 { "GetReports", request => Reports("GetReports") },
+                { "GetReport", request => Report(((ReportId)request).Id) },
                 { "GetSystemReports", request => Reports("GetSystemReports") },
                 { "DeleteReport", request => DeleteReports("DeleteReport", ((ReportId)request).Id) },
                 { "DeleteReports", request => DeleteReports("DeleteReports", ((ReportIds)request).Ids) },
                 { "ChangeAllianceName", request => ChangeAllianceName((AllianceName)request) },
-                { "GetAllianceInfo", request => MyAllianceInfo() },
+                { "GetAllianceInfo", request => AllianceInfo((AllianceId)request) },
+                { "GetAllianceMembers", request => OfFileAlliance("GetAllianceMembers", (AllianceId)request) },
+                { "GetAllianceStatistic", request => OfFileAlliance("GetAllianceStatistic", (AllianceId)request) },
+                { "GetAllianceWallMessages", request => OfFileAlliance("GetAllianceWallMessages", (AllianceId)request) },
+                { "GetAllianceSubmissionRequests", request => Submissions(((GetAllianceSubmissionsRequest)request).SubmissionType) },
+                { "GetJointAttackInfo", request => JointAttack((MarchId)request) },
             };
         }
 
@@ -333,6 +342,13 @@ namespace GameServer
             return reports;
         }
 
+        /// <summary>The asked report from the report lists' files, unless deleted in this run; an empty one when there is none.</summary>
+        private ReportWrapperWithId Report(ulong id)
+        {
+            return Reports("GetReports").Reports.Concat(Reports("GetSystemReports").Reports)
+                .FirstOrDefault(report => report.ReportId == id) ?? new ReportWrapperWithId();
+        }
+
         /// <summary>The call's answer from its file; when it succeeds, the reports are kept out of the lists from then on.</summary>
         private BoolAck DeleteReports(string name, params ulong[] ids)
         {
@@ -355,16 +371,47 @@ namespace GameServer
             return answer;
         }
 
-        /// <summary>The user's alliance from its call's file, under the name it was last renamed to.</summary>
-        private AllianceInfo MyAllianceInfo()
+        /// <summary>
+        /// The asked alliance: the one of its call's file (the user's, whose members, wall and statistics the call
+        /// files hold) under the name it was last renamed to, else the one of that id in the alliance list's file,
+        /// else an alliance with that id alone.
+        /// </summary>
+        private AllianceInfo AllianceInfo(AllianceId id)
         {
             var alliance = (AllianceInfo)CallAnswer("GetAllianceInfo", typeof(AllianceInfo));
+            if (!id.Equals(alliance.AllianceId))
+            {
+                var list = (AllianceList)CallAnswer("GetAlliancesListExtended", typeof(AllianceList));
+                return list.List.FirstOrDefault(other => id.Equals(other.AllianceId)) ?? new AllianceInfo { AllianceId = id };
+            }
             if (_allianceName != null)
             {
                 alliance.AllianceName = _allianceName.Name;
                 alliance.AllianceTag = _allianceName.Tag;
             }
             return alliance;
+        }
+
+        /// <summary>The call's answer from its file for the alliance of GetAllianceInfo's file; an empty one for any other.</summary>
+        private object OfFileAlliance(string name, AllianceId id)
+        {
+            var type = typeof(IActionService).GetMethod(name).ReturnType;
+            var alliance = (AllianceInfo)CallAnswer("GetAllianceInfo", typeof(AllianceInfo));
+            return id.Equals(alliance.AllianceId) ? CallAnswer(name, type) : Activator.CreateInstance(type);
+        }
+
+        /// <summary>The call file's requests when they are of the asked kind (incoming or sent); none of the other kind.</summary>
+        private AllianceSubmissionRequestList Submissions(SubmissionType type)
+        {
+            var requests = (AllianceSubmissionRequestList)CallAnswer("GetAllianceSubmissionRequests", typeof(AllianceSubmissionRequestList));
+            return requests.SubmissionType == type ? requests : new AllianceSubmissionRequestList { SubmissionType = type };
+        }
+
+        /// <summary>The asked joint attack from GetAllJointAttacks' file; an empty one when there is none.</summary>
+        private JointAttackInfo JointAttack(MarchId id)
+        {
+            var attacks = (JointAttacksList)CallAnswer("GetAllJointAttacks", typeof(JointAttacksList));
+            return attacks.Infos.FirstOrDefault(attack => id.Equals(attack.JointAttackId)) ?? new JointAttackInfo();
         }
 
         /// <summary>An item is applied only when the user holds one.</summary>

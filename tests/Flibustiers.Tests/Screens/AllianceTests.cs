@@ -176,6 +176,13 @@ namespace Flibustiers.Tests
             Assert.Contains(Pages + "JointAttackList(Clone)/ShrineOfWarJointAttacksTab(Clone)/itemsContainer/itemPrefab(Clone)" + target, run.Host.Show());
             run.Tap(Pages + "JointAttackList(Clone)/ShrineOfWarJointAttacksTab(Clone)/itemsContainer/itemPrefab(Clone).OnClick_ShowAttackFullInfo");
             Assert.Contains(Pages + "JointAttackInfo(Clone)/JointAttackInfoTab(Clone)/attackInfoWidget" + target, run.Host.Show());
+
+            // The attack changes on the server: the open info asks for that attack again and shows it.
+            var attack = new MarchId { Id = new ProtoGuid { FirstPart = 2, SecondPart = 1 }, UserId = new UserId { Id = 2 } };
+            run.Server.Notify("JointAttackStateChanged", new JointAttackStateChangedNotification { JointAttackId = attack, CurrentNumberOfAttacks = 1 });
+            Assert.True(attack.Equals(run.Call<MarchId>("GetJointAttackInfo")));
+            run.Host.Frames(20);
+            Assert.Contains(Pages + "JointAttackInfo(Clone)/JointAttackInfoTab(Clone)/attackInfoWidget" + target, run.Host.Show());
             run.Tap(Pages + "JointAttackInfo(Clone)/JointAttackInfoTab(Clone)/itemsContainer/itemPrefab(Clone)#2.JoinClick");
             run.Tap(Pages + "ChooseArmy(Clone)/ChooseArmyTab(Clone).Attack");
 
@@ -240,8 +247,38 @@ namespace Flibustiers.Tests
             Assert.Equal(7, rivals.Alliance.Id);
             Assert.Equal(3, rivals.TournamentId.Id);
             Assert.Equal(1, rivals.StageNumber.StageNumber);
+
+            // The rival's info is Sea Dogs', and its members' tab lists none of the user's mates.
+            run.Host.Frames(20);
+            run.Tap(Pages + "ClanWarsInfo(Clone)/ClanWars_CompetitionTab(Clone).ShowEnemyAllianceInfo");
+            Assert.Equal(8, run.Call<AllianceId>("GetAllianceInfo").Id);
+            run.Shows(Pages + "AllianceInfo(Clone)/Alliance_InfoTab(Clone)/infoWidget", 200);
+            Assert.Contains("/infoWidget  [ShowAllianceInfo] [SendRequest] [JoinToAlliance] .AllianceName \"Sea Dogs\"", run.Host.Show());
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#3");
+            Assert.Equal(8, run.Call<AllianceId>("GetAllianceMembers").Id);
+            run.Host.Frames(20);
+            Assert.DoesNotContain("Alliance_MembershipTab(Clone)/infiniteScroll/m_Content/MemberPrefab(Clone)", run.Host.Show());
         }
             [Fact]
+        public void ChiefSeesJacksRequestAmongTheIncomingAndNotAmongTheInvitationsSent()
+        {
+            using var run = OpenAlliance();
+            const string rows = Pages + "AllianceInvitations(Clone)/Alliance_InvitationTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone)";
+            run.Tap(MyAlliance + ".ViewIncomingRequests");
+            Assert.Equal(SubmissionType.Incoming, run.Call<GetAllianceSubmissionsRequest>("GetAllianceSubmissionRequests").SubmissionType);
+            run.Shows(rows, 200);
+            Assert.Contains(rows + "  [Accept] [Reject] [Recall] .Name \"Jack\"", run.Host.Show());
+
+            run.Tap(Pages + "AllianceInvitations(Clone).OnBackClick");
+            run.Tap(MyAlliance + ".ViewSentInvitations");
+            Assert.True(run.Host.FramesUntil(() => run.Server.Calls.Any(call => call.Request is GetAllianceSubmissionsRequest asked
+                && asked.SubmissionType == SubmissionType.Sent), 200));
+            run.Host.Frames(20);
+            Assert.DoesNotContain(rows, run.Host.Show());
+        }
+
+        [Fact]
         public void ChiefMayNotLeaveUntilLeadershipGoesToTheMemberChosen()
         {
             using var run = OpenAlliance();
