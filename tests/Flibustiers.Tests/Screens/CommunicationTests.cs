@@ -200,7 +200,11 @@ namespace Flibustiers.Tests
             run.Tap(toggle + "#2");
             run.Tap(toggle + "#3");
             Assert.NotNull(run.Call<Void>("GetMyStatistics"));
-            TapShown(run, "UIRoot/Manager/pagesContainer/Citadel(Clone)/CitadelStaticticsTab(Clone)/itemsContainer/item(Clone)#6");
+            // A row tapped before the answer is back opens with no statistics: wait for the answer.
+            const string statistics = "UIRoot/Manager/pagesContainer/Citadel(Clone)/CitadelStaticticsTab(Clone)";
+            var answer = typeof(Citadel_StatisticsTab).GetField("_myStatistics", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Assert.True(run.Host.FramesUntil(() => answer.GetValue(run.Host.Find(statistics).GetComponent<Citadel_StatisticsTab>()) != null, 1000));
+            TapShown(run, statistics + "/itemsContainer/item(Clone)#6");
 
             const string rows = "UIRoot/Manager/pagesContainer/CitadelStatisticsInfo(Clone)/CitadelStatInfoTab(Clone)/itemsContainer/";
             Shown(run, rows + "item2Prefab(Clone)");
