@@ -64,6 +64,13 @@ namespace UnityEngine
                     continue;
                 }
                 object y = top.Current;
+                // As in Unity, a yielded instruction is asked at once: one already met lets the routine go on next frame.
+                var met = y as CustomYieldInstruction;
+                if (met != null && !met.keepWaiting)
+                {
+                    _wait = null;
+                    return;
+                }
                 if (y is CustomYieldInstruction || y is AsyncOperation || y is Coroutine || y is WaitForEndOfFrame)
                 {
                     _wait = y;

@@ -388,5 +388,22 @@ namespace Flibustiers.Tests
             Assert.DoesNotContain("AllianceBannerEditor(Clone)", run.Host.Show());
             Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "ChangeAllianceBanner");
         }
+
+        [Fact]
+        public void DisbandsSecondConfirmationIsGoneAfterItsAccept()
+        {
+            using var run = OpenAlliance();
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#3");
+            run.Tap(Pages + "Alliance(Clone)/Alliance_ManagementTab(Clone).DisbandAlliance");
+            run.Host.Frames(20);
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains(".InfoText \"Leader_Disband_Alliance_Confirm\""), 100));
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+
+            Assert.NotNull(run.Call<Void>("DisbandAlliance"));
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(Popups + "YesNoDialogPopUp(Clone)") == null, 100), run.Host.Show());
+            Assert.Single(run.Server.Calls, call => call.MethodName == "DisbandAlliance");
+        }
     }
 }
