@@ -1,7 +1,9 @@
 // Stand-in for the Unity player: what the scene Scene_Hud_Mobile held. The HUD controller with the
 // mobile HUD, its top panels (city, kingdom) and bottom panel, the HUD controls each on an object
 // with a Button whose click calls the control's handler, the chat strip, and the resource bar with one item per
-// resource. Classes are named, so a control that is not in the build is left out.
+// resource, and the notice panel over the bottom bar (ClientNotificationController: its message label, its reward
+// rows copied from the view table's NotificationRewardItem). Classes are named, so a control that is not in the build
+// is left out.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -94,6 +96,7 @@ namespace Player
             }
             // The chat strip above the bottom bar: the last messages of the active chat; a tap opens the chat.
             Control(bottom, "ClientChatController", "OpenChatWindow");
+            Notices(hud, bottom);
 
             root.SetActive(true);
         }
@@ -130,6 +133,36 @@ namespace Player
                 return;
             }
             go.AddComponent<Button>().onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, handler));
+        }
+
+        /// <summary>
+        /// The notice panel beside the bottom bar, which it keeps above (its _parentBottomPanel): the panel shows a
+        /// queued notice's text on its label (a binder of MessageText) and its reward rows, stays a few seconds, then hides.
+        /// </summary>
+        static void Notices(GameObject hud, GameObject bottom)
+        {
+            const string type = "Flibustiers.Client.Assets.System.Core.ClientNotificationController";
+            var go = Control(hud, type, null);
+            if (go == null)
+            {
+                return;
+            }
+            var controller = Host.Part(go);
+            foreach (var (field, value) in new (string, object)[] { ("_parentBottomPanel", bottom.GetComponent<RectTransform>()),
+                ("_itemPrefab", UnityEngine.Resources.Load<GameObject>("NotificationRewardItem").GetComponent(Host.TypeOf("GenericItemWidget"))),
+                ("_timeToShow", 0.3f), ("_timeShowDuration", 3f), ("_timeToHide", 0.3f), ("_timeToHideByClick", 0.2f) })
+            {
+                Host.Replace(go, type, field, value);
+            }
+            // The panel's countdown bar: its tween component only lends its transform to the scale tween.
+            ((Behaviour)Host.Field(controller, "_tweenScale")).enabled = false;
+            var panel = ((Component)Host.Field(controller, "_notificationPanel")).gameObject;
+            ((Component)Host.Field(controller, "_itemsContainer")).transform.SetParent(panel.transform, false);
+            var message = new GameObject("message");
+            message.transform.SetParent(panel.transform, false);
+            var label = message.AddComponent<Text>();
+            Host.Add(message, "Binding.TextBinder", ("_source", controller), ("_path", "MessageText"));
+            Host.Replace(message, "Binding.TextBinder", "_label", label);
         }
 
         /// <summary>The resource bar: a HudResourcesControl listing one HudResourceItem per resource.</summary>
