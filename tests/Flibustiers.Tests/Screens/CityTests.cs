@@ -91,7 +91,7 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void BuildingWindowsTitledByTheBuildingsTermAndOpenedFromTheMenu()
+        public void BuildingWindowsTitledByTheBuildingsTermOnEveryTabAndOpenedFromTheMenu()
         {
             using var run = new GameRun();
             const string Title = "UIRoot/Manager/windowsShell/title/title  ";
@@ -115,6 +115,10 @@ namespace Flibustiers.Tests
             Assert.Contains(Title + "\"Menagerie_Name\"", run.Host.Show());
             run.Tap(Pages + "Menagerie(Clone).OnBackClick");
             run.Tap(Menu + ".ShowForge");
+            Assert.Contains(Title + "\"Forge_Name\"", run.Host.Show());
+            // Another tab of the window keeps the building's title.
+            ShowTab(run, 4);
+            Assert.NotNull(run.Host.Find(Pages + "Forge(Clone)/Forge_StockTab(Clone)"));
             Assert.Contains(Title + "\"Forge_Name\"", run.Host.Show());
         }
 
