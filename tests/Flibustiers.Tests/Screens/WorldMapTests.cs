@@ -214,8 +214,8 @@ namespace Flibustiers.Tests
         {
             using var run = new GameRun();
             ToKingdomMap(run);
-            // Calico's city is of the user's alliance, as the map's packed alliance table says.
-            Assert.Contains("CityTooltip(Clone)/allianceName  \"[BLK] Black Flags\"", run.Host.Show());
+            // Calico's city is of the user's alliance, as the map's packed alliance table says (Blackbeard's, first, of Sea Dogs).
+            Assert.Contains("CityTooltip(Clone)/allianceName#2  \"[BLK] Black Flags\"", run.Host.Show());
             const string popup = "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)";
             TapUntil(run, MapObject(run, "104,200"), popup);
             var actions = run.Host.Find(popup).GetComponent<Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.UserCityAction>();
