@@ -137,6 +137,32 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void OnslaughtOnAnEnemyAlliancesCitySendsTheJointAttackWithTheStartChosen()
+        {
+            using var run = new GameRun();
+            const string rows = "UIRoot/Manager/popupsContainer/OnslaughtBeginPopup(Clone)/itemsContainer/itemPrefab(Clone)";
+            ToKingdomMap(run);
+            TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
+
+            // A row a start span, the last one (Long) on; the fourth (in an hour) chosen.
+            TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).Onslaught", rows + "#7");
+            run.Tap(rows + "/toggle#4");
+            TapUntil(run, "UIRoot/Manager/popupsContainer/OnslaughtBeginPopup(Clone).OnSelectClick", ChooseArmyTab);
+            run.Tap(ChooseArmyTab + ".ChooseAll");
+            run.Tap(ChooseArmyTab + ".Attack");
+
+            var attack = run.Call<JointAttackRequest>("InitiateJointAttack");
+            Assert.Equal(JointAttackStartSpan.In1Hour, attack.StartIn);
+            Assert.Equal(2, attack.TargetId.UserId.Id);
+            Assert.Equal(104, attack.Destination.X);
+            Assert.Equal(198, attack.Destination.Y);
+            // All the troops the picker offers: the 50 infantry and the 10 spies.
+            Assert.Equal(60ul, attack.Army.Count);
+            Assert.Contains(attack.Army.Troops, troop => troop.CombatUnitType.Name == "Infantry1" && troop.Amount == 50);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(ChooseArmyTab) == null, 500), "the picker stayed open");
+        }
+
+        [Fact]
         public void MarchUnderWayIsRecalledFromTheMarchList()
         {
             using var run = new GameRun();
