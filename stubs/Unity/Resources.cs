@@ -232,7 +232,8 @@ namespace UnityEngine
         // A "field:value" entry: the plain value (bool, number, enum, text, a vector as "x;y", enum values as "A;B") the
         // prefab held in that serialized field; for an array or list of components or objects, a count: that many blank children, as the prefab's
         // list of slots held; for an array of other values (colours), a count: that many blank values; for a component field, the classes ("A+B") of the components the prefab's child held there
-        // (a subclass of the field's type, or more components beside it); "field:@PATH" the view the table gives for PATH
+        // (a subclass of the field's type, or more components beside it); "field:&" the component of that type on the view's
+        // root (a toggle group the copies of a row's template share); "field:@PATH" the view the table gives for PATH
         // nested in this one, "field:@PATH;@PATH" an array of them; "part.field:value" that field of the object the
         // prefab's field "part" holds.
         static void SetValue(GameObject go, string field, string value)
@@ -257,6 +258,12 @@ namespace UnityEngine
                         DropHeld(go, f.GetValue(c));
                         object view = Nested(go, f.FieldType == typeof(GameObject) ? typeof(Transform) : f.FieldType, value).GetValue(0);
                         f.SetValue(c, f.FieldType == typeof(GameObject) ? ((Component)view).gameObject : view);
+                    }
+                    else if (value == "&")
+                    {
+                        DropHeld(go, f.GetValue(c));
+                        GameObject root = go.transform.root.gameObject;
+                        f.SetValue(c, root.GetComponent(f.FieldType) ?? Runtime.AddComponent(root, f.FieldType, 1, true));
                     }
                     else if (typeof(Component).IsAssignableFrom(f.FieldType))
                     {

@@ -144,9 +144,10 @@ namespace Flibustiers.Tests
             ToKingdomMap(run);
             TapUntil(run, MapObject(run, "104,198"), "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)");
 
-            // A row a start span, the last one (Long) on; the fourth (in an hour) chosen.
+            // A row a start span, the last one (Long) on; the second chosen, then the fourth (in an hour): one start stays on.
             TapUntil(run, "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone).Onslaught", rows + "#7");
-            run.Tap(rows + "/toggle#4");
+            run.Tap(rows + "#2");
+            run.Tap(rows + "#4");
             TapUntil(run, "UIRoot/Manager/popupsContainer/OnslaughtBeginPopup(Clone).OnSelectClick", ChooseArmyTab);
             run.Tap(ChooseArmyTab + ".ChooseAll");
             run.Tap(ChooseArmyTab + ".Attack");
