@@ -3,7 +3,8 @@
 // their call files, another player from players.json, a chat post or private mail passed on as a notification,
 // purchase validation always unpaid, the alliances whose name or tag holds the search word, the reports less those
 // deleted in this run, the asked report, joint attack or alliance from their lists' files (the user's alliance under
-// the name it was renamed to, its members, wall and statistics for it alone), the submissions of the asked kind, the
+// the name it was renamed to, its members less those expelled in this run, wall and statistics for it alone), a
+// successful quit or disband told to the user as their new rank (none), the submissions of the asked kind, the
 // map objects a watchtower search asks for, every other call from data/calls/NAME.json when that file exists, else
 // with an empty response of its type. It logs every call with its request's fields and can push notifications by
 // the names INotifyServiceListener knows.
@@ -35,6 +36,7 @@ namespace GameServer
         private readonly byte[] _gdBytes;
         private readonly string _dataFolder;
         private readonly HashSet<ulong> _deletedReports = new HashSet<ulong>();
+        private readonly HashSet<long> _expelledMembers = new HashSet<long>();
         private AllianceName _allianceName;
         private TcpListener _listener;
 
@@ -84,7 +86,10 @@ namespace GameServer
                 { "DeleteReports", request => DeleteReports("DeleteReports", ((ReportIds)request).Ids) },
                 { "ChangeAllianceName", request => ChangeAllianceName((AllianceName)request) },
                 { "GetAllianceInfo", request => AllianceInfo((AllianceId)request) },
-                { "GetAllianceMembers", request => OfFileAlliance("GetAllianceMembers", (AllianceId)request) },
+                { "GetAllianceMembers", request => Members((AllianceId)request) },
+                { "ExpelMember", request => ExpelMember((ExpelMemberRequest)request) },
+                { "QuitAlliance", request => LeaveAlliance("QuitAlliance") },
+                { "DisbandAlliance", request => LeaveAlliance("DisbandAlliance") },
                 { "GetAllianceStatistic", request => OfFileAlliance("GetAllianceStatistic", (AllianceId)request) },
                 { "GetAllianceWallMessages", request => OfFileAlliance("GetAllianceWallMessages", (AllianceId)request) },
                 { "GetAllianceSubmissionRequests", request => Submissions(((GetAllianceSubmissionsRequest)request).SubmissionType) },
@@ -398,6 +403,45 @@ namespace GameServer
             var type = typeof(IActionService).GetMethod(name).ReturnType;
             var alliance = (AllianceInfo)CallAnswer("GetAllianceInfo", typeof(AllianceInfo));
             return id.Equals(alliance.AllianceId) ? CallAnswer(name, type) : Activator.CreateInstance(type);
+        }
+
+        /// <summary>The alliance's members as OfFileAlliance answers them, without those expelled in this run.</summary>
+        private AllianceMembersList Members(AllianceId id)
+        {
+            var members = (AllianceMembersList)OfFileAlliance("GetAllianceMembers", id);
+            members.Members.RemoveAll(member => _expelledMembers.Contains(member.UserId.Id));
+            members.MembersOnline.RemoveAll(member => _expelledMembers.Contains(member.MembersInfo.UserId.Id));
+            return members;
+        }
+
+        /// <summary>The call's answer from its file; when it succeeds, the member is kept out of the members from then on.</summary>
+        private BoolAck ExpelMember(ExpelMemberRequest request)
+        {
+            var answer = (BoolAck)CallAnswer("ExpelMember", typeof(BoolAck));
+            if (answer.Result)
+            {
+                _expelledMembers.Add(request.MemberId.Id);
+            }
+            return answer;
+        }
+
+        /// <summary>
+        /// A quit or disband, answered from its call's file; when it succeeds, the user is in no alliance from then on
+        /// and is told so by the AllianceRankChanged notification.
+        /// </summary>
+        private BoolAck LeaveAlliance(string name)
+        {
+            var answer = (BoolAck)CallAnswer(name, typeof(BoolAck));
+            var me = _user.State.UserInfo;
+            if (answer.Result && me.AllianceInfo != null)
+            {
+                var left = me.AllianceInfo.AllianceId;
+                me.AllianceInfo = null;
+                me.Rank = AllianceMemberRank.NoAllianceRank;
+                me.AllianceMemberRoles = new int[0];
+                Notify("AllianceRankChanged", new AllianceMemberStatusNotification(left, AllianceMemberRank.NoAllianceRank));
+            }
+            return answer;
         }
 
         /// <summary>The call file's requests when they are of the asked kind (incoming or sent); none of the other kind.</summary>

@@ -297,6 +297,36 @@ namespace Flibustiers.Tests
             // Leadership handed over, the former chief leaves.
             Assert.NotNull(run.Call<Void>("QuitAlliance"));
         }
+        [Fact]
+        public void ExpelledMemberIsNotOfferedTheLeadershipAndOnceLeftTheButtonOpensTheCreationWindow()
+        {
+            using var run = OpenAlliance();
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            run.Host.Frames(20);
+            run.Tap(Pages + "Alliance(Clone)/Alliance_MembershipTab(Clone)/infiniteScroll/m_Content/MemberPrefab(Clone)#4.OpenUserMenuPopup");
+            run.Tap(Popups + "UserMenuPopup(Clone).ExpelFromAllianceClick");
+            run.Host.Frames(60);
+            run.Tap(Popups + "AllianceExpelMemberPopup(Clone).ExpelMember");
+            Assert.Equal(4, run.Call<ExpelMemberRequest>("ExpelMember").MemberId.Id);
+
+            // Leaving, the chief hands over to one of the members fetched again: Calico is not among them.
+            run.Tap(Toggle);
+            run.Tap(MyAlliance + ".QuitAlliance");
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+            run.Shows(Pages + "AllianceTransferPower(Clone)/Alliance_TransferPowerTab(Clone)/itemsContainer/MemberPrefab(Clone)#3", 200);
+            Assert.DoesNotContain("Calico", run.Host.Show());
+            run.Tap(Pages + "AllianceTransferPower(Clone)/Alliance_TransferPowerTab(Clone)/itemsContainer/MemberPrefab(Clone)#3.AppointChief");
+            run.Host.Frames(20);
+            run.Tap(Popups + "AllianceTransferPowerPopup(Clone).AppointChief");
+            Assert.NotNull(run.Call<Void>("QuitAlliance"));
+
+            // Told their new rank, the user in no alliance gets the creation window from the alliance button.
+            run.Host.Frames(20);
+            run.Tap("HudController/Hud/BottomHud/HudBottomAlliance");
+            run.Shows(Pages + "AllianceCreate(Clone)", 200);
+        }
+
             [Fact]
         public void MemberDemotedFromChiefHasNoManagementTabAndLeavesAfterConfirming()
         {
