@@ -1,4 +1,5 @@
 using System.Linq;
+using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial;
 using BelneVo.Flibustiers.Common.Api;
 using Xunit;
 
@@ -158,7 +159,7 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void CompletedSuggestedQuestIsClaimed()
+        public void CompletedSuggestedQuestIsClaimedAndTheRecommendedOnePointedAt()
         {
             using var run = new GameRun();
             run.Tap(Top + "HudButtonQuests");
@@ -166,6 +167,8 @@ namespace Flibustiers.Tests
             run.Tap(Tabs + "#2");
             run.Tap(Pages + "Quests(Clone)/QuestsTab(Clone)/itemsContainer/categoryPrefab(Clone)/items/itemPrefab(Clone).Claim");
             Assert.Equal("SuggestedQuest_2", run.Call<QuestId>("ClaimSuggestedQuest").Id);
+            run.Tap(Pages + "Quests(Clone)/QuestsTab(Clone)/itemsContainer/recomendedItem(Clone).StartQuest");
+            Assert.True(run.Host.FramesUntil(() => TutorialArrow.GetInstance().IsVisible, 500));
         }
 
         [Fact]
