@@ -248,13 +248,22 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void TutorialUserFinishingTheFirstActSendsItsProgress()
+        public void TutorialUserBuildsTheActsFarmAndFinishingTheActSendsItsProgress()
         {
             using var run = new GameRun("data-tutorial");
             Assert.True(Flibustiers.Client.Assets.System.Core.Game.TutorialManager.TutorialInProgress);
             run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
             run.Tap(Top + "HudButtonQuests");
             run.Host.Frames(20);
+            // The act's action leads back to the city, where the act's place builds the farm.
+            run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
+            run.Tap(Pages + "Campaign(Clone)/CampaignActTab(Clone)/itemsContainer/actPrefab(Clone).ActionButtonClick");
+            run.Host.Frames(150);
+            run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
+            run.Tap("CityRoot/Places/Place22");
+            run.Shows(Pages + "ConstructionWindow(Clone)/ConstructionTab(Clone)/upgradePanel", 300);
+            run.Tap(Pages + "ConstructionWindow(Clone)/ConstructionTab(Clone)/upgradePanel.ResourceButtonClick");
+            Assert.Equal(22, run.Call<BuildRequest>("Build").Cell.Id);
             run.Server.Notify("CampaignUpdated", new CampaignUpdatedNotification
             {
                 OptionalCampaignAct = new CampaignActState
