@@ -139,7 +139,7 @@ namespace Flibustiers.Tests
         const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
 
         [Fact]
-        public void CampaignQuestDoneIsClaimed()
+        public void CampaignQuestDoneIsClaimedAndTheActDoneToo()
         {
             using var run = new GameRun();
             run.Tap(Top + "HudButtonQuests");
@@ -147,6 +147,15 @@ namespace Flibustiers.Tests
             var quest = run.Call<CampaignQuestId>("ClaimCampaignQuest");
             Assert.Equal(101, quest.Id);
             Assert.Equal("1", quest.ActId.Id);
+
+            run.Server.Notify("CampaignUpdated", new CampaignUpdatedNotification { OptionalCampaignAct = new CampaignActState
+                { ChapterId = "1", ActId = new CampaignActId("1"), Status = CampaignItemStatus.DONE, Descriptor = new CampaignActDescriptor() } });
+            run.Host.Frames(20);
+            const string claim = "UIRoot/Manager/topWindowsShell/CampaignActClaimWindow(Clone)";
+            run.Tap(Pages + "Quests(Clone)/CampaignActTab(Clone)/itemsContainer/actPrefab(Clone).ClaimButtonClick");
+            run.Tap(claim + ".Close");
+            Assert.Equal("1", run.Call<CampaignActId>("ClaimCampaignAct").Id);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(claim) == null, 300), "the claim window stays");
         }
 
         [Fact]
