@@ -1,4 +1,5 @@
 using System.Linq;
+using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial;
 using BelneVo.Flibustiers.Common.Api;
 using Xunit;
 
@@ -138,7 +139,7 @@ namespace Flibustiers.Tests
         const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
 
         [Fact]
-        public void CampaignQuestDoneIsClaimed()
+        public void CampaignQuestDoneIsClaimedAndTheActDoneToo()
         {
             using var run = new GameRun();
             run.Tap(Top + "HudButtonQuests");
@@ -146,6 +147,15 @@ namespace Flibustiers.Tests
             var quest = run.Call<CampaignQuestId>("ClaimCampaignQuest");
             Assert.Equal(101, quest.Id);
             Assert.Equal("1", quest.ActId.Id);
+
+            run.Server.Notify("CampaignUpdated", new CampaignUpdatedNotification { OptionalCampaignAct = new CampaignActState
+                { ChapterId = "1", ActId = new CampaignActId("1"), Status = CampaignItemStatus.DONE, Descriptor = new CampaignActDescriptor() } });
+            run.Host.Frames(20);
+            const string claim = "UIRoot/Manager/topWindowsShell/CampaignActClaimWindow(Clone)";
+            run.Tap(Pages + "Quests(Clone)/CampaignActTab(Clone)/itemsContainer/actPrefab(Clone).ClaimButtonClick");
+            run.Tap(claim + ".Close");
+            Assert.Equal("1", run.Call<CampaignActId>("ClaimCampaignAct").Id);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(claim) == null, 300), "the claim window stays");
         }
 
         [Fact]
@@ -158,7 +168,7 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void CompletedSuggestedQuestIsClaimed()
+        public void CompletedSuggestedQuestIsClaimedAndTheRecommendedOnePointedAt()
         {
             using var run = new GameRun();
             run.Tap(Top + "HudButtonQuests");
@@ -166,6 +176,8 @@ namespace Flibustiers.Tests
             run.Tap(Tabs + "#2");
             run.Tap(Pages + "Quests(Clone)/QuestsTab(Clone)/itemsContainer/categoryPrefab(Clone)/items/itemPrefab(Clone).Claim");
             Assert.Equal("SuggestedQuest_2", run.Call<QuestId>("ClaimSuggestedQuest").Id);
+            run.Tap(Pages + "Quests(Clone)/QuestsTab(Clone)/itemsContainer/recomendedItem(Clone).StartQuest");
+            Assert.True(run.Host.FramesUntil(() => TutorialArrow.GetInstance().IsVisible, 500));
         }
 
         [Fact]
@@ -245,13 +257,22 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void TutorialUserFinishingTheFirstActSendsItsProgress()
+        public void TutorialUserBuildsTheActsFarmAndFinishingTheActSendsItsProgress()
         {
             using var run = new GameRun("data-tutorial");
             Assert.True(Flibustiers.Client.Assets.System.Core.Game.TutorialManager.TutorialInProgress);
             run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
             run.Tap(Top + "HudButtonQuests");
             run.Host.Frames(20);
+            // The act's action leads back to the city, where the act's place builds the farm.
+            run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
+            run.Tap(Pages + "Campaign(Clone)/CampaignActTab(Clone)/itemsContainer/actPrefab(Clone).ActionButtonClick");
+            run.Host.Frames(150);
+            run.Tap("TutorialBigPopup(Clone)/buttonsContainer/buttonTemplate(Clone)");
+            run.Tap("CityRoot/Places/Place22");
+            run.Shows(Pages + "ConstructionWindow(Clone)/ConstructionTab(Clone)/upgradePanel", 300);
+            run.Tap(Pages + "ConstructionWindow(Clone)/ConstructionTab(Clone)/upgradePanel.ResourceButtonClick");
+            Assert.Equal(22, run.Call<BuildRequest>("Build").Cell.Id);
             run.Server.Notify("CampaignUpdated", new CampaignUpdatedNotification
             {
                 OptionalCampaignAct = new CampaignActState
