@@ -74,6 +74,12 @@ namespace Flibustiers.Tests
 
             TapPlace(run, 21);
             run.Tap(Pages + "GeneralInformation(Clone)/GeneralInfoTab(Clone).DestroyBuilding");
+            // No demolition card held: the instant demolition offers the card to buy.
+            run.Tap(Popups + "DestroyBuildingPopup(Clone).DestryImmediate");
+            run.Shows(Popups + "BuyCardPopUp(Clone)/itemContainer/itemCardWidget(Clone)", 100);
+            run.Tap(Popups + "BuyCardPopUp(Clone)/itemContainer/itemCardWidget(Clone).Buy");
+            Assert.Equal("CardDeleteBuilding", run.Call<InventoryItemId>("BuyItem").Id);
+            run.Shows(Popups + "DestroyBuildingPopup(Clone)", 100);
             run.Tap(Popups + "DestroyBuildingPopup(Clone).DestroyInTime");
             Assert.Equal(21, run.Call<CityCellId>("DeconstructBuilding").Id);
 
