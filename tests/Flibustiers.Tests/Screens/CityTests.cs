@@ -126,6 +126,9 @@ namespace Flibustiers.Tests
             ShowTab(run, 4);
             Assert.NotNull(run.Host.Find(Pages + "Forge(Clone)/Forge_StockTab(Clone)"));
             Assert.Contains(Title + "\"Forge_Name\"", run.Host.Show());
+            run.Tap(Pages + "Forge(Clone).OnBackClick");
+            run.Tap(Menu + ".OpenBarracks");
+            Assert.Contains(Title + "\"Barracks_Name\"", run.Host.Show());
         }
 
         const string Tabs = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";

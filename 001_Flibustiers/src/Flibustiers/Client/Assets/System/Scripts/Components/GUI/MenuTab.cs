@@ -267,7 +267,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         public void OpenBarracks()
         {
-            UI.GetTab(WindowId.BarracksWide).Open(BuildingType.Barracks);
+            UI.GetTab<GeneralInfoTab>(WindowId.BarracksWide).Open(BuildingType.Barracks);
         }
 
         public void OpenMenagerie()
