@@ -331,6 +331,9 @@ namespace Flibustiers.Tests
             TapUntil(run, "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowLandmarks", "UIRoot/Manager/pagesContainer/Markers(Clone)/MarkersTab(Clone)/itemsContainer/markerItemPrefab(Clone)");
 
             Assert.Contains("MarkersTab(Clone)  [Open] [OpenShop] [OnBackClick] .CurrentLandmarkAmount \"1/5\"", run.Host.Show());
+            // Its shop sells the card that raises the limit.
+            TapUntil(run, "UIRoot/Manager/pagesContainer/Markers(Clone)/MarkersTab(Clone).OpenShop", "UIRoot/Manager/pagesContainer/PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)/itemsContainer/itemPrefab(Clone)");
+            Assert.Contains(".Name \"CardIncreaseLandmarksLimit_Name\"", run.Host.Show());
         }
 
         [Fact]
