@@ -215,6 +215,8 @@ namespace Flibustiers.Tests
 
             TapUntil(run, "HudController/Hud/TopCityHud/HudButtonIncomingAttack", "UIRoot/Manager/pagesContainer/IncomingAttackList(Clone)/IncomingAttackListTab(Clone)/itemsContainer/item(Clone)");
             Assert.Equal(2, Game.State.MapManager.Context.IncomingAttack.GetDatas().Single().AttackerInfo.UserId.Id);
+            // The attacker's card opens his profile.
+            TapUntil(run, "UIRoot/Manager/pagesContainer/IncomingAttackList(Clone)/IncomingAttackListTab(Clone)/itemsContainer/item(Clone)/userInfoAttackerWidget.OnInfoClick", "UIRoot/Manager/pagesContainer/PlayerInfo(Clone)/PlayerInfoTab(Clone)");
             TapUntil(run, "UIRoot/Manager/windowsShell/title/closeButton", "HudController/Hud/TopCityHud/HudButtonFreeShield");
 
             TapUntil(run, "HudController/Hud/TopCityHud/HudButtonFreeShield", "UIRoot/Manager/popupsContainer/FreeShieldPopup(Clone)");
