@@ -72,10 +72,12 @@ namespace Player
 
             var topCity = Panel(hud, "TopCityHud", true);
             var topKingdom = Panel(hud, "TopKingdomHud", false);
+            var topKingdomsMap = Panel(hud, "TopKingdomsMapHud", false);
             var bottom = Panel(hud, "BottomHud", true);
             bottom.AddComponent<Canvas>();
             Host.Replace(hud, Hud + "HudMobile", "TopCityHud", topCity.transform);
             Host.Replace(hud, Hud + "HudMobile", "TopKingdomHud", topKingdom.transform);
+            Host.Replace(hud, Hud + "HudMobile", "TopKingdomsMapHud", topKingdomsMap.transform);
             Host.Replace(hud, Hud + "HudMobile", "BottomHud", bottom.GetComponent<Canvas>());
 
             ResourceBar(topCity);
@@ -90,6 +92,8 @@ namespace Player
             // The kingdom map's button to the kingdoms overview, and its navigation panel (go to coordinates).
             Control(topKingdom, "BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.KingdomsMapButtonController", "OpenKingdomsMap");
             Control(topKingdom, "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.NavigationUI", "ShowMoveController");
+            // The kingdoms overview's button to the list of kingdoms.
+            Control(topKingdomsMap, "BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom.KingdomsListButtonController", "OpenKingdomsList");
             foreach (var (type, click) in BottomBar)
             {
                 Control(bottom, (type == "HudBottomMain" ? Buttons : Bottom) + type, click);

@@ -452,6 +452,9 @@ namespace Flibustiers.Tests
 
             TapUntil(run, "HudController/Hud/TopKingdomHud/KingdomsMapButtonController", "KingdomsMap(Clone)/mapView/mapTile(Clone)/kingdom1");
             Assert.Equal(GameState.KingdomsMap, Game.Manager.CurrentState);
+            // The overview's button lists the kingdoms.
+            TapUntil(run, "HudController/Hud/TopKingdomsMapHud/KingdomsListButtonController", "UIRoot/Manager/pagesContainer/KingdomsList(Clone)/KingdomsListTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone)#2");
+            run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
             TapUntil(run, "KingdomsMap(Clone)/mapView/mapTile(Clone)/kingdom1.ShowKingdomInfo", info);
             TapUntil(run, info + ".GoToKingdom", "UIRoot/Manager/popupsContainer/YesNoDialogPopUp(Clone)");
             run.Tap("UIRoot/Manager/popupsContainer/YesNoDialogPopUp(Clone).Accept");
