@@ -215,6 +215,8 @@ namespace Flibustiers.Tests
 
             TapUntil(run, "HudController/Hud/TopCityHud/HudButtonIncomingAttack", "UIRoot/Manager/pagesContainer/IncomingAttackList(Clone)/IncomingAttackListTab(Clone)/itemsContainer/item(Clone)");
             Assert.Equal(2, Game.State.MapManager.Context.IncomingAttack.GetDatas().Single().AttackerInfo.UserId.Id);
+            // The attacker's card opens his profile.
+            TapUntil(run, "UIRoot/Manager/pagesContainer/IncomingAttackList(Clone)/IncomingAttackListTab(Clone)/itemsContainer/item(Clone)/userInfoAttackerWidget.OnInfoClick", "UIRoot/Manager/pagesContainer/PlayerInfo(Clone)/PlayerInfoTab(Clone)");
             TapUntil(run, "UIRoot/Manager/windowsShell/title/closeButton", "HudController/Hud/TopCityHud/HudButtonFreeShield");
 
             TapUntil(run, "HudController/Hud/TopCityHud/HudButtonFreeShield", "UIRoot/Manager/popupsContainer/FreeShieldPopup(Clone)");
@@ -331,6 +333,9 @@ namespace Flibustiers.Tests
             TapUntil(run, "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowLandmarks", "UIRoot/Manager/pagesContainer/Markers(Clone)/MarkersTab(Clone)/itemsContainer/markerItemPrefab(Clone)");
 
             Assert.Contains("MarkersTab(Clone)  [Open] [OpenShop] [OnBackClick] .CurrentLandmarkAmount \"1/5\"", run.Host.Show());
+            // Its shop sells the card that raises the limit.
+            TapUntil(run, "UIRoot/Manager/pagesContainer/Markers(Clone)/MarkersTab(Clone).OpenShop", "UIRoot/Manager/pagesContainer/PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)/itemsContainer/itemPrefab(Clone)");
+            Assert.Contains(".Name \"CardIncreaseLandmarksLimit_Name\"", run.Host.Show());
         }
 
         [Fact]
@@ -447,6 +452,9 @@ namespace Flibustiers.Tests
 
             TapUntil(run, "HudController/Hud/TopKingdomHud/KingdomsMapButtonController", "KingdomsMap(Clone)/mapView/mapTile(Clone)/kingdom1");
             Assert.Equal(GameState.KingdomsMap, Game.Manager.CurrentState);
+            // The overview's button lists the kingdoms.
+            TapUntil(run, "HudController/Hud/TopKingdomsMapHud/KingdomsListButtonController", "UIRoot/Manager/pagesContainer/KingdomsList(Clone)/KingdomsListTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone)#2");
+            run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
             TapUntil(run, "KingdomsMap(Clone)/mapView/mapTile(Clone)/kingdom1.ShowKingdomInfo", info);
             TapUntil(run, info + ".GoToKingdom", "UIRoot/Manager/popupsContainer/YesNoDialogPopUp(Clone)");
             run.Tap("UIRoot/Manager/popupsContainer/YesNoDialogPopUp(Clone).Accept");
