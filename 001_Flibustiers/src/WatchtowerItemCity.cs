@@ -104,9 +104,9 @@ public class WatchtowerItemCity : WatchtowerItem
 
 	public override void Attack()
 	{
-		// Attacking a town of level 6 or below while the player's best arsenal is above level 6
+		// Attacking a town of level 6 or below while the player's best citadel is above level 6
 		// asks for confirmation first.
-		if (_obj.ObjectType == (int) KingdomCellObjectType.UserCity && _obj.ObjectLevel <= 6 && Game.State.City.GetMaxLevelBuildingByType(BuildingType.Arsenal).Level > 6)
+		if (_obj.ObjectType == (int) KingdomCellObjectType.UserCity && _obj.ObjectLevel <= 6 && Game.State.City.GetMaxLevelBuildingByType(BuildingType.Citadel).Level > 6)
 		{
 			Game.UI.Manager.OpenPopup(PopupId.YesNoDialogPopUp, new YesNoContent.Data
 			{

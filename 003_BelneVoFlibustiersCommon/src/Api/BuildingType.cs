@@ -10,7 +10,6 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         None = 0,
         Academy = 1,
-        Arsenal = 3,
         Barracks = 6,
         Brewery = 7,
         Campaign = 9,
@@ -24,7 +23,6 @@ namespace BelneVo.Flibustiers.Common.Api
         Fortress = 20,
         Foundry = 21,
         Garrison = 22,
-        GroundForce = 24,
         HeroHouse = 25,
         Hospital = 27,
         HudHero = 29,

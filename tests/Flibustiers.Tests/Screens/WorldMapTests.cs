@@ -417,6 +417,24 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void AttackFromTheWatchtowersCityRowOpensThePickerForThatCity()
+        {
+            using var run = new GameRun();
+            const string menu = "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)";
+            const string rows = "UIRoot/Manager/pagesContainer/Watchtower(Clone)/WatchtowerNavigatorTab(Clone)/infiniteScroll/m_Content/";
+            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", menu);
+            TapUntil(run, menu + ".ShowNavigator", rows + "itemCity(Clone)#2");
+
+            // Blackbeard's city of level 3: the user's citadel of level 1 is no threat to a newcomer, so no warning first.
+            TapUntil(run, rows + "itemCity(Clone)#2.Attack", ChooseArmyTab);
+            run.Tap(ChooseArmyTab + ".ChooseAll");
+            run.Tap(ChooseArmyTab + ".Attack");
+            var march = run.Call<StartArmyMarchRequest>("StartArmyMarch");
+            Assert.Equal(104, march.ArmyChars.Destination.X);
+            Assert.Equal(198, march.ArmyChars.Destination.Y);
+        }
+
+        [Fact]
         public void MapEditorGraphLocksItsCellsOnTheEditorsMap()
         {
             UnityEngine.StandIn.Reset();

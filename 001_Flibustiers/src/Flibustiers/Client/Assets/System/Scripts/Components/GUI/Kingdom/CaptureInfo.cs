@@ -128,11 +128,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             get { 
                 // Warns when the target is outside the player's alliance, is level 6 or lower, and
-                // the player's highest GroundForce building is above level 6.
+                // the player's highest Citadel is above level 6.
                 return _cellObj != null
                     && !Game.State.AlliancesManager.IsMyAlliance(_cellObj.ContextAllianceInfoCropped)
                     && _cellObj.ObjectLevel <= 6
-                    && Game.State.City.GetMaxLevelBuildingByType(BuildingType.GroundForce).Level > 6;                    
+                    && Game.State.City.GetMaxLevelBuildingByType(BuildingType.Citadel).Level > 6;                    
             }
         }
 
