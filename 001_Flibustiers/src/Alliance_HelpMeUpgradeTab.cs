@@ -51,7 +51,7 @@ public class Alliance_HelpMeUpgradeTab : AnItemsTab
             {
                 if (Game.State.AlliancesManager.CanAskForHelp(timer.Id))
                 {
-                    var helpItem = this.SpawnWidget(_itemsContainer, _itemPrefab);
+                    var helpItem = this.SpawnWidget(_itemsContainer, _itemPrefab, true);
                     helpItem.Init(timer);
                 }
             }
@@ -66,7 +66,7 @@ public class Alliance_HelpMeUpgradeTab : AnItemsTab
             if (Game.Timers.GetTimerInfo(myHelp.TimerId) == null)
                 continue;
 
-            var helpItem = this.SpawnWidget(_itemsContainer, _itemPrefab);
+            var helpItem = this.SpawnWidget(_itemsContainer, _itemPrefab, true);
             helpItem.Init(myHelp.AllianceHelpEntry, myHelp.TimerId);
         }
 
