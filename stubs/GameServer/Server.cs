@@ -38,6 +38,7 @@ namespace GameServer
         private readonly HashSet<ulong> _deletedReports = new HashSet<ulong>();
         private readonly HashSet<long> _expelledMembers = new HashSet<long>();
         private AllianceName _allianceName;
+        private AllianceInfo _createdAlliance;
         private TcpListener _listener;
 
         /// <summary>
@@ -88,6 +89,9 @@ namespace GameServer
                 { "GetAllianceInfo", request => AllianceInfo((AllianceId)request) },
                 { "GetAllianceMembers", request => Members((AllianceId)request) },
                 { "ExpelMember", request => ExpelMember((ExpelMemberRequest)request) },
+                { "CreateAlliance", request => CreateAlliance((CreateAllianceParams)request) },
+                { "JoinAlliance", request => JoinAlliance("JoinAlliance", (AllianceId)request) },
+                { "AcceptIncomingAllianceInvitation", request => JoinAlliance("AcceptIncomingAllianceInvitation", (AllianceId)request) },
                 { "QuitAlliance", request => LeaveAlliance("QuitAlliance") },
                 { "DisbandAlliance", request => LeaveAlliance("DisbandAlliance") },
                 { "GetAllianceStatistic", request => OfFileAlliance("GetAllianceStatistic", (AllianceId)request) },
@@ -384,6 +388,10 @@ namespace GameServer
         private AllianceInfo AllianceInfo(AllianceId id)
         {
             var alliance = (AllianceInfo)CallAnswer("GetAllianceInfo", typeof(AllianceInfo));
+            if (_createdAlliance != null && id.Equals(_createdAlliance.AllianceId))
+            {
+                return _createdAlliance;
+            }
             if (!id.Equals(alliance.AllianceId))
             {
                 var list = (AllianceList)CallAnswer("GetAlliancesListExtended", typeof(AllianceList));
@@ -423,6 +431,47 @@ namespace GameServer
                 _expelledMembers.Add(request.MemberId.Id);
             }
             return answer;
+        }
+
+        /// <summary>
+        /// A creation, answered from its call's file; when it succeeds, the answer and GetAllianceInfo give the
+        /// alliance the request named (id 100), and the user is its chief from then on.
+        /// </summary>
+        private CreateAllianceResponse CreateAlliance(CreateAllianceParams request)
+        {
+            var answer = (CreateAllianceResponse)CallAnswer("CreateAlliance", typeof(CreateAllianceResponse));
+            if (answer.Response.Result && _user.State.UserInfo.AllianceInfo == null)
+            {
+                answer.AllianceInfo = _createdAlliance = new AllianceInfo { AllianceId = new AllianceId { Id = 100 },
+                    AllianceName = request.AllianceName, AllianceTag = request.AllianceTag, AllianceBanner = request.AllianceBanner,
+                    Language = request.Language, AllianceDescription = request.AllianceDescription, AllianceChiefId = _user.State.UserInfo.UserId, MembersCount = 1 };
+                Join(_createdAlliance, AllianceMemberRank.ChiefRank, AllianceMemberRole.ChiefRole);
+            }
+            return answer;
+        }
+
+        /// <summary>
+        /// A join or an accepted invitation, answered from its call's file; when it succeeds, the user is a member of
+        /// the lowest rank of that alliance from then on.
+        /// </summary>
+        private BoolAck JoinAlliance(string name, AllianceId id)
+        {
+            var answer = (BoolAck)CallAnswer(name, typeof(BoolAck));
+            if (answer.Result && _user.State.UserInfo.AllianceInfo == null)
+            {
+                Join(AllianceInfo(id), AllianceMemberRank.BUCCANEER);
+            }
+            return answer;
+        }
+
+        /// <summary>The user joins the alliance with that rank and roles and is told so by the AllianceRankChanged notification.</summary>
+        private void Join(AllianceInfo alliance, AllianceMemberRank rank, params AllianceMemberRole[] roles)
+        {
+            var me = _user.State.UserInfo;
+            me.AllianceInfo = alliance.GetCroppedInfo();
+            me.Rank = rank;
+            me.AllianceMemberRoles = roles.Select(role => (int)role).ToArray();
+            Notify("AllianceRankChanged", new AllianceMemberStatusNotification(alliance.AllianceId, rank, roles));
         }
 
         /// <summary>

@@ -107,6 +107,13 @@ namespace Flibustiers.Tests
             var created = run.Call<CreateAllianceParams>("CreateAlliance");
             Assert.Equal("Brethren", created.AllianceName);
             Assert.Equal("BRT", created.AllianceTag);
+
+            // Told their rank, the chief gets their new alliance from the alliance button.
+            run.Host.Frames(20);
+            run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
+            run.Tap("HudController/Hud/BottomHud/HudBottomAlliance");
+            run.Shows(MyAlliance + "/infoWidget", 200);
+            Assert.Contains(".AllianceName \"Brethren\"", run.Host.Show());
         }
 
         [Fact]
@@ -148,6 +155,11 @@ namespace Flibustiers.Tests
             run.Tap(Pages + "AllianceCreate(Clone)/Alliance_ListTab(Clone)/itemsContainer/itemPrefab(Clone).JoinToAlliance");
 
             Assert.Equal(8, run.Call<AllianceId>("JoinAlliance").Id);
+            run.Host.Frames(20);
+            run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
+            run.Tap("HudController/Hud/BottomHud/HudBottomAlliance");
+            run.Shows(MyAlliance + "/infoWidget", 200);
+            Assert.Contains(".AllianceName \"Sea Dogs\"", run.Host.Show());
         }
             [Fact]
         public void ChiefRenamesTheAllianceWithTheRenameCard()
