@@ -37,6 +37,7 @@ namespace GameServer
         private readonly string _dataFolder;
         private readonly HashSet<ulong> _deletedReports = new HashSet<ulong>();
         private readonly HashSet<long> _expelledMembers = new HashSet<long>();
+        private readonly HashSet<long> _deletedWallMessages = new HashSet<long>();
         private AllianceName _allianceName;
         private AllianceInfo _createdAlliance;
         private TcpListener _listener;
@@ -95,7 +96,8 @@ namespace GameServer
                 { "QuitAlliance", request => LeaveAlliance("QuitAlliance") },
                 { "DisbandAlliance", request => LeaveAlliance("DisbandAlliance") },
                 { "GetAllianceStatistic", request => OfFileAlliance("GetAllianceStatistic", (AllianceId)request) },
-                { "GetAllianceWallMessages", request => OfFileAlliance("GetAllianceWallMessages", (AllianceId)request) },
+                { "GetAllianceWallMessages", request => WallMessages((AllianceId)request) },
+                { "DeleteAllianceWallMessage", request => DeleteWallMessages((AllianceWallMessageIds)request) },
                 { "GetAllianceSubmissionRequests", request => Submissions(((GetAllianceSubmissionsRequest)request).SubmissionType) },
                 { "GetJointAttackInfo", request => JointAttack((MarchId)request) },
             };
@@ -411,6 +413,21 @@ namespace GameServer
             var type = typeof(IActionService).GetMethod(name).ReturnType;
             var alliance = (AllianceInfo)CallAnswer("GetAllianceInfo", typeof(AllianceInfo));
             return id.Equals(alliance.AllianceId) ? CallAnswer(name, type) : Activator.CreateInstance(type);
+        }
+
+        /// <summary>The alliance's wall as OfFileAlliance answers it, without the messages deleted in this run.</summary>
+        private AllianceWallMessagesList WallMessages(AllianceId id)
+        {
+            var wall = (AllianceWallMessagesList)OfFileAlliance("GetAllianceWallMessages", id);
+            wall.Descriptors.RemoveAll(message => _deletedWallMessages.Contains(message.AllianceMessageId.Id));
+            return wall;
+        }
+
+        /// <summary>The messages are kept off the wall from then on.</summary>
+        private BelneVo.Flibustiers.Common.Api.Void DeleteWallMessages(AllianceWallMessageIds request)
+        {
+            _deletedWallMessages.UnionWith(request.MessageIds);
+            return BelneVo.Flibustiers.Common.Api.Void.Instance;
         }
 
         /// <summary>The alliance's members as OfFileAlliance answers them, without those expelled in this run.</summary>

@@ -40,6 +40,22 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void WallMessageDeletedLeavesTheWall()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenMessageWall");
+            run.Host.Frames(20);
+            run.Tap(Pages + "AllianceMessageWall(Clone)/Alliance_MessageWallTab(Clone)/itemsContainer/MessagePrefab(Clone).DeleteMessage");
+            run.Host.Frames(20);
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+
+            var deleted = run.Call<AllianceWallMessageIds>("DeleteAllianceWallMessage");
+            Assert.Equal(7, deleted.AllianceId.Id);
+            Assert.Equal(new long[] { 11 }, deleted.MessageIds);
+            Assert.True(run.Host.FramesUntil(() => !run.Host.Show().Contains("Meet at the shrine tonight"), 500));
+        }
+
+        [Fact]
         public void StatisticsListTheFiguresTheServerAnswers()
         {
             using var run = OpenAlliance();
