@@ -56,6 +56,19 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void MatesBattlesListTheMemberAndTheEnemy()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenAllianceMembersBattles");
+            Assert.Equal(0, run.Call<ReportRangeRequest>("GetMyAllianceMatesReports").StartOffset);
+            const string row = Pages + "AllianceClansmensBattles(Clone)/Alliance_ClansmensBattlesTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone)";
+            run.Shows(row + "/textName", 200);
+            var screen = run.Host.Show();
+            Assert.Contains(row + "/textName  \"Anne\"", screen);
+            Assert.Contains(row + "/textEnemyName  \"Edward\"", screen);
+        }
+
+        [Fact]
         public void StatisticsListTheFiguresTheServerAnswers()
         {
             using var run = OpenAlliance();
