@@ -125,6 +125,21 @@ namespace Flibustiers.Tests
             Assert.Equal("CardStone_1K", bought.ItemId);
             Assert.Equal(2UL, bought.Quantity);
         }
+
+        [Fact]
+        public void ShopHistoryListsThePurchaseBeforeTheStocking()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenAllianceStore");
+            run.Host.Frames(20);
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            const string rows = Pages + "AllianceStore(Clone)/AllianceShopHistoryTab(Clone)/infiniteScroll/m_Content/";
+            run.Shows(rows + "itemAddPrefab(Clone)", 200);
+            var screen = run.Host.Show();
+            var bought = screen.IndexOf(rows + "itemRemovePrefab(Clone)  [OnUserInfoClick] .UserName \"Anne\"");
+            Assert.InRange(bought, 0, screen.IndexOf(rows + "itemAddPrefab(Clone)  [OnUserInfoClick] .UserName \"Captain\""));
+        }
             [Fact]
         public void NewAllianceIsCreatedWithTheNameAndTagTyped()
         {
