@@ -324,8 +324,14 @@ namespace Flibustiers.Tests
             Assert.Equal(3, rivals.TournamentId.Id);
             Assert.Equal(1, rivals.StageNumber.StageNumber);
 
-            // The rival's info is Sea Dogs', and its members' tab lists none of the user's mates.
+            // The starter pack is claimed without an error.
             run.Host.Frames(20);
+            run.Tap(Pages + "ClanWarsInfo(Clone)/ClanWars_CompetitionTab(Clone).ClaimTeleport");
+            Assert.NotNull(run.Call<Void>("CvCClaimStarterPack"));
+            run.Host.Frames(20);
+            Assert.DoesNotContain("OkDialogPopUp", run.Host.Show());
+
+            // The rival's info is Sea Dogs', and its members' tab lists none of the user's mates.
             run.Tap(Pages + "ClanWarsInfo(Clone)/ClanWars_CompetitionTab(Clone).ShowEnemyAllianceInfo");
             Assert.Equal(8, run.Call<AllianceId>("GetAllianceInfo").Id);
             run.Shows(Pages + "AllianceInfo(Clone)/Alliance_InfoTab(Clone)/infoWidget", 200);
