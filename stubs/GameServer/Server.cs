@@ -37,7 +37,9 @@ namespace GameServer
         private readonly string _dataFolder;
         private readonly HashSet<ulong> _deletedReports = new HashSet<ulong>();
         private readonly HashSet<long> _expelledMembers = new HashSet<long>();
+        private readonly HashSet<long> _deletedWallMessages = new HashSet<long>();
         private AllianceName _allianceName;
+        private AllianceInfo _createdAlliance;
         private TcpListener _listener;
 
         /// <summary>
@@ -88,10 +90,14 @@ namespace GameServer
                 { "GetAllianceInfo", request => AllianceInfo((AllianceId)request) },
                 { "GetAllianceMembers", request => Members((AllianceId)request) },
                 { "ExpelMember", request => ExpelMember((ExpelMemberRequest)request) },
+                { "CreateAlliance", request => CreateAlliance((CreateAllianceParams)request) },
+                { "JoinAlliance", request => JoinAlliance("JoinAlliance", (AllianceId)request) },
+                { "AcceptIncomingAllianceInvitation", request => JoinAlliance("AcceptIncomingAllianceInvitation", (AllianceId)request) },
                 { "QuitAlliance", request => LeaveAlliance("QuitAlliance") },
                 { "DisbandAlliance", request => LeaveAlliance("DisbandAlliance") },
                 { "GetAllianceStatistic", request => OfFileAlliance("GetAllianceStatistic", (AllianceId)request) },
-                { "GetAllianceWallMessages", request => OfFileAlliance("GetAllianceWallMessages", (AllianceId)request) },
+                { "GetAllianceWallMessages", request => WallMessages((AllianceId)request) },
+                { "DeleteAllianceWallMessage", request => DeleteWallMessages((AllianceWallMessageIds)request) },
                 { "GetAllianceSubmissionRequests", request => Submissions(((GetAllianceSubmissionsRequest)request).SubmissionType) },
                 { "GetJointAttackInfo", request => JointAttack((MarchId)request) },
             };
@@ -384,6 +390,10 @@ namespace GameServer
         private AllianceInfo AllianceInfo(AllianceId id)
         {
             var alliance = (AllianceInfo)CallAnswer("GetAllianceInfo", typeof(AllianceInfo));
+            if (_createdAlliance != null && id.Equals(_createdAlliance.AllianceId))
+            {
+                return _createdAlliance;
+            }
             if (!id.Equals(alliance.AllianceId))
             {
                 var list = (AllianceList)CallAnswer("GetAlliancesListExtended", typeof(AllianceList));
@@ -405,6 +415,21 @@ namespace GameServer
             return id.Equals(alliance.AllianceId) ? CallAnswer(name, type) : Activator.CreateInstance(type);
         }
 
+        /// <summary>The alliance's wall as OfFileAlliance answers it, without the messages deleted in this run.</summary>
+        private AllianceWallMessagesList WallMessages(AllianceId id)
+        {
+            var wall = (AllianceWallMessagesList)OfFileAlliance("GetAllianceWallMessages", id);
+            wall.Descriptors.RemoveAll(message => _deletedWallMessages.Contains(message.AllianceMessageId.Id));
+            return wall;
+        }
+
+        /// <summary>The messages are kept off the wall from then on.</summary>
+        private BelneVo.Flibustiers.Common.Api.Void DeleteWallMessages(AllianceWallMessageIds request)
+        {
+            _deletedWallMessages.UnionWith(request.MessageIds);
+            return BelneVo.Flibustiers.Common.Api.Void.Instance;
+        }
+
         /// <summary>The alliance's members as OfFileAlliance answers them, without those expelled in this run.</summary>
         private AllianceMembersList Members(AllianceId id)
         {
@@ -423,6 +448,47 @@ namespace GameServer
                 _expelledMembers.Add(request.MemberId.Id);
             }
             return answer;
+        }
+
+        /// <summary>
+        /// A creation, answered from its call's file; when it succeeds, the answer and GetAllianceInfo give the
+        /// alliance the request named (id 100), and the user is its chief from then on.
+        /// </summary>
+        private CreateAllianceResponse CreateAlliance(CreateAllianceParams request)
+        {
+            var answer = (CreateAllianceResponse)CallAnswer("CreateAlliance", typeof(CreateAllianceResponse));
+            if (answer.Response.Result && _user.State.UserInfo.AllianceInfo == null)
+            {
+                answer.AllianceInfo = _createdAlliance = new AllianceInfo { AllianceId = new AllianceId { Id = 100 },
+                    AllianceName = request.AllianceName, AllianceTag = request.AllianceTag, AllianceBanner = request.AllianceBanner,
+                    Language = request.Language, AllianceDescription = request.AllianceDescription, AllianceChiefId = _user.State.UserInfo.UserId, MembersCount = 1 };
+                Join(_createdAlliance, AllianceMemberRank.ChiefRank, AllianceMemberRole.ChiefRole);
+            }
+            return answer;
+        }
+
+        /// <summary>
+        /// A join or an accepted invitation, answered from its call's file; when it succeeds, the user is a member of
+        /// the lowest rank of that alliance from then on.
+        /// </summary>
+        private BoolAck JoinAlliance(string name, AllianceId id)
+        {
+            var answer = (BoolAck)CallAnswer(name, typeof(BoolAck));
+            if (answer.Result && _user.State.UserInfo.AllianceInfo == null)
+            {
+                Join(AllianceInfo(id), AllianceMemberRank.BUCCANEER);
+            }
+            return answer;
+        }
+
+        /// <summary>The user joins the alliance with that rank and roles and is told so by the AllianceRankChanged notification.</summary>
+        private void Join(AllianceInfo alliance, AllianceMemberRank rank, params AllianceMemberRole[] roles)
+        {
+            var me = _user.State.UserInfo;
+            me.AllianceInfo = alliance.GetCroppedInfo();
+            me.Rank = rank;
+            me.AllianceMemberRoles = roles.Select(role => (int)role).ToArray();
+            Notify("AllianceRankChanged", new AllianceMemberStatusNotification(alliance.AllianceId, rank, roles));
         }
 
         /// <summary>

@@ -40,6 +40,35 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void WallMessageDeletedLeavesTheWall()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenMessageWall");
+            run.Host.Frames(20);
+            run.Tap(Pages + "AllianceMessageWall(Clone)/Alliance_MessageWallTab(Clone)/itemsContainer/MessagePrefab(Clone).DeleteMessage");
+            run.Host.Frames(20);
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+
+            var deleted = run.Call<AllianceWallMessageIds>("DeleteAllianceWallMessage");
+            Assert.Equal(7, deleted.AllianceId.Id);
+            Assert.Equal(new long[] { 11 }, deleted.MessageIds);
+            Assert.True(run.Host.FramesUntil(() => !run.Host.Show().Contains("Meet at the shrine tonight"), 500));
+        }
+
+        [Fact]
+        public void MatesBattlesListTheMemberAndTheEnemy()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenAllianceMembersBattles");
+            Assert.Equal(0, run.Call<ReportRangeRequest>("GetMyAllianceMatesReports").StartOffset);
+            const string row = Pages + "AllianceClansmensBattles(Clone)/Alliance_ClansmensBattlesTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone)";
+            run.Shows(row + "/textName", 200);
+            var screen = run.Host.Show();
+            Assert.Contains(row + "/textName  \"Anne\"", screen);
+            Assert.Contains(row + "/textEnemyName  \"Edward\"", screen);
+        }
+
+        [Fact]
         public void StatisticsListTheFiguresTheServerAnswers()
         {
             using var run = OpenAlliance();
@@ -62,6 +91,26 @@ namespace Flibustiers.Tests
             var help = run.Call<AllianceHelpId>("HelpAllianceMember");
             Assert.Equal(3, help.UserId.Id);
         }
+
+        [Fact]
+        public void HelpIsAskedForTheUsersRunningBuild()
+        {
+            using var run = OpenAlliance();
+            var timer = new TimerId { Id = "build-30" };
+            run.Server.Notify("TimerAdded", new TimerInfo { Id = timer, TimerKind = TimerKind.BuildTimer,
+                StartTime = System.DateTime.UtcNow.Ticks, FinishTime = System.DateTime.UtcNow.AddHours(1).Ticks });
+            run.Server.Notify("BuildingChanged", new BuildingChangedNotification { CellId = new CityCellId(30), Action = BuildAction.AddedToEnity,
+                Building = new CityCell { Building = new BuildingWithLevel { BuildingType = BuildingType.Sawmill, Level = 0 },
+                    State = BuildingCellState.UnderConstruction, TimerId = timer } });
+            run.Host.Frames(20);
+            run.Tap(MyAlliance + ".OpenHelpAllianceMembers");
+            run.Host.Frames(20);
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            run.Tap(Pages + "AllianceHelpUpgrade(Clone)/Alliance_HelpMeUpgradeTab(Clone)/itemsContainer/itemPrefab(Clone).AskHelpClick");
+
+            Assert.Equal("build-30", run.Call<TimerId>("RequestAllianceHelp").Id);
+        }
             [Fact]
         public void ShopSellsTheCountChosenOnTheSlider()
         {
@@ -76,6 +125,21 @@ namespace Flibustiers.Tests
             Assert.Equal("CardStone_1K", bought.ItemId);
             Assert.Equal(2UL, bought.Quantity);
         }
+
+        [Fact]
+        public void ShopHistoryListsThePurchaseBeforeTheStocking()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenAllianceStore");
+            run.Host.Frames(20);
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            const string rows = Pages + "AllianceStore(Clone)/AllianceShopHistoryTab(Clone)/infiniteScroll/m_Content/";
+            run.Shows(rows + "itemAddPrefab(Clone)", 200);
+            var screen = run.Host.Show();
+            var bought = screen.IndexOf(rows + "itemRemovePrefab(Clone)  [OnUserInfoClick] .UserName \"Anne\"");
+            Assert.InRange(bought, 0, screen.IndexOf(rows + "itemAddPrefab(Clone)  [OnUserInfoClick] .UserName \"Captain\""));
+        }
             [Fact]
         public void NewAllianceIsCreatedWithTheNameAndTagTyped()
         {
@@ -87,6 +151,13 @@ namespace Flibustiers.Tests
             var created = run.Call<CreateAllianceParams>("CreateAlliance");
             Assert.Equal("Brethren", created.AllianceName);
             Assert.Equal("BRT", created.AllianceTag);
+
+            // Told their rank, the chief gets their new alliance from the alliance button.
+            run.Host.Frames(20);
+            run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
+            run.Tap("HudController/Hud/BottomHud/HudBottomAlliance");
+            run.Shows(MyAlliance + "/infoWidget", 200);
+            Assert.Contains(".AllianceName \"Brethren\"", run.Host.Show());
         }
 
         [Fact]
@@ -128,6 +199,11 @@ namespace Flibustiers.Tests
             run.Tap(Pages + "AllianceCreate(Clone)/Alliance_ListTab(Clone)/itemsContainer/itemPrefab(Clone).JoinToAlliance");
 
             Assert.Equal(8, run.Call<AllianceId>("JoinAlliance").Id);
+            run.Host.Frames(20);
+            run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
+            run.Tap("HudController/Hud/BottomHud/HudBottomAlliance");
+            run.Shows(MyAlliance + "/infoWidget", 200);
+            Assert.Contains(".AllianceName \"Sea Dogs\"", run.Host.Show());
         }
             [Fact]
         public void ChiefRenamesTheAllianceWithTheRenameCard()
@@ -248,8 +324,14 @@ namespace Flibustiers.Tests
             Assert.Equal(3, rivals.TournamentId.Id);
             Assert.Equal(1, rivals.StageNumber.StageNumber);
 
-            // The rival's info is Sea Dogs', and its members' tab lists none of the user's mates.
+            // The starter pack is claimed without an error.
             run.Host.Frames(20);
+            run.Tap(Pages + "ClanWarsInfo(Clone)/ClanWars_CompetitionTab(Clone).ClaimTeleport");
+            Assert.NotNull(run.Call<Void>("CvCClaimStarterPack"));
+            run.Host.Frames(20);
+            Assert.DoesNotContain("OkDialogPopUp", run.Host.Show());
+
+            // The rival's info is Sea Dogs', and its members' tab lists none of the user's mates.
             run.Tap(Pages + "ClanWarsInfo(Clone)/ClanWars_CompetitionTab(Clone).ShowEnemyAllianceInfo");
             Assert.Equal(8, run.Call<AllianceId>("GetAllianceInfo").Id);
             run.Shows(Pages + "AllianceInfo(Clone)/Alliance_InfoTab(Clone)/infoWidget", 200);
