@@ -10,7 +10,6 @@ namespace BelneVo.Flibustiers.Common.Api
     {
         UnknownType = 0,
         Archers = 2,
-        ArmyResource = 3,
         Beasts = 4,
         Cavalry = 7,
         ChampionExperienced = 8,
@@ -31,5 +30,6 @@ namespace BelneVo.Flibustiers.Common.Api
         Spies = 26,
         Watchtower = 31,
         Worker = 32,
+        ArmyResource = UnknownType,
     }
 }

@@ -186,6 +186,21 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void StaffTroopsTabCountsEveryKindInTheCity()
+        {
+            using var run = new GameRun();
+            const string toggle = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)");
+            TapUntil(run, "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowMarches", "UIRoot/Manager/pagesContainer/Staff(Clone)/StaffMarchesTab(Clone)");
+            run.Tap(toggle + "#3");
+            run.Tap(toggle + "#2");
+
+            // Unfiltered, the tab counts the 50 infantry and the 10 spies.
+            run.Shows("UIRoot/Manager/pagesContainer/Staff(Clone)/StaffTroopsInfoTab(Clone)", 200);
+            Assert.Contains(".TotalTroopsCountText \"60\"", run.Host.Show());
+        }
+
+        [Fact]
         public void MarchWithEveryMarchSlotUsedIsRefusedBeforeTheServer()
         {
             using var run = new GameRun();
