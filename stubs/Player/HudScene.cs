@@ -85,6 +85,8 @@ namespace Player
             {
                 Control(topCity, Buttons + type, click);
             }
+            // The triggered offers' button beside the special offer's (its class is in no namespace).
+            Control(topCity, "HudButtonTriggeredOffers", "OpenTriggeredOffers");
             foreach (var (type, click) in TopKingdom)
             {
                 Control(topKingdom, Buttons + type, click);

@@ -107,6 +107,32 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void SpecialOfferBundleIsCapturedAndLeftUnpaid()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonBank");
+            run.Tap("UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle#2");
+            run.Tap(Pages + "BankOffers(Clone)/BankCrystalsTab(Clone).OnGoToSpecialOfferClick");
+            run.Tap(Pages + "BundleDetail(Clone)/BundleDetailTab(Clone)/Offers/BundleOffer(Clone).Click");
+            var capture = run.Call<CaptureProductRequest>("CaptureProduct");
+            Assert.Equal(31, capture.UniqueOfferId.FirstPart);
+            Assert.EndsWith(".product3", capture.ProductId);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("OkDialogPopUp(Clone)"), 1000));
+        }
+
+        [Fact]
+        public void TriggeredOfferFromTheHudIsCapturedAndLeftUnpaid()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudButtonTriggeredOffers");
+            run.Tap(Pages + "TriggeredOffers(Clone)/BankTriggeredOffersTab(Clone)/scrollSnap/offerPrefab(Clone).PurchaseItem");
+            var capture = run.Call<CaptureProductRequest>("CaptureProduct");
+            Assert.Equal(41, capture.UniqueOfferId.FirstPart);
+            Assert.EndsWith(".product2", capture.ProductId);
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains("OkDialogPopUp(Clone)"), 1000));
+        }
+
+        [Fact]
         public void GoldOnTheHudOpensTheBank()
         {
             using var run = new GameRun();
