@@ -115,6 +115,15 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void WoodOnTheHudListsItsPackAndBuysIt()
+        {
+            using var run = new GameRun();
+            run.Tap(Top + "HudResourcesControl/Wood");
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)/itemsContainer/itemPrefab(Clone).Buy");
+            Assert.Equal("Wood_1K", run.Call<InventoryItemId>("BuyItem").Id);
+        }
+
+        [Fact]
         public void FreeDailyCrystalsAreClaimedAndTheirChestFliesAway()
         {
             using var run = new GameRun();

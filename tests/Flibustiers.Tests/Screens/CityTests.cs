@@ -142,11 +142,14 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
-        public void TaskQueueShownTheBeastsTimerSpedUpAndCancelledAndABusyQueueRefused()
+        public void TaskQueueShownASecondBuilderBoughtTheBeastsTimerSpedUpAndCancelledAndABusyQueueRefused()
         {
             using var run = new GameRun();
             run.Tap("HudController/Hud/TopCityHud/HudButtonTaskQueue");
-            Assert.NotNull(run.Host.Find(Pages + "TaskQueue(Clone)/BuilderQueueTab(Clone)/widgets1"));
+            run.Tap(Pages + "TaskQueue(Clone)/BuilderQueueTab(Clone)/widgets1.OnBuyClick_SecondWorker");
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone)/itemsContainer/itemPrefab(Clone).Buy");
+            Assert.Equal("Booster2", run.Call<InventoryItemId>("BuyAndApplyItem").Id);
+            run.Tap(Pages + "PurchaseShopItems(Clone)/PurchaseShopItemsTab(Clone).OnBackClick");
             run.Tap(Pages + "TaskQueue(Clone).OnBackClick");
 
             TapPlace(run, 11);
