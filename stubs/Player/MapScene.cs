@@ -3,7 +3,7 @@
 // camera angle) and the ground the camera's rays hit (a flat BoxCollider under the whole map). A tap on a map
 // object is a finger on the map: the touch input reports the object's point on screen. The kingdoms overview's
 // prefab (KingdomsMap) held its camera and a tile of eight kingdom slots. The empty cell's and the monster's popups held
-// the row their restrictions are cloned from, the markers' tab its marker and filter rows, the marker's popup its type rows and comment field; the convoy's resource rows a slider, its range bound to the row's MaxValue; the army picker's tab held its list of troops: a CollectionBinder on "Troops" cloning a TroopSelectItem row, set up by the tab's SetupTroop, the row's slider bound to its SliderProgress.
+// the row their restrictions are cloned from, the markers' tab its marker and filter rows, the marker's popup its type rows and comment field; the convoy's resource rows (the market's and the alliance hall's) a slider, its range bound to the row's MaxValue; the army picker's tab held its list of troops: a CollectionBinder on "Troops" cloning a TroopSelectItem row, set up by the tab's SetupTroop, the row's slider bound to its SliderProgress.
 using System.Linq;
 using UnityEngine;
 
@@ -20,6 +20,7 @@ namespace Player
         public const string MarkerInfoPopUp = "UIPrefabs/Popups/MarkerInfoPopUp";
         public const string KingdomsMap = "KingdomsMap";
         public const string ResourcesHelpTab = "UIPrefabs/Tabs/MarketResourcesHelp/MarketResourcesHelpTab";
+        public const string HallResourcesHelpTab = "UIPrefabs/Tabs/AllianceHalls/AllianceHallResourcesHelpTab";
 
         /// <summary>What a loaded prefab held beyond the view table's components, for the prefabs named here.</summary>
         public static void Build(string path, GameObject prefab)
@@ -84,10 +85,10 @@ namespace Player
                 Row(prefab, tab, "_filterItemPrefab", "Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs.MarkerTypeItem");
                 return;
             }
-            if (path == ResourcesHelpTab)
+            if (path == ResourcesHelpTab || path == HallResourcesHelpTab)
             {
                 // Each resource row's amount field, its text read into the row's SelectedText.
-                var tab = prefab.GetComponent(Host.TypeOf("Market_ResourcesHelpTab"));
+                var tab = prefab.GetComponent(Host.TypeOf(path == ResourcesHelpTab ? "Market_ResourcesHelpTab" : "AllianceHall_ResourcesHelpTab"));
                 var row = (Component)Host.Field(tab, "_itemPrefab");
                 var amount = new GameObject("amount");
                 amount.transform.SetParent(row.transform, false);

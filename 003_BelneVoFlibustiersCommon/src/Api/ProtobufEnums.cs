@@ -1358,13 +1358,13 @@ namespace BelneVo.Flibustiers.Common.Api
         /// the default.
         /// </summary>
         UnknownResource = 0, Food = 1, Stone = 2, Iron = 3, Wood = 4, Silver = 5, Gold = 6,
-        AnyCrystal = 7,
-        Coin = 8,
-        Deuteronium = 9,
-        Equipment = 11,
-        Gem = 12,
-        GoldGong = 13,
-        Resources = 18,
+        AnyCrystal = UnknownResource,
+        Coin = UnknownResource,
+        Deuteronium = UnknownResource,
+        Equipment = UnknownResource,
+        Gem = UnknownResource,
+        GoldGong = UnknownResource,
+        Resources = UnknownResource,
     }
 
     [ProtoContract]

@@ -284,6 +284,33 @@ namespace Flibustiers.Tests
             Assert.Equal(1, tax.HallId.Id);
             Assert.Equal(6, tax.NewTaxPercent);
         }
+
+        [Fact]
+        public void HallSendsTheMemberChosenTheAmountsSetOnTheResourceRows()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Pages + "MenuUIController(Clone)/MenuTab(Clone).ShowAllianceHalls");
+            run.Tap(Pages + "AllianceHallListWindow(Clone)/AllianceHallListTab(Clone)/container/itemPrefab(Clone).ShowInfo");
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#2");
+            run.Host.Frames(20);
+            run.Tap(Pages + "AllianceHallInfoWindow(Clone)/AllianceHallResourcesTab(Clone).OnSendResourcesClick");
+            var calico = Pages + "AllianceHallResourcesAid(Clone)/AllianceHallResourcesAidTab(Clone)/itemsContainer/MemberPrefab(Clone)#4";
+            run.Shows(calico, 100);
+            run.Tap(calico + ".SendResourcesHelp");
+            var tab = Pages + "AllianceHallResourcesHelp(Clone)/AllianceHallResourcesHelpTab(Clone)";
+            run.Shows(tab + "/itemsContainer/itemPrefab(Clone)#6", 100);
+            Assert.Null(run.Host.Find(tab + "/itemsContainer/itemPrefab(Clone)#7"));
+            Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone)/amount", "300"));
+            Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone)/amount#4", "200"));
+            run.Tap(tab + ".SendResources");
+
+            var convoy = run.Call<StartAHTradeConvoyRequest>("StartAHConvoy");
+            Assert.Equal(1, convoy.From.Id);
+            Assert.Equal(4, convoy.TransferTo.Id);
+            Assert.Equal(new[] { "Food:300", "Wood:200" }, convoy.LootToTransfer.Items.Select(i => i.Itemid + ":" + i.Count));
+        }
             [Fact]
         public void LadderFromTheEventsCalendarAsksForTheUsersLeague()
         {

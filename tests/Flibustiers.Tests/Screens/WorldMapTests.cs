@@ -268,6 +268,9 @@ namespace Flibustiers.Tests
             const string tab = "UIRoot/Manager/pagesContainer/MarketResourcesHelp(Clone)/MarketResourcesHelpTab(Clone)";
 
             TapUntil(run, popup + ".SendHelp", tab);
+            // One row for each of the six resources.
+            Assert.NotNull(run.Host.Find(tab + "/itemsContainer/itemPrefab(Clone)#6"));
+            Assert.Null(run.Host.Find(tab + "/itemsContainer/itemPrefab(Clone)#7"));
             Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone)/amount", "300"));
             Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone)/amount#2", "200"));
             run.Tap(tab + ".SendResources");
