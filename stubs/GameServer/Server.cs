@@ -2,7 +2,8 @@
 // calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
 // their call files, another player from players.json, a chat post or private mail passed on as a notification,
 // purchase validation always unpaid, the alliances whose name or tag holds the search word, the reports less those
-// deleted in this run, the asked report, joint attack or alliance from their lists' files (the user's alliance under
+// deleted in this run, the social accounts less the links removed and the invitations less those accepted or declined
+// in this run, the asked report, joint attack or alliance from their lists' files (the user's alliance under
 // the name it was renamed to, its members less those expelled in this run, wall and statistics for it alone), a
 // successful quit or disband told to the user as their new rank (none), the submissions of the asked kind, the
 // map objects a watchtower search asks for, every other call from data/calls/NAME.json when that file exists, else
@@ -38,6 +39,8 @@ namespace GameServer
         private readonly HashSet<ulong> _deletedReports = new HashSet<ulong>();
         private readonly HashSet<long> _expelledMembers = new HashSet<long>();
         private readonly HashSet<long> _deletedWallMessages = new HashSet<long>();
+        private readonly HashSet<int> _removedSocialLinks = new HashSet<int>();
+        private readonly HashSet<long> _answeredInvitations = new HashSet<long>();
         private AllianceName _allianceName;
         private AllianceInfo _createdAlliance;
         private TcpListener _listener;
@@ -92,7 +95,9 @@ namespace GameServer
                 { "ExpelMember", request => ExpelMember((ExpelMemberRequest)request) },
                 { "CreateAlliance", request => CreateAlliance((CreateAllianceParams)request) },
                 { "JoinAlliance", request => JoinAlliance("JoinAlliance", (AllianceId)request) },
-                { "AcceptIncomingAllianceInvitation", request => JoinAlliance("AcceptIncomingAllianceInvitation", (AllianceId)request) },
+                { "AcceptIncomingAllianceInvitation", request => AnswerInvitation(JoinAlliance("AcceptIncomingAllianceInvitation", (AllianceId)request), (AllianceId)request) },
+                { "DeclineIncomingAllianceInvitation", request => AnswerInvitation((BoolAck)CallAnswer("DeclineIncomingAllianceInvitation", typeof(BoolAck)), (AllianceId)request) },
+                { "GetAllianceInvites", request => Invites() },
                 { "QuitAlliance", request => LeaveAlliance("QuitAlliance") },
                 { "DisbandAlliance", request => LeaveAlliance("DisbandAlliance") },
                 { "GetAllianceStatistic", request => OfFileAlliance("GetAllianceStatistic", (AllianceId)request) },
@@ -100,6 +105,8 @@ namespace GameServer
                 { "DeleteAllianceWallMessage", request => DeleteWallMessages((AllianceWallMessageIds)request) },
                 { "GetAllianceSubmissionRequests", request => Submissions(((GetAllianceSubmissionsRequest)request).SubmissionType) },
                 { "GetJointAttackInfo", request => JointAttack((MarchId)request) },
+                { "GetLinkedSocialAccounts", request => LinkedSocialAccounts() },
+                { "RemoveSocialAccount", request => RemoveSocialAccount((RemoveSocialAccountRequest)request) },
             };
         }
 
@@ -510,6 +517,24 @@ namespace GameServer
             return answer;
         }
 
+        /// <summary>The invitations of the call's file, without the incoming ones accepted or declined in this run.</summary>
+        private AllianceInvitesList Invites()
+        {
+            var invites = (AllianceInvitesList)CallAnswer("GetAllianceInvites", typeof(AllianceInvitesList));
+            invites.IncomingRequests.RemoveAll(invite => _answeredInvitations.Contains(invite.AllianceId.Id));
+            return invites;
+        }
+
+        /// <summary>The answer to an accepted or declined invitation; when it succeeds, the invitation is kept out of the invitations from then on.</summary>
+        private BoolAck AnswerInvitation(BoolAck answer, AllianceId id)
+        {
+            if (answer.Result)
+            {
+                _answeredInvitations.Add(id.Id);
+            }
+            return answer;
+        }
+
         /// <summary>The call file's requests when they are of the asked kind (incoming or sent); none of the other kind.</summary>
         private AllianceSubmissionRequestList Submissions(SubmissionType type)
         {
@@ -522,6 +547,25 @@ namespace GameServer
         {
             var attacks = (JointAttacksList)CallAnswer("GetAllJointAttacks", typeof(JointAttacksList));
             return attacks.Infos.FirstOrDefault(attack => id.Equals(attack.JointAttackId)) ?? new JointAttackInfo();
+        }
+
+        /// <summary>The social accounts of the call's file, without the links removed in this run.</summary>
+        private LinkedSocialAccounts LinkedSocialAccounts()
+        {
+            var accounts = (LinkedSocialAccounts)CallAnswer("GetLinkedSocialAccounts", typeof(LinkedSocialAccounts));
+            accounts.SocialAccsList.RemoveAll(account => _removedSocialLinks.Contains(account.SocialLinkKindId));
+            return accounts;
+        }
+
+        /// <summary>The call's answer from its file; when it succeeds, the link is kept out of the social accounts from then on.</summary>
+        private BoolAck RemoveSocialAccount(RemoveSocialAccountRequest request)
+        {
+            var answer = (BoolAck)CallAnswer("RemoveSocialAccount", typeof(BoolAck));
+            if (answer.Result)
+            {
+                _removedSocialLinks.Add(request.SocialLinkKind);
+            }
+            return answer;
         }
 
         /// <summary>An item is applied only when the user holds one.</summary>

@@ -365,6 +365,7 @@ namespace Flibustiers.Tests
             run.Host.Frames(30);
             run.Tap(Popups + "OkDialogPopUp(Clone)/okBtn");
             Assert.Equal(6, run.Call<RemoveSocialAccountRequest>("RemoveSocialAccount").SocialLinkKind);
+            Assert.True(run.Host.FramesUntil(() => !run.Host.Show().Contains(".Name \"SocialGPS\""), 500));
         }
 
         [Fact]

@@ -205,6 +205,21 @@ namespace Flibustiers.Tests
             run.Shows(MyAlliance + "/infoWidget", 200);
             Assert.Contains(".AllianceName \"Sea Dogs\"", run.Host.Show());
         }
+
+        [Fact]
+        public void DeclinedInvitationLeavesTheInvitations()
+        {
+            using var run = OpenAlliance(inAlliance: false);
+            run.Tap(Toggle);
+            run.Tap(Toggle + "#3");
+            run.Host.Frames(20);
+            run.Tap(Pages + "AllianceCreate(Clone)/Alliance_RequestsTab(Clone)/itemsContainer/itemPrefab(Clone).Decline");
+            run.Host.Frames(20);
+            run.Tap(Popups + "YesNoDialogPopUp(Clone).Accept");
+
+            Assert.Equal(8, run.Call<AllianceId>("DeclineIncomingAllianceInvitation").Id);
+            Assert.True(run.Host.FramesUntil(() => !run.Host.Show().Contains(".SenderName \"Rackham\""), 500));
+        }
             [Fact]
         public void ChiefRenamesTheAllianceWithTheRenameCard()
         {
