@@ -1,14 +1,14 @@
-// Stand-in for the game server. It answers each call by its name in IActionService: the start-path
-// calls and the suggested quests from the two data files, a kingdom chat channel and a private-mail thread from
-// their call files, another player from players.json, a chat post or private mail passed on as a notification,
-// purchase validation always unpaid, the alliances whose name or tag holds the search word, the reports less those
-// deleted in this run, the social accounts less the links removed and the invitations less those accepted or declined
-// in this run, the asked report, joint attack or alliance from their lists' files (the user's alliance under
-// the name it was renamed to, its members less those expelled in this run, its wall less the messages deleted in this run, and statistics for it
-// alone), a creation, join or accepted invitation and a successful quit or disband told to the user as their new rank, the submissions of the asked kind, the
-// map objects a watchtower search asks for, every other call from data/calls/NAME.json when that file exists, else
-// with an empty response of its type. It logs every call with its request's fields and can push notifications by
-// the names INotifyServiceListener knows.
+// Stand-in for the game server. It answers each call by its name in IActionService: the start-path calls and the
+// suggested quests from the two data files, a kingdom chat channel and a private-mail thread from their call files,
+// another player from players.json, a chat post or private mail passed on as a notification, purchase validation always
+// unpaid, the alliances whose name or tag holds the search word, the reports less those deleted in this run, the social
+// accounts less the links removed and the invitations less those accepted or declined in this run, the asked report,
+// joint attack or alliance from their lists' files (the user's alliance under the name it was renamed to, its members
+// less those expelled in this run, its wall less the messages deleted in this run, and statistics for it alone), a
+// creation, join or accepted invitation and a successful quit or disband told to the user as their new rank, the
+// submissions of the asked kind, the map objects a watchtower search asks for, every other call from
+// data/calls/NAME.json when that file exists, else with an empty response of its type. It logs every call with its
+// request's fields and can push notifications by the names INotifyServiceListener knows.
 using System;
 using System.Collections.Generic;
 using System.IO;
