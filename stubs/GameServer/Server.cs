@@ -87,16 +87,16 @@ namespace GameServer
                 { "GetReports", request => Reports("GetReports") },
                 { "GetReport", request => Report(((ReportId)request).Id) },
                 { "GetSystemReports", request => Reports("GetSystemReports") },
-                { "DeleteReport", request => DeleteReports("DeleteReport", ((ReportId)request).Id) },
-                { "DeleteReports", request => DeleteReports("DeleteReports", ((ReportIds)request).Ids) },
+                { "DeleteReport", request => KeptOut((BoolAck)CallAnswer("DeleteReport", typeof(BoolAck)), _deletedReports, ((ReportId)request).Id) },
+                { "DeleteReports", request => KeptOut((BoolAck)CallAnswer("DeleteReports", typeof(BoolAck)), _deletedReports, ((ReportIds)request).Ids) },
                 { "ChangeAllianceName", request => ChangeAllianceName((AllianceName)request) },
                 { "GetAllianceInfo", request => AllianceInfo((AllianceId)request) },
                 { "GetAllianceMembers", request => Members((AllianceId)request) },
-                { "ExpelMember", request => ExpelMember((ExpelMemberRequest)request) },
+                { "ExpelMember", request => KeptOut((BoolAck)CallAnswer("ExpelMember", typeof(BoolAck)), _expelledMembers, ((ExpelMemberRequest)request).MemberId.Id) },
                 { "CreateAlliance", request => CreateAlliance((CreateAllianceParams)request) },
                 { "JoinAlliance", request => JoinAlliance("JoinAlliance", (AllianceId)request) },
-                { "AcceptIncomingAllianceInvitation", request => AnswerInvitation(JoinAlliance("AcceptIncomingAllianceInvitation", (AllianceId)request), (AllianceId)request) },
-                { "DeclineIncomingAllianceInvitation", request => AnswerInvitation((BoolAck)CallAnswer("DeclineIncomingAllianceInvitation", typeof(BoolAck)), (AllianceId)request) },
+                { "AcceptIncomingAllianceInvitation", request => KeptOut(JoinAlliance("AcceptIncomingAllianceInvitation", (AllianceId)request), _answeredInvitations, ((AllianceId)request).Id) },
+                { "DeclineIncomingAllianceInvitation", request => KeptOut((BoolAck)CallAnswer("DeclineIncomingAllianceInvitation", typeof(BoolAck)), _answeredInvitations, ((AllianceId)request).Id) },
                 { "GetAllianceInvites", request => Invites() },
                 { "QuitAlliance", request => LeaveAlliance("QuitAlliance") },
                 { "DisbandAlliance", request => LeaveAlliance("DisbandAlliance") },
@@ -106,7 +106,7 @@ namespace GameServer
                 { "GetAllianceSubmissionRequests", request => Submissions(((GetAllianceSubmissionsRequest)request).SubmissionType) },
                 { "GetJointAttackInfo", request => JointAttack((MarchId)request) },
                 { "GetLinkedSocialAccounts", request => LinkedSocialAccounts() },
-                { "RemoveSocialAccount", request => RemoveSocialAccount((RemoveSocialAccountRequest)request) },
+                { "RemoveSocialAccount", request => KeptOut((BoolAck)CallAnswer("RemoveSocialAccount", typeof(BoolAck)), _removedSocialLinks, ((RemoveSocialAccountRequest)request).SocialLinkKind) },
             };
         }
 
@@ -367,13 +367,15 @@ namespace GameServer
                 .FirstOrDefault(report => report.ReportId == id) ?? new ReportWrapperWithId();
         }
 
-        /// <summary>The call's answer from its file; when it succeeds, the reports are kept out of the lists from then on.</summary>
-        private BoolAck DeleteReports(string name, params ulong[] ids)
+        /// <summary>
+        /// A call's answer (from its file); when it succeeds, the keys it names (reports deleted, a member expelled, an
+        /// invitation answered, a social link removed) are kept out of their lists from then on.
+        /// </summary>
+        private static BoolAck KeptOut<T>(BoolAck answer, HashSet<T> removed, params T[] keys)
         {
-            var answer = (BoolAck)CallAnswer(name, typeof(BoolAck));
             if (answer.Result)
             {
-                _deletedReports.UnionWith(ids);
+                removed.UnionWith(keys);
             }
             return answer;
         }
@@ -446,17 +448,6 @@ namespace GameServer
             return members;
         }
 
-        /// <summary>The call's answer from its file; when it succeeds, the member is kept out of the members from then on.</summary>
-        private BoolAck ExpelMember(ExpelMemberRequest request)
-        {
-            var answer = (BoolAck)CallAnswer("ExpelMember", typeof(BoolAck));
-            if (answer.Result)
-            {
-                _expelledMembers.Add(request.MemberId.Id);
-            }
-            return answer;
-        }
-
         /// <summary>
         /// A creation, answered from its call's file; when it succeeds, the answer and GetAllianceInfo give the
         /// alliance the request named (id 100), and the user is its chief from then on.
@@ -525,16 +516,6 @@ namespace GameServer
             return invites;
         }
 
-        /// <summary>The answer to an accepted or declined invitation; when it succeeds, the invitation is kept out of the invitations from then on.</summary>
-        private BoolAck AnswerInvitation(BoolAck answer, AllianceId id)
-        {
-            if (answer.Result)
-            {
-                _answeredInvitations.Add(id.Id);
-            }
-            return answer;
-        }
-
         /// <summary>The call file's requests when they are of the asked kind (incoming or sent); none of the other kind.</summary>
         private AllianceSubmissionRequestList Submissions(SubmissionType type)
         {
@@ -555,17 +536,6 @@ namespace GameServer
             var accounts = (LinkedSocialAccounts)CallAnswer("GetLinkedSocialAccounts", typeof(LinkedSocialAccounts));
             accounts.SocialAccsList.RemoveAll(account => _removedSocialLinks.Contains(account.SocialLinkKindId));
             return accounts;
-        }
-
-        /// <summary>The call's answer from its file; when it succeeds, the link is kept out of the social accounts from then on.</summary>
-        private BoolAck RemoveSocialAccount(RemoveSocialAccountRequest request)
-        {
-            var answer = (BoolAck)CallAnswer("RemoveSocialAccount", typeof(BoolAck));
-            if (answer.Result)
-            {
-                _removedSocialLinks.Add(request.SocialLinkKind);
-            }
-            return answer;
         }
 
         /// <summary>An item is applied only when the user holds one.</summary>
