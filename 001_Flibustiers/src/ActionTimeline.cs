@@ -42,8 +42,8 @@ public struct ActionTimeline {
                 // The next delay subtracts how late this run is: with RepeatDelta 2, due at 10 and
                 // run at 10.3, the delay is 1.7, so the next due time is 12. If the lag exceeds
                 // RepeatDelta, the new time has already passed and the same loop runs the action
-                // again to catch up.
-                AddAction(entry.Action, entry.RepeatDelta - (Time.time - entry.Time), entry.RepeatDelta);
+                // again to catch up. A RepeatDelta of zero or less runs again on the next frame.
+                AddAction(entry.Action, entry.RepeatDelta > 0f ? entry.RepeatDelta - (Time.time - entry.Time) : 0f, entry.RepeatDelta);
             }
 
             try {
