@@ -25,7 +25,7 @@ public class AllianceHallListTabItem : APropertyBindableBehaviour
     [Bindable]
     private AllianceBanner AllianceBanner => _info.AllianceInfoCropped == null ? null : _info.AllianceInfoCropped.AllianceBanner;
     [Bindable]
-    private string AllianceName => _info.AllianceInfoCropped.GetNameWithTag();
+    private string AllianceName => _info.AllianceInfoCropped == null ? string.Empty : _info.AllianceInfoCropped.GetNameWithTag();
     [Bindable]
     private bool HasBoosts => _info.GetAllianceHallBoost() != null && _info.GetAllianceHallBoost().Count > 0;
     [Bindable]
