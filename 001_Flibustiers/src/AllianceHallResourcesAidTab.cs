@@ -97,6 +97,8 @@ public class AllianceHallResourcesAidTab : AnItemsTab
     {
         // Empty text shows the full list. Otherwise the match is a case-sensitive substring test,
         // so "Jack" finds "BlackJack" but "jack" does not.
+        if (_list == null)
+            return;
         FillMembersList(string.IsNullOrEmpty(SearchText) ? _list : _list.FindAll(m => m.MembersInfo.UserName.Contains(SearchText)));
     }
 }
