@@ -141,7 +141,7 @@ public class AllianceHall_ResourcesHelpTab : AnItemsTab
                 {
                     // An item is never reduced below zero even if its share is larger than what it
                     // holds.
-                    ulong removeValue = (ulong)Mathf.Clamp(removeFromElement, 0, item.SelectedValue);
+                    ulong removeValue = Math.Min(removeFromElement, item.SelectedValue);
                     _selectedCount -= removeValue;
                     item.SetSliderValue(item.SelectedValue - removeValue);
                     removedItems++;
