@@ -29,9 +29,9 @@ public class AllianceHall_ResourcesHelpTabItem : Market_ResourcesHelpTabItem
         _maxToSend = maxToSend;
         _inventoryItem = GetInventoryItem();
         _itemId = new ItemId(_inventoryItem.Itemid);
-        // The slider maximum is whichever is smaller, hall stock or the send limit; Mathf.Min goes
-        // through float here.
-        _maxValue = (ulong)Mathf.Min(_inventoryItem.Count, _maxToSend);
+        // The slider maximum is whichever is smaller, hall stock or the send limit; compared as
+        // ulong here.
+        _maxValue = Math.Min((ulong)_inventoryItem.Count, _maxToSend);
         _onChangeValue = OnValueChange;
         MakeBindReadyAndRebindAll();
     }
