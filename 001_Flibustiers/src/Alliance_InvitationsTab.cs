@@ -46,8 +46,8 @@ public class Alliance_InvitationsTab : AnItemsTab, IContentFiller
 
 	protected override void ActivateCore(object data)
 	{
-		// Assumed true until the first reply, so the empty text does not flash.
-		HaveRequests = true;
+		// On forward navigation, assumed true until the first reply, so the empty text does not flash.
+		HaveRequests = UI.Manager.GetHistoryDirection() == Flibustiers.Client.Assets.System.Scripts.Components.GUI.UIHistoryMoveDirection.Forward || _list.Count > 0;
 		ParentWindow.SetTitle((_requestsType == SubmissionType.ReceivedInvitation) ? "Al_IncomingRequests" : "Al_InvitationsSent");
 		NoRequestsText = ((_requestsType == SubmissionType.ReceivedInvitation) ? I2.Loc.ScriptLocalization.No_IncomingRequests : I2.Loc.ScriptLocalization.No_InvitationsSent);
 		MakeBindReadyAndRebindAll();
