@@ -38,8 +38,8 @@ public class AskQuestionContent : PopupContent
     private string GetBody()
     {
         string userInfo = $"U:{State.StartUserInfo.UserId}, K:{State.StartUserInfo.NativeKingdomId}";
-        // %0A is an encoded line break; Name and Mail go in unescaped while Body is escaped.
-        return $"{userInfo}%0A{this.Name}%0A{this.Mail}%0A%0A{this.EscapeURL(this.Body)}";
+        // %0A is an encoded line break; Name, Mail and Body are escaped.
+        return $"{userInfo}%0A{this.EscapeURL(this.Name)}%0A{this.EscapeURL(this.Mail)}%0A%0A{this.EscapeURL(this.Body)}";
     }
 
     private string EscapeURL(string url) => WWW.EscapeURL(url).Replace("+", "%20");
