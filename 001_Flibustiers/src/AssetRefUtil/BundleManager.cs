@@ -180,9 +180,11 @@ public static class BundleManager
             if (!string.IsNullOrEmpty(www.error))
             {
                 Debug.Log("[BundleManager] - Loading bundle " + bundleName +" fail: "+www.error);
+                www.Dispose();
                 continue;
             }
             LoadedBundles.Add(bundleName.ToLower(), www.assetBundle);
+            www.Dispose();
             break;
         }
     }
