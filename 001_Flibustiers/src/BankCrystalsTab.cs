@@ -104,6 +104,8 @@ public class BankCrystalsTab : ATab
 
     private DailyOfferChestController _chestController;
 
+    private RenderTexture _chestRenderTexture;
+
     private LifetimeDefinition _scrollLifetimeDefinition;
     
     protected override void OnEnable()
@@ -246,13 +248,21 @@ public class BankCrystalsTab : ATab
             _chestController.Init();
         }
         
-        // Each call allocates a new texture sized to the RawImage. A depth buffer of 24 bits is
-        // needed to render the 3D chest.
+        // Each call allocates a new texture sized to the RawImage and releases the previous one.
+        // A depth buffer of 24 bits is needed to render the 3D chest.
         RenderTexture texture = new RenderTexture((int)_rawImage.rectTransform.rect.width,
             (int)_rawImage.rectTransform.rect.height, 24);
         
         _chestController.Camera.targetTexture = texture;
         _rawImage.texture = texture;
+
+        RenderTexture previousTexture = _chestRenderTexture;
+        _chestRenderTexture = texture;
+        if (previousTexture != null)
+        {
+            previousTexture.Release();
+            Destroy(previousTexture);
+        }
     }
     
     private void PurchaseOffer(BankOffer offer)
