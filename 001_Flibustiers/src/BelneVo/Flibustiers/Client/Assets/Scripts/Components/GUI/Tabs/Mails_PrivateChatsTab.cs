@@ -157,7 +157,8 @@ namespace BelneVo.Flibustiers.Client.Assets.Scripts.Components.GUI.Tabs
         {
             obj = obj ?? UnityEngine.Object.Instantiate(_itemPrefab.gameObject);
             // ElementAt re-reads the manager's list on each call, so the index is only valid
-            // against its current contents.
+            // against its current contents. A recycled row may now show another chat, so it is
+            // set up as new: its check state and check callback follow this chat.
             var item = _items.ElementAt(index);
             SetupItem(obj, item, isNew: true);
             return obj;
@@ -372,9 +373,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 mailItem.Click += ()=> {ShowActiveDialog(mailItem); };
             }
 
-            // While nothing is active, the first row built opens its detail, which gives a default
-            // selection after each reset.
-            if (_currentActiveItem == null)
+            // While nothing is active, the first row built (or, once a user is chosen, that user's
+            // row) opens its detail, which gives a default selection after each reset.
+            if (_currentActiveItem == null && (_currentActiveUser == null || (data as PrivateMailList).SecondUserId.Id == _currentActiveUser.Id))
             {
                 _currentActiveItem = mailItem;
                 _currentActiveItem.OpenDetailInfo();
