@@ -206,6 +206,9 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			// DOKill stops tweens still running on the group, so repeated opens don't stack; the
 			// fade waits 0.1 s while the scale starts at once, and both take 0.3 s.
 			_fullItemCanvasGroup.DOKill();
+			_fullItemCanvasGroup.alpha = 0;
+			var scale = _fullItemCanvasGroup.transform.localScale;
+			_fullItemCanvasGroup.transform.localScale = new Vector3(scale.x, 0, scale.z);
 			_fullItemCanvasGroup.DOFade(1, 0.3f).SetDelay(0.1f);
 			_fullItemCanvasGroup.transform.DOScaleY(1, 0.3f);
 		}
