@@ -51,8 +51,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
             var req = new CampaignActOrQuestRequest();
             var quest = State.CampaignManager.CurrentAct;
             // Caps the sendable amount at the points the current act still needs, e.g. goal 500
-            // with 320 done allows 180; if points exceed the goal the ulong cast wraps.
-            UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy).OpenCampaignSpendArmy(_location, req, (ulong)(quest.Goal - quest.CurrentPoints));
+            // with 320 done allows 180; if points reach or exceed the goal the cap is 0.
+            UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy).OpenCampaignSpendArmy(_location, req, quest.CurrentPoints >= quest.Goal ? 0UL : (ulong)(quest.Goal - quest.CurrentPoints));
 		}
 	}
 }
