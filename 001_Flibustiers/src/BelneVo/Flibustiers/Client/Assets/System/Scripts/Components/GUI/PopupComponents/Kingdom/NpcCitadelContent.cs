@@ -33,13 +33,14 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
             var cell = State.MapManager.Context.CurrentKingdom.Grid.Get(_location);
             if (cell != null)
                 _cellObj = cell.Data;
-            // Assumes the cell exists; a null _cellObj here throws.
-            Rpc.GetTileDescriptor(new TileInfo() { Location = _location, ObjectType = _cellObj.ObjectType })
-                .Then(r =>
-                      {
-                          citadelState = r.NpcCitadelState;
-                          RebindAll();
-                      });
+            // Without a cell there is no object type to request, so the default state stays shown.
+            if (_cellObj != null)
+                Rpc.GetTileDescriptor(new TileInfo() { Location = _location, ObjectType = _cellObj.ObjectType })
+                    .Then(r =>
+                          {
+                              citadelState = r.NpcCitadelState;
+                              RebindAll();
+                          });
 			MakeBindReadyAndRebindAll();
 		}
 
