@@ -30,7 +30,9 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
 
         [Bindable]
         private string Title =>
-            string.Format(_cellObj.GetName(), _cellObj.CityName == "NPC" ? string.Empty : _cellObj.CityName);
+            _cellObj == null
+                ? string.Empty
+                : string.Format(_cellObj.GetName(), _cellObj.CityName == "NPC" ? string.Empty : _cellObj.CityName);
 
         [Bindable]
         private string InstructionText => I2.Loc.ScriptLocalization.Ruins_Instruction;
@@ -56,9 +58,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
         {
             get
             {
-                // Reads _char before the null check on _cellObj, so _char must already be set by
-                // UpdateState.
-                var lootContainer = Game.Data.GetLootContainer(_char.ShowLootId);
+                // _char stays unset until UpdateState resolves a cell, so it is checked before use.
+                var lootContainer = _char == null ? null : Game.Data.GetLootContainer(_char.ShowLootId);
                 if (_cellObj == null || lootContainer == null)
                 {
                     return Collection.Default;
@@ -95,7 +96,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
 
         /// <summary>
         /// Resolves the cell at _location and rebuilds the timer; returns early, leaving the
-        /// previous _char, state and timer, when the cell or its ruin data is missing.
+        /// previous _char, state and timer when the cell is missing, and clearing state and timer
+        /// when its ruin data is missing.
         /// </summary>
         protected override void UpdateState()
         {
@@ -115,6 +117,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
             _ruinsData = _cellObj.RuinsData;
             if (_ruinsData == null)
             {
+                _currentState = default(PassiveRuinState);
+                _timerInfo = null;
                 return;
             }
 
