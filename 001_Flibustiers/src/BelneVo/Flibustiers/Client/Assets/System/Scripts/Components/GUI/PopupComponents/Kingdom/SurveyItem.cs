@@ -100,13 +100,14 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
 		}
 
 		/// <summary>
-		/// Raises both Comment and CharLeft because the counter reads the input field, not
-		/// _comment.
+		/// Raises Comment and IsEmpty, and CharLeft too because the counter reads the input field,
+		/// not _comment.
 		/// </summary>
 		public void OnInput(string text)
 		{
 			_comment = text;
 			RaisePropertyChanged("Comment");
+			RaisePropertyChanged("IsEmpty");
 			RaisePropertyChanged("CharLeft");
 
 			if (_onInput != null)
