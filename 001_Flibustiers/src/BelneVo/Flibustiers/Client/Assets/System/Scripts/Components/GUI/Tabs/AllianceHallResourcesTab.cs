@@ -125,6 +125,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             // _minTax is never assigned in this class, so it stays 0 and the slider starts from
             // the hall's current tax.
             _smartSlider.Init((ulong)_maxTax, (ulong)_minTax, (ulong)_minTax, (ulong)_info.Info.CurrentTax);
+            _smartSlider.OnValueChanged -= OnSliderValueChanged;
             _smartSlider.OnValueChanged += OnSliderValueChanged;
 
             // Kept false until the convoy request returns, so the send button stays hidden before
@@ -155,6 +156,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         private void UpdateResourcesData()
         {
             var bag = Game.State.AllianceHallManager.GetAllianceHallResources(_info.Info.HallId);
+            if (bag == null)
+                return;
             foreach (var item in bag.Items)
             {
                 // Widgets are indexed by Kind - 1, so Kind values run from 1 to the widget count;
