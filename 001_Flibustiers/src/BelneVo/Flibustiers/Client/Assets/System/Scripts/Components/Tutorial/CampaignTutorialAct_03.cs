@@ -159,8 +159,9 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 							buildingTypes.Remove(cell.Building.BuildingType);
 					}
 					
-					// Throws if every target type is filtered out.
-					ProcessConstructionTab(obj as ConstructionTab, buildingTypes.First());
+					// Skipped if every target type is filtered out.
+					if (buildingTypes.Count > 0)
+						ProcessConstructionTab(obj as ConstructionTab, buildingTypes.First());
 				}
 			}
 		}
