@@ -47,6 +47,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         {
             _act = act;
             LockBuildings();
+            SetBuildingAvailableState(BuildingType.Academy, true);
+            CheckProgress();
         }
         
         private void OnResearchChanged(ResearchInfo info)
