@@ -28,6 +28,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
         private bool _popupOnMarch;
         private bool _fakeMarchStarted;
         private bool _needOpenMap = true;
+        private Action _terminateMapArea;
         public CampaignTutorialAct_08(CampaignActState act, Lifetime lifetime) : base(lifetime) {
             _act = act;
             TryLockKingdomButton();
@@ -193,17 +194,22 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial {
         }
 
         private void InitMapArea() {
-            // The subscription lives on a child of the eternal lifetime, not the step's, and ends
-            // only when the target cell appears.
-            var parentLifeTime = EternalLifetime.Instance;
+            // The subscription lives on a child of the step's lifetime and ends when the target
+            // cell appears or the map is entered again.
+            if (_terminateMapArea != null) {
+                _terminateMapArea();
+            }
+            var parentLifeTime = Lifetime;
 
             var define = Lifetimes.Define(parentLifeTime);
+            _terminateMapArea = () => define.Terminate();
 
             Game.State.MapManager.View.Context.UserKingdom.Grid.SubscribeOnCellAdded(define.Lifetime, (cell, b) => {
                 // The tutorial location is read again on every added cell because it may still be
                 // null when the grid starts filling.
                 _targetLocation = Game.State.MapManager.Tutorial.TutorialLocation;
                 if (_targetLocation != null && cell.X == _targetLocation.X && cell.Y == _targetLocation.Y) {
+                    _terminateMapArea = null;
                     define.Terminate();
                     CreateDepositeCollider();
                 }
