@@ -16,6 +16,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
     {
         private TaskQueueTab.TabKind _tutorialKind;
         private bool _canSetStepIsDone;
+        private bool _isFinished;
 
         public MiniTutorialSecondBuilder(Lifetime lifetime)
             : base(lifetime)
@@ -93,7 +94,11 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             
             // The half second delay gives the tab time to lay out its buttons before the arrow
             // looks for the anchor.
-            Game.Timeline.AddAction(() =>utils.TryFindButton(tab.transform, anchorKind, ArrowDirection.ToUp, false), 0.5f);
+            Game.Timeline.AddAction(() =>
+            {
+                if (!_isFinished && tab != null)
+                    utils.TryFindButton(tab.transform, anchorKind, ArrowDirection.ToUp, false);
+            }, 0.5f);
         }
         
         public override void OnTutorialAction(object obj)
@@ -126,6 +131,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
         public override void Finish()
         {
+            _isFinished = true;
+
             // Only a tap on the highlighted button counts as done; closing the tab or the popup
             // ends this run, and the hint can show again later.
             if (_canSetStepIsDone)
