@@ -124,6 +124,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             if (_generalInfoTab != null)
             {
                 Finish();
+                return;
             }
             _generalInfoTab = tab;
             var window = tab.ParentWindow;
