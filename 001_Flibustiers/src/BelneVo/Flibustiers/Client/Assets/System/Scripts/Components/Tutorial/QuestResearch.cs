@@ -210,9 +210,14 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             }
 
             // Polls each frame until the item for this research exists in the tree, then points at
-            // it and stops.
+            // it and stops; it also stops once the step has ended (finished or forced) or the tab
+            // is gone.
             Game.CoroutineProvider.StartCoroutine(utils.WaitForTrue(() =>
             {
+                if (IsComplete || Lifetime.IsTerminated || tab == null)
+                {
+                    return true;
+                }
                 var target = utils.FindTabItemTarget(tab, _research.ResearchId);
                 if (target == null)
                 {
