@@ -177,8 +177,14 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             // Each troop item reports its unit id as its tutorial value.
             var targetObj = items.Find(b => (string) b.GetTutorialValue() == _unitId);
             
-            // If the unit is not in the list, targetObj is null and this line throws.
-            arrow.Show((targetObj as TroopItem).transform, tab.ItemsContainer.parent);
+            // If the unit is not in the list, the step finishes.
+            var troopItem = targetObj as TroopItem;
+            if (troopItem == null)
+            {
+                Finish();
+                return;
+            }
+            arrow.Show(troopItem.transform, tab.ItemsContainer.parent);
         }
 
         private void ProcessCombatUnitInfo(CombatUnitInfo tab)
