@@ -34,7 +34,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 _currentStep = null;
             }
             
-            // A trigger not listed here leaves _currentStep null, and the next line throws.
+            // A trigger not listed here runs no tutorial step.
             switch (questDescriptor.TriggerAction)
             {
                 case QuestTrigger.Tech:
@@ -46,6 +46,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 case QuestTrigger.BuyCombatUnit:
                     _currentStep = new QuestTrain(questDescriptor.TriggerUnitId, _lifetime);
                     break;
+                default:
+                    return;
             }
             _currentStep.SubscribeOnFinish(_lifetime, OnQuestFinished);
             _currentStep.Start();
