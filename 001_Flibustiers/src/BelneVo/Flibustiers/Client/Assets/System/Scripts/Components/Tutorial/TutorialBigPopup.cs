@@ -88,6 +88,17 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         public void Show(string message, Dictionary<TutorialPopupAction, Action> actions = null, bool withLock = true)
         {
             _popupObject.gameObject.SetActive(true);
+            // An unlocked show over a locked one gives the arrow back and drops the locked show's
+            // arrow subscription, which would hide it again.
+            if (_isVisible && _withLock && !withLock)
+            {
+                SetArrowVisibility(true);
+                if (_lifetimeDefinition != null)
+                {
+                    _lifetimeDefinition.Terminate();
+                    _lifetimeDefinition = null;
+                }
+            }
             _withLock = withLock;
             _lockImage.SetActive(_withLock);
             TryStartAnimation(_withLock);
@@ -99,6 +110,10 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 SetArrowVisibility(false);
                 // A fresh lifetime per locked show; Hide terminates it to drop the arrow
                 // subscription.
+                if (_lifetimeDefinition != null)
+                {
+                    _lifetimeDefinition.Terminate();
+                }
                 _lifetimeDefinition = Game.Lifetime.Define();
                 TutorialArrow.GetInstance().SubscribeOnArrowShow(_lifetimeDefinition.Lifetime,
                     () => { SetArrowVisibility(!_isVisible); });
@@ -194,6 +209,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             if (_lifetimeDefinition != null)
             {
                 _lifetimeDefinition.Terminate();
+                _lifetimeDefinition = null;
             }
             // Arrow alpha is restored only if this show had hidden it.
             if (_withLock)
