@@ -15,11 +15,25 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
         /// <summary>
         /// One arrow is placed every 0.3 units along the path from _from to _to. For example, a
-        /// distance of 1 gives 3 arrows at t = 0, 1/3 and 2/3, so none sits on _to. Each call adds
-        /// new arrows without removing the old ones.
+        /// distance of 1 gives 3 arrows at t = 0, 1/3 and 2/3, so none sits on _to. Each call removes
+        /// the arrows of the last call (every child except _from, _to and _arrowPrefab, and those
+        /// holding them) before adding new ones.
         /// </summary>
         public void UpdateLine()
         {
+            for (var i = transform.childCount - 1; i >= 0; i--) {
+                var child = transform.GetChild(i);
+                if ((_from != null && _from.IsChildOf(child)) || (_to != null && _to.IsChildOf(child))
+                    || (_arrowPrefab != null && _arrowPrefab.IsChildOf(child))) {
+                    continue;
+                }
+                if (Application.isPlaying) {
+                    Destroy(child.gameObject);
+                } else {
+                    DestroyImmediate(child.gameObject);
+                }
+            }
+
             var dist = Vector2.Distance(_from.position, _to.position);
             var count = (int)(dist / _size);
 
