@@ -86,14 +86,17 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             {
                 callback();
             }
-            // If both popups are visible the callback runs twice, once per hide.
+            // If both popups are visible the callback runs once, when the first hide finishes (the
+            // big popup hides at once).
+            bool called = false;
+            Action done = callback == null ? null : (Action)(() => { if (!called) { called = true; callback(); } });
             if (big.IsVisible)
             {
-                big.Hide(callback);
+                big.Hide(done);
             }
             if (small.IsVisible)
             {
-                small.Hide(callback);
+                small.Hide(done);
             }
         }
     }
