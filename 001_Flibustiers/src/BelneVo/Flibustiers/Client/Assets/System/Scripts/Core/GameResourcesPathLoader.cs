@@ -94,6 +94,11 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core
 
 			Game.CoroutineProvider.StartCoroutine(LoadManifest(manifestUrl, (bool b, byte[] bytes) =>
 			{
+				if (!b)
+				{
+					Debug.LogError("GameResourcesPathLoader => InitForDev  failed to load manifest = " + manifestUrl);
+					return;
+				}
 				_resourceContainer = BundleManifestSerializer.Deserialize(bytes);
 				_result = new BundleResourceProvider(_resourceContainer, resource =>
 					BundleResourceProvider.DefaultFormat(bundlesUrl, resource));
@@ -106,8 +111,14 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core
 		{
 			var www = new WWW(url);
 			yield return www;
-			callback(string.IsNullOrEmpty(www.error), www.bytes);
-			www.Dispose();
+			try
+			{
+				callback(string.IsNullOrEmpty(www.error), www.bytes);
+			}
+			finally
+			{
+				www.Dispose();
+			}
 		}
 		private string GetBundlesSubUrl()
         {
