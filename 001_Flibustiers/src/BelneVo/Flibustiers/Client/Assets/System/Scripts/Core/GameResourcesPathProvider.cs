@@ -38,7 +38,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core
                     {
                         var path = (TexturePath)Get(uri.Name);
                         var manifestResource = uri;
-                        dispatcher.Dispatch(() => { path.Resolve(manifestResource); });
+                        dispatcher.Dispatch(() => { if (!path.IsReady) path.Resolve(manifestResource); });
                     }
                 }
                     , dispatcher)
@@ -88,6 +88,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core
 				if (_result != null)
 				{
 					UriResource texture;
+					if (result.IsReady)
+						return result;
 					if ((texture = _result.GetResource(spriteName)) != null)
 					{
 						result.Resolve(texture);
