@@ -43,8 +43,10 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core
 		
 		public void DeserializeFile(string path)
 		{
-			FileStream originalFileStream = File.Open(path, FileMode.Open);
-			DeserializeXML(originalFileStream);
+			using (FileStream originalFileStream = File.Open(path, FileMode.Open))
+			{
+				DeserializeXML(originalFileStream);
+			}
 		}
 
 		public void DecompressAndDeserializeBytes(byte[] bytes_input)
