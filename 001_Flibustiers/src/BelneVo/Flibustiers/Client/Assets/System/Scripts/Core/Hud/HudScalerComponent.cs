@@ -15,7 +15,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core.Hud
 
         private void Awake()
         {
-            Scaler = Scaler ?? GetComponent<CanvasScaler>();
+            if (Scaler == null) Scaler = GetComponent<CanvasScaler>();
             UpdateScaler();
         }
         
