@@ -39,10 +39,10 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core.Hud
 			
 			newRect = new Rect();
 			newRect.x = 0;
-			// Camera.rect is normalised, yet this assigns the full pixel width while y and height
+			// Camera.rect is normalised, so the full width is 1 while y and height
 			// are fractions; for a 2436-high screen with a 2202 safe height the height becomes
 			// about 0.904.
-			newRect.width = Screen.width;
+			newRect.width = 1f;
 			newRect.y = SafeArea.yMin/Screen.height;
 			newRect.height = SafeArea.height/Screen.height;
 			
