@@ -257,7 +257,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.PC
 
         /// <summary>
         /// While a post is pending SendEnable stays false, which blocks Enter-to-send; it becomes
-        /// true again only in the success callback.
+        /// true again when the post succeeds or fails.
         /// </summary>
         public void OnSendClick()
         {
@@ -283,6 +283,11 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.PC
                           MessageText = string.Empty;
                           SendEnable = true;
                           _inputField.ActivateInputField();
+                          RebindAll();
+                      },
+                      ex =>
+                      {
+                          SendEnable = true;
                           RebindAll();
                       });
         }
