@@ -88,13 +88,20 @@ public class GameConsole : MonoBehaviour, ILogHandler
 
 	private void OnDestroy() {
 		Application.logMessageReceived -= LogHandler;
+		if (ReferenceEquals(Debug.unityLogger.logHandler, this)) {
+			Debug.unityLogger.logHandler = _defaultLogHandler;
+		}
 		if (this._writer != null) {
 			this._writer.Close();
 		}
 	}
 
 	private void LateUpdate() {
-		var lastYPosition = this._scrollView.transform.localPosition.y;
+		var lastYPosition = this._scrollView.content.localPosition.y;
+		if (lastYPosition != this._lastYPosition) {
+			this._lastYPosition = lastYPosition;
+			this.FillMessages(resetPosition: false);
+		}
 
         this._lastYPosition = lastYPosition;
     }
@@ -310,7 +317,7 @@ public class GameConsole : MonoBehaviour, ILogHandler
 	/// entry 3 at y -224 (3 × -64 - 32). Rows beyond the last entry or the pool size are hidden.
 	/// </summary>
 	private void FillMessages(bool resetPosition) {
-		var delta = this._scrollView.transform.localPosition.y / 64f;
+		var delta = this._scrollView.content.localPosition.y / 64f;
 		var startPos = Math.Abs((int)(delta));
 		var x = this._messageObjects[0].transform.localPosition.x;
 
