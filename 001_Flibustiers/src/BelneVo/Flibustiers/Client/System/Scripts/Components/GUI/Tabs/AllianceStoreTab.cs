@@ -126,22 +126,22 @@ namespace BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Tabs
             });
             Game.State.AllianceShop.ListenOnShopItemsChanged(Lifetime, OnShopItemsChanged);
 
+            // Rebuilds the list with the filter and the selected chest's panel entry.
+            FillItemsList();
+            MakeBindReadyAndRebindAll();
+
             if (_needScrollToMaterialsChest)
             {
                 _toggleGroup.SwitchToDelayed(0);
                 // FindIndex returns -1 when the first materials chest is not in the current list;
-                // that value is passed straight to RefreshContent.
-                var index = _data.FindIndex(item => item.ItemId == MaterialChestIds[0]);
+                // the list position is then left as it is.
+                var index = _data.FindIndex(item => item != null && item.ItemId == MaterialChestIds[0]);
 
-                _infiniteScroll.RefreshContent(index);
+                if (index >= 0)
+                    _infiniteScroll.RefreshContent(index);
                 // One-shot flag: a plain Open afterwards does not scroll again.
                 _needScrollToMaterialsChest = false;
             }
-
-            // Replaces the list without the filter or the selected chest's panel entry; the next
-            // FillItemsList call rebuilds both.
-            _data = _shopKind.GetItems();
-            MakeBindReadyAndRebindAll();
         }
 
         public override bool AvailableToShow(object data)
