@@ -34,7 +34,7 @@ namespace Binding {
         }
 
         private void Setter(bool isOn) {
-            _setter(isOn);
+            _setter(_revert ? !isOn : isOn);
         }
     }
 }
