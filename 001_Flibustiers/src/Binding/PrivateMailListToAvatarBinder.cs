@@ -53,9 +53,9 @@ namespace Binding {
                     return;
                 }
 
-                // When the texture is null or its id no longer matches _socialId, the callback
+                // When the texture is null and its id still matches _socialId, the callback
                 // falls back to the preloaded avatar for whatever the source returns at that
-                // moment.
+                // moment; a callback whose id no longer matches leaves the image alone.
                 Game.State.SocialManager.GetSocialTexture2D(_socialId, (tex, id) => {
                     if (tex != null && _socialId == id) {
                         // The sprite covers the whole texture, has its pivot at the center and is
@@ -63,8 +63,10 @@ namespace Binding {
                         var spr = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), Vector2.one * 0.5f);
                         spr.name = _socialId;
 						_sprite.Set(ResourceProvider.GetSprite(spr));
-                    } else {
-						_sprite.Set(IconPreloader.LoadAvatar(_getter().UserAvatarInfo, smallAvatar));
+                    } else if (_socialId == id) {
+                        var current = _getter();
+                        if (current != null)
+						    _sprite.Set(IconPreloader.LoadAvatar(current.UserAvatarInfo, smallAvatar));
                     }
                 });
             } else {
