@@ -63,8 +63,11 @@ namespace Binding {
 
                 Game.State.SocialManager.GetSocialTexture2D(fbId, (tex, id) => {
                     // A result whose id no longer equals fbId comes from a download started by an
-                    // earlier Bind. Like a missing texture, it falls back to the preset avatar of
-                    // the user bound now.
+                    // earlier Bind and is ignored. A missing texture falls back to the preset avatar
+                    // of the user bound now.
+                    if (fbId != id) {
+                        return;
+                    }
                     if (tex != null && fbId == id) {
                         var s = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * .5f);
                         s.name = fbId;
