@@ -34,7 +34,7 @@ namespace Binding {
 			fbId = string.Empty;
 
 			//use social icon if enabled
-			if (OnlySocialIcon || _getter().UserAvatarInfo.UseSocialIcon) {
+			if ((OnlySocialIcon || _getter().UserAvatarInfo.UseSocialIcon) && _getter().SocialId != null) {
 				fbId = _getter().SocialId;
 				var icon = ResourceProvider.GetSprite(fbId);
 
@@ -52,9 +52,12 @@ namespace Binding {
 				}
 
 				Game.State.SocialManager.GetSocialTexture2D(fbId, (tex, id) => {
-					// Only a texture for the current fbId is used; anything else shows the preset
-					// avatar of the user bound now.
-					if (tex != null && fbId == id) {
+					// Only a texture for the current fbId is used; a result for another id is ignored,
+					// and a missing texture shows the preset avatar of the user bound now.
+					if (fbId != id) {
+						return;
+					}
+					if (tex != null) {
 						var s = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * .5f);
 						s.name = fbId;
 
