@@ -107,6 +107,7 @@ public class ButtonHoldable : Button
         {
             return;
         }
+        _progressImage.DOKill();
         ResetAnimState();
         _progressImage.transform.DOKill();
         // The bar waits 0.3 s and then fills in 0.3 s, so it is full at the 0.6 s hold time.
