@@ -322,6 +322,7 @@ public class CampaignActItem : APropertyBindableBehaviour
 
         // Example: previous order A,B,C and new list A,D. B's slot takes D, and C's slot is
         // removed.
+        var removedCount = 0;
         foreach (var index in replacesIndexPool)
         {
             if (addPool.Count > 0)
@@ -331,9 +332,10 @@ public class CampaignActItem : APropertyBindableBehaviour
             }
             else
             {
-                if (sortedQuests.Count > index)
+                if (sortedQuests.Count > index - removedCount)
                 {
-                    sortedQuests.RemoveAt(index);
+                    sortedQuests.RemoveAt(index - removedCount);
+                    removedCount++;
                 }
             }
         }
