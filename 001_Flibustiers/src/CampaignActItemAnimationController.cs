@@ -74,6 +74,7 @@ public class CampaignActItemAnimationController : MonoBehaviour
         }
 
         _fullItemCanvasGroup.DOKill();
+        _fullItemCanvasGroup.transform.DOKill();
         // Opening fades in after the 0.2 second delay; closing fades out at once and faster than
         // the 0.3 second scale.
         _fullItemCanvasGroup.DOFade(value ? 1 : 0, value ? 0.2f : 0.1f).SetDelay(value ? 0.2f : 0);
@@ -230,11 +231,11 @@ public class CampaignActItemAnimationController : MonoBehaviour
         {
             _pbBrightness = f;
         }).SetDelay(animDelay).SetEase(Ease.InOutSine).SetLoops(2, LoopType.Yoyo)
-            .OnStepComplete(() =>
+            .OnComplete(() =>
             {
-                // After each loop the start value is reset to 0, so the next pass runs between 0
+                // After the pulse the brightness is reset to 0, so the next pulse runs between 0
                 // and 1.
-                _brightnessTween.ChangeStartValue(0);
+                _pbBrightness = 0;
             });
     }
 }
