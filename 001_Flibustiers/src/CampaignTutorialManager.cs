@@ -245,6 +245,7 @@ public class CampaignTutorialManager
             // The arrow is hidden so nothing from the last act stays on screen during the closing
             // step.
             TutorialArrow.GetInstance().Hide();
+            _currentActStep.Start();
         }
     }
 
