@@ -75,6 +75,7 @@ public class Chat_MessageShort : APropertyBindableBehaviour
     {
         _message = msg.Message;
         _isAlliance = isAlliance;
+        IsAlliance = isAlliance;
         
         _textMessage = GetMessageText();
         _textTime = _message.TimeUtcTicks.ToHourMinutString();
