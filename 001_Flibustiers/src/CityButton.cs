@@ -72,6 +72,7 @@ public class CityButton : APropertyBindableBehaviour, IPointerClickHandler, IHin
     List<MeshRenderer> _meshesList;
     List<RawImage> _rawImagesList;
     List<Animator> _animsList;
+    HashSet<Material> _grayMaterials = new HashSet<Material>();
     /// <summary>
     /// The current lock icon under this button; Show and Hide both destroy it, so at most one
     /// exists.
@@ -117,7 +118,7 @@ public class CityButton : APropertyBindableBehaviour, IPointerClickHandler, IHin
         gameObject.SetActive(true);
         Destroy(_lockimage);
         if(_graphicsList != null)
-            _graphicsList.ForEach(i => { i.material.SetFloat("_EffectAmount", 0f); });
+            _graphicsList.ForEach(i => { if (i != null) i.material.SetFloat("_EffectAmount", 0f); });
         if(_meshesList != null)
             _meshesList.ForEach(i => { i.material.SetFloat("_EffectAmount", 0f); });
         if(_rawImagesList != null)
@@ -168,11 +169,15 @@ public class CityButton : APropertyBindableBehaviour, IPointerClickHandler, IHin
         }
         _graphicsList.ForEach(i =>
         {
-            // The null check skips Images destroyed since caching. Each Image gets its own new
-            // material, so the grey value never changes other buttons.
+            // The null check skips Images destroyed since caching. Each Image gets its own
+            // material, created once, so the grey value never changes other buttons.
             if (i != null && _lockedState.GrayscaleValue > 0.01f)
             {
-                i.material = new Material(_grayscaleShader);
+                if (!_grayMaterials.Contains(i.material))
+                {
+                    i.material = new Material(_grayscaleShader);
+                    _grayMaterials.Add(i.material);
+                }
                 i.material.SetFloat("_EffectAmount", _lockedState.GrayscaleValue);
             }
         });
