@@ -22,6 +22,8 @@ public class CityCellTypeBuilding : APropertyBindableBehaviour
 	[SerializeField]
 	private Image _prewiew;
 
+	private Material _prewiewMaterial;
+
 	private ButtonType _buttonMode;
 
 	private CityCell _cell;
@@ -115,9 +117,13 @@ public class CityCellTypeBuilding : APropertyBindableBehaviour
 		{
 			return;
 		}
-		// The material is copied so the arrow flags set below affect only this preview and not
+		// The material is copied once so the arrow flags set below affect only this preview and not
 		// every image sharing it.
-		_prewiew.material = new Material(_prewiew.material);
+		if (_prewiewMaterial == null)
+		{
+			_prewiewMaterial = new Material(_prewiew.material);
+			_prewiew.material = _prewiewMaterial;
+		}
 		_prewiew.material.SetFloat("_Arrows", 0f);
 		_prewiew.material.SetFloat("_Arrows_full", 0f);
 		// Upgrading shows both arrows; an available upgrade shows only _Arrows.
