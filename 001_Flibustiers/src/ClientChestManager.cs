@@ -39,7 +39,7 @@ public class ClientChestManager : AClientManager
 
     public DailyBonusesData DailyBonusesData => _dailyBonusesData;
 
-    public bool ChestTimerIsVisible => !_scoutChestState.CanClaim;
+    public bool ChestTimerIsVisible => _scoutChestState != null && !_scoutChestState.CanClaim;
 
     /// <summary>
     /// Empty when there is no chest state or no open timer yet.
@@ -90,8 +90,8 @@ public class ClientChestManager : AClientManager
 
     public void ListenMeintenanceChest(Action action)
     {
-        var timeLeft = DateTime.UtcNow.Ticks - _maintenancePrizeUtcEnd;
-        Game.Timeline.AddAction(action, timeLeft);
+        var timeLeft = TimeSpan.FromTicks(_maintenancePrizeUtcEnd - DateTime.UtcNow.Ticks).TotalSeconds;
+        Game.Timeline.AddAction(action, (float)timeLeft);
     }
 
     public void SetScoutChestState(LokiChestState state)
