@@ -54,6 +54,8 @@ public class ClientCompensationManager : AClientManager
 		// Needs SetState to have been called with a non-null list first.
 		_state.CompensationList.Add(notif);
 		ShowPopup();
+		foreach (var listener in _listenersOnCompensationAppear.ToArray())
+			listener();
 	}
 
 	public void OnCompensationCanceled(CancelCompensationNotification notif)
