@@ -56,7 +56,7 @@ public class ClientHeroManager {
         SetState(hero);
 
         // Each listener runs inside Catch.Error, so one failing listener does not stop the rest.
-        foreach (var action in _heroInfoListeners) {
+        foreach (var action in _heroInfoListeners.ToList()) {
             var tmp = action;
             Catch.Error(() => tmp(hero), "Exception while firing event ClientHeroManager->HeroChange: {0}");
         }
