@@ -68,10 +68,12 @@ public class ClientResearchManager : IResearchManager
     public void ResearchItemChange(ResearchChangedNotification notification)
     {
         var researchInfo = notification.ResearchInfo;
-        // This add is not checked for duplicates, so a repeated InProcess notification for the
-        // same research can list it twice.
+        // A repeated InProcess notification for the same research replaces its existing entry.
         if (researchInfo.State == ResearchState.InProcess)
+        {
+            _activeResearch.RemoveAll(r => r.Research.ResearchId == researchInfo.Research.ResearchId);
             _activeResearch.Add(researchInfo);
+        }
 
         // The research id must already be known, through SetState, or the dictionary indexer
         // throws.
