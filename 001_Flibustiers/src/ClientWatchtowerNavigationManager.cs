@@ -60,8 +60,8 @@ public class ClientWatchtowerNavigationManager : Flibustiers.Client.Assets.Syste
 
     public void ShowNearestMonster()
     {
-        // Fires while the list is still unset if called before the first fetch completes.
-        if(_fastFilterObjects.Count == 0)
+        // Also fires while the list is still unset, before the first fetch completes.
+        if(_fastFilterObjects == null || _fastFilterObjects.Count == 0)
         {
             Game.UI.OpenPopup(Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupId.OkDialogPopUp, new Flibustiers.Client.Assets.System.Scripts.Components.GUI.OkContent.Data()
             {
