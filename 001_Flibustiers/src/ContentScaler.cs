@@ -22,9 +22,9 @@ public class ContentScaler: UIBehaviour
         RectTransform parentRect = transform as RectTransform;
         if (parentRect != null && (parentRect.rect.width < _constantWidth || parentRect.rect.height < _constantHeight))
         {
-            // Example: with a 1000x500 reference and a 800x500 rect, scale = max(0.8, 1.0) = 1.0,
-            // so shrinking applies only if both axes shrink.
-            float scale = Mathf.Max((parentRect.rect.width / _constantWidth),(parentRect.rect.height / _constantHeight)); 
+            // Example: with a 1000x500 reference and a 800x500 rect, scale = min(0.8, 1.0) = 0.8,
+            // so shrinking applies if either axis shrinks.
+            float scale = Mathf.Min((parentRect.rect.width / _constantWidth),(parentRect.rect.height / _constantHeight)); 
             _contentRects.ForEach(c => c.localScale = Vector2.one * scale);
         }
         else
