@@ -64,7 +64,10 @@ public class CustomPrizeContent : PopupContent
 	public void ClosePopup()
 	{
 		// Claims the same first prize that was displayed, then drops the reference.
-		Game.Rpc.ClaimCustomPrizeChest(prizes.Prizes[0].Uid);
+		if (prizes != null)
+		{
+			Game.Rpc.ClaimCustomPrizeChest(prizes.Prizes[0].Uid);
+		}
 		prizes = null;
 		CloseSelf();
 	}
