@@ -88,9 +88,9 @@ public class DailyBonusChestController : MonoBehaviour
 
     public void SetDay(int day)
     {
-        // Days outside 0 to _days.Length-1 are ignored. A repeated day does not reload the chest,
+        // Days outside 1 to _days.Length are ignored. A repeated day does not reload the chest,
         // so the current Animator and callbacks stay in place.
-        if (day >= 0 && day < _days.Length)
+        if (day >= 1 && day <= _days.Length)
         {
             if (_currentDay == day)
                 return;
