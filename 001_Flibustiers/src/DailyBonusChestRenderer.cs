@@ -16,6 +16,8 @@ public class DailyBonusChestRenderer : MonoBehaviour
 	[SerializeField]
 	private Material _chestMaterial;
 
+	private RenderTexture _renderTexture;
+
 	/// <summary>
 	/// Creates the chest scene and its render texture, then sets the day; SetDay relies on the
 	/// controller that InitTableRoomRenderTexture creates on first call.
@@ -71,6 +73,18 @@ public class DailyBonusChestRenderer : MonoBehaviour
 		_chestController.Camera.targetTexture = texture;
 		_rawImage.material = _chestMaterial;
 		_rawImage.texture = texture;
+		ReleaseRenderTexture();
+		_renderTexture = texture;
+	}
+
+	private void ReleaseRenderTexture()
+	{
+		if (_renderTexture != null)
+		{
+			_renderTexture.Release();
+			Object.Destroy(_renderTexture);
+			_renderTexture = null;
+		}
 	}
 
 	public void RemoveScene()
@@ -85,5 +99,6 @@ public class DailyBonusChestRenderer : MonoBehaviour
 	private void OnDestroy()
 	{
 		RemoveScene();
+		ReleaseRenderTexture();
 	}
 }
