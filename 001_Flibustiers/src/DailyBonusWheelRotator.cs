@@ -64,14 +64,14 @@ public class DailyBonusWheelRotator : MonoBehaviour
 		if (_rotated)
 		{
 			_currenTime += Time.deltaTime;
-			// Exponential ease-out from _startValue, adding _targetValue scaled by 1 - 2^(-10t);
+			// Exponential ease-out from _startValue, adding the distance to _targetValue scaled by 1 - 2^(-10t);
 			// at t = duration the factor is about 0.999, not exactly 1.
-			float num = _targetValue * (0f - (float)Math.Pow(2.0, -10f * _currenTime / _duration) + 1f) + _startValue;
+			float num = (_targetValue - _startValue) * (0f - (float)Math.Pow(2.0, -10f * _currenTime / _duration) + 1f) + _startValue;
 			base.transform.localEulerAngles = base.transform.localEulerAngles.SetZ(num);
 			if (_currenTime >= _duration)
 			{
 				// Snaps only when more than 2 degrees away from _targetValue; the eased value
-				// itself includes _startValue, so the snap ignores that offset.
+				// ends near _targetValue, so the snap is normally skipped.
 				if (Math.Abs(_targetValue - num) > 2f)
 				{
 					base.transform.localEulerAngles = base.transform.localEulerAngles.SetZ(_targetValue);
