@@ -25,13 +25,13 @@ public class DailyRewardItemWidget : GenericItemWidget
     public void Show(float delay = 0)
     {
         // Card fades in over 0.2 s while the rays reach half alpha over 0.5 s.
-        _canvasGroup.DOFade(1, 0.2f);
-        _meshRenderer.sharedMaterial.DOFade(0.5f, 0.5f);
+        _canvasGroup.DOFade(1, 0.2f).SetDelay(delay);
+        _meshRenderer.sharedMaterial.DOFade(0.5f, 0.5f).SetDelay(delay);
     }
 
     public void Hide(float delay = 0)
     {
-        _canvasGroup.DOFade(0, 0.3f);
-        _meshRenderer.sharedMaterial.DOFade(0, 0.15f);
+        _canvasGroup.DOFade(0, 0.3f).SetDelay(delay);
+        _meshRenderer.sharedMaterial.DOFade(0, 0.15f).SetDelay(delay);
     }
 }
