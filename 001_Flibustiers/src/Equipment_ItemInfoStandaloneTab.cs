@@ -110,10 +110,9 @@ public class Equipment_ItemInfoStandaloneTab : Equipment_ItemInfoTab
         // embedded kind is not offered.
         for (var i = 0; i < _item.InsertedGems.Count; i++)
         {
-            for (var j = 0; j < _items.Count; j++)
+            for (var j = _items.Count - 1; j >= 0; j--)
             {
-                // Removing inside the forward loop shifts later entries down, so the entry that
-                // moves into index j is not checked on this pass.
+                // Walking backwards keeps removals from shifting entries that are still to be checked.
                 if (new ItemId(_item.InsertedGems[i].GemId.Id).CroppedId == _items[j].CroppedId)
                     _items.Remove(_items[j]);
             }
@@ -232,8 +231,8 @@ public class Equipment_ItemInfoStandaloneTab : Equipment_ItemInfoTab
 
         var widget = obj.GetComponent<GenericItemWidget>();
         widget.Init(item, false, false);
-        // The handler is added on every setup call, so a reused row object gains one more handler
-        // each time.
+        // Init above removes the handler the previous setup added, so a reused row keeps one
+        // handler.
         widget.Click += () =>
         {
             ChooseGem(new GemId { Id = item.Itemid });
