@@ -27,7 +27,9 @@ public class Equipment_ItemsTab : AnItemsTab
 
     public void RefreshTab(EquipmentKind kind)
     {
-        ActivateCore(kind);
+        _equipmentKind = kind;
+        ParentWindow.SetLocalizedTitle(_equipmentKind.GetLocalizedName());
+        RenewPage();
     }
 
     protected override void ActivateCore(object data)
@@ -39,8 +41,7 @@ public class Equipment_ItemsTab : AnItemsTab
             ParentWindow.SetLocalizedTitle(_equipmentKind.GetLocalizedName());
         }
 
-        // Runs on every activation, including RefreshTab, so each call adds another listener for
-        // the current lifetime.
+        // Runs on every activation and adds a listener for the current lifetime.
         Game.State.Equipment.ListenForChange(Lifetime, RenewOnEquipmentChange);
 
         RenewPage();
