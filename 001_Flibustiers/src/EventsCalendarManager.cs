@@ -132,7 +132,9 @@ public class EventsCalendarManager : AClientManager
     }
     public long GetRemindMonsterTime(int monsterKindId)
     {
-        // There is no null check on _calendarState, unlike the other getters.
+        // Like the other getters, gives an empty result while there is no calendar state.
+        if (_calendarState == null)
+            return 0L;
         var list = _calendarState.ActiveItems.Where(e => e.Kind == CalendarEventKind.MonsterRaid).ToList();
         var m = list.Find(e => e.MonsterKindId == monsterKindId);
         if (m == null)
