@@ -219,8 +219,9 @@ public class Events_RankingTab : AnItemsTab, IContentFiller
 		}
 
 		var limit = ItemsPerPage;
+		var cache = CurrentInfo;
 		// CurrentPage starts at 1, so page 1 begins at offset 0 and page 3 at 40.
-		var startOffset = CurrentInfo.CurrentPage * ItemsPerPage - ItemsPerPage;
+		var startOffset = cache.CurrentPage * ItemsPerPage - ItemsPerPage;
 
 		var request = new LadderParticipantsRangeRequest
 		              {
@@ -239,15 +240,19 @@ public class Events_RankingTab : AnItemsTab, IContentFiller
 
 			var lst = new List<object>();
 			info.Participants.ForEach(item => lst.Add(item));
-			CurrentInfo.CacheList.AddRange(lst);
+			cache.CacheList.RemoveAll(o => o.GetType() == typeof(PageLoader.PageLoaderData));
+			cache.CacheList.AddRange(lst);
 
 			RebindAll();
 
-			CurrentInfo.CurrentPage++;
+			cache.CurrentPage++;
 
 			// A full page of 20 suggests more rows, so the loader row is added; a shorter page
 			// ends the list.
-			AddLoaderIfNeeded(info.Participants.Count == ItemsPerPage);
+			if (info.Participants.Count == ItemsPerPage)
+			{
+				cache.CacheList.Add(new PageLoader.PageLoaderData());
+			}
 			RefreshInfiniteScroll();
 		});
 	}
