@@ -45,8 +45,8 @@ namespace Flibustiers.Client.Assets.Scripts.Components.GUI.Tabs.Chats
                      I2.Loc.GoogleTranslation.Translate(this.Message.Text, "auto", ChatUtils.GetTranslationLanguage(), res =>
               {
                   _translatedText = res;
-                  // Flips rather than sets, so overlapping requests can land on the original text.
-                  Translated = !Translated;
+                  // Sets rather than flips, so overlapping requests all land on the translated text.
+                  Translated = !string.IsNullOrEmpty(res);
                   onTranslate?.Invoke();
               });
                 return;
