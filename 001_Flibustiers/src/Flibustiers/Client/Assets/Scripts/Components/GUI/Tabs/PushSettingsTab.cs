@@ -273,6 +273,8 @@ namespace Flibustiers.Client.Assets.Scripts.Components.GUI.Tabs
         /// </summary>
         protected override void DeactivateCore()
 		{
+			if (_preferences == null)
+				return;
 			Game.State.NotificationManager.SetNotificationPreferences(_preferences);
 			Game.Rpc.SetNotificationPreferences(Game.State.NotificationManager.NotificationPreferences);	
 		}
