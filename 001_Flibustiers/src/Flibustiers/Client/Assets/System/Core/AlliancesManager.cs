@@ -150,9 +150,9 @@ namespace Flibustiers.Client.Assets.System.Core
 		{
 			_submissionRequestSentToAlliances.Clear();
 			_currentNumberOfHelp = 0;
-			// _myHelpsList must already be set by SetMyHelpList; this line does not check it for
-			// null.
-			_myHelpsList.AllianceHelps.Clear();
+			// _myHelpsList may not be set by SetMyHelpList yet, in which case there is nothing to
+			// clear.
+			_myHelpsList?.AllianceHelps.Clear();
 
 			_userAllianceInfo = null;
 
@@ -487,8 +487,12 @@ namespace Flibustiers.Client.Assets.System.Core
 			}
 			else
 			{
-				// The alliance is reloaded before the screen opens, so it shows fresh data. This
-				// branch assumes UserAllianceInfo is already set.
+				// The alliance is reloaded before the screen opens, so it shows fresh data. Nothing
+				// opens while UserAllianceInfo is not set.
+				if (UserAllianceInfo == null)
+				{
+					return;
+				}
 				Game.Rpc.GetAllianceInfo(UserAllianceInfo.AllianceId)
 					.Then(info =>
 					{
