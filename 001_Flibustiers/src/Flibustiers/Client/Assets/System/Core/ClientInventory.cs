@@ -151,7 +151,7 @@ namespace Flibustiers.Client.Assets.System.Core
                 {
                     newDelta = item.MaxValue;
                 }
-                wasUpdated = true;
+                wasUpdated = Convert.ToUInt64(newDelta) != item.Count;
                 // A new item is returned and the stored one is left untouched, with LastUpdate
                 // copied unchanged, so each read measures the full interval again from the last
                 // stored time.
@@ -179,8 +179,7 @@ namespace Flibustiers.Client.Assets.System.Core
         
         public List<InventoryItem> AllItems()
         {
-            UpdateAllDeltasInternal();
-            return _items.Values.ToList();
+            return _items.Values.Select(i => { bool updated; return UpdateItemInternal(i, out updated); }).ToList();
         }
 
         private void UpdateAllDeltasInternal()
