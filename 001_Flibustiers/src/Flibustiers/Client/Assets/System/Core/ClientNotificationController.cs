@@ -54,6 +54,7 @@ namespace Flibustiers.Client.Assets.System.Core
         private bool _hasReward;
         private LifetimeDefinition _lifetimeDefinition;
         private float _showProgress;
+        private bool _queueInProcess;
 
         [Bindable] private string MessageText { get; set; }
         [Bindable(ReturnType = typeof(NotificationKind))] private Enum NotificationType
@@ -86,10 +87,12 @@ namespace Flibustiers.Client.Assets.System.Core
 
         private void ShowNotificationQueue()
         {
-            // The flag stays false for a short time between notifications. A new notification that
-            // arrives in that window can start a second ShowQueue coroutine.
-            if (!_notificationsInProcess)
+            // Only one ShowQueue coroutine runs at a time; it picks up notifications added while it runs.
+            if (!_queueInProcess)
+            {
+                _queueInProcess = true;
                 StartCoroutine(ShowQueue());
+            }
         }
 
         private IEnumerator ShowQueue()
@@ -126,6 +129,7 @@ namespace Flibustiers.Client.Assets.System.Core
             // subscription callback starts a fresh coroutine.
             _notificationPanel.gameObject.SetActive(false);
             _notificationsInProcess = false;
+            _queueInProcess = false;
             yield return 0;
         }
 
@@ -181,11 +185,12 @@ namespace Flibustiers.Client.Assets.System.Core
             _notificationKind = NotificationKind.TextNotification;
             _notificationsInProcess = true;
             _showProgress = 1f;
-            // A text notification shows reward items only when it carries a Reward. Otherwise
-            // _hasReward may still hold the value from the previous notification.
+            // A text notification shows reward items only when it carries a Reward.
             MessageText = notif.Message;
             if (notif.Reward != null)
                 FillNotificationContent(notif);
+            else
+                _hasReward = false;
 
             RebindAll();
             ShowPanel();
@@ -219,9 +224,13 @@ namespace Flibustiers.Client.Assets.System.Core
             _hasReward = true;
 
             int i = 0;
-            // When every reward has a Count of zero, _hasReward stays true but no widgets are
-            // made. The reward panel is then shown empty.
-            if (!notif.Reward.Any(reward => reward.Count != 0)) return;
+            // When every reward has a Count of zero, no widgets are made and the reward panel
+            // is not shown.
+            if (!notif.Reward.Any(reward => reward.Count != 0))
+            {
+                _hasReward = false;
+                return;
+            }
 
             foreach (var item in notif.Reward)
             {
@@ -323,6 +332,7 @@ namespace Flibustiers.Client.Assets.System.Core
         private void OnDisable()
         {
             _lifetimeDefinition.Terminate();
+            _queueInProcess = false;
 
             // This moves the root to the hidden position, so that when it is enabled again it does
             // not start where it was last shown.
