@@ -198,7 +198,9 @@ namespace Flibustiers.Client.Assets.System.Core
             _completedQuests.Clear();
             list.ForEach((questId) =>
             {
-                _completedQuests.Add(Game.Data.GetQuestById(questId.GetGDId()));
+                var quest = Game.Data.GetQuestById(questId.GetGDId());
+                if (quest != null)
+                    _completedQuests.Add(quest);
             });
         }
 
