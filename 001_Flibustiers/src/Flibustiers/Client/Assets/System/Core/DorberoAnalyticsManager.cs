@@ -4,6 +4,7 @@ using UnityEngine;
 using BelneVo.Flibustiers.Common.Api;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Flibustiers.Client.Assets.System.Core
 {
@@ -56,9 +57,9 @@ namespace Flibustiers.Client.Assets.System.Core
                     // The type is always looked up in the System namespace, so "Int32" and
                     // "System.Int32" both give Int32.
                     Type type = Type.GetType("System." + item.PropertyType.Replace("System.", string.Empty));
-                    // Conversion follows the current culture, so "1.5" read as Double depends on
-                    // the device locale.
-                    var value = Convert.ChangeType(item.Value, type);
+                    // Conversion uses the invariant culture, so "1.5" read as Double does not
+                    // depend on the device locale.
+                    var value = Convert.ChangeType(item.Value, type, CultureInfo.InvariantCulture);
                     // A repeated property name throws here and the caught exception drops that
                     // entry.
                     parameters.Add(item.PropertyName, value);
