@@ -37,9 +37,9 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
 
         public static int GetLevelByXP(this ulong currentXp)
         {
-            // Picks the highest level whose TotalXP is strictly below currentXp; First throws when
-            // no level qualifies, such as currentXp of zero.
-            var nextHeroLevelInfo = Game.Data.GetHeroDescriptorsList().OrderByDescending(d => d.Level).First(d => (long)currentXp > d.TotalXP);
+            // Picks the highest level whose TotalXP is at or below currentXp; First throws when
+            // no level qualifies.
+            var nextHeroLevelInfo = Game.Data.GetHeroDescriptorsList().OrderByDescending(d => d.Level).First(d => (long)currentXp >= d.TotalXP);
             return nextHeroLevelInfo.Level;
         }
 
