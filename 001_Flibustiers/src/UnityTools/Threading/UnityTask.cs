@@ -84,7 +84,7 @@ namespace UnityTools.Threading
             return this;
         }
 
-        protected void Fail(Exception error)
+        public void Fail(Exception error)
         {
             Finish(null, error);
         }

@@ -168,12 +168,11 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
 
         public static UnityTask<UserInfoCropped> GetUserInfo(this UserId userId)
         {
-            // The task resolves only on success; nothing here rejects it, so a failed request
-            // leaves it unfinished and a Wait on it never completes.
+            // The task resolves on success and fails with the request's error on failure.
             var task = new UnityTask<UserInfoCropped>(UnityDispatcher.Instance);
 
             Game.Rpc.GetUserInfo(userId)
-                .Then(info => task.Resolve(info));
+                .Then(info => task.Resolve(info), e => task.Fail(e));
 
             return task;
         }
