@@ -28,8 +28,8 @@ namespace Flibustiers.Client.Assets.System.Core
         {
             var first = _expr(x);
             var second = _expr(y);
-            // A null key never equals anything, including another null key.
-            return first != null && first.Equals(second);
+            // A null key never equals another item's key, including another null key.
+            return ReferenceEquals(x, y) || (first != null && first.Equals(second));
         }
 
         public int GetHashCode(object obj)
@@ -39,8 +39,10 @@ namespace Flibustiers.Client.Assets.System.Core
 
         public int GetHashCode(T obj)
         {
-            // Throws when the key is null or obj is not a T.
-            return _expr(obj).GetHashCode();
+            // Values that are not a T and null keys hash to zero.
+            if (obj == null) return 0;
+            var key = _expr(obj);
+            return key == null ? 0 : key.GetHashCode();
         }
     }
 }
