@@ -204,7 +204,8 @@ namespace Flibustiers.Client.Assets.System.Core.ResourceSystem
 
         private T LoadGameData<T>(string fileName) where T : new()
         {
-            return LoadBinaryData<T>(fileName);
+            var data = LoadBinaryData<T>(fileName);
+            return data != null ? data : new T();
         }
 
         private T LoadFromXml<T>(string xmlPath)
