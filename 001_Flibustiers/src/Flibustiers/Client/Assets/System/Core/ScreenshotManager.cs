@@ -55,6 +55,7 @@ namespace Flibustiers.Client.Assets.System.Core
                     ShareScreenshotWindow.GetInstance().Open(texture);
                     return;
                 }
+                UnityEngine.Object.Destroy(texture);
             }
 
             Game.CoroutineProvider.StartCoroutine(TakeAScreenshot());
