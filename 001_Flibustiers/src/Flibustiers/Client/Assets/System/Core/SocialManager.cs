@@ -345,6 +345,8 @@ namespace Flibustiers.Client.Assets.System.Core {
         public UnityTask<BoolAck> StartLinkingProcess(SocialPlatformKind kind) {
             var task = new UnityTask<BoolAck>(UnityDispatcher.Instance);
             var ret = GetSocialProvider(kind);
+            if (ret == null)
+                return null;
             if (!ret.IsLoggedIn) {
                 kind.LoginService()
                     .Then(res => {
