@@ -185,23 +185,24 @@ namespace Flibustiers.Client.Assets.System.Core
         private List<AutoHealArmyData> GetNewHealingQueues(List<AutoHealArmyData> source,
             List<HealingQueueDelta> deltaList)
         {
-            // The result is the same list as the source, so entries added here change the state's
-            // list in place.
+            // The result starts as the source list, so entries added before any Finished delta
+            // change the state's list in place.
             var result = source;
             foreach (var delta in deltaList)
             {
                 if (delta.ChangeKind == HealingQueueChangeKind.Finished)
                 {
-                    // A Finished delta returns at once: only that timer is dropped, and any deltas
-                    // after it in the list are not applied.
-                    return source.Where(s => !s.TimerId.Equals(delta.AssociatedTimerId)).ToList();
+                    // A Finished delta drops only that timer, and the deltas after it are still applied.
+                    result = result.Where(s => !s.TimerId.Equals(delta.AssociatedTimerId)).ToList();
+                    continue;
                 }
 
-                // This inner loop walks the whole delta list again, adding every timer not yet
-                // present; the existence check keeps each timer id once.
+                // This inner loop walks the whole delta list again, adding every unfinished timer
+                // not yet present; the existence check keeps each timer id once.
                 foreach (var queueDelta in deltaList)
                 {
-                    if (result.FindAll(a => a.TimerId.Equals(queueDelta.AssociatedTimerId)).Count > 0)
+                    if (queueDelta.ChangeKind == HealingQueueChangeKind.Finished ||
+                        result.FindAll(a => a.TimerId.Equals(queueDelta.AssociatedTimerId)).Count > 0)
                     {
                         continue;
                     }
