@@ -180,6 +180,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Analytics
             yield return loader;
             if (loader.isDone)
             { }
+            loader.Dispose();
         }
     }
 }
