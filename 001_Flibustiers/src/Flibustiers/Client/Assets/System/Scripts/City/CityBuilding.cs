@@ -198,6 +198,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.City
 
                         if (!result.IsError)
                         {
+                            var needShowBuildingAnimation = _needShowBuildingAnimation;
                             // The old view is removed only once the new model is ready, so the
                             // plot never sits empty while loading.
                             Unload();
@@ -243,7 +244,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.City
                             // loaded, put the hammer on the fresh model.
                             if (_place.State == BuildingCellState.UnderConstruction ||
                                 _place.State == BuildingCellState.Repairing ||
-                                _needShowBuildingAnimation)
+                                needShowBuildingAnimation)
                             {
                                 StartBuildAnimation();
                             }
@@ -320,6 +321,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.City
                 var resourcePrefab = _resourceManager.GetPrefab(prefab);
                 resourcePrefab.LoadAsync(def.Lifetime, result =>
                 {
+                    if (result.IsError)
+                    {
+                        def.Terminate();
+                        return;
+                    }
+
                     var particles = result.Instantiate<ParticleSystem>(_place.transform);
                     var tfm = particles.transform;
                     tfm.localPosition = Vector3.zero;
@@ -333,6 +340,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.City
                         particles.Stop();
                         particles.gameObject.SetActive(false);
                         result.Release(particles);
+                        resourcePrefab.Collect();
                     });
 
                     var coroutine = Game.CoroutineProvider.StartCoroutine(
