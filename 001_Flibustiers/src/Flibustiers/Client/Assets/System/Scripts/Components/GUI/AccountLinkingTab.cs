@@ -101,22 +101,25 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 				? SocialPlatformKind.GPS
 				: SocialPlatformKind.GC;
 
+			// Set before the login, so a login that fails at once still clears it.
+			StartLinking();
 			Game.State.SocialManager.LoginService(kind)
 				.Then((res) =>
 				{
-					ProcessLinking(kind);
+					if (res)
+					{
+						ProcessLinking(kind);
+					}
 					LoginResponce(res);
 				});
-			
-			StartLinking();
 		}
 
 		/// <summary>
-		/// Clears IsLinking only after a successful login; a failed login leaves the flag as it is.
+		/// Clears IsLinking only after a failed login; a successful login leaves it to the linking step.
 		/// </summary>
 		private void LoginResponce(bool responce)
 		{
-			if (responce)
+			if (!responce)
 			{
 				StopLinking();
 				return;
