@@ -49,6 +49,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             // base.Show.
             if (_user == null) return;
 
+            _selectedRank = _user.Rank;
             MakeBindReadyAndRebindAll();
             FillList();
             
@@ -73,8 +74,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                 t.transform.SetParent(this._itemsContainer, false);
                 t.gameObject.SetActive(true);
 
-                // Pre-checks the target's current rank. _selectedRank is set only through
-                // SelectValue, so it may still hold an older value until a toggle fires.
+                // Pre-checks the target's current rank. Show sets _selectedRank to that rank,
+                // and SelectValue updates it when a toggle fires.
                 t.GetComponentInChildren<UnityEngine.UI.Toggle>().isOn = r == _user.Rank;
                 
                 var wgt = t.GetComponent<GenericBindableWidget>();
