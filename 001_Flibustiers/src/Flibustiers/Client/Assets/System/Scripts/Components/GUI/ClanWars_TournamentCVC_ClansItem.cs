@@ -110,6 +110,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			// A pair shorter than two leaves the missing side null, and every getter handles that.
 			_info1 = pair.Count > 0 ? pair[0] : null;
 			_info2 = pair.Count > 1 ? pair[1] : null;
+			_alliance1 = null;
+			_alliance2 = null;
+			AnItemsPanel.ClearContainer(_leftClanPoint);
+			AnItemsPanel.ClearContainer(_rightClanPoint);
 
 			if (_info1 != null)
 			{
