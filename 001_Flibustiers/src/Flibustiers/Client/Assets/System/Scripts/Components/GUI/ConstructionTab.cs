@@ -100,6 +100,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
             // Info must be shown before the snap, because OnSnapFinish skips the refresh when the
             // building is already selected.
+            _selectedBuilding = BuildingType.None;
             ShowBuildingInfo(_listToShow[snapPosition]);
             SetStartSnapPosition(snapPosition);
             
@@ -251,7 +252,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                                    Value = currentValue != null ? currentValue.Value : 0u,
                                    ValueNext = v.Value,
                                    ValueMax = maxValue != null ? maxValue.Value > firstValue.Value ? maxValue.Value : firstValue.Value : 0u,
-                                   IsDecremental = (maxValue.Value < firstValue.Value)
+                                   IsDecremental = maxValue != null && (maxValue.Value < firstValue.Value)
                                };
 
                 values.Add(newValue);
