@@ -137,12 +137,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         private IEnumerator Fade(float target, float speed = 7f)
         {
             var delta = target > _currentFadeVal ? 1 : -1;
-            // Lerp by a frame fraction only narrows the gap, so the loop ends when the float steps
-            // reach the target. At speed 7 and 60 fps, each frame closes about 12% of the gap.
+            // Lerp by a frame fraction only narrows the gap, so the value snaps to the target once
+            // approximately equal. At speed 7 and 60 fps, each frame closes about 12% of the gap.
             while (Math.Abs(_currentFadeVal - target) > float.Epsilon)
             {
                 _currentFadeVal = Mathf.Lerp(_currentFadeVal, target, Time.deltaTime * speed);
                 _currentFadeVal = Mathf.Clamp01(_currentFadeVal);
+                if (Mathf.Approximately(_currentFadeVal, target))
+                    _currentFadeVal = target;
                 _rectTransform.localPosition = GetPosition(_currentFadeVal);
                 if (_parralelFadeAction != null)
                     _parralelFadeAction(_currentFadeVal);
