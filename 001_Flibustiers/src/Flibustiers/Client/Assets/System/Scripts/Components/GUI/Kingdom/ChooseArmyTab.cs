@@ -357,6 +357,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             if (!CheckForAbility(predicate))
                 return;
 
+            _customMaxHeadcount = maxHeadcount;
             Open(new Data()
             {
                 Target = target,
@@ -365,9 +366,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 Predicate = predicate,
                 IsNpc = true
             });
-            // This is set after Open, so activation may read an old value until the next
-            // MaxHeadcount read.
-            _customMaxHeadcount = maxHeadcount;
+            // The cap is set before Open, so activation reads the current value.
         }
 
         public void OpenNpcJointAttack(KingdomLocation target, JointAttackStartSpan jointAttackStartSpan)
@@ -637,14 +636,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 return;
             }
 
-            // Sending is locked before the checks. On the beast-limit error below, it stays
-            // locked.
+            // Sending is locked before the checks. On the beast-limit error below, it is
+            // unlocked again.
             _commandInProcess = true;
             RaisePropertyChanged("CanAttack");
             
             if ((ulong)BeastsHeadcount > BeastsMaxHeadcount)
             {
                 UI.Manager.ShowError(ScriptLocalization.BeastMarchLimitReached);
+                _commandInProcess = false;
+                RaisePropertyChanged("CanAttack");
                 return;
             }
             
@@ -697,10 +698,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 break;
             }
     
-            // An attack that would drop the shield needs a Yes answer. If the player answers No,
-            // _commandInProcess stays true.
+            // An attack that would drop the shield needs a Yes answer. Sending is unlocked while
+            // the question is open and locked again on Yes.
             if (Game.State.BoostsBag.IsShieldOn() && isAggressiveMarchKind && isAggressiveTarget)
             {
+                _commandInProcess = false;
+                RaisePropertyChanged("CanAttack");
                 Game.UI.OpenPopup(PopupId.YesNoDialogPopUp, new YesNoContent.Data()
                 {
                     Content = ScriptLocalization.loss_shield_warning,
@@ -709,6 +712,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                     NoText = ScriptLocalization.No,
                     AcceptEvent = () =>
                     {
+                        _commandInProcess = true;
+                        RaisePropertyChanged("CanAttack");
                         StartAttack(cell);
                     }
                 });
