@@ -16,7 +16,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         [SerializeField] PersonalReportUserInfo _defenderInfoPanel;
         [SerializeField] BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs.PersonalReportComponents.PersonalReportNpcInfo _npcInfoPanel;
 
-        [Bindable] bool IsNeutral => _cellObj.SatelliteData != null && _cellObj.SatelliteData.Owner == null;
+        [Bindable] bool IsNeutral => _cellObj?.SatelliteData != null && _cellObj.SatelliteData.Owner == null;
         [Bindable] public bool ShowInfo
         {
             get
@@ -48,6 +48,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
 
         UserId _attackerUserId;
         UserId _defenderUserId;
+        int _updateVersion;
 
         public void Init(KingdomLocation location, BelneVo.Flibustiers.Client.Api.Lifetimes.Lifetime lifetime)
         {
@@ -72,12 +73,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         void OnHeroChanged(HeroInfo hero)
         {
             UpdateState();
+            RebindAll();
         }
 
         void OnCellObjChanged(MapCell mapCell)
         {
             if (mapCell.IsLocation(_location))
+            {
                 UpdateState();
+                RebindAll();
+            }
         }
 
         void OnCellObjRemoved(Point mapCell)
@@ -85,7 +90,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             // A removed cell makes UpdateState find no cell, which clears the stored data so
             // ShowInfo turns false.
             if (mapCell == _location)
+            {
                 UpdateState();
+                RebindAll();
+            }
         }
 
         void UpdateState()
@@ -95,6 +103,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             _cellObj = null;
             _attackerInfo = null;
             _defenderInfo = null;
+            var version = ++_updateVersion;
 
             MapCell mapCell = Game.State.MapManager.Context.CurrentKingdom.Grid.Get(_location);
             if (mapCell != null)
@@ -120,6 +129,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                         Rpc.GetUserInfo(_defenderUserId)
                            .Then(info =>
                            {
+                               if (version != _updateVersion)
+                                   return;
                                // A null reply leaves the field empty and skips the refill, so the
                                // panels keep whatever they last showed.
                                _defenderInfo = null;
@@ -135,6 +146,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                         Rpc.GetUserInfo(_attackerUserId)
                            .Then(info =>
                            {
+                               if (version != _updateVersion)
+                                   return;
                                _attackerInfo = null;
                                if (info != null)
                                {
