@@ -67,7 +67,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         public bool IsAllianseHall => false;
 
         [Bindable]
-        private bool ShowAnimation => _spinePrefab.Prefab != null;
+        private bool ShowAnimation => _spinePrefab != null && _spinePrefab.Prefab != null;
 
         private BelneVo.Flibustiers.Client.Api.Lifetimes.Lifetime Lifetime { get; set; }
 
@@ -153,8 +153,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 }
                 // Each rebuild adds one retain and one release, both tied to the lifetime, so
                 // references stay balanced until the lifetime ends.
-                _spinePrefab.Retain(this);
-                Lifetime.AddAction(() => _spinePrefab.Release(this));
+                var retainedPrefab = _spinePrefab;
+                retainedPrefab.Retain(this);
+                Lifetime.AddAction(() => retainedPrefab.Release(this));
             }
 
             RaisePropertyChanged(nameof(ShowAnimation));
