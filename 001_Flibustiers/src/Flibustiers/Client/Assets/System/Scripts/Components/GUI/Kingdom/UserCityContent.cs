@@ -12,7 +12,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         UserInfoCropped _user;
 
         [Bindable]
-        public bool IsMyKingdom => _user.CurrentKingdomId == _user.NativeKingdomId;
+        public bool IsMyKingdom => _user != null && _user.CurrentKingdomId == _user.NativeKingdomId;
 
         protected override void Show(object data)
         {
@@ -22,12 +22,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             // Markers are disabled for the player's own city.
             _enableMarkerBtn = !Game.State.MapManager.Context.User.IsPlayerCityCell(location);
 
+            _user = null;
             base.Show(data);
             if (_cellObj != null && _cellObj.CityOwnerId != null)
             {
-                Game.Rpc.GetUserInfo(_cellObj.CityOwnerId)
+                var ownerId = _cellObj.CityOwnerId;
+                Game.Rpc.GetUserInfo(ownerId)
                     .Then(info =>
                     {
+                        if (_cellObj == null || !ownerId.Equals(_cellObj.CityOwnerId))
+                            return;
                         _user = null;
                         if (info != null)
                         {
