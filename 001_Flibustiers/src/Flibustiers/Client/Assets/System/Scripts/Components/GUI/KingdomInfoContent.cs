@@ -71,6 +71,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                 }
 
                 Init();
+                GetTopUsersByKingdom();
                 _emblemPrefab.Init(_kingdomInfo);
                 SetPrefabPreview(_emblemPrefab.gameObject);
                 // The title is set before base.Show so the popup opens with the kingdom name.
