@@ -126,8 +126,12 @@ public class KingdomInfoTab : ATab {
             Limit = 10,
             Kingdom = _kingdomInfo.Info.KingdomId
         };
+        var requestedKingdom = _kingdomInfo;
+        _topUserList = new List<UserInfoCropped>();
         Game.Rpc.GetTopUsers(requestRange).Then(responce =>
                                                                {
+                                                                   if (_kingdomInfo != requestedKingdom)
+                                                                       return;
                                                                    _topUserList = responce.TopUsers;
                                                                    RaisePropertyChanged("TopPlayers");
                                                                    RaisePropertyChanged("CanShowTopPanel");
