@@ -42,7 +42,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     }
 
     [Bindable]
-    public bool LastMessageFromMe => MapUtility.IsPlayer(this.LastMessage.SenderUserId);
+    public bool LastMessageFromMe => this.HasAnyMessage && MapUtility.IsPlayer(this.LastMessage.SenderUserId);
 
     [Bindable]
     public bool HasAnyMessage => this._chat != null && this._chat.Messages.Any<PrivateMailEntry>();
