@@ -172,15 +172,17 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                     {
                         _checkedList.ForEach(i => { _items.Remove(i); });
 
-                        if (_items.Count != 0)
+                        var firstReport = _items.OfType<ReportWrapperWithId>().FirstOrDefault();
+                        if (firstReport != null)
                         {
-                            // Shows the first remaining entry; if that is the loader entry, the
-                            // cast fails.
-                            ShowReport((ReportWrapperWithId) _items.First());                            
+                            // Shows the first remaining report; the loader entry is skipped.
+                            _storedReport = firstReport;
+                            _currentActiveItemIndex = _items.IndexOf(firstReport);
+                            ShowReport(firstReport);                            
                         }
                         else
                         {
-                            // Empty list: selection is reset and the info panel hidden.
+                            // No report left: selection is reset and the info panel hidden.
                             _storedReport = null;
                             _currentActiveItemIndex = 0;
                             _reportTab.gameObject.SetActive(false);
