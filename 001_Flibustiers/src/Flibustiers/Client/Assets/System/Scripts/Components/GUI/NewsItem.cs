@@ -33,6 +33,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
         private NewsEntry _entry;
         private Sprite _sprite;
+        private Material _materialCopy;
         private bool _isDetailedViewOpened;
         private bool _isRead;
         private Vector2 _initialLESize;
@@ -67,7 +68,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             {
                 // Copy the material so tweening _EffectAmount on one item does not change every
                 // other image sharing the same material.
-                _image.material = new Material(_image.material);
+                if (_materialCopy == null)
+                {
+                    _materialCopy = new Material(_image.material);
+                    _image.material = _materialCopy;
+                }
 
                 if (!cached)
                 {
@@ -182,9 +187,18 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                 if (string.IsNullOrEmpty(www.error))
                 {
                     var tex = www.texture;
-                    _image.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one*.5f);
+                    var oldSprite = _sprite;
+                    _sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one*.5f);
+                    _image.sprite = _sprite;
+                    if (oldSprite != null)
+                    {
+                        UnityEngine.Object.Destroy(oldSprite.texture);
+                        UnityEngine.Object.Destroy(oldSprite);
+                    }
                     _image.CrossFadeAlpha(initialColor.a, .3f, true);
                 }
+
+                www.Dispose();
                 
                 if (_spinner != null)
                 {
@@ -192,6 +206,21 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                 }
 
                 RebindAll();
+            }
+        }
+
+        private void OnDestroy()
+        {
+            // Releases the material copy and the downloaded sprite and texture this item made.
+            if (_materialCopy != null)
+            {
+                UnityEngine.Object.Destroy(_materialCopy);
+            }
+
+            if (_sprite != null)
+            {
+                UnityEngine.Object.Destroy(_sprite.texture);
+                UnityEngine.Object.Destroy(_sprite);
             }
         }
     }
