@@ -72,8 +72,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
 
 		private void OnShopItemsChanged()
 		{
-			// Calling FillInfo again also runs InitSlider again, which adds another OnValueChanged
-			// handler each time.
+			// Calling FillInfo again also runs InitSlider again, which re-registers the single
+			// OnValueChanged handler.
 			this.FillInfo(this._data);
 		}
 
@@ -101,6 +101,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
 				maxAvailablePoints = Math.Min(maxAvailablePoints, this._data.item.Quantity);
 
 			this._slider.Init(maxAvailablePoints, 0, 0, 1);
+			this._slider.OnValueChanged -= this.OnSliderValueChanged;
 			this._slider.OnValueChanged += this.OnSliderValueChanged;
 		}
 
