@@ -38,9 +38,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
 			{
 				this._data.AppointAction?.Invoke();
 			}
-			catch (Exception)
+			catch (Exception e)
 			{
-				Debug.LogError("Error on call action");
+				Debug.LogError("Error on call action: " + e);
 			}
 
 			this.CloseSelf();
