@@ -73,6 +73,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             // Server copy replaces the cached one and rebinds the toggles once it arrives.
             Game.Rpc.GetNotificationPreferences(Void.Instance).Then(prefs =>
             {
+                if (_hasChanges)
+                    return;
                 Game.State.NotificationManager.SetNotificationPreferences(prefs);
                 preferences = prefs;
                 MakeBindReadyAndRebindAll();
@@ -85,6 +87,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             {
                 Game.State.NotificationManager.SetNotificationPreferences(preferences);
                 Game.Rpc.SetNotificationPreferences(Game.State.NotificationManager.NotificationPreferences);
+                this._hasChanges = false;
             }
         }
 
