@@ -80,6 +80,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             
             if (questIds.Any(q => q.GetGDId() == _questDescriptor.Id))
             {
+                _canClaim = true;
                 RebindAll();
             }
         }
