@@ -124,13 +124,18 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             // Children are deactivated at once because Destroy only takes effect at the end of the
             // frame; DetachChildren then stops the old widgets from showing up in layout or in the
             // next enumeration.
+            var templateInside = _lootItem_Prefab.transform.parent == _lootContent;
             foreach (Transform tr in _lootContent)
             {
+                if (tr == _lootItem_Prefab.transform)
+                    continue;
                 tr.gameObject.SetActive(false);
                 Destroy(tr.gameObject);
             }
 
             _lootContent.DetachChildren();
+            if (templateInside)
+                _lootItem_Prefab.transform.SetParent(_lootContent, false);
             // The template may sit under the container, so it is kept hidden and only its clones
             // are shown.
             _lootItem_Prefab.gameObject.SetActive(false);
