@@ -54,10 +54,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                         : otherBoosters.Boosts.Where(boost => boost.Value != 0);
                 }
 
-                // When only this side exists its boosts are returned unfiltered, including zero
-                // values; Union also removes duplicate entries.
+                // When only this side exists its zero-valued boosts are dropped as well; Union also
+                // removes duplicate entries.
                 return otherBoosters == null
-                    ? onlyMe.Boosts
+                    ? onlyMe.Boosts.Where(boost => boost.Value != 0)
                     : onlyMe.Boosts.Where(boost => boost.Value != 0).Union(otherBoosters.Boosts.Where(boost => boost.Value != 0));
             }
         }
@@ -69,7 +69,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                 var boostKind = (BoostKind)data;
                 // Side is chosen by IsMeOrSameClan, so an allied report shows the ally's boosts in
                 // the first list.
-                var onlyMe = _report.GetBoosters(is_me: _report.IsMeOrSameClan(true)).Boosts.Where(boost => boost.Value != 0 && boost.BoostWithProvider.BoostKind == boostKind);
+                var myBoosters = _report.GetBoosters(is_me: _report.IsMeOrSameClan(true));
+                var onlyMe = myBoosters == null
+                    ? Enumerable.Empty<BoostValueWithProvider>()
+                    : myBoosters.Boosts.Where(boost => boost.Value != 0 && boost.BoostWithProvider.BoostKind == boostKind);
                 // The second list stays null when the report has no boosters for the other side.
                 var notOnlyMe = _report.GetBoosters(is_me: !_report.IsMeOrSameClan(true)) == null ? null :  _report.GetBoosters(is_me: !_report.IsMeOrSameClan(true)).Boosts.Where(boost => boost.Value != 0 && boost.BoostWithProvider.BoostKind == boostKind);
                 var groupedItem = gObj.GetComponent<BoostWithProviderGroupItem>();
@@ -88,7 +91,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                 var groupedItem = gObj.GetComponent<BoostWithProviderGroupItem>();
                 
                 // Provider groups draw only from this side's boosts, zero values included.
-                groupedItem.Init(providerKind, _report.GetBoosters(is_me: true).Boosts.Where(boost => boost.BoostWithProvider.ProviderId.ProviderKind == (int)providerKind));
+                var myBoosters = _report.GetBoosters(is_me: true);
+                groupedItem.Init(providerKind, myBoosters == null
+                    ? Enumerable.Empty<BoostValueWithProvider>()
+                    : myBoosters.Boosts.Where(boost => boost.BoostWithProvider.ProviderId.ProviderKind == (int)providerKind));
             }
         }
     }
