@@ -42,6 +42,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             });
             // Marks the current category active when items are (re)built.
             item.IsActive = (categorie == _researchKind);
+            item.MakeBindReadyAndRebindAll();
         }
 
         private void OpenResearch(ResearchVisualGroup id)
