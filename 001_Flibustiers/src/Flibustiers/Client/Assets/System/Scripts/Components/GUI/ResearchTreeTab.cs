@@ -61,6 +61,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             {
                 item.SetActive(false);
             }
+            if (Cards != null)
+            {
+                foreach (var card in Cards)
+                {
+                    card.Effect = null;
+                }
+            }
 
             // If this call restored window, then research descriptors
             // are already known and Items are already set.
@@ -177,13 +184,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             {
                 Cards[index].UpdateState(obj);
                 var effect = Cards[index].Effect;
-                // Any effect is released on every change to this research, including one that
-                // keeps it in progress.
+                // Any effect is released on every change to this research and reattached while
+                // it stays in progress.
                 if (effect != null)
                 {
                     Cards[index].Effect = null;
                     effect.SetActive(false);
                 }
+                CheckOnActiveResearch(Cards[index]);
             }
         }
 
