@@ -128,8 +128,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                         socialLinkInfo.SocialLinkKindId = (int)SocialPlatformKind.MoyMir;
                         break;
                     default:
-                        // An unknown host platform leaves the server list unbound, because this
-                        // return skips the rebind at the end.
+                        // An unknown host platform adds no entry of its own; the server list is
+                        // bound as received.
+                        MakeBindReadyAndRebindAll();
                         return;
                 }
                 var socialLinkKind = GetLinkInfo((SocialPlatformKind)socialLinkInfo.SocialLinkKindId);
