@@ -126,6 +126,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         private void OnCellObjectRefreshed(KingdomCellObjectRpc obj)
         {
             _cell = obj;
+            if (_cellInfo != null)
+            {
+                UpdateState();
+            }
+
             RebindAll();
         }
 
@@ -161,7 +166,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                     // Takes the first resource that is changing or not empty.
                     _resourceInfo = info.ResourceStorage.Resources.FirstOrDefault(r => r.Delta != 0d || r.Amount != 0);
 
-                    if (_cell.MarchId != null && Game.State.IsPlayer(_cell.MarchId.UserId))
+                    if (_cell != null && _cell.MarchId != null && Game.State.IsPlayer(_cell.MarchId.UserId))
                     {
                         Game.Rpc.GetArmyStateInMarch(_cell.MarchId).Then(result =>
                         {
