@@ -37,6 +37,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
 			if (_swapSceneState == SwapSceneState.closed && doneCallback != null)
 			{
+				_animationFinished = () => _animator.SetTrigger("Idle");
 				doneCallback();
 			}
 		}
