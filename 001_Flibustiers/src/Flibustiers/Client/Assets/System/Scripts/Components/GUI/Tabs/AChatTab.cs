@@ -185,8 +185,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
 			using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 			{
-				AndroidJavaObject View = jc.GetStatic<AndroidJavaObject>("currentActivity").Get<AndroidJavaObject>("mUnityPlayer").Call<AndroidJavaObject>("getView");
-
+				using (AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+				using (AndroidJavaObject player = activity.Get<AndroidJavaObject>("mUnityPlayer"))
+				using (AndroidJavaObject View = player.Call<AndroidJavaObject>("getView"))
 				using (var Rct = new AndroidJavaObject("android.graphics.Rect"))
 				{
 					View.Call("getWindowVisibleDisplayFrame", Rct);
