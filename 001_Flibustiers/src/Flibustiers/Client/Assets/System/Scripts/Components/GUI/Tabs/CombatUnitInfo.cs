@@ -544,14 +544,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             }
 
             // A beasts training start counts the same as a troops training start.
-            if (notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_STARTED ||
-                notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_STARTED_BY_PROXY) {
+            if ((notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_STARTED ||
+                notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_STARTED_BY_PROXY) &&
+                IsTraining && _troopTabState != TroopTabState.Dismiss && _troopTabState != TroopTabState.Info) {
                 _trainingTimer.Initialize(Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts ? BelneVo.Flibustiers.Common.Api.TimerKind.BeastsTrainTimer : BelneVo.Flibustiers.Common.Api.TimerKind.TrainTimer);
                 _troopTabState = TroopTabState.IsTraining;
             }
 
-            if (notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_COMPLETED ||
-                notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_COMPLETED_BY_PROXY) {
+            if ((notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_COMPLETED ||
+                notification.Action == BelneVo.Flibustiers.Common.Api.UserArmyStateChangeType.COMBAT_UNIT_TRAINING_COMPLETED_BY_PROXY) &&
+                _troopTabState == TroopTabState.IsTraining && !IsTraining) {
                 _troopTabState = TroopTabState.OpenedForTrain;
             }
 
@@ -580,10 +582,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 ulong minValue = CountTrainCapacity();
                 res.ResourcePrice.Items.ForEach(item => {
                     InventoryItem requiredItem = Game.State.Inventory.GetEx(item.Itemid);
-                    // Any zero-cost resource sets the affordable count to zero. This avoids
-                    // dividing by zero, but it also zeroes the default.
+                    // Any zero-cost resource is skipped, which avoids dividing by zero.
                     if (item.Count == 0) {
-                        minValue = 0;
                         return;
                     }
                     // The division is done in float, so very large counts can lose precision
@@ -597,6 +597,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 // A value carried over from before, such as the stored history value, takes
                 // priority over the affordable count. Zero counts as no value.
                 _trainSlider.Init(maxCount, 1, 1, lastValue == 0 ? minValue : lastValue);
+                if (_troopTabState == TroopTabState.NoSpaceForBeasts) {
+                    _troopTabState = TroopTabState.OpenedForTrain;
+                }
             } else {
                 if (_troopTabState == TroopTabState.OpenedForTrain && _unitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts) {
                     _troopTabState = TroopTabState.NoSpaceForBeasts;
