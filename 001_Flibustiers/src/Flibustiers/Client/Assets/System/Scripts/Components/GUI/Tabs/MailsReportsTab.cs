@@ -255,6 +255,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                                 (item as ReportWrapperWithId).IsRead = true;
                             });
                             _checkedList.Clear();
+                            RebindAll();
                             _infiniteScroll.RefreshContent();
                         }
                     });
@@ -262,6 +263,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             else
             {
                 _checkedList.Clear();
+                RebindAll();
                 _infiniteScroll.RefreshContent();
             }
         }
