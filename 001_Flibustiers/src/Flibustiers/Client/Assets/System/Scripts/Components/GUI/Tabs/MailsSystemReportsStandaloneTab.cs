@@ -21,6 +21,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         private ReportWrapperWithId _storedReport;
 
+        private readonly HashSet<SystemReportItem> _subscribedItems = new HashSet<SystemReportItem>();
+
         protected override void ActivateCore(object data)
         {
             this._reportTab.SetParentWindow(this.ParentWindow, this._reportTab.transform, false);
@@ -124,7 +126,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             item.Init(data, this.ItemIsChecked(data), this._currentActiveItemIndex == index);
             item.OnCheckedChanged = (isChecked) => this.OnCheckChange(data, isChecked);
 
-            item.Click += () => this.OnReportItemClick(item);
+            if (this._subscribedItems.Add(item))
+            {
+                item.Click += () => this.OnReportItemClick(item);
+            }
             // Opens details only when the detail tab is not already showing this report, so
             // rebinding does not reopen it.
             if (index == this._currentActiveItemIndex && this._reportTab.ActiveReport != item.Report)
@@ -169,10 +174,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                         // Removal is done locally after the server ack instead of reloading the
                         // page.
                         this._checkedList.ForEach(i => this._items.Remove(i));
-                        if (this._items.Count != 0)
+                        var firstReport = this._items.OfType<ReportWrapperWithId>().FirstOrDefault();
+                        if (firstReport != null)
                         {
                             // After deleting, the first remaining entry is shown.
-                            this.ShowReport((ReportWrapperWithId)this._items.First());
+                            this.ShowReport(firstReport);
                         }
                         else
                         {
@@ -194,7 +200,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             Game.State.ReportsManager.DeleteReport(this._storedReport);
             // Steps the selection back to the previous entry; at index 0 the detail tab is hidden
             // instead.
-            if (this._currentActiveItemIndex > 0)
+            if (this._currentActiveItemIndex > 0 && this._currentActiveItemIndex < this._items.Count)
             {
                 this._storedReport = (ReportWrapperWithId)this._items[--this._currentActiveItemIndex];
                 this.ShowReport(this._storedReport);
