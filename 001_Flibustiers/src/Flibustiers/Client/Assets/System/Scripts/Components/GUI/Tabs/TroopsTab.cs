@@ -139,7 +139,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
       ItemsContainer.GetComponentsInChildren(true, roots);
       foreach (var root in roots)
       {
-        var button = root.GetComponent<Button>();
+        var button = root.GetComponentInChildren<Button>(true);
         if (button != null)
         {
           button.interactable = true;
