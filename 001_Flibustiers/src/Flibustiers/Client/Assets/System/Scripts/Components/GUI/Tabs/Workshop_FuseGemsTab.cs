@@ -54,9 +54,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             get
             {
-                _gems = Game.State.Inventory.GetGems().Distinct(new InventoryItemComparer()).ToList();
-                // Gems are listed by descending count, with ties broken by ascending rarity.
-                _gems = _gems.OrderBy(g => -1f * (float)g.Count).ThenBy(g => g.Rarity).ToList();
+                if (_gems == null)
+                {
+                    _gems = Game.State.Inventory.GetGems().Distinct(new InventoryItemComparer()).ToList();
+                    // Gems are listed by descending count, with ties broken by ascending rarity.
+                    _gems = _gems.OrderBy(g => -1f * (float)g.Count).ThenBy(g => g.Rarity).ToList();
+                }
                 return new Collection(_gems);
             }
         }
@@ -308,8 +311,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 UnselectGem();
 
                 GetGems();
+                if (_gems.Count == 0)
+                {
+                    return;
+                }
                 // With nothing selected, the first gem by CroppedId and then Itemid becomes the
-                // selection. An empty inventory makes First throw.
+                // selection. An empty inventory leaves nothing selected.
                 _selectedGem = Game.State.Inventory.GetEx(_gems.First().Itemid);
             }
 
@@ -547,6 +554,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             var gemCroppedId = _selectedGem.CroppedId;
             var gemRarity = _selectedGem.Rarity;
             
+            var fusedGem = _selectedGem;
             Game.Rpc.FuseForGold(new GemId { Id = _selectedGem.Itemid })
                 .Then(serverAnswear =>
                 {
@@ -559,7 +567,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
                     // The local count drops by the four consumed gems right away, so the UI
                     // updates without waiting for an inventory refresh.
-                    _selectedGem.Count -= 4;
+                    fusedGem.Count -= 4;
                     _onChangeEffect.Play();
                     AnalyticsContext.LogFuseGemEvent(gemCroppedId, gemRarity, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Workshop), true);
                 }, null, null);
@@ -619,12 +627,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     _gemDictionary.Add(gem, pathCountData);
                 }
 
-                if (forceRenew)
+                if (forceRenew && _gems.Count > 0)
                 {
                     SortGems(_rarityFilter);
                 }
 
-                if (_selectedGem == null)
+                if (_selectedGem == null && _gems.Count > 0)
                 {
                     // The fallback selection uses the first gem re-ranked to the current rarity
                     // filter, with the count from the last automatic sort.
