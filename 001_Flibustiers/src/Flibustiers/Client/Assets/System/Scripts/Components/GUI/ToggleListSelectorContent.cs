@@ -34,11 +34,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             ClearContainer();
             _togglesList.Clear();
 
-            foreach (string item in data.Values)
+            for (int index = 0; index < data.Values.Count; index++)
             {
-                // IndexOf returns the first match, so duplicate strings all map to the first
-                // index.
-                int index = data.Values.IndexOf(item);
+                // Each row uses its own position, so duplicate strings keep distinct
+                // indices.
+                string item = data.Values[index];
                 var container = Instantiate(_itemPrefab);
                 container.transform.SetParent(_itemsContainer, false);
                 container.gameObject.SetActive(true);
