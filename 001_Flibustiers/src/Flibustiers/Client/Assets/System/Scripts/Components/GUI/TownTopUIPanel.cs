@@ -495,24 +495,23 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			// GachaChestManager in OnLokiChestChanged.
 			_chestState = (Game.State.ChestManager.ChestState.CanClaim ? DailyChestAnimationState.Idle : DailyChestAnimationState.None);
 			_chestStateBeforeOpen = _chestState;
-			// These subscriptions use Game.Lifetime rather than the panel's LifetimeDefinition, so
-			// OnDestroy does not end them and they can outlive the panel.
-			Game.State.GachaChestManager.ListenGachaChestStateChanged(Game.Lifetime, OnLokiChestChanged);
-			Game.State.ChestManager.ListenDailyBonusChange(Game.Lifetime, OnDailyChestChanged);
+			// These subscriptions use the panel's LifetimeDefinition, so OnDestroy ends them.
+			Game.State.GachaChestManager.ListenGachaChestStateChanged(LifetimeDefinition.Lifetime, OnLokiChestChanged);
+			Game.State.ChestManager.ListenDailyBonusChange(LifetimeDefinition.Lifetime, OnDailyChestChanged);
 			// This subscription is given no lifetime.
 			Game.State.ChestManager.ListenMeintenanceChest(delegate
 			{
 				RaisePropertyChanged("ShowMaintenanceChest");
 				RaisePropertyChanged("MaintenanceChestState");
 			});
-			Game.State.DailyQuests.ListenQuestsListRefreshed(Game.Lifetime, OnDailyQuestsChanged);
-			Game.State.DailyQuests.ListenQuestStatusChange(Game.Lifetime, OnDailyQuestStatusChanged);
-			Game.State.VipStatusManager.ListenVipStatusChange(Game.Lifetime, OnVipStatusChanged);
-			Game.State.Quests.ListenCompletedCountChanged(Game.Lifetime, OnCompletedQuestsCountChanged);
-			Game.State.Quests.ListenRecommendedQuestChanged(Game.Lifetime, OnRecomendedQuestChanged);
-			Game.State.EventsCalendarManager.ListenEventsCalendarChanged(Game.Lifetime, OnCalendarChanged);
-			Game.State.Boosters.SubscribeMarkerChanged(Game.Lifetime, UpdateActiveBooster);
-			Game.State.BankOffersManager.ListenBankOffersChanged(Game.Lifetime, delegate
+			Game.State.DailyQuests.ListenQuestsListRefreshed(LifetimeDefinition.Lifetime, OnDailyQuestsChanged);
+			Game.State.DailyQuests.ListenQuestStatusChange(LifetimeDefinition.Lifetime, OnDailyQuestStatusChanged);
+			Game.State.VipStatusManager.ListenVipStatusChange(LifetimeDefinition.Lifetime, OnVipStatusChanged);
+			Game.State.Quests.ListenCompletedCountChanged(LifetimeDefinition.Lifetime, OnCompletedQuestsCountChanged);
+			Game.State.Quests.ListenRecommendedQuestChanged(LifetimeDefinition.Lifetime, OnRecomendedQuestChanged);
+			Game.State.EventsCalendarManager.ListenEventsCalendarChanged(LifetimeDefinition.Lifetime, OnCalendarChanged);
+			Game.State.Boosters.SubscribeMarkerChanged(LifetimeDefinition.Lifetime, UpdateActiveBooster);
+			Game.State.BankOffersManager.ListenBankOffersChanged(LifetimeDefinition.Lifetime, delegate
 			{
 				RaisePropertyChanged("IsSpecialOfferTimerIsOn");
 				RaisePropertyChanged("SpecialOffer");
@@ -523,12 +522,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			Game.UI.Manager.SubscribeOnClose(LifetimeDefinition.Lifetime, _flagPanel.ValidateQuestFlag);
 			// Any window opening resets a maintenance chest left in Opening back to Idle.
 			Game.UI.Manager.SubscribeOnOpen(LifetimeDefinition.Lifetime, ResetMaintenanceChest);
-			Game.State.SocialManager.ListenNewsListChanged(Game.Lifetime, delegate
+			Game.State.SocialManager.ListenNewsListChanged(LifetimeDefinition.Lifetime, delegate
 			{
 				RaisePropertyChanged("ShowNews");
 				RaisePropertyChanged("NewsCount");
 			});
-			Game.State.CampaignManager.SubscribeOnActChanged(Game.Lifetime, delegate
+			Game.State.CampaignManager.SubscribeOnActChanged(LifetimeDefinition.Lifetime, delegate
 			{
 				RaisePropertyChanged("CampaignChangesCount");
 				RaisePropertyChanged("ShowCampaignChanges");
