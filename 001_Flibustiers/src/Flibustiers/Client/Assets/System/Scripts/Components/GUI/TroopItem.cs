@@ -29,6 +29,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         protected CombatUnitType _unitType;
         protected ulong? _count;
         protected bool _isPlayerTroop;
+        private Material _upgradeMaterial;
 
         [Bindable]
         public string Name => _unitType.GetLocalizedName();
@@ -124,11 +125,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         
         protected void SetProgress()
         {
-            if (_upgradeEffect != null)
+            if (_upgradeEffect != null && _upgradeMaterial == null)
             {
                 // Clones the material so effect changes on this card do not alter the shared
                 // material of other cards.
-                _upgradeEffect.material = new Material(_upgradeEffect.material);
+                _upgradeMaterial = new Material(_upgradeEffect.material);
+                _upgradeEffect.material = _upgradeMaterial;
             }
 
             if (IsTraining && _trainingTimer != null)
