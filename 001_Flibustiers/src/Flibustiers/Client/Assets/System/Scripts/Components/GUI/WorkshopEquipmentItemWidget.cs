@@ -50,8 +50,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                 _bonuses.Add(bonus);
             }
 
-			// Non-set items return here without RebindAll.
-			if (Set == null) { return; }
+			// Non-set items rebind and return here.
+			if (Set == null) { RebindAll(); return; }
 
             // Set bonuses use the same level index as the item.
             foreach (var setBonus in Set.Levels[equipmentIndex].ProvidedBoosts)
