@@ -277,7 +277,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.State
 			Caching.ClearAllCachedVersions("scene_login");
 			Caching.ClearAllCachedVersions("scene_city");
 			Caching.ClearAllCachedVersions("scene_ui");
-			Caching.ClearAllCachedVersions(GetHudSceneName());
+			Caching.ClearAllCachedVersions(GetHudSceneName().ToLowerInvariant());
 		}
 	}
 }
