@@ -197,6 +197,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Core.ResourceSystem
                         byte[] bytes = File.ReadAllBytes(gdBundlePath);
                         InternalReadGDFromBytes(bytes);
                     }
+                    else
+                    {
+                        InternalLoadGDFromResources();
+                    }
                 }
                 catch (Exception e)
                 {
