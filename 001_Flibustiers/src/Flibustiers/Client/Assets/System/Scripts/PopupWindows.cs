@@ -59,7 +59,7 @@ namespace Flibustiers.Client.Assets.System.Scripts
         /// The coroutines wait on this before setting triggers, so triggers are not sent to an
         /// animator that is not ready.
         /// </summary>
-        public bool IsAnimatorActive => animator.gameObject.activeInHierarchy || animator.isInitialized;
+        public bool IsAnimatorActive => animator.gameObject.activeInHierarchy && animator.isInitialized;
 
         /// <summary>
         /// Each Open increments the count and needs a matching Close(content, ...). The frame is
