@@ -42,9 +42,11 @@ namespace Flibustiers.Client.System.Audio
                 if (clipByName.Name != songName)
                     continue;
 
-                // The returned source is used without a null check, so a missing library or clip
-                // key throws here.
-                clipByName.Clip.Play(this).SetLoop(true);
+                // The returned source is null when the library or clip key is missing, and is then
+                // left alone.
+                var source = clipByName.Clip.Play(this);
+                if (source != null)
+                    source.SetLoop(true);
                 return;
             }
         }
