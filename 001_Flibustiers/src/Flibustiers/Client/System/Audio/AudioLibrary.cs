@@ -165,6 +165,9 @@ namespace Flibustiers.Client.System.Audio
             if (string.IsNullOrEmpty(clipName))
                 return;
 
+            if (Root == null)
+                return;
+
             // Finds the source by object name, so only the first child with this clip name is
             // stopped.
             Transform t = Root.transform.Find(clipName);
