@@ -379,22 +379,22 @@ namespace Flibustiers.Client.System.Core.Extensions
 
         public static string ToLocalTimeString(this LocalTicks localTicks)
         {
-            var localSec = Game.TimeSource.Now.Subtract(localTicks).TotalSeconds;
+            var localSec = localTicks.Subtract(Game.TimeSource.Now).TotalSeconds;
             return ((ulong)localSec).ToTimeString();
         }
 
         /// <summary>
-        /// Input is in tenths of a percent, for example 125 becomes 12.5 and the % format scales it
-        /// again by 100, printing "1250%". The result uses the current culture.
+        /// Input is in tenths of a percent, for example 125 becomes 0.125 and the % format scales it
+        /// by 100, printing "12.5%". The result uses the current culture.
         /// </summary>
         public static string ToPersentString(this long value)
         {
-            return (((float)value / 10)).ToString("#0.#%");
+            return (((float)value / 1000)).ToString("#0.#%");
         }
 
         public static string ToPersentString(this ulong value)
         {
-            return (((float)value / 10)).ToString("#0.#%");
+            return (((float)value / 1000)).ToString("#0.#%");
         }
 
         /// <summary>
