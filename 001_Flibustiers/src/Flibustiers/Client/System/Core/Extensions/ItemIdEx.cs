@@ -113,7 +113,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                 res = ScriptLocalization.Get(@this.CroppedId + "_name");
             
             // Templates with a {0} placeholder receive the item's formatted amount.
-            if (res.Contains("{0}"))
+            if (res != null && res.Contains("{0}"))
                 res = string.Format(res, @this.GetLocalizedNumber());
 
             return res;
@@ -210,7 +210,7 @@ namespace Flibustiers.Client.System.Core.Extensions
             // Unlike the name lookup, there is no lowercase key fallback here.
             string res = ScriptLocalization.Get(@this.CroppedId + "_Desc");
 
-            if (res.Contains("{0}"))
+            if (res != null && res.Contains("{0}"))
                 res = string.Format(res, @this.GetLocalizedNumber());
 
             return res;
