@@ -43,9 +43,9 @@ namespace Flibustiers.Client.System.Core.Extensions
 					// titles do not.
 					return string.Format(I2.Loc.ScriptLocalization.Get(@this.TriggerBuilding.Level == 1 ? Game.UI.GetTab<QuestInfoTab>(WindowId.QuestInfo).TemplateBuildDescKey : Game.UI.GetTab<QuestInfoTab>(WindowId.QuestInfo).TemplateUpgradeDescKey), @this.TriggerBuilding.BuildingType.GetLocalizedName(), @this.TriggerBuilding.Level);
 				case QuestTrigger.Train:
-					// Puts the colour tag in front of the count inside the format argument, and
-					// adds afterBoldTag after the whole formatted string.
-					return string.Format(I2.Loc.ScriptLocalization.Get($"Quests_Train{@this.TriggerUnitId}_Desc"), beforeBoldTag + @this.TriggerCount.ToCommaString()) + afterBoldTag;
+					// Puts the colour tags around the count inside the format argument, so only
+					// the count is coloured.
+					return string.Format(I2.Loc.ScriptLocalization.Get($"Quests_Train{@this.TriggerUnitId}_Desc"), beforeBoldTag + @this.TriggerCount.ToCommaString() + afterBoldTag);
 				case QuestTrigger.Research:
 					return string.Format(I2.Loc.ScriptLocalization.Get(Game.UI.GetTab<QuestInfoTab>(WindowId.QuestInfo).TemplateResearchDescKey), new ItemId(@this.TriggerTech.ResearchId).GetLocalizedName(),  @this.TriggerTech.Level);
 				default:
