@@ -224,7 +224,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI
 			// After the wait, each registered toggle is set, and only those whose index matches
 			// are turned on.
 			yield return new WaitForEndOfFrame();
-			foreach(var toggle in _toggles)
+			foreach(var toggle in _toggles.ToArray())
 			{
 				toggle.SetState(toggle.ToggleGroupIndex == index);
 			}
