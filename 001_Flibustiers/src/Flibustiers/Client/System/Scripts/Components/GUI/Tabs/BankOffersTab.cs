@@ -145,6 +145,8 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
         private Coroutine _coroutine;
 
+        private Coroutine _refreshCoroutine;
+
         private LifetimeDefinition _scrollLifetimeDefinition;
 
         [Binding.Bindable]
@@ -371,6 +373,11 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
                 Game.CoroutineProvider.StopCoroutine(_coroutine);
             }
 
+            if (_refreshCoroutine != null)
+            {
+                Game.CoroutineProvider.StopCoroutine(_refreshCoroutine);
+            }
+
             _bundleWidgets.ForEach(w => w.gameObject.SetActive(false));
         }
 
@@ -403,9 +410,10 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
             }
 
             _filteredData = FilteredBundles(out _usedPriceTiers);
-            // Existing widgets are reused only if their BundleType matches the current filter. New
-            // widgets are appended to the shared pool whenever the matching ones run out.
-            var filteredWidgets = _bundleWidgets.Where(w => (BankBundleType2)w.BundleType == _filter).ToList();
+            // Existing widgets are reused only if their BundleType matches the current filter, or
+            // all of them under Start, which shows every type. New widgets are appended to the
+            // shared pool whenever the matching ones run out.
+            var filteredWidgets = _bundleWidgets.Where(w => _filter == BankBundleType2.Start || (BankBundleType2)w.BundleType == _filter).ToList();
 
             foreach (var offer in _filteredData)
             {
@@ -471,7 +479,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
                 RaisePropertyChanged(nameof(IsRefreshingActive));
                 if (IsRefreshingActive)
                 {
-                    RefreshScroll(RefreshOffersIfEnable());
+                    _refreshCoroutine = Game.CoroutineProvider.StartCoroutine(RefreshOffersIfEnable());
                 }
             }
         }
