@@ -182,6 +182,8 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         {
             _nextRefreshEnabledTime = TimeSource.Now.AddSeconds(10).Ticks;
             IsRefreshEnabled = false;
+            RaisePropertyChanged(nameof(IsRefreshEnabled));
+            RaisePropertyChanged(nameof(RefreshWillEnabledText));
 
             Rpc.UpdateOffers(BelneVo.Flibustiers.Common.Api.Void.Instance).Then(ack =>
             {
@@ -192,7 +194,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
                 // The list is rebuilt even when the server rejects the update, after the error is
                 // shown.
-                _currentIndexList.Clear();
+                _currentIndexList?.Clear();
                 _infiniteScroll.RebuildContent();
                 
                 UpdateData();
@@ -219,6 +221,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         public void OnStartDrag()
         {
             _startPosition = UnityEngine.Input.mousePosition.y;
+            _stopPosition = _startPosition;
         }
 
         /// <summary>
@@ -227,9 +230,9 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         /// </summary>
         public void OnDrag()
         {
-            _stopPosition = UnityEngine.Input.mousePosition.y;
+            var currentPosition = UnityEngine.Input.mousePosition.y;
             
-            if (Math.Abs(_stopPosition - UnityEngine.Input.mousePosition.y) > 0) 
+            if (Math.Abs(_stopPosition - currentPosition) > 0) 
             {
                 _startPosition = _stopPosition;
                 _stopPosition = UnityEngine.Input.mousePosition.y;
@@ -248,6 +251,11 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
             }
             
             var visibleIndexes = _infiniteScroll.GetVisibleIndexList();
+
+            if (!visibleIndexes.Any())
+            {
+                return;
+            }
 
             // Min and Max throw if no item is visible.
             var firstItem = visibleIndexes.Min();
