@@ -11,6 +11,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
     {
         public static void CompleteCampaignTutorial()
         {
+            if (Game.State.CampaignManager.CurrentAct == null) return;
             int actId = -1;
             // Act ids are strings. A non-numeric id, or an act at 9 or beyond, does nothing.
             if (int.TryParse(Game.State.CampaignManager.CurrentAct.ActId.Id, out actId))
