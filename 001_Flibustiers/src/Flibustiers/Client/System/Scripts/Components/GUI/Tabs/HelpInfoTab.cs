@@ -90,9 +90,9 @@ asdasdas asdas Lasdf ASDF RT QEWrfdkj qjewfk qkjwbf kj qwefk bkqj ekj qkjeqkwje 
 asdasdas asdas Lasdf ASDF RT QEWrfdkj qjewfk qkjwbf kj qwefk bkqj ekj qkjeqkwje kjqke jkqj kjewk jqkjek jk kqjewj kwe
 ";
 
-            // Newlines are stripped so line breaks inside a paragraph do not reach the text
+            // Newlines are replaced by spaces so line breaks inside a paragraph do not reach the text
             // widgets; only <br/> splits paragraphs.
-            testString = testString.Replace("\n", string.Empty);
+            testString = testString.Replace("\n", " ");
             
             return testString;
         }
@@ -153,9 +153,8 @@ asdasdas asdas Lasdf ASDF RT QEWrfdkj qjewfk qkjwbf kj qwefk bkqj ekj qkjeqkwje 
                 previousMatchIndex = match.Index + match.Length;
             }
             
-            // The length stops one short of the end, so the final character of s is never included
-            // in the trailing text.
-            string last = s.Substring(previousMatchIndex, s.Length - 1 - previousMatchIndex);
+            // Everything after the last tag, up to the end of s, becomes the trailing text.
+            string last = s.Substring(previousMatchIndex, s.Length - previousMatchIndex);
             if (last.Trim().Length > 0)
             {
                 helpOutput.Add(new HelpInfoItem(HelpInfoType.Text, last, previousMatchIndex));
