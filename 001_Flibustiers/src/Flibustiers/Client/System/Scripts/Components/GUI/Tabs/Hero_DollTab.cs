@@ -615,6 +615,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 		/// </summary>
 		protected void SetActiveSets()
 		{
+			this._activeSets.Clear();
 			Array values = Enum.GetValues(typeof(EquipmentSlot));
 			foreach (EquipmentSlot equipmentSlot in values)
 			{
