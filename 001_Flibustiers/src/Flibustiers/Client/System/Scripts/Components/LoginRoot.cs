@@ -119,11 +119,11 @@ namespace Flibustiers.Client.System.Scripts.Components
             Game.ConnectionManager.ActiveWatcher = this;
             _loadingProgressBar.normalizedValue = 0.01f;
 
-            // Destroy on a component removes only the LoginPopups scripts of earlier instances,
-            // not their GameObjects.
+            // Removes the popups GameObjects of earlier instances along with their LoginPopups
+            // scripts.
             foreach (var popups in FindObjectsOfType<LoginPopups>())
             {
-                Destroy(popups);
+                Destroy(popups.gameObject);
             }
 
             var loginPopupsPrefab = Resources.Load<GameObject>("UIPrefabs/Connection/LoginPopups");
