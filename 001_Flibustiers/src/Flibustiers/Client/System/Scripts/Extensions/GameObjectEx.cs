@@ -22,7 +22,7 @@ namespace Flibustiers.Client.System.Scripts.Extensions
                 go = source.gameObject;
             }
 
-            var dest = go.AddComponent<T>();
+            var dest = (T)go.AddComponent(source.GetType());
             var type = source.GetType();
             var bindingFlags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Default | BindingFlags.DeclaredOnly | BindingFlags.FlattenHierarchy;
             if (source is MonoBehaviour)
@@ -115,7 +115,7 @@ namespace Flibustiers.Client.System.Scripts.Extensions
             }
             var fieldInfos = type.GetFields();
             foreach (var fieldInfo in fieldInfos)
-                fieldInfo.SetValue(comp, fieldInfo.GetValue(other));
+                if (!fieldInfo.IsLiteral) fieldInfo.SetValue(comp, fieldInfo.GetValue(other));
             return comp as T;
         }
 
