@@ -81,12 +81,12 @@ public class GenericAllianceBannerWidget : APropertyBindableBehaviour
     public AllianceBanner GetRandomBanner()
     {
         // Random.Range with ints excludes the upper bound, so +1 gives ids from 1 to the count.
-        // The colour id can reach the array length, which GetColorById clamps to the last entry.
+        // The colour id is an array index, so it runs from 0 to the array length minus one.
         AllianceBanner banner = new AllianceBanner
         {
             AllianceLogoSkin = Random.Range(0, GetBannerLogosCount()) + 1,
             AllianceShieldSkin = Random.Range(0, GetBannerBacksCount()) + 1,
-            AllianceColorCode = Random.Range(0, GetBannerColorsCount()) + 1
+            AllianceColorCode = Random.Range(0, GetBannerColorsCount())
         };
         return banner;
     }
