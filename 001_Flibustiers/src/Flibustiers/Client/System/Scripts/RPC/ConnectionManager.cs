@@ -516,12 +516,18 @@ namespace Flibustiers.Client.System.Scripts.RPC
             else
             {
                 var www = new WWW(Game.ServerInfo.GdUrl);
-                yield return www;
-                if (string.IsNullOrEmpty(www.error))
+                try
                 {
-                    Game.ExternalDataLoader.SaveGD(www.bytes);
+                    yield return www;
+                    if (string.IsNullOrEmpty(www.error))
+                    {
+                        Game.ExternalDataLoader.SaveGD(www.bytes);
+                    }
                 }
-                www.Dispose();
+                finally
+                {
+                    www.Dispose();
+                }
             }
         }
 
