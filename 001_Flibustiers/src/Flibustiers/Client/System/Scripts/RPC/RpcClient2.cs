@@ -145,7 +145,7 @@ namespace Flibustiers.Client.System.Scripts.RPC
             });
             _tcpTransport.OnConnected.Subscribe(transportLifetime, b =>
             {
-                _connected = true;
+                _connected = b;
                 OnConnected.Fire(b);
             });
 			_tcpTransport.Connect();
@@ -186,7 +186,14 @@ namespace Flibustiers.Client.System.Scripts.RPC
         {
             try
             {
-                OnError.Fire(reason);
+                try
+                {
+                    OnError.Fire(reason);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e);
+                }
                 _connected = false;
                 OnClosed.Fire(true);
                 Debug.LogError(reason);
