@@ -31,9 +31,12 @@ namespace Flibustiers.Client.System.Scripts.SSObserver
         [AOT.MonoPInvokeCallback(typeof(ScreenshotAction))]
         static void OnScreenshot(IntPtr imgData, int imageLen)
         {
-            // When returning early, the native buffer is not freed.
+            // When returning early, the native buffer is still freed.
             if (!State.Initialized)
+            {
+                Marshal.FreeHGlobal(imgData);
                 return;
+            }
             
             // The buffer is copied into managed memory before the native block is freed. The
             // native side must allocate with a matching allocator.
