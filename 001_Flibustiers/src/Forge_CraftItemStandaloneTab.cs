@@ -88,9 +88,10 @@ public class Forge_CraftItemStandaloneTab : Forge_CraftItemTab
             InitRarityPanelForItem(index);
             ChooseItemRarity((int)item.Rarity);
 
+            var sameCroppedId = _sectedItem[index].CroppedId == item.CroppedId;
             _sectedItem[index] = item;
             if (item.Count != 0)
-                _items[index].SetActive((_sectedItem[index].CroppedId == item.CroppedId), (int)_sectedItem[index].Rarity);
+                _items[index].SetActive(sameCroppedId, (int)_sectedItem[index].Rarity);
 
             CloseItemRarityPanel();
         }
