@@ -298,8 +298,12 @@ public class Forge_CraftItemTab : AnItemsTab
         _rarityPanelItem = new ItemId(_selectedSlotItems[index] ?? _recipeDesc.CroppedIngredientIds[index]);
         // The slot's item goes back into the free pool so it can be picked again;
         // CloseItemRarityPanel takes out the active rarity once more, keeping counts balanced.
+        bool wasFilled = _selectedSlotItems[index] != null;
         _selectedSlotItems[index] = null;
-        _availableIngredients[_rarityPanelItem.CroppedId].Add(_rarityPanelItem.Rarity, 1);
+        if (wasFilled)
+        {
+            _availableIngredients[_rarityPanelItem.CroppedId].Add(_rarityPanelItem.Rarity, 1);
+        }
         _activeRarity = _rarityPanelItem.Rarity;
 
         // Kept so the back button can restore the rarity the slot had when the panel opened.
@@ -363,7 +367,10 @@ public class Forge_CraftItemTab : AnItemsTab
     {
         // Takes the chosen rarity back out of the pool; pairs with the Add in
         // InitRarityPanelForItem.
-        _availableIngredients[_rarityPanelItem.CroppedId].Remove(_activeRarity, 1);
+        if (_selectedSlotItems[_rarityPanelSlotIndex] != null)
+        {
+            _availableIngredients[_rarityPanelItem.CroppedId].Remove(_activeRarity, 1);
+        }
         ParentWindow.ResetTitle();
         _rarityPanelItem = new ItemId();
         if (_chooseRarityPanel != null)
@@ -462,8 +469,9 @@ public class Forge_CraftItemTab : AnItemsTab
 
     private void OnInventoryChanged(InventoryItems inventoryItems)
     {
-        // Rebuilds only when a changed item is in a slot or is the equipment this recipe makes.
-        if (inventoryItems.Items.Find(item => _selectedSlotItems.Contains(item.Itemid) || _recipeDesc.EquipmentDescriptorCroppedId == item.CroppedId) != null)
+        // Rebuilds only when a changed item is in a slot, is an ingredient of this recipe or is
+        // the equipment this recipe makes.
+        if (inventoryItems.Items.Find(item => _selectedSlotItems.Contains(item.Itemid) || _recipeDesc.EquipmentDescriptorCroppedId == item.CroppedId || _recipeDesc.CroppedIngredientIds.Contains(item.CroppedId)) != null)
         {
             UpdateUI();
         }
@@ -590,7 +598,7 @@ public class Forge_CraftItemTab : AnItemsTab
             {
                 var recipe = Game.Data.GetCraftRecipeDescriptor(descriptor.CroppedId);
                 // Clicking another set piece reloads this tab with that piece's recipe.
-                ActivateCore(recipe);
+                Open(recipe);
             };
         });
     }
