@@ -465,9 +465,9 @@ public class Forge_EquipmentTab : AnItemsTab, IContentFiller
         if (itemType == (int)CraftRecipeKind.Standard)
         {
             var rt = obj.GetComponent<RectTransform>();
-            // Sets the size from the prefab's anchored position, which makes reused and new rows
+            // Sets the size from the prefab's size, which makes reused and new rows
             // the same size.
-            rt.sizeDelta = new Vector2(rt.anchoredPosition.x, rt.anchoredPosition.y);
+            rt.sizeDelta = _itemPrefab.GetComponent<RectTransform>().sizeDelta;
             var item = obj.GetComponent<Forge_EquipmentItem>();
             item.RecipeDesc = _data[index];
         }
