@@ -51,7 +51,7 @@ public class Forge_MaterialsStandaloneTab : Forge_MaterialsTab
             obj = Instantiate(_equipmentPrefab.gameObject);
 
         var rt = obj.GetComponent<RectTransform>();
-        rt.sizeDelta = new Vector2(rt.anchoredPosition.x, rt.anchoredPosition.y);
+        rt.sizeDelta = _equipmentPrefab.GetComponent<RectTransform>().sizeDelta;
         var item = obj.GetComponent<Forge_EquipmentItem>();
         item.RecipeDesc = _data[index];
 
