@@ -57,10 +57,13 @@ public class Forge_MaterialsTab : ATab
         RefillMaterials();
         UpdateItems();
         SimpleSortMats();
-        if (_selectedItem == null)
+        if (_selectedItem == null && _materials.Count > 0 &&
+            _materialDictionary.TryGetValue(_materials.First(), out RarityCountData rarityCountData))
         {
-            // First() needs at least one material. The selection is built from the first item at
-            // the current rarity filter, with the count found by the sort.
+            // First() needs at least one material. The selection is built from the first item after
+            // the simple sort, at the rarity where that item holds the most.
+            _countFilter = rarityCountData._rarityCounts.Max();
+            _rarityFilter = rarityCountData._rarityCounts.ToList().IndexOf((uint)_countFilter);
             InventoryItem item = new InventoryItem(new ItemId(_materials.First().Itemid).GetWithRarity((BelneVo.Flibustiers.Common.Api.ItemRarityKind)_rarityFilter).Str, _countFilter);
             SelectMaterial(item);
         }
@@ -292,7 +295,7 @@ public class Forge_MaterialsTab : ATab
     /// </summary>
     public void SortMaterials(int rarity, bool withReverse = false)
     {
-        if (rarity == 0)
+        if (rarity == 0 && _materials.Count > 0)
         {
             _materials = _materials.OrderByDescending(g => GetMaterialFuseWeight(g)).ToList();
             _materialDictionary.TryGetValue(_materials.First(), out RarityCountData rarityCountData);
@@ -464,7 +467,7 @@ public class Forge_MaterialsTab : ATab
         {
             SimpleSortMats();
             // First() needs at least one material.
-            if (_materialDictionary.TryGetValue(_materials.First(), out RarityCountData rarityCountData))
+            if (_materials.Count > 0 && _materialDictionary.TryGetValue(_materials.First(), out RarityCountData rarityCountData))
             {
                 _countFilter = rarityCountData._rarityCounts.Max();
                 _rarityFilter = rarityCountData._rarityCounts.ToList().IndexOf((uint)_countFilter);
