@@ -202,9 +202,8 @@ public class Forge_StockTab : AnItemsTab, IContentFiller
                 }
                 newWidget = obj.GetComponent<GenericItemWidget>();
                 newWidget.Init(_dataSetEquipment[index]);
-                // Here the handler is added with +=, so a recycled widget still holds handlers
-                // from the rows it showed before.
-                newWidget.Click += () => Game.UI.GetTab<Equipment_ItemInfoTab>(WindowId.EquipmentItemInfoWide).Open(_dataSetEquipment[index].UID);
+                // The click handler is assigned, which replaces the one left on a recycled widget.
+                newWidget.Click = () => Game.UI.GetTab<Equipment_ItemInfoTab>(WindowId.EquipmentItemInfoWide).Open(_dataSetEquipment[index].UID);
                 obj.GetComponent<RectTransform>().sizeDelta = new Vector2(obj.GetComponent<RectTransform>().sizeDelta.x,
                     320f);
                 break;
