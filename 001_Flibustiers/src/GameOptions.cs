@@ -187,9 +187,12 @@ public class GameOptions : ScriptableObject {
 
 
     private void LoadInGameOptions() {
-        SoundVolume = PlayerPrefs.HasKey(SoundOptionKey) ? PlayerPrefs.GetFloat(SoundOptionKey) : DefaultSoundVolume;
-        MusicVolume = PlayerPrefs.HasKey(MusicOptionKey) ? PlayerPrefs.GetFloat(MusicOptionKey) : DefaultMusicVolume;
-        AmbientVolume = PlayerPrefs.HasKey(AmbientOptionKey) ? PlayerPrefs.GetFloat(AmbientOptionKey) : DefaultAmbientVolume;
+        var sound = PlayerPrefs.HasKey(SoundOptionKey) ? PlayerPrefs.GetFloat(SoundOptionKey) : DefaultSoundVolume;
+        var music = PlayerPrefs.HasKey(MusicOptionKey) ? PlayerPrefs.GetFloat(MusicOptionKey) : DefaultMusicVolume;
+        var ambient = PlayerPrefs.HasKey(AmbientOptionKey) ? PlayerPrefs.GetFloat(AmbientOptionKey) : DefaultAmbientVolume;
+        SoundVolume = sound;
+        MusicVolume = music;
+        AmbientVolume = ambient;
     }
 
     public void SaveInGameOptions() {
