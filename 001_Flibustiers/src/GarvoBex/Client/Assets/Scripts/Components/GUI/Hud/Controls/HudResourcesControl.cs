@@ -15,9 +15,9 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Controls
         protected override void OnInitialize()
         {
             State.Inventory.OnListenInventoryChanged(_lifetime, OnResourceChange);
-            // This subscription uses the global lifetime, not this control's, so it outlives the
-            // control.
-            State.Inventory.SubsribeResourcesDeltaChanged(Flibustiers.Client.Assets.System.Core.Game.Lifetime, OnResourcesDeltaChange);
+            // Like the one above, this subscription ends with the lifetime the control was
+            // initialized with.
+            State.Inventory.SubsribeResourcesDeltaChanged(_lifetime, OnResourcesDeltaChange);
             
             // Items read their current amounts once at start; later ones come from inventory
             // change events.
