@@ -412,10 +412,12 @@ public class GenericItemWidget : Binding.APropertyBindableBehaviour, IPointerCli
             }
 
             ShopItemDescriptor shopItem;
-            // Items missing from the shop keep the price and buy flag left from before; rebind and
+            // Items missing from the shop get no price and no buy button; rebind and
             // stop here.
             if (!Game.Data.TryGetShopItemById(_itemId.Str, out shopItem))
             {
+                _goldPrice = 0;
+                _buyVisible = false;
                 MakeBindReadyAndRebindAll();
                 return;
             }
@@ -616,6 +618,8 @@ public class GenericItemWidget : Binding.APropertyBindableBehaviour, IPointerCli
 
         RaisePropertyChanged(nameof(Count));
         RaisePropertyChanged(nameof(HaveCount));
+        RaisePropertyChanged(nameof(NotificationHaveCount));
+        RaisePropertyChanged(nameof(ShowHoldButtonHint));
         RaisePropertyChanged(nameof(BuyVisible));
         RaisePropertyChanged(nameof(ApplyVisible));
         RaisePropertyChanged(nameof(BuyOrApplyVisible));
