@@ -84,7 +84,7 @@ public class GenericNumbersProgressBar : MonoBehaviour
 			Transform rowInstance = Instantiate(i == _currentNumber ? _activeNumberPrefab : _normalNumberPrefab);
 			rowInstance.gameObject.SetActive(true);
 			rowInstance.transform.SetParent(_numbersContainer, false);
-			rowInstance.transform.localPosition = new Vector2(startPos + (step * seed++), _numbersContainer.localPosition.y);
+			rowInstance.transform.localPosition = new Vector2(startPos + (step * seed++), 0f);
 			rowInstance.GetComponentInChildren<Text>().text = i.ToString();
 		}
 	}
