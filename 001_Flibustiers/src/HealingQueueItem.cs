@@ -80,6 +80,7 @@ public class HealingQueueItem : APropertyBindableBehaviour
             SetEase(Ease.InOutSine);
 
         _detailedInfo.DOKill();
+        _detailedInfo.transform.DOKill();
         // The layout is rebuilt each frame while the height scales so that neighbouring entries
         // move smoothly.
         _detailedInfo.transform.DOScaleY(_isFullViewOpened ? 1 : 0, 0.3f).
