@@ -27,8 +27,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         private AsyncSprite HallBackgroundImage => IconPreloader.LoadBackground(_ahInfoCropped);
 
         /// <summary>
-        /// AllianceName and AllianceBanner dereference AllianceInfoCropped and are only meaningful
-        /// while this is true.
+        /// AllianceName and AllianceBanner read AllianceInfoCropped and are only meaningful while this
+        /// is true; an uncaptured hall gives an empty name and no banner.
         /// </summary>
         [Bindable]
         private bool IsCaptured => _ahInfoCropped.AllianceInfoCropped != null;
@@ -46,10 +46,10 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         private string HallCommonDescription => _ahInfoCropped.GetLocalizedCommonDescription();
 
         [Bindable]
-        private string AllianceName => _ahInfoCropped.AllianceInfoCropped.GetNameWithTag();
+        private string AllianceName => _ahInfoCropped.AllianceInfoCropped == null ? string.Empty : _ahInfoCropped.AllianceInfoCropped.GetNameWithTag();
 
         [Bindable]
-        private AllianceBanner AllianceBanner => _ahInfoCropped.AllianceInfoCropped.AllianceBanner;
+        private AllianceBanner AllianceBanner => _ahInfoCropped.AllianceInfoCropped == null ? null : _ahInfoCropped.AllianceInfoCropped.AllianceBanner;
 
         /// <summary>
         /// The icon key comes from the same hall info that is passed to the window.
