@@ -101,6 +101,8 @@ public class Market_AidTab : AnItemsTab
     public void Search()
     {
         // The name match is case-sensitive, and an empty search shows the full list again.
+        if (_list == null)
+            return;
         FillMembersList(string.IsNullOrEmpty(SearchText) ? _list : _list.FindAll(m => m.MembersInfo.UserName.Contains(SearchText)));
     }
 }
