@@ -89,7 +89,7 @@ public class Market_ResourcesHelpTabItem : Binding.APropertyBindableBehaviour
         _maxToSend = maxToSend;
         _inventoryItem = GetInventoryItem();
         _itemId = new ItemId(_inventoryItem.Itemid);
-        _maxValue = (ulong)Mathf.Min(_inventoryItem.Count, _maxToSend);
+        _maxValue = Math.Min(_inventoryItem.Count, _maxToSend);
         _OnValueChange = OnValueChange;
         MakeBindReadyAndRebindAll();
     }
@@ -128,7 +128,7 @@ public class Market_ResourcesHelpTabItem : Binding.APropertyBindableBehaviour
         _itemId = new ItemId(_inventoryItem.Itemid);
         // The max is recomputed from the current inventory, but the selection is left as it is and
         // may now exceed it.
-        _maxValue = (ulong)Mathf.Min(_inventoryItem.Count, _maxToSend);
+        _maxValue = Math.Min(_inventoryItem.Count, _maxToSend);
         RaisePropertyChanged("MaxValue");
     }
 
