@@ -198,7 +198,7 @@ public class Market_ResourcesHelpTab : AnItemsTab
                 ulong step = (ulong)(dif / Mathf.Clamp(listNotNullCount - count, 0, ulong.MaxValue));
                 if (item2 != sender && item2.SelectedValue > 0)
                 {
-                    ulong val = (ulong)Mathf.Clamp(step, 0, item2.SelectedValue);
+                    ulong val = Math.Min(step, item2.SelectedValue);
                     _selectedCount -= val;
                     // SetSliderValue suppresses the slider callback, so these adjustments do not
                     // re-enter this method.
