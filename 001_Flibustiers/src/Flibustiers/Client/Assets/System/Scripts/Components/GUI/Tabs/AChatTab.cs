@@ -157,8 +157,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 				return;
 			}
 
-			// Blocks repeated sends until the post completes; the continuation runs only on
-			// success, so a failed post leaves sending disabled.
+			// Blocks repeated sends until the post completes, succeeded or failed.
 			SendEnable = false;
 			RaisePropertyChanged("SendEnable");
 
@@ -168,6 +167,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 			PostChatMessage(normalizedMessage).Then(req =>
 			{
 				MessageText = string.Empty;
+				SendEnable = true;
+				RebindAll();
+			}, ex =>
+			{
 				SendEnable = true;
 				RebindAll();
 			});
