@@ -287,8 +287,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
                 return;
             }
-            // The post continuation runs only on success, so a failed send keeps the button
-            // disabled.
+            // The button stays disabled until the post succeeds or fails.
             _sendEnable = false;
             RaisePropertyChanged("SendEnable");
 
@@ -298,6 +297,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             PostChatMessage(normalizedMessage).Then(req =>
             {
                 MessageText = string.Empty;
+                _sendEnable = true;
+                RebindAll();
+            }, ex =>
+            {
                 _sendEnable = true;
                 RebindAll();
             });
