@@ -52,13 +52,13 @@ namespace Binding {
 
                 Game.State.SocialManager.GetSocialTexture2D(fbId, (tex, id) => {
                     // fbId is a field that a later Bind overwrites. A reply for an earlier message
-                    // therefore fails this check, and the image gets the current entry's own
-                    // avatar instead of a stale picture.
+                    // therefore fails this check and leaves the current entry's image alone; a
+                    // missing texture gives the entry's own avatar.
                     if (tex != null && fbId == id) {
                         var socialSprite = Sprite.Create(tex, new Rect(0.0f, 0.0f, tex.width, tex.height), Vector2.one * 0.5f);
                         socialSprite.name = fbId;
                         _sprite.Set(ResourceProvider.GetSprite(socialSprite));
-                    } else {
+                    } else if (fbId == id) {
                         _sprite.Set(_getter().LoadAvatar(smallAvatar));
                     }
                 });
