@@ -273,6 +273,19 @@ namespace Flibustiers.Tests
             run.Tap(info + "/upgradePanel.ResourceButtonClick");
             Assert.Equal("Research_Archery", run.Call<ResearchId>("StartResearch").Id);
         }
+
+        [Fact]
+        public void ResearchSpedUpAndPushedAgainStillTakesOneResearcher()
+        {
+            using var run = new GameRun();
+            var archery = new ResearchInfo { Research = new ResearchWithLevel("Research_Archery", 0), State = ResearchState.InProcess,
+                TimerId = new TimerId { Id = "research-1" } };
+            run.Server.Notify("ResearchChanged", new ResearchChangedNotification { ResearchInfo = archery, ResearchAction = ResearchAction.ResearchStarted });
+            run.Server.Notify("ResearchChanged", new ResearchChangedNotification { ResearchInfo = archery, ResearchAction = ResearchAction.Skip });
+            run.Host.Frames(20);
+
+            Assert.Single(Game.State.ResearchLab.ActiveResearches);
+        }
         [Fact]
         public void HeroTalentMasteredSkinChangedRenamedAndATooShortNameRefused()
         {
