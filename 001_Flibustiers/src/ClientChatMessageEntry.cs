@@ -98,9 +98,8 @@ public class ClientChatMessageEntry
       GoogleTranslation.Translate(this.Message.Text, "auto", ChatUtils.GetTranslationLanguage(), (Action<string>) (res =>
       {
         this.TranslatedText = res;
-        // Toggled rather than set, so a second request coming back late flips the view back to the
-        // original.
-        this.Translated = !this.Translated;
+        // Set rather than toggled, so overlapping requests all land on the translated text.
+        this.Translated = !string.IsNullOrEmpty(res);
         Action action = onTranslate;
         if (action == null)
           return;
