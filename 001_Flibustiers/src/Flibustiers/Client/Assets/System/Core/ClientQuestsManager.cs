@@ -187,9 +187,10 @@ namespace Flibustiers.Client.Assets.System.Core
             _suggestedQuests.Clear();
             list.ForEach((qustId) => 
             {
-                // Stores whatever the lookup returns, so an unknown id adds an entry to the list
-                // instead of being skipped.
-                _suggestedQuests.Add(Game.Data.GetQuestById(qustId.GetGDId()));                                
+                // An unknown id is skipped, so the list holds no null entry.
+                var quest = Game.Data.GetQuestById(qustId.GetGDId());
+                if (quest != null)
+                    _suggestedQuests.Add(quest);
             });
         }
 
