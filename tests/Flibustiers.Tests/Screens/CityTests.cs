@@ -246,6 +246,22 @@ namespace Flibustiers.Tests
             Assert.Equal(10UL, troops.Single().Amount);
         }
         [Fact]
+        public void HealingQueueFinishedAndAnotherAddedInOnePushKeepsTheNewOne()
+        {
+            using var run = new GameRun();
+            var delta = new UserArmyStateDelta
+            {
+                CityDelta = new ArmyDelta(), OutOfCityDelta = new ArmyDelta(), TrainQueueDelta = new ArmyDelta(),
+                BeastsTrainQueueDelta = new ArmyDelta(), WoundedDelta = new ArmyDelta(), DeadDelta = new ArmyDelta()
+            };
+            delta.HealingQueuesDeltas.Add(new HealingQueueDelta { AssociatedTimerId = new TimerId { Id = "heal-1" }, ChangeKind = HealingQueueChangeKind.Finished });
+            delta.HealingQueuesDeltas.Add(new HealingQueueDelta { AssociatedTimerId = new TimerId { Id = "heal-2" }, ChangeKind = HealingQueueChangeKind.HealingQueueAdded, InProgress = new ArmyState() });
+            run.Server.Notify("CityArmyChanged", new CityArmyChangedNotification { Action = UserArmyStateChangeType.HealStarted, Delta = delta });
+
+            Assert.True(run.Host.FramesUntil(() => Game.State.UserArmy.UserArmy.HealingQueues.All(q => q.TimerId.Id != "heal-1"), 1000));
+            Assert.Equal("heal-2", Game.State.UserArmy.UserArmy.HealingQueues.Single().TimerId.Id);
+        }
+        [Fact]
         public void ResearchStartedFromTheAcademyAndOneShortOfIronRefused()
         {
             using var run = new GameRun();
