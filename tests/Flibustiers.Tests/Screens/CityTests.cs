@@ -1,6 +1,7 @@
 using System.Linq;
 using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.Assets.System.Core;
+using Flibustiers.Client.Assets.System.Core.Extensions;
 using Xunit;
 
 namespace Flibustiers.Tests
@@ -440,6 +441,14 @@ namespace Flibustiers.Tests
             Assert.Contains(".NewLevel \"2\" .Influence \"+50\" .Gold \"+20\"", run.Host.Show());
             run.Tap(window + ".OpenHeroSkillTab");
             run.Shows(Pages + "HeroSkills(Clone)/HeroMainSkillsTreeTab(Clone)", 1000);
+        }
+        [Fact]
+        public void HeroLevelByXpStartsALevelAtItsThreshold()
+        {
+            using var run = new GameRun();
+            // Level 1 starts at 0 XP and level 2 at 100 in the server's game data.
+            Assert.Equal(1, 0UL.GetLevelByXP());
+            Assert.Equal(2, 100UL.GetLevelByXP());
         }
         [Fact]
         public void TroopSkinShownUnderTheUnitsNameWithNoCall()
