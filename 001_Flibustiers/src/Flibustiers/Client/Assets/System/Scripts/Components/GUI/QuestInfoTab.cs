@@ -89,12 +89,18 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {
             // Destroy takes effect only at the end of the frame, so children are also hidden and
             // detached, letting the new loot items be the only children right away.
+            // A template under the container is kept, hidden, for the next fill.
+            var templateInside = _lootItem_Prefab.transform.parent == lootContent;
             foreach (Transform child in lootContent)
             {
+                if (child == _lootItem_Prefab.transform)
+                    continue;
                 child.gameObject.SetActive(false);
                 GameObject.Destroy(child.gameObject);
             }
             lootContent.DetachChildren();
+            if (templateInside)
+                _lootItem_Prefab.transform.SetParent(lootContent, false);
             // The prefab is kept inactive so clones start hidden until they are initialized and
             // bound.
             _lootItem_Prefab.gameObject.SetActive(false);
