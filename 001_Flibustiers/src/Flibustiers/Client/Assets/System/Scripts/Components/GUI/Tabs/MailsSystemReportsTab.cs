@@ -243,6 +243,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                         // Read flags change locally only after a successful ack.
                         this._checkedList.ForEach(item => (item as ReportWrapperWithId).IsRead = true);
                         this._checkedList.Clear();
+                        this.RebindAll();
                         this._infiniteScroll.RefreshContent();
                     }
                 },
