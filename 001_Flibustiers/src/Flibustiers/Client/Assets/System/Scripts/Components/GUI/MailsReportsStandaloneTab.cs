@@ -19,6 +19,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         
         private int _currentActiveItemIndex;
         private ReportWrapperWithId _storedReport;
+
+        private readonly HashSet<ReportItem> _subscribedItems = new HashSet<ReportItem>();
         
         protected override void ActivateCore(object data)
         {
@@ -129,7 +131,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             var data = _items[index];
             item.Init(data, ItemIsChecked(data), _currentActiveItemIndex == index);
             item.OnCheckedChanged = isChecked => { OnCheckChange(data, isChecked); };
-            item.Click += () => { OnReportItemClick(item); };
+            if (_subscribedItems.Add(item))
+            {
+                item.Click += () => { OnReportItemClick(item); };
+            }
             
             // Opens the active row's report only if the info tab is not already showing it,
             // avoiding a reload on every rebind.
@@ -202,7 +207,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             Game.State.ReportsManager.DeleteReport(_storedReport);
 
             // Steps to the previous row; at the first row the panel is hidden instead.
-            if (_currentActiveItemIndex > 0)
+            if (_currentActiveItemIndex > 0 && _currentActiveItemIndex < _items.Count)
             {
                 _storedReport = (ReportWrapperWithId)_items[--_currentActiveItemIndex];                
                 ShowReport(_storedReport);
