@@ -177,7 +177,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                         var firstReport = this._items.OfType<ReportWrapperWithId>().FirstOrDefault();
                         if (firstReport != null)
                         {
-                            // After deleting, the first remaining entry is shown.
+                            // After deleting, the first remaining report is shown and selected.
+                            this._storedReport = firstReport;
+                            this._currentActiveItemIndex = this._items.IndexOf(firstReport);
                             this.ShowReport(firstReport);
                         }
                         else
