@@ -399,6 +399,27 @@ namespace Flibustiers.Tests
             run.Tap(Pages + "EquipmentItemInfoWide(Clone)/EquipmentItemInfoTab(Clone).Equip");
             Assert.Equal(101, run.Call<EquipmentItemUid>("EquipItem").Uid);
         }
+
+        [Fact]
+        public void MaterialsTabKeepsWorkingOnceTheLastMaterialsAreGone()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 12);
+            ShowTab(run, 2);
+            var tab = Pages + "Forge(Clone)/Forge_MaterialsTab(Clone)";
+            var errors = new System.Collections.Generic.List<string>();
+            UnityEngine.Application.logMessageReceived += (text, stack, type) => { if (type == UnityEngine.LogType.Exception) errors.Add(text); };
+            // The server takes both materials away while the tab is open; the tab is then opened again.
+            run.Server.Notify("InventoryChanged", new InventoryItems { Items = {
+                new InventoryItem { Itemid = "Material1_1", Count = 0 }, new InventoryItem { Itemid = "Material2_1", Count = 0 } } });
+            run.Host.Frames(20);
+            ShowTab(run, 1);
+            ShowTab(run, 2);
+            Assert.Empty(errors);
+            run.Tap(tab + ".Craft");
+            Assert.NotNull(run.Host.Find(Popups + "NotEnoughMaterialsPopup(Clone)"));
+            Assert.DoesNotContain(run.Server.Calls, call => call.MethodName == "CombineMaterials");
+        }
         [Fact]
         public void ItemCraftedFromTheForgesRecipeTheHelmetTakenOffTheHeroDollAndKeptOnWhileHeMarches()
         {
