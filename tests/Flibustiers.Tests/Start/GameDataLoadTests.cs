@@ -13,8 +13,10 @@ namespace Flibustiers.Tests
     [Collection("Engine")]
     public class GameDataLoadTests
     {
-        [Fact]
-        public void UnreadableSavedGameDataFallsBackToTheShippedOne()
+        [Theory]
+        [InlineData("not the game data, cut off by a crash")]
+        [InlineData(null)]
+        public void UnreadableOrMissingSavedGameDataFallsBackToTheShippedOne(string saved)
         {
             StandIn.Reset();
             var data = Path.Combine(Path.GetTempPath(), "flib-gd-" + Guid.NewGuid().ToString("N"));
@@ -22,31 +24,10 @@ namespace Flibustiers.Tests
             StandIn.ResourcesFolder = Player.Host.FindResources();
             try
             {
-                File.WriteAllBytes(Path.Combine(Application.temporaryCachePath, "gd_bundle.bytes"), global::System.Text.Encoding.ASCII.GetBytes("not the game data, cut off by a crash"));
-                var loader = new ClientInternalDataLoader();
-
-                loader.LoadGD();
-
-                Assert.True(loader.GetGdVersion() > 0);
-                Assert.NotEmpty(loader.LoadLevelRequirements());
-            }
-            finally
-            {
-                StandIn.Reset();
-                Directory.Delete(data, true);
-            }
-        }
-
-        [Fact]
-        public void NoSavedGameDataLoadsTheShippedOne()
-        {
-            StandIn.Reset();
-            var data = Path.Combine(Path.GetTempPath(), "flib-gd-" + Guid.NewGuid().ToString("N"));
-            StandIn.PersistentDataPath = data;
-            StandIn.ResourcesFolder = Player.Host.FindResources();
-            try
-            {
-                Assert.False(File.Exists(Path.Combine(Application.temporaryCachePath, "gd_bundle.bytes")));
+                var file = Path.Combine(Application.temporaryCachePath, "gd_bundle.bytes");
+                if (saved != null)
+                    File.WriteAllBytes(file, global::System.Text.Encoding.ASCII.GetBytes(saved));
+                Assert.Equal(saved != null, File.Exists(file));
                 var loader = new ClientInternalDataLoader();
 
                 loader.LoadGD();
