@@ -17,13 +17,7 @@ namespace Flibustiers.Tests
         public void FinishedBuildingShowsItsNoticeThenHides()
         {
             using var run = new GameRun();
-            var timer = new TimerId { Id = "build-30" };
-            run.Server.Notify("TimerAdded", new TimerInfo { Id = timer, TimerKind = TimerKind.BuildTimer,
-                StartTime = System.DateTime.UtcNow.Ticks, FinishTime = System.DateTime.UtcNow.AddSeconds(1).Ticks });
-            run.Server.Notify("BuildingChanged", new BuildingChangedNotification { CellId = new CityCellId(30), Action = BuildAction.AddedToEnity,
-                Building = new CityCell { Building = new BuildingWithLevel { BuildingType = BuildingType.Sawmill, Level = 0 },
-                    State = BuildingCellState.UnderConstruction, TimerId = timer } });
-            run.Host.Frames(20);
+            var timer = run.SawmillBuildStartsAtPlace30(System.TimeSpan.FromSeconds(1));
 
             run.Server.Notify("TimerFinished", timer);
             run.Server.Notify("BuildingChanged", new BuildingChangedNotification { CellId = new CityCellId(30), Action = BuildAction.UpdateLevel,

@@ -96,13 +96,7 @@ namespace Flibustiers.Tests
         public void HelpIsAskedForTheUsersRunningBuild()
         {
             using var run = OpenAlliance();
-            var timer = new TimerId { Id = "build-30" };
-            run.Server.Notify("TimerAdded", new TimerInfo { Id = timer, TimerKind = TimerKind.BuildTimer,
-                StartTime = System.DateTime.UtcNow.Ticks, FinishTime = System.DateTime.UtcNow.AddHours(1).Ticks });
-            run.Server.Notify("BuildingChanged", new BuildingChangedNotification { CellId = new CityCellId(30), Action = BuildAction.AddedToEnity,
-                Building = new CityCell { Building = new BuildingWithLevel { BuildingType = BuildingType.Sawmill, Level = 0 },
-                    State = BuildingCellState.UnderConstruction, TimerId = timer } });
-            run.Host.Frames(20);
+            run.SawmillBuildStartsAtPlace30(System.TimeSpan.FromHours(1));
             run.Tap(MyAlliance + ".OpenHelpAllianceMembers");
             run.Host.Frames(20);
             run.Tap(Toggle);

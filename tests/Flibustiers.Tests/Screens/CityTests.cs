@@ -46,13 +46,7 @@ namespace Flibustiers.Tests
             Assert.Equal(BuildingType.Sawmill, build.BuildingType);
 
             // The server starts the build: its timer and the place's new cell. The builder is busy.
-            var timer = new TimerId { Id = "build-30" };
-            run.Server.Notify("TimerAdded", new TimerInfo { Id = timer, TimerKind = TimerKind.BuildTimer,
-                StartTime = System.DateTime.UtcNow.Ticks, FinishTime = System.DateTime.UtcNow.AddHours(1).Ticks });
-            run.Server.Notify("BuildingChanged", new BuildingChangedNotification { CellId = new CityCellId(30), Action = BuildAction.AddedToEnity,
-                Building = new CityCell { Building = new BuildingWithLevel { BuildingType = BuildingType.Sawmill, Level = 0 },
-                    State = BuildingCellState.UnderConstruction, TimerId = timer } });
-            run.Host.Frames(20);
+            run.SawmillBuildStartsAtPlace30(System.TimeSpan.FromHours(1));
 
             // An upgrade while the builder works opens the task queue and sends nothing.
             TapPlace(run, 21);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using BelneVo.Flibustiers.Common.Api;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.State;
 using UnityEngine;
@@ -50,6 +51,22 @@ namespace Flibustiers.Tests
         {
             Host.FramesUntil(() => Server.Calls.Any(call => call.MethodName == method), frames);
             return Server.Calls.LastOrDefault(call => call.MethodName == method)?.Request as T;
+        }
+
+        /// <summary>
+        /// The server starts building a sawmill at place 30, due in the time given: it sends the build timer and
+        /// the place's new cell, then a few frames run. Returns the timer.
+        /// </summary>
+        public TimerId SawmillBuildStartsAtPlace30(TimeSpan left)
+        {
+            var timer = new TimerId { Id = "build-30" };
+            Server.Notify("TimerAdded", new TimerInfo { Id = timer, TimerKind = TimerKind.BuildTimer,
+                StartTime = DateTime.UtcNow.Ticks, FinishTime = DateTime.UtcNow.Add(left).Ticks });
+            Server.Notify("BuildingChanged", new BuildingChangedNotification { CellId = new CityCellId(30), Action = BuildAction.AddedToEnity,
+                Building = new CityCell { Building = new BuildingWithLevel { BuildingType = BuildingType.Sawmill, Level = 0 },
+                    State = BuildingCellState.UnderConstruction, TimerId = timer } });
+            Host.Frames(20);
+            return timer;
         }
 
         public void Dispose()
