@@ -37,9 +37,9 @@ public class HelpContent : PopupContent
 
     private string MyEscapeURL(string url)
     {
-        // EscapeUriString leaves characters such as '&' and '?' unescaped, so text containing them
-        // can break the mailto query.
-        return Uri.EscapeUriString(url);
+        // EscapeDataString also escapes characters such as '&' and '?', so text containing them
+        // stays inside its mailto query value.
+        return Uri.EscapeDataString(url);
     }
 
     public void MailToWithFailReason(int errorCode)
