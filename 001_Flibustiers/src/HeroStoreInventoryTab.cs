@@ -100,6 +100,7 @@ public class HeroStoreInventoryTab : ATab, IContentFiller
     public void OpenOnMaterialsChest()
     {
         _needScrollToMaterialsChest = true;
+        _filter = CategoryKind.Treasure;
         // Clears the owned-only filter so the materials chest is in the list even when not owned.
         _showOnlyExistsItems = false;
         OpenWindow();
@@ -122,7 +123,7 @@ public class HeroStoreInventoryTab : ATab, IContentFiller
         // Waits two frames so the list and its visible rows exist before scrolling.
         yield return null;
         yield return null;
-        var index = _data.FindIndex(i => i.Id == itemId);
+        var index = _data.FindIndex(i => i != null && i.Id == itemId);
         var visibleCount = _infiniteScroll.GetVisibleIndexList().Count;
         // Caps the start index so the target near the end does not leave empty space below; a
         // missing item gives -1.
@@ -138,7 +139,7 @@ public class HeroStoreInventoryTab : ATab, IContentFiller
         if (_needScrollToMaterialsChest)
         {
             _toggleGroup.SwitchToDelayed((int)CategoryKind.Treasure - 1);
-            var index = _data.FindIndex(item => item.Id == MaterialChestIds[0]);
+            var index = _data.FindIndex(item => item != null && item.Id == MaterialChestIds[0]);
             _infiniteScroll.RefreshContent(index);
             _needScrollToMaterialsChest = false;
         }
