@@ -146,8 +146,8 @@ public class Hospital_ResurrectionTab : AnItemsTab
     }
 
     /// <summary>
-    /// Rows change their selection here without recomputing their gold cost or raising
-    /// OnCountChange, so the tab's selected and cost totals keep their old values.
+    /// Rows change their selection and gold cost here without raising OnCountChange, so the tab's
+    /// selected and cost totals are rebuilt once afterwards.
     /// </summary>
     public void SelectAll()
     {
@@ -156,7 +156,7 @@ public class Hospital_ResurrectionTab : AnItemsTab
             u.SelectAll();
         });
 
-        RebindAll();
+        OnSliderChanged();
     }
 
     public void DeselectAll()
@@ -166,7 +166,7 @@ public class Hospital_ResurrectionTab : AnItemsTab
             u.DeselectAll();
         });
 
-        RebindAll();
+        OnSliderChanged();
     }
 
     /// <summary>
@@ -273,7 +273,7 @@ public class Hospital_ResurrectionTabItem : APropertyBindableBehaviour
             Int64.TryParse(value, out parseValue);
             // Mathf.Min works on float here, so very large counts can lose precision before the
             // cast back to ulong.
-            SelectedToResurrect = (ulong)Mathf.Min(parseValue, AmountToResurrect);
+            SelectedToResurrect = (ulong)Mathf.Min(Mathf.Max(parseValue, 0), AmountToResurrect);
             RaisePropertyChanged(nameof(SelectedSlider));
         }
     }
@@ -314,12 +314,17 @@ public class Hospital_ResurrectionTabItem : APropertyBindableBehaviour
     public void SelectAll()
     {
         SelectedToResurrect = AmountToResurrect;
+        TotalCostToResurrectInGold = Flibustiers.Client.Assets.System.Core.Game.RequirementsManager.ValidateCombatUnitRequirementForResurrect(new List<Troop>
+        {
+            new Troop(CurrentTroop.CombatUnitType, SelectedToResurrect),
+        }, TimeSource.Now).GoldPrice;
         RebindAll();
     }
 
     public void DeselectAll()
     {
         SelectedToResurrect = 0;
+        TotalCostToResurrectInGold = 0;
         RebindAll();
     }
 }
