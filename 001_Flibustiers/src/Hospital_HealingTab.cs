@@ -259,9 +259,10 @@ public class Hospital_HealingTab : AnItemsTab
 
     private void OnContentItemInited(Hospital_HealingTabItem item, Troop troop)
     {
-        // Matches on unit kind only, not tier, so the first healing troop of the same kind seeds
-        // the item's selection.
-        var healingTroopCount = _healingArmy.Find(ht => ht.CombatUnitType.Kind == troop.CombatUnitType.Kind);
+        // Matches on unit kind and tier, so the healing troop of the same unit type seeds the
+        // item's selection.
+        var healingTroopCount = _healingArmy.Find(ht => ht.CombatUnitType.Kind == troop.CombatUnitType.Kind
+            && ht.CombatUnitType.GetTier() == troop.CombatUnitType.GetTier());
         item.Initialize(troop, healingTroopCount == null ? 0 : healingTroopCount.Amount);
         item.OnCountChange += OnCounterChange;
     }
@@ -308,10 +309,9 @@ public class Hospital_HealingTab : AnItemsTab
 
     private void ShowResourcesRequirement(List<InventoryItem> inventoryList)
     {
-        // The four costs are cleared only when the list is empty. A kind missing from a non-empty
-        // list keeps its previous value.
-        if (inventoryList.Count == 0)
-            ResetCost();
+        // The four costs are cleared before each update, so a kind missing from the list shows
+        // zero.
+        ResetCost();
 
         foreach (var inventory in inventoryList)
         {
@@ -345,8 +345,9 @@ public class Hospital_HealingTab : AnItemsTab
     {
         // Caps the pool at hospital capacity, then subtracts what is already picked. Example: 500
         // wounded, capacity 300, 120 selected gives 180 left for every slider. If the selection
-        // ever exceeds that minimum, the unsigned subtraction wraps to a huge number.
-        var _remainCount = (ulong)Mathf.Min(_woundedTotal, HospitalCapacity) - _woundedSelected;
+        // ever exceeds that minimum, nothing is left.
+        var _cappedPool = (ulong)Mathf.Min(_woundedTotal, HospitalCapacity);
+        var _remainCount = _cappedPool > _woundedSelected ? _cappedPool - _woundedSelected : 0UL;
         _itemsContainer
             .GetComponentsInChildren<Hospital_HealingTabItem>()
             .ToList()
