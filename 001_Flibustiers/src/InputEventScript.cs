@@ -383,7 +383,7 @@ public static class InputEventScript
   {
     if (!serverAnswer.Result)
     {
-      Game.UI.Manager.ShowError(serverAnswer.ErrorMessageId.ToString());
+      Game.UI.Manager.ShowError(serverAnswer.ErrorMessageId, payload);
     }
     else
     {
