@@ -39,6 +39,7 @@ public class KingdomsListWindow : TopWindow, IContentFiller
     {
         Game.State.KingdomsMapManager.GetKingdomsList().Then(result =>
         {
+            _availableKingdoms.Clear();
             var isAvailableKingdomsAdded = false;
             var isNotAvailableKingdomsAdded = false;
             result.List.ForEach(k =>
@@ -82,9 +83,9 @@ public class KingdomsListWindow : TopWindow, IContentFiller
 
     private string MyEscapeURL(string url)
     {
-        // EscapeUriString leaves characters like & and ? as they are, so text containing them can
-        // split the mailto query.
-        return Uri.EscapeUriString(url);
+        // EscapeDataString also escapes characters like & and ?, so text containing them stays
+        // inside its mailto query field.
+        return Uri.EscapeDataString(url);
     }
 
     private IEnumerator SortDictionary()
