@@ -54,12 +54,11 @@ public class LadderItemWidget : APropertyBindableBehaviour
     {
         get
         {
-            // For alliance rows a missing alliance falls back to the user's name; for other row
-            // kinds the alliance info is read without a null check, so those rows need
-            // AllianceShortInfo set.
+            // For alliance rows a missing alliance falls back to the user's name; other row
+            // kinds show the user's name.
             if (_ladderItemType == LadderParticipantKind.Alliance)
                 return _contr.AllianceShortInfo == null ? _contr.UserShortInfo.UserName : _contr.AllianceShortInfo.GetNameWithTag();
-            return _contr.AllianceShortInfo.GetNameWithTag();
+            return _contr.UserShortInfo.UserName;
         }
     }
 
