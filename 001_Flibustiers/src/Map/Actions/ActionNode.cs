@@ -89,16 +89,18 @@ namespace Map.Actions
             _completed = true;
             _isSuccess = true;
             ProcessNodes();
+            _onSuccess.Fire(this);
         }
 
         /// <summary>
-        /// Clears _completed so that ProcessNodes still walks the children of a failed node.
+        /// Clears _completed so that ProcessNodes does not walk the children of a failed node.
         /// </summary>
         protected void Fail()
         {
             _isSuccess = false;
             _completed = false;
             ProcessNodes();
+            _onFail.Fire(this);
         }
 
         /// <summary>
@@ -132,18 +134,23 @@ namespace Map.Actions
         }
         
         /// <summary>
-        /// Walks children in order and stops at the first child already processed, the first
-        /// incomplete success, or the first failure. Each child runs Process at most once because
+        /// Walks children in order, skips children already complete, and stops at the first
+        /// incomplete child already processed, the first incomplete success, or the first failure.
+        /// Each child runs Process at most once because
         /// of the _processed flag.
         /// </summary>
         private void ProcessNodes()
         {
-            if (_completed == false)
+            if (_completed)
             {
                 foreach (ActionNode node in EnumerablePool.Enumerator<ActionNode>(_nodes))
                 {
                     if (node._processed)
                     {
+                        if (node.IsComplete)
+                        {
+                            continue;
+                        }
                         break;
                     }
                     
