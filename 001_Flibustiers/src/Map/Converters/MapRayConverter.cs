@@ -54,8 +54,8 @@ namespace Map.Converters
                 for (int y = start.y; y <= end.y; y++)
                 {
                     // Each detailed point is checked against the bit area of its parent item,
-                    // found by dividing by ItemSections.
-                    if (area[x / ItemSections, y / ItemSections])
+                    // found by dividing by ItemSections and rounding up.
+                    if (area[(x + ItemSections - 1) / ItemSections, (y + ItemSections - 1) / ItemSections])
                         result.Add(new Point(x, y));
                 }
             }
@@ -83,7 +83,8 @@ namespace Map.Converters
         
         public Point FromDetalizedPoint(Point detalizedPoint)
         {
-            return detalizedPoint / ItemSections;
+            return new Point((detalizedPoint.x + ItemSections - 1) / ItemSections,
+                (detalizedPoint.y + ItemSections - 1) / ItemSections);
         }
         
         public Vector3 ToWorldFromDetalizedPoint(Point detalizedPoint)
