@@ -47,10 +47,10 @@ namespace Map.Converters
 
         public Point ToMap(Vector3 position)
         {
-            // Truncates toward zero, so tiles -1 and 0 both cover the range on either side of the
+            // Rounds down, so each tile covers only its own range, including on either side of the
             // origin.
-            return new Point((int) (position.x / Width),
-                (int) -(position.z / Height));
+            return new Point(Mathf.FloorToInt(position.x / Width),
+                Mathf.FloorToInt(-(position.z / Height)));
         }
 
         public Vector3 ToWorld(Point point)
