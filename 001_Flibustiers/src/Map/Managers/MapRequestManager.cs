@@ -240,6 +240,7 @@ namespace Map.Managers
                               },
                                   exception =>
                                   {
+                                      _requestsCellInfo.Remove(cell);
                                       _logger.LogError(GetType().Name, exception.Message);
                                   });
                 _requestsCellInfo.Add(cell, request);
@@ -267,6 +268,9 @@ namespace Map.Managers
                           {
                               _requestsCellObject.Remove(cell);
                               _manager.UpdateCell(location, info, false);
+                          }, exception =>
+                          {
+                              _requestsCellObject.Remove(cell);
                           });
 
             _requestsCellObject[cell] = request;
