@@ -223,7 +223,9 @@ namespace Map.Managers
                     MarchId = marchInfo.MarchId,
                     MarchKind = marchInfo.MarchKind,
                     MarchAllianceId = _context.UserData.UserAllianceId,
-                    TimerInfo = new SharedTimerInfo(marchInfo.TimerInfo.StartTime, marchInfo.TimerInfo.FinishTime, marchInfo.TimerInfo.BoostSeconds)
+                    TimerInfo = marchInfo.TimerInfo != null
+                        ? new SharedTimerInfo(marchInfo.TimerInfo.StartTime, marchInfo.TimerInfo.FinishTime, marchInfo.TimerInfo.BoostSeconds)
+                        : null
                 };
             }
 
