@@ -17,9 +17,9 @@ namespace Map.MapEditor
 
         private void Update()
         {
-            // Iterates the live list, so a listener added or removed during this loop would
-            // invalidate the enumerator.
-            foreach (var obj in _update)
+            // Iterates a snapshot of the list, so a listener added or removed during this loop
+            // takes effect on the next tick.
+            foreach (var obj in _update.ToArray())
             {
                 obj();
             }
@@ -27,7 +27,7 @@ namespace Map.MapEditor
 
         private void LateUpdate()
         {
-            foreach (var obj in _lateUpdate)
+            foreach (var obj in _lateUpdate.ToArray())
             {
                 obj();
             }
