@@ -165,7 +165,7 @@ namespace Map.MapEditor.ViewControllers
                             list.Add(position);
                         }
                     }
-                    else if (equalsPercent > 0)
+                    else if (equalsPercent <= 1f)
                     {
                         list.Add(position);
                     }
