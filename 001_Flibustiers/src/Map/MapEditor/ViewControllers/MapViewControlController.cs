@@ -282,9 +282,9 @@ namespace Map.MapEditor.ViewControllers
                     }
                     else if (cells.Count > 1)
                     {
-                        // Lazy query; it is enumerated at undo time, after the cells are already
-                        // removed, so it reads the controller's state then.
-                        var last = cells.Select(s => _decorController.Get(s.RootPosition));
+                        // Snapshot taken before removal so undo can restore the overlapped
+                        // decorations.
+                        var last = cells.Select(s => _decorController.Get(s.RootPosition)).ToList();
 
                         _history.Execute(() =>
                         {
