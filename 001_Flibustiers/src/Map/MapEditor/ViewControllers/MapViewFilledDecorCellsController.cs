@@ -123,7 +123,7 @@ namespace Map.MapEditor.ViewControllers
             _decorController.GetArea(viewport, cells);
             foreach (var cell in cells.Enumerator())
             {
-                if (!_cells.ContainsKey(cell.Position))
+                if (!_cells.ContainsKey(cell.Position) && InVisibleArea(cell.Position))
                 {
                     var obj = UnityEngine.GameObject.CreatePrimitive(UnityEngine.PrimitiveType.Cylinder);
                     obj.name = "F_" + cell.Position;
