@@ -254,7 +254,7 @@ namespace Map.MapEditor.ViewControllers
             while (--n > 0)
             {
                 var temp = decors[n];
-                int randomIndex = random.Next(0, n);
+                int randomIndex = random.Next(0, n + 1);
                 var randomDecor = decors[randomIndex];
                 if (n == randomIndex) continue;
                 decors[n] = randomDecor;
