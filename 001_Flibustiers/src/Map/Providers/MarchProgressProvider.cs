@@ -25,6 +25,7 @@ namespace Map.Providers
             _finishTime = data.TimerInfo.FinishTime;
 
             CalcBoosts(data.TimerInfo, data.AppliedBoosts);
+            _finishTime = _lastBoostTime + (long)Math.Round(_remainTimeAfterBoost);
             // Speed is the progress gained over the next second, clamped to 0..1.
             var ratio = GetProgress(timeSource.Now.Ticks);
             var ratioAfterDelay = GetProgress(timeSource.Now.AddSeconds(1).Ticks);
