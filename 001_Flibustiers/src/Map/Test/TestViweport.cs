@@ -26,6 +26,7 @@ namespace Map.Test
         private readonly Color _color;
         private readonly bool _drawPoints;
         private GameObject _root;
+        private Material _lineMaterial;
 
         /// <summary>
         /// Corner spheres are created but shown only when drawPoints is true; the lines are always
@@ -105,8 +106,10 @@ namespace Map.Test
         private void DrawLine(LineRenderer renderer, Vector3 start, Vector3 end, Color color)
         {
             renderer.transform.position = start;
-            // A new material is created on every call.
-            renderer.material = new Material(Shader.Find("Particles/Alpha Blended Premultiply"));
+            // One material is created on first use and shared by all lines.
+            if (_lineMaterial == null)
+                _lineMaterial = new Material(Shader.Find("Particles/Alpha Blended Premultiply"));
+            renderer.sharedMaterial = _lineMaterial;
             renderer.startColor = color;
             renderer.endColor = color;
             // Fixed width of 0.1 world units at both ends.
@@ -123,6 +126,9 @@ namespace Map.Test
         {
             Object.Destroy(_root);
             _root = null;
+            if (_lineMaterial != null)
+                Object.Destroy(_lineMaterial);
+            _lineMaterial = null;
             _converter = null;
         }
     }
