@@ -86,7 +86,7 @@ namespace Map.Utils
                 case KingdomCellObjectType.KingdomHall:
                     return $"Assets/Kingdom/MapObjects/Citadel/{cellObject.ToPrefabName()}";
                 default:
-                    return $"Assets/Kingdom/MapObjects/{cellObject.ObjectType}/{cellObject.ToPrefabName()}";
+                    return $"Assets/Kingdom/MapObjects/{(KingdomCellObjectType)cellObject.ObjectType}/{cellObject.ToPrefabName()}";
             }
         }
 
