@@ -50,7 +50,7 @@ namespace Map.Utils
 
         /// <summary>
         /// Grows the viewport by value on every side, then clamps it to the map. For example, X=2,
-        /// W=10, value 5 and map width 12 gives X=0 and W=min(20,12)=12.
+        /// W=10, value 5 and map width 12 gives X=0 and W=min(17,12)=12.
         /// </summary>
         public MapViewport Expand(int value, MapSize maxSize)
         {
@@ -58,6 +58,8 @@ namespace Map.Utils
             Y -= value;
             Width += value * 2;
             Height += value * 2;
+            Width += Math.Min(0, X);
+            Height += Math.Min(0, Y);
             X = Math.Max(0, X);
             Y = Math.Max(0, Y);
             Width = Math.Min(Width, maxSize.Width - X);
