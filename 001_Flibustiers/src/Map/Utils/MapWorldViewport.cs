@@ -172,6 +172,8 @@ namespace Map.Utils
             Y -= value;
             Width += value * 2;
             Height += value * 2;
+            Width += Math.Min(0, X);
+            Height += Math.Min(0, Y);
             X = Math.Max(0, X);
             Y = Math.Max(0, Y);
             Width = Math.Min(Width, maxSize.Width - X);
@@ -207,6 +209,11 @@ namespace Map.Utils
             if (ReferenceEquals(null, obj))
             {
                 return false;
+            }
+            if (obj is MapWorldViewport)
+            {
+                var other = (MapWorldViewport)obj;
+                return X.Equals(other.X) && Y.Equals(other.Y) && Width.Equals(other.Width) && Height.Equals(other.Height);
             }
             return obj is MapViewport && Equals((MapViewport)obj);
         }
