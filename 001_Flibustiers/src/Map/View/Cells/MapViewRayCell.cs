@@ -36,6 +36,7 @@ namespace Map.View.Cells
             prefab.OnReady(_lifetime.Lifetime, result =>
             {
                 GameObject container = Factory.Pop();
+                container.SetActive(true);
 
                 var provider = context.TransformProvider;
                 Transform container2 = container.transform;
@@ -47,7 +48,7 @@ namespace Map.View.Cells
                 // N-1 rays, and a count of 1 still gives 1.
                 rayCount = UnityEngine.Random.Range(1, rayCount);
                 // Without a camera no rays are made and no cleanup is registered, so the popped
-                // container is neither parented back nor returned.
+                // container is returned to the pool straight away.
                 if(context.View && context.View.Camera)
                 {
                     var rays = ListPool<RayCameraDepend>.Pop();
@@ -73,6 +74,10 @@ namespace Map.View.Cells
                         }
                         ListPool.Push(rays);
                     });
+                }
+                else
+                {
+                    Factory.Push(container);
                 }
                 
                 
