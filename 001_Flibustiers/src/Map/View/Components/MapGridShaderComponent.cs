@@ -28,6 +28,7 @@ namespace Map.View.Components {
         // Value is clamped to MaxAlpha, so this stops once the fade reaches the cap.
         if ( Math.Abs( _value - MaxAlpha ) > 0.000001f ) {
           // With FadeInTime 1 and MaxAlpha 0.5, the fade-in takes about half a second.
+          _renderer.enabled = true;
           Value += Time.deltaTime / FadeInTime;
         } else {
           enabled               = false;
@@ -39,8 +40,8 @@ namespace Map.View.Components {
         } else {
           enabled = false;
           if ( _value <= 0f ) {
-            // The renderer is hidden only after a full fade-out; FadeIn does not re-enable it
-            // until the fade finishes.
+            // The renderer is hidden only after a full fade-out; a fade-in re-enables it
+            // as soon as it starts.
             _renderer.enabled = false;
           }
         }
