@@ -7,12 +7,14 @@ namespace Map.View.Components {
 
     private Color _color  = Color.blue;
     private bool  _enable = true;
+    private bool  _colorSet;
 
     public Color Color {
       get { return _color; }
       set {
         _color = value;
-        // Has effect only after Awake has filled _materials; before that the color is just stored.
+        _colorSet = true;
+        // Has effect only after Awake has filled _materials; before that the color is stored and Awake applies it.
         foreach ( var material in _materials ) {
           material.color = value;
         }
@@ -38,6 +40,9 @@ namespace Map.View.Components {
       foreach ( var meshRenderer in Renderers ) {
         // The per-renderer material copy lets each banner be colored on its own.
         _materials.Add( meshRenderer.material );
+        if ( _colorSet ) {
+          meshRenderer.material.color = _color;
+        }
       }
     }
   }
