@@ -86,9 +86,8 @@ namespace Map.View.Components {
       _initPosition         = initPosition;
       SetTargetDefaultRotation();
       if ( CanWalk ) {
-        // The radius is random in 0..1 while the second value is fixed, so the start spot is not
-        // spread over the full circle.
-        var direction = MapConverter.PolarRad( UnityEngine.Random.Range( 0f, 1f ), 6.283185258507729 ).ToVector3();
+        // The radius is random in 0..1 and the angle is random over the full circle.
+        var direction = MapConverter.PolarRad( UnityEngine.Random.Range( 0f, 1f ), UnityEngine.Random.value * 6.283185258507729 ).ToVector3();
         if ( !_useLocalTransform ) {
           direction += _initPosition;
         }
