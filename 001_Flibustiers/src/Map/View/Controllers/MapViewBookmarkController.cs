@@ -34,6 +34,16 @@ namespace Map.View.Controllers
             _bookmark.SubscribeOnRemoved(_lifetime.Lifetime, RemovedHandler);
             _bookmark.SubscribeOnUpdate(_lifetime.Lifetime, UpdateHandler);
             View.SubscribeOnMove(_lifetime.Lifetime, CameraMoveHadler);
+            // Views made before the water grid loaded are rebuilt with their water state.
+            _waterController.ExecuteOnReady(_lifetime.Lifetime, () =>
+            {
+                var cells = ListPool.Pop(_map.Keys);
+                foreach (var cell in cells)
+                {
+                    Update(_bookmark.Get(cell));
+                }
+                ListPool.Push(cells);
+            });
             
             // Fills the view for the starting camera position once the context is loaded; the
             // position argument is not used.
@@ -136,11 +146,15 @@ namespace Map.View.Controllers
         private MapViewBookmark Instantiate(Bookmark bookmark)
         {
             var point = Pool.Pop();
-            // Water state is only set once the water controller is ready; otherwise the pooled
-            // object keeps whatever IsWater it had.
+            // Water state is only read once the water controller is ready; otherwise the pooled
+            // object is reset to not water.
             if (_waterController.IsReady)
             {
                 point.IsWater = _waterController.IsWater(bookmark.Cell);
+            }
+            else
+            {
+                point.IsWater = false;
             }
             return point.SetContent(ViewContext, bookmark);
         }
