@@ -42,7 +42,7 @@ namespace Map.View.Controllers
 				{
 					InitializeComponent();
 				}
-				else if (_lifetime != null)
+				else if (!value && _lifetime != null)
 				{
 					_lifetime.Terminate();
 				}
@@ -71,11 +71,15 @@ namespace Map.View.Controllers
 						map[point.x, point.y] = true;
 					}
 					_map = map;
-					ValidateLockCell();
+					if (_lifetime != null)
+					{
+						ValidateLockCell();
+					}
 				});
 			}
 
 			View.SubscribeOnMove(_lifetime.Lifetime, CameraMoveHandler);
+			ValidateLockCell();
 
 			_lifetime.Lifetime.AddAction(() =>
 			{
