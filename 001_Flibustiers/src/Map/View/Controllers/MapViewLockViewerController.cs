@@ -36,7 +36,7 @@ namespace Map.View.Controllers
 				{
 					InitializeComponent();
 				}
-				else if (_lifetime != null)
+				else if (!value && _lifetime != null)
 				{
 					_lifetime.Terminate();
 				}
