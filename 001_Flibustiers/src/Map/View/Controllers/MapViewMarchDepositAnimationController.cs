@@ -112,7 +112,7 @@ namespace Map.View.Controllers
                 // and never builds a new one.
                 if (_mapCells.TryGetValue(marchTo, out MarchId localMarchId))
                 {
-                    if (_map.TryGetValue(container.March.MarchId, out MapViewMarchDepositAnimationCell mapCell))
+                    if (_map.TryGetValue(localMarchId, out MapViewMarchDepositAnimationCell mapCell))
                     {
                         _mapCells.Remove(marchTo);
                         _map.Remove(localMarchId);
