@@ -178,13 +178,8 @@ namespace Map.View.Controllers
         
         private void UpdateMarchHandler(MapViewMarchContainer obj)
         {
-            KingdomLocation from = obj.March.From;
-            KingdomLocation to = obj.March.To;
-
-            if (_lookController.InVisibleArea(from) || _lookController.InVisibleArea(to))
-            {
-                Validate();
-            }
+            RebuildMarchPoints(null);
+            Validate();
         }
         
         private void RemoveMarchHandler(MapViewMarchContainer obj)
@@ -192,10 +187,9 @@ namespace Map.View.Controllers
             KingdomLocation from = obj.March.From;
             KingdomLocation to = obj.March.To;
             
-            // A point shared by two marches leaves the set when either march is removed, because
-            // the set does not count uses.
-            _marches.Remove(from);
-            _marches.Remove(to);
+            // The set is rebuilt from the remaining marches, so a point shared with another march
+            // stays in it.
+            RebuildMarchPoints(obj);
 
             if (_lookController.InVisibleArea(from) || _lookController.InVisibleArea(to))
             {
@@ -215,6 +209,22 @@ namespace Map.View.Controllers
             {
                 Validate();
             }
+        }
+
+        private void RebuildMarchPoints(MapViewMarchContainer skip)
+        {
+            _marches.Clear();
+            List<MapViewMarchContainer> marches = ListPool.Pop(_marchController.Marches);
+            foreach (MapViewMarchContainer container in marches)
+            {
+                if (container == skip)
+                {
+                    continue;
+                }
+                _marches.Add(container.March.From);
+                _marches.Add(container.March.To);
+            }
+            ListPool.Push(marches);
         }
 
         private void UpdateMarches(List<MapViewMarchContainer> marches)
