@@ -25,6 +25,8 @@ namespace Map.View.Controllers
         
         private BitArea _area;
 
+        private bool _settingsSubscribed;
+
         protected override void Initialize()
         {
             base.Initialize();
@@ -36,7 +38,11 @@ namespace Map.View.Controllers
                 _area = data;
                 if (_area != null)
                 {
-                    GameContextProvider.SettingsProvider.SubscribeOnChange(LifeTime, SettingsChangeHandler);
+                    if (!_settingsSubscribed)
+                    {
+                        GameContextProvider.SettingsProvider.SubscribeOnChange(LifeTime, SettingsChangeHandler);
+                        _settingsSubscribed = true;
+                    }
                     SettingsChangeHandler();
                 }
             });
@@ -82,6 +88,10 @@ namespace Map.View.Controllers
                 }
                         
                 UpdateHandler();
+            }
+            else if (ViewContext.Loaded)
+            {
+                Update();
             }
         }
         
