@@ -60,6 +60,8 @@ namespace Map.View.Controllers
             {
                 SubscirbeOnContextLoaded(_lifetime.Lifetime, LoadControllersHandler);
             }
+
+            LoadControllersHandler();
         }
 
         private void LoadControllersHandler()
