@@ -19,6 +19,7 @@ namespace Map.View.Controllers
         private readonly Dictionary<Point, MapViewSnowCell> _map = new Dictionary<Point, MapViewSnowCell>();
 
         private LifetimeDefinition _definition;
+        private bool _settingsSubscribed;
         private int _lastFrame;
         private BitArea _area;
 
@@ -29,12 +30,20 @@ namespace Map.View.Controllers
             {
                 // The grid can arrive again. Old chunks are cleared before the new area replaces
                 // the old one.
+                if (_definition != null)
+                {
+                    _definition.Terminate();
+                }
                 Clear();
                 _area = data;
                 // With no grid, neither the settings subscription nor any chunks are created.
                 if (_area != null)
                 {
-                    GameContextProvider.SettingsProvider.SubscribeOnChange(LifeTime, SettingsChangeHandler);
+                    if (!_settingsSubscribed)
+                    {
+                        _settingsSubscribed = true;
+                        GameContextProvider.SettingsProvider.SubscribeOnChange(LifeTime, SettingsChangeHandler);
+                    }
                     SettingsChangeHandler();
                 }
             });
