@@ -123,16 +123,24 @@ namespace Map.View.Controllers
 
 					var coroutine = GameContextProvider.CoroutineProvider.StartCoroutine(WaitAndRemove(definition));
 
-					// Cleanup is tied to the cell lifetime, so a cell disposed early also stops
-					// the coroutine and removes the animator.
-					cell.Lifetime.AddAction(() =>
+					// Cleanup is tied to the cell lifetime and the effect lifetime, whichever ends
+					// first, so a cell disposed early also stops the coroutine and removes the animator.
+					var released = false;
+					System.Action cleanup = () =>
 					{
+						if (released)
+						{
+							return;
+						}
+						released = true;
 						result.Release(vfx);
 						ViewContext.TransformProvider.AddToPool(vfx.gameObject);
 
 						Object.DestroyImmediate(animator);
 						GameContextProvider.CoroutineProvider.StopCoroutine(coroutine);
-					});
+					};
+					cell.Lifetime.AddAction(cleanup);
+					definition.Lifetime.AddAction(cleanup);
 				});
 
 				// The prefab may still be loading. That cell then loads it itself.
