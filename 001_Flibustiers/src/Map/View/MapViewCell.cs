@@ -42,6 +42,7 @@ namespace Map.View
             }
             else
             {
+                StopCoroutine();
                 SetContentInternal(context, mapCell);
             }
             return this;
