@@ -98,6 +98,7 @@ namespace Map.View
             if (prefabName != _prefabName)
             {
                 DisposeView();
+                ViewReleased = false;
                 _prefabName = prefabName;
 
                 if (_prefabName != null)
