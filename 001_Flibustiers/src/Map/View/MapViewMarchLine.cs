@@ -228,7 +228,7 @@ namespace Map.View
                             // The lone arrow sits at the midpoint and keeps whatever rotation it
                             // already had.
                             arrow.localPosition =
-                                Vector2.Lerp(from.SetY(-from.y), to.SetY(-to.y), 0.5f).ToVector3ToXZ();
+                                Vector2.Lerp(from, to, 0.5f).ToVector3ToXZ();
                         }
                     }
                 }
