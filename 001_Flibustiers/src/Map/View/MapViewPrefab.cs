@@ -294,8 +294,9 @@ namespace Map.View {
             // if changed zoom
             if (Math.Abs(d - _lastCameraZoom) > 0.0001f) {
                 _lastCameraZoom = d;
-                // The zoom event carries _lastCameraTransform, which no code here assigns, so
-                // listeners receive its default value.
+                _cacheValid = false;
+                // The zoom event carries the camera's current world position.
+                _lastCameraTransform = _touchCamera.Transform.position;
                 _onZoom.Fire(_lastCameraTransform);
             }
 
@@ -384,7 +385,7 @@ namespace Map.View {
             }
         }
 
-        public bool IsMoving { get; private set; }
+        public bool IsMoving { get => _isMoving; private set => _isMoving = value; }
         public float MinZoom { get => _touchCamera.CamZoomMin; set => _touchCamera.CamZoomMin = value; }
         public float MaxZoom { get => _touchCamera.CamZoomMax; set => _touchCamera.CamZoomMax = value; }
         public float Zoom { get => _touchCamera.CamZoom; set => _touchCamera.CamZoom = value; }
