@@ -41,6 +41,7 @@ namespace Map.View
             // Dropping the current area first makes the next check fail, so a new request is
             // always sent.
             ViewContext.ViewKingdomManager.Grid.UnsubscribeArea();
+            _lastViewport = WorldViewport.Empty;
             RequestArea();
         }
         
@@ -56,8 +57,8 @@ namespace Map.View
                 return;
             }
             
-            // The same viewport as last time sends nothing; the forced path still stops here if
-            // the viewport has not changed.
+            // The same viewport as last time sends nothing; the forced path clears the last
+            // viewport first, so it does not stop here.
             if (_lastViewport.Equals(worldViewport))
             {
                 return;
