@@ -16,8 +16,8 @@ namespace MapEditor
 
 		protected override object GetPortValue(NodePort port)
 		{
-			// Ordering is by string, so "In10" sorts before "In2".
-			foreach (var i in Inputs.OrderBy(i => i.fieldName))
+			// Ordering is by length, then by string, so "In2" sorts before "In10".
+			foreach (var i in Inputs.OrderBy(i => i.fieldName.Length).ThenBy(i => i.fieldName))
 			{
 				var value = i.GetInputValues();
 			}
