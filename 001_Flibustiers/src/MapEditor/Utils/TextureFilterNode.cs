@@ -42,15 +42,14 @@ namespace MapEditor.Utils
         {
             var prev = GetInputValues<object>("Prev", new object[0]);
             var texture = GetInputValue("Texture", Texture);
-            // Overwritten on every evaluation with the connected converter, or with the type's
-            // default when nothing is connected, so an inspector value does not survive.
-            Converter = GetInputValue("Converter", default(Map.Converters.AbstractWorldToPointConverter));
+            // Uses the connected converter, or the inspector value when nothing is connected.
+            var converter = GetInputValue("Converter", Converter);
             var colorRequest = new TextureMaskActionData(
                 TextureMaskActionType.None, 
                 texture, 
                 GetInputValue(nameof(Color), Color))
             {
-                Converter = Converter,
+                Converter = converter,
                 Accuracy = Accuracy,
                 EqualsPercent = EqualsPercent,
                 EqualsType = EqualsType,
