@@ -58,6 +58,12 @@ public class MarchInfoTab : ATab
             Timers.AddTimer(marchInfo.TimerInfo);
         }
 
+        // Updates of other marches leave the view as it is.
+        if (_marchInfo == null || !object.Equals(marchInfo.MarchId, _marchInfo.MarchId))
+        {
+            return;
+        }
+
         // States not listed leave the view as it is.
         switch ((BelneVo.Flibustiers.Common.Api.MarchState)marchInfo.MarchState)
         {
