@@ -192,6 +192,7 @@ public class Market_ResourcesHelpTab : AnItemsTab
         {
             ulong count = 0;
             ulong listNotNullCount = (ulong)lst.FindAll(i => i.SelectedValue > 0 && i != sender).Count;
+            lst.Sort((a, b) => a.SelectedValue.CompareTo(b.SelectedValue));
             foreach (var item2 in lst)
             {
                 ulong dif = _selectedCount - _canSendCount;
