@@ -141,7 +141,7 @@ public class MaskInvert : Image
     {
         // A click passes through only inside the mask rect. When this image or the mask rect is
         // inactive, everything passes through.
-        return !isActiveAndEnabled || !_maskRectTransform.isActiveAndEnabled || !RectTransformUtility.RectangleContainsScreenPoint(_maskRectTransform.RectTransform, sp, eventCamera);
+        return !isActiveAndEnabled || _maskRectTransform == null || !_maskRectTransform.isActiveAndEnabled || !RectTransformUtility.RectangleContainsScreenPoint(_maskRectTransform.RectTransform, sp, eventCamera);
     }
 
 }
