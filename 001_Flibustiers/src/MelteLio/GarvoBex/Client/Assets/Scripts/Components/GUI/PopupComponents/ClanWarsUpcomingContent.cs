@@ -42,7 +42,7 @@ namespace MelteLio.GarvoBex.Client.Assets.Scripts.Components.GUI.PopupComponents
         return;
       
       // Calendar changes re-check the event, closing the popup once registration ends.
-      Game.EventsCalendarManager.ListenEventsCalendarChanged(Game.Lifetime, () => CheckForActiveEvent());
+      Game.EventsCalendarManager.ListenEventsCalendarChanged(LifetimeDefinition.Lifetime, () => CheckForActiveEvent());
       MakeBindReadyAndRebindAll();
       base.Show(data);
     }
