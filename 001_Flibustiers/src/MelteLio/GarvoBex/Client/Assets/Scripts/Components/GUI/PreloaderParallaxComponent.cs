@@ -83,7 +83,7 @@ namespace MelteLio.GarvoBex.Client.Assets.Scripts.Components.GUI
                         p.LocalPosition = p.Transform.localPosition;
                         p.Initialized = true;
                     }
-                    p.Transform.localPosition = p.LocalPosition + Value * p.Scale;
+                    p.Transform.localPosition = new Vector3(p.LocalPosition.x + Value.x * p.Scale, p.LocalPosition.y + Value.y * p.Scale, p.Transform.localPosition.z);
                 }
             }
         }
