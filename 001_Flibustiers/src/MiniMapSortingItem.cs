@@ -12,6 +12,7 @@ public class MiniMapSortingItem : APropertyBindableBehaviour
     
     private Action<bool, MiniMapSortingType> onChangedCallback;
     private bool _isEnabled;
+    private Material _materialInstance;
 
     public MiniMapSortingType SortingType { get; set; }
 
@@ -47,12 +48,22 @@ public class MiniMapSortingItem : APropertyBindableBehaviour
     {
         SortingType = sortingType;
         onChangedCallback = callback;
-        IsEnabled = true;
         
         // The material is copied so each toggle tweens its own instance instead of the shared
         // asset.
-        _icon.material = new Material(_icon.material);
+        _materialInstance = new Material(_icon.material);
+        _icon.material = _materialInstance;
+        IsEnabled = true;
         MakeBindReadyAndRebindAll();
+    }
+
+    private void OnDestroy()
+    {
+        if (_materialInstance != null)
+        {
+            _materialInstance.DOKill();
+            Destroy(_materialInstance);
+        }
     }
     
     public void OnClick()
