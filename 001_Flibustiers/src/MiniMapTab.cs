@@ -641,6 +641,7 @@ public class MiniMapTab : AnItemsTab
 
         _sortingItemsParent.DOAnchorPosX(_isSortingButtonsOpened ? _iniSortingGroupX : _iniSortingGroupX - 40f, 0f);
         _sortingGroupCanvas.alpha = 0f;
+        _sortingGroupCanvas.interactable = _isSortingButtonsOpened;
         _sortingButtonArrow.DORotate(Vector3.forward * 0, 0);
     }
 
