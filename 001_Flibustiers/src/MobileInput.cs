@@ -72,8 +72,8 @@ public class MobileInput : Selectable, ICanvasElement {
 	#region Properties
 
 	/// <summary>
-	/// Lazy creation means any access builds the caret child object, including calls from OnDisable
-	/// or OnDestroy when no caret exists yet.
+	/// Lazy creation means any access builds the caret child object; OnDisable reads the field
+	/// instead, so it builds none.
 	/// </summary>
 	private MobileInputCaret caret {
 		get {
@@ -128,6 +128,7 @@ public class MobileInput : Selectable, ICanvasElement {
 	#region Public Interface
 
 	protected override void Awake() {
+		base.Awake();
 		scaler = GetComponentInParent<CanvasScaler>();
 	}
 
@@ -258,6 +259,7 @@ public class MobileInput : Selectable, ICanvasElement {
 	#region Unity lifecycle
 
 	protected override void OnEnable() {
+		base.OnEnable();
 		if (_textComponent == null) {
 			return;
 		}
@@ -270,7 +272,9 @@ public class MobileInput : Selectable, ICanvasElement {
 	}
 
 	protected override void OnDisable() {
-		caret.Hide();
+		if (_caret != null) {
+			_caret.Hide();
+		}
 		if (_textComponent != null) {
 			_textComponent.UnregisterDirtyVerticesCallback(MarkGeometryAsDirty);
 			_textComponent.UnregisterDirtyVerticesCallback(UpdateLabel);
