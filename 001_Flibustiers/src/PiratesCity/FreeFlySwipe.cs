@@ -293,8 +293,8 @@ namespace PiratesCity
                 {
                     // How far each right corner lies past the right border; the one farther out
                     // decides the shift.
-                    float upRightX = upRightCorner.x - GetXOnRightBorder(upLeftCorner.z);
-                    float bottomRightX = bottomRightCorner.x - GetXOnRightBorder(bottomLeftCorner.z);
+                    float upRightX = upRightCorner.x - GetXOnRightBorder(upRightCorner.z);
+                    float bottomRightX = bottomRightCorner.x - GetXOnRightBorder(bottomRightCorner.z);
 
                     compareCorner = upRightX > bottomRightX ? upRightCorner : bottomRightCorner;
                 }
