@@ -17,7 +17,7 @@ namespace PiratesCity
 
         public event Action<Touch[]> OnTouch;
 
-        private bool isOnMouseUpSend = false;
+        private bool isOnMouseUpSend = true;
 
         private Vector3 previousPoint;
         private int clickCount;
@@ -314,6 +314,7 @@ namespace PiratesCity
         void LateUpdate()
         {
             InputHandler();
+            ScrollHandler();
             MouseUpCheckHandler();
         }
 
@@ -456,8 +457,9 @@ namespace PiratesCity
 
             if (!condition || isOverUI) { return; }
 
-            // Compares against the origin, not the touch position, so the phase here depends only
-            // on previousPoint.
+            pos = Input.GetTouch(0).position;
+
+            // Compares the first touch position against previousPoint to pick the phase.
             TouchPhase state = EqualsThreshold(previousPoint, pos, threshold)
                 ? TouchPhase.Stationary
                 : TouchPhase.Moved;
