@@ -19,7 +19,7 @@ namespace PiratesCity
 
         public LocationCollider(Transform parent, Vector3 position = default(Vector3), Vector3 rotation = default(Vector3))
         {
-            CreateCollider(parent);
+            CreateCollider(parent, position, rotation);
         }
 
         public Collider Collider
