@@ -46,6 +46,10 @@ namespace PiratesCity
             {
                 // World X and Z differences go into the PointF's two components. World height is
                 // ignored.
+                if (Location == null || inputController == null)
+                {
+                    return null;
+                }
                 var minLocationPoint = Location.MinLocationPoint;
                 if (minLocationPoint == null)
                 { 
