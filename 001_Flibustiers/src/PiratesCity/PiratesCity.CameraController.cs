@@ -485,11 +485,12 @@ namespace PiratesCity
         /// <summary>
         /// Runs every frame. When no finger is down and the wheel is idle, it ends any press,
         /// starts the touch delay and feeds a zero zoom step at the mouse point, letting the zoom
-        /// settle. The lock condition is false only when both locks are set.
+        /// settle. The wheel branch runs only when neither lock is set; the pinch branch is
+        /// skipped only when both locks are set.
         /// </summary>
         private void KeyUpHandler()
         {
-            if (!lockCamera || !lockCameraLocal)
+            if (!lockCamera && !lockCameraLocal)
             {
                 if (_inputManager != null && scrollWheelZoom != null && Mathf.Approximately(_inputManager.CurrentScrollWheel, 0f) && _inputManager.CurrentTouchCount == 0)
                 {
@@ -549,6 +550,7 @@ namespace PiratesCity
             if (_inputManager != null)
             {
                 _inputManager.OnTouch += HandleOnTouch;
+                _inputManager.OnScrollWheel += HandleOnScrollWheel;
             }
             scrollWheelZoom = new ScrollWheelZoom(_camera, _inputManager, _currentLocation);
             touchPinch = new PinchZoom(_camera, _inputManager, _currentLocation);
