@@ -109,11 +109,11 @@ public class PrivacyTab : ATab
         }
     }
     /// <summary>
-    /// EscapeUriString leaves reserved characters such as &amp; and ? unescaped, so a subject or
-    /// body containing them can split the mailto query.
+    /// EscapeDataString escapes reserved characters such as &amp; and ?, so a subject or
+    /// body containing them stays within its own mailto field.
     /// </summary>
     private string MyEscapeURL(string url)
     {
-        return System.Uri.EscapeUriString(url);
+        return System.Uri.EscapeDataString(url);
     }
 }
