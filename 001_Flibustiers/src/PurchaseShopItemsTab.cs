@@ -372,9 +372,6 @@ public class PurchaseShopItemsTab : AnItemsTab
         }
         else if (_activateData is BoostKind)
         {
-            // This adds a subscription on every refill that reaches this branch. It is tied to
-            // Lifetime, so repeated refills add more.
-            Game.State.Boosters.SubscribeMarkerChanged(Lifetime, data => RefillItems((BoostKind) _activateData));
             RefillItems((BoostKind) _activateData);
         }
         else if (_activateData is MarchId)
@@ -548,9 +545,8 @@ public class PurchaseShopItemsTab : AnItemsTab
         // while the item widgets are the only ones and keep their order.
         var items = base.GetComponentsInChildren<GenericItemWidget>();
         items.ForEach(w => w.SetRecommended(false));
-        // Callers must accept −1 and out-of-range values, and this check filters them out. The
-        // check also excludes the last widget.
-        if (recommendedItemIndex >= 0 && recommendedItemIndex < items.Length - 1 && items[recommendedItemIndex] != null)
+        // Callers must accept −1 and out-of-range values, and this check filters them out.
+        if (recommendedItemIndex >= 0 && recommendedItemIndex < items.Length && items[recommendedItemIndex] != null)
         {
             items[recommendedItemIndex].SetRecommended(true);
         }
@@ -614,9 +610,9 @@ public class PurchaseShopItemsTab : AnItemsTab
         var boostValue = usingVipBoost ? Game.State.BoostsBag.GetCurrentValue(BoostKind.FreeTimerValue) : (ulong)0;
 
         var timerSeconds = timerInfo.SecondsToFinish();
-        // This caps the boost with the activation baseline, not with the current seconds. After
-        // the timer has dropped below the boost, timerSeconds can wrap around in ulong.
-        timerSeconds -= (ulong)Mathf.Min(boostValue, _iniTimerSecondsToFinish - 1);
+        // This caps the boost with the current seconds, so timerSeconds never wraps around in
+        // ulong.
+        timerSeconds -= Math.Min(boostValue, timerSeconds > 0 ? timerSeconds - 1 : 0UL);
 
         // The costliest item is treated as the one with the largest Number; this assumes price
         // rises with time.
@@ -1020,6 +1016,10 @@ public class PurchaseShopItemsTab : AnItemsTab
             }
             Game.State.MapManager.Context.UserMarches.SubscribeOnChanged(Lifetime, CloseShopOnMarchFinished);
         }
+        if (_activateData is BoostKind)
+        {
+            Game.State.Boosters.SubscribeMarkerChanged(Lifetime, data => RefillItems((BoostKind) _activateData));
+        }
     }
 
     private void RebindOnMarchChanged(MarchInfo marchInfo)
@@ -1217,8 +1217,8 @@ public class PurchaseShopItemsTab : AnItemsTab
     /// </summary>
     private IEnumerable<ShopItemDescriptor> GetShopItems(ShopKind shop, int tab = 0)
     {
-        // This filter has no ';', so an entry that starts with the filter but is only a prefix of
-        // it still matches. With a tab, the filter is "shop_tab".
+        // This filter has no ';', so an entry matches only when it equals the filter. With a tab,
+        // the filter is "shop_tab".
         var filter = ((int)shop) + string.Empty;
         if (tab != 0)
         {
@@ -1231,7 +1231,7 @@ public class PurchaseShopItemsTab : AnItemsTab
     /// <summary>
     /// Matches filter against the ';'-separated entries of si.Shop. An entry matches only when each
     /// of its characters equals the filter character at the same position, so the entry must be the
-    /// filter itself or a prefix of it. Example: Shop "3;12;" with filter "12" matches the second
+    /// filter itself, or the filter without its trailing ';'. Example: Shop "3;12;" with filter "12" matches the second
     /// entry; with filter "1" nothing matches. A trailing ';' is required for the last entry to
     /// count, because a match is reported only when a ';' is reached.
     /// </summary>
@@ -1245,7 +1245,7 @@ public class PurchaseShopItemsTab : AnItemsTab
             var spySymbol = shopsString[curShopSymbol];
             if (spySymbol == ';')
             {
-                if (isContains)
+                if (isContains && (curFilterSymbol >= filter.Length || filter[curFilterSymbol] == ';'))
                 {
                     return true;
                 }
