@@ -284,15 +284,13 @@ public class QueueTaskWidget: APropertyBindableBehaviour
                 if (buildingsWithFullfiledRequirement.Count > 0)
                 {
                     candidat = buildingsWithFullfiledRequirement.First();
-                    // The smallest priority position is used as an index into the filtered list,
-                    // not as the position of the matching building; e.g. positions 2 and 5 give
-                    // index 2, the third item, and it is used only when it is above 0 and within
-                    // the list.
-                    int index = buildingsWithFullfiledRequirement.Min(b => buildingPriorities.IndexOf(b.Cell.Building.BuildingType));
-                    if (index < buildingsWithFullfiledRequirement.Count && index > 0)
+                    // The building with the smallest priority position is chosen; types missing
+                    // from the priority list come last.
+                    candidat = buildingsWithFullfiledRequirement.OrderBy(b =>
                     {
-                        candidat = buildingsWithFullfiledRequirement[index];
-                    }
+                        int index = buildingPriorities.IndexOf(b.Cell.Building.BuildingType);
+                        return index < 0 ? int.MaxValue : index;
+                    }).First();
                 
                 }
                 
