@@ -20,6 +20,7 @@ public class Staff_GarrisonTab : AnItemsTab
 
     private List<MarchInfo> _garrisons;
     private ulong _totalTroopsInGarrisonsCount;
+    private int _garrisonsRebuildVersion;
 
     private bool _isTabActivated;
 
@@ -75,11 +76,18 @@ public class Staff_GarrisonTab : AnItemsTab
         // the total fills in over time. Reused items add the count they already hold.
         if (isNew)
         {
+            int requestVersion = this._garrisonsRebuildVersion;
             Game.Rpc.GetArmyStateInMarch( garrison.MarchId )
                 .Then( x =>
                 {
-                    this._totalTroopsInGarrisonsCount += x.ArmyState.Count;
                     itemWidget.UnitsQuantity = x.ArmyState.Count;
+                    // A reply from before the last rebuild still counts when its march kept its
+                    // item, since the reused item added its count while still 0.
+                    if ( requestVersion != this._garrisonsRebuildVersion && !this._garrisons.Contains( garrison ) )
+                    {
+                        return;
+                    }
+                    this._totalTroopsInGarrisonsCount += x.ArmyState.Count;
 
                     this.RaisePropertyChanged( "TotalTroopsInGarrisonsCount" );
                 } );
@@ -102,6 +110,7 @@ public class Staff_GarrisonTab : AnItemsTab
         // The total is rebuilt by the item setup callbacks that follow the rebind, so it starts
         // from zero here.
         this._totalTroopsInGarrisonsCount = 0;
+        this._garrisonsRebuildVersion++;
 
         IsGarrisonsAvailable = _garrisons.Any();
 
