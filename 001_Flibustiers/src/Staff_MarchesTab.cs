@@ -20,6 +20,7 @@ public class Staff_MarchesTab : AnItemsTab
 
     private List<MarchInfo> _marches;
     private ulong _totalTroopsCount;
+    private int _refreshVersion;
 
     [Bindable]
 	public Collection Marches
@@ -70,8 +71,9 @@ public class Staff_MarchesTab : AnItemsTab
             .Where( info => (MarchState)info.MarchState == MarchState.OnTheWay || (MarchState)info.MarchState == MarchState.ReturnHome ).ToList();
 
         // Replies arrive asynchronously and each adds to this total. A reply from an earlier
-        // refresh that lands after this reset still gets counted.
+        // refresh that lands after this reset is ignored.
         this._totalTroopsCount = 0;
+        int refreshVersion = ++this._refreshVersion;
         foreach (MarchInfo marchInf in _marches)
         {
             Game.Rpc.GetArmyStateInMarch( marchInf.MarchId ).Then(
@@ -80,7 +82,7 @@ public class Staff_MarchesTab : AnItemsTab
                     
                     // Replies without a result are skipped, so those marches add nothing to the
                     // total.
-                    if( x.Result != null )
+                    if( x.Result != null && refreshVersion == this._refreshVersion )
                     {
                         this._totalTroopsCount += x.ArmyState.Count;
                         this.RaisePropertyChanged( "TotalTroopsCount" );
