@@ -135,7 +135,10 @@ public class TestTools
         // Outside play mode only the Common window frame is drawn; the localization, log and
         // time-scale controls are skipped.
         if (!Application.isPlaying)
+        {
+            EndStackPanel();
             return;
+        }
         GUILayout.BeginVertical();
         {
             LocalizationPanel();
