@@ -16,8 +16,8 @@ public abstract class AHint : MonoBehaviour, IPointerEnterHandler, IPointerExitH
 {
     private void Awake()
     {
-        // Disabling only stops Unity's per-frame callbacks; pointer events still arrive.
-        enabled = false;
+        // Pointer events only reach behaviours that are active and enabled.
+        enabled = true;
     }
 
     private void OnMouseEnter()
