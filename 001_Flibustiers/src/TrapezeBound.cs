@@ -65,8 +65,8 @@ public class TrapezeBound : MonoBehaviour
         // Reverse of KingdomLocationToLocalPos; divides by zero if top and bottom corners share a
         // y.
         var yCoeff = 1 - ((point.y - BottomLeft.y) / (TopLeft.y - BottomLeft.y));
-        var trapezoidLength = Mathf.Lerp(BottomSideLenght, TopSideLength, yCoeff);
-        var trapezeStartXPos = Mathf.Lerp(BottomLeft.x, TopLeft.x, yCoeff);
+        var trapezoidLength = Mathf.Lerp(BottomSideLenght, TopSideLength, 1 - yCoeff);
+        var trapezeStartXPos = Mathf.Lerp(BottomLeft.x, TopLeft.x, 1 - yCoeff);
         var xCoeff = (point.x - trapezeStartXPos) / trapezoidLength;
         var unitVector = new Vector2(xCoeff, yCoeff);
 
@@ -87,11 +87,11 @@ public class TrapezeBound : MonoBehaviour
     }
 
     /// <summary>
-    /// Starting from a default Bounds means the origin is always included in the box.
+    /// Starting from the first corner means only the corners are included in the box.
     /// </summary>
     private void CalculateSquareBounds()
     {
-        _squareBounds = new Bounds();
+        _squareBounds = new Bounds(TopLeft, Vector3.zero);
         _squareBounds.Encapsulate(TopLeft);
         _squareBounds.Encapsulate(TopRight);
         _squareBounds.Encapsulate(BottomLeft);
