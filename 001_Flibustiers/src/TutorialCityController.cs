@@ -129,10 +129,10 @@ public class TutorialCityController : MonoBehaviour
             anim.SetActive(true);
             // The effect is switched off after 1.5 seconds on the game timeline.
             Game.Timeline.AddAction(() => anim.SetActive(false), 1.5f);
-
-            if (place.Spot != null)
-                place.Spot.SetActive(true);
         }
+
+        if (place.Spot != null)
+            place.Spot.SetActive(true);
     }
 
     public void ActivatePlacesForce(List<int> targetPlaces)
@@ -188,9 +188,8 @@ public class TutorialCityController : MonoBehaviour
             foreach (var place in targetPlaces)
             {
                 var cell = Game.State.City.GetCell(new CityCellId { Id = place });
-                // Assumes every target id has a cell in the city state; a null cell would throw
-                // here.
-                if (cell.State == BuildingCellState.None)
+                // A target id with no cell in the city state is treated as an empty plot.
+                if (cell == null || cell.State == BuildingCellState.None)
                     this.ActivatePlace(place, placesIsActive);
             }
             if (onFinishAction != null)
