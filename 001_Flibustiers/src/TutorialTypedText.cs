@@ -26,6 +26,7 @@ public class TutorialTypedText : MonoBehaviour
 			totalCount = typedText.Length;
 			currentPosition = 0;
 
+			StopCoroutine("TypeText");
 			StartCoroutine("TypeText");
 		}
 	}
