@@ -184,6 +184,8 @@ namespace UnityEngine {
                         // then no bundle is loaded.
                         if (_refs.Count > 0) {
                             LoadBundle();
+                        } else {
+                            Unload();
                         }
                     });
                 }
@@ -216,7 +218,7 @@ namespace UnityEngine {
             } else {
                 var asyncBundle = _bundleManager.Get(_path.Bundle);
                 _asyncBundle = asyncBundle;
-                if (!UnloadInstances) {
+                if (!UnloadInstances && _keepInstance == null) {
                     _keepInstance = asyncBundle.KeepInstance(this);
                 }
                 asyncBundle.SubscribeOnLoaded(_loadDefinition.Lifetime, (bundle) => {
