@@ -94,6 +94,7 @@ namespace UnityEngine
     {
       if (_prefab != null)
       {
+        TerminateLoadDefinition();
         SetPrefabInstance(null);
         _prefab.Release(this);
       }
