@@ -94,6 +94,7 @@ namespace UnityEngine
                                                    {
                                                      _current.Remove(item);
                                                      _coroutineProvider.StopCoroutine(coroutine);
+                                                     ProcessQueue();
                                                    });
       }
     }
