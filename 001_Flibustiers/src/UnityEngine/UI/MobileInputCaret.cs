@@ -278,6 +278,12 @@ namespace UnityEngine.UI
 			_blinkCoroutine = null;
 		}
 
+		protected override void OnDisable() {
+			// Deactivation stops running coroutines, so the handle is cleared to allow a new loop.
+			_blinkCoroutine = null;
+			base.OnDisable();
+		}
+
 		private void MarkGeometryAsDirty() {
             // SetAllDirty marks layout, vertices and material. In play mode a graphic rebuild is
             // also queued.
