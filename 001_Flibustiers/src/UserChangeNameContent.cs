@@ -136,17 +136,17 @@ public class UserChangeNameContent : PopupContent
             Core.Game.UI.Manager.ShowError(ScriptLocalization.Error_length_name);
             return;
         }
+        var sentName = NameInput;
         Core.Game.Rpc.ChangePlayerName(new ChangeNameRequest()
         {
-            Name = NameInput
+            Name = sentName
         })
             .Then(req =>
             {
                 if (req.Result)
                 {
-                    // NameInput is read when the reply arrives, so edits in between would be saved
-                    // locally instead of the sent name.
-                    Core.Game.State.StartUserInfo.UserName = NameInput;
+                    // The sent name is saved locally, so edits made while waiting do not replace it.
+                    Core.Game.State.StartUserInfo.UserName = sentName;
                     CloseSelf();
                     if (_data != null && _data.OnCloseEvent != null)
                     {
