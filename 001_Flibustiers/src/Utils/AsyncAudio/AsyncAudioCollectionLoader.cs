@@ -226,6 +226,7 @@ namespace Utils.AsyncAudio
                         // Termination clears the clips and releases the bundle, pairing with the
                         // Retain in the opening action.
                         _audioClips.Clear();
+                        _loaded = false;
                         if (_clipCollection != null)
                         {
                             _clipCollection = null;
