@@ -252,6 +252,7 @@ namespace Utils.AsyncAudio
             _audioSource.Play();
             // After one clip length a non-looping source destroys its GameObject; with pitch other
             // than 1 this timer does not follow the real playback time.
+            CancelInvoke(nameof(DestroyByTimer));
             Invoke(nameof(DestroyByTimer), _audioSource.clip.length);
         }
 
@@ -268,6 +269,8 @@ namespace Utils.AsyncAudio
         {
             _audioSource.loop = _settings.Loop;
             _audioSource.Play();
+            CancelInvoke(nameof(DestroyByTimer));
+            Invoke(nameof(DestroyByTimer), _audioSource.clip.length);
             StartCoroutine(FadeInAsync());
         }
 
