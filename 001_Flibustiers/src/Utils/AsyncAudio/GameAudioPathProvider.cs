@@ -93,9 +93,9 @@ namespace Utils.AsyncAudio
                 {
                     foreach (var uri in _result.Resources)
                     {
-                        var path = (AudioClipPath)Get(uri.Name);
+                        var path = GetOrCreate(uri.Name);
                         UriResource capture = uri;
-                        dispatcher.Dispatch(() => { path.Resolve(capture); });
+                        dispatcher.Dispatch(() => { if (!path.IsReady) path.Resolve(capture); });
                     }
                 }, dispatcher).Then(task =>
                 {
@@ -109,12 +109,15 @@ namespace Utils.AsyncAudio
 
         public bool HasPath(string clipName)
         {
-            return _map.ContainsKey(clipName);
+            lock (_lock)
+            {
+                return _map.ContainsKey(clipName);
+            }
         }
         public IResourcePath Get(string clipName)
         {
             AudioClipPath clipPath;
-            // Get is called from the loading task as well as from callers, so the map is guarded.
+            // The map is filled from the loading task as well as from callers, so it is guarded.
             lock (_lock)
             {
                 if (!_map.TryGetValue(clipName, out clipPath))
@@ -123,15 +126,15 @@ namespace Utils.AsyncAudio
                     _map[clipName] = clipPath;
                 }
 
-                // Once the resource list is known, every call resolves again and fires the ready
-                // signal again.
+                // Once the resource list is known, a call resolves a path that is not yet ready
+                // and fires its ready signal once.
                 if (_result != null)
                 {
-                    if (_result.GetResource(clipName) is UriResource uri)
+                    if (!clipPath.IsReady && _result.GetResource(clipName) is UriResource uri)
                     {
                         clipPath.Resolve(uri);
                     }
-                    else
+                    else if (!clipPath.IsReady)
                     {
                         clipPath.Resolve();
                     }
@@ -149,6 +152,20 @@ namespace Utils.AsyncAudio
             }
 
             return clipPath;
+        }
+
+        private AudioClipPath GetOrCreate(string clipName)
+        {
+            lock (_lock)
+            {
+                if (!_map.TryGetValue(clipName, out var clipPath))
+                {
+                    clipPath = new AudioClipPath(_lifetime, clipName);
+                    _map[clipName] = clipPath;
+                }
+
+                return clipPath;
+            }
         }
     }
 }
