@@ -58,8 +58,14 @@ namespace Utils.Collections
 
     public bool RemoveAt(int index)
     {
-      // Walks to the given position; an index past the end makes First throw.
-      return Remove(_items.Skip(index).First());
+      // Walks to the given position; an index past the end throws.
+      var node = _items.First;
+      for (var i = 0; i < index && node != null; i++)
+        node = node.Next;
+      if (node == null)
+        throw new InvalidOperationException("Sequence contains no elements");
+      _items.Remove(node);
+      return true;
     }
 
     public bool Contains(T item)
