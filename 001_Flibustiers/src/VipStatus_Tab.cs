@@ -21,6 +21,7 @@ public class VipStatus_Tab : AnItemsTab
     [SerializeField] private GenericBindableWidget _levelItemPrefab;
 
     private List<Transform> _vipItems = new List<Transform>();
+    private Transform _currVipItem;
 
     VipStatus _vipStatus;
     private ulong _currVipLevel, _nextVipLevel;
@@ -149,6 +150,7 @@ public class VipStatus_Tab : AnItemsTab
     {
         ClearContainer(_levelsContainer);
         _vipItems.Clear();
+        _currVipItem = null;
         // Levels run from 1 to max inclusive; a level without a descriptor is skipped, which
         // shifts later widgets down one slot in _vipItems.
         for (var i = 1; i <= (int)_maxVipLevel; i++)
@@ -165,6 +167,10 @@ public class VipStatus_Tab : AnItemsTab
             vipLvlWidget.gameObject.SetActive(true);
             vipLvlWidget.MakeBindReadyAndRebindAll();
             _vipItems.Add(vipLvlWidget.transform);
+            if (i == (int)_currVipLevel)
+            {
+                _currVipItem = vipLvlWidget.transform;
+            }
         }
 
         // Scrolling waits for end of frame so the layout has positioned the new level widgets
@@ -177,9 +183,12 @@ public class VipStatus_Tab : AnItemsTab
         yield return new WaitForEndOfFrame();
         var scrollTrans = _scrollRect.GetComponent<RectTransform>();
         var halfWidth = scrollTrans.rect.width * 0.5f;
-        // Index is level minus one, matching _vipItems only when no level was skipped; level 0
-        // gives index -1.
-        var currItem = _vipItems[(int)_currVipLevel - 1];
+        // The widget of the current level, if one was created; level 0 has none, so no scrolling.
+        var currItem = _currVipItem;
+        if (currItem == null)
+        {
+            yield break;
+        }
         var contentPosition = _scrollRect.content.localPosition;
         // Centers the current level in the viewport; the 100 is a fixed offset added to the item's
         // x.
