@@ -127,6 +127,12 @@ public abstract class WatchtowerItem : APropertyBindableBehaviour
 
 		_objectMarchTimer.SetActive(_marchInfo != null);
 
+		if (_marchInfo != null && isActiveAndEnabled)
+		{
+			StopCoroutine("UpdateMarchTimer");
+			StartCoroutine("UpdateMarchTimer");
+		}
+
 		if (needUpdateItem)
 			OnNeedUpdateItem();
 
@@ -136,8 +142,8 @@ public abstract class WatchtowerItem : APropertyBindableBehaviour
 	}
 
 	/// <summary>
-	/// The timer starts only if a march is already tracked when the row becomes active; a march set
-	/// later while active does not start it.
+	/// The timer starts if a march is already tracked when the row becomes active; a march set
+	/// later while active starts it from SetMarchState.
 	/// </summary>
 	protected virtual void OnEnable()
 	{
