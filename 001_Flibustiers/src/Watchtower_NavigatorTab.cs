@@ -362,6 +362,7 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
         _selectedTypeIndex = selectedItem;
         _selectedLevelIndex = 0;
         ClearPageCounter();
+        RequestNextItems();
         RebindItems();
         _infiniteScroll.RebuildContent();
     }
@@ -400,9 +401,12 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
         {
             return;
         }
+        _items.Clear();
         _selectedLevelIndex = selectedItem;
         ClearPageCounter();
+        RequestNextItems();
         RebindItems();
+        _infiniteScroll.RebuildContent();
     }
 
     public void SetupItem(GameObject gObj, object data, bool isNew)
@@ -430,12 +434,14 @@ public class Watchtower_NavigatorTab : Flibustiers.Client.Assets.System.Scripts.
             RaisePropertyChanged("ItemsList");
         }
         var wtItem = obj.GetComponent<WatchtowerItem>();
-        wtItem.Init(ItemsList[index]);
-        // The captured index is the position when the item was built; removing by it assumes no
-        // earlier removals shifted the list.
+        var itemData = ItemsList[index];
+        wtItem.Init(itemData);
+        // The item's position is looked up at removal time, so earlier removals do not shift it.
         wtItem.OnItemDestroy += () =>
         {
-            var i = index;
+            var i = _items.IndexOf(itemData);
+            if (i < 0)
+                return;
             _items.RemoveAt(i);
             if ( _infiniteScroll.GetVisibleIndexList().Contains(i))
                 _infiniteScroll.MarkForRefresh = true;
