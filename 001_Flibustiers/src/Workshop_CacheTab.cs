@@ -79,9 +79,10 @@ public class Workshop_CacheTab : AnItemsTab
 						if (new ItemId(_tabData.InsertionTargetItem.InsertedGems[j].GemId.Id).CroppedId ==
 						    allItems[i].CroppedId)
 						{
-							// Removing at i moves the next gem into slot i, and the loop then
-							// steps past it, so two adjacent matches leave the second one listed.
+							// Removing at i moves the next gem into slot i, so i steps back
+							// to check that gem as well.
 							allItems.Remove(allItems[i]);
+							i--;
 						}
 					}
 				}
