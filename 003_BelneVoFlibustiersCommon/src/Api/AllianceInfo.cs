@@ -48,8 +48,7 @@ namespace BelneVo.Flibustiers.Common.Api
         public int ActualKingdom { get; set; }
 
         /// <summary>
-        /// Copies AllianceId, name, tag, banner and language. ActualKingdom is not set, so the
-        /// result keeps its default of 0.
+        /// Copies AllianceId, name, tag, banner, language and ActualKingdom.
         /// </summary>
         public AllianceInfoCropped GetCroppedInfo()
         {
@@ -61,7 +60,8 @@ namespace BelneVo.Flibustiers.Common.Api
                 AllianceName = OurSerializer.DeepClone(AllianceName),
                 AllianceTag = OurSerializer.DeepClone(AllianceTag),
                 AllianceBanner = OurSerializer.DeepClone(AllianceBanner),
-                Language = Language
+                Language = Language,
+                ActualKingdom = ActualKingdom
             };
 
             return result;
