@@ -38,7 +38,7 @@ namespace BelneVo.Flibustiers.Common.Api
 		{
 			// Summing the hashes ignores order, so lists that are equal element by element hash
 			// the same.
-			return Troops.Sum(troop => troop.GetHashCode());
+			return Troops.Aggregate(0, (current, troop) => unchecked(current + troop.GetHashCode()));
 		}
 
 		public string GetDescription()
