@@ -32,6 +32,12 @@ namespace BelneVo.Flibustiers.Common.Api
             return obj is BuildingWithCell && Equals((BuildingWithCell)obj);
         }
 
+        public override int GetHashCode()
+        {
+            object cellId = CellId;
+            return cellId == null ? 0 : cellId.GetHashCode();
+        }
+
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)
         {
             return Extensible.GetExtensionObject(ref _extensionData, createIfMissing);
