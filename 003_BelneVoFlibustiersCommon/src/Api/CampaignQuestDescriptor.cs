@@ -26,7 +26,7 @@ namespace BelneVo.Flibustiers.Common.Api
     /// </summary>
     public CampaignQuestDescriptor( CampaignQuestDescriptor other )
     {
-      Goal = other.Goal;
+      __pbn__Goal = other.__pbn__Goal;
       InventoryItemId = other.InventoryItemId;
       OrderPriority = other.OrderPriority;
       Building = other.Building;
@@ -38,7 +38,8 @@ namespace BelneVo.Flibustiers.Common.Api
       UnitType = other.UnitType;
       QuestKind = other.QuestKind;
       LootBagId = other.LootBagId;
-      QuestTarget = other.QuestTarget;
+      __pbn__QuestTarget = other.__pbn__QuestTarget;
+      __pbn__OptionalLocalization = other.__pbn__OptionalLocalization;
     }
     /// <summary>
     /// Starts the collections empty rather than null, so a new descriptor can be filled without
