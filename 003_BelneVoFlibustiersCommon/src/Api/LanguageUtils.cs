@@ -11,7 +11,7 @@ namespace BelneVo.Flibustiers.Common.Api
 			// Set before any check, so every false return also leaves English in kind.
 			kind = LanguageKind.English;
 
-			if (string.IsNullOrEmpty(langCode)) return false;
+			if (string.IsNullOrEmpty(langCode) || langCode.Length < 2) return false;
 
 			// Matching is case-sensitive: "EN" falls through to default and returns false.
 			switch (langCode.Substring(0, 2))
