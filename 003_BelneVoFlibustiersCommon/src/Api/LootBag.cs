@@ -82,7 +82,7 @@ namespace BelneVo.Flibustiers.Common.Api
                 // ignored, and stacks that reach zero stay in the list.
                 var thisItem = Items.FirstOrDefault(x => x.Itemid.Equals(otherItem.Itemid));
                 if (thisItem != null)
-                    thisItem.Count -= otherItem.Count;
+                    thisItem.Count -= otherItem.Count > thisItem.Count ? thisItem.Count : otherItem.Count;
             }
         }
 
