@@ -3,7 +3,7 @@
  * event value. The extension class maps it to CompressedSatelliteData and back, and a null input
  * gives a null result in both directions. Compress passes SiegeData through
  * OurSerializer.DeepClone and assigns the other members directly. Decompress builds a
- * SatelliteData from SatelliteId, SiegeData and Owner.
+ * SatelliteData from SatelliteId, SiegeData, Owner and OwnerAllianceId.
  */
 using ProtoBuf;
 using BelneVo.Flibustiers.Common.ResourceSystem;
@@ -69,7 +69,7 @@ namespace BelneVo.Flibustiers.Common.Api
             }
             // Here SiegeData is assigned without going through DeepClone.
             return new SatelliteData
-                       {SatelliteId = self.SatelliteId,SiegeData = self.SiegeData, Owner = self.Owner};
+                       {SatelliteId = self.SatelliteId,SiegeData = self.SiegeData, Owner = self.Owner, OwnerAllianceId = self.OwnerAllianceId};
         }
     }
 }
