@@ -22,9 +22,10 @@ namespace BelneVo.Flibustiers.Common.Api
 
         public static SuggestedQuestId GenerateId(string suggestedQuestId)
         {
-            // The Boolean result is ignored, and Id takes whatever value the out parameter
+            // Conversion must succeed, and Id takes the value the out parameter
             // receives.
-            PrefixBasedIdUtils.TryCompressPrefixBasedId(suggestedQuestId, kind: PrefixBasedIdKind.SuggestedQuest, out var compressedId);
+            if (!PrefixBasedIdUtils.TryCompressPrefixBasedId(suggestedQuestId, kind: PrefixBasedIdKind.SuggestedQuest, out var compressedId))
+                throw new System.ArgumentException("Not a valid suggested quest id.", nameof(suggestedQuestId));
             return new SuggestedQuestId
             {
                 Id = compressedId
