@@ -54,7 +54,7 @@ namespace BelneVo.Flibustiers.Common.Api
         /// <summary>
         /// Relies on CombatUnitType's own Equals for the type comparison.
         /// </summary>
-        public bool Equals(Troop troop) => troop.CombatUnitType.Equals(CombatUnitType) && troop.Amount == Amount;
+        public bool Equals(Troop troop) => troop != null && troop.CombatUnitType.Equals(CombatUnitType) && troop.Amount == Amount;
 
         public override bool Equals(object obj)
         {
