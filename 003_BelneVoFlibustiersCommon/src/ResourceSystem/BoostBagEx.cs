@@ -106,10 +106,10 @@ namespace BelneVo.Flibustiers.Common.ResourceSystem
                 boosts.Aggregate(0UL,
                                  (current, boo) =>
                                  current + self.GetCurrentValue(boo));
-            var result = (ulong)(value - value * (float)percent / BoostpercentMultiplier);
+            var result = (long)(value - value * (float)percent / BoostpercentMultiplier);
 
 
-            return result <= 0 ? 0 : result;
+            return result <= 0 ? 0 : (ulong)result;
         }
 
         /// <summary>
