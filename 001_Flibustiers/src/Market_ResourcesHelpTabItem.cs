@@ -126,9 +126,10 @@ public class Market_ResourcesHelpTabItem : Binding.APropertyBindableBehaviour
     {
         _inventoryItem = GetInventoryItem();
         _itemId = new ItemId(_inventoryItem.Itemid);
-        // The max is recomputed from the current inventory, but the selection is left as it is and
-        // may now exceed it.
+        // The max is recomputed from the current inventory, and the selection is clamped to it.
         _maxValue = Math.Min(_inventoryItem.Count, _maxToSend);
+        if (_selected > _maxValue)
+            SetSliderValue(_maxValue);
         RaisePropertyChanged("MaxValue");
     }
 
