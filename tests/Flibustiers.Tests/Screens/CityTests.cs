@@ -241,6 +241,18 @@ namespace Flibustiers.Tests
             Assert.Equal(10UL, troops.Single().Amount);
         }
         [Fact]
+        public void ResurrectionSelectAllShowsTheSelectedCountAndItsGoldCost()
+        {
+            using var run = new GameRun();
+            TapPlace(run, 7);
+            ShowTab(run, 3);
+            var tab = Pages + "Hospital(Clone)/HospitalResurrectionTab(Clone)";
+            run.Tap(tab + ".SelectAll");
+            // 1000 dead infantry at 0.6 gold each.
+            var all = Flibustiers.Client.System.Core.Extensions.DataFormatEx.ToCommaString(1000UL);
+            Assert.Contains(tab + "  [SelectAll] [DeselectAll] [Resurrect] [PopupWillShown] [OnBackClick] .SelectedAndTotalLabel \"" + all + "/" + all + "\" .GoldCostLabel \"600\"", run.Host.Show());
+        }
+        [Fact]
         public void HealingQueueFinishedAndAnotherAddedInOnePushKeepsTheNewOne()
         {
             using var run = new GameRun();
