@@ -58,12 +58,12 @@ namespace Map.MapEditor.ViewControllers
             // position.
             var decors = _decorController.ToArray().Where(d => d.Parent == null).ToArray();
             int n = decors.Length;
-            // Swaps each slot with a random earlier one (never itself), so the removal order is
+            // Swaps each slot with a random one at or before it, so the removal order is
             // shuffled; arrays of 0 or 1 element are left as they are.
             while (--n > 0)
             {
                 var temp = decors[n];
-                int randomIndex = random.Next(0, n);
+                int randomIndex = random.Next(0, n + 1);
                 var randomDecor = decors[randomIndex];
                 if (n == randomIndex) continue;
                 decors[n] = randomDecor;
