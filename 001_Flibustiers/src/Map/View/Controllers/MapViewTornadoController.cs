@@ -19,6 +19,7 @@ namespace Map.View.Controllers
         private BelneVo.Flibustiers.Client.Api.Lifetimes.LifetimeDefinition _lifetimeDefinition;
 
         private bool _initialized;
+        private bool _settingsSubscribed;
 
         private Map.Objects.BitArea _area;
         private readonly Dictionary<Point, MapViewTornadoCell> _map = new Dictionary<Point, MapViewTornadoCell>();
@@ -36,7 +37,11 @@ namespace Map.View.Controllers
 
                 if (_area != null)
                 {
-                    Context.GameProvider.SettingsProvider.SubscribeOnChange(LifeTime, SettingsChangeHandler);
+                    if (!_settingsSubscribed)
+                    {
+                        Context.GameProvider.SettingsProvider.SubscribeOnChange(LifeTime, SettingsChangeHandler);
+                        _settingsSubscribed = true;
+                    }
                     // Runs once immediately so the current Effects value is applied without
                     // waiting for a change.
                     SettingsChangeHandler();
@@ -52,6 +57,8 @@ namespace Map.View.Controllers
                 // subscribing twice.
                 if (!_initialized)
                     InitializeController();
+                else if (ViewContext.Loaded)
+                    Update();
             }
             else if (_lifetimeDefinition != null)
             {
