@@ -19,6 +19,7 @@ namespace Map.View.Controllers
         private BelneVo.Flibustiers.Client.Api.Lifetimes.LifetimeDefinition _lifetimeDefinition;
 
         private bool _initialized;
+        private bool _settingsSubscribed;
 
         private Map.Objects.BitArea _area;
         private readonly Dictionary<Point, MapViewWindCell> _map = new Dictionary<Point, MapViewWindCell>();
@@ -38,7 +39,11 @@ namespace Map.View.Controllers
                 if (_area != null)
                 {
                     //повесить обработчик
-                    Context.GameProvider.SettingsProvider.SubscribeOnChange(LifeTime, SettingsChangeHandler);
+                    if (!_settingsSubscribed)
+                    {
+                        Context.GameProvider.SettingsProvider.SubscribeOnChange(LifeTime, SettingsChangeHandler);
+                        _settingsSubscribed = true;
+                    }
                     SettingsChangeHandler();
                 }
             });
@@ -51,6 +56,8 @@ namespace Map.View.Controllers
             {
                 if (!_initialized)
                     InitializeController();
+                else if (ViewContext.Loaded)
+                    Update();
             }
             else if (_lifetimeDefinition != null)
             {
