@@ -129,6 +129,7 @@ public class AllianceHall_ResourcesHelpTab : AnItemsTab
         {
             ulong removedItems = 0;
             ulong enabledItemCountInit = (ulong)items.FindAll(i => i.SelectedValue > 0 && i != sender).Count;
+            items.Sort((a, b) => a.SelectedValue.CompareTo(b.SelectedValue));
             foreach (AllianceHall_ResourcesHelpTabItem item in items)
             {
                 ulong amountForRemove = _selectedCount - _canSendCount;
