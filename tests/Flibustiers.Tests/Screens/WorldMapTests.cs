@@ -285,6 +285,29 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void ConvoyOverTheSendLimitIsCutDownToTheLimitAlsoWhenASmallRowCannotGiveItsShare()
+        {
+            using var run = new GameRun();
+            ToKingdomMap(run);
+            const string popup = "UIRoot/Manager/popupsContainer/UserCityPopUp(Clone)";
+            const string tab = "UIRoot/Manager/pagesContainer/MarketResourcesHelp(Clone)/MarketResourcesHelpTab(Clone)";
+            TapUntil(run, MapObject(run, "104,200"), popup);
+            TapUntil(run, popup + ".SendHelp", tab);
+            // Rows: food, stone, iron, wood, silver, gold; the limit is 10,000. Stone, wood and gold come first.
+            Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone)/amount#2", "2000"));
+            Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone)/amount#4", "4000"));
+            Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone)/amount#6", "10"));
+            // 5,000 food makes 11,010: the 1,010 over comes off the others, the 10 gold wholly.
+            Assert.True(run.Host.TypeText(tab + "/itemsContainer/itemPrefab(Clone)/amount", "5000"));
+            run.Tap(tab + ".SendResources");
+
+            var convoy = run.Call<StartTradeConvoyRequest>("StartTradeConvoy");
+            Assert.Equal(10000ul, (ulong)convoy.Resources.Resources.Sum(r => (long)r.Amount));
+            Assert.Contains(convoy.Resources.Resources, r => r.ResourceType == ResourceType.Food && r.Amount == 5000);
+            Assert.DoesNotContain(convoy.Resources.Resources, r => r.ResourceType == ResourceType.Gold);
+        }
+
+        [Fact]
         public void MarketFromTheMenuListsTheMembersAndOpensTheConvoyToTheOneChosen()
         {
             using var run = new GameRun();
