@@ -105,15 +105,16 @@ public class CityChangeNameContent : PopupContent
     }
     else
     {
+      string sentName = this.NameInput;
       Game.Rpc.ChangeCityName(new ChangeNameRequest()
       {
-        Name = this.NameInput
+        Name = sentName
       }).Then((Action<BoolAck>) (ans =>
       {
         if (ans.Result)
         {
           // The cached city name is updated only after the server confirms.
-          Game.StartUserInfo.CityName = this.NameInput;
+          Game.StartUserInfo.CityName = sentName;
           this.CloseSelf();
           UnityAction onCloseEvent = this._data?.OnCloseEvent;
           if (onCloseEvent == null)
