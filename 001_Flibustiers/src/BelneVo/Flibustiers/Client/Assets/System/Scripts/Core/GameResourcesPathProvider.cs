@@ -36,7 +36,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core
                 {
                     foreach (var uri in _result.Resources)
                     {
-                        var path = (TexturePath)Get(uri.Name);
+                        var path = GetOrCreate(uri.Name);
                         var manifestResource = uri;
                         dispatcher.Dispatch(() => { if (!path.IsReady) path.Resolve(manifestResource); });
                     }
@@ -65,7 +65,10 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core
 
         public bool HasPath(string spriteName)
         {
-            return _map.ContainsKey(spriteName);
+            lock (_lock)
+            {
+                return _map.ContainsKey(spriteName);
+            }
         }
 
         /// <summary>
@@ -113,6 +116,21 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core
 				}
 
 				return result;
+            }
+        }
+
+        private TexturePath GetOrCreate(string spriteName)
+        {
+            lock (_lock)
+            {
+                TexturePath result;
+                if (!_map.TryGetValue(spriteName, out result))
+                {
+                    result = new TexturePath(_lifetime, spriteName);
+                    _map[spriteName] = result;
+                }
+
+                return result;
             }
         }
 
