@@ -66,6 +66,8 @@ namespace BelneVo.Flibustiers.Common.Api
             return obj is Troop && Equals((Troop)obj);
         }
 
+        public override int GetHashCode() => unchecked(((CombatUnitType != null ? CombatUnitType.GetHashCode() : 0) * 397) ^ Amount.GetHashCode());
+
         public string GetDescription() => $"{Amount} troops of type {CombatUnitType}";
     }
 
