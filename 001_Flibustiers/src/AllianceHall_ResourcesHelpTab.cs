@@ -218,8 +218,8 @@ public class AllianceHall_ResourcesHelpTab : AnItemsTab
     }
 
     /// <summary>
-    /// Resource changes for other halls are ignored; only slider maxima are refreshed, not
-    /// selections.
+    /// Resource changes for other halls are ignored; slider maxima are refreshed and selections
+    /// clamped to them.
     /// </summary>
     private void RefreshResources(AllianceHallId hallId, LootBag loot)
     {
