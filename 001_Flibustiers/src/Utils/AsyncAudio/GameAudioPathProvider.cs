@@ -120,21 +120,19 @@ namespace Utils.AsyncAudio
             // The map is filled from the loading task as well as from callers, so it is guarded.
             lock (_lock)
             {
-                if (!_map.TryGetValue(clipName, out clipPath))
-                {
-                    clipPath = new AudioClipPath(_lifetime, clipName);
-                    _map[clipName] = clipPath;
-                }
+                clipPath = GetOrCreate(clipName);
 
                 // Once the resource list is known, a call resolves a path that is not yet ready
                 // and fires its ready signal once.
                 if (_result != null)
                 {
-                    if (!clipPath.IsReady && _result.GetResource(clipName) is UriResource uri)
+                    if (clipPath.IsReady)
+                        return clipPath;
+                    if (_result.GetResource(clipName) is UriResource uri)
                     {
                         clipPath.Resolve(uri);
                     }
-                    else if (!clipPath.IsReady)
+                    else
                     {
                         clipPath.Resolve();
                     }

@@ -79,12 +79,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core
         {
             lock (_lock)
             {
-				TexturePath result;
-				if (!_map.TryGetValue(spriteName, out result))
-				{
-					result = new TexturePath(_lifetime, spriteName);
-					_map[spriteName] = result;
-				}
+				TexturePath result = GetOrCreate(spriteName);
 
 				// With the catalogue loaded, a name not in it is resolved as missing (Exists
 				// false) instead of being left pending.
