@@ -57,15 +57,9 @@ public class Forge_MaterialsTab : ATab
         RefillMaterials();
         UpdateItems();
         SimpleSortMats();
-        if (_selectedItem == null && _materials.Count > 0 &&
-            _materialDictionary.TryGetValue(_materials.First(), out RarityCountData rarityCountData))
+        if (_selectedItem == null)
         {
-            // First() needs at least one material. The selection is built from the first item after
-            // the simple sort, at the rarity where that item holds the most.
-            _countFilter = rarityCountData._rarityCounts.Max();
-            _rarityFilter = rarityCountData._rarityCounts.ToList().IndexOf((uint)_countFilter);
-            InventoryItem item = new InventoryItem(new ItemId(_materials.First().Itemid).GetWithRarity((BelneVo.Flibustiers.Common.Api.ItemRarityKind)_rarityFilter).Str, _countFilter);
-            SelectMaterial(item);
+            SelectTopMaterial();
         }
         MakeBindReadyAndRebindAll();
     }
@@ -466,16 +460,25 @@ public class Forge_MaterialsTab : ATab
         if (_selectedItem == null || _selectedItem.Count < 4)
         {
             SimpleSortMats();
-            // First() needs at least one material.
-            if (_materials.Count > 0 && _materialDictionary.TryGetValue(_materials.First(), out RarityCountData rarityCountData))
-            {
-                _countFilter = rarityCountData._rarityCounts.Max();
-                _rarityFilter = rarityCountData._rarityCounts.ToList().IndexOf((uint)_countFilter);
-                InventoryItem item = new InventoryItem(new ItemId(_materials.First().Itemid).GetWithRarity((BelneVo.Flibustiers.Common.Api.ItemRarityKind)_rarityFilter).Str, _countFilter);
-                SelectMaterial(item);
-            }
+            SelectTopMaterial();
         }
         RebindAll();
+    }
+
+    /// <summary>
+    /// Selects the top item after the simple sort, at the rarity where that item holds the most;
+    /// with no material nothing is selected.
+    /// </summary>
+    private void SelectTopMaterial()
+    {
+        // First() needs at least one material.
+        if (_materials.Count > 0 && _materialDictionary.TryGetValue(_materials.First(), out RarityCountData rarityCountData))
+        {
+            _countFilter = rarityCountData._rarityCounts.Max();
+            _rarityFilter = rarityCountData._rarityCounts.ToList().IndexOf((uint)_countFilter);
+            InventoryItem item = new InventoryItem(new ItemId(_materials.First().Itemid).GetWithRarity((BelneVo.Flibustiers.Common.Api.ItemRarityKind)_rarityFilter).Str, _countFilter);
+            SelectMaterial(item);
+        }
     }
     
     /// <summary>

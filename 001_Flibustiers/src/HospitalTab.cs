@@ -297,14 +297,7 @@ public class Hospital_ResurrectionTabItem : APropertyBindableBehaviour
     {
         // The slider value is truncated to a whole unit count.
         SelectedToResurrect = (ulong)sender.value;
-
-        // The total is asked for the exact selected amount, not per unit times count, so the
-        // requirement check decides the price of the whole batch.
-        ValidationResult result = Flibustiers.Client.Assets.System.Core.Game.RequirementsManager.ValidateCombatUnitRequirementForResurrect(new List<Troop>
-        {
-            new Troop(CurrentTroop.CombatUnitType, SelectedToResurrect),
-        }, TimeSource.Now);
-        TotalCostToResurrectInGold = result.GoldPrice;
+        UpdateTotalCost();
 
         OnCountChange?.Invoke();
 
@@ -314,10 +307,7 @@ public class Hospital_ResurrectionTabItem : APropertyBindableBehaviour
     public void SelectAll()
     {
         SelectedToResurrect = AmountToResurrect;
-        TotalCostToResurrectInGold = Flibustiers.Client.Assets.System.Core.Game.RequirementsManager.ValidateCombatUnitRequirementForResurrect(new List<Troop>
-        {
-            new Troop(CurrentTroop.CombatUnitType, SelectedToResurrect),
-        }, TimeSource.Now).GoldPrice;
+        UpdateTotalCost();
         RebindAll();
     }
 
@@ -326,5 +316,16 @@ public class Hospital_ResurrectionTabItem : APropertyBindableBehaviour
         SelectedToResurrect = 0;
         TotalCostToResurrectInGold = 0;
         RebindAll();
+    }
+
+    private void UpdateTotalCost()
+    {
+        // The total is asked for the exact selected amount, not per unit times count, so the
+        // requirement check decides the price of the whole batch.
+        ValidationResult result = Flibustiers.Client.Assets.System.Core.Game.RequirementsManager.ValidateCombatUnitRequirementForResurrect(new List<Troop>
+        {
+            new Troop(CurrentTroop.CombatUnitType, SelectedToResurrect),
+        }, TimeSource.Now);
+        TotalCostToResurrectInGold = result.GoldPrice;
     }
 }
