@@ -283,7 +283,6 @@ public class QueueTaskWidget: APropertyBindableBehaviour
 
                 if (buildingsWithFullfiledRequirement.Count > 0)
                 {
-                    candidat = buildingsWithFullfiledRequirement.First();
                     // The building with the smallest priority position is chosen; types missing
                     // from the priority list come last.
                     candidat = buildingsWithFullfiledRequirement.OrderBy(b =>

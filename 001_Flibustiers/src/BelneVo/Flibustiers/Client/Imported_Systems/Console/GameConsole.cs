@@ -99,7 +99,6 @@ public class GameConsole : MonoBehaviour, ILogHandler
 	private void LateUpdate() {
 		var lastYPosition = this._scrollView.content.localPosition.y;
 		if (lastYPosition != this._lastYPosition) {
-			this._lastYPosition = lastYPosition;
 			this.FillMessages(resetPosition: false);
 		}
 

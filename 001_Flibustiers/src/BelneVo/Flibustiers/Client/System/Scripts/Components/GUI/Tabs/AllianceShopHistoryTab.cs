@@ -32,7 +32,6 @@ namespace BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Tabs
             // Asks for fresh history; the current cache is shown now and the listener fills in
             // updates.
             Game.State.AllianceShop.GetHistory();
-            _data = new List<AllianceShopEvent>();
             _data = Game.State.AllianceShop.History;
             FillItemsList(_data);
             Game.State.AllianceShop.ListenOnShopHistoryChanged(Lifetime, FillItemsList);
