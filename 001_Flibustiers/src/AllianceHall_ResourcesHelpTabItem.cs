@@ -31,7 +31,7 @@ public class AllianceHall_ResourcesHelpTabItem : Market_ResourcesHelpTabItem
         _itemId = new ItemId(_inventoryItem.Itemid);
         // The slider maximum is whichever is smaller, hall stock or the send limit; compared as
         // ulong here.
-        _maxValue = Math.Min((ulong)_inventoryItem.Count, _maxToSend);
+        _maxValue = Math.Min(_inventoryItem.Count, _maxToSend);
         _onChangeValue = OnValueChange;
         MakeBindReadyAndRebindAll();
     }

@@ -89,7 +89,7 @@ public class BoostersShopCategoriesTab : AnItemsTab, IContentFiller
                 this._scrollData.scrolToIndex = this._categories.IndexOf(
                 (BoostKind)boostKind);
             }
-            this._infiniteScroll.RefreshContent((InfiniteScroll.ScrollPosition)_scrollData);
+            this._infiniteScroll.RefreshContent(_scrollData);
             this._scrollData = null;
         }
         else

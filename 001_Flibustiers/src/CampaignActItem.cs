@@ -52,10 +52,10 @@ public class CampaignActItem : APropertyBindableBehaviour
     private string ActTask => _entry.GetTask();
 
     [Bindable]
-    private string CurrentPointsText => Mathf.Clamp((float)_entry.CurrentPoints, 0, float.MaxValue).ToCommaString();
+    private string CurrentPointsText => Mathf.Clamp(_entry.CurrentPoints, 0, float.MaxValue).ToCommaString();
 
     [Bindable]
-    private string GoalText => Mathf.Clamp((float)_entry.Goal, 0, float.MaxValue).ToCommaString();
+    private string GoalText => Mathf.Clamp(_entry.Goal, 0, float.MaxValue).ToCommaString();
 
     [Bindable]
     private bool ShowClaimButton => IsDone && !IsClaimed;

@@ -20,7 +20,7 @@ public class Citadel_ProfileTab : ATab
     {
       // With a social avatar the local sprite is null and PlayerFBIcon supplies the picture
       // instead.
-      return !Flibustiers.Client.Assets.System.Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon ? IconPreloader.LoadAvatar(Flibustiers.Client.Assets.System.Core.Game.State.StartUserInfo.UserAvatarInfo, false) : (AsyncSprite) null;
+      return !Flibustiers.Client.Assets.System.Core.Game.State.StartUserInfo.UserAvatarInfo.UseSocialIcon ? IconPreloader.LoadAvatar(Flibustiers.Client.Assets.System.Core.Game.State.StartUserInfo.UserAvatarInfo, false) : null;
     }
   }
 
@@ -39,7 +39,7 @@ public class Citadel_ProfileTab : ATab
     get
     {
       // Null when no Facebook account is linked, so no remote photo is shown.
-      return !Flibustiers.Client.Assets.System.Core.Game.State.SocialManager.IsFacebookLinked ? (string) null : Flibustiers.Client.Assets.System.Core.Game.State.SocialManager.ProfilePhotoUrl;
+      return !Flibustiers.Client.Assets.System.Core.Game.State.SocialManager.IsFacebookLinked ? null : Flibustiers.Client.Assets.System.Core.Game.State.SocialManager.ProfilePhotoUrl;
     }
   }
 
@@ -151,7 +151,7 @@ public class Citadel_ProfileTab : ATab
     get
     {
       // Banner, ClanName and InAlliance all allow for a player outside any alliance.
-      return Flibustiers.Client.Assets.System.Core.Game.State.AlliancesManager.UserAllianceInfo == null ? (AllianceBanner) null : Flibustiers.Client.Assets.System.Core.Game.State.AlliancesManager.UserAllianceInfo.AllianceBanner;
+      return Flibustiers.Client.Assets.System.Core.Game.State.AlliancesManager.UserAllianceInfo == null ? null : Flibustiers.Client.Assets.System.Core.Game.State.AlliancesManager.UserAllianceInfo.AllianceBanner;
     }
   }
 
@@ -180,46 +180,46 @@ public class Citadel_ProfileTab : ATab
   {
     CityCellId cellId = Flibustiers.Client.Assets.System.Core.Game.State.City.GetCellId(BuildingType.Citadel);
     this.TimeInGame = string.Empty;
-    this.OpenWindow((object) cellId);
+    this.OpenWindow(cellId);
   }
 
   protected override void ActivateCore(object data)
   {
     // The play time arrives later; only that property is raised once it lands, without a full
     // rebind.
-    Flibustiers.Client.Assets.System.Core.Game.Rpc.GetUserOnlineTime(Void.Instance).Then((System.Action<UserOnlineTime>) (time =>
+    Flibustiers.Client.Assets.System.Core.Game.Rpc.GetUserOnlineTime(Void.Instance).Then(time =>
     {
       this.TimeInGame = time.SecondsOnline.ToTimeString(false);
       this.RaisePropertyChanged("TimeInGame");
-    }));
+    });
     // Rebinds at once with the empty play time while the request is pending.
     this.MakeBindReadyAndRebindAll();
   }
 
   public void ChangePlayerName()
   {
-    Flibustiers.Client.Assets.System.Core.Game.UI.OpenPopup(PopupId.UserChangeNamePopup, (object) new UserChangeNameContent.Data()
+    Flibustiers.Client.Assets.System.Core.Game.UI.OpenPopup(PopupId.UserChangeNamePopup, new UserChangeNameContent.Data()
     {
       // A rename changes only the player name, so just that binding refreshes.
-      OnCloseEvent = (UnityEngine.Events.UnityAction) (() => this.RaisePropertyChanged("PlayerName"))
+      OnCloseEvent = () => this.RaisePropertyChanged("PlayerName")
     });
   }
 
   public void ChangeUserpic()
   {
-    Flibustiers.Client.Assets.System.Core.Game.UI.OpenPopup(PopupId.UserChangeAvatarPopup, (object) new UserChangeAvatarContent.Data()
+    Flibustiers.Client.Assets.System.Core.Game.UI.OpenPopup(PopupId.UserChangeAvatarPopup, new UserChangeAvatarContent.Data()
     {
       // A new avatar may switch between social and local icons, touching several bindings, so all
       // are refreshed.
-      OnCloseEvent = (UnityEngine.Events.UnityAction) (() => this.MakeBindReadyAndRebindAll())
+      OnCloseEvent = () => this.MakeBindReadyAndRebindAll()
     });
   }
 
   public void ChangeCityName()
   {
-    Flibustiers.Client.Assets.System.Core.Game.UI.OpenPopup(PopupId.CityChangeNamePopUp, (object) new CityChangeNameContent.Data()
+    Flibustiers.Client.Assets.System.Core.Game.UI.OpenPopup(PopupId.CityChangeNamePopUp, new CityChangeNameContent.Data()
     {
-      OnCloseEvent = (UnityEngine.Events.UnityAction) (() => this.RaisePropertyChanged("CityName"))
+      OnCloseEvent = () => this.RaisePropertyChanged("CityName")
     });
   }
 

@@ -40,8 +40,8 @@ public class CityChangeNameContent : PopupContent
   {
     this._item = Game.Inventory.GetEx(ItemKind.CardChangeCityName.ToString());
     foreach (Transform transform in this._genericItemContainer.transform)
-      UnityEngine.Object.Destroy((UnityEngine.Object) transform.gameObject);
-    GenericItemWidget componentInChildren = UnityEngine.Object.Instantiate<GenericItemWidget>(this.RenameCityItem, (Transform) this._genericItemContainer);
+      UnityEngine.Object.Destroy(transform.gameObject);
+    GenericItemWidget componentInChildren = UnityEngine.Object.Instantiate<GenericItemWidget>(this.RenameCityItem, this._genericItemContainer);
     RectTransform rectTransform = componentInChildren.GetComponent<RectTransform>();
     rectTransform.anchorMin = Vector2.zero;
     rectTransform.anchorMax = Vector2.one;
@@ -50,7 +50,7 @@ public class CityChangeNameContent : PopupContent
     componentInChildren.gameObject.SetActive(true);
     GenericItemWidget component = componentInChildren.GetComponent<GenericItemWidget>();
     component.Init(this._item, false, false);
-    component.ApplyAction = (Action<ItemId>) (itemId => this.Rename());
+    component.ApplyAction = itemId => this.Rename();
     // The buy button appears only when the player holds no rename card.
     component.BuyVisible = this._item.Count == 0UL;
     component.MakeBindReadyAndRebindAll();
@@ -60,12 +60,12 @@ public class CityChangeNameContent : PopupContent
   {
     // Both user-name and city-name card changes rebuild the card; other inventory changes are
     // ignored.
-    if (!items.Items.Any<InventoryItem>((Func<InventoryItem, bool>) (item =>
+    if (!items.Items.Any<InventoryItem>(item =>
     {
       if (item.Kind != ItemKind.ChangeUserNameCard)
         return item.Kind == ItemKind.CardChangeCityName;
       return true;
-    })))
+    }))
       return;
     this.InitCard();
   }
@@ -75,16 +75,16 @@ public class CityChangeNameContent : PopupContent
     Game.Rpc.GetRandomNameData(new GetRandomNameDataRequest()
     {
       ApplyChangesTo = ApplyNameChangesTo.CityName
-    }).Then((Action<RandomNameResponse>) (res =>
+    }).Then(res =>
     {
-      string str = string.Format("{0} {1}", (object) res.FirstName.Content, (object) res.LastName.Content);
+      string str = string.Format("{0} {1}", res.FirstName.Content, res.LastName.Content);
       // Random names are cut to 15 characters, the rename maximum, then trimmed; e.g. a
       // 20-character pair keeps its first 15.
       this.NameInput = str.Substring(0, Mathf.Min(str.Length, 15)).Trim();
       // NameInput is set outside the binding, so the change is raised manually for the input field
       // to update.
       this.RaisePropertyChanged("NameInput");
-    }));
+    });
   }
 
   private void Rename()
@@ -109,7 +109,7 @@ public class CityChangeNameContent : PopupContent
       Game.Rpc.ChangeCityName(new ChangeNameRequest()
       {
         Name = sentName
-      }).Then((Action<BoolAck>) (ans =>
+      }).Then(ans =>
       {
         if (ans.Result)
         {
@@ -123,7 +123,7 @@ public class CityChangeNameContent : PopupContent
         }
         else
           Game.UI.Manager.ShowError(ans.ErrorMessageId);
-      }));
+      });
     }
   }
 

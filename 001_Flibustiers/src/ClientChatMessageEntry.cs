@@ -76,7 +76,7 @@ public class ClientChatMessageEntry
     if (this.UserId == null)
       return;
     // Replaces the flag, so a user missing from a new list is shown again.
-    this.IsRemovedByModerator = banList.Any<UserWithName>((Func<UserWithName, bool>) (i => i.UserId.Id == this.UserId.Id));
+    this.IsRemovedByModerator = banList.Any<UserWithName>(i => i.UserId.Id == this.UserId.Id);
   }
 
   public void CheckForModeration(UserWithName bannedUser)
@@ -95,7 +95,7 @@ public class ClientChatMessageEntry
   {
     if (string.IsNullOrEmpty(this.TranslatedText))
     {
-      GoogleTranslation.Translate(this.Message.Text, "auto", ChatUtils.GetTranslationLanguage(), (Action<string>) (res =>
+      GoogleTranslation.Translate(this.Message.Text, "auto", ChatUtils.GetTranslationLanguage(), res =>
       {
         this.TranslatedText = res;
         // Set rather than toggled, so overlapping requests all land on the translated text.
@@ -104,7 +104,7 @@ public class ClientChatMessageEntry
         if (action == null)
           return;
         action();
-      }));
+      });
     }
     else
     {
@@ -121,6 +121,6 @@ public class ClientChatMessageEntry
     this.Translated = false;
     // Clearing the text makes the next Translate fetch again, for example after the target
     // language changes.
-    this.TranslatedText = (string) null;
+    this.TranslatedText = null;
   }
 }

@@ -40,20 +40,20 @@ public class CompensationContent : PopupContent
     this._itemsContent.ClearChilds();
     foreach (AddCompensationNotification compensation in this._data.CompensationList)
     {
-      foreach (InventoryItem inventoryItem in (List<InventoryItem>) compensation.CompensationLootBag.Items)
+      foreach (InventoryItem inventoryItem in compensation.CompensationLootBag.Items)
       {
         // Copied to a local so each click handler captures its own item.
         InventoryItem item = inventoryItem;
-        GenericItemWidget itemIcon = (GenericItemWidget) Object.Instantiate<GenericItemWidget>(this._itemPrefab);
+        GenericItemWidget itemIcon = Object.Instantiate<GenericItemWidget>(this._itemPrefab);
         itemIcon.transform.SetParent(this._itemsContent, false);
         itemIcon.Init(item);
         itemIcon.MakeBindReadyAndRebindAll();
         itemIcon.gameObject.SetActive(true);
-        itemIcon.Click += (System.Action) (() =>
+        itemIcon.Click += () =>
         {
-          GenericItemHint genericItemHint = (GenericItemHint) Object.Instantiate<GenericItemHint>(this._hintPrefab);
+          GenericItemHint genericItemHint = Object.Instantiate<GenericItemHint>(this._hintPrefab);
           genericItemHint.Show(item, itemIcon.transform);
-        });
+        };
       }
     }
   }

@@ -71,7 +71,7 @@ public class DailyBonusWheel : MonoBehaviour
 		}
 		base.transform.DOKill();
 		int num = 6;
-		float num2 = GetTargetAngle(targetRarity) - 360f * (float)num;
+		float num2 = GetTargetAngle(targetRarity) - 360f * num;
 		_rotationTime = rotationTime;
 		_targetRarity = targetRarity;
 		Rotate(_rotationTime, targetRarity);
@@ -178,11 +178,11 @@ public class DailyBonusWheel : MonoBehaviour
 		_arrowTransform.DOKill();
 		int num = 6;
 		// Six extra full turns past the target so the wheel visibly spins before landing.
-		float num2 = GetTargetAngle(rarity) - 360f * (float)num;
+		float num2 = GetTargetAngle(rarity) - 360f * num;
 		float f = _wheelTransform.localEulerAngles.z % 360f;
 		// Duration scales with the distance to travel, so rotationTime is the time for exactly six
 		// turns; e.g. 5 s over 2160 degrees, 2250 degrees takes about 5.2 s.
-		time = time / (360f * (float)num) * Mathf.Abs(f - num2);
+		time = time / (360f * num) * Mathf.Abs(f - num2);
 		_wheelTransform.localEulerAngles = new Vector3(0f, 0f, f);
 		_rotator.Rotate(f, num2, time, OnRotateStart, OnRotateComplete);
 	}

@@ -558,7 +558,7 @@ public class Forge_CraftItemTab : AnItemsTab
 
             for (int j = 0; j < 6; j ++)
             {
-                float val = (float)_equipmentDescriptor.Levels[j].ProvidedBoosts[i].Value;
+                float val = _equipmentDescriptor.Levels[j].ProvidedBoosts[i].Value;
                 itemCopy.SetValue("Val" + (j + 1), isPercntageBonus ? $"{val/10}%" : $"+{val}");
             }
 
@@ -583,7 +583,7 @@ public class Forge_CraftItemTab : AnItemsTab
 
             for (int i = 0; i < 6; i++)
             {
-                float val = (float)_setDescriptor.Levels[i].ProvidedBoosts[boostsCount].Value;
+                float val = _setDescriptor.Levels[i].ProvidedBoosts[boostsCount].Value;
                 widget.SetValue("Val" + (i + 1), isPercntageBonus ? $"+{val/10}%" : $"{val}");
             }
 

@@ -61,7 +61,7 @@ public class GemInfoContent : PopupContent
     [Bindable(ReturnType = typeof(ItemRarityKind))]
     private Enum Rarity
     {
-        get { return (ItemRarityKind) _data.Gem.Rarity; }
+        get { return _data.Gem.Rarity; }
     }
 
     [Bindable(ReturnType = typeof(GemInfoPopupState))]

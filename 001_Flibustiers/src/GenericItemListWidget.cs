@@ -160,7 +160,7 @@ public class GenericItemListWidget : APropertyBindableBehaviour, ITutorialValueO
 	{
 		// Built fresh on each read from the chosen rarity. The count is the stored per-rarity
 		// total, not _haveCount.
-		get { return new InventoryItem { Count = (ulong) _availableIngredients.Get((ItemRarityKind) _choosenRarity), Itemid = _itemId.GetWithRarity((ItemRarityKind) _choosenRarity).Str }; }
+		get { return new InventoryItem { Count = _availableIngredients.Get((ItemRarityKind) _choosenRarity), Itemid = _itemId.GetWithRarity((ItemRarityKind) _choosenRarity).Str }; }
 	}
 
 	[Bindable]

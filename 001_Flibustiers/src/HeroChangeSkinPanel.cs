@@ -58,7 +58,7 @@ public class HeroChangeSkinPanel : APropertyBindableBehaviour
 
 	public AsyncSprite SelectedSkin => IconPreloader.LoadHeroSkin((HeroKind)(int)_selectedIndex);
 
-	private Rect ScrolItemRect => ((RectTransform)(object)((Component)_scrollItemRef).transform).rect;
+	private Rect ScrolItemRect => ((RectTransform)(object)(_scrollItemRef).transform).rect;
 
 	public void Init(Lifetime lifetime)
 	{
@@ -89,11 +89,11 @@ public class HeroChangeSkinPanel : APropertyBindableBehaviour
 
 	private void FillGroup()
 	{
-		((Component)_group).transform.ClearChilds();
+		_group.transform.ClearChilds();
 		for (int i = 0; i < _avatarsCount; i++)
 		{
-			HeroSkinItem heroSkinItem = Instantiate(_scrollItemRef, ((Component)_group).transform);
-			((Component)heroSkinItem).gameObject.SetActive(true);
+			HeroSkinItem heroSkinItem = Instantiate(_scrollItemRef, _group.transform);
+			heroSkinItem.gameObject.SetActive(true);
 			heroSkinItem.Init((uint)i, _avatars[i], LoadBigSkin, i);
 			// Marks each new item against the current selection; LoadBigSkin later updates all of
 			// them again.
@@ -105,7 +105,7 @@ public class HeroChangeSkinPanel : APropertyBindableBehaviour
 	{
 		_selectedIndex = index;
 		// Queries the group's children rather than _items, which this class never fills.
-		List<HeroSkinItem> list = ((Component)_group).GetComponentsInChildren<HeroSkinItem>().ToList();
+		List<HeroSkinItem> list = _group.GetComponentsInChildren<HeroSkinItem>().ToList();
 		foreach (HeroSkinItem item in list)
 		{
 			item.UpdateState(index);

@@ -43,7 +43,7 @@ public class Hero_BonusesTab : AnItemsTab
 
                 string title = I2.Loc.ScriptLocalization.Get(talent.TalentId + "_Name");
 
-                AddLocalizedItemValue(title, GetSimpleBoostValue(talentDescriptor, (int)talent.Level));
+                AddLocalizedItemValue(title, GetSimpleBoostValue(talentDescriptor, talent.Level));
             }
         }
 
@@ -110,7 +110,7 @@ public class Hero_BonusesTab : AnItemsTab
         
         addedWidget.SetValue(nameof(GenericBindableWidget.Title), title);
         addedWidget.SetValue(nameof(GenericBindableWidget.Value), value);
-        addedWidget.SetValue(nameof(GenericBindableWidget.ValueIsNegative), (object) valueIsNegative);
+        addedWidget.SetValue(nameof(GenericBindableWidget.ValueIsNegative), valueIsNegative);
         addedWidget.MakeBindReadyAndRebindAll();
 
     }

@@ -55,7 +55,7 @@ public class Hospital_ResurrectionTab : AnItemsTab
     /// With _countTotal at zero this divides 0 by 0 and yields NaN rather than throwing.
     /// </summary>
     [Bindable]
-    private float SelectedProgress => (float)_countSelected / (float)_countTotal;
+    private float SelectedProgress => (float)_countSelected / _countTotal;
 
     /// <summary>
     /// Set on the first activation so the scroll position is reset once, the next time the object

@@ -44,7 +44,7 @@ public class Hospital_HealingTab : AnItemsTab
     [Binding.Bindable]
     private float HospitalCapacity
     {
-        get { return (float)State.BoostsBag.GetCurrentValue(BoostKind.HospitalCapacityValue); }
+        get { return State.BoostsBag.GetCurrentValue(BoostKind.HospitalCapacityValue); }
     }
 
     [Binding.Bindable]
@@ -57,7 +57,7 @@ public class Hospital_HealingTab : AnItemsTab
     private float WoundedTotalProgress
     {
         // Dividing by zero capacity gives Infinity or NaN, not an exception.
-        get { return (float)_woundedTotal / HospitalCapacity; }
+        get { return _woundedTotal / HospitalCapacity; }
     }
 
     [Binding.Bindable]

@@ -49,7 +49,7 @@ public class Hospital_HealingTabItem : APropertyBindableBehaviour
             long.TryParse(value, out val);
             // Text that does not parse becomes 0. The typed value is clamped to the right limit
             // through float, so very large counts lose precision.
-            SetSliderSelected((ulong)Mathf.Max(0f, Mathf.Min((float)val, RightLimitValue)));
+            SetSliderSelected((ulong)Mathf.Max(0f, Mathf.Min(val, RightLimitValue)));
         }
     }
 

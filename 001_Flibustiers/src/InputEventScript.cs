@@ -24,12 +24,12 @@ public static class InputEventScript
     Amount = amount,
     UnitType = unitType
   })
-  .Then((Action<BoolAck>) (serverAnswer =>
+  .Then(serverAnswer =>
   {
     if (serverAnswer.Result)
       return;
     Game.UI.Manager.ShowError(serverAnswer.ErrorMessageId);
-  }));
+  });
 
   /// <summary>
   /// Shared gate for every paid action. ForGold checks only the gold requirements; any other kind
@@ -90,8 +90,8 @@ public static class InputEventScript
     Action callback)
   {
     BelneVo.Flibustiers.Common.RequirementsSystem.ValidationResult v = Game.RequirementsManager.ValidateCombatUnitRequirement(unitType, amount, Game.TimeSource.Now);
-    KeyValuePair<string, string> payload = new KeyValuePair<string, string>("TrainUnits", string.Format("{0}:{1}", (object) unitType, (object) amount));
-    DoRequest(actionKind, v, (Action) (() => InputEventScript.SendTrainInfoToServer(unitType, amount, actionKind).Then((Action<object>) null, (Action<Exception>) null, (Action<float>) null, callback)), callback, (object) payload);
+    KeyValuePair<string, string> payload = new KeyValuePair<string, string>("TrainUnits", string.Format("{0}:{1}", unitType, amount));
+    DoRequest(actionKind, v, () => InputEventScript.SendTrainInfoToServer(unitType, amount, actionKind).Then(null, null, null, callback), callback, payload);
     // Analytics is logged from the local check alone, before the server answers, so a request the
     // server rejects is still counted as started.
     if (actionKind == ActionKind.ForResources && v.AreRequirementsSatisfied || actionKind == ActionKind.ForGold && v.AreGoldRequirementsSatisfied)
@@ -110,8 +110,8 @@ public static class InputEventScript
     System.Action callback)
   {
     BelneVo.Flibustiers.Common.RequirementsSystem.ValidationResult v = Game.RequirementsManager.ValidateBeastsUnitRequirement(unitType, amount, Game.TimeSource.Now);
-    KeyValuePair<string, string> payload = new KeyValuePair<string, string>("TrainBeasts", string.Format("{0}:{1}", (object) unitType, (object) amount));
-    DoRequest(actionKind, v, (Action) (() => InputEventScript.SendBeastTrainInfoToServer(unitType, amount, actionKind).Then((Action<object>) null, (Action<Exception>) null, (Action<float>) null, callback)), callback, (object) payload);
+    KeyValuePair<string, string> payload = new KeyValuePair<string, string>("TrainBeasts", string.Format("{0}:{1}", unitType, amount));
+    DoRequest(actionKind, v, () => InputEventScript.SendBeastTrainInfoToServer(unitType, amount, actionKind).Then(null, null, null, callback), callback, payload);
     if (actionKind == ActionKind.ForResources && v.AreRequirementsSatisfied || actionKind == ActionKind.ForGold && v.AreGoldRequirementsSatisfied)
       AnalyticsContext.LogBeastTrainStartedEvent(unitType, amount, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Menagerie), actionKind == ActionKind.ForGold);
     if (actionKind != ActionKind.ForResources || v.AreRequirementsSatisfied)
@@ -138,15 +138,15 @@ public static class InputEventScript
     {
       BelneVo.Flibustiers.Common.RequirementsSystem.ValidationResult v = Game.RequirementsManager.ValidateBuildingRequirements(type, 1, Game.TimeSource.Now);
       KeyValuePair<string, string> payload = new KeyValuePair<string, string>("Build", type.ToString());
-      DoRequest(actionKind, v, (Action) (() =>
+      DoRequest(actionKind, v, () =>
       {
         // Windows stay open while the tutorial runs, because the tutorial may rely on them.
         if (!Game.TutorialManager.TutorialInProgress)
           Game.UI.Manager.CloseAll();
         // The cell is read from LastActivePlaceID when the request is sent, not when it was
         // tapped.
-        InputEventScript.SendBuildInfoToServer(Game.CityRoot.LastActivePlaceID, type, actionKind).Then((Action<object>) null, (Action<Exception>) null, (Action<float>) null, callback);
-      }), callback, (object) payload);
+        InputEventScript.SendBuildInfoToServer(Game.CityRoot.LastActivePlaceID, type, actionKind).Then(null, null, null, callback);
+      }, callback, payload);
       if (actionKind == ActionKind.ForResources && v.AreRequirementsSatisfied || actionKind == ActionKind.ForGold && v.AreGoldRequirementsSatisfied)
         AnalyticsContext.LogBuildStartedEvent(type, 1, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Citadel), Game.CityRoot.LastActivePlaceID, actionKind == ActionKind.ForGold);
       if (actionKind != ActionKind.ForResources || v.AreRequirementsSatisfied)
@@ -166,13 +166,13 @@ public static class InputEventScript
   /// Heal has no payload and an empty failure action, so a local failure only opens the gold popup
   /// or the shop. The server answer is not inspected here.
   /// </summary>
-  public static void HealTroops(MultipleTroopsRequest request, ActionKind kind) => DoRequest(kind, Game.RequirementsManager.ValidateCombatUnitRequirementForHeal(request.Troops, Game.TimeSource.Now), (Action) (() =>
+  public static void HealTroops(MultipleTroopsRequest request, ActionKind kind) => DoRequest(kind, Game.RequirementsManager.ValidateCombatUnitRequirementForHeal(request.Troops, Game.TimeSource.Now), () =>
 {
   if (kind == ActionKind.ForGold)
     Game.Rpc.HealUnitsForGold(request);
   else
     Game.Rpc.HealUnits(request);
-}), (Action) (() => { }), (object) null);
+}, () => { }, null);
 
   /// <summary>
   /// Resurrection is always paid in gold.
@@ -182,7 +182,7 @@ public static class InputEventScript
     BelneVo.Flibustiers.Common.RequirementsSystem.ValidationResult v = Game.RequirementsManager.ValidateCombatUnitRequirementForResurrect(request.Troops, Game.TimeSource.Now);
     // Hitting the beast alive cap is reported with its own message, so the player is not pointed
     // to the gold popup when gold would not help.
-    if (v.FailedRequirements.Any<BelneVo.Flibustiers.Common.RequirementsSystem.IRequirement>((Func<BelneVo.Flibustiers.Common.RequirementsSystem.IRequirement, bool>) (requirement => requirement is BelneVo.Flibustiers.Common.RequirementsSystem.BeastsMaximumAliveRequirement)))
+    if (v.FailedRequirements.Any<BelneVo.Flibustiers.Common.RequirementsSystem.IRequirement>(requirement => requirement is BelneVo.Flibustiers.Common.RequirementsSystem.BeastsMaximumAliveRequirement))
     {
       Game.UI.Manager.ShowError(ScriptLocalization.BeastsMaximumAliveReached);
     }
@@ -191,14 +191,14 @@ public static class InputEventScript
       string troopsStr = string.Empty;
       // Builds a text such as "UnitA:5;UnitB:2;" for the gold popup, with one "type:amount;" entry
       // per troop in list order.
-      request.Troops.ForEach((Action<Troop>) (t => troopsStr = troopsStr + t.CombatUnitType.ToString() + ":" + t.Amount.ToString() + ";"));
+      request.Troops.ForEach(t => troopsStr = troopsStr + t.CombatUnitType.ToString() + ":" + t.Amount.ToString() + ";");
       KeyValuePair<string, string> payload = new KeyValuePair<string, string>("ResurectTroops", troopsStr);
-      DoRequest(ActionKind.ForGold, v, (Action) (() => Game.Rpc.ResurrectDeadUnits(request).Then((Action<BoolAck>) (serverAnswer =>
+      DoRequest(ActionKind.ForGold, v, () => Game.Rpc.ResurrectDeadUnits(request).Then(serverAnswer =>
       {
         if (serverAnswer.Result)
           return;
         Game.UI.Manager.ShowError(serverAnswer.ErrorMessageId);
-      }))), (Action) (() => { }), (object) payload);
+      }), () => { }, payload);
     }
   }
 
@@ -218,7 +218,7 @@ public static class InputEventScript
       // level 4.
       BelneVo.Flibustiers.Common.RequirementsSystem.ValidationResult v = Game.RequirementsManager.ValidateBuildingRequirements(cell.Building.BuildingType, cell.Building.Level + 1, Game.TimeSource.Now);
       KeyValuePair<string, string> payload = new KeyValuePair<string, string>("BuildingUpgrade", cell.Building.ToString());
-      DoRequest(actionKind, v, (Action) (() => InputEventScript.SendUpgradeInfoToServer(cellId, actionKind).Then((Action<object>) null, (Action<Exception>) null, (Action<float>) null, callback)), callback, (object) payload);
+      DoRequest(actionKind, v, () => InputEventScript.SendUpgradeInfoToServer(cellId, actionKind).Then(null, null, null, callback), callback, payload);
       if (actionKind == ActionKind.ForResources && v.AreRequirementsSatisfied || actionKind == ActionKind.ForGold && v.AreGoldRequirementsSatisfied)
         AnalyticsContext.LogBuildStartedEvent(cell.Building.BuildingType, cell.Building.Level + 1, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Citadel), cellId.Id, actionKind == ActionKind.ForGold);
       if (actionKind != ActionKind.ForResources || v.AreRequirementsSatisfied)
@@ -245,7 +245,7 @@ public static class InputEventScript
       // As with upgrades, the research is checked at its current level plus one.
       BelneVo.Flibustiers.Common.RequirementsSystem.ValidationResult v = Game.RequirementsManager.ValidateResearchRequirement(researchId, research.Research.Level + 1, Game.TimeSource.Now);
       KeyValuePair<string, string> payload = new KeyValuePair<string, string>("Research", researchId);
-      DoRequest(actionKind, v, (Action) (() => InputEventScript.SendResearchRequest(researchId, actionKind).Then((Action<object>) null, (Action<Exception>) null, (Action<float>) null, callback)), callback, (object) payload);
+      DoRequest(actionKind, v, () => InputEventScript.SendResearchRequest(researchId, actionKind).Then(null, null, null, callback), callback, payload);
       if (actionKind == ActionKind.ForResources && v.AreRequirementsSatisfied || actionKind == ActionKind.ForGold && v.AreGoldRequirementsSatisfied)
         AnalyticsContext.LogResearchStartedEvent(researchId, research.Research.Level + 1, Game.State.City.GetEffectiveLevelOfBuilding(BuildingType.Academy), actionKind == ActionKind.ForGold);
       if (actionKind != ActionKind.ForResources || v.AreRequirementsSatisfied)
@@ -260,7 +260,7 @@ public static class InputEventScript
     if (actionKind == ActionKind.ForResources)
       return Game.Rpc.StartResearch(new ResearchId(researchId)).Then(new Action<BoolAck>(InputEventScript.ParseServerAnswer));
     KeyValuePair<string, string> payload = new KeyValuePair<string, string>("Research", researchId);
-    return Game.Rpc.ResearchForGold(new ResearchId(researchId)).Then((Action<BoolAck>) (resp => InputEventScript.ParseServerAnswer(resp, (object) payload)));
+    return Game.Rpc.ResearchForGold(new ResearchId(researchId)).Then(resp => InputEventScript.ParseServerAnswer(resp, payload));
   }
 
   private static IUnityTask<BoolAck> SendBuildInfoToServer(
@@ -280,13 +280,13 @@ public static class InputEventScript
     if (actionKind == ActionKind.ForResources)
       return Game.Rpc.Build(request).Then(new Action<BoolAck>(InputEventScript.ParseServerAnswerAndCloseUI));
     KeyValuePair<string, string> payload = new KeyValuePair<string, string>("Build", buildingType.ToString());
-    return Game.Rpc.BuildForGold(request).Then((Action<BoolAck>) (resp => InputEventScript.ParseServerAnswerAndCloseUI(resp, (object) payload)));
+    return Game.Rpc.BuildForGold(request).Then(resp => InputEventScript.ParseServerAnswerAndCloseUI(resp, payload));
   }
 
   /// <summary>
   /// True as soon as any research timer exists, whatever its state.
   /// </summary>
-  public static bool HaveResearchProcess() => ((IEnumerable<TimerInfo>) Game.Timers.GetAllTimers()).Any<TimerInfo>((Func<TimerInfo, bool>) (t => t.TimerKind == TimerKind.ResearchTimer));
+  public static bool HaveResearchProcess() => (Game.Timers.GetAllTimers()).Any<TimerInfo>(t => t.TimerKind == TimerKind.ResearchTimer);
 
   private static IUnityTask<BoolAck> SendUpgradeInfoToServer(
     CityCellId cityCellId,
@@ -296,13 +296,13 @@ public static class InputEventScript
       return Game.Rpc.Upgrade(cityCellId).Then(new Action<BoolAck>(InputEventScript.ParseServerAnswer));
     CityCell cell = Game.State.City.GetCell(cityCellId);
     KeyValuePair<string, string> payload = new KeyValuePair<string, string>("BuildingUpgrade", cell.Building.ToString());
-    return Game.Rpc.UpgradeForGold(cityCellId).Then((Action<BoolAck>) (resp => InputEventScript.ParseServerAnswer(resp, (object) payload)));
+    return Game.Rpc.UpgradeForGold(cityCellId).Then(resp => InputEventScript.ParseServerAnswer(resp, payload));
   }
 
   private static IUnityTask<BoolAck> SendDestroyInfoToServer(CityCellId cityCellId)
   {
     Game.UI.Manager.Back(true);
-    return Game.Rpc.DestroyBuildingImmediately(cityCellId).Then((Action<BoolAck>) (resp => InputEventScript.ParseServerAnswer(resp)));
+    return Game.Rpc.DestroyBuildingImmediately(cityCellId).Then(resp => InputEventScript.ParseServerAnswer(resp));
   }
 
   private static IUnityTask<BoolAck> SendTrainInfoToServer(
@@ -318,17 +318,17 @@ public static class InputEventScript
     // Errors are shown first. The follow-up navigation runs only on success: it goes to the troops
     // tab when the troops-union window is in history, otherwise to the barracks tab.
     if (actionKind == ActionKind.ForResources)
-      return Game.Rpc.TrainUnits(request).Then(new Action<BoolAck>(InputEventScript.ParseServerAnswer)).Then((Action<BoolAck>) (response =>
+      return Game.Rpc.TrainUnits(request).Then(new Action<BoolAck>(InputEventScript.ParseServerAnswer)).Then(response =>
       {
         if (!response.Result)
           return;
         if (Game.UI.Manager.HasWindowInHistory(TutorialWindowKind.TroopsUnion))
-          Game.UI.GetTab(WindowId.Troops, 0).Open((object) 1);
+          Game.UI.GetTab(WindowId.Troops, 0).Open(1);
         else
           Game.UI.GetTab(WindowId.Barracks, 2).Open();
-      }));
-    KeyValuePair<string, string> payload = new KeyValuePair<string, string>("TrainUnits", string.Format("{0}:{1}", (object) unitType, (object) amount));
-    return Game.Rpc.TrainUnitsForGold(request).Then((Action<BoolAck>) (resp => InputEventScript.ParseServerAnswer(resp, (object) payload)));
+      });
+    KeyValuePair<string, string> payload = new KeyValuePair<string, string>("TrainUnits", string.Format("{0}:{1}", unitType, amount));
+    return Game.Rpc.TrainUnitsForGold(request).Then(resp => InputEventScript.ParseServerAnswer(resp, payload));
   }
 
   private static IUnityTask<BoolAck> SendBeastTrainInfoToServer(
@@ -343,17 +343,17 @@ public static class InputEventScript
     };
     // Same flow as unit training, but it leads to the menagerie or the second troops tab.
     if (actionKind == ActionKind.ForResources)
-      return Game.Rpc.TrainBeasts(request).Then(new Action<BoolAck>(InputEventScript.ParseServerAnswer)).Then((Action<BoolAck>) (response =>
+      return Game.Rpc.TrainBeasts(request).Then(new Action<BoolAck>(InputEventScript.ParseServerAnswer)).Then(response =>
       {
         if (!response.Result)
           return;
         if (Game.UI.Manager.HasWindowInHistory(TutorialWindowKind.TroopsUnion))
-          Game.UI.GetTab(WindowId.Troops, 1).Open((object) 1);
+          Game.UI.GetTab(WindowId.Troops, 1).Open(1);
         else
           Game.UI.GetTab(WindowId.Menagerie, 2).Open();
-      }));
-    KeyValuePair<string, string> payload = new KeyValuePair<string, string>("TrainBeasts", string.Format("{0}:{1}", (object) unitType, (object) amount));
-    return Game.Rpc.TrainBeastsForGold(request).Then((Action<BoolAck>) (resp => InputEventScript.ParseServerAnswer(resp, (object) payload)));
+      });
+    KeyValuePair<string, string> payload = new KeyValuePair<string, string>("TrainBeasts", string.Format("{0}:{1}", unitType, amount));
+    return Game.Rpc.TrainBeastsForGold(request).Then(resp => InputEventScript.ParseServerAnswer(resp, payload));
   }
 
   private static void ShowFailedRequirement(List<BelneVo.Flibustiers.Common.RequirementsSystem.IRequirement> failedRequirements)
@@ -364,7 +364,7 @@ public static class InputEventScript
     Game.UI.Manager.ShowError(str);
   }
 
-  private static void ParseServerAnswer(BoolAck responce) => InputEventScript.ParseServerAnswer(responce, (object) null);
+  private static void ParseServerAnswer(BoolAck responce) => InputEventScript.ParseServerAnswer(responce, null);
 
   private static void ParseServerAnswer(BoolAck responce, object payload)
   {
@@ -373,7 +373,7 @@ public static class InputEventScript
     Game.UI.Manager.ShowError(responce.ErrorMessageId, payload);
   }
 
-  private static void ParseServerAnswerAndCloseUI(BoolAck serverAnswer) => InputEventScript.ParseServerAnswerAndCloseUI(serverAnswer, (object) null);
+  private static void ParseServerAnswerAndCloseUI(BoolAck serverAnswer) => InputEventScript.ParseServerAnswerAndCloseUI(serverAnswer, null);
 
   /// <summary>
   /// On success, every window closes first and then the tutorial close hook fires if one is set.

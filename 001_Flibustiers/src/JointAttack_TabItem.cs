@@ -119,8 +119,8 @@ public class JointAttack_TabItem : APropertyBindableBehaviour
         {
             // Empty slots show "0/0", because the maximum is also forced to zero when there is no
             // participant.
-            var currentArmy = (ulong)(_participant == null ? 0 : _participant.ParticipantArmy.Count);
-            var maxArmy = (ulong)(_participant == null ? 0 : _attackInfo.MaxNumberOfTroops);
+            var currentArmy = (_participant == null ? 0 : _participant.ParticipantArmy.Count);
+            var maxArmy = (_participant == null ? 0 : _attackInfo.MaxNumberOfTroops);
             return $"{currentArmy.ToCommaString()}/{maxArmy.ToCommaString()}";
         }
     }

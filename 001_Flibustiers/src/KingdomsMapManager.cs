@@ -108,6 +108,6 @@ public class KingdomsMapManager : AClientManager
     /// </summary>
     public List<CantMigrateReason> GetCantMigrateReasonList(KingdomInfoCropped kingdom)
     {
-        return KingdomMigrationUtils.CheckKingdomMigrationPrerequisites(kingdom,  Game.State.Inventory, Game.State.MapManager.Context.UserMarches.Count, _lastMovedUTCTicks, Game.TimeSource.Now, Game.State.UserArmy, (IGameDataStorage)Game.Data, Game.State.LastKnownKingdomId, Game.State.StartUserInfo.NativeKingdomId);
+        return KingdomMigrationUtils.CheckKingdomMigrationPrerequisites(kingdom,  Game.State.Inventory, Game.State.MapManager.Context.UserMarches.Count, _lastMovedUTCTicks, Game.TimeSource.Now, Game.State.UserArmy, Game.Data, Game.State.LastKnownKingdomId, Game.State.StartUserInfo.NativeKingdomId);
     }
 }

@@ -147,7 +147,7 @@ public class Market_ResourcesHelpTab : AnItemsTab
             _data = (Data)data;
 
             float rateFactor = 1.22f;
-            float val = (float)_data.NeededAmound + (ulong)((long)_data.NeededAmound * _rate) * rateFactor / 100f;
+            float val = _data.NeededAmound + (ulong)((long)_data.NeededAmound * _rate) * rateFactor / 100f;
             // The clamp goes through float, so very large counts lose precision.
             _canSendCount = (ulong)Mathf.Clamp(_canSendCount, 0, val);
         }

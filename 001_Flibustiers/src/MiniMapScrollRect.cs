@@ -171,8 +171,8 @@ public class MiniMapScrollRect : ScrollRect, IPointerDownHandler, IPointerUpHand
 
     private void OnTouchMove()
     {
-        var v1 = (Vector2) GetTouch(0);
-        var v2 = (Vector2) GetTouch(1);
+        var v1 = GetTouch(0);
+        var v2 = GetTouch(1);
 
         var v = (v1 - v2);
         var prevV = _prevTouch1 - _prevTouch2;

@@ -24,7 +24,7 @@ public class PersonalReportLossTroops : MonoBehaviour
     public void Init(ArmyState army, ArmyDelta loss, bool showTotal = true)
     {
         // Deltas are summed as absolute values, so losses count the same whatever their sign.
-        ulong lossSum = (ulong)loss.Troops.Select(t => Mathf.Abs((float)t.Delta)).Sum();
+        ulong lossSum = (ulong)loss.Troops.Select(t => Mathf.Abs(t.Delta)).Sum();
 
         // Sorts the caller's list in place, descending by signed Delta. Hero rows below pick their
         // loss entry by index, so this order decides which entry they get.
@@ -70,7 +70,7 @@ public class PersonalReportLossTroops : MonoBehaviour
                 {
                     var lossTroop = loss.Troops[i];
                     unitType = lossTroop.CombatUnitType;
-                    troopLoss = (ulong)Mathf.Abs((float)lossTroop.Delta);
+                    troopLoss = (ulong)Mathf.Abs(lossTroop.Delta);
                 }
             }
             else
@@ -79,7 +79,7 @@ public class PersonalReportLossTroops : MonoBehaviour
 
                 if (lossTroop != null)
                 {
-                    troopLoss = (ulong)Mathf.Abs((float)lossTroop.Delta);
+                    troopLoss = (ulong)Mathf.Abs(lossTroop.Delta);
                 }
             }
 

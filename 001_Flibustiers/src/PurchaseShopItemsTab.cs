@@ -565,7 +565,7 @@ public class PurchaseShopItemsTab : AnItemsTab
         // down.
         if (updateIniTime)
         {
-            var boostValue = usingVipBoost ? Game.State.BoostsBag.GetCurrentValue(BoostKind.FreeTimerValue) : (ulong)0;
+            var boostValue = usingVipBoost ? Game.State.BoostsBag.GetCurrentValue(BoostKind.FreeTimerValue) : 0;
             _iniTimerSecondsToFinish = timerInfo.SecondsToFinish();
             // The VIP boost is capped at remaining − 1, so the baseline never drops below 1
             // second. Example: 100 s remaining with a 300 s boost gives 100 − 99 = 1. If 0 s
@@ -607,7 +607,7 @@ public class PurchaseShopItemsTab : AnItemsTab
     private int GetRecommendedItemIndex(List<ShopItemDescriptor> list, TimerId timerId, bool usingVipBoost = true)
     {
         var timerInfo = Game.Timers.GetTimerInfo(timerId);
-        var boostValue = usingVipBoost ? Game.State.BoostsBag.GetCurrentValue(BoostKind.FreeTimerValue) : (ulong)0;
+        var boostValue = usingVipBoost ? Game.State.BoostsBag.GetCurrentValue(BoostKind.FreeTimerValue) : 0;
 
         var timerSeconds = timerInfo.SecondsToFinish();
         // This caps the boost with the current seconds, so timerSeconds never wraps around in

@@ -69,13 +69,13 @@ public class QuestsUnionTab : AnItemsTab
         var notifications = (uint) Flibustiers.Client.Assets.System.Core.Game.State.DailyQuests.TotalCountQuests;
         // While this tab is open its own badge reads zero, so the player isn't shown counters for
         // the screen they are already on.
-        return (uint) (_isActive ? 0 : notifications);
+        return (_isActive ? 0 : notifications);
     }
 
     public override uint GetCompletedNotificationsCount()
     {
         var notifications = (uint) Flibustiers.Client.Assets.System.Core.Game.State.DailyQuests.TotalCountCompletedQuests;
-        return (uint) (_isActive ? 0 : notifications);
+        return (_isActive ? 0 : notifications);
     }
 
     public override void Open(object activeTab = null)

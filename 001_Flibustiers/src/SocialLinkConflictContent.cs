@@ -27,7 +27,7 @@ public class SocialLinkConflictContent : PopupContent
     private Enum SocialPrivider {
         // With no data yet, the default platform kind is returned so the binding always gets a
         // value.
-        get { return _data != null ? (Enum)_data.socialProvider :(Enum)default(BelneVo.Shared.SocialPlatformKind);}
+        get { return _data != null ? _data.socialProvider :default(BelneVo.Shared.SocialPlatformKind);}
     }
     #endregion
     

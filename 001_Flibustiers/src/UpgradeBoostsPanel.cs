@@ -56,7 +56,7 @@ public class UpgradeBoostsPanel : BoostsPanel
         if (_layoutSeparator == null)
             return;
 
-        var go = GameObject.Instantiate(_layoutSeparator, _itemsContainer) as GameObject;
+        var go = GameObject.Instantiate(_layoutSeparator, _itemsContainer);
         // Reset scale so the instance is not distorted by the container's scale after parenting.
         go.transform.localScale = Vector3.one;
     }

@@ -83,11 +83,11 @@ public class WatchtowerFilterSettingsContent : PopupContent
         {
             case ELocationType.Town:
                 // Cities range over levels 1 to 21, other map objects 1 to 6.
-                _levelSlider.Init((ulong) MAX_CITY_LEVEL, 1, 1, (ulong)_sliderValueDictionary[filter.ToString()]);
+                _levelSlider.Init(MAX_CITY_LEVEL, 1, 1, (ulong)_sliderValueDictionary[filter.ToString()]);
                 break;
 
             default:
-                _levelSlider.Init((ulong) MAX_MAP_OBJECT_LEVEL, 1, 1, (ulong)_sliderValueDictionary[filter.ToString()]);
+                _levelSlider.Init(MAX_MAP_OBJECT_LEVEL, 1, 1, (ulong)_sliderValueDictionary[filter.ToString()]);
                 break;
         }
 

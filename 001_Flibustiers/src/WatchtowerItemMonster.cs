@@ -27,7 +27,7 @@ public class WatchtowerItemMonster : WatchtowerItem
         _textMonsterName.text = monsterDescriptor.GetName();
         // Health fraction, e.g. 250 left of 1000 gives 0.25; a descriptor health of zero gives
         // infinity or NaN.
-        float num = (float)_obj.MonsterHealth / (float)monsterDescriptor.Health;
+        float num = (float)_obj.MonsterHealth / monsterDescriptor.Health;
         _sliderMonsterHealth.value = num;
         _textMonsterHealth.text = num.ToPersentString();
         _remind = Game.State.EventsCalendarManager.GetRemindMonsterTime(_obj.MonsterKindId);

@@ -36,7 +36,7 @@ namespace XNode {
 
 		/// <summary> Creates a copy of the original node in the graph, guaranteeing it to be properly initialized in the process. </summary>
 		public virtual Node CopyNode(Node original) {
-			Node node = Instantiate(original) as Node;
+			Node node = Instantiate(original);
 			node.ClearConnections();
 			nodes.Add(node);
 			node.graph = this;
@@ -72,7 +72,7 @@ namespace XNode {
 				// A null slot stays null in the copy, so both lists keep the same length and
 				// order.
 				if (nodes[i] == null) continue;
-				Node node = Instantiate(nodes[i]) as Node;
+				Node node = Instantiate(nodes[i]);
 				node.graph = graph;
 				// The cloned graph's list still holds the original nodes, so each slot is replaced
 				// by its fresh clone at the same index.

@@ -239,7 +239,7 @@ namespace BelneVo.Flibustiers.Common.RequirementsSystem
             // division off zero.
             if (energyCost > 0 && monster.EnhancedAttack)
             {
-                energyCost = (long)Math.Max(2, inventoryValue / energyCost) * energyCost;
+                energyCost = Math.Max(2, inventoryValue / energyCost) * energyCost;
             }
 
             return inventoryValue < energyCost;
@@ -277,7 +277,7 @@ namespace BelneVo.Flibustiers.Common.RequirementsSystem
             }
 
             // Check if we have enough BoostersTime to apply
-            var boostersSecs = _inventory.GetItemsByKind(ItemKind.CardTimeBoost).Sum(x => (double)x.Count * (double)x.Number);
+            var boostersSecs = _inventory.GetItemsByKind(ItemKind.CardTimeBoost).Sum(x => (double)x.Count * x.Number);
             // Each card type gives Count × Number seconds, e.g. 3 cards of 300 and 2 of 900 give
             // 2700; doubles are used because Sum has no ulong overload.
             return boostersSecs < timerInfo.OverallTimeExcludingBoostSeconds();

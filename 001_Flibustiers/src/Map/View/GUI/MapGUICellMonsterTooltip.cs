@@ -22,7 +22,7 @@ namespace Map.View.GUI {
         public override void SetContent(KingdomCellObjectRpc data, CellOwnerType cellOwnerType, AllianceHallInfoCropped allianceHallInfo) {
             // Health ratio clamped to at least 0.001, so it never reaches zero; the result is not
             // shown anywhere.
-            var hpImage = (float)data.MonsterHealth / (float)Flibustiers.Client.Assets.System.Core.Game.Data.GetMonsterDescriptor(data.MonsterKindId, data.ObjectLevel).Health;
+            var hpImage = (float)data.MonsterHealth / Flibustiers.Client.Assets.System.Core.Game.Data.GetMonsterDescriptor(data.MonsterKindId, data.ObjectLevel).Health;
             hpImage = Mathf.Clamp(hpImage, 0.001f, float.MaxValue);
 
             _name.text = data.GetName();

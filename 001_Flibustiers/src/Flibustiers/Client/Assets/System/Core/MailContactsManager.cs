@@ -43,7 +43,7 @@ namespace Flibustiers.Client.Assets.System.Core
 
         public IEnumerable<BannedUser> BannedUsers => _bannedUsers;
 
-        public uint UnreadPrivateMessagesCount => (uint)_chats.Sum(chat => (long)chat.UnreadMessages);
+        public uint UnreadPrivateMessagesCount => (uint)_chats.Sum(chat => chat.UnreadMessages);
 
         /// <summary>
         /// Asks for the mailbox, the favourites and the blacklist and yields at once; each list is

@@ -140,7 +140,7 @@ namespace Flibustiers.Client.Assets.System.Core
         {
             var troop = CityArmy.FirstOrDefault(t => t.CombatUnitType.Equals(unitType));
             // A type with no troop in the city gives 0.
-            return (ulong) (troop == null ? 0 : troop.Amount);
+            return (troop == null ? 0 : troop.Amount);
         }
 
         public ulong GetAmountInCityTotal()
@@ -179,7 +179,7 @@ namespace Flibustiers.Client.Assets.System.Core
         public ulong GetTotalAmount(CombatUnitType unitType)
         {
             var troop = GetTotalConsumingArmy.Troops.FirstOrDefault(t => t.CombatUnitType.Equals(unitType));
-            return (ulong) (troop == null ? 0 : troop.Amount);
+            return (troop == null ? 0 : troop.Amount);
         }
 
         private List<AutoHealArmyData> GetNewHealingQueues(List<AutoHealArmyData> source,

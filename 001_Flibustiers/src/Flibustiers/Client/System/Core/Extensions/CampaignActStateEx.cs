@@ -249,7 +249,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                 return 0;
             }
             
-            return (float)@this.CurrentPoints / (float)@this.Goal;
+            return (float)@this.CurrentPoints / @this.Goal;
         }
     }
 }

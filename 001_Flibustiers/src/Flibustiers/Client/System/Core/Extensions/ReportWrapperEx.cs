@@ -496,7 +496,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
             if (report.ReportKind == (int)ReportKind.MonsterReportKind) {
                 return report.MonsterBattleReport.PlayerInfo.UserReportInfo.HeroInfo.Level;
             }
-            return (uint)(report.GetHeroInfo(initiator)?.Level ?? 0);
+            return (report.GetHeroInfo(initiator)?.Level ?? 0);
         }
 
         /// <summary>

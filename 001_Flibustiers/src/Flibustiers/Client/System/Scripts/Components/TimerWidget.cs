@@ -175,7 +175,7 @@ namespace Flibustiers.Client.System.Scripts.Components
                         // there might be more than 1 army to be healed
                         var armiesHealingAmount = Game.State.UserArmy.HealingQueue
                             .Where(a => a.TimerId.Equals(TimerId))
-                            .Sum(a => (ulong)a.InProgress.Count);
+                            .Sum(a => a.InProgress.Count);
                         
                         return string.Format(
                             desc,

@@ -125,7 +125,7 @@ namespace Flibustiers.Client.System.Scripts.Extensions
         /// </summary>
         public static T AddComponent<T>(this GameObject go, T toAdd) where T : Component
         {
-            return go.AddComponent<T>().GetCopyOf(toAdd) as T;
+            return go.AddComponent<T>().GetCopyOf(toAdd);
         }
 
         public static T GetOrAddComponent<T>(this GameObject go) where T : Component

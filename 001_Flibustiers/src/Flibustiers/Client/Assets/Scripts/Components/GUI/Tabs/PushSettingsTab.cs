@@ -144,7 +144,7 @@ namespace Flibustiers.Client.Assets.Scripts.Components.GUI.Tabs
         { get { return Game.TutorialManager.TutorialInProgress ? true : !PushNotificationsManager.Instance.IsPushEnableInSettings(); } }
 
         [Bindable (ReturnType = typeof(NotificationPreferenceKind))]
-        private Enum CurrentTab { get { return (Enum)_currentTab; } }
+        private Enum CurrentTab { get { return _currentTab; } }
 
         /// <summary>
         /// Rebuilt on every read, so each bind gets a fresh filtered list of _items.

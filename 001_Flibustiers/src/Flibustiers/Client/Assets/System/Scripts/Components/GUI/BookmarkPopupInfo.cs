@@ -18,7 +18,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         public Enum Type
         {
             // With no bookmark the type falls back to Shine.
-            get { return _marker == null ? KingdomMarkerType.Shine : (KingdomMarkerType)_marker.Index; }
+            get { return _marker == null ? KingdomMarkerType.Shine : _marker.Index; }
         }
 
         [Bindable]

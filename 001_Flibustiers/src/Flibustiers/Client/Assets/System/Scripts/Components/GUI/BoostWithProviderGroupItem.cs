@@ -53,7 +53,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             _isOpen = false;
             // The header value is the sum over all providers; with no comparison set the compare
             // value is 0 rather than null, so CompareResultType compares against zero.
-            Init(boostKind, _boosters.Sum(boost => boost.Value), (ulong?) (_compareBoosters?.Sum(boost => boost.Value) ?? 0));
+            Init(boostKind, _boosters.Sum(boost => boost.Value), (_compareBoosters?.Sum(boost => boost.Value) ?? 0));
         }
 
         /// <summary>

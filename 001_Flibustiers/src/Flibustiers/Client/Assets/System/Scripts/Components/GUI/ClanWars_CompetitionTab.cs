@@ -362,8 +362,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 				}
 				var myKindPoints = _myAllianceInfo.CategoriesPoints.List.FirstOrDefault(i => i.CvCPointsKind == (int)kind);
 				var enemyKindPoints = _enemyAllianceInfo == null ? null : _enemyAllianceInfo.CategoriesPoints.List.FirstOrDefault(i => i.CvCPointsKind == (int)kind);
-				var myResultPoints = myKindPoints == null ? 0 : (ulong)myKindPoints.TotalPointsEarned;
-				var enemyResultPoints = enemyKindPoints == null ? 0 : (ulong)enemyKindPoints.TotalPointsEarned;
+				var myResultPoints = myKindPoints == null ? 0 : myKindPoints.TotalPointsEarned;
+				var enemyResultPoints = enemyKindPoints == null ? 0 : enemyKindPoints.TotalPointsEarned;
 
 				var item = Instantiate(_statisticItemPrefab, _statisticContainer);
 				item.Init(kind, myResultPoints, enemyResultPoints);

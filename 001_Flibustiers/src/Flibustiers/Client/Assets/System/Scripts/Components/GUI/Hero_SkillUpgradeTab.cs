@@ -119,11 +119,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                 // This is a fill fraction in 0..1: level / MaxLevel, since the per-level value
                 // cancels. For example, level 3 of 5 gives 0.6. A zero boost value or zero
                 // MaxLevel divides by zero.
-                return (float) new SimpleBoostValue
+                return new SimpleBoostValue
                 {
                     Kind = _skillDescriptor.Boosts[0].Kind,
                     Value = (_skillDescriptor.Boosts[0].Value * (uint)_skillLevel)
-                }.Value / ((float)_skillDescriptor.Boosts[0].Value * 1f * _skillDescriptor.MaxLevel);
+                }.Value / (_skillDescriptor.Boosts[0].Value * 1f * _skillDescriptor.MaxLevel);
             }
         }
 
@@ -134,11 +134,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             {
                 // At max level the bar is forced to full instead of computing
                 // (MaxLevel+1)/MaxLevel.
-                return IsMaxLevel ? 1 : (float) new SimpleBoostValue
+                return IsMaxLevel ? 1 : new SimpleBoostValue
                 {
                     Kind = _skillDescriptor.Boosts[0].Kind,
                     Value = (_skillDescriptor.Boosts[0].Value * (uint)(_skillLevel + 1))
-                }.Value / ((float)_skillDescriptor.Boosts[0].Value * 1f * _skillDescriptor.MaxLevel);
+                }.Value / (_skillDescriptor.Boosts[0].Value * 1f * _skillDescriptor.MaxLevel);
             }
         }
 

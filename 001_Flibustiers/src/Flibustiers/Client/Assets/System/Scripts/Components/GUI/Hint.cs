@@ -41,7 +41,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
 		public void Init(RectTransform target, string text)
 		{
-			((Transform)_rectTrns).SetAsLastSibling();
+			_rectTrns.SetAsLastSibling();
 			_canvasRect = Game.UI.Manager.UIContent as RectTransform;
 			_target = target;
 			Text = text;
@@ -53,12 +53,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			// Until Init sets a target, nothing is positioned.
 			if (!(_target == null))
 			{
-				Vector3 vector = ((Transform)_canvasRect).InverseTransformPoint(((Transform)_target).position);
+				Vector3 vector = _canvasRect.InverseTransformPoint(_target.position);
 				_rectTrns.anchoredPosition = vector;
 				// X is clamped so the hint plus _screenOffset stays within the canvas width; Y
 				// lifts it above the target by half the target's scaled height, half the hint's
 				// height and the pointer's width.
-				_rectTrns.anchoredPosition = new Vector2(Mathf.Clamp(_rectTrns.anchoredPosition.x, (0f - _canvasRect.sizeDelta.x) / 2f + _rectTrns.sizeDelta.x / 2f + _screenOffset.x, _canvasRect.sizeDelta.x / 2f - _rectTrns.sizeDelta.x / 2f - _screenOffset.x), _rectTrns.anchoredPosition.y + _target.rect.height * ((Transform)_target).lossyScale.y / (((Transform)_rectTrns).lossyScale.y * 2f) + _rectTrns.sizeDelta.y / 2f + _pointer.sizeDelta.x);
+				_rectTrns.anchoredPosition = new Vector2(Mathf.Clamp(_rectTrns.anchoredPosition.x, (0f - _canvasRect.sizeDelta.x) / 2f + _rectTrns.sizeDelta.x / 2f + _screenOffset.x, _canvasRect.sizeDelta.x / 2f - _rectTrns.sizeDelta.x / 2f - _screenOffset.x), _rectTrns.anchoredPosition.y + _target.rect.height * _target.lossyScale.y / (_rectTrns.lossyScale.y * 2f) + _rectTrns.sizeDelta.y / 2f + _pointer.sizeDelta.x);
 				// The pointer keeps aiming at the target's x even when the hint is clamped, but
 				// stays within the hint's edges.
 				_pointer.anchoredPosition = new Vector2(Mathf.Clamp(vector.x - _rectTrns.anchoredPosition.x, (0f - _rectTrns.sizeDelta.x) / 2f + _pointer.sizeDelta.x / 2f, _rectTrns.sizeDelta.x / 2f - _pointer.sizeDelta.x / 2f), 0f);
@@ -71,7 +71,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
 		public void CloseSelf()
 		{
-			Destroy(((Component)this).gameObject);
+			Destroy(this.gameObject);
 		}
 	}
 }

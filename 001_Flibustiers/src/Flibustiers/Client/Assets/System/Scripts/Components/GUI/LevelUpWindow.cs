@@ -25,19 +25,19 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     private AsyncSprite HeroSkin => IconPreloader.LoadHeroAvatar(Game.State.Hero.HeroInfo);
 
     [Bindable]
-    private string MainSkillPoints => _levelDescriptor == null ? string.Empty : ToPositiveString((object) _levelDescriptor.MainSkillPoints);
+    private string MainSkillPoints => _levelDescriptor == null ? string.Empty : ToPositiveString(_levelDescriptor.MainSkillPoints);
 
     [Bindable]
-    private string InvaderSkillPoints => _levelDescriptor == null ? string.Empty : ToPositiveString((object) _levelDescriptor.InvaderSkillPoints);
+    private string InvaderSkillPoints => _levelDescriptor == null ? string.Empty : ToPositiveString(_levelDescriptor.InvaderSkillPoints);
 
     [Bindable]
     private string NewLevel => _levelDescriptor == null ? string.Empty : _levelDescriptor.Level.ToString();
 
     [Bindable]
-    private string Influence => _levelDescriptor == null ? string.Empty : ToPositiveString((object) _levelDescriptor.Influence.ToCommaString());
+    private string Influence => _levelDescriptor == null ? string.Empty : ToPositiveString(_levelDescriptor.Influence.ToCommaString());
 
     [Bindable]
-    private string Gold => _levelDescriptor == null ? string.Empty : ToPositiveString((object) _levelDescriptor.Gold.ToCommaString());
+    private string Gold => _levelDescriptor == null ? string.Empty : ToPositiveString(_levelDescriptor.Gold.ToCommaString());
 
     [Bindable]
     private bool ShowSkillsButton => !TutorialManager.TutorialInProgress;

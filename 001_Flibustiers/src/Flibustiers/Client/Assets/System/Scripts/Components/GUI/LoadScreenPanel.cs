@@ -25,7 +25,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     {
       // Picks one of hints 1 to 15, because Random.Range with integers excludes the upper bound
       // 16.
-      _setConnectionHintAction = (Action) (() => this._connectionProgressHint.text = ScriptLocalization.Get(string.Format("ConnectionProgressHint_" + Random.Range(1, 16))));
+      _setConnectionHintAction = () => this._connectionProgressHint.text = ScriptLocalization.Get(string.Format("ConnectionProgressHint_" + Random.Range(1, 16)));
     }
 
     public void StartHintsRoutine()

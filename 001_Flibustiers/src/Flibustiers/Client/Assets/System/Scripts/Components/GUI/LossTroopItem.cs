@@ -23,14 +23,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     [Bindable]
     public override string Count => string.Format("<color={0}>{1}/</color><color={2}>{3}</color>", new object[4]
     {
-      (object) this._lossColor.ToRGBHex(),
-      (object) this.LossCount,
-      (object) this._totalColor.ToRGBHex(),
-      this._count.HasValue ? (object) this.TotalCount.ToString() : (object) "?"
+      this._lossColor.ToRGBHex(),
+      this.LossCount,
+      this._totalColor.ToRGBHex(),
+      this._count.HasValue ? this.TotalCount.ToString() : "?"
     });
 
     [Bindable]
-    public float CountProgress => !this._count.HasValue || (long) this.TotalCount == 0L ? 0.0f : (float) this.LossCount / (float) this.TotalCount;
+    public float CountProgress => !this._count.HasValue || (long) this.TotalCount == 0L ? 0.0f : (float) this.LossCount / this.TotalCount;
 
     public void Initialize(TroopDelta loss, ulong? survived, bool isPlayerTroop)
     {

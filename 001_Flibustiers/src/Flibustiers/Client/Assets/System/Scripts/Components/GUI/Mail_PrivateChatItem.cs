@@ -48,7 +48,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     public bool HasAnyMessage => this._chat != null && this._chat.Messages.Any<PrivateMailEntry>();
 
     [Bindable]
-    public AsyncSprite Icon => this._chat == null ? (AsyncSprite) null : IconPreloader.LoadAvatar(this._chat.UserAvatarInfo, true);
+    public AsyncSprite Icon => this._chat == null ? null : IconPreloader.LoadAvatar(this._chat.UserAvatarInfo, true);
 
     /// <summary>
     /// Reads _chat without a null check, so it needs Setup to have run first.
@@ -80,7 +80,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     [Bindable]
     public PrivateMailList MailList => this._chat;
 
-    public UserId UserId => this._chat == null ? (UserId) null : this._chat.SecondUserId;
+    public UserId UserId => this._chat == null ? null : this._chat.SecondUserId;
 
     /// <summary>
     /// Takes the last element of Messages as the newest message, and throws when there are no

@@ -69,7 +69,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     [Bindable]
     public string MarchDestination => this._destinationCell == null ? string.Empty : this._destinationCell.GetName();
     [Bindable]
-    public string DestinationCellLocation => string.Format("X:{0}, Y:{1}", (object) this._march.DestinationLocation.X, (object) this._march.DestinationLocation.Y);
+    public string DestinationCellLocation => string.Format("X:{0}, Y:{1}", this._march.DestinationLocation.X, this._march.DestinationLocation.Y);
     [Bindable]
     public string DestinationLocation => this._march.DestinationLocation.ToTagString();
 
@@ -83,17 +83,17 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
       {
         // In state 12 with a known destination user, shows that user's avatar; otherwise shows the
         // destination cell icon once it has loaded.
-        return this._march.MarchState == (byte) 12 && this._march.DestinationInfo != null && this._march.DestinationInfo.UserInfo != null ? IconPreloader.LoadAvatar(this._march.DestinationInfo.UserInfo, false) : (this._destinationCell == null ? (AsyncSprite) null : this._destinationCell.GetIcon());
+        return this._march.MarchState == 12 && this._march.DestinationInfo != null && this._march.DestinationInfo.UserInfo != null ? IconPreloader.LoadAvatar(this._march.DestinationInfo.UserInfo, false) : (this._destinationCell == null ? null : this._destinationCell.GetIcon());
       }
     }
 
     [Bindable]
-    public bool ShowRecallButton => this.IsUserMarch && this._march.MarchState != (byte) 2 && this._march.MarchKind != (byte) 6;
+    public bool ShowRecallButton => this.IsUserMarch && this._march.MarchState != (byte) 2 && this._march.MarchKind != 6;
     /// <summary>
     /// The MarchKind check is always true here because IsUserMarch has already been required.
     /// </summary>
     [Bindable]
-    public bool ShowSpeedUpButton => this.IsUserMarch && (this._march.MarchKind != (byte) 6 || this.IsUserMarch) && this._march.MarchState != (byte) 3;
+    public bool ShowSpeedUpButton => this.IsUserMarch && (this._march.MarchKind != (byte) 6 || this.IsUserMarch) && this._march.MarchState != 3;
     [Bindable]
     public string LocationCoordinates => this._march.DestinationLocation.ToTagString();
     [Bindable]
@@ -121,7 +121,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     [Bindable]
     private bool HasResources => !this._march.Loot.IsEmpty();
     [Bindable]
-    private bool IsHeroInMarch => Game.State.Hero.InMarch && Game.State.Hero.HeroInfo.InMarch.Id.Equals((object) this._march.MarchId.Id);
+    private bool IsHeroInMarch => Game.State.Hero.InMarch && Game.State.Hero.HeroInfo.InMarch.Id.Equals(this._march.MarchId.Id);
     [Bindable]
     private string HeroLevel => Game.State.Hero.HeroInfo.Level.ToString();
     [Bindable]
@@ -137,8 +137,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
       get
       {
         if (this._isAllianceHallMarch)
-          return (Enum) MarchItem.MarchItemMarchKind.AllianceHall;
-        return this._userInfo != null ? (Enum) MarchItem.MarchItemMarchKind.Player : (Enum) MarchItem.MarchItemMarchKind.Common;
+          return MarchItem.MarchItemMarchKind.AllianceHall;
+        return this._userInfo != null ? MarchItem.MarchItemMarchKind.Player : MarchItem.MarchItemMarchKind.Common;
       }
     }
 
@@ -149,34 +149,34 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
       {
         // A hero marching without troops takes priority over every other icon.
         if ((this.IsHeroInMarch && this.NoTroopsOnMarch))
-          return (Enum) MarchItem.MarchItemIconKind.Hero;
-        if (this._march.MarchState == (byte) 12)
-          return (Enum) MarchItem.MarchItemIconKind.Reinforcement;
+          return MarchItem.MarchItemIconKind.Hero;
+        if (this._march.MarchState == 12)
+          return MarchItem.MarchItemIconKind.Reinforcement;
         // Loot, or a destination city that belongs to the player's alliance, shows the resources
         // icon; everything else shows the attack icon.
-        return this.HasResources || (this._destinationCell.CityAllianceId != null && Game.State.AlliancesManager.IsMyAlliance(this._destinationCell.CityAllianceId)) ? (Enum) MarchItem.MarchItemIconKind.Resources : (Enum) MarchItem.MarchItemIconKind.Attack;
+        return this.HasResources || (this._destinationCell.CityAllianceId != null && Game.State.AlliancesManager.IsMyAlliance(this._destinationCell.CityAllianceId)) ? MarchItem.MarchItemIconKind.Resources : MarchItem.MarchItemIconKind.Attack;
       }
     }
 
     [Bindable(ReturnType = typeof (MarchState))]
-    private Enum MarchItemState => (Enum) (MarchState) this._march.MarchState;
+    private Enum MarchItemState => (MarchState) this._march.MarchState;
 
     public void Init(MarchInfo item)
     {
       this._march = item;
       // Destination user and hall data are optional and become null when DestinationInfo is
       // missing.
-      this._userInfo = this._march.DestinationInfo == null ? (UserInfoCropped) null : this._march.DestinationInfo.UserInfo;
-      this._hallInfo = this._march.DestinationInfo == null ? (AllianceHallInfoCropped) null : this._march.DestinationInfo.AllianceHallInfo;
+      this._userInfo = this._march.DestinationInfo == null ? null : this._march.DestinationInfo.UserInfo;
+      this._hallInfo = this._march.DestinationInfo == null ? null : this._march.DestinationInfo.AllianceHallInfo;
       // Both cell requests are asynchronous; until they complete the cells are null and the name
       // bindings cannot read them.
       Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(this._march.SourceLocation).Then(new Action<KingdomCellObjectRpc>(this.OnCellObjectSourceLocationRefreshed));
       Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(this._march.DestinationLocation).Then(new Action<KingdomCellObjectRpc>(this.OnCellObjectDestinationLocationRefreshed));
       // The timer runs only in states 1, 2 and 3, and in state 2 it counts inversely.
-      if (this._march.MarchState == (byte) 1 || this._march.MarchState == (byte) 2 || this._march.MarchState == (byte) 3)
+      if (this._march.MarchState == (byte) 1 || this._march.MarchState == 2 || this._march.MarchState == 3)
       {
         this._timer.Initialize(this._march.TimerInfo.Id);
-        this._timer.Inverse = (int) this._march.MarchState == 2;
+        this._timer.Inverse = this._march.MarchState == 2;
       }
       // Prefabs and containers are optional per layout, so sections without them are skipped.
       if (this._troopItemPrefab != null && this._itemsContainer != null)
@@ -194,7 +194,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
       if (!army.Result.Result || (int) army.ArmyState.Count == this._troopsAmount)
         return;
       this._troopsAmount = (int) army.ArmyState.Count;
-      AnItemsPanel.RefillItems<TroopItem, Troop>(this._itemsContainer, this._troopItemPrefab, army.ArmyState.Troops, (Action<TroopItem, Troop>) ((troopItem, troop) => troopItem.Initialize(troop, true)));
+      AnItemsPanel.RefillItems<TroopItem, Troop>(this._itemsContainer, this._troopItemPrefab, army.ArmyState.Troops, (troopItem, troop) => troopItem.Initialize(troop, true));
       // Only the properties derived from the troop count are raised, instead of rebinding
       // everything.
       this.RaisePropertyChanged("TroopsAmount");
@@ -206,7 +206,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     {
       if (bag.IsEmpty())
         return;
-      AnItemsPanel.RefillItems<GenericItemWidget, InventoryItem>(this._resourcesContainer, this._resourcesPrefab, (IEnumerable<InventoryItem>) bag.Items, (Action<GenericItemWidget, InventoryItem>) ((widget, item) => widget.Init(item, false, false)));
+      AnItemsPanel.RefillItems<GenericItemWidget, InventoryItem>(this._resourcesContainer, this._resourcesPrefab, bag.Items, (widget, item) => widget.Init(item, false, false));
     }
 
     private void OnCellObjectSourceLocationRefreshed(KingdomCellObjectRpc obj)
@@ -233,20 +233,20 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     {
       // States 3 and 12 go through the recall-army confirmation; other states use the recall
       // popup.
-      if (this._march.MarchState == (byte) 3 || this._march.MarchState == (byte) 12)
+      if (this._march.MarchState == (byte) 3 || this._march.MarchState == 12)
         this.RecallMarch();
       else
-        UI.OpenPopup(PopupId.RecallMarchPopup, (object) this._march.MarchId);
+        UI.OpenPopup(PopupId.RecallMarchPopup, this._march.MarchId);
     }
 
     private void RecallMarch()
     {
-      UI.Popups.PopupsTemplate.ShowRecallArmyPopup((Action) (() => Game.State.MapManager.Context.UserMarches.RecallMarch(this._march.MarchId).Then((Action<BoolAck>) (serverAnswer =>
+      UI.Popups.PopupsTemplate.ShowRecallArmyPopup(() => Game.State.MapManager.Context.UserMarches.RecallMarch(this._march.MarchId).Then(serverAnswer =>
       {
         if (!serverAnswer.Result)
-          UI.Manager.ShowError(serverAnswer.ErrorMessageId, (object) null);
+          UI.Manager.ShowError(serverAnswer.ErrorMessageId, null);
         AnalyticsContext.LogMarchCancelledEvent((MarchKind) this._march.MarchKind, (KingdomCellObjectType) this._destinationCell.ObjectType, this._march.DestinationLocation.ToShortString(), Game.State.Hero.InMarch);
-      }))));
+      }));
     }
 
     public void OpenDetailInfo()

@@ -202,7 +202,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
                 if (CompletedReferrals <= point)
                 {
-                    returnFloat += ((float)(CompletedReferrals - lastCheckPoint))/((float)(point - lastCheckPoint)) * countSegment;
+                    returnFloat += ((float)(CompletedReferrals - lastCheckPoint))/(point - lastCheckPoint) * countSegment;
                     return returnFloat;
                 }
 

@@ -127,7 +127,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     {
       get
       {
-        return _armySurvived == null ? 0 : (ulong)_armySurvived.Count;
+        return _armySurvived == null ? 0 : _armySurvived.Count;
       }
     }
     [Bindable]
@@ -168,7 +168,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         .GetComponent<LossTroopItem>()
         .Initialize(
           loss: delta,
-          survived: survivedTroop == null || IsHiddenCount ? (ulong?)null : survivedTroop.Amount,
+          survived: survivedTroop == null || IsHiddenCount ? null : survivedTroop.Amount,
           isPlayerTroop: Game.State.IsPlayer(_report.GetUserId(IsInitiator)));
     }
   }

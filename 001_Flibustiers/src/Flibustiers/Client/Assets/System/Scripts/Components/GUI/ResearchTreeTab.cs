@@ -137,7 +137,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
                     if(effect == null)
                     {
-                        effect = Instantiate(_effectPrefab) as GameObject;
+                        effect = Instantiate(_effectPrefab);
                         _effectObjects.Add(effect);
                     }
 
@@ -164,7 +164,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             {
                 // Connection lines live in the item container and are moved to the first sibling
                 // so they render beneath the cards.
-                var connection = Instantiate(connectionPath, _itemsContainer, false) as GameObject;
+                var connection = Instantiate(connectionPath, _itemsContainer, false);
                 connection.transform.localPosition = GetConnectionShiftPosition(researchTreeCard.transform, (TreeConnectionType)researchDescriptor.InConnectionType);
                 researchTreeCard.ChainConnectionObject(connection.GetComponent<TreeConnectionView>());
 

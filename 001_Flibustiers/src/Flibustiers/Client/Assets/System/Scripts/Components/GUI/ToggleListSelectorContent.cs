@@ -63,11 +63,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {
             // Toggles being switched off also fire this, so only switching one on counts as a
             // choice.
-            if (!sender.isOn || !_togglesList.ContainsKey(((Component)sender).transform) || _currentData == null)
+            if (!sender.isOn || !_togglesList.ContainsKey(sender.transform) || _currentData == null)
                 return;
 
             if(_currentData.OnSelectAction != null)
-                _currentData.OnSelectAction(_togglesList[((Component)sender).transform]);
+                _currentData.OnSelectAction(_togglesList[sender.transform]);
 
             CloseSelf();
         }

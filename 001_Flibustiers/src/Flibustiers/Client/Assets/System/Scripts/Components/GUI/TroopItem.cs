@@ -169,7 +169,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		object ITutorialValueObject.GetTutorialValue()
         {
             // Tutorial matching uses the unit's Name, or an empty string before initialization.
-            return _unitType == null ? (object)string.Empty : _unitType.Name;
+            return _unitType == null ? string.Empty : _unitType.Name;
         }
     }
 }

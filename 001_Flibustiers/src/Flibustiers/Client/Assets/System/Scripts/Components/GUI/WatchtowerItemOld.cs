@@ -73,8 +73,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         /// 0.25.
         /// </summary>
         [Bindable]
-        public float MonsterHealthProgress => (float)_watchTowerObj.MonsterHealth
-                                              / (float)Game.Data.GetMonsterDescriptor(
+        public float MonsterHealthProgress => _watchTowerObj.MonsterHealth
+                                              / Game.Data.GetMonsterDescriptor(
                                                   _watchTowerObj.MonsterKindId,
                                                   _watchTowerObj.ObjectLevel
                                               ).Health;

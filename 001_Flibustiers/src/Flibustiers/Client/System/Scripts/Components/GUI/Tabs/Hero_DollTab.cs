@@ -96,7 +96,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 				ulong xpToNextLevel = this._hero.GetXpToNextLevel();
 				// Zero is excluded as well as the max-level sentinel to avoid division by zero.
 				// For example, 250 of 1000 gives "25%".
-				return (xpToNextLevel != ulong.MaxValue && xpToNextLevel != 0uL) ? string.Format("{0}%", Math.Round(100.0 * (double)xpOnLevel / (double)xpToNextLevel)) : ScriptLocalization.MaxLevel;
+				return (xpToNextLevel != ulong.MaxValue && xpToNextLevel != 0uL) ? string.Format("{0}%", Math.Round(100.0 * (double)xpOnLevel / xpToNextLevel)) : ScriptLocalization.MaxLevel;
 			}
 		}
 

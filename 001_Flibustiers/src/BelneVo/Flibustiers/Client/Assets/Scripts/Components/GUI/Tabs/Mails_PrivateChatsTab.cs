@@ -136,7 +136,7 @@ namespace BelneVo.Flibustiers.Client.Assets.Scripts.Components.GUI.Tabs
         public override uint GetNotificationsCount()
         {
             // Summed as long so many unread counts cannot overflow int before the cast to uint.
-            return (uint)State.MailContactsManager.GetPrivateChats.Sum(chat => (long)chat.UnreadMessages);
+            return (uint)State.MailContactsManager.GetPrivateChats.Sum(chat => chat.UnreadMessages);
         }
 
         private void OnPrivateChatChanged(PrivateMailList chat)

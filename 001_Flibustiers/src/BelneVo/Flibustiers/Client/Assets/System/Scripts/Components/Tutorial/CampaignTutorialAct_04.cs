@@ -220,7 +220,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 }
                 else
                 {
-                    utils.TryFindButton(tab.transform, (Transform) null, TutorialAnchorKind.ButtonBuild,ArrowDirection.ToUp, false);
+                    utils.TryFindButton(tab.transform, null, TutorialAnchorKind.ButtonBuild,ArrowDirection.ToUp, false);
                 }
             }
         }

@@ -89,7 +89,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             // If both popups are visible the callback runs once, when the first hide finishes (the
             // big popup hides at once).
             bool called = false;
-            Action done = callback == null ? null : (Action)(() => { if (!called) { called = true; callback(); } });
+            Action done = callback == null ? null : () => { if (!called) { called = true; callback(); } };
             if (big.IsVisible)
             {
                 big.Hide(done);

@@ -23,7 +23,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core.Hud
         {
             float WIDTH_DIVIDE_HEIGHT_TABLET = 1125f / 2436f;
             float WIDTH_DIVIDE_HEIGHT_SCREEN = Scaler.referenceResolution.x / Scaler.referenceResolution.y;
-            float WIDTH_DIVIDE_HEIGHT_CURRENT = (float)Screen.width / (float)Screen.height;
+            float WIDTH_DIVIDE_HEIGHT_CURRENT = (float)Screen.width / Screen.height;
             // The aspect is clamped between 1125/2436 and the reference aspect, so the match stays
             // in 0..1.
             float WIDTH_DIVIDE_HEIGHT_CLAMP = Mathf.Clamp(WIDTH_DIVIDE_HEIGHT_CURRENT, WIDTH_DIVIDE_HEIGHT_TABLET, WIDTH_DIVIDE_HEIGHT_SCREEN);

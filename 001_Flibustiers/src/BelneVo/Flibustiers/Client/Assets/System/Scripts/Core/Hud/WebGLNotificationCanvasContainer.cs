@@ -110,7 +110,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core.Hud
 
             // Scale from canvas units to screen pixels, e.g. a 1080-pixel screen with a 2160-unit
             // canvas gives 0.5.
-            float koef = (float) Screen.width / _parentCanvasTransform.rect.width;
+            float koef = Screen.width / _parentCanvasTransform.rect.width;
             // With a 2160-unit canvas, a 1300 panel and koef 0.5, each side gets (2160-1300)/2*0.5
             // = 215.
             float diff = (_parentCanvasTransform.rect.width - _activeWidth) * 0.5f * koef;

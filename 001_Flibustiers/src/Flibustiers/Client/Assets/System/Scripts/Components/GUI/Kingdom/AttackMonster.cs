@@ -106,7 +106,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 var diff = Convert.ToDecimal(_cellInfo.CurrentStreak.AttackExpirationTime) - Game.TimeSource.Now.Ticks;
                 // An expired streak counts as zero remaining ticks, which also turns HaveBonuses
                 // off.
-                return (ulong)(diff <= 0 ? 0 : Convert.ToUInt64(diff));
+                return (diff <= 0 ? 0 : Convert.ToUInt64(diff));
             }
         }
 

@@ -89,7 +89,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             get
             {
-                return (ulong) (_currentArmyState == null ? 0 : _currentArmyState.Troops.Sum(troop => troop.Amount));
+                return (_currentArmyState == null ? 0 : _currentArmyState.Troops.Sum(troop => troop.Amount));
             }
         }
 
@@ -98,7 +98,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             get
             {
-                return (ulong) (_currentArmyState == null
+                return (_currentArmyState == null
                     ? 0
                     : _currentArmyState.Troops.Where(t => t.CombatUnitType.Kind != CombatUnitKind.Beasts).Sum(t => t.Amount));
             }
@@ -118,7 +118,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
         {
             get
             {
-                return (ulong)(_currentArmyState == null
+                return (_currentArmyState == null
                     ? 0
                     : _currentArmyState.Troops.Where(t => t.CombatUnitType.Kind == CombatUnitKind.Beasts).Sum(t => t.Amount * Game.Data.GetDescriptorForCombatUnit(t.CombatUnitType).Size));
             }
@@ -601,7 +601,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                 needToShowPopup = lastBeast.Value != 0;
 
                 var size = Game.Data.GetDescriptorForCombatUnit(lastBeast.UnitType).Size;
-                if ((ulong)BeastsHeadcount > (lastBeast.Value * size + BeastsMaxHeadcount))
+                if (BeastsHeadcount > (lastBeast.Value * size + BeastsMaxHeadcount))
                     lastBeast.SetupValue(0, true);
                 else
                     lastBeast.SetupValue((lastBeast.Value*size - BeastsHeadcount + BeastsMaxHeadcount) / size, true);
@@ -641,7 +641,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
             _commandInProcess = true;
             RaisePropertyChanged("CanAttack");
             
-            if ((ulong)BeastsHeadcount > BeastsMaxHeadcount)
+            if (BeastsHeadcount > BeastsMaxHeadcount)
             {
                 UI.Manager.ShowError(ScriptLocalization.BeastMarchLimitReached);
                 _commandInProcess = false;

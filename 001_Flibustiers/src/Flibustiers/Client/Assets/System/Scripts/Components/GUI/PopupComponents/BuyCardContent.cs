@@ -48,14 +48,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
             var descriptor = Flibustiers.Client.Assets.System.Core.Game.Data.GetShopItemById(cardItem.CroppedId);
             // The descriptor comes from the shop catalogue by the inventory item's CroppedId, not
             // from the inventory item itself.
-            itemCard.Init(descriptor, true, (TimerId)null);
+            itemCard.Init(descriptor, true, null);
             itemCard.AutoApply = this._data.BuyAndApply;
             itemCard.MakeBindReadyAndRebindAll();
 
             // Only one action is wired: apply mode sets ApplyAction, buy mode sets BuyAction.
             if (this._data.BuyAndApply)
             {
-                itemCard.ApplyAction = (Action<ItemId>)(id =>
+                itemCard.ApplyAction = id =>
                 {
                     // The callback is optional; the popup closes after the action whether or not
                     // one was given.
@@ -63,17 +63,17 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
                     if (onApplyAction != null)
                         onApplyAction();
                     this.CloseSelf();
-                });
+                };
             }
             else
             {
-                itemCard.BuyAction = (Action<ItemId>)(id =>
+                itemCard.BuyAction = id =>
                 {
                     Action onBuyAction = this._data.OnBuyAction;
                     if (onBuyAction != null)
                         onBuyAction();
                     this.CloseSelf();
-                });
+                };
             }
         }
 

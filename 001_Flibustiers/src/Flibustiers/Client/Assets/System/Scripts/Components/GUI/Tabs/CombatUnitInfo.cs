@@ -129,7 +129,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 // least the base value. For beasts it is formatted with commas as a string. For
                 // other kinds it stays a number, so the "##.##" format in the returned text
                 // applies to it.
-                object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts ? (increasedAttack - Descriptor.Attack).ToCommaString() : (object)(increasedAttack - Descriptor.Attack);
+                object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts ? (increasedAttack - Descriptor.Attack).ToCommaString() : (increasedAttack - Descriptor.Attack);
 
                 // The bar scale is the larger of twice the base value and the boosted value, so an
                 // unboosted stat fills half the bar. For example, base 50 and boosted 60 give a
@@ -142,7 +142,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 // A base value of zero gives a scale of zero. The division is skipped and both
                 // bars stay at 0.
                 if (max != 0f) {
-                    AttackCurrentPersent = 1f * (float)Descriptor.Attack / max;
+                    AttackCurrentPersent = 1f * Descriptor.Attack / max;
                     AttackNextPersent = 1f * increasedAttack / max;
                 }
                 base.RaisePropertyChanged(nameof(AttackCurrentPersent));
@@ -178,7 +178,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                     case BelneVo.Flibustiers.Common.Api.CombatUnitKind.Watchtower: boostKind = BelneVo.Flibustiers.Common.Api.BoostKind.UC_BASE_DEFENCE_TOWER_LIFE_PROBABILITY_UP; break;
                 }
                 ulong increasedDefence = Game.State.BoostsBag.IncreaseByPercent(Descriptor.Defence, boostKind, BelneVo.Flibustiers.Common.Api.BoostKind.UnitsDefencePercent);
-                object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts ? (increasedDefence - Descriptor.Defence).ToCommaString() : (object)(increasedDefence - Descriptor.Defence);
+                object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts ? (increasedDefence - Descriptor.Defence).ToCommaString() : (increasedDefence - Descriptor.Defence);
 
                 // Same scaling as Attack: the scale is the larger of twice the base value and the
                 // boosted value, so an unboosted stat fills half the bar.
@@ -186,7 +186,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 DefenceCurrentPersent = 0;
                 DefenceNextPersent = 0;
                 if (max != 0f) {
-                    DefenceCurrentPersent = 1f * (float)Descriptor.Defence / max;
+                    DefenceCurrentPersent = 1f * Descriptor.Defence / max;
                     DefenceNextPersent = 1f * increasedDefence / max;
                 }
                 base.RaisePropertyChanged(nameof(DefenceCurrentPersent));
@@ -214,13 +214,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 // Health uses one boost kind for all unit kinds, unlike Attack and Defence.
                 ulong increasedHealth = Game.State.BoostsBag.IncreaseByPercent(Descriptor.Health,BelneVo.Flibustiers.Common.Api.BoostKind.UnitsHealthPercent);
 
-                object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts ? (increasedHealth - Descriptor.Health).ToCommaString() : (object)(increasedHealth - Descriptor.Health);
+                object boostIcrease = Descriptor.UnitType.Kind == BelneVo.Flibustiers.Common.Api.CombatUnitKind.Beasts ? (increasedHealth - Descriptor.Health).ToCommaString() : (increasedHealth - Descriptor.Health);
 
                 float max = Math.Max(2f * Descriptor.Health, increasedHealth);
                 HealthCurrentPersent = 0;
                 HealthNextPersent = 0;
                 if (max != 0f) {
-                    HealthCurrentPersent = 1f * (float)Descriptor.Health / max;
+                    HealthCurrentPersent = 1f * Descriptor.Health / max;
                     HealthNextPersent = 1f * increasedHealth / max;
                 }
                 base.RaisePropertyChanged(nameof(HealthCurrentPersent));
@@ -393,7 +393,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             _dismissSlider.Init(Game.State.UserArmy.GetAmountInCity(_unitType), 0, 0, 0);
 
             if (_troopTabState == TroopTabState.Dismiss) {
-                _troopItem.Initialize(_unitType, (ulong?)(CityTroop?.Amount ?? 0), true);
+                _troopItem.Initialize(_unitType, (CityTroop?.Amount ?? 0), true);
             } else {
                 _troopItem.Initialize(_unitType, Game.State.UserArmy.GetTotalAmount(_unitType), true);
             }
@@ -538,7 +538,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             _dismissSlider.SetupValue(oldValue, true);
 
             if (_troopTabState == TroopTabState.Dismiss) {
-                _troopItem.Initialize(_unitType, (ulong?)(CityTroop?.Amount ?? 0), true);
+                _troopItem.Initialize(_unitType, (CityTroop?.Amount ?? 0), true);
             } else {
                 _troopItem.Initialize(_unitType, Game.State.UserArmy.GetTotalAmount(_unitType), true);
             }

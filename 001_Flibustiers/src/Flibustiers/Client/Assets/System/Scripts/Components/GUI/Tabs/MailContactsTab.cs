@@ -45,7 +45,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         public override uint GetNotificationsCount()
         {
-            return (uint)Game.State.MailContactsManager.GetPrivateChats.Sum(chat => (long)chat.UnreadMessages);
+            return (uint)Game.State.MailContactsManager.GetPrivateChats.Sum(chat => chat.UnreadMessages);
         }
 
         public void Open(object activeTab = null)
@@ -108,7 +108,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             // Summed as long before the cast to int, so large totals are clipped only by the final
             // conversion.
-            return (int)Game.State.MailContactsManager.GetFavorites.Sum(chat => (long)chat.UnreadMessages);
+            return (int)Game.State.MailContactsManager.GetFavorites.Sum(chat => chat.UnreadMessages);
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         /// <returns></returns>
         private int ConversationsUngeadCount()
         {
-            return (int)Game.State.MailContactsManager.GetConversations.Sum(chat => (long)chat.UnreadMessages);
+            return (int)Game.State.MailContactsManager.GetConversations.Sum(chat => chat.UnreadMessages);
         }
     }
 }

@@ -226,13 +226,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 var convoyResReseived = _userStats.Statistic.CompressedResourceStatistics.StatisticsByType.FirstOrDefault(i => i.ChangeType == ResourceChangeType.ReceivedFromClansmen);
                 var convoyResSend = _userStats.Statistic.CompressedResourceStatistics.StatisticsByType.FirstOrDefault(i => i.ChangeType == ResourceChangeType.SentToAllianceMates);
                 // A change type with no entry counts as zero.
-                var convoysResourcesSent = (ulong)(convoyResReseived == null ? 0 : convoyResReseived.Amount);
-                var convoysResourcesReceived = (ulong)(convoyResSend == null ? 0 : convoyResSend.Amount);
+                var convoysResourcesSent = (convoyResReseived == null ? 0 : convoyResReseived.Amount);
+                var convoysResourcesReceived = (convoyResSend == null ? 0 : convoyResSend.Amount);
                 // Mathf.Max(1, …) keeps the divisor at least 1, so zero received divides by 1. For
                 // example, 5 sent gives a ratio of 5.
-                var convoysRatio = (float)convoysSent / Mathf.Max(1, convoysReseived);
+                var convoysRatio = convoysSent / Mathf.Max(1, convoysReseived);
                 convoysRatio = float.IsNaN(convoysRatio) ? 0 : convoysRatio;
-                var convoysResRatio = (float)convoysResourcesSent / Mathf.Max(1, convoysResourcesReceived);
+                var convoysResRatio = convoysResourcesSent / Mathf.Max(1, convoysResourcesReceived);
                 convoysResRatio = float.IsNaN(convoysResRatio) ? 0 : convoysResRatio;
 
                 dict.Add("ConvoysSentStat", convoysSent.ToCommaString());

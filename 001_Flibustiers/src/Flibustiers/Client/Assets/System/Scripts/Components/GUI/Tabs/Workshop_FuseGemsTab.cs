@@ -58,7 +58,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 {
                     _gems = Game.State.Inventory.GetGems().Distinct(new InventoryItemComparer()).ToList();
                     // Gems are listed by descending count, with ties broken by ascending rarity.
-                    _gems = _gems.OrderBy(g => -1f * (float)g.Count).ThenBy(g => g.Rarity).ToList();
+                    _gems = _gems.OrderBy(g => -1f * g.Count).ThenBy(g => g.Rarity).ToList();
                 }
                 return new Collection(_gems);
             }

@@ -236,7 +236,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorSh
                 var current = Game.State.Inventory.Energy.Count;
                 var add = _data.itemId.Number * (ulong)_countSelected;
                 var result = (ulong)((long)current + (long)add);
-                return (float)result;
+                return result;
             }
         }
 

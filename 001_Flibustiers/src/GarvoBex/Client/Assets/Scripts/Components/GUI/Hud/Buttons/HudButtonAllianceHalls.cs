@@ -76,7 +76,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 		/// </summary>
 		private void CheckVisibility()
 		{
-			((Component)this).gameObject.SetActive(ShowAllianceHall);
+			this.gameObject.SetActive(ShowAllianceHall);
 		}
 
 		private void OnAHChanged()

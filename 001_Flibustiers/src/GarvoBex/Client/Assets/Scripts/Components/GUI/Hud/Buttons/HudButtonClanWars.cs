@@ -101,7 +101,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 
 		private void CheckVisibility()
 		{
-			((Component)this).gameObject.SetActive(ShowClanWars);
+			this.gameObject.SetActive(ShowClanWars);
 		}
 
 		private void OnCvCChanged()

@@ -35,7 +35,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 
 		private void CheckVisibility()
 		{
-			((Component)this).gameObject.SetActive(!ShowDailyBonusTimer);
+			this.gameObject.SetActive(!ShowDailyBonusTimer);
 		}
 
 		public void OpenDailyBonus()

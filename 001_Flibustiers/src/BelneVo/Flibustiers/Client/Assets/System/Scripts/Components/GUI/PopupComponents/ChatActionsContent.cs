@@ -29,15 +29,15 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
       this._message = (ChatMessageEntry) data;
    
       // User info loads asynchronously; the widget fills in after the popup is already visible.
-      Game.Rpc.GetUserInfo(this._message.UserId).Then((Action<UserInfoCropped>) (req => userInfo.Init(req)));
+      Game.Rpc.GetUserInfo(this._message.UserId).Then(req => userInfo.Init(req));
       base.Show(data);
     }
 
-    public void ShowUserMenu() => Game.UI.OpenPopup(PopupId.UserMenuPopup, (object) this._message.UserId);
+    public void ShowUserMenu() => Game.UI.OpenPopup(PopupId.UserMenuPopup, this._message.UserId);
 
     public void OnСomplainClick()
     {
-      Game.UI.OpenPopup(PopupId.ChatUserReportPopup, (object) this._message);
+      Game.UI.OpenPopup(PopupId.ChatUserReportPopup, this._message);
     }
 
     public void OnWarningClick()
@@ -49,19 +49,19 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
         TimeSpan = this._message.TimeUtcTicks,
         UserId = this._message.UserId
       };
-      Game.Rpc.InstantChatWarn(timeSpan).Then((Action<BoolAck>) (ack =>
+      Game.Rpc.InstantChatWarn(timeSpan).Then(ack =>
       {
         // The popup stays open on failure so the moderator can retry after seeing the error.
         if (ack.Result)
           this.CloseSelf();
         else
           Game.UI.Manager.ShowError(ack.ErrorMessageId);
-      }));
+      });
     }
     
     public void OnBanClick()
     {
-      Game.UI.OpenPopup(PopupId.ChatBanPopup, (object) this._message);
+      Game.UI.OpenPopup(PopupId.ChatBanPopup, this._message);
     }
     
     public void OnReportClick()
@@ -77,13 +77,13 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
           Chat = Game.State.ChatManager.ActiveChatKind,
         },
       };
-      Game.Rpc.BlameMessageForSupport(m).Then((Action<BoolAck>) (res =>
+      Game.Rpc.BlameMessageForSupport(m).Then(res =>
       {
         if (res.Result)
           CloseSelf();
         else
           Game.UI.Manager.ShowError(res.ErrorMessageId);
-      }));
+      });
     }
   }
 }

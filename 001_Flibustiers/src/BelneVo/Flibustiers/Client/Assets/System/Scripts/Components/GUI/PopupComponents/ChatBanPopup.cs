@@ -47,7 +47,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
         // Destroy is deferred to end of frame; deactivating hides the old item immediately so it
         // does not show beside the new ones.
         transform.gameObject.SetActive(false);
-        UnityEngine.Object.Destroy((UnityEngine.Object) transform.gameObject);
+        UnityEngine.Object.Destroy(transform.gameObject);
       }
     }
 
@@ -60,27 +60,27 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
       foreach (int hour in Game.Data.GetGameConsts().ChatBanDurations_Hours)
       {
         GenericBindableWidget instance = UnityEngine.Object.Instantiate<GenericBindableWidget>(this._itemPrefab, this._itemsContainer);
-        Toggle componentInChildren = ((Component) instance).GetComponentInChildren<Toggle>();
+        Toggle componentInChildren = instance.GetComponentInChildren<Toggle>();
         if (!flag)
         {
           this._selectedHours = hour;
           componentInChildren.isOn = true;
           flag = true;
         }
-        componentInChildren.onValueChanged.AddListener((UnityAction<bool>) (b =>
+        componentInChildren.onValueChanged.AddListener(b =>
         {
           // Toggles in a group fire false for the one being switched off; only the switched-on
           // toggle updates the selection.
           if (!b)
             return;
-          this.OnHoursSelect(((Component) instance).gameObject);
-        }));
+          this.OnHoursSelect(instance.gameObject);
+        });
         instance.SetValue("Value", this.GetHourStr(hour));
-        ((Component) instance).gameObject.SetActive(true);
+        instance.gameObject.SetActive(true);
         instance.MakeBindReadyAndRebindAll();
         // Maps each item's GameObject to its hours so OnHoursSelect can look the value up; e.g. a
         // 24 entry selects 24 hours.
-        this._items.Add(((Component) instance).gameObject, hour);
+        this._items.Add(instance.gameObject, hour);
       }
     }
 

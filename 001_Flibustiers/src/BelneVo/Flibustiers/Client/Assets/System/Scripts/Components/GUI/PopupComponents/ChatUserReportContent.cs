@@ -26,7 +26,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
 
     [Bindable]
     private string TextDescription => string.Format(I2.Loc.ScriptLocalization.ChatUsersReport_Desc, 
-      (object) this._message.UserName.GetColoredText(Game.UI.ChatNameOthers));
+      this._message.UserName.GetColoredText(Game.UI.ChatNameOthers));
 
     protected override void Show(object data)
     {

@@ -21,8 +21,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
     /// Shown one-based, e.g. index 0 of 3 messages reads "1/3".
     /// </summary>
     [Bindable]
-    private string CurrentMessgeText => string.Format("{0}/{1}", (object) (this._currentMessageIndex + 1), 
-      (object) this.MessagesCount);
+    private string CurrentMessgeText => string.Format("{0}/{1}", (this._currentMessageIndex + 1), 
+      this.MessagesCount);
 
     [Bindable]
     private string CurrentMessgeDate => this.CurrentBlame.MessageTime.ToDateTimeString();
@@ -75,19 +75,19 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
         TimeSpan = this._report.Blames[0].MessageTime,
         UserId = this._report.UserInfo.UserId
       };
-      Game.Rpc.InstantChatWarn(timeSpan).Then((global::System.Action<BoolAck>) (res =>
+      Game.Rpc.InstantChatWarn(timeSpan).Then(res =>
       {
         if (res.Result)
           CloseSelf();
         else
           Game.UI.Manager.ShowError(res.ErrorMessageId);
-      }));
+      });
     }
 
     public void BanUser()
     {
       // Only UserId is filled; ChatBanPopup reads nothing else from the entry.
-      Game.UI.OpenPopup(PopupId.ChatBanPopup, (object) new ChatMessageEntry()
+      Game.UI.OpenPopup(PopupId.ChatBanPopup, new ChatMessageEntry()
       {
         UserId = this._report.UserInfo.UserId
       });
@@ -95,24 +95,24 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
 
     public void SendReport()
     {
-      Game.Rpc.PassModerationToSupport(this._report.UserInfo.UserId).Then((global::System.Action<BoolAck>) (res =>
+      Game.Rpc.PassModerationToSupport(this._report.UserInfo.UserId).Then(res =>
       {
         if (res.Result)
           this.CloseSelf();
         else
           Game.UI.Manager.ShowError(res.ErrorMessageId);
-      }));
+      });
     }
 
     public void RejectBlame()
     {
-      Game.Rpc.DisaproveChatBan(this._report.UserInfo.UserId).Then((global::System.Action<BoolAck>) (res =>
+      Game.Rpc.DisaproveChatBan(this._report.UserInfo.UserId).Then(res =>
       {
         if (res.Result)
           this.CloseSelf();
         else
           Game.UI.Manager.ShowError(res.ErrorMessageId);
-      }));
+      });
     }
 
     protected override void Hide(UIController nextController = null)

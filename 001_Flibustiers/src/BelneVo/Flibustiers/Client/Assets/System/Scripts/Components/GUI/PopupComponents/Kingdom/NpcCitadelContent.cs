@@ -49,7 +49,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
             // Quest kind 34 limits resources sent to the quest goal; without that quest the amount
             // is unlimited.
             var quest = State.CampaignManager.CurrentAct.ActiveQuests.FirstOrDefault(q => q.Descriptor.QuestKind == 34);
-            UI.GetTab<Market_ResourcesHelpTab>(WindowId.MarketResourcesHelp).OpenForNpc(_location, quest != null ? (ulong)quest.Goal : ulong.MaxValue);
+            UI.GetTab<Market_ResourcesHelpTab>(WindowId.MarketResourcesHelp).OpenForNpc(_location, quest != null ? quest.Goal : ulong.MaxValue);
 		}
 
         public void SendReinforcement()
@@ -58,7 +58,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
             // Without quest kind 35 no campaign request is attached and the army amount is
             // unlimited.
             var req = quest == null ? null : new CampaignActOrQuestRequest { ActId = State.CampaignManager.CurrentAct.ActId, QuestId = quest.QuestId };
-            UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy).OpenCampaignSpendArmy(_location, req, quest != null ? (ulong)quest.Goal : ulong.MaxValue);
+            UI.GetTab<ChooseArmyTab>(WindowId.ChooseArmy).OpenCampaignSpendArmy(_location, req, quest != null ? quest.Goal : ulong.MaxValue);
 		}
 
         public void Spy()
