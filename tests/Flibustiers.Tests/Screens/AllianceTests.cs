@@ -5,7 +5,7 @@ using Void = BelneVo.Flibustiers.Common.Api.Void;
 
 namespace Flibustiers.Tests
 {
-    /// <summary>Alliance jobs (18-25) as a player runs them from the HUD's alliance button.</summary>
+    /// <summary>Alliance jobs as a player runs them from the HUD's alliance button.</summary>
     [Collection("Engine")]
     public class AllianceTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace Flibustiers.Tests
 {
     /// <summary>
-    /// World map jobs (12-17, 44) as a player does them: from the city's HUD to the kingdom map,
+    /// World map jobs as a player does them: from the city's HUD to the kingdom map,
     /// a tap on a cell, the popup's action and the window it opens, down to the call the server gets.
     /// The server stand-in's kingdom (data/kingdom.json) has the user's city at 100,200.
     /// </summary>
