@@ -167,8 +167,8 @@ namespace BelneVo.Flibustiers.Common.Api
         {
             var localTicks = new LocalTicks(timerInfo.FinishTime).SubtractSeconds(timerInfo.BoostSeconds);
             var span = localTicks.Subtract(timeSource.Now);
-            var num = span.TotalSeconds < 0L ? 0L : span.TotalSeconds;
-            return 1.0 - (num / timerInfo.OverallTime());
+            var remainingSeconds = span.TotalSeconds < 0L ? 0L : span.TotalSeconds;
+            return 1.0 - (remainingSeconds / timerInfo.OverallTime());
         }
 
         /// <summary>

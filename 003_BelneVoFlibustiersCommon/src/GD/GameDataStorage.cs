@@ -1009,11 +1009,11 @@ namespace BelneVo.Flibustiers.Common.GD
         /// </summary>
         public Dictionary<int, int> GetNumberOfInvadersForEachTier(int monsterKind)
         {
-            var tmp = new Dictionary<int, int>();
+            var invadersPerTier = new Dictionary<int, int>();
             for (var i = 1; i <= 6; i++)
-                tmp.Add(i, GetMonsterDescriptor(monsterKind, i).AmountPerArea);
+                invadersPerTier.Add(i, GetMonsterDescriptor(monsterKind, i).AmountPerArea);
 
-            return tmp;
+            return invadersPerTier;
         }
 
         /// <summary>
@@ -1022,14 +1022,14 @@ namespace BelneVo.Flibustiers.Common.GD
         /// </summary>
         public Dictionary<int, Dictionary<int, int>> GetNumberOfInvaders()
         {
-            var tmp = new Dictionary<int, Dictionary<int, int>>();
+            var invadersPerTierByKind = new Dictionary<int, Dictionary<int, int>>();
             foreach (var m in _monsters.Keys)
             {
-                if (!tmp.ContainsKey(m.MonsterKindId))
-                    tmp.Add(m.MonsterKindId, GetNumberOfInvadersForEachTier(m.MonsterKindId));
+                if (!invadersPerTierByKind.ContainsKey(m.MonsterKindId))
+                    invadersPerTierByKind.Add(m.MonsterKindId, GetNumberOfInvadersForEachTier(m.MonsterKindId));
             }
 
-            return tmp;
+            return invadersPerTierByKind;
         }
 
         /// <summary>

@@ -284,28 +284,28 @@ namespace BelneVo.Flibustiers.Common.ResourceSystem
         /// </summary>
         public static ExtendedBoostList GetBoostsForReport(this ExtendedBoostList boostsBag, ReportKind reportKind, bool includeEmpty = false)
         {
-            GDConsts.BoostUsageMap flag;
+            GDConsts.BoostUsageMap reportUsageFlag;
 
             switch (reportKind)
             {
                 case ReportKind.FieldReportKind:
-                    flag = GDConsts.BoostUsageMap.IncludedInFieldBattleReport;
+                    reportUsageFlag = GDConsts.BoostUsageMap.IncludedInFieldBattleReport;
                     break;
 
                 case ReportKind.MonsterReportKind:
-                    flag = GDConsts.BoostUsageMap.IncludedInMonsterReport;
+                    reportUsageFlag = GDConsts.BoostUsageMap.IncludedInMonsterReport;
                     break;
                     
                 case ReportKind.SiegeReportKind:
-                    flag = GDConsts.BoostUsageMap.IncludedInSiegeBattleReport;
+                    reportUsageFlag = GDConsts.BoostUsageMap.IncludedInSiegeBattleReport;
                     break;
 
                 case ReportKind.EspionageReportKind:
-                    flag = GDConsts.BoostUsageMap.IncludedInEspionageReport;
+                    reportUsageFlag = GDConsts.BoostUsageMap.IncludedInEspionageReport;
                     break;
 
                 default:
-                    flag = GDConsts.BoostUsageMap.None;
+                    reportUsageFlag = GDConsts.BoostUsageMap.None;
                     break;
             }
 
@@ -313,7 +313,7 @@ namespace BelneVo.Flibustiers.Common.ResourceSystem
 
             // Walks the usage map rather than the bag, so the output is grouped by kind in the
             // map's order, and kinds missing from the map are never reported.
-            foreach (var boostKind in GDConsts.BoostsMap.Where(x => (x.Value & flag) != 0))
+            foreach (var boostKind in GDConsts.BoostsMap.Where(x => (x.Value & reportUsageFlag) != 0))
             {
                 var boostsWithKind = boostsBag.Boosts.Where(x => x.BoostWithProvider.BoostKind == boostKind.Key).ToArray();
 

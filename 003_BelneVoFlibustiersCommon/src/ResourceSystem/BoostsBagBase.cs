@@ -72,19 +72,19 @@ namespace BelneVo.Flibustiers.Common.ResourceSystem
 
 		public  ulong GetCurrentValue(BoostKind boostKind, bool applyHeroBoosts)
 		{
-			HeroBoosts.TryGetValue(boostKind, out var hv);
+			HeroBoosts.TryGetValue(boostKind, out var heroValue);
 
-			CurrentBoosts.TryGetValue(boostKind, out var v);
+			CurrentBoosts.TryGetValue(boostKind, out var currentValue);
 			// With CurrentBoosts 10 and HeroBoosts 5 the result is 15. It is 10 only when hero
 			// boosts are off and the kind relies on hero presence; other kinds still get the hero
 			// value.
 			if (!applyHeroBoosts && GameDataStorage.CheckIfBoostReliesOnHeroPresence(boostKind))
 			{
-				return v;
+				return currentValue;
 			}
 			else
 			{
-				return v + hv;
+				return currentValue + heroValue;
 			}
 		}
 
