@@ -34,9 +34,9 @@ namespace BelneVo.Flibustiers.Common.Api
         {
             switch (ProviderId.ProviderKind)
             {
-                case 3:
-                case 6:
-                case 12:
+                case (int)ProviderKind.HeroTalentProvider:
+                case (int)ProviderKind.HeroEquipmentProvider:
+                case (int)ProviderKind.SetProvider:
                     return BoostTypeByProvider.HeroAddon;
             }
 

@@ -3,6 +3,7 @@
  * whether a cell or another rectangle lies inside. Bounds are half-open: columns X to X+Width-1
  * and rows Y to Y+Height-1 belong to the area.
  */
+using BelneVo.Flibustiers.Common.GD;
 using ProtoBuf;
 
 namespace BelneVo.Flibustiers.Common.Api
@@ -25,10 +26,10 @@ namespace BelneVo.Flibustiers.Common.Api
 
             // Shrinks the size so the last column stays below 512 and the last row below 1024; for
             // example, X 500 with Width 20 gives Width 12, ending at column 511.
-            if (X + Width - 1 >= 512)
-                Width = 512 - X;
-            if (Y + Height - 1 >= 1024)
-                Height = 1024 - Y;
+            if (X + Width - 1 >= GDConsts.KingdomMapWidth)
+                Width = GDConsts.KingdomMapWidth - X;
+            if (Y + Height - 1 >= GDConsts.KingdomMapHeight)
+                Height = GDConsts.KingdomMapHeight - Y;
         }
 
         [ProtoMember(1, IsRequired = true)]

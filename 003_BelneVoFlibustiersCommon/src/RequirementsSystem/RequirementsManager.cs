@@ -255,7 +255,7 @@ namespace BelneVo.Flibustiers.Common.RequirementsSystem
             foreach (var material in _inventory.GetItemsByKind(ItemKind.Material))
             {
                 var descriptor = _gameDataStorage.GetMaterialDescriptor(material.CroppedId);
-                if (material.Number > 0 && material.Number < (ulong)descriptor.MaxLevel && material.Count >= 4) return false;
+                if (material.Number > 0 && material.Number < (ulong)descriptor.MaxLevel && material.Count >= GDConsts.MaterialAmountToCombine) return false;
             }
             return true;
         }

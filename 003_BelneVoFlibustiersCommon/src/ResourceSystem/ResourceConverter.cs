@@ -45,19 +45,19 @@ namespace BelneVo.Flibustiers.Common.ResourceSystem
         {
             switch (kcg)
             {
-                case 0:
+                case (int)KingdomCellGeneratorType.EmptyGenerator:
                     return ItemKind.Unknown;
-                case 1:
+                case (int)KingdomCellGeneratorType.FoodGenerator:
                     return ItemKind.Food;
-                case 4:
+                case (int)KingdomCellGeneratorType.StoneGenerator:
                     return ItemKind.Stone;
-                case 3:
+                case (int)KingdomCellGeneratorType.IronGenerator:
                     return ItemKind.Iron;
-                case 2:
+                case (int)KingdomCellGeneratorType.WoodGenerator:
                     return ItemKind.Wood;
-                case 5:
+                case (int)KingdomCellGeneratorType.SilverGenerator:
                     return ItemKind.Silver;
-                case 6:
+                case (int)KingdomCellGeneratorType.GoldGenerator:
                     return ItemKind.Gold;
                 default:
                     throw new ArgumentException($@"Unknown generator kind:{kcg} ST:{Environment.StackTrace}");
@@ -72,22 +72,22 @@ namespace BelneVo.Flibustiers.Common.ResourceSystem
         {
             switch (kcg)
             {
-                case 1:
+                case (int)KingdomCellGeneratorType.FoodGenerator:
                     kind = ItemKind.Food;
                     break;
-                case 4:
+                case (int)KingdomCellGeneratorType.StoneGenerator:
                     kind = ItemKind.Stone;
                     break;
-                case 3:
+                case (int)KingdomCellGeneratorType.IronGenerator:
                     kind = ItemKind.Iron;
                     break;
-                case 2:
+                case (int)KingdomCellGeneratorType.WoodGenerator:
                     kind = ItemKind.Wood;
                     break;
-                case 5:
+                case (int)KingdomCellGeneratorType.SilverGenerator:
                     kind = ItemKind.Silver;
                     break;
-                case 6:
+                case (int)KingdomCellGeneratorType.GoldGenerator:
                     kind = ItemKind.Gold;
                     break;
                 default:
