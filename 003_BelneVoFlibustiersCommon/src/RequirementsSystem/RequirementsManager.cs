@@ -286,10 +286,10 @@ namespace BelneVo.Flibustiers.Common.RequirementsSystem
         /// <summary>
         /// Prices a list of troops with one shared collector: each entry's Collect adds its time,
         /// its unscaled gold and its scaled resources, beast sizes are summed for a single limit
-        /// check, and gold is scaled once at the end. сostActionPercents and healTimePercents are
+        /// check, and gold is scaled once at the end. costActionPercents and healTimePercents are
         /// percentages of the full training price and time.
         /// </summary>
-        private ValidationResult ValidateWithCostReduce(List<Troop> unitsForHeal, ulong сostActionPercents, ulong healTimePercents, Shared.LocalTicks currentTicks, bool shouldSkipNonResourceRequirements, Action<RequirementsCollector> additionalCheck = null)
+        private ValidationResult ValidateWithCostReduce(List<Troop> unitsForHeal, ulong costActionPercents, ulong healTimePercents, Shared.LocalTicks currentTicks, bool shouldSkipNonResourceRequirements, Action<RequirementsCollector> additionalCheck = null)
         {
             var requirementsCollector = new RequirementsCollector(_researchManager, _inventory, _cityManager, _heroTalentsManager, shouldSkipNonResourceRequirements);
 
@@ -312,7 +312,7 @@ namespace BelneVo.Flibustiers.Common.RequirementsSystem
 
                 // 50 of a resource per unit, 10 units at 60 percent give 50 × 10 × 60 / 100 = 300;
                 // entries asking for the same item are merged when finalizing.
-                requirementsCollector.Collect(unitDescriptor, reducedByBonusesGold, cappedByBonusesTimeInSecs, resource => resource * units.Amount * сostActionPercents / 100);
+                requirementsCollector.Collect(unitDescriptor, reducedByBonusesGold, cappedByBonusesTimeInSecs, resource => resource * units.Amount * costActionPercents / 100);
 
                 if (units.CombatUnitType.Kind == CombatUnitKind.Beasts)
                 {
@@ -328,7 +328,7 @@ namespace BelneVo.Flibustiers.Common.RequirementsSystem
             }
 
             // Scaling happens before finalizing, so the affordability check sees the scaled price.
-            requirementsCollector.GoldPrice = requirementsCollector.GoldPrice * сostActionPercents / 100;
+            requirementsCollector.GoldPrice = requirementsCollector.GoldPrice * costActionPercents / 100;
 
             // Keeps a non-empty action from becoming free: gold 1 at 60 percent rounds to 0 and is
             // raised to 1. An empty list keeps 0, which then disables the gold option.
