@@ -59,12 +59,12 @@ namespace BelneVo.Flibustiers.Common.Api
 		{
 			get
 			{
-				ulong res = 0;
+				ulong totalCount = 0;
 				foreach (var troop in Troops)
 				{
-					res += troop.Amount;
+					totalCount += troop.Amount;
 				}
-				return res;
+				return totalCount;
 			}
 		}
 
@@ -138,21 +138,21 @@ namespace BelneVo.Flibustiers.Common.Api
 			// Merges entries of the same type across all lists. For example, [A:3, B:1] and [A:2]
 			// give A:5 and B:1. The result order follows Dictionary enumeration, so compare
 			// results with AreEqual rather than Equals.
-			var res = new Dictionary<CombatUnitType, ulong>();
+			var amountByType = new Dictionary<CombatUnitType, ulong>();
 			foreach (var troop in troops.SelectMany(x => x))
 			{
-				if (!res.ContainsKey(troop.CombatUnitType))
+				if (!amountByType.ContainsKey(troop.CombatUnitType))
 				{
-					res[troop.CombatUnitType] = troop.Amount;
+					amountByType[troop.CombatUnitType] = troop.Amount;
 				}
 				else
 				{
-					res[troop.CombatUnitType] += troop.Amount;
+					amountByType[troop.CombatUnitType] += troop.Amount;
 				}
 			}
 			return new ArmyState
 			{
-				Troops = res.Select(x => new Troop(x.Key, x.Value)).ToList()
+				Troops = amountByType.Select(x => new Troop(x.Key, x.Value)).ToList()
 			};
 		}
 
@@ -164,26 +164,26 @@ namespace BelneVo.Flibustiers.Common.Api
         /// </summary>
         public static bool AreEqual(IEnumerable<Troop> first, IEnumerable<Troop> second)
 		{
-			var dict = new Dictionary<CombatUnitType, ulong>();
+			var totalByType = new Dictionary<CombatUnitType, ulong>();
 			foreach (var troop in first)
 			{
-				ulong cur;
-				// TryGetValue leaves cur at 0 for a new type, so the next line both inserts and
+				ulong totalSoFar;
+				// TryGetValue leaves totalSoFar at 0 for a new type, so the next line both inserts and
 				// accumulates.
-				dict.TryGetValue(troop.CombatUnitType, out cur);
-				dict[troop.CombatUnitType] = cur + troop.Amount;
+				totalByType.TryGetValue(troop.CombatUnitType, out totalSoFar);
+				totalByType[troop.CombatUnitType] = totalSoFar + troop.Amount;
 			}
 			foreach (var troop in second)
 			{
-				if (!dict.ContainsKey(troop.CombatUnitType) || dict[troop.CombatUnitType] < troop.Amount)
+				if (!totalByType.ContainsKey(troop.CombatUnitType) || totalByType[troop.CombatUnitType] < troop.Amount)
 				{
 					return false;
 				}
-				dict[troop.CombatUnitType] -= troop.Amount;
+				totalByType[troop.CombatUnitType] -= troop.Amount;
 			}
 			// Any remainder means the first list had more units. Zero-amount entries that appear
 			// only in the first list still pass, since their total is 0.
-			return dict.All(x => x.Value == 0);
+			return totalByType.All(x => x.Value == 0);
 		}
 
 		public static ArmyState GetHiddenArmy(int count)

@@ -19,15 +19,15 @@ namespace BelneVo.Flibustiers.Common.GD
 
     public List<int> GetBiomesOfLocation(int x, int y)
     {
-      var res = new List<int>();
+      var zoneIds = new List<int>();
       foreach (BiomeDescriptor biomeDescriptor in _biomeDescriptors)
       {
         if (IsLocationInsideBiome(x, y, biomeDescriptor))
         {
-          res.Add((int)biomeDescriptor.ZoneId);
+          zoneIds.Add((int)biomeDescriptor.ZoneId);
         }
       }
-      return res;
+      return zoneIds;
     }
 
     private bool IsLocationInsideBiome(int x, int y, BiomeDescriptor descriptor)

@@ -11,10 +11,10 @@ namespace BelneVo.Flibustiers.Common.PushNotifications
     {
         public static string GetLocKey(this PushNotificationKind inst)
         {
-            var str = new StringBuilder();
-            str.Append("Push_");
-            str.Append(inst);
-            return string.Intern(str.ToString());
+            var keyBuilder = new StringBuilder();
+            keyBuilder.Append("Push_");
+            keyBuilder.Append(inst);
+            return string.Intern(keyBuilder.ToString());
         }
     }
 

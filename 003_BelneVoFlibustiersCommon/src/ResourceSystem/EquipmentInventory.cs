@@ -28,8 +28,8 @@ namespace BelneVo.Flibustiers.Common.ResourceSystem
 		public EquipmentItem GetEx(EquipmentItemUid uid)
 		{
 			// An unknown uid gives the type's default value instead of throwing.
-			_items.TryGetValue(uid, out var ret);
-			return ret;
+			_items.TryGetValue(uid, out var equipmentItem);
+			return equipmentItem;
 		}
 
 		public List<EquipmentItem> GetSnapshot()

@@ -13,16 +13,16 @@ namespace BelneVo.Flibustiers.Common.ResourceSystem
 	{
 		public static Dictionary<ItemRarityKind, double>  GetCraftProbabilities(List<ItemRarityKind> ingredients)
 		{
-			var ret = new Dictionary<ItemRarityKind, double>();
+			var probabilityByRarity = new Dictionary<ItemRarityKind, double>();
 			var totalWeight = ingredients.Sum(x => _rarityWeightMap[x]);
 			foreach (var kv in ingredients.GroupBy(x => x))
 			{
 				// With two Simple and one Rare, totalWeight = 32 + 32 + 4 = 68, so Simple gets 64/68 ≈ 0.94
 				// and Rare gets 4/68 ≈ 0.06. An empty list yields an empty dictionary.
-				ret.Add(kv.Key,  1.0 * kv.Count() * _rarityWeightMap[kv.Key] / totalWeight);
+				probabilityByRarity.Add(kv.Key,  1.0 * kv.Count() * _rarityWeightMap[kv.Key] / totalWeight);
 			}
 
-			return ret;
+			return probabilityByRarity;
 		}
 
 		/// <summary>
