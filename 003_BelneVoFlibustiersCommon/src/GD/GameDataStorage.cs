@@ -855,8 +855,8 @@ namespace BelneVo.Flibustiers.Common.GD
                     if (lastCheckedLevel != levelDescriptor.Level)
                         throw new ApplicationException("Inconsistent building levels");
 
-                    var wl = BuildingWithLevel.Create(externalDescriptor.BuildingType, levelDescriptor.Level);
-                    _buildingLevelDescriptorsRaw[wl] = levelDescriptor;
+                    var buildingWithLevel = BuildingWithLevel.Create(externalDescriptor.BuildingType, levelDescriptor.Level);
+                    _buildingLevelDescriptorsRaw[buildingWithLevel] = levelDescriptor;
 
                     ++lastCheckedLevel;
                 }

@@ -45,16 +45,16 @@ namespace BelneVo.Flibustiers.Common.ResourceSystem
 		protected BoostValueWithProvider AddInternal(BoostWithProvider pid, ulong newByProvider, out bool wasChanged)
 		{
 			GetFromContext(pid.GetBoostProviderType(), out var boostValues, out var boostValuesByProvider);
-			boostValuesByProvider.TryGetValue(pid, out var ap);
-			boostValues.TryGetValue(pid.BoostKind, out var oldv);
-			// The provider's old share ap is already part of oldv, so the unsigned subtraction
+			boostValuesByProvider.TryGetValue(pid, out var oldProviderShare);
+			boostValues.TryGetValue(pid.BoostKind, out var oldTotal);
+			// The provider's old share oldProviderShare is already part of oldTotal, so the unsigned subtraction
 			// stays non-negative while the maps are in step. For example, a total of 30 with this
 			// provider at 10, set to 25, gives 30 - 10 + 25 = 45.
-			var newv = oldv - ap + newByProvider;
-			wasChanged = newv != oldv;
+			var newTotal = oldTotal - oldProviderShare + newByProvider;
+			wasChanged = newTotal != oldTotal;
 			// Zero entries are dropped from both maps, so neither map holds empty keys.
-			if (newv == 0) boostValues.Remove(pid.BoostKind);
-			else boostValues[pid.BoostKind] = newv;
+			if (newTotal == 0) boostValues.Remove(pid.BoostKind);
+			else boostValues[pid.BoostKind] = newTotal;
 			if (newByProvider == 0) boostValuesByProvider.Remove(pid);
 			else boostValuesByProvider[pid] = newByProvider;
 			// Returns the provider's own new share, not the new total.
