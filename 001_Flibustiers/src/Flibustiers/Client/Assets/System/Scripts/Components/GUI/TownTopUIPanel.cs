@@ -132,13 +132,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			{
 				// Completed quests and daily quests are only counted when the tutorial is off, the
 				// same rule CountQuestsNumber uses, so both counters cover the same quest set.
-				int num = Game.State.CampaignManager.GetCompletedQuestsCount();
+				int finishedCount = Game.State.CampaignManager.GetCompletedQuestsCount();
 				if (!Game.State.CampaignManager.IsTutorialEnabled())
 				{
-					num += Game.State.Quests.CompletedQuestsCount;
-					num += Game.State.DailyQuests.TotalCountCompletedQuests;
+					finishedCount += Game.State.Quests.CompletedQuestsCount;
+					finishedCount += Game.State.DailyQuests.TotalCountCompletedQuests;
 				}
-				return num;
+				return finishedCount;
 			}
 		}
 
@@ -149,12 +149,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			{
 				// Only the daily-quest total is added outside the tutorial.
 				// Quests.CompletedQuestsCount has no matching total here.
-				int num = Game.State.CampaignManager.GetAllTasksCount();
+				int questCount = Game.State.CampaignManager.GetAllTasksCount();
 				if (!Game.State.CampaignManager.IsTutorialEnabled())
 				{
-					num += Game.State.DailyQuests.TotalCountQuests;
+					questCount += Game.State.DailyQuests.TotalCountQuests;
 				}
-				return num;
+				return questCount;
 			}
 		}
 
@@ -195,16 +195,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 				{
 					if (Game.State.CampaignManager.CurrentAct != null && Game.State.CampaignManager.CurrentAct.Status != CampaignItemStatus.Rewarded)
 					{
-						string text2 = Game.State.CampaignManager.CurrentAct.GetShortTask();
-						if (text2.IsNullOrEmpty() && Game.State.CampaignManager.CurrentAct.ActiveQuests.Count > 0)
+						string campaignTask = Game.State.CampaignManager.CurrentAct.GetShortTask();
+						if (campaignTask.IsNullOrEmpty() && Game.State.CampaignManager.CurrentAct.ActiveQuests.Count > 0)
 						{
-							text2 = Enumerable.First(Game.State.CampaignManager.CurrentAct.ActiveQuests).GetTask();
+							campaignTask = Enumerable.First(Game.State.CampaignManager.CurrentAct.ActiveQuests).GetTask();
 						}
 						// During the tutorial the campaign task replaces the text even when it is
 						// empty.
-						if (!text2.IsNullOrEmpty() || Game.State.CampaignManager.IsTutorialEnabled())
+						if (!campaignTask.IsNullOrEmpty() || Game.State.CampaignManager.IsTutorialEnabled())
 						{
-							text = text2;
+							text = campaignTask;
 							_activeQuestType = QuestType.Campaign;
 						}
 					}
@@ -325,10 +325,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			get
 			{
 				List<BankOffer> specialOffers = Game.State.BankOffersManager.GetSpecialOffers();
-				bool flag = specialOffers.Count != 0 && specialOffers.FirstOrDefault() != null;
+				bool hasFirstOffer = specialOffers.Count != 0 && specialOffers.FirstOrDefault() != null;
 				// EndTimeUtc of 0 means the offer has no timer.
-				long num = (flag ? Enumerable.First(specialOffers).EndTimeUtc : 0);
-				return num != 0;
+				long firstOfferEndTimeUtc = (hasFirstOffer ? Enumerable.First(specialOffers).EndTimeUtc : 0);
+				return firstOfferEndTimeUtc != 0;
 			}
 		}
 
@@ -338,14 +338,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			get
 			{
 				List<BankOffer> specialOffers = Game.State.BankOffersManager.GetSpecialOffers();
-				bool flag = specialOffers.Count != 0 && specialOffers.FirstOrDefault() != null;
+				bool hasFirstOffer = specialOffers.Count != 0 && specialOffers.FirstOrDefault() != null;
 				// When the first special offer's end time has passed, this getter triggers an
 				// offer refresh as a side effect.
-				if (flag && new DateTime(Enumerable.First(specialOffers).EndTimeUtc, DateTimeKind.Utc).ToLocalTime() <= DateTimeOffset.UtcNow)
+				if (hasFirstOffer && new DateTime(Enumerable.First(specialOffers).EndTimeUtc, DateTimeKind.Utc).ToLocalTime() <= DateTimeOffset.UtcNow)
 				{
 					Game.State.BankOffersManager.UpdateAllOffers();
 				}
-				return flag ? Enumerable.First(specialOffers).EndTimeUtc.ToLocalUtcTimeString() : string.Empty;
+				return hasFirstOffer ? Enumerable.First(specialOffers).EndTimeUtc.ToLocalUtcTimeString() : string.Empty;
 			}
 		}
 
@@ -621,7 +621,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 			}
 		}
 
-		private void UpdateActiveBooster(ActiveBoosterCardData obj)
+		private void UpdateActiveBooster(ActiveBoosterCardData activeBooster)
 		{
 			RebindAll();
 		}
@@ -688,10 +688,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 				return;
 			}
 			object dataFromWindowStorage = Game.UI.Manager.GetDataFromWindowStorage(WindowId.Quests);
-			int num = (Game.State.CampaignManager.IsCompleted ? 1 : 0);
+			int defaultTabIndex = (Game.State.CampaignManager.IsCompleted ? 1 : 0);
 			// A tab index saved in window storage wins. Otherwise tab 1 opens once the campaign is
 			// completed and tab 0 before that.
-			Game.UI.GetTab(WindowId.Quests, (int?)dataFromWindowStorage ?? num).Open(Game.State.CampaignManager.CurrentChapterIndex);
+			Game.UI.GetTab(WindowId.Quests, (int?)dataFromWindowStorage ?? defaultTabIndex).Open(Game.State.CampaignManager.CurrentChapterIndex);
 		}
 
 		public void OpenDailyQuests()
