@@ -67,7 +67,7 @@ namespace Flibustiers.Client.Assets.System.Core.Timers {
         }
 
         public TimerInfo GetTimerInfo(TimerId timerId) {
-            return _timers.TryGetValue(timerId, out var val) ? val : null;
+            return _timers.TryGetValue(timerId, out var foundTimer) ? foundTimer : null;
         }
 
         /// <summary>

@@ -259,11 +259,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             RebindAll();
         }
 
-        private void UpdateInfoOnTalentChanged(HeroTalentWithLevel obj)
+        private void UpdateInfoOnTalentChanged(HeroTalentWithLevel changedTalent)
         {
             // Changes to other talents are ignored. Level is raised again explicitly after the
             // rebind.
-            if (obj.TalentId == _skillDescriptor.TalentId)
+            if (changedTalent.TalentId == _skillDescriptor.TalentId)
             {
                 UpdateAndRebind();
                 RaisePropertyChanged(nameof(Level));

@@ -209,18 +209,18 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
       AnItemsPanel.RefillItems<GenericItemWidget, InventoryItem>(this._resourcesContainer, this._resourcesPrefab, bag.Items, (widget, item) => widget.Init(item, false, false));
     }
 
-    private void OnCellObjectSourceLocationRefreshed(KingdomCellObjectRpc obj)
+    private void OnCellObjectSourceLocationRefreshed(KingdomCellObjectRpc sourceCell)
     {
-      this._sourceCell = obj;
+      this._sourceCell = sourceCell;
       this.RebindAll();
     }
 
-    private void OnCellObjectDestinationLocationRefreshed(KingdomCellObjectRpc obj)
+    private void OnCellObjectDestinationLocationRefreshed(KingdomCellObjectRpc destinationCell)
     {
-      this._destinationCell = obj;
+      this._destinationCell = destinationCell;
       // The hall flag depends on the destination cell, so Kind stays Common or Player until it has
       // loaded.
-      this._isAllianceHallMarch = obj.AllianceHallId != null;
+      this._isAllianceHallMarch = destinationCell.AllianceHallId != null;
       this.RebindAll();
     }
 

@@ -176,13 +176,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             CheckOnActiveResearch(researchTreeCard);
         }
 
-        private void RenewOnResearchesChange(ResearchInfo obj)
+        private void RenewOnResearchesChange(ResearchInfo changedResearch)
         {
             // Changes for researches of another group are ignored.
-            var index = _researchDescriptors.FindIndex(x => x.ResearchId == obj.Research.ResearchId);
+            var index = _researchDescriptors.FindIndex(x => x.ResearchId == changedResearch.Research.ResearchId);
             if (index >= 0)
             {
-                Cards[index].UpdateState(obj);
+                Cards[index].UpdateState(changedResearch);
                 var effect = Cards[index].Effect;
                 // Any effect is released on every change to this research and reattached while
                 // it stays in progress.

@@ -123,9 +123,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             MakeBindReadyAndRebindAll();
         }
 
-        private void OnCellObjectRefreshed(KingdomCellObjectRpc obj)
+        private void OnCellObjectRefreshed(KingdomCellObjectRpc loadedCell)
         {
-            _cell = obj;
+            _cell = loadedCell;
             if (_cellInfo != null)
             {
                 UpdateState();

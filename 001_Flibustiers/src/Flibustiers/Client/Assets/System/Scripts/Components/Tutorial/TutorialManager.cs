@@ -335,14 +335,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         /// </summary>
         public bool IsFirstSessionAfterTutor()
         {
-            var flag = PlayerPrefs.GetInt("IsFirstSessionAfterTutor", 1).ToBool();
+            var isFirstSession = PlayerPrefs.GetInt("IsFirstSessionAfterTutor", 1).ToBool();
 
-            if (flag && !TutorialInProgress)
+            if (isFirstSession && !TutorialInProgress)
             {
                 PlayerPrefs.SetInt("IsFirstSessionAfterTutor", 0);
                 PlayerPrefs.Save();
             }
-            return flag;
+            return isFirstSession;
         }
 
         /// <summary>

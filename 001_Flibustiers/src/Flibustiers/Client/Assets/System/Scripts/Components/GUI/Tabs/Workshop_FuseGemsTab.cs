@@ -758,7 +758,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             _gemDictionary.TryGetValue(item, out var itemCountData);
             var rarityIntList = new List<int>();
-            itemCountData._rarityCounts.ForEach(num => rarityIntList.Add((int)num));
+            itemCountData._rarityCounts.ForEach(rarityCount => rarityIntList.Add((int)rarityCount));
             return rarityIntList.Sum();
         }
 
