@@ -51,12 +51,12 @@ namespace Flibustiers.Client.Assets.System.Core
 
             foreach (Action listener in _listenersOnInited)
 			{
-				Action listener2 = listener;
+				Action capturedListener = listener;
 				// Each listener runs inside its own error handler, so one throwing does not stop
 				// the rest.
 				Flibustiers.Client.System.Catch.Error(delegate()
 				{
-					listener2();
+					capturedListener();
 				}, "Exception while firing event AClientManager.FinalizeInit: {0}");
 			}
 		}

@@ -351,7 +351,7 @@ namespace Flibustiers.Client.Assets.System.Core {
 
 
         public static IDisposable RunCoroutine(IEnumerator routine) {
-            var d = new DisposableAction(() =>
+            return new DisposableAction(() =>
             {
                 var coroutine = _ref.StartCoroutine(routine);
                 if (coroutine != null)
@@ -359,8 +359,6 @@ namespace Flibustiers.Client.Assets.System.Core {
                     _ref.StopCoroutine(coroutine);
                 }
             });
-
-            return d;
         }
 
         public static void LoadGameData(IClientExternalDataLoader data) {

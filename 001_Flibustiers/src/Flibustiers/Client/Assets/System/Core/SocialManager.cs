@@ -252,8 +252,8 @@ namespace Flibustiers.Client.Assets.System.Core {
                     .Then(res => {
                         if (res) {
                             kind.LoginService()
-                                .Then(res1 => {
-                                    task.Resolve(res1);
+                                .Then(loggedIn => {
+                                    task.Resolve(loggedIn);
                                 });
                         }
                     });
@@ -325,8 +325,8 @@ namespace Flibustiers.Client.Assets.System.Core {
                     .Then(res => {
                         if (res) {
                             provider.Link()
-                                .Then(res1 => {
-                                    task.Resolve(res1);
+                                .Then(linkAck => {
+                                    task.Resolve(linkAck);
                                 });
                         } else {
                             Game.UI.Manager.ShowError(ErrorMessageId.FacebookLoginError, null);
@@ -351,8 +351,8 @@ namespace Flibustiers.Client.Assets.System.Core {
                 kind.LoginService()
                     .Then(res => {
                         if (res) {
-                            StartLinkingProcess(kind).Then(res1 => {
-                                task.Resolve(res1);
+                            StartLinkingProcess(kind).Then(linkAck => {
+                                task.Resolve(linkAck);
                             });
                         }
                     });

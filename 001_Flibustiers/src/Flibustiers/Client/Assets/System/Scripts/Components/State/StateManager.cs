@@ -147,9 +147,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.State
 			// event fires does not break the loop.
 			foreach (var listener in _stateChangeListeners.ToList())
 			{
-				Action listener1 = listener;
+				Action capturedListener = listener;
 				// Each listener runs under Catch.Error, so one that throws does not stop the rest.
-				Catch.Error(() => listener1(), "Exception while firing event StateManager->NotifyStateChanged: {0}");
+				Catch.Error(() => capturedListener(), "Exception while firing event StateManager->NotifyStateChanged: {0}");
 			}
 		}
 
