@@ -64,28 +64,28 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             // Goes through the enum in reverse, so higher enum values are listed first.
             for (int i = ranks.Count - 1; i >= 0; i--)
             {
-                var r = ranks[i];
+                var rank = ranks[i];
                 // UndefinedRank and NotAMember are never offered here.
-                if (r == AllianceMemberRank.UndefinedRank || r == AllianceMemberRank.NotAMember) continue;
+                if (rank == AllianceMemberRank.UndefinedRank || rank == AllianceMemberRank.NotAMember) continue;
                 // Only ranks strictly below the viewer's own rank are listed.
-                if (r >= Game.State.StartUserInfo.Rank) continue;
+                if (rank >= Game.State.StartUserInfo.Rank) continue;
                 
-                var t = GameObject.Instantiate(_itemPrefab);
-                t.transform.SetParent(this._itemsContainer, false);
-                t.gameObject.SetActive(true);
+                var rankRow = GameObject.Instantiate(_itemPrefab);
+                rankRow.transform.SetParent(this._itemsContainer, false);
+                rankRow.gameObject.SetActive(true);
 
                 // Pre-checks the target's current rank. Show sets _selectedRank to that rank,
                 // and SelectValue updates it when a toggle fires.
-                t.GetComponentInChildren<UnityEngine.UI.Toggle>().isOn = r == _user.Rank;
+                rankRow.GetComponentInChildren<UnityEngine.UI.Toggle>().isOn = rank == _user.Rank;
                 
-                var wgt = t.GetComponent<GenericBindableWidget>();
-                wgt.SetValue("Image", IconPreloader.LoadAllianceRankIcon(r));
+                var wgt = rankRow.GetComponent<GenericBindableWidget>();
+                wgt.SetValue("Image", IconPreloader.LoadAllianceRankIcon(rank));
                 // Localization key is the enum name followed by "_NameSingle".
-                wgt.SetValue("RankName", ScriptLocalization.Get(r + "_NameSingle"));
+                wgt.SetValue("RankName", ScriptLocalization.Get(rank + "_NameSingle"));
                 wgt.MakeBindReadyAndRebindAll();
 
                 // Maps the toggle row to its rank so SelectValue can find it from the sender.
-                _toggles.Add(t.transform, r);
+                _toggles.Add(rankRow.transform, rank);
             }
         }
 

@@ -100,14 +100,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                     Kind = _skillDescriptor.Boosts[0].Kind,
                     Value = (_skillDescriptor.Boosts[0].Value * (uint)_skillLevel)
                 };
-                SimpleBoostValue boost1 = new SimpleBoostValue
+                SimpleBoostValue stepBoost = new SimpleBoostValue
                 {
                     Kind = _skillDescriptor.Boosts[0].Kind,
                     Value = (_skillDescriptor.Boosts[0].Value)
                 };
                 // Below max this shows the current total plus one step. For example, value 5 at
                 // level 3 reads as "15 + 5".
-                return IsMaxLevel ? boost.GetStringValue() : $"{boost.GetStringValue()} + {boost1.GetStringValue()}";
+                return IsMaxLevel ? boost.GetStringValue() : $"{boost.GetStringValue()} + {stepBoost.GetStringValue()}";
             }
         }
 

@@ -184,16 +184,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                                 if(train.All(l => l != null && l.CombatUnitType != null))
                                 {
                                     var triggerCount = quest.TriggerCount;
-                                    var result2 = false;
+                                    var hasMatchingTraining = false;
                                     foreach(var troop in train)
                                     {
                                         if(troop.CombatUnitType.Kind == triggerUnitKind && troop.Amount >= triggerCount)
                                         {
-                                            result2 = true;
+                                            hasMatchingTraining = true;
                                             break;
                                         }
                                     }
-                                    result = !result2;
+                                    result = !hasMatchingTraining;
                                     break;
                                 }
                             }

@@ -237,14 +237,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 case ChatEntryType.MessageOther:
                     obj = obj ?? Instantiate(_prefabOtherMessage.gameObject);
                     var messOther = obj.GetComponent<Chat_Message>();
-                    var m1 = _itemsCache[index];
-                    InitChatItem(messOther, m1);
+                    var otherMessageEntry = _itemsCache[index];
+                    InitChatItem(messOther, otherMessageEntry);
                     break;
                 case ChatEntryType.MessageBan:
                     obj = obj ?? Instantiate(_prefabBan.gameObject);
                     var banMess = obj.GetComponent<ChatLineBan>();
-                    var m2 = _itemsCache[index];
-                    banMess.Init(m2.MessageUserName);
+                    var banEntry = _itemsCache[index];
+                    banMess.Init(banEntry.MessageUserName);
                     break;
             }
             return obj;

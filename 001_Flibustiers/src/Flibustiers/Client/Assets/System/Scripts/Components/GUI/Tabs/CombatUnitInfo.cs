@@ -411,9 +411,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
             // The slider value saved in DeactivateCore is restored when the UI manager returns
             // history data of type ulong.
-            object data2 = Game.UI.Manager.GetHistoryData();
-            if (data2 is ulong) {
-                SetTrainSliderValue((ulong)data2);
+            object historyData = Game.UI.Manager.GetHistoryData();
+            if (historyData is ulong) {
+                SetTrainSliderValue((ulong)historyData);
             }
 
             Game.CoroutineProvider.StartCoroutine(ShowPanel(_delay));

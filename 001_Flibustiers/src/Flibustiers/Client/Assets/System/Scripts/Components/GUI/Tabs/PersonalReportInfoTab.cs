@@ -457,16 +457,16 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 case ReportKind.NPCEspionageReportKind:
                     var npcEspionageReport = report.NPCEspionageReport;
 
-                    bool won1 = npcEspionageReport.BattleResult == BattleResult.AttackersWon;
+                    bool npcEspionageWon = npcEspionageReport.BattleResult == BattleResult.AttackersWon;
                     
                     InitGeneralInfo();
                     InitTopPanel();
                     
-                    FillInfo(npcEspionageReport.AttackerInfo, won1);
+                    FillInfo(npcEspionageReport.AttackerInfo, npcEspionageWon);
                     // No side caption is passed here, unlike the ruin espionage case.
-                    FillNPCInfo(report, (KingdomCellObjectType)npcEspionageReport.NPCType, npcEspionageReport.NPCLevel, npcEspionageReport.NPCLocation, !won1);
+                    FillNPCInfo(report, (KingdomCellObjectType)npcEspionageReport.NPCType, npcEspionageReport.NPCLevel, npcEspionageReport.NPCLocation, !npcEspionageWon);
 
-                    if (won1)
+                    if (npcEspionageWon)
                     {
                         if (npcEspionageReport.StolenLoot.IsEmpty() == false)
                             FillResourcesHorizntal(npcEspionageReport.StolenLoot, PersonalReportBlocksTitles.Result);
