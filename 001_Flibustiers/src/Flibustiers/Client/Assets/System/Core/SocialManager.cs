@@ -116,8 +116,8 @@ namespace Flibustiers.Client.Assets.System.Core {
         public UnityTask<List<NewsEntry>> GetArchivedNews() {
             var task = new UnityTask<List<NewsEntry>>(UnityDispatcher.Instance);
             Game.Rpc.GetArchivedNews(GetCurrentCulture())
-                .Then(res => {
-                    task.Resolve(res.Messages);
+                .Then(archivedNews => {
+                    task.Resolve(archivedNews.Messages);
                 });
             return task;
         }
@@ -237,20 +237,20 @@ namespace Flibustiers.Client.Assets.System.Core {
         /// unresolved.
         /// </summary>
         public UnityTask<bool> LoginService(SocialPlatformKind kind) {
-            var ret=GetSocialProvider(kind);
-            var serviceType = ret;
+            var provider=GetSocialProvider(kind);
+            var serviceType = provider;
             if (serviceType==null)
             {
                 return null;
             }
 
 
-            if (ret.IsLoggedIn) {
+            if (provider.IsLoggedIn) {
                 var task = new UnityTask<bool>(UnityDispatcher.Instance);
                 
-                ret.LogOut()
-                    .Then(res => {
-                        if (res) {
+                provider.LogOut()
+                    .Then(loggedOut => {
+                        if (loggedOut) {
                             kind.LoginService()
                                 .Then(loggedIn => {
                                     task.Resolve(loggedIn);
@@ -261,24 +261,24 @@ namespace Flibustiers.Client.Assets.System.Core {
                 return task;
             }
             
-            return ret.LogIn();
+            return provider.LogIn();
         }
         public UnityTask<bool> LogoutService(SocialPlatformKind kind) {
-            var ret=GetSocialProvider(kind);
-            if (ret==null)
+            var provider=GetSocialProvider(kind);
+            if (provider==null)
             {
                 return null;
             }
 
-            return ret.LogOut();
+            return provider.LogOut();
         }
 
         public UnityTask<LinkedUserResponse> CheckLinkedAccount(SocialPlatformKind kind) {
-            var ret = GetSocialProvider(kind);
-            if (ret == null)
+            var provider = GetSocialProvider(kind);
+            if (provider == null)
                 return null;
 
-            return ret.CheckLinkedAccount();
+            return provider.CheckLinkedAccount();
         }
         
         /// <summary>
@@ -287,18 +287,18 @@ namespace Flibustiers.Client.Assets.System.Core {
         /// the session can be relied on.
         /// </summary>
         public void StartRestoringProcess(SocialPlatformKind kind) {
-            var ret = GetSocialProvider(kind);
-            if (ret == null)
+            var provider = GetSocialProvider(kind);
+            if (provider == null)
                 return;
-            if (!ret.IsLoggedIn) {
-                kind.LoginService().Then(res => {
-                    if (res) {
+            if (!provider.IsLoggedIn) {
+                kind.LoginService().Then(loggedIn => {
+                    if (loggedIn) {
                         StartRestoringProcess(kind);
                     }
                 });
                 return;
             }
-            ret.GetLogintToken()
+            provider.GetLogintToken()
                 .Then(response => {
                     if (response.RegistrationResult.Result) {
                         Game.ConnectionManager.LoginTokenData = response.Token;
@@ -322,8 +322,8 @@ namespace Flibustiers.Client.Assets.System.Core {
             if (!provider.IsLoggedIn) {
                 var task = new UnityTask<BoolAck>(UnityDispatcher.Instance);
                 kind.LoginService()
-                    .Then(res => {
-                        if (res) {
+                    .Then(loggedIn => {
+                        if (loggedIn) {
                             provider.Link()
                                 .Then(linkAck => {
                                     task.Resolve(linkAck);
@@ -344,13 +344,13 @@ namespace Flibustiers.Client.Assets.System.Core {
         /// </summary>
         public UnityTask<BoolAck> StartLinkingProcess(SocialPlatformKind kind) {
             var task = new UnityTask<BoolAck>(UnityDispatcher.Instance);
-            var ret = GetSocialProvider(kind);
-            if (ret == null)
+            var provider = GetSocialProvider(kind);
+            if (provider == null)
                 return null;
-            if (!ret.IsLoggedIn) {
+            if (!provider.IsLoggedIn) {
                 kind.LoginService()
-                    .Then(res => {
-                        if (res) {
+                    .Then(loggedIn => {
+                        if (loggedIn) {
                             StartLinkingProcess(kind).Then(linkAck => {
                                 task.Resolve(linkAck);
                             });
@@ -405,9 +405,9 @@ namespace Flibustiers.Client.Assets.System.Core {
         public UnityTask<LinkedSocialAccounts> GetLinkedSocialAccounts() {
             var task = new UnityTask<LinkedSocialAccounts>(UnityDispatcher.Instance);
 
-            Game.Rpc.GetLinkedSocialAccounts(BelneVo.Flibustiers.Common.Api.Void.Instance).Then(res => {
-                task.Resolve(res);
-                SocialAccsList = res.SocialAccsList;
+            Game.Rpc.GetLinkedSocialAccounts(BelneVo.Flibustiers.Common.Api.Void.Instance).Then(linkedAccounts => {
+                task.Resolve(linkedAccounts);
+                SocialAccsList = linkedAccounts.SocialAccsList;
             });        
             return task;
         }
