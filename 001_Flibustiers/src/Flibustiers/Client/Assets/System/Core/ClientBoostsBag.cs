@@ -74,10 +74,10 @@ namespace Flibustiers.Client.Assets.System.Core
 
             foreach (Action<SimpleBoostsList> listener in _listeners)
             {
-                Action<SimpleBoostsList> tmp = listener;
+                Action<SimpleBoostsList> capturedListener = listener;
                 // Each listener runs inside Catch.Error, so one listener's exception does not stop
                 // the rest.
-                Catch.Error(() => { tmp(toFire); }, "Exception while firing event in ClientBoostsBag->FireChanged: {0}");
+                Catch.Error(() => { capturedListener(toFire); }, "Exception while firing event in ClientBoostsBag->FireChanged: {0}");
             }
         }
 

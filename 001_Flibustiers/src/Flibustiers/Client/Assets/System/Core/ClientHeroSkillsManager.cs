@@ -42,8 +42,8 @@ public class ClientHeroSkillsManager : IHeroTalentsManager {
     void FireUpdate(HeroTalentWithLevel talentWithLevel) {
         // Listeners are wrapped in Catch.Error so one exception does not block others.
         foreach (var listener in _listeners) {
-            var tmp = listener;
-            Catch.Error(() => tmp.Invoke(talentWithLevel), "Exception while firing event in ClientHeroTalentsManager->FireUpdate: {0}");
+            var capturedListener = listener;
+            Catch.Error(() => capturedListener.Invoke(talentWithLevel), "Exception while firing event in ClientHeroTalentsManager->FireUpdate: {0}");
         }
     }
 

@@ -302,10 +302,10 @@ namespace Flibustiers.Client.Assets.System.Core
             
             foreach (var listener in _resourcesListeners)
             {
-                var tmp = listener;
+                var capturedListener = listener;
                 // Each listener runs inside Catch.Error so one failing subscriber does not stop
                 // the rest from being notified.
-                Catch.Error(() => { tmp(delta); }, "Exception while firing event in ClientInventory->FireResourcesChanged: {0}");
+                Catch.Error(() => { capturedListener(delta); }, "Exception while firing event in ClientInventory->FireResourcesChanged: {0}");
             }
         }
 
@@ -314,8 +314,8 @@ namespace Flibustiers.Client.Assets.System.Core
             if (inventoryDelta.Items.Count == 0) return;
             foreach (var listener in _listeners)
             {
-                var tmp = listener;
-                Catch.Error(() => { tmp(inventoryDelta); }, "Exception while firing event in ClientInventory->FireInventoryChanged: {0}");
+                var capturedListener = listener;
+                Catch.Error(() => { capturedListener(inventoryDelta); }, "Exception while firing event in ClientInventory->FireInventoryChanged: {0}");
             }
         }
 

@@ -72,10 +72,10 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 		/// </summary>
 		public void OnAnimationFinished()
 		{
-			var tmp = _animationFinished;
+			var pendingAction = _animationFinished;
 			_animationFinished = null;
-			if (tmp != null)
-				tmp();
+			if (pendingAction != null)
+				pendingAction();
 			if (CustomOnAnimationFinished != null)
 				CustomOnAnimationFinished();
 		}
