@@ -81,19 +81,19 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
     {
       get
       {
-        // In state 12 with a known destination user, shows that user's avatar; otherwise shows the
+        // In the Reinforcing state with a known destination user, shows that user's avatar; otherwise shows the
         // destination cell icon once it has loaded.
-        return this._march.MarchState == 12 && this._march.DestinationInfo != null && this._march.DestinationInfo.UserInfo != null ? IconPreloader.LoadAvatar(this._march.DestinationInfo.UserInfo, false) : (this._destinationCell == null ? null : this._destinationCell.GetIcon());
+        return this._march.MarchState == (int)MarchState.Reinforcing && this._march.DestinationInfo != null && this._march.DestinationInfo.UserInfo != null ? IconPreloader.LoadAvatar(this._march.DestinationInfo.UserInfo, false) : (this._destinationCell == null ? null : this._destinationCell.GetIcon());
       }
     }
 
     [Bindable]
-    public bool ShowRecallButton => this.IsUserMarch && this._march.MarchState != (byte) 2 && this._march.MarchKind != 6;
+    public bool ShowRecallButton => this.IsUserMarch && this._march.MarchState != (byte)MarchState.MovingBackward && this._march.MarchKind != (int)MarchKind.JoinAttackMarch;
     /// <summary>
     /// The MarchKind check is always true here because IsUserMarch has already been required.
     /// </summary>
     [Bindable]
-    public bool ShowSpeedUpButton => this.IsUserMarch && (this._march.MarchKind != (byte) 6 || this.IsUserMarch) && this._march.MarchState != 3;
+    public bool ShowSpeedUpButton => this.IsUserMarch && (this._march.MarchKind != (byte)MarchKind.JoinAttackMarch || this.IsUserMarch) && this._march.MarchState != (int)MarchState.Gathering;
     [Bindable]
     public string LocationCoordinates => this._march.DestinationLocation.ToTagString();
     [Bindable]
@@ -150,7 +150,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         // A hero marching without troops takes priority over every other icon.
         if ((this.IsHeroInMarch && this.NoTroopsOnMarch))
           return MarchItem.MarchItemIconKind.Hero;
-        if (this._march.MarchState == 12)
+        if (this._march.MarchState == (int)MarchState.Reinforcing)
           return MarchItem.MarchItemIconKind.Reinforcement;
         // Loot, or a destination city that belongs to the player's alliance, shows the resources
         // icon; everything else shows the attack icon.
@@ -172,11 +172,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
       // bindings cannot read them.
       Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(this._march.SourceLocation).Then(new Action<KingdomCellObjectRpc>(this.OnCellObjectSourceLocationRefreshed));
       Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(this._march.DestinationLocation).Then(new Action<KingdomCellObjectRpc>(this.OnCellObjectDestinationLocationRefreshed));
-      // The timer runs only in states 1, 2 and 3, and in state 2 it counts inversely.
-      if (this._march.MarchState == (byte) 1 || this._march.MarchState == 2 || this._march.MarchState == 3)
+      // The timer runs only while moving forward, moving backward or gathering, and counts
+      // inversely while moving backward.
+      if (this._march.MarchState == (byte)MarchState.MovingForward || this._march.MarchState == (int)MarchState.MovingBackward || this._march.MarchState == (int)MarchState.Gathering)
       {
         this._timer.Initialize(this._march.TimerInfo.Id);
-        this._timer.Inverse = this._march.MarchState == 2;
+        this._timer.Inverse = this._march.MarchState == (int)MarchState.MovingBackward;
       }
       // Prefabs and containers are optional per layout, so sections without them are skipped.
       if (this._troopItemPrefab != null && this._itemsContainer != null)
@@ -231,9 +232,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
     public void DismissMarch()
     {
-      // States 3 and 12 go through the recall-army confirmation; other states use the recall
+      // Gathering and Reinforcing go through the recall-army confirmation; other states use the recall
       // popup.
-      if (this._march.MarchState == (byte) 3 || this._march.MarchState == 12)
+      if (this._march.MarchState == (byte)MarchState.Gathering || this._march.MarchState == (int)MarchState.Reinforcing)
         this.RecallMarch();
       else
         UI.OpenPopup(PopupId.RecallMarchPopup, this._march.MarchId);

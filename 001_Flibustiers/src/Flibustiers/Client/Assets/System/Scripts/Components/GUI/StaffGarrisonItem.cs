@@ -55,9 +55,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         {
             get
             {
-                // Marches in state 12 that have user info show the destination owner's avatar
+                // Reinforcing marches that have user info show the destination owner's avatar
                 // instead of the cell icon.
-                if (March != null && March.MarchState == 12 && March.DestinationInfo != null && March.DestinationInfo.UserInfo != null)
+                if (March != null && March.MarchState == (int)MarchState.Reinforcing && March.DestinationInfo != null && March.DestinationInfo.UserInfo != null)
                 {
                     return IconPreloader.LoadAvatar(March.DestinationInfo.UserInfo, false);
                 }
@@ -106,9 +106,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             // callback rebinds by itself.
             Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(March.DestinationLocation).Then(OnCellObjectRefreshed);
 
-            if (March.MarchState == 3)
+            if (March.MarchState == (int)MarchState.Gathering)
             {
-                // Only marches in state 3 run the timer widget.
+                // Only gathering marches run the timer widget.
                 _timer.Initialize(March.TimerInfo.Id);
             }
 
@@ -213,11 +213,11 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             elapsedSeconds = (long)Mathf.Clamp(elapsedSeconds, 1f, float.MaxValue);
             ulong gathered = (ulong)(elapsedSeconds * gatheringRate);
 
-            // Generator kind 6 uses the gold capacity; without the cell or its mining stats the
+            // A gold generator uses the gold capacity; without the cell or its mining stats the
             // cap is 0.
             _maxValue = _cell == null || _marchMiningCharacteristics == null
                 ? 0
-                : _cell.GeneratorKind == 6
+                : _cell.GeneratorKind == (int)KingdomCellGeneratorType.GoldGenerator
                     ? _marchMiningCharacteristics.GoldCapacity
                     : _marchMiningCharacteristics.Capacity;
 

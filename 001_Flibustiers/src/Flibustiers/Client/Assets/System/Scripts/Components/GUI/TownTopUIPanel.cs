@@ -381,9 +381,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
 				// remaining time, which is negative once the event is over.
 				TimeSpan timeSpan = new TimeSpan(shieldEvent.FinishTime());
 				timeSpan = timeSpan.Subtract(new TimeSpan(DateTime.UtcNow.Ticks));
-				// In alliance hall state 1 the icon only appears in the last day, when fewer than
+				// In the BattleForHonor hall state the icon only appears in the last day, when fewer than
 				// 1 whole day remains; in any other state it always shows.
-				if (shieldEvent.CurrentAllianceHallState == 1)
+				if (shieldEvent.CurrentAllianceHallState == (int)AllianceHallState.BattleForHonor)
 				{
 					return timeSpan.Days < 1;
 				}

@@ -38,8 +38,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
             // below.
             _marchInfo = Game.State.MapManager.Context.UserMarches.GetMarchInfo(_marchId);
             _timer.Initialize(_marchInfo.TimerInfo.Id);
-            // State 2 runs the timer in reverse.
-            _timer.Inverse = _marchInfo.MarchState == 2;
+            // Moving backward runs the timer in reverse.
+            _timer.Inverse = _marchInfo.MarchState == (int)MarchState.MovingBackward;
 
             Game.State.MapManager.Context.CurrentKingdom.Request.RequestCell(_marchInfo.DestinationLocation)
                       .Then(cell => { _destCell = cell; });
@@ -96,7 +96,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
         {
             var marchInfo = Game.State.MapManager.Context.UserMarches.GetMarchInfo(_marchId);
             _timer.Initialize(marchInfo.TimerInfo.Id);
-            _timer.Inverse = marchInfo.MarchState == 2;
+            _timer.Inverse = marchInfo.MarchState == (int)MarchState.MovingBackward;
         }
 
         private void RecallMarch()
