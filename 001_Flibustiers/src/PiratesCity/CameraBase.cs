@@ -74,8 +74,8 @@ namespace PiratesCity
             {
                 if(Curve != null)
                 {
-                    var val = Curve.Evaluate(RelativeCameraHeight);
-                    return _minFOV - (_minFOV - _maxFOV) * val;
+                    var curveValue = Curve.Evaluate(RelativeCameraHeight);
+                    return _minFOV - (_minFOV - _maxFOV) * curveValue;
                 }
                 if (!camera)
                 {
@@ -101,8 +101,8 @@ namespace PiratesCity
                 // degrees.
                 if (Curve != null)
                 {
-                    var val = Curve.Evaluate(RelativeCameraHeight);
-                    return _minXAngle - (_minXAngle - _maxXAngle) * val;
+                    var curveValue = Curve.Evaluate(RelativeCameraHeight);
+                    return _minXAngle - (_minXAngle - _maxXAngle) * curveValue;
                 }
                 if (!camera)
                 {
@@ -259,13 +259,13 @@ namespace PiratesCity
 
             // The offset between the target and the found point is applied to the camera, so the
             // touched spot stays in place during the zoom.
-            Vector3 vector = target - distance;
+            Vector3 zoomOffset = target - distance;
 
-            if (vector.Equals(Vector3.zero))
+            if (zoomOffset.Equals(Vector3.zero))
             {
                 return;
             }
-            cameraPos = cameraTransform.position + vector;
+            cameraPos = cameraTransform.position + zoomOffset;
             MoveCamToPointWhenZooming(cameraPos);
 
         }

@@ -123,8 +123,7 @@ namespace PiratesCity
                     return 0f;
                 }
                 Vector3? centerFieldOfViewHeightMap = _inputManager.CenterFieldOfViewHeightMap;
-                float num = (!centerFieldOfViewHeightMap.HasValue) ? (-1f) : centerFieldOfViewHeightMap.Value.y;
-                return num;
+                return (!centerFieldOfViewHeightMap.HasValue) ? (-1f) : centerFieldOfViewHeightMap.Value.y;
             }
         }
 
@@ -244,26 +243,26 @@ namespace PiratesCity
             }
             _autoDownCamera = false;
             _freeFlySwipe.IsLocked = true;
-            Vector3 position = _camera.transform.position;
-            Vector3 position2 = _camera.transform.position;
-            position2.y = endHeight + point.y;
-            _camera.transform.position = position2;
+            Vector3 startPosition = _camera.transform.position;
+            Vector3 probePosition = _camera.transform.position;
+            probePosition.y = endHeight + point.y;
+            _camera.transform.position = probePosition;
             AdjustCamCondition();
-            Vector3 vector = (!_inputManager.CenterFieldOfView.HasValue) ? Vector3.zero : _inputManager.CenterFieldOfView.Value;
+            Vector3 viewCenter = (!_inputManager.CenterFieldOfView.HasValue) ? Vector3.zero : _inputManager.CenterFieldOfView.Value;
             // Starting at y = -1 guarantees at least one step of the loop.
-            Vector3 vector2 = -Vector3.one;
-            float num = 0f;
+            Vector3 stepPoint = -Vector3.one;
+            float stepDistance = 0f;
             // Caps the loop at 999 steps of 0.1, about 100 units, in case the line from the view
             // centre towards the camera never climbs to the point's height.
-            int num2 = 1000;
-            while (vector2.y < point.y && --num2 > 0)
+            int stepsLeft = 1000;
+            while (stepPoint.y < point.y && --stepsLeft > 0)
             {
-                num += 0.1f;
-                vector2 = Vector3.MoveTowards(vector, base.transform.position, num);
+                stepDistance += 0.1f;
+                stepPoint = Vector3.MoveTowards(viewCenter, base.transform.position, stepDistance);
             }
-            Vector3 a = point - vector2;
-            Vector3 targetPoint = _camera.transform.position + a;
-            _camera.transform.position = position;
+            Vector3 pointOffset = point - stepPoint;
+            Vector3 targetPoint = _camera.transform.position + pointOffset;
+            _camera.transform.position = startPosition;
             AdjustCamCondition();
             _moveToPoint = true;
             _targetPoint = targetPoint;
@@ -305,15 +304,15 @@ namespace PiratesCity
             }
         }
 
-        private void HandleOnTouch(Touch[] obj)
+        private void HandleOnTouch(Touch[] touches)
         {
             // No touches, more than two, or a blocked camera all end the gesture. Two touches are
             // also ignored for a short time after the previous gesture ends.
-            if (obj == null || obj.Length == 0 || obj.Length > 2 || !_isCameraCanMove)
+            if (touches == null || touches.Length == 0 || touches.Length > 2 || !_isCameraCanMove)
             {
                 ResetTouchInfo();
             }
-            else if (obj.Length > 1 && Time.time < _onTouchChangeTimer)
+            else if (touches.Length > 1 && Time.time < _onTouchChangeTimer)
             {
                 ResetTouchInfo();
             }
@@ -321,27 +320,27 @@ namespace PiratesCity
             {
                 // Markers must be updated first, because the move and pinch steps read the touch
                 // points they store.
-                MarkersHandler(obj);
-                MovingHandler(obj);
-                PinchHandler(obj);
+                MarkersHandler(touches);
+                MovingHandler(touches);
+                PinchHandler(touches);
             }
         }
 
-        private void HandleOnScrollWheel(float val, Vector3 center)
+        private void HandleOnScrollWheel(float scrollDelta, Vector3 center)
         {
             if (!lockCameraLocal && !lockCamera && scrollWheelZoom != null)
             {
-                float num = Height;
-                // Clamping to 0..num turns the -1 "no hit" value into 0 and leaves positive
+                float groundHeight = Height;
+                // Clamping to 0..groundHeight turns the -1 "no hit" value into 0 and leaves positive
                 // heights unchanged.
-                num = Mathf.Clamp(num, 0f, num);
+                groundHeight = Mathf.Clamp(groundHeight, 0f, groundHeight);
                 // The swipe is locked while the wheel zooms so the two do not both move the
                 // camera. KeyUpHandler unlocks it once the wheel is idle.
                 if (_freeFlySwipe != null && !_freeFlySwipe.IsLocked)
                 {
                     _freeFlySwipe.IsLocked = true;
                 }
-                scrollWheelZoom.ZoomingHandler(val, center, num);
+                scrollWheelZoom.ZoomingHandler(scrollDelta, center, groundHeight);
             }
         }
 
@@ -369,13 +368,13 @@ namespace PiratesCity
                 float max = height + 20f;
                 if (_camera.transform.position.y < max)
                 {
-                    float num = max - _camera.transform.position.y;
+                    float gapBelow = max - _camera.transform.position.y;
                     // Each step is proportional to the remaining gap at 3.5 per second, at least
                     // 0.3 and never past the gap. For example, a gap of 10 at 60 fps gives 0.58.
-                    float num2 = num * 3.5f * Time.deltaTime;
-                    num2 = Mathf.Clamp(num2, 0.3f, num);
+                    float riseStep = gapBelow * _changeHeightSpeed * Time.deltaTime;
+                    riseStep = Mathf.Clamp(riseStep, 0.3f, gapBelow);
                     Vector3 newPos = _camera.transform.position;
-                    newPos.y += num2;
+                    newPos.y += riseStep;
                     if (newPos.y > max)
                     {
                         newPos.y = max;
@@ -385,18 +384,18 @@ namespace PiratesCity
                     _autoDownCamera = true;
                 }
                 max = height + 25f;
-                if (_camera.transform.position.y > max + 0.5f && _autoDownCamera)
+                if (_camera.transform.position.y > max + _heightThershold && _autoDownCamera)
                 {
-                    float num3 = _camera.transform.position.y - max;
-                    float num4 = num3 * 3.5f * Time.deltaTime;
-                    num4 = Mathf.Clamp(num4, 0.3f, num3);
-                    Vector3 newPos2 = _camera.transform.position;
-                    newPos2.y -= num4;
-                    if (newPos2.y < max)
+                    float gapAbove = _camera.transform.position.y - max;
+                    float descentStep = gapAbove * _changeHeightSpeed * Time.deltaTime;
+                    descentStep = Mathf.Clamp(descentStep, 0.3f, gapAbove);
+                    Vector3 loweredPos = _camera.transform.position;
+                    loweredPos.y -= descentStep;
+                    if (loweredPos.y < max)
                     {
-                        newPos2.y = max;
+                        loweredPos.y = max;
                     }
-                    SetCamNewHeight(newPos2);
+                    SetCamNewHeight(loweredPos);
                     AdjustCamCondition();
                 }
             }
@@ -588,9 +587,8 @@ namespace PiratesCity
             }
             Vector3 firstPoint = ScreenToWorldCoordinates(zero.Position);
             Vector3 secondPoint = ScreenToWorldCoordinates(one.Position);
-            float a = (!touchMagnitude.HasValue) ? (_touchPointPositionFirst.Value - _touchPointPositionSecond.Value).magnitude : touchMagnitude.Value;
-            float num3 = a - (firstPoint - secondPoint).magnitude;
-            return num3;
+            float startDistance = (!touchMagnitude.HasValue) ? (_touchPointPositionFirst.Value - _touchPointPositionSecond.Value).magnitude : touchMagnitude.Value;
+            return startDistance - (firstPoint - secondPoint).magnitude;
         }
 
         /// <summary>
@@ -617,24 +615,24 @@ namespace PiratesCity
             {
                 return null;
             }
-            GameObject gameObject = GameObject.CreatePrimitive(PrimitiveType.Sphere);
-            if (gameObject == null)
+            GameObject marker = GameObject.CreatePrimitive(PrimitiveType.Sphere);
+            if (marker == null)
             {
                 return null;
             }
-            gameObject.transform.position = locationPosition;
-            gameObject.transform.localScale = new Vector3(3f, 3f, 3f);
-            SphereCollider component = gameObject.GetComponent<SphereCollider>();
-            if ((bool)component)
+            marker.transform.position = locationPosition;
+            marker.transform.localScale = new Vector3(3f, 3f, 3f);
+            SphereCollider sphereCollider = marker.GetComponent<SphereCollider>();
+            if ((bool)sphereCollider)
             {
-                component.enabled = false;
+                sphereCollider.enabled = false;
             }
             if (pool == null)
             {
                 pool = new GameObject("Marker pool");
             }
-            pool.AddChild(gameObject);
-            return gameObject;
+            pool.AddChild(marker);
+            return marker;
         }
 
         private void DestroyMarkers()
@@ -664,8 +662,8 @@ namespace PiratesCity
                 if ((!_touchPointPositionCenter.HasValue || !_touchPointPositionSecond.HasValue) && touches.Length > 1 && touches[1] != null)
                 {
                     _touchPointPositionSecond = ScreenToWorldCoordinates(touches[1].Position);
-                    float num = Vector3.Distance(_touchPointPositionFirst.Value, _touchPointPositionSecond.Value);
-                    if (num < 1f)
+                    float fingerDistance = Vector3.Distance(_touchPointPositionFirst.Value, _touchPointPositionSecond.Value);
+                    if (fingerDistance < 1f)
                     {
                         _touchPointPositionSecond = ScreenToWorldCoordinates(touches[0].Position);
                     }
@@ -729,16 +727,16 @@ namespace PiratesCity
                 }
                 // A pinch that would go past the lowest or highest height is dropped and the touch
                 // points are cleared, so the next frame starts a fresh pinch.
-                bool flag = Math.Abs(_camera.transform.position.y - 20f) < 0.1f && touchMagnitudeDiffPoint.Value < 0f;
-                bool flag2 = Math.Abs(_camera.transform.position.y - CameraBase.MaxHeight) < 0.1f && touchMagnitudeDiffPoint.Value > 0f;
-                if (flag || flag2)
+                bool pastMinHeight = Math.Abs(_camera.transform.position.y - CameraConfig.MinCamPosY) < 0.1f && touchMagnitudeDiffPoint.Value < 0f;
+                bool pastMaxHeight = Math.Abs(_camera.transform.position.y - CameraBase.MaxHeight) < 0.1f && touchMagnitudeDiffPoint.Value > 0f;
+                if (pastMinHeight || pastMaxHeight)
                 {
                     DestroyMarkers();
                     return;
                 }
-                bool flag3 = Math.Abs(_camera.transform.position.y - 20f) < 0.1f && touchMagnitudeDiffPoint.Value == 0f;
-                bool flag4 = Math.Abs(_camera.transform.position.y - CameraBase.MaxHeight) < 0.1f && touchMagnitudeDiffPoint.Value == 0f;
-                if (!flag3 && !flag4 && !lockCameraLocal && !lockCamera && _touchPointPositionCenterOnIsland.HasValue)
+                bool stillAtMinHeight = Math.Abs(_camera.transform.position.y - CameraConfig.MinCamPosY) < 0.1f && touchMagnitudeDiffPoint.Value == 0f;
+                bool stillAtMaxHeight = Math.Abs(_camera.transform.position.y - CameraBase.MaxHeight) < 0.1f && touchMagnitudeDiffPoint.Value == 0f;
+                if (!stillAtMinHeight && !stillAtMaxHeight && !lockCameraLocal && !lockCamera && _touchPointPositionCenterOnIsland.HasValue)
                 {
                     touchPinch.ZoomingHandler(touchMagnitudeDiffPoint.Value, _touchPointPositionCenterOnIsland.Value, Height);
                 }

@@ -54,9 +54,8 @@ namespace PiratesCity
 
 		public Vector3 LogicToGameWorldPoint(PointF point)
 		{
-			Vector3 vector = new Vector3(point.x, 0f, point.y);
-			Vector3 result = _matrixLogicToWorl.MultiplyPoint(vector);
-			return result;
+			Vector3 logicPoint = new Vector3(point.x, 0f, point.y);
+			return _matrixLogicToWorl.MultiplyPoint(logicPoint);
 		}
 
 		/// <summary>
@@ -69,8 +68,8 @@ namespace PiratesCity
 			{
 				result = new PointF(0f, 0f);
 			}
-			Vector3 vector = _matrixWorldToLogic.MultiplyPoint(position);
-			return result.SetTo(vector.x, vector.z);
+			Vector3 logicPosition = _matrixWorldToLogic.MultiplyPoint(position);
+			return result.SetTo(logicPosition.x, logicPosition.z);
 		}
 
 		/// <summary>
