@@ -19,17 +19,17 @@ namespace Map.MapEditor
         {
             // Iterates a snapshot of the list, so a listener added or removed during this loop
             // takes effect on the next tick.
-            foreach (var obj in _update.ToArray())
+            foreach (var callback in _update.ToArray())
             {
-                obj();
+                callback();
             }
         }
 
         private void LateUpdate()
         {
-            foreach (var obj in _lateUpdate.ToArray())
+            foreach (var callback in _lateUpdate.ToArray())
             {
-                obj();
+                callback();
             }
         }
 

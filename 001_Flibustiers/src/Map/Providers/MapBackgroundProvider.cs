@@ -46,15 +46,15 @@ namespace Map.Providers
 
         public MapBackgroundCell[,] Defaults()
         {
-            var array = new MapBackgroundCell[Width,Height];
+            var defaultCells = new MapBackgroundCell[Width,Height];
             for (int x = 0; x < Width; x++)
             {
                 for (int y = 0; y < Height; y++)
                 {
-                    array[x, y] = new MapBackgroundCell() { Id = "Ground_04", Point = new Point(x, y)};
+                    defaultCells[x, y] = new MapBackgroundCell() { Id = "Ground_04", Point = new Point(x, y)};
                 }
             }
-            return array;
+            return defaultCells;
         }
     }
 }

@@ -34,9 +34,9 @@ namespace Map.Serializers
 
                 // No length prefix is stored for the bits, so everything after the two ints is
                 // read as bit data.
-                var array = reader.ReadBytes((int) (mem.Length - mem.Position));
+                var bitBytes = reader.ReadBytes((int) (mem.Length - mem.Position));
 
-                return new BitArea(width, height, new BitArray(array));
+                return new BitArea(width, height, new BitArray(bitBytes));
             }
         }
 

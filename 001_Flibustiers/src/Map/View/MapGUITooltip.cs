@@ -58,11 +58,11 @@ namespace Map.View
 			if (prefabPath != null)
 			{
 				_prefab = context.Resources.GetPrefab(prefabPath);
-				_prefab.LoadAsync(_lifetime.Lifetime, obj =>
+				_prefab.LoadAsync(_lifetime.Lifetime, loadResult =>
 				{
-					if (obj.IsCompleted && !obj.IsError)
+					if (loadResult.IsCompleted && !loadResult.IsError)
 					{
-						_view = obj.Instantiate<MapGUICellTooltip>(context.View.Canvas.transform);
+						_view = loadResult.Instantiate<MapGUICellTooltip>(context.View.Canvas.transform);
 						_view.FromPool();
 						_view.SetContent(data.Data, cellOwnerType, allianceInfo);
 						_view.SetPosition(context.View.Canvas, context.View.Camera, topPosition, bottomPosition);

@@ -72,7 +72,7 @@ namespace Map.View
         }
 
         // =================================================================================================================
-        private void PrefabLoadedHandler(ResourceResult obj)
+        private void PrefabLoadedHandler(ResourceResult loadResult)
         {
             // The viewport is compared in map cells after expanding by 3, so small camera moves
             // inside the same expanded cell area do not rebuild the line.

@@ -48,10 +48,10 @@ namespace Map.View
         {
             if (View != null)
             {
-                MapViewShieldComponent component = View.GetComponent<MapViewShieldComponent>();
-                if(component != null)
+                MapViewShieldComponent shieldComponent = View.GetComponent<MapViewShieldComponent>();
+                if(shieldComponent != null)
                 {
-                    component.Disappear();
+                    shieldComponent.Disappear();
                 }
             }
         }
@@ -60,10 +60,10 @@ namespace Map.View
         {
             if (View != null)
             {
-                MapViewShieldComponent component = View.GetComponent<MapViewShieldComponent>();
-                if (component != null)
+                MapViewShieldComponent shieldComponent = View.GetComponent<MapViewShieldComponent>();
+                if (shieldComponent != null)
                 {
-                    component.Appear();
+                    shieldComponent.Appear();
                 }
             }
         }

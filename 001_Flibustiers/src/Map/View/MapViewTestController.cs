@@ -53,7 +53,7 @@ namespace Map.View
             });
         }
 
-        private void TargetOnMove(Vector3 obj)
+        private void TargetOnMove(Vector3 targetPosition)
         {
             UpdateTestViewport();
         }

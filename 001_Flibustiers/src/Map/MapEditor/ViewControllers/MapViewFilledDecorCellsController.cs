@@ -71,12 +71,12 @@ namespace Map.MapEditor.ViewControllers
 
             _decorController.SubscribeOnLoaded(_lifetimeDefinition.Lifetime, Validate);
             _decorController.SubscribeOnAdded(_lifetimeDefinition.Lifetime, cell => { Validate(); });
-            _decorController.SubscribeOnRemoved(_lifetimeDefinition.Lifetime, point1 =>
+            _decorController.SubscribeOnRemoved(_lifetimeDefinition.Lifetime, removedPoint =>
             {
-                if (_cells.TryGetValue(point1, out var cell))
+                if (_cells.TryGetValue(removedPoint, out var cell))
                 {
                     Object.Destroy(cell);
-                    _cells.Remove(point1);
+                    _cells.Remove(removedPoint);
                 }
 
                 Validate();
@@ -125,12 +125,12 @@ namespace Map.MapEditor.ViewControllers
             {
                 if (!_cells.ContainsKey(cell.Position) && InVisibleArea(cell.Position))
                 {
-                    var obj = UnityEngine.GameObject.CreatePrimitive(UnityEngine.PrimitiveType.Cylinder);
-                    obj.name = "F_" + cell.Position;
-                    obj.transform.localPosition = Converter.MapToWorld(cell.Position);
-                    obj.transform.localScale = new UnityEngine.Vector3(0.5f, 1f, 0.5f);
-                    obj.transform.SetParent(ViewContext.TransformProvider.DecorTransform, false);
-                    _cells.Add(cell.Position, obj);
+                    var marker = UnityEngine.GameObject.CreatePrimitive(UnityEngine.PrimitiveType.Cylinder);
+                    marker.name = "F_" + cell.Position;
+                    marker.transform.localPosition = Converter.MapToWorld(cell.Position);
+                    marker.transform.localScale = new UnityEngine.Vector3(0.5f, 1f, 0.5f);
+                    marker.transform.SetParent(ViewContext.TransformProvider.DecorTransform, false);
+                    _cells.Add(cell.Position, marker);
                 }
                 else if (InVisibleArea(cell.Position))
                 {

@@ -42,11 +42,11 @@ namespace Map.View.Cells
                     {
                         var healthBarTransform = viewAnimation.HealthBarTransform;
                         _prefab = context.Resources.GetPrefab(prefabPath);
-                        _prefab.LoadAsync(_lifetime.Lifetime, obj =>
+                        _prefab.LoadAsync(_lifetime.Lifetime, loadResult =>
                         {
-                            if (obj.IsCompleted && !obj.IsError)
+                            if (loadResult.IsCompleted && !loadResult.IsError)
                             {
-                                _view = obj.Instantiate<MapGUIMonsterHealthbarTooltip>(context.View.Canvas.transform);
+                                _view = loadResult.Instantiate<MapGUIMonsterHealthbarTooltip>(context.View.Canvas.transform);
                                 _view.FromPool();
                                 _view.SetContent(data.Data);
                                 // Y is forced to 0.9 so the bar sits at a fixed height above the

@@ -50,7 +50,7 @@ namespace Map.View.Controllers
             }
         }
 
-        private void SetColor(MapViewCityBannerComponent component, MapCell mapCell)
+        private void SetColor(MapViewCityBannerComponent bannerComponent, MapCell mapCell)
         {
             var allianceInfo = mapCell.Data.ContextAllianceInfoCropped;
             if (allianceInfo != null)
@@ -58,14 +58,14 @@ namespace Map.View.Controllers
                 if (allianceInfo.AllianceBanner != null)
                 {
                     var color = GetColorById(allianceInfo.AllianceBanner.AllianceColorCode);
-                    component.Color = color;
-                    component.Enable = true;
+                    bannerComponent.Color = color;
+                    bannerComponent.Enable = true;
                     return;
                 }
             }    
 
             // Without an alliance banner the banner is hidden.
-            component.Enable = false;
+            bannerComponent.Enable = false;
         }
         private Color GetColorById(int id)
         {

@@ -196,22 +196,22 @@ namespace Map.View.Controllers
 					}
                     
 					List<Point> positions = MapConverter.GetPositions(position, offsets, ListPool<Point>.Pop(), true);
-					List<Point> list2 = ListPool<Point>.Pop();
+					List<Point> rootsToRemove = ListPool<Point>.Pop();
 					foreach(Point p in positions)
 					{
 						DecorCell preMapCell = _map[p.x, p.y];
 						// Duplicate roots are dropped so that a decoration covering several of the
 						// new cells is removed only once.
-						if(preMapCell != null && !list2.Contains(preMapCell.RootPosition))
+						if(preMapCell != null && !rootsToRemove.Contains(preMapCell.RootPosition))
 						{
-							list2.Add(preMapCell.RootPosition);
+							rootsToRemove.Add(preMapCell.RootPosition);
 						}
 					}
-					foreach(Point t in list2)
+					foreach(Point t in rootsToRemove)
 					{
 						Remove(t);
 					}
-					ListPool.Push(list2);
+					ListPool.Push(rootsToRemove);
 					ListPool.Push(positions);
 				}
 

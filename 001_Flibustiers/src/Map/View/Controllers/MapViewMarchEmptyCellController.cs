@@ -71,7 +71,7 @@ namespace Map.View.Controllers
             });
         }
         
-        private void CameraMoveHandler(Vector3 obj)
+        private void CameraMoveHandler(Vector3 cameraPosition)
         {
             Validate();
         }
@@ -140,9 +140,9 @@ namespace Map.View.Controllers
             _cells.Add(point, cell);
         }
         
-        private void UpdateCellHandler(MapCell obj)
+        private void UpdateCellHandler(MapCell mapCell)
         {
-            Point point = obj.Point;
+            Point point = mapCell.Point;
             if (_marches.Contains(point))
             {
                 if (_lookController.InVisibleArea(point))
@@ -152,9 +152,9 @@ namespace Map.View.Controllers
             }
         }
         
-        private void RemoveCellHandler(Point obj)
+        private void RemoveCellHandler(Point removedPoint)
         {
-            Point point = obj;
+            Point point = removedPoint;
             if (_marches.Contains(point))
             {
                 if (_lookController.InVisibleArea(point))
@@ -164,9 +164,9 @@ namespace Map.View.Controllers
             }
         }
         
-        private void AddCellHandler(MapCell obj)
+        private void AddCellHandler(MapCell mapCell)
         {
-            Point point = obj.Point;
+            Point point = mapCell.Point;
             if (_marches.Contains(point))
             {
                 if (_lookController.InVisibleArea(point))
@@ -176,20 +176,20 @@ namespace Map.View.Controllers
             }
         }
         
-        private void UpdateMarchHandler(MapViewMarchContainer obj)
+        private void UpdateMarchHandler(MapViewMarchContainer marchContainer)
         {
             RebuildMarchPoints(null);
             Validate();
         }
         
-        private void RemoveMarchHandler(MapViewMarchContainer obj)
+        private void RemoveMarchHandler(MapViewMarchContainer marchContainer)
         {
-            KingdomLocation from = obj.March.From;
-            KingdomLocation to = obj.March.To;
+            KingdomLocation from = marchContainer.March.From;
+            KingdomLocation to = marchContainer.March.To;
             
             // The set is rebuilt from the remaining marches, so a point shared with another march
             // stays in it.
-            RebuildMarchPoints(obj);
+            RebuildMarchPoints(marchContainer);
 
             if (_lookController.InVisibleArea(from) || _lookController.InVisibleArea(to))
             {
@@ -197,10 +197,10 @@ namespace Map.View.Controllers
             }
         }
         
-        private void AddMarchHandler(MapViewMarchContainer obj)
+        private void AddMarchHandler(MapViewMarchContainer marchContainer)
         {
-            KingdomLocation from = obj.March.From;
-            KingdomLocation to = obj.March.To;
+            KingdomLocation from = marchContainer.March.From;
+            KingdomLocation to = marchContainer.March.To;
 
             _marches.Add(from);
             _marches.Add(to);

@@ -64,11 +64,11 @@ namespace Map.View.Controllers
             Remove(cell);
         }
         
-        private void OnCellAddedHandler(Map.Objects.MapCell obj)
+        private void OnCellAddedHandler(Map.Objects.MapCell mapCell)
         {
-            if (obj.ObjectType == KingdomCellObjectType.Monster)
+            if (mapCell.ObjectType == KingdomCellObjectType.Monster)
             {
-                Add(obj);
+                Add(mapCell);
             }
         }
         
@@ -82,16 +82,16 @@ namespace Map.View.Controllers
             }
         }
         
-        private void Add(Map.Objects.MapCell obj)
+        private void Add(Map.Objects.MapCell mapCell)
         {
-            MapViewCell cell = _cellController.Get(obj.Point);
+            MapViewCell cell = _cellController.Get(mapCell.Point);
             // A monster with no view cell gets no bar, and a later update does not create one
             // because only cells already in the map are updated.
             if (cell != null)
             {
                 MapMonsterHealthbarGUITooltip healthbar = Factory.Pop();
-                healthbar.SetContent(cell, ViewContext, obj);
-                _map.Add(obj.Point, healthbar);
+                healthbar.SetContent(cell, ViewContext, mapCell);
+                _map.Add(mapCell.Point, healthbar);
             }
         }
 

@@ -56,12 +56,12 @@ namespace Map.View.Controllers
             }
             cell.SubscribeOnViewReady(lifetime, delegate(Transform transform)
             {
-                var component = transform.GetComponent<IMapViewCellShadowComponent>();
-                if (component != null)
+                var shadowComponent = transform.GetComponent<IMapViewCellShadowComponent>();
+                if (shadowComponent != null)
                 {
                     var point = cell.Position;
                     // A set bit in the water grid means water, so ground is its inverse.
-                    component.SetIsGround(!_area[point.x, point.y]);
+                    shadowComponent.SetIsGround(!_area[point.x, point.y]);
                 }
             });
         }

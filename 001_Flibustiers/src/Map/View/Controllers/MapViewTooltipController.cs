@@ -68,9 +68,9 @@ namespace Map.View.Controllers
             Remove(cell);
         }
 
-        private void OnCellAddedHandler(MapCell obj)
+        private void OnCellAddedHandler(MapCell mapCell)
         {
-            Add(obj);
+            Add(mapCell);
         }
 
         private void Remove(Point cell)
@@ -83,13 +83,13 @@ namespace Map.View.Controllers
             }
         }
 
-        private void Add(MapCell obj)
+        private void Add(MapCell mapCell)
         {
             var tooltip = Factory.Pop();
-            tooltip.SetContent(ViewContext, obj);
+            tooltip.SetContent(ViewContext, mapCell);
             // Add throws if the point already has a tooltip, so an add must not repeat without a
             // remove in between.
-            _map.Add(obj.Point, tooltip);
+            _map.Add(mapCell.Point, tooltip);
         }
 
         protected override void OnDispose()

@@ -160,22 +160,21 @@ namespace Map.View.Controllers
         /// </summary>
         private string GetPath(int i)
         {
-            var result = i % 2 == 0 ? _outerEdgePath : _innerEdgePath;
-            return result;
+            return i % 2 == 0 ? _outerEdgePath : _innerEdgePath;
         }
 
         private Components.MapViewAllianceEdgeComponent AddPath(GameObject gameObject, string path, int x, int y)
         {
-            var component = gameObject.GetComponent<Components.MapViewAllianceEdgeComponent>();
-            if (component == null)
+            var edgeComponent = gameObject.GetComponent<Components.MapViewAllianceEdgeComponent>();
+            if (edgeComponent == null)
             {
-                component = gameObject.AddComponent<Components.MapViewAllianceEdgeComponent>();
+                edgeComponent = gameObject.AddComponent<Components.MapViewAllianceEdgeComponent>();
             }
-            component.Path = path;
-            component.X = x;
-            component.Y = y;
+            edgeComponent.Path = path;
+            edgeComponent.X = x;
+            edgeComponent.Y = y;
 
-            return component;
+            return edgeComponent;
         }
 
         private void SetMaterial(Transform transform, AllianceHallBonusKind bonusKind)
