@@ -184,11 +184,11 @@ namespace Map.Converters
             // doesn't start at cell centres.
             if (offset)
             {
-                double a1 = Angle(vectorFrom, vectorTo);
-                double a2 = Angle(vectorTo, vectorFrom);
+                double angleFromTo = Angle(vectorFrom, vectorTo);
+                double angleToFrom = Angle(vectorTo, vectorFrom);
                 
-                DVector3 newFrom = PolarRad(_scale * Offset, a1);
-                DVector3 newTo = PolarRad(_scale * Offset, a2);
+                DVector3 newFrom = PolarRad(_scale * Offset, angleFromTo);
+                DVector3 newTo = PolarRad(_scale * Offset, angleToFrom);
                 
                 DVector3 resultFrom = vectorFrom + newFrom;
                 DVector3 resultTo = vectorTo + newTo;

@@ -82,7 +82,7 @@ namespace Map.Managers {
         /// </summary>
         public IEnumerable<MapCell> GetArea(MapArea area, List<MapCell> result = null) {
             // One Point is reused for every lookup so the scan builds no new key per cell.
-            var temp = new Point();
+            var lookupKey = new Point();
             if (result == null) {
                 result = new List<MapCell>();
             }
@@ -91,10 +91,10 @@ namespace Map.Managers {
 
             for (var x = area.X; x < width; x++) {
                 for (var y = area.Y; y < height; y++) {
-                    temp.x = x;
-                    temp.y = y;
+                    lookupKey.x = x;
+                    lookupKey.y = y;
 
-                    if (_cells.TryGetValue(temp, out var cell) && cell != null) {
+                    if (_cells.TryGetValue(lookupKey, out var cell) && cell != null) {
                         result.Add(cell);
                     }
                 }
