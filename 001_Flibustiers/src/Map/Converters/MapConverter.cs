@@ -222,15 +222,15 @@ namespace Map.Converters
         public MapWorldViewport MapToWorld(MapViewport worldViewport)
         {
             MapWorldViewport result = new MapWorldViewport();
-            Vector3 pos1 = MapToWorld(new Point(worldViewport.X, worldViewport.Y)).ToVector3();
-            Vector3 pos2 = MapToWorld(new Point(worldViewport.X + worldViewport.Width, worldViewport.Y + worldViewport.Height)).ToVector3();
+            Vector3 startCorner = MapToWorld(new Point(worldViewport.X, worldViewport.Y)).ToVector3();
+            Vector3 endCorner = MapToWorld(new Point(worldViewport.X + worldViewport.Width, worldViewport.Y + worldViewport.Height)).ToVector3();
 
-            result.X = pos1.x;
-            result.Y = -pos1.z;
-            result.Width = pos2.x - pos1.x;
+            result.X = startCorner.x;
+            result.Y = -startCorner.z;
+            result.Width = endCorner.x - startCorner.x;
             // Height is positive when the second corner lies further down, that is, at more
             // negative z.
-            result.Height = -pos2.z - -pos1.z;
+            result.Height = -endCorner.z - -startCorner.z;
             
             return result;
         }

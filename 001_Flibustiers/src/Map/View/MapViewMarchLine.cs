@@ -178,8 +178,8 @@ namespace Map.View
                         // Abs keeps the count non-negative when the clipped ends come back in
                         // reverse order.
                         int inViewportCount = Math.Abs(finish - start);
-                        Vector2 start2 = from + shift1;
-                        Vector2 finish2 = from + shift2;
+                        Vector2 firstSlotPoint = from + shift1;
+                        Vector2 lastSlotPoint = from + shift2;
                         // Trim the stack down to the needed count; the counter is never changed,
                         // the pops shrink the stack until the condition fails.
                         for (int i = inViewportCount; i < _arrows.Count;)
@@ -196,17 +196,17 @@ namespace Map.View
                         }
 
                         float lineAngle = Mathf.Atan2(fullLine.To.y - fullLine.From.y, fullLine.To.x - fullLine.From.x);
-                        int i2 = 0;
+                        int arrowIndex = 0;
                         foreach (Transform arrow in _arrows)
                         {
                             // Arrows are spread evenly from the first visible slot; with the i /
                             // count step the last slot itself gets no arrow.
-                            Vector3 localPosition = Vector3.Lerp(start2.ToVector3ToXZ(), finish2.ToVector3ToXZ(), i2 / (float) inViewportCount);
+                            Vector3 localPosition = Vector3.Lerp(firstSlotPoint.ToVector3ToXZ(), lastSlotPoint.ToVector3ToXZ(), arrowIndex / (float) inViewportCount);
                             arrow.localPosition = localPosition;
                             // Minus 90 degrees aligns the arrow model's forward axis with the
                             // march direction.
                             arrow.localRotation = Quaternion.Euler(0, lineAngle * Mathf.Rad2Deg - 90, 0);
-                            i2++;
+                            arrowIndex++;
                         }
                     }
                     else

@@ -68,8 +68,8 @@ namespace Map.MapEditor.ViewControllers
                         var nx = (float)x/accuracyWidth;
                         var ny = (float)y/accuracyHeight;
 
-                        var total1 = 0;
-                        var total2 = 0;
+                        var sampledPixels = 0;
+                        var matchedPixels = 0;
 
                         for (var cx = 0; cx < texturePixelsX; cx++)
                         {
@@ -87,19 +87,19 @@ namespace Map.MapEditor.ViewControllers
                                 // top-down.
                                 var pixel = texture2D.GetPixel(tx, textureHeight - ty - 1);
 
-                                total1++;
+                                sampledPixels++;
                                 if (global::Utils.Math2.Equals(pixel, color, threashold, true))
                                 {
-                                    total2++;
+                                    matchedPixels++;
                                 }
                             }
                         }
 
                         // First decides per grid sample; the per-point decision is made again
                         // below from the tallies.
-                        if ((equalsType == TextureMaskEqualsType.Complete && total2 == total1) ||
-                            (equalsType == TextureMaskEqualsType.Any && total2 > 0) || 
-                            (equalsType == TextureMaskEqualsType.Percent && total2/(float)total1 >= equalsPercent))
+                        if ((equalsType == TextureMaskEqualsType.Complete && matchedPixels == sampledPixels) ||
+                            (equalsType == TextureMaskEqualsType.Any && matchedPixels > 0) || 
+                            (equalsType == TextureMaskEqualsType.Percent && matchedPixels/(float)sampledPixels >= equalsPercent))
                         {
                             // World Z is negated because texture Y grows downward while map depth
                             // grows along negative Z.
@@ -152,15 +152,15 @@ namespace Map.MapEditor.ViewControllers
                 foreach (var pair in result)
                 {
                     var position = pair.Key;
-                    var total1 = pair.Value;
+                    var passedSamples = pair.Value;
 
                     // Percent is recomputed over all samples of the point; e.g. 3 matched and 1
                     // missed gives 0.75.
-                    if (results.TryGetValue(position, out var total2))
+                    if (results.TryGetValue(position, out var failedSamples))
                     {
-                        float sum = total1 + total2;
+                        float sum = passedSamples + failedSamples;
 
-                        if (total1/sum >= equalsPercent)
+                        if (passedSamples/sum >= equalsPercent)
                         {
                             list.Add(position);
                         }
