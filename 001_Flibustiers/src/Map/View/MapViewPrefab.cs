@@ -289,11 +289,11 @@ namespace Map.View {
         /// </summary>
         private void LateUpdate() {
             _cameraTargetTransform.position = CameraCenterView;
-            var v = CameraPosition;
-            var d = _touchCamera.CamZoom;
+            var currentPosition = CameraPosition;
+            var currentZoom = _touchCamera.CamZoom;
             // if changed zoom
-            if (Math.Abs(d - _lastCameraZoom) > 0.0001f) {
-                _lastCameraZoom = d;
+            if (Math.Abs(currentZoom - _lastCameraZoom) > 0.0001f) {
+                _lastCameraZoom = currentZoom;
                 _cacheValid = false;
                 // The zoom event carries the camera's current world position.
                 _lastCameraTransform = _touchCamera.Transform.position;
@@ -301,7 +301,7 @@ namespace Map.View {
             }
 
             // if changed position
-            if (v != _lastCameraPosition) {
+            if (currentPosition != _lastCameraPosition) {
                 // if previous frame has't moved
                 if (_lastFrame < Time.frameCount - 1) {
                     // The start event carries the position from before this frame's change.
@@ -310,7 +310,7 @@ namespace Map.View {
                 }
 
                 _lastFrame = Time.frameCount;
-                _lastCameraPosition = v;
+                _lastCameraPosition = currentPosition;
                 _cacheValid = false;
                 _onMove.Fire(new Vector3(_lastCameraPosition.x, 0, _lastCameraPosition.y));
                 //fade in

@@ -26,14 +26,14 @@ namespace Map.View.Cells
 
         protected override void OnSetView()
         {
-            var t = View;
-            if(t)
+            var viewTransform = View;
+            if(viewTransform)
             {
-                var c = t.GetComponent<MapViewBookmarkComponent>();
-                if (c)
+                var bookmark = viewTransform.GetComponent<MapViewBookmarkComponent>();
+                if (bookmark)
                 {
                     // The bookmark component is enabled only on water cells.
-                    c.enabled = IsWater;
+                    bookmark.enabled = IsWater;
                 }
             }
         }

@@ -32,10 +32,10 @@ namespace Map.View.Components {
         }
 
         private void Update() {
-            var r = _finishTime - Time.time;
+            var remainingTime = _finishTime - Time.time;
             // Once time runs out, alpha is set to 0 and the component disables itself, so the
             // highlight always ends hidden.
-            if (r <= 0) {
+            if (remainingTime <= 0) {
                 this.enabled = false;
                 _value.w = 0;
                 MapGridSelectionManager.SetSelectionOffset(_value);
@@ -43,9 +43,9 @@ namespace Map.View.Components {
             }
             var duration = _finishTime - _startTime;
             var delta = Time.time - _startTime;
-            var t = delta / duration;
-            var v = Mathf.Sin(t * Mathf.PI);
-            _value.w = v * _maxAlpha;
+            var progress = delta / duration;
+            var pulse = Mathf.Sin(progress * Mathf.PI);
+            _value.w = pulse * _maxAlpha;
             MapGridSelectionManager.SetSelectionOffset(_value);
         }
 
