@@ -55,7 +55,7 @@ namespace Flibustiers.Client.System.Audio
                 Game.Settings.IsSoundOn = value;
                 // -80 dB is used as silence for mute.
                 _sound.SetFloat("Volume", value ? _initialSound : -80);
-                _sound.GetFloat("Volume", out var t1);
+                _sound.GetFloat("Volume", out var appliedVolume);
             }
         }
 
@@ -66,7 +66,7 @@ namespace Flibustiers.Client.System.Audio
             {
                 _music.SetFloat("Volume", value ? _initialMusic : -80);
                 Game.Settings.IsMusicOn = value;
-                _music.GetFloat("Volume", out var t1);
+                _music.GetFloat("Volume", out var appliedVolume);
             }
         }
 
