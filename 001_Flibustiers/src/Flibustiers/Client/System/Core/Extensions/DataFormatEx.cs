@@ -123,8 +123,8 @@ namespace Flibustiers.Client.System.Core.Extensions
         /// </summary>
         public static string ToResourceString(this long resourceAmount)
         {
-            var str = (resourceAmount >= 0 ? string.Empty : "-");
-            return str + ((ulong)Math.Abs(resourceAmount)).ToResourceString();
+            var signPrefix = (resourceAmount >= 0 ? string.Empty : "-");
+            return signPrefix + ((ulong)Math.Abs(resourceAmount)).ToResourceString();
         }
 
         /// <summary>

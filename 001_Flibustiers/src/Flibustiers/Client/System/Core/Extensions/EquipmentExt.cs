@@ -24,8 +24,8 @@ namespace Flibustiers.Client.System.Core.Extensions
 
         public static bool IsInCategory(this EquipmentItem item, EquipmentSlot slot)
         {
-            var slot1 = Game.Data.GetEquipmentItemDescriptor(new ItemId(item.EquipmentDescriptorWithLevelCroppedId).CroppedId).EquipmentSlot;
-            return slot1.Equals(slot);
+            var itemSlot = Game.Data.GetEquipmentItemDescriptor(new ItemId(item.EquipmentDescriptorWithLevelCroppedId).CroppedId).EquipmentSlot;
+            return itemSlot.Equals(slot);
         }
 
         /// <summary>

@@ -877,16 +877,16 @@ namespace Flibustiers.Client.System.Core.Extensions {
                 case ReportKind.AllianceRankChangedReportKind:
                     {
                         string score = string.Format(useColor ? colorWhite : "{0}", ScriptLocalization.Get(_report.Report.AllianceRankChangedReport.NewRank + "_NameSingle"));
-                        List<int> list = _report.Report.AllianceRankChangedReport.AllianceMemberRoles.ToList();
-                        if (list.Count > 0)
+                        List<int> roleIds = _report.Report.AllianceRankChangedReport.AllianceMemberRoles.ToList();
+                        if (roleIds.Count > 0)
                         {
                             string effectsText = string.Empty;
-                            for (int i = 0; i < list.Count; i++)
+                            for (int i = 0; i < roleIds.Count; i++)
                             {
-                                if (list[i] != (int)AllianceMemberRole.Required)
+                                if (roleIds[i] != (int)AllianceMemberRole.Required)
                                 {
-                                    effectsText += ((AllianceMemberRole)list[i]).GetLocalizedName();
-                                    if (i < list.Count - 1)
+                                    effectsText += ((AllianceMemberRole)roleIds[i]).GetLocalizedName();
+                                    if (i < roleIds.Count - 1)
                                     {
                                         effectsText += ", ";
                                     }
