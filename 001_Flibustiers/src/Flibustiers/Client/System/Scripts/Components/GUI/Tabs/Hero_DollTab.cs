@@ -400,16 +400,16 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 		{
 			// Maps progress 0..1 to a shader offset from 0.38 down to -0.45, clamped to that
 			// range. For example, 0.5 gives 0.38 - 0.415 = -0.035.
-			float num = 0.38f - percentProgress * 0.83f;
-			if (num < -0.45f)
+			float shaderOffset = 0.38f - percentProgress * 0.83f;
+			if (shaderOffset < -0.45f)
 			{
-				num = -0.45f;
+				shaderOffset = -0.45f;
 			}
-			if (num > 0.38f)
+			if (shaderOffset > 0.38f)
 			{
-				num = 0.38f;
+				shaderOffset = 0.38f;
 			}
-			return num;
+			return shaderOffset;
 		}
 
 		protected ulong TotalXp
@@ -624,20 +624,20 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 				{
 					ItemId itemId = new ItemId(equippedItem.EquipmentDescriptorWithLevelCroppedId);
 					string croppedSetId = Game.Data.GetEquipmentItemDescriptor(itemId.CroppedId).CroppedSetId;
-					bool flag = false;
-					foreach (EquippedSet current in this._activeSets)
+					bool setAlreadyGrouped = false;
+					foreach (EquippedSet activeSet in this._activeSets)
 					{
-						if (current.CroppedId == croppedSetId)
+						if (activeSet.CroppedId == croppedSetId)
 						{
-							flag = true;
-							if (!current.equippedItems.Contains(itemId.CroppedId) && current.EquipmentComponentsCroppedIds.Contains(itemId.CroppedId))
+							setAlreadyGrouped = true;
+							if (!activeSet.equippedItems.Contains(itemId.CroppedId) && activeSet.EquipmentComponentsCroppedIds.Contains(itemId.CroppedId))
 							{
-								current.equippedItemSlots.Add(equipmentSlot);
-								current.equippedItems.Add(itemId.CroppedId);
+								activeSet.equippedItemSlots.Add(equipmentSlot);
+								activeSet.equippedItems.Add(itemId.CroppedId);
 							}
 						}
 					}
-					if (!flag)
+					if (!setAlreadyGrouped)
 					{
 						this._activeSets.Add(new EquippedSet(croppedSetId)
 						{
