@@ -343,7 +343,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
             RefreshScroll(FilterWidgets());
         }
         
-        private void RefreshScroll(IEnumerator enumerator)
+        private void RefreshScroll(IEnumerator widgetsRoutine)
         {
             switch (_tabMode)
             {
@@ -354,7 +354,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
                         Game.CoroutineProvider.StopCoroutine(_coroutine);
                     }
 
-                    _coroutine = Game.CoroutineProvider.StartCoroutine(enumerator);
+                    _coroutine = Game.CoroutineProvider.StartCoroutine(widgetsRoutine);
                     break;
                 }
                 case TabSettings.UseInfinteScroll:

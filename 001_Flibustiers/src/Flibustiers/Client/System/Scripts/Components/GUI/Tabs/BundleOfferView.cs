@@ -45,8 +45,8 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
                 // MultiplierWeight is clamped to 2..9 and then reduced by one, so the ribbon
                 // suffix is always 1..8; a weight of 0 gives "BankRibbon1" and a weight of 12
                 // gives "BankRibbon8".
-                var num = Mathf.Clamp(_item.MultiplierWeight, 2, 9) - 1;
-                return IconPreloader.LoadExternalSprite(Path.GetFileName("BankRibbon" + num).ToUnderscore());
+                var ribbonIndex = Mathf.Clamp(_item.MultiplierWeight, 2, 9) - 1;
+                return IconPreloader.LoadExternalSprite(Path.GetFileName("BankRibbon" + ribbonIndex).ToUnderscore());
             }
         }
 
@@ -58,17 +58,17 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
                 // Counts the preloaded images whose name starts with this bundle type and ends in
                 // a digit. That count is the number of art variants the price tiers are spread
                 // across.
-                var number = IconPreloader.GetImageCountWithPredicate(
+                var artVariantCount = IconPreloader.GetImageCountWithPredicate(
                     p => p.Name.StartsWith(_item.BundleType2.ToString().ToUnderscore()) && int.TryParse(p.Name[p.Name.Length - 1].ToString(), out _));
                 // This is the width of each tier band. For example, 20 PriceTier values and 4
                 // images give floor(20/4)+1 = 6. If no image matches, the count is 0, so the
                 // division gives infinity.
-                var floor = Math.Floor(Enum.GetValues(typeof(PriceTier)).Length*1f/number) + 1;
+                var tierBandWidth = Math.Floor(Enum.GetValues(typeof(PriceTier)).Length*1f/artVariantCount) + 1;
                 // The pre-discount tier is used, not the discounted one, so a discount does not
                 // change the art. With a band width of 6, tier 13 gives floor(13/6)+1 = 3, so
                 // indices start at 1.
-                var num = Math.Floor((int)_item.PriceTierBeforeDiscount / floor) + 1;
-                return IconPreloader.LoadExternalSprite(Path.GetFileName((_item.BundleType2 + num.ToString()).ToUnderscore()));
+                var artIndex = Math.Floor((int)_item.PriceTierBeforeDiscount / tierBandWidth) + 1;
+                return IconPreloader.LoadExternalSprite(Path.GetFileName((_item.BundleType2 + artIndex.ToString()).ToUnderscore()));
             }
         }
 
