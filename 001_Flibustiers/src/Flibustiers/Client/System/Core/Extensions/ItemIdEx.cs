@@ -107,16 +107,16 @@ namespace Flibustiers.Client.System.Core.Extensions
                 return boosterDescriptor.GetLocalizedName();
             }
             
-            string res = ScriptLocalization.Get(@this.CroppedId + "_Name");
+            string localizedName = ScriptLocalization.Get(@this.CroppedId + "_Name");
             // Falls back to a lowercase "_name" key when the "_Name" key gives nothing.
-            if (string.IsNullOrEmpty(res))
-                res = ScriptLocalization.Get(@this.CroppedId + "_name");
+            if (string.IsNullOrEmpty(localizedName))
+                localizedName = ScriptLocalization.Get(@this.CroppedId + "_name");
             
             // Templates with a {0} placeholder receive the item's formatted amount.
-            if (res != null && res.Contains("{0}"))
-                res = string.Format(res, @this.GetLocalizedNumber());
+            if (localizedName != null && localizedName.Contains("{0}"))
+                localizedName = string.Format(localizedName, @this.GetLocalizedNumber());
 
-            return res;
+            return localizedName;
         }
 
         public static string GetLocalizedRarity(this ItemId @this)
@@ -208,12 +208,12 @@ namespace Flibustiers.Client.System.Core.Extensions
             }
 
             // Unlike the name lookup, there is no lowercase key fallback here.
-            string res = ScriptLocalization.Get(@this.CroppedId + "_Desc");
+            string localizedDescription = ScriptLocalization.Get(@this.CroppedId + "_Desc");
 
-            if (res != null && res.Contains("{0}"))
-                res = string.Format(res, @this.GetLocalizedNumber());
+            if (localizedDescription != null && localizedDescription.Contains("{0}"))
+                localizedDescription = string.Format(localizedDescription, @this.GetLocalizedNumber());
 
-            return res;
+            return localizedDescription;
         }
 
         public static bool IsResourceCard(this ItemId @this)
