@@ -86,7 +86,7 @@ namespace Flibustiers.Client.System.Scripts.GooglePlay
             // disposed in the Authenticate callback whether or not sign-in succeeds.
             this._cookie = Root.DoNotReloadOnAppPauseCookie();
             Debug.Log("GooglePlay: start login method");
-            this.Authenticate().Then(res0 => result.Resolve(res0));
+            this.Authenticate().Then(signedIn => result.Resolve(signedIn));
 
             return result;
         }

@@ -72,13 +72,13 @@ namespace Flibustiers.Client.System.Scripts.RPC
             // the stored token several times.
             get
             {
-                var str = PlayerPrefs.GetString(SettingsHelper.LoginTokenDataParamKey, string.Empty);
-                if (string.IsNullOrEmpty(str))
+                var tokenJson = PlayerPrefs.GetString(SettingsHelper.LoginTokenDataParamKey, string.Empty);
+                if (string.IsNullOrEmpty(tokenJson))
                 {
                     return null;
                 }
-                var td = UnityEngine.JsonUtility.FromJson<TokenDataSerializable>(str);
-                return td.GetTokenData();
+                var storedToken = UnityEngine.JsonUtility.FromJson<TokenDataSerializable>(tokenJson);
+                return storedToken.GetTokenData();
             }
             set
             {
