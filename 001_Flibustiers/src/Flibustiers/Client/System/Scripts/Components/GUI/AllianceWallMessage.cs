@@ -143,9 +143,9 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI
 			// restores the original text at once.
 			if (translated)
 			{
-				 I2.Loc.GoogleTranslation.Translate(_message.Text, "auto", ChatUtils.GetTranslationLanguage(), res =>
+				 I2.Loc.GoogleTranslation.Translate(_message.Text, "auto", ChatUtils.GetTranslationLanguage(), translatedText =>
 				{
-					_text = res;
+					_text = translatedText;
 					RaisePropertyChanged("Text");
 				});
 			}

@@ -34,11 +34,11 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.PopupComponents
 			if (Game.State.AlliancesManager.UserAllianceInfo.AdmissionType != newState)
 			{
 			    Game.Rpc.ChangeAllianceAdmissionType(new ChangeAdmissionTypeRequest { AllianceType = newState})
-				    .Then(res =>
+				    .Then(changeResponse =>
 				    {
 				        // Local state is updated and the popup closed only when the server reports
 				        // success; on failure the popup stays open.
-				        if (res.Result)
+				        if (changeResponse.Result)
 				        {
 				            Game.State.AlliancesManager.UserAllianceInfo.AdmissionType = newState;
 				            CloseSelf();

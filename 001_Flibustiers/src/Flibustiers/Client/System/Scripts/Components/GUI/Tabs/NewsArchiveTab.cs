@@ -20,10 +20,10 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         
         protected override void ActivateCore(object data)
         {
-            Game.State.SocialManager.GetArchivedNews().Then(res =>
+            Game.State.SocialManager.GetArchivedNews().Then(archivedNews =>
             {
                 // Replaces the previous list wholesale with each activation.
-                _allNews = res;
+                _allNews = archivedNews;
                 // Archived entries are marked read before the items are built, so none shows as
                 // new.
                 _allNews.ForEach(n => { n.IsRead = true; });
