@@ -119,7 +119,7 @@ namespace Flibustiers.Client.System.Scripts.GameCenter
             var result = new UnityTask<BoolAck>(UnityDispatcher.Instance);
 
             this.GetAccessToken(
-                                s =>
+                                accessToken =>
                                     {
                                         if (this.RegistrationRequest == null)
                                         {
@@ -146,18 +146,18 @@ namespace Flibustiers.Client.System.Scripts.GameCenter
             }
 
             Rpc.UnlinkSocialAccount(new SocialId { Id = id }).Then(
-                res =>
+                unlinkAck =>
                     {
                         // Resolves before the local logout or error display runs, so continuations
                         // observe the result first.
-                        result.Resolve(res.Result);
-                        if (res.Result)
+                        result.Resolve(unlinkAck.Result);
+                        if (unlinkAck.Result)
                         {
                             this.LogOut();
                         }
                         else
                         {
-                            UI.Manager.ShowError(res.ErrorMessageId);
+                            UI.Manager.ShowError(unlinkAck.ErrorMessageId);
                         }
                     });
 
@@ -173,9 +173,9 @@ namespace Flibustiers.Client.System.Scripts.GameCenter
             var result = new UnityTask<RegistrationResponse>(UnityDispatcher.Instance);
 
             this.GetAccessToken(
-                s =>
+                accessToken =>
                     {
-                        if (this.RegistrationRequest == null || string.IsNullOrEmpty(s))
+                        if (this.RegistrationRequest == null || string.IsNullOrEmpty(accessToken))
                         {
                             return;
                         }
@@ -202,7 +202,7 @@ namespace Flibustiers.Client.System.Scripts.GameCenter
             var result = new UnityTask<LinkedUserResponse>(UnityDispatcher.Instance);
 
             this.GetAccessToken(
-                s =>
+                accessToken =>
                     {
                         if (this.RegistrationRequest == null)
                         {

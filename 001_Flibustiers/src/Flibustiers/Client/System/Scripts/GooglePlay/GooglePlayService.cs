@@ -149,7 +149,7 @@ namespace Flibustiers.Client.System.Scripts.GooglePlay
 
             // There is no null check here, unlike GetLogintToken and CheckLinkedAccount, so a null
             // code is sent to the server as is.
-            this.GetAccessToken(s => Rpc.LinkGP(new GPRegistrationRequest { AccessToken = s }).Then(response => result.Resolve(response)));
+            this.GetAccessToken(accessToken => Rpc.LinkGP(new GPRegistrationRequest { AccessToken = accessToken }).Then(response => result.Resolve(response)));
 
             return result;
         }
@@ -166,16 +166,16 @@ namespace Flibustiers.Client.System.Scripts.GooglePlay
             }
 
             Rpc.UnlinkSocialAccount(new SocialId { Id = id }).Then(
-                res =>
+                unlinkAck =>
                     {
-                        result.Resolve(res.Result);
-                        if (res.Result)
+                        result.Resolve(unlinkAck.Result);
+                        if (unlinkAck.Result)
                         {
                             this.LogOut();
                         }
                         else
                         {
-                            UI.Manager.ShowError(res.ErrorMessageId);
+                            UI.Manager.ShowError(unlinkAck.ErrorMessageId);
                         }
                     });
 
@@ -187,14 +187,14 @@ namespace Flibustiers.Client.System.Scripts.GooglePlay
             var result = new UnityTask<RegistrationResponse>(UnityDispatcher.Instance);
 
             this.GetAccessToken(
-                s =>
+                accessToken =>
                     {
-                        if (string.IsNullOrEmpty(s))
+                        if (string.IsNullOrEmpty(accessToken))
                         {
                             return;
                         }
 
-                        Rpc.GetLoginTokenForGPUser(new GPRegistrationRequest { AccessToken = s })
+                        Rpc.GetLoginTokenForGPUser(new GPRegistrationRequest { AccessToken = accessToken })
                             .Then(response => result.Resolve(response));
                     });
 
@@ -225,16 +225,16 @@ namespace Flibustiers.Client.System.Scripts.GooglePlay
             var result = new UnityTask<LinkedUserResponse>(UnityDispatcher.Instance);
 
             this.GetAccessToken(
-                s =>
+                accessToken =>
                     {
                         // Only null is rejected here, so an empty code is still sent to the
                         // server.
-                        if (s == null)
+                        if (accessToken == null)
                         {
                             return;
                         }
 
-                        Rpc.CheckGPLinkedAccounts(new GPRegistrationRequest { AccessToken = s }).Then(response => result.Resolve(response));
+                        Rpc.CheckGPLinkedAccounts(new GPRegistrationRequest { AccessToken = accessToken }).Then(response => result.Resolve(response));
                     });
             return result;
         }
