@@ -81,10 +81,10 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         /// </summary>
         public void SetupStatItem(GameObject gObj, object data, bool isNew)
         {
-            var widget = (StatElement)data;
+            var statEntry = (StatElement)data;
 
             var item = gObj.GetComponent<AllianceStatItem>();
-            item.Init(widget.Title, widget.Value);
+            item.Init(statEntry.Title, statEntry.Value);
         }
 
         /// <summary>
