@@ -125,12 +125,12 @@ namespace Flibustiers.Client.System.Scripts.RPC.Channel
             var read = 0;
             while (read < count)
             {
-                var n = stream.Read(buffer, read, count - read);
-                if (n <= 0)
+                var chunkLength = stream.Read(buffer, read, count - read);
+                if (chunkLength <= 0)
                 {
                     return false;
                 }
-                read += n;
+                read += chunkLength;
             }
             return true;
         }
