@@ -1,6 +1,6 @@
 /*
  * Moves the animated object in a straight line toward a point supplied by an IPathProvider
- * component on the same object. OnStateEnter fetches the target and speed once and sets _go.
+ * component on the same object. OnStateEnter fetches the target and speed once and sets _isMoving.
  * OnStateUpdate then steps the transform each frame and reports the heading to the provider. On
  * arrival it snaps to the target, fires the off-state trigger and restores the provider's default
  * direction. Without a provider or a usable target, the off-state trigger fires at once.
@@ -30,7 +30,7 @@ namespace Flibustiers.Client.System.Scripts.Components.City
 
         private Vector3 _direction;
 
-        private bool _go;
+        private bool _isMoving;
 
         public override void OnStateEnter(
             Animator animator,
@@ -62,13 +62,13 @@ namespace Flibustiers.Client.System.Scripts.Components.City
             if (_direction == Vector3.zero)
             {
                 animator.SetTrigger(_offStateTrigger);
-                _go = false;
+                _isMoving = false;
                 return;
             }
 
             _speed = pathProvider.GetSpeed();
 
-            _go = true;
+            _isMoving = true;
         }
 
         public override void OnStateUpdate(
@@ -77,9 +77,9 @@ namespace Flibustiers.Client.System.Scripts.Components.City
             int layerIndex
         )
         {
-            // _go stays false after arrival or a failed start, so later updates in the same state
+            // _isMoving stays false after arrival or a failed start, so later updates in the same state
             // do nothing.
-            if (!_go)
+            if (!_isMoving)
             {
                 return;
             }
@@ -93,7 +93,7 @@ namespace Flibustiers.Client.System.Scripts.Components.City
                 transform.position = _targetPoint;
                 animator.SetTrigger(_offStateTrigger);
                 animator.gameObject.GetComponent<IPathProvider>().SetDefaultDirection();
-                _go = false;
+                _isMoving = false;
             }
             else
             {
