@@ -57,9 +57,9 @@ public class DailyBonusWheel : MonoBehaviour
 		ShowWheel();
 		// Loops a full turn backwards from the current angle every 12 seconds until another tween
 		// kills it.
-		float f = _wheelTransform.localEulerAngles.z % 360f;
-		float num = f - 360f;
-		_wheelTransform.DORotate(new Vector3(0f, 0f, num), 12f, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
+		float currentAngle = _wheelTransform.localEulerAngles.z % 360f;
+		float loopEndAngle = currentAngle - 360f;
+		_wheelTransform.DORotate(new Vector3(0f, 0f, loopEndAngle), 12f, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
 	}
 
 	public void DoSpin(float rotationTime, ItemRarityKind targetRarity, bool force)
@@ -70,8 +70,8 @@ public class DailyBonusWheel : MonoBehaviour
 			return;
 		}
 		base.transform.DOKill();
-		int num = 6;
-		float num2 = GetTargetAngle(targetRarity) - 360f * num;
+		int extraTurns = 6;
+		float targetAngle = GetTargetAngle(targetRarity) - 360f * extraTurns;
 		_rotationTime = rotationTime;
 		_targetRarity = targetRarity;
 		Rotate(_rotationTime, targetRarity);
@@ -99,22 +99,22 @@ public class DailyBonusWheel : MonoBehaviour
 	/// </summary>
 	private List<ChestSpinProbability> GetAdaptedChances(List<ChestSpinProbability> chancesList)
 	{
-		chancesList.Sort((ChestSpinProbability item1, ChestSpinProbability item2) => item1.Probability.CompareTo(item2.Probability));
+		chancesList.Sort((ChestSpinProbability left, ChestSpinProbability right) => left.Probability.CompareTo(right.Probability));
 		ChestSpinProbability last = chancesList.Last();
-		double num = 1.0;
-		double b = 0.1;
+		double remainingProbability = 1.0;
+		double minProbability = 0.1;
 		foreach (ChestSpinProbability item in chancesList)
 		{
 			if (item == last)
 			{
-				item.Probability = num;
+				item.Probability = remainingProbability;
 				break;
 			}
-			item.Probability = Mathf.Max((float)item.Probability, (float)b);
-			num -= item.Probability;
+			item.Probability = Mathf.Max((float)item.Probability, (float)minProbability);
+			remainingProbability -= item.Probability;
 		}
 		// Segments are then laid out from the highest rarity level down.
-		chancesList.Sort((ChestSpinProbability item1, ChestSpinProbability item2) => item2.RarityLevel.CompareTo(item1.RarityLevel));
+		chancesList.Sort((ChestSpinProbability left, ChestSpinProbability right) => right.RarityLevel.CompareTo(left.RarityLevel));
 		return chancesList;
 	}
 
@@ -122,26 +122,26 @@ public class DailyBonusWheel : MonoBehaviour
 	{
 		List<ChestSpinProbability> adaptedChances = GetAdaptedChances(chancesList);
 		_rarityAngles = new Dictionary<ItemRarityKind, float[]>();
-		float num = _startAngle;
+		float segmentStartAngle = _startAngle;
 		foreach (ChestSpinProbability item in adaptedChances)
 		{
 			Image image = UnityEngine.Object.Instantiate(_rarityItemBlank, _rarityContainer, worldPositionStays: false);
 			image.gameObject.SetActive(value: true);
 			// Probability to degrees: 0.25 becomes 25 * 3.6 = 90.
-			float num2 = (float)item.Probability * 100f * 3.6f;
+			float segmentAngle = (float)item.Probability * 100f * 3.6f;
 			image.color = Game.UI.GetRarityColor((ItemRarityKind)item.RarityLevel);
-			image.fillAmount = num2 / 360f;
-			image.transform.localEulerAngles = new Vector3(0f, 0f, num);
+			image.fillAmount = segmentAngle / 360f;
+			image.transform.localEulerAngles = new Vector3(0f, 0f, segmentStartAngle);
 			// Stores the segment's start and end angle; segments run clockwise, so the end is the
 			// smaller value.
 			_rarityAngles[(ItemRarityKind)item.RarityLevel] = new float[2]
 			{
-				num,
-				num - num2
+				segmentStartAngle,
+				segmentStartAngle - segmentAngle
 			};
-			num -= num2;
+			segmentStartAngle -= segmentAngle;
 			// A divider stick marks the end of each segment.
-			AddStick(num);
+			AddStick(segmentStartAngle);
 		}
 	}
 
@@ -162,11 +162,11 @@ public class DailyBonusWheel : MonoBehaviour
 				UnityEngine.Object.Destroy(item.gameObject);
 			}
 		}
-		foreach (Transform item2 in _sticksContainer)
+		foreach (Transform stick in _sticksContainer)
 		{
-			if (!(item2.transform == _stickItemBlank.transform))
+			if (!(stick.transform == _stickItemBlank.transform))
 			{
-				UnityEngine.Object.Destroy(item2.gameObject);
+				UnityEngine.Object.Destroy(stick.gameObject);
 			}
 		}
 	}
@@ -176,15 +176,15 @@ public class DailyBonusWheel : MonoBehaviour
 		// Stops any idle rotation so it does not fight the rotator over the wheel angle.
 		_wheelTransform.DOKill();
 		_arrowTransform.DOKill();
-		int num = 6;
+		int extraTurns = 6;
 		// Six extra full turns past the target so the wheel visibly spins before landing.
-		float num2 = GetTargetAngle(rarity) - 360f * num;
-		float f = _wheelTransform.localEulerAngles.z % 360f;
+		float targetAngle = GetTargetAngle(rarity) - 360f * extraTurns;
+		float currentAngle = _wheelTransform.localEulerAngles.z % 360f;
 		// Duration scales with the distance to travel, so rotationTime is the time for exactly six
 		// turns; e.g. 5 s over 2160 degrees, 2250 degrees takes about 5.2 s.
-		time = time / (360f * num) * Mathf.Abs(f - num2);
-		_wheelTransform.localEulerAngles = new Vector3(0f, 0f, f);
-		_rotator.Rotate(f, num2, time, OnRotateStart, OnRotateComplete);
+		time = time / (360f * extraTurns) * Mathf.Abs(currentAngle - targetAngle);
+		_wheelTransform.localEulerAngles = new Vector3(0f, 0f, currentAngle);
+		_rotator.Rotate(currentAngle, targetAngle, time, OnRotateStart, OnRotateComplete);
 	}
 
 	private void OnRotateStart()
@@ -204,9 +204,9 @@ public class DailyBonusWheel : MonoBehaviour
 	/// </summary>
 	private float GetTargetAngle(ItemRarityKind rarity)
 	{
-		float[] array = _rarityAngles[rarity];
-		float num = array[0];
-		float num2 = array[1];
-		return 0f - UnityEngine.Random.Range(Mathf.Min(num, num2), Mathf.Max(num, num2));
+		float[] segmentAngles = _rarityAngles[rarity];
+		float segmentStart = segmentAngles[0];
+		float segmentEnd = segmentAngles[1];
+		return 0f - UnityEngine.Random.Range(Mathf.Min(segmentStart, segmentEnd), Mathf.Max(segmentStart, segmentEnd));
 	}
 }

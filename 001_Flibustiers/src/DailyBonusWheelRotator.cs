@@ -66,13 +66,13 @@ public class DailyBonusWheelRotator : MonoBehaviour
 			_currenTime += Time.deltaTime;
 			// Exponential ease-out from _startValue, adding the distance to _targetValue scaled by 1 - 2^(-10t);
 			// at t = duration the factor is about 0.999, not exactly 1.
-			float num = (_targetValue - _startValue) * (0f - (float)Math.Pow(2.0, -10f * _currenTime / _duration) + 1f) + _startValue;
-			base.transform.localEulerAngles = base.transform.localEulerAngles.SetZ(num);
+			float easedAngle = (_targetValue - _startValue) * (0f - (float)Math.Pow(2.0, -10f * _currenTime / _duration) + 1f) + _startValue;
+			base.transform.localEulerAngles = base.transform.localEulerAngles.SetZ(easedAngle);
 			if (_currenTime >= _duration)
 			{
 				// Snaps only when more than 2 degrees away from _targetValue; the eased value
 				// ends near _targetValue, so the snap is normally skipped.
-				if (Math.Abs(_targetValue - num) > 2f)
+				if (Math.Abs(_targetValue - easedAngle) > 2f)
 				{
 					base.transform.localEulerAngles = base.transform.localEulerAngles.SetZ(_targetValue);
 				}
