@@ -230,30 +230,30 @@ public class Citadel_StatInfoTab : AnItemsTab {
 
         AddCategory("Bonuses_Stat");
 
-        foreach(BoostValueWithProvider b in boosts) {
+        foreach(BoostValueWithProvider providerBoost in boosts) {
             string provider = string.Empty;
             // Boost values are stored in tenths of a percent. A value of 150 is shown as "+15%",
             // and 125 as "+12.5%".
-            string val = string.Format("+{0}%", b.Value / 10.0f);
+            string bonusText = string.Format("+{0}%", providerBoost.Value / 10.0f);
 
-            switch((ProviderKind)b.BoostWithProvider.ProviderId.ProviderKind) {
+            switch((ProviderKind)providerBoost.BoostWithProvider.ProviderId.ProviderKind) {
                 case ProviderKind.VipProvider:
                     provider = resourceBoostKind.GetLocalizedName();
                     provider = string.Format(I2.Loc.ScriptLocalization.VipBonus_Stat, provider);
                     break;
 
                 case ProviderKind.ResearchProvider:
-                    ResearchDescriptor researchsDescriptor = Game.Data.GetDescriptorForResearch(b.BoostWithProvider.ProviderId.ResearchId.Id);
+                    ResearchDescriptor researchsDescriptor = Game.Data.GetDescriptorForResearch(providerBoost.BoostWithProvider.ProviderId.ResearchId.Id);
                     provider = string.Format(I2.Loc.ScriptLocalization.ResearchBonus_Stat, researchsDescriptor.GetLocalizedName());
                     break;
 
                 case ProviderKind.HeroTalentProvider:
-                    HeroTalentDescriptor heroTalentsDescriptor = Game.Data.GetDescriptorForTalent(b.BoostWithProvider.ProviderId.TalentId);
+                    HeroTalentDescriptor heroTalentsDescriptor = Game.Data.GetDescriptorForTalent(providerBoost.BoostWithProvider.ProviderId.TalentId);
                     provider = string.Format(I2.Loc.ScriptLocalization.TalentBonus_Stat, heroTalentsDescriptor.GetLocalizedName());
                     break;
 
                 case ProviderKind.HeroEquipmentProvider:
-                    EquipmentItem equipment = Game.State.Equipment.GetEx(b.BoostWithProvider.ProviderId.EquipmentItemUID);
+                    EquipmentItem equipment = Game.State.Equipment.GetEx(providerBoost.BoostWithProvider.ProviderId.EquipmentItemUID);
                     ItemId itemId = new ItemId(equipment.CroppedId());
                     provider = string.Format(I2.Loc.ScriptLocalization.EquipmentBonus_Stat, itemId.GetLocalizedName());
                     break;
@@ -280,12 +280,12 @@ public class Citadel_StatInfoTab : AnItemsTab {
                     break;
 
                 case ProviderKind.BoostCardProvider:
-                    provider = string.Format(I2.Loc.ScriptLocalization.BoostBonus_Stat, b.BoostWithProvider.BoostKind.GetLocalizedName());
+                    provider = string.Format(I2.Loc.ScriptLocalization.BoostBonus_Stat, providerBoost.BoostWithProvider.BoostKind.GetLocalizedName());
                     break;
             }
 
             if(!string.IsNullOrEmpty(provider)) {
-                AddLocalizedItemValue(provider, val);
+                AddLocalizedItemValue(provider, bonusText);
             }
         }
     }
@@ -577,34 +577,34 @@ public class Citadel_StatInfoTab : AnItemsTab {
     /// WatchTowerRangeValue and GemMaxFuseRarityValue never fall through to the generic formats.
     /// </summary>
     private string GetBoostValue(BoostKind kind) {
-        ulong val = Game.State.BoostsBag.GetCurrentValue(kind);
+        ulong currentValue = Game.State.BoostsBag.GetCurrentValue(kind);
 
         if(kind == BoostKind.WatchTowerRangeValue) {
-            return val + " " + I2.Loc.ScriptLocalization.distance;
+            return currentValue + " " + I2.Loc.ScriptLocalization.distance;
         }
         if(kind == BoostKind.GemMaxFuseRarityValue){
             // A zero class means gem fusing is not available yet, so a red X is shown instead of a
             // rarity.
-            if (val == 0) {
+            if (currentValue == 0) {
                 return "<color=red>X</color>";
             }
             // A non-zero GemMaxFuseRarityValue value is read directly as an ItemRarityKind and shown as
             // its coloured rarity name.
-            var rarity = (ItemRarityKind)val;
+            var rarity = (ItemRarityKind)currentValue;
             return rarity.GetLocalizedNameColored();
         }
         // Kinds whose name ends in "Percent" hold tenths of a percent. 125 becomes "12.5%", and
         // "0.##" drops trailing zeros, so 100 becomes "10%".
         if(kind.ToString().EndsWith("Percent")) {
-            return string.Format("{0:0.##}%", val * 0.1f);
+            return string.Format("{0:0.##}%", currentValue * 0.1f);
         }
         // Kinds ending in "Value" get thousands separators. Any other kind is shown as a bare
         // number.
         if(kind.ToString().EndsWith("Value")) {
-            return val.ToCommaString();
+            return currentValue.ToCommaString();
         }
 
-        return val.ToString();
+        return currentValue.ToString();
     }
 
     private void FillInfluenceStatistics() {

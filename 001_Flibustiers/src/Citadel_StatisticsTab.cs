@@ -119,91 +119,91 @@ public class Citadel_StatisticsTab : AnItemsTab
 
 	private AsyncSprite GetIcon(CitadelStatisticsType statType, string path = "")
 	{
-		string text = string.Empty;
+		string iconName = string.Empty;
 		switch (statType)
 		{
 		case CitadelStatisticsType.Food:
-			text = "stats_res_food";
+			iconName = "stats_res_food";
 			break;
 		case CitadelStatisticsType.Lumbert:
-			text = "stats_res_wood";
+			iconName = "stats_res_wood";
 			break;
 		case CitadelStatisticsType.Iron:
-			text = "stats_res_iron";
+			iconName = "stats_res_iron";
 			break;
 		case CitadelStatisticsType.Stone:
-			text = "stats_res_stone";
+			iconName = "stats_res_stone";
 			break;
 		case CitadelStatisticsType.Silver:
-			text = "stats_res_silver";
+			iconName = "stats_res_silver";
 			break;
 		case CitadelStatisticsType.Attack:
-			text = "stats_military_attack";
+			iconName = "stats_military_attack";
 			break;
 		case CitadelStatisticsType.Defense:
-			text = "stats_military_defence";
+			iconName = "stats_military_defence";
 			break;
 		case CitadelStatisticsType.Espionage:
-			text = "stats_military_scouts";
+			iconName = "stats_military_scouts";
 			break;
 		case CitadelStatisticsType.Reinfocement:
-			text = "stats_military_reinfortsments";
+			iconName = "stats_military_reinfortsments";
 			break;
 		case CitadelStatisticsType.Hero:
-			text = "stats_military_hero";
+			iconName = "stats_military_hero";
 			break;
 		case CitadelStatisticsType.Misc:
-			text = "stats_other_category";
+			iconName = "stats_other_category";
 			break;
 		case CitadelStatisticsType.Knowledge:
-			text = "stats_bonuses_knowledge";
+			iconName = "stats_bonuses_knowledge";
 			break;
 		case CitadelStatisticsType.Buildings:
-			text = "stats_bonuses_buildings";
+			iconName = "stats_bonuses_buildings";
 			break;
 		case CitadelStatisticsType.AllianceHalls:
-			text = "stats_bonuses_alliance_halls";
+			iconName = "stats_bonuses_alliance_halls";
 			break;
 		case CitadelStatisticsType.Influence:
-			text = "stats_other_influence";
+			iconName = "stats_other_influence";
 			break;
 		case CitadelStatisticsType.ResourcesAid:
-			text = "stats_other_convoys";
+			iconName = "stats_other_convoys";
 			break;
 		case CitadelStatisticsType.Resources:
-			text = "stats_other_resources";
+			iconName = "stats_other_resources";
 			break;
 		}
 		// Types with no case here get a null icon instead of a failed load.
-		if (string.IsNullOrEmpty(text))
+		if (string.IsNullOrEmpty(iconName))
 		{
 			return null;
 		}
-		return IconPreloader.LoadExternalSprite(text);
+		return IconPreloader.LoadExternalSprite(iconName);
 	}
 
 	private string GetResourcesPerHour(CitadelStatisticsType type)
 	{
-		long num = 0L;
+		long productionPerHour = 0L;
 		switch (type)
 		{
 		case CitadelStatisticsType.Food:
-			num = Game.State.BoostsBag.GetFoodProductionPerHour();
+			productionPerHour = Game.State.BoostsBag.GetFoodProductionPerHour();
 			break;
 		case CitadelStatisticsType.Lumbert:
-			num = Game.State.BoostsBag.GetWoodProductionPerHour();
+			productionPerHour = Game.State.BoostsBag.GetWoodProductionPerHour();
 			break;
 		case CitadelStatisticsType.Iron:
-			num = Game.State.BoostsBag.GetIronProductionPerHour();
+			productionPerHour = Game.State.BoostsBag.GetIronProductionPerHour();
 			break;
 		case CitadelStatisticsType.Stone:
-			num = Game.State.BoostsBag.GetStoneProductionPerHour();
+			productionPerHour = Game.State.BoostsBag.GetStoneProductionPerHour();
 			break;
 		case CitadelStatisticsType.Silver:
-			num = Game.State.BoostsBag.GetSilverProductionPerHour();
+			productionPerHour = Game.State.BoostsBag.GetSilverProductionPerHour();
 			break;
 		}
 		// Types that are not resources fall through with 0 and are shown as a zero rate.
-		return string.Format(ScriptLocalization.PerHour_Stat, DataFormatEx.ToCommaString(num));
+		return string.Format(ScriptLocalization.PerHour_Stat, DataFormatEx.ToCommaString(productionPerHour));
 	}
 }
