@@ -88,11 +88,11 @@ public class Alliance_InvitationsTab : AnItemsTab, IContentFiller
 		{
 			obj = UnityEngine.Object.Instantiate(_itemPrefab.gameObject);
 		}
-		Alliance_InvitationItem component = obj.GetComponent<Alliance_InvitationItem>();
-		component.Initialize(_list[index], _requestsType);
-		RectTransform component2 = obj.GetComponent<RectTransform>();
+		Alliance_InvitationItem invitationItem = obj.GetComponent<Alliance_InvitationItem>();
+		invitationItem.Initialize(_list[index], _requestsType);
+		RectTransform rowRect = obj.GetComponent<RectTransform>();
 		// Every row is forced to 300 units high while its width is kept.
-		component2.sizeDelta = new Vector2(component2.sizeDelta.x, 300f);
+		rowRect.sizeDelta = new Vector2(rowRect.sizeDelta.x, 300f);
 		return obj;
 	}
 

@@ -29,8 +29,8 @@ public class BuildingPreview : MonoBehaviour
 		_lifetimeDefinition = Lifetimes.Define(Game.Lifetime);
 		// The prefab name is the building type plus an icon number derived from the level,
 		// lowercased.
-		string text = IconPreloader.MagicCitadelLevelToIconNumFormula(buildingLevel).ToString();
-		string text2 = buildingType + text;
+		string iconNumber = IconPreloader.MagicCitadelLevelToIconNumFormula(buildingLevel).ToString();
+		string buildingAssetName = buildingType + iconNumber;
 		SetBuildingScale(buildingType, buildingLevel);
 		if (_instance != null)
 		{
@@ -48,7 +48,7 @@ public class BuildingPreview : MonoBehaviour
 			// UI or tab.
 			UnityEngine.Object.Destroy(_instance.gameObject);
 		});
-		_instance.LoadBuilding(text2.ToLower(), _lifetimeDefinition.Lifetime);
+		_instance.LoadBuilding(buildingAssetName.ToLower(), _lifetimeDefinition.Lifetime);
 		// Closing any UI or tab ends the preview.
 		Game.UI.Manager.SubscribeOnUIAction(_lifetimeDefinition.Lifetime, delegate(Flibustiers.Client.Assets.System.Scripts.Components.GUI.UIActionKind action, object obj)
 		{

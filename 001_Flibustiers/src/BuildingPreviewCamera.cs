@@ -167,11 +167,11 @@ public class BuildingPreviewCamera : MonoBehaviour
 
          _lightTween = DOTween
             .To(() => light,
-               val =>
+               newLight =>
                {
-                  light = val;
+                  light = newLight;
 
-                  materials.ForEach(i => i.SetFloat(LightProperty, val));
+                  materials.ForEach(i => i.SetFloat(LightProperty, newLight));
                },
                1.5f,
                2f)

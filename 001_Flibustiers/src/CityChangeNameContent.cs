@@ -41,19 +41,19 @@ public class CityChangeNameContent : PopupContent
     this._item = Game.Inventory.GetEx(ItemKind.CardChangeCityName.ToString());
     foreach (Transform transform in this._genericItemContainer.transform)
       UnityEngine.Object.Destroy(transform.gameObject);
-    GenericItemWidget componentInChildren = UnityEngine.Object.Instantiate<GenericItemWidget>(this.RenameCityItem, this._genericItemContainer);
-    RectTransform rectTransform = componentInChildren.GetComponent<RectTransform>();
+    GenericItemWidget cardInstance = UnityEngine.Object.Instantiate<GenericItemWidget>(this.RenameCityItem, this._genericItemContainer);
+    RectTransform rectTransform = cardInstance.GetComponent<RectTransform>();
     rectTransform.anchorMin = Vector2.zero;
     rectTransform.anchorMax = Vector2.one;
     rectTransform.offsetMin = Vector2.zero;
     rectTransform.offsetMax = Vector2.zero;
-    componentInChildren.gameObject.SetActive(true);
-    GenericItemWidget component = componentInChildren.GetComponent<GenericItemWidget>();
-    component.Init(this._item, false, false);
-    component.ApplyAction = itemId => this.Rename();
+    cardInstance.gameObject.SetActive(true);
+    GenericItemWidget cardWidget = cardInstance.GetComponent<GenericItemWidget>();
+    cardWidget.Init(this._item, false, false);
+    cardWidget.ApplyAction = itemId => this.Rename();
     // The buy button appears only when the player holds no rename card.
-    component.BuyVisible = this._item.Count == 0UL;
-    component.MakeBindReadyAndRebindAll();
+    cardWidget.BuyVisible = this._item.Count == 0UL;
+    cardWidget.MakeBindReadyAndRebindAll();
   }
 
   private void OnInventoryChanged_UpdateState(InventoryItems items)

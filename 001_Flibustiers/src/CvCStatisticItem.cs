@@ -24,8 +24,8 @@ public class CvCStatisticItem : APropertyBindableBehaviour
         {
             // This is the share of the combined points, so 300 against 100 gives 0.75. When both
             // are 0, 0/0 is NaN and the slider sits at 0.5.
-            float val = _myAllianceTotalPoints / (float)(_myAllianceTotalPoints + _enemyAllianceTotalPoints);
-            return float.IsNaN(val) ? 0.5f : val;
+            float myShare = _myAllianceTotalPoints / (float)(_myAllianceTotalPoints + _enemyAllianceTotalPoints);
+            return float.IsNaN(myShare) ? 0.5f : myShare;
         }
     }
 

@@ -13,9 +13,9 @@ public class DebugHudSelectorContent : APropertyBindableBehaviour
   {
     get
     {
-      // Falls back to HudKind value 1 when nothing has been stored.
-      int num = 1;
-      return (HudKind) PlayerPrefs.GetInt("DEBUG_HUD_KIND", num);
+      // Falls back to HudKind.Mobile when nothing has been stored.
+      int defaultHudKind = (int)HudKind.Mobile;
+      return (HudKind) PlayerPrefs.GetInt("DEBUG_HUD_KIND", defaultHudKind);
     }
     set
     {

@@ -488,9 +488,9 @@ public class Forge_CraftItemTab : AnItemsTab
     protected void ActivateTweens()
     {
         var scaleObjects = _tweenScaleObjects.ToList();
-        foreach (var obj in scaleObjects)
+        foreach (var scaleObject in scaleObjects)
         {
-            TweenScale.Begin(obj, 0.7f, Vector3.one * 0.75f, Vector3.one, tweenFunction: _tweenCurve);
+            TweenScale.Begin(scaleObject, 0.7f, Vector3.one * 0.75f, Vector3.one, tweenFunction: _tweenCurve);
         }
 
         var alphaObjects = _tweenAlphaObjects.ToList();
@@ -558,8 +558,8 @@ public class Forge_CraftItemTab : AnItemsTab
 
             for (int j = 0; j < 6; j ++)
             {
-                float val = _equipmentDescriptor.Levels[j].ProvidedBoosts[i].Value;
-                itemCopy.SetValue("Val" + (j + 1), isPercntageBonus ? $"{val/10}%" : $"+{val}");
+                float levelBoostValue = _equipmentDescriptor.Levels[j].ProvidedBoosts[i].Value;
+                itemCopy.SetValue("Val" + (j + 1), isPercntageBonus ? $"{levelBoostValue/10}%" : $"+{levelBoostValue}");
             }
 
             itemCopy.gameObject.SetActive(true);
@@ -583,8 +583,8 @@ public class Forge_CraftItemTab : AnItemsTab
 
             for (int i = 0; i < 6; i++)
             {
-                float val = _setDescriptor.Levels[i].ProvidedBoosts[boostsCount].Value;
-                widget.SetValue("Val" + (i + 1), isPercntageBonus ? $"+{val/10}%" : $"{val}");
+                float levelBoostValue = _setDescriptor.Levels[i].ProvidedBoosts[boostsCount].Value;
+                widget.SetValue("Val" + (i + 1), isPercntageBonus ? $"+{levelBoostValue/10}%" : $"{levelBoostValue}");
             }
 
             boostsCount++;

@@ -20,9 +20,9 @@ public class GameKitTokenReceiver : MonoBehaviour
     /// </summary>
     public static void Init(Action<string> callback)
     {
-        GameObject obj = new GameObject("GameKitTokenReceiver", typeof(GameKitTokenReceiver));
-        DontDestroyOnLoad(obj);
-        _instance = obj.GetComponent<GameKitTokenReceiver>();
+        GameObject receiverObject = new GameObject("GameKitTokenReceiver", typeof(GameKitTokenReceiver));
+        DontDestroyOnLoad(receiverObject);
+        _instance = receiverObject.GetComponent<GameKitTokenReceiver>();
         _instance.onReceiveCallback = callback;
     }
 

@@ -45,11 +45,11 @@ public class Hospital_HealingTabItem : APropertyBindableBehaviour
         get { return SelectedToHeal.ToCommaString(); }
         set
         {
-            long val = 0;
-            long.TryParse(value, out val);
+            long typedCount = 0;
+            long.TryParse(value, out typedCount);
             // Text that does not parse becomes 0. The typed value is clamped to the right limit
             // through float, so very large counts lose precision.
-            SetSliderSelected((ulong)Mathf.Max(0f, Mathf.Min(val, RightLimitValue)));
+            SetSliderSelected((ulong)Mathf.Max(0f, Mathf.Min(typedCount, RightLimitValue)));
         }
     }
 

@@ -92,10 +92,10 @@ public class MaskInvert : Image
             _Ay1 = RectTransform.position.y - _Ah / 2;
             _Ay2 = RectTransform.position.y + _Ah / 2;
 
-            Vector3[] v2 = new Vector3[4];
-            m.GetWorldCorners(v2);
-            _Bw = (v2[2] - v2[0]).x;
-            _Bh = (v2[1] - v2[3]).y;
+            Vector3[] corners = new Vector3[4];
+            m.GetWorldCorners(corners);
+            _Bw = (corners[2] - corners[0]).x;
+            _Bh = (corners[1] - corners[3]).y;
             _Bx1 = m.position.x - _Bw / 2;
             _Bx2 = m.position.x + _Bw / 2;
             _By1 = m.position.y - _Bh / 2;

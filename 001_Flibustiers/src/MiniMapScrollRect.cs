@@ -171,10 +171,10 @@ public class MiniMapScrollRect : ScrollRect, IPointerDownHandler, IPointerUpHand
 
     private void OnTouchMove()
     {
-        var v1 = GetTouch(0);
-        var v2 = GetTouch(1);
+        var firstTouch = GetTouch(0);
+        var secondTouch = GetTouch(1);
 
-        var v = (v1 - v2);
+        var v = (firstTouch - secondTouch);
         var prevV = _prevTouch1 - _prevTouch2;
         var deltaMagn = v.magnitude - prevV.magnitude;
         
@@ -183,10 +183,10 @@ public class MiniMapScrollRect : ScrollRect, IPointerDownHandler, IPointerUpHand
 
         // Zoom pivots on the midpoint between the two fingers, using the camera from the last
         // scroll or drag.
-        onScrollAction.Invoke(y, Vector2.Lerp(v1, v2, 0.5f), _camera);
+        onScrollAction.Invoke(y, Vector2.Lerp(firstTouch, secondTouch, 0.5f), _camera);
 
-        _prevTouch1 = v1;
-        _prevTouch2 = v2;
+        _prevTouch1 = firstTouch;
+        _prevTouch2 = secondTouch;
     }
 
     private void OnTouchEnd()

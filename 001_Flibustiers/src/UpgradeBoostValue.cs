@@ -59,12 +59,12 @@ public class UpgradeBoostValue : SimpleBoostValue
                 }
                 // Takes the absolute difference through a signed cast, so it works in either
                 // direction. Example: Value 50, ValueNext 40 gives "50 - 10".
-                var num = (ulong) Mathf.Abs((long) (this.Value - this.ValueNext));
-                return this.GetSignValue(this.Value) + (num == 0UL || this.Value == 0UL ? string.Empty : this.GetOperator() + this.GetSignValue(num));
+                var absoluteDifference = (ulong) Mathf.Abs((long) (this.Value - this.ValueNext));
+                return this.GetSignValue(this.Value) + (absoluteDifference == 0UL || this.Value == 0UL ? string.Empty : this.GetOperator() + this.GetSignValue(absoluteDifference));
             }
             // Unsigned subtraction. If ValueNext is below Value, it wraps to a huge number.
-            var num2 = this.ValueNext - this.Value;
-            return this.GetSignValue(this.Value) + (num2 == 0UL ? string.Empty : this.GetOperator() + this.GetSignValue(num2));
+            var difference = this.ValueNext - this.Value;
+            return this.GetSignValue(this.Value) + (difference == 0UL ? string.Empty : this.GetOperator() + this.GetSignValue(difference));
         }
     }
 
@@ -73,18 +73,18 @@ public class UpgradeBoostValue : SimpleBoostValue
         return this.IsDecremental ? " - " : " + ";
     }
 
-    string GetSignValue(ulong val)
+    string GetSignValue(ulong amount)
     {
         if (this.Kind == BoostKind.WatchTowerRangeValue)
         {
-            return string.Format("{0} {1}", val, ScriptLocalization.distance);
+            return string.Format("{0} {1}", amount, ScriptLocalization.distance);
         }
         if (this.Kind.ToString().EndsWith("Percent"))
         {
             // Percent values are stored in tenths. Example: 125 is shown as "12.5%".
-            return string.Format("{0}%", val / 10f);
+            return string.Format("{0}%", amount / 10f);
         }
-        return val.ToCommaString();
+        return amount.ToCommaString();
     }
     
     public bool HaveProgress

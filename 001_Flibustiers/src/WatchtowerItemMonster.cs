@@ -27,9 +27,9 @@ public class WatchtowerItemMonster : WatchtowerItem
         _textMonsterName.text = monsterDescriptor.GetName();
         // Health fraction, e.g. 250 left of 1000 gives 0.25; a descriptor health of zero gives
         // infinity or NaN.
-        float num = (float)_obj.MonsterHealth / monsterDescriptor.Health;
-        _sliderMonsterHealth.value = num;
-        _textMonsterHealth.text = num.ToPersentString();
+        float healthFraction = (float)_obj.MonsterHealth / monsterDescriptor.Health;
+        _sliderMonsterHealth.value = healthFraction;
+        _textMonsterHealth.text = healthFraction.ToPersentString();
         _remind = Game.State.EventsCalendarManager.GetRemindMonsterTime(_obj.MonsterKindId);
         // Attack and the countdown show only with no march; Recall shows only with one.
         ButtonAttack.gameObject.SetActive(_marchInfo == null);
