@@ -57,8 +57,8 @@ public class ClientHeroManager {
 
         // Each listener runs inside Catch.Error, so one failing listener does not stop the rest.
         foreach (var action in _heroInfoListeners.ToList()) {
-            var tmp = action;
-            Catch.Error(() => tmp(hero), "Exception while firing event ClientHeroManager->HeroChange: {0}");
+            var capturedAction = action;
+            Catch.Error(() => capturedAction(hero), "Exception while firing event ClientHeroManager->HeroChange: {0}");
         }
     }
 
@@ -76,8 +76,8 @@ public class ClientHeroManager {
             if (action == null) {
                 continue;
             }
-            var tmp = action;
-            Catch.Error(() => tmp(), "Exception while firing event ClientHeroManager->HeroLevelChange: {0}");
+            var capturedAction = action;
+            Catch.Error(() => capturedAction(), "Exception while firing event ClientHeroManager->HeroLevelChange: {0}");
         }
         AnalyticsContext.LogHeroLevelChangedEvent(_info.Level);
     }

@@ -56,11 +56,11 @@ public class ClientJointAttackManager {
     /// </summary>
     public void EmptyNotifyOnAllianceMemberRankChanged() {
         foreach (var listener in _listeners.ToList()) {
-            var tmp = listener;
-            if (tmp == null) {
+            var capturedListener = listener;
+            if (capturedListener == null) {
                 continue;
             }
-            Catch.Error(() => tmp(null), "Exception while firing event ClientJointAttackManager->AllianceMemberRankChanged: {0}");
+            Catch.Error(() => capturedListener(null), "Exception while firing event ClientJointAttackManager->AllianceMemberRankChanged: {0}");
         }
     }
 
@@ -72,11 +72,11 @@ public class ClientJointAttackManager {
 
         // A copy is iterated so listeners may unsubscribe during the callback.
         foreach (var listener in _listeners.ToList()) {
-            var tmp = listener;
-            if (tmp == null) {
+            var capturedListener = listener;
+            if (capturedListener == null) {
                 continue;
             }
-            Catch.Error(() => tmp(notif.JointAttackId), "Exception while firing event ClientJointAttackManager->JointAttackNumberChanged: {0}");
+            Catch.Error(() => capturedListener(notif.JointAttackId), "Exception while firing event ClientJointAttackManager->JointAttackNumberChanged: {0}");
         }
     }
 

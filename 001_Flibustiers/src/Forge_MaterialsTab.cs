@@ -415,7 +415,7 @@ public class Forge_MaterialsTab : ATab
     {
         _materialDictionary.TryGetValue(item, out RarityCountData rarityCountData);
         List<int> rarityIntList = new List<int>();
-        rarityCountData._rarityCounts.ForEach(num => rarityIntList.Add((int) num));
+        rarityCountData._rarityCounts.ForEach(rarityCount => rarityIntList.Add((int) rarityCount));
         return rarityIntList.Sum();
     }
     

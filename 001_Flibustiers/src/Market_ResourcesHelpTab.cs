@@ -147,9 +147,9 @@ public class Market_ResourcesHelpTab : AnItemsTab
             _data = (Data)data;
 
             float rateFactor = 1.22f;
-            float val = _data.NeededAmound + (ulong)((long)_data.NeededAmound * _rate) * rateFactor / 100f;
+            float maxSendCount = _data.NeededAmound + (ulong)((long)_data.NeededAmound * _rate) * rateFactor / 100f;
             // The clamp goes through float, so very large counts lose precision.
-            _canSendCount = (ulong)Mathf.Clamp(_canSendCount, 0, val);
+            _canSendCount = (ulong)Mathf.Clamp(_canSendCount, 0, maxSendCount);
         }
 
         FillResources();
@@ -193,17 +193,17 @@ public class Market_ResourcesHelpTab : AnItemsTab
             ulong count = 0;
             ulong listNotNullCount = (ulong)lst.FindAll(i => i.SelectedValue > 0 && i != sender).Count;
             lst.Sort((a, b) => a.SelectedValue.CompareTo(b.SelectedValue));
-            foreach (var item2 in lst)
+            foreach (var otherRow in lst)
             {
                 ulong dif = _selectedCount - _canSendCount;
                 ulong step = (ulong)(dif / Mathf.Clamp(listNotNullCount - count, 0, ulong.MaxValue));
-                if (item2 != sender && item2.SelectedValue > 0)
+                if (otherRow != sender && otherRow.SelectedValue > 0)
                 {
-                    ulong val = Math.Min(step, item2.SelectedValue);
-                    _selectedCount -= val;
+                    ulong reduction = Math.Min(step, otherRow.SelectedValue);
+                    _selectedCount -= reduction;
                     // SetSliderValue suppresses the slider callback, so these adjustments do not
                     // re-enter this method.
-                    item2.SetSliderValue(item2.SelectedValue - val);
+                    otherRow.SetSliderValue(otherRow.SelectedValue - reduction);
                     count++;
                 }
 

@@ -247,7 +247,7 @@ public class TimersUIPanel : UIController
         // fixed order.
         _timersContainer.GetComponentsInChildren(numberPanels);
 
-        numberPanels.Sort((item1, item2) => item1.TimerKind.CompareTo(item2.TimerKind));
+        numberPanels.Sort((left, right) => left.TimerKind.CompareTo(right.TimerKind));
         numberPanels.ForEach(timer => timer.transform.SetAsLastSibling());
     }
 
