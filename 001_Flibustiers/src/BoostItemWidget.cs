@@ -84,13 +84,13 @@ public class BoostItemWidget : Binding.APropertyBindableBehaviour
         {
             return ScriptLocalization.Get($"{this._boostCapacity.Building}ResourceCapacity");
         }
-        var str = this._boost.GetLocalizedName();
+        var boostName = this._boost.GetLocalizedName();
         // "LevelValue" names are format strings that take the next value as {0}.
         if (_boostUpgrade != null && _boostUpgrade.Kind.ToString().EndsWith("LevelValue"))
         {
-            str = string.Format(str, _boostUpgrade.ValueNext);
+            boostName = string.Format(boostName, _boostUpgrade.ValueNext);
         }
-        return str;
+        return boostName;
     }
 
     AsyncSprite GetBoostIcon()

@@ -77,10 +77,10 @@ public class CityChangeNameContent : PopupContent
       ApplyChangesTo = ApplyNameChangesTo.CityName
     }).Then(res =>
     {
-      string str = string.Format("{0} {1}", res.FirstName.Content, res.LastName.Content);
+      string randomName = string.Format("{0} {1}", res.FirstName.Content, res.LastName.Content);
       // Random names are cut to 15 characters, the rename maximum, then trimmed; e.g. a
       // 20-character pair keeps its first 15.
-      this.NameInput = str.Substring(0, Mathf.Min(str.Length, 15)).Trim();
+      this.NameInput = randomName.Substring(0, Mathf.Min(randomName.Length, 15)).Trim();
       // NameInput is set outside the binding, so the change is raised manually for the input field
       // to update.
       this.RaisePropertyChanged("NameInput");

@@ -87,9 +87,9 @@ public class HintPopup : AHint
         if (hintTarget == null)
             return;
 
-        var str = hintTarget.GetHintText();
+        var hintText = hintTarget.GetHintText();
 
-        if (string.IsNullOrEmpty(str))
+        if (string.IsNullOrEmpty(hintText))
             return;
     }
 
