@@ -27,7 +27,7 @@ public class PersonalReportHeroInfo : MonoBehaviour
     public void Init(ReportWrapper report)
     {
         // Only reports of kind 3 are handled; for any other kind the panel is left unchanged.
-        if (report.ReportKind != 3)
+        if (report.ReportKind != (int)ReportKind.MonsterReportKind)
         {
             return;
         }

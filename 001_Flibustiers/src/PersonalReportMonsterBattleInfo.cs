@@ -15,7 +15,7 @@ public class PersonalReportMonsterBattleInfo : MonoBehaviour
     /// </summary>
     public void Init(ReportWrapper report)
     {
-        if (report.ReportKind != 3)
+        if (report.ReportKind != (int)ReportKind.MonsterReportKind)
             return;
         _textHitNormal.text = report.MonsterBattleReport.NormalHits.ToString();
         _textHitCritical.text = report.MonsterBattleReport.CriticalHits.ToString();

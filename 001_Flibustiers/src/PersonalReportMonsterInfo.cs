@@ -21,7 +21,7 @@ public class PersonalReportMonsterInfo : MonoBehaviour
     /// </summary>
     public void Init(ReportWrapper report)
     {
-        if (report.ReportKind != 3)
+        if (report.ReportKind != (int)ReportKind.MonsterReportKind)
             return;
         MonsterBattleReport monsterReport = report.MonsterBattleReport;
 

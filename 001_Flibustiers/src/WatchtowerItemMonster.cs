@@ -76,7 +76,7 @@ public class WatchtowerItemMonster : WatchtowerItem
         {
             // The cell no longer holds a monster (type 3), so this entry is removed instead of
             // refreshed.
-            if (info.ObjectType != 3)
+            if (info.ObjectType != (int)KingdomCellObjectType.Monster)
             {
                 Destroy(gameObject);
                 return;
