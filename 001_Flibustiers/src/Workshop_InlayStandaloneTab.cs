@@ -93,24 +93,24 @@ public class Workshop_InlayStandaloneTab : Workshop_InlayTab, IContentFiller  {
 		// True only when the value names a defined EquipmentKind.
 		var canBind = Enum.GetNames(typeof(EquipmentKind)).Contains(((EquipmentKind)_equipmentKind).ToString());
 		if (canBind) {
-			// Kind 0 lists set items rather than plain items of that kind.
-			var list = _equipmentKind == 0 ? Game.State.Inventory.GetEquipmentSetItems() : Game.State.Inventory.GetEquipmentItems((EquipmentKind)_equipmentKind);
-			if (list.Count != 0)
+			// The Sets kind lists set items rather than plain items of that kind.
+			var equipmentItems = _equipmentKind == (int)EquipmentKind.Sets ? Game.State.Inventory.GetEquipmentSetItems() : Game.State.Inventory.GetEquipmentItems((EquipmentKind)_equipmentKind);
+			if (equipmentItems.Count != 0)
 			{
 				// Newest first: a higher ItemId number sorts earlier, e.g. 12 before 7.
-				list = list.OrderByDescending(e => new ItemId(e.EquipmentDescriptorWithLevelCroppedId).Number).ToList();
+				equipmentItems = equipmentItems.OrderByDescending(e => new ItemId(e.EquipmentDescriptorWithLevelCroppedId).Number).ToList();
 				_items.Add((EquipmentKind)_equipmentKind);
-				_items.AddRange(list.ToArray());
+				_items.AddRange(equipmentItems.ToArray());
 			}
 		} else {
 			var allKinds = Enum.GetValues(typeof(EquipmentKind));
 			foreach (var kind in allKinds) {
-				var list = Game.State.Inventory.GetEquipmentItems((EquipmentKind)kind);
-				if (list.Count != 0)
+				var equipmentItems = Game.State.Inventory.GetEquipmentItems((EquipmentKind)kind);
+				if (equipmentItems.Count != 0)
 				{
-					list = list.OrderByDescending(e => new ItemId(e.EquipmentDescriptorWithLevelCroppedId).Number).ToList();
+					equipmentItems = equipmentItems.OrderByDescending(e => new ItemId(e.EquipmentDescriptorWithLevelCroppedId).Number).ToList();
 					_items.Add(kind);
-					_items.AddRange(list.ToArray());
+					_items.AddRange(equipmentItems.ToArray());
                 }
 			}
 		}
