@@ -196,8 +196,8 @@ public class EventsCalendarManager : AClientManager
         // listener's exception does not stop the rest.
         foreach (var action in _calendarListeners.ToList())
         {
-            var tmp = action;
-            Flibustiers.Client.System.Catch.Error(() => { tmp(); }, "Exception while firing event EventsCalendarManager->SetCalendarState: {0}");
+            var capturedAction = action;
+            Flibustiers.Client.System.Catch.Error(() => { capturedAction(); }, "Exception while firing event EventsCalendarManager->SetCalendarState: {0}");
         }
     }
 }
