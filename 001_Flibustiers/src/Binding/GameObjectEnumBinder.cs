@@ -12,11 +12,11 @@ namespace Binding {
         private Func<Enum> _getter;
 
         protected override void Bind(bool init) {
-            var obj = _getter();
+            var enumValue = _getter();
             // Matching is done by name string. A value of Rare becomes "Rare" and turns on every
             // pair labelled "Rare". An undefined value gives a null name, matches nothing, and
             // leaves all targets off.
-            var val = Enum.GetName(obj.GetType(), obj);
+            var enumName = Enum.GetName(enumValue.GetType(), enumValue);
             foreach (var bindingPair in _stateObjects) {
                 if (bindingPair.TargetObject != null) {
                     bindingPair.TargetObject.SetActive(false);
@@ -24,7 +24,7 @@ namespace Binding {
             }
 
             foreach (var bindingPair in _stateObjects) {
-                if ( bindingPair.TargetObject  !=  null  && bindingPair.EnumVal == val ) {
+                if ( bindingPair.TargetObject  !=  null  && bindingPair.EnumVal == enumName ) {
                     bindingPair.TargetObject.SetActive(true);
                 }
             }

@@ -14,10 +14,10 @@ namespace Binding {
         protected Func<Enum> _getter;
 
         protected override void Bind(bool init) {
-            var obj = _getter();
-            var val = Enum.GetName(obj.GetType(), obj);
+            var enumValue = _getter();
+            var enumName = Enum.GetName(enumValue.GetType(), enumValue);
             foreach (var pair in _stateObjects) {
-                if (pair.EnumVal == val) {
+                if (pair.EnumVal == enumName) {
                     _widget.color = pair.Color;
                 }
             }

@@ -12,8 +12,8 @@ namespace Binding {
     public class SmartSliderInteractableBinder : ABinder {
 
         protected override void Bind(bool init) {
-            bool val = _revert ? !_getter() : _getter();
-            if (_slider != null) _slider.SetInteractable(val);
+            bool isInteractable = _revert ? !_getter() : _getter();
+            if (_slider != null) _slider.SetInteractable(isInteractable);
         }
 
         void Awake() {

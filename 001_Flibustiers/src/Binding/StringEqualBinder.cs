@@ -10,18 +10,18 @@ namespace Binding {
     public class StringEqualBinder : ABinder {
         protected override void Bind(bool init) {
             var str = _getter();
-            GameObject val = null;
+            GameObject matchedObject = null;
             foreach (var pair in _binds) {
                 if (pair.Str == str) {
                     // Strings are compared exactly (ordinal and case-sensitive).
-                    val = pair.Obj;
+                    matchedObject = pair.Obj;
                 } else {
                     pair.Obj.SetActive(false);
                 }
                 // When several entries share the matching string, each of them is activated; when
                 // none match, all are hidden.
-                if (val != null) {
-                    val.SetActive(true);
+                if (matchedObject != null) {
+                    matchedObject.SetActive(true);
                 }
             }
         }

@@ -19,10 +19,10 @@ namespace Binding {
         }
 
         protected override void Bind(bool init) {
-            var val = _getter();
+            var shownText = _getter();
             if (_makeUpperCase)
-                val = val.ToUpper();
-            _label.text = val;
+                shownText = shownText.ToUpper();
+            _label.text = shownText;
         }
 
         void Awake() {

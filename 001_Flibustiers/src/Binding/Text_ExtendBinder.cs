@@ -11,11 +11,11 @@ namespace Binding {
     [BindTo(typeof (String))]
     public class Text_ExtendBinder : ABinder {
         protected override void Bind(bool init) {
-            var val = _getter();
+            var shownText = _getter();
             // ToUpper follows the current culture's casing rules.
             if (_makeUpperCase)
-                val = val.ToUpper();
-            _label.OriginText = val;
+                shownText = shownText.ToUpper();
+            _label.OriginText = shownText;
         }
 
         void Awake() {

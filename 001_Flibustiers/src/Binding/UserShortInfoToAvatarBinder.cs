@@ -58,10 +58,10 @@ namespace Binding {
 						return;
 					}
 					if (tex != null) {
-						var s = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * .5f);
-						s.name = fbId;
+						var socialSprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * .5f);
+						socialSprite.name = fbId;
 
-						_sprite.Set(ResourceProvider.GetSprite(s), false);
+						_sprite.Set(ResourceProvider.GetSprite(socialSprite), false);
 					}
 					else {
 						_sprite.Set(IconPreloader.LoadAvatar(_getter().UserAvatarInfo, smallAvatar), false);

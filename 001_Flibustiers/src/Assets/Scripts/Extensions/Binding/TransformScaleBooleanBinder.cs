@@ -28,8 +28,8 @@ namespace Assets.Scripts.Extensions.Binding {
         protected override void Bind(bool init) {
             // Example: setting _true to (1,1,1) and _false to (0,0,0) shows the widget for true
             // and collapses it for false.
-            Vector3 val = _getter() ? _true : _false;
-            _widget.transform.localScale = val;
+            Vector3 targetScale = _getter() ? _true : _false;
+            _widget.transform.localScale = targetScale;
         }
 
         #region Binding variables
