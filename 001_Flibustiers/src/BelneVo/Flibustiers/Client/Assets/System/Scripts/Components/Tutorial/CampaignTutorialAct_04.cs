@@ -111,26 +111,26 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
                 if (obj is GeneralInfoTab)
                 {
-                    var t = obj as GeneralInfoTab;
-                    ProcessGeneralInfoTab(t);
+                    var generalInfoTab = obj as GeneralInfoTab;
+                    ProcessGeneralInfoTab(generalInfoTab);
                 }
                 
                 if (obj is ResearchCategoriesTab)
                 {
-                    var t = obj as ResearchCategoriesTab;
+                    var researchCategoriesTab = obj as ResearchCategoriesTab;
                     // Hide(true) is used here and for the tree tab; the bool's effect is not
                     // shown.
                     arrow.Hide(true);
-                    ProcessResearchCategoriesTab(t);
+                    ProcessResearchCategoriesTab(researchCategoriesTab);
                 }
                 
                 
                 if (obj is ResearchTreeTab)
                 {
-                    var t = obj as ResearchTreeTab;
+                    var researchTreeTab = obj as ResearchTreeTab;
                     
                     arrow.Hide(true);
-                    ProcessResearchTreeTab(t);
+                    ProcessResearchTreeTab(researchTreeTab);
                 }
 
             }

@@ -110,8 +110,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
                 if (obj is GeneralInfoTab)
                 {
-                    var t = obj as GeneralInfoTab;
-                    ProcessGeneralInfoTab(t, _act.Descriptor.Building.BuildingType);
+                    var generalInfoTab = obj as GeneralInfoTab;
+                    ProcessGeneralInfoTab(generalInfoTab, _act.Descriptor.Building.BuildingType);
                 }
                 
                 // The info tab is handled even after completion; the other tabs only get arrows
@@ -127,8 +127,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                     // none.
                     List<BuildingType> targets = GetTargetsBuildBuildings().Where(b => b.Level == 1).Select(b => b.BuildingType).ToList();
 
-                    var t = obj as ConstructionTab;
-                    ProcessConstructionTab(t, targets.First());
+                    var constructionTab = obj as ConstructionTab;
+                    ProcessConstructionTab(constructionTab, targets.First());
                 }
 
             }

@@ -107,8 +107,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
                 if (obj is GeneralInfoTab)
                 {
-                    var t = obj as GeneralInfoTab;
-                    ProcessGeneralInfoTab(t, _act.Descriptor.Building.BuildingType);
+                    var generalInfoTab = obj as GeneralInfoTab;
+                    ProcessGeneralInfoTab(generalInfoTab, _act.Descriptor.Building.BuildingType);
                 }
                 
                 if (IsComplete)
@@ -121,8 +121,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                     // Only level-1 targets are offered; First throws if none exist.
                     List<BuildingType> targets = GetTargetsBuildBuildings().Where(b => b.Level == 1).Select(b => b.BuildingType).ToList();
 
-                    var t = obj as ConstructionTab;
-                    ProcessConstructionTab(t, targets.First());
+                    var constructionTab = obj as ConstructionTab;
+                    ProcessConstructionTab(constructionTab, targets.First());
                 }
 
             }

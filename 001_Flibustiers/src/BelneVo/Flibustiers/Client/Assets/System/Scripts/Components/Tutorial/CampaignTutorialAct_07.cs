@@ -112,8 +112,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
                 if (obj is TroopsTab)
                 {
-                    var t = obj as TroopsTab;
-                    ProcessTroopsTab(t);
+                    var troopsTab = obj as TroopsTab;
+                    ProcessTroopsTab(troopsTab);
                 }
                 
                 if (IsComplete)
@@ -123,20 +123,20 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
 
                 if (obj is CombatUnitInfo)
                 {
-                    var t = obj as CombatUnitInfo;
-                    ProcessCombatUnitInfo(t);
+                    var unitInfo = obj as CombatUnitInfo;
+                    ProcessCombatUnitInfo(unitInfo);
                 }
                 
                 if (obj is TrainingTab)
                 {
-                    var t = obj as TrainingTab;
-                    ProcessTrainingTab(t);
+                    var trainingTab = obj as TrainingTab;
+                    ProcessTrainingTab(trainingTab);
                 }
                 
                 if (obj is PurchaseShopItemsTab)
                 {
-                    var t = obj as PurchaseShopItemsTab;
-                    ProcessPurchaseShop(t);
+                    var purchaseShopTab = obj as PurchaseShopItemsTab;
+                    ProcessPurchaseShop(purchaseShopTab);
                 }
                     
             }

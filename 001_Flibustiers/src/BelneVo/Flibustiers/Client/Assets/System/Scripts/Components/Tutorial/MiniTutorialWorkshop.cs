@@ -148,12 +148,12 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             {
                 if (category == kind)
                     continue;
-                var t = tab.GetCategoryButton(category);
-                if (t == null)
+                var otherCategoryButton = tab.GetCategoryButton(category);
+                if (otherCategoryButton == null)
                     continue;
                 // Other categories get an anchor of kind none so their clicks do not count as the
                 // target category.
-                SetTutorialAnchor(t, TutorialAnchorKind.none);
+                SetTutorialAnchor(otherCategoryButton, TutorialAnchorKind.none);
             }
 
             var targetButton = tab.GetCategoryButton(kind);

@@ -112,17 +112,17 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 }
                 if(obj is GeneralInfoTab)
                 {
-                    var t = obj as GeneralInfoTab;
-                    switch (t.ContentType)
+                    var generalInfoTab = obj as GeneralInfoTab;
+                    switch (generalInfoTab.ContentType)
                     {
                         case ContentType.Build:
-                            LogEvent($"window_{t.BuildingType}_build_open");
+                            LogEvent($"window_{generalInfoTab.BuildingType}_build_open");
                             break;
                         case ContentType.Upgrade:
-                            LogEvent($"window_{t.BuildingType}_open");
+                            LogEvent($"window_{generalInfoTab.BuildingType}_open");
                             break;
                         case ContentType.Research:
-                            LogEvent($"window_{t.ResearchId.Id}_open");
+                            LogEvent($"window_{generalInfoTab.ResearchId.Id}_open");
                             break;
                     }
                 }
@@ -142,8 +142,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         {
             if(obj is TutorialAnchor)
             {
-                var a=obj as TutorialAnchor;
-                switch (a.anchorKind)
+                var anchor=obj as TutorialAnchor;
+                switch (anchor.anchorKind)
                 {
                     case TutorialAnchorKind.ButtonBuild:
                     case TutorialAnchorKind.ButtonBuildForGold:
@@ -153,7 +153,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                     case TutorialAnchorKind.ButtonCapture:
                     case TutorialAnchorKind.ButtonCampaignActFinish:
                     case TutorialAnchorKind.ButtonCampaignClaim:
-                        LogEvent($"button_{a.anchorKind}_click");
+                        LogEvent($"button_{anchor.anchorKind}_click");
                         break;
                     case TutorialAnchorKind.ButtonClaimLevelUp:
                         LogEvent($"level_{State.Hero.HeroInfo.Level}_reward");

@@ -28,9 +28,9 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
     public static TutorialComixIntroController Init()
     {
       var prefabComponent = Resources.Load<GameObject>("UIPrefabs/Misc/TutorialComixIntro");
-      var component = Instantiate(prefabComponent);
-      component.SetActive(true);
-      return component.GetComponent<TutorialComixIntroController>();
+      var introObject = Instantiate(prefabComponent);
+      introObject.SetActive(true);
+      return introObject.GetComponent<TutorialComixIntroController>();
     }
 
     private void Awake()

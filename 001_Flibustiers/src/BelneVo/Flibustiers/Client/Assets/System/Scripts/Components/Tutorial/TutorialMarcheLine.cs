@@ -43,9 +43,9 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             
             var dir = (_to.position - _from.position).normalized;
             for (var i = 0; i < count; i++) {
-                Transform t = Instantiate(_arrowPrefab, transform);
-                t.position = Vector3.Lerp(_from.position, _to.position, (float)i / count);
-                t.LookAt(_from);
+                Transform arrowMark = Instantiate(_arrowPrefab, transform);
+                arrowMark.position = Vector3.Lerp(_from.position, _to.position, (float)i / count);
+                arrowMark.LookAt(_from);
             }
         }
         

@@ -72,8 +72,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             {
                 GameObject loadedResource = Resources.Load<GameObject>("TutorialSmallPopup");
                 // Sorting layer UI_Spinner draws it over the normal UI.
-                GameObject obj = Instantiate(loadedResource, Game.UI.Manager.UIContent);
-                _instance = obj.GetComponent<TutorialSmallPopup>();
+                GameObject popupObject = Instantiate(loadedResource, Game.UI.Manager.UIContent);
+                _instance = popupObject.GetComponent<TutorialSmallPopup>();
                 _instance.canvas.overrideSorting = true;
                 _instance.canvas.sortingLayerName = "UI_Spinner";
                 _instance.canvas.sortingOrder = 0;

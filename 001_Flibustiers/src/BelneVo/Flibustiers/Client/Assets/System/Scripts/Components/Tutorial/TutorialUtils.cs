@@ -190,11 +190,11 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         /// </summary>
         public void SetHudResourcesPanelEnebled(bool enabled)
         {
-            var obj = GameObject.Find("ResourcesUIPanel");
-            if (obj == null) {
+            var resourcesPanel = GameObject.Find("ResourcesUIPanel");
+            if (resourcesPanel == null) {
                 return;
             }
-            var rayCast = obj.GetComponent<GraphicRaycaster>();
+            var rayCast = resourcesPanel.GetComponent<GraphicRaycaster>();
             if (rayCast == null) {
                 return;
             }

@@ -56,16 +56,16 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
       this._items.Clear();
       // The first duration in the list is preselected, so a ban always has a duration even if no
       // toggle is touched. With an empty list _selectedHours keeps its previous value.
-      bool flag = false;
+      bool hasPreselected = false;
       foreach (int hour in Game.Data.GetGameConsts().ChatBanDurations_Hours)
       {
         GenericBindableWidget instance = UnityEngine.Object.Instantiate<GenericBindableWidget>(this._itemPrefab, this._itemsContainer);
         Toggle componentInChildren = instance.GetComponentInChildren<Toggle>();
-        if (!flag)
+        if (!hasPreselected)
         {
           this._selectedHours = hour;
           componentInChildren.isOn = true;
-          flag = true;
+          hasPreselected = true;
         }
         componentInChildren.onValueChanged.AddListener(b =>
         {

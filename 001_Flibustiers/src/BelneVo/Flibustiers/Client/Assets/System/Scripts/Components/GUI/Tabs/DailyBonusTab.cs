@@ -171,12 +171,12 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         {
             foreach(var container in _rewardContainers)
             {
-                foreach(Transform obj in container)
+                foreach(Transform lootItem in container)
                 {
-                    obj.gameObject.SetActive(false);
+                    lootItem.gameObject.SetActive(false);
                     // Hidden first because Destroy only takes effect at the end of the frame, so
                     // the item would otherwise stay visible for that frame.
-                    Destroy(obj.gameObject);
+                    Destroy(lootItem.gameObject);
                 }
             }
         }
