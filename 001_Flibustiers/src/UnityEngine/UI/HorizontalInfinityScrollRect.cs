@@ -288,17 +288,17 @@ namespace UnityEngine.UI
         /// </summary>
         private void FromBeginToEnd()
         {
-            Transform child1 = m_Content.GetChild(0);
-            Transform child2 = m_Content.GetChild(m_Content.childCount - 1);
+            Transform firstChild = m_Content.GetChild(0);
+            Transform lastChild = m_Content.GetChild(m_Content.childCount - 1);
             Vector2 position = Vector2.zero;
             position.x = m_ItemSize.x + m_HorizontalSpacing;
-            child1.GetComponent<RectTransform>().anchoredPosition = child2.GetComponent<RectTransform>().anchoredPosition + position;
-            child1.SetAsLastSibling();
+            firstChild.GetComponent<RectTransform>().anchoredPosition = lastChild.GetComponent<RectTransform>().anchoredPosition + position;
+            firstChild.SetAsLastSibling();
 
-            var content1 = child1.GetComponent<InfinityScrollContent>();
-            var content2 = child2.GetComponent<InfinityScrollContent>();
+            var firstContent = firstChild.GetComponent<InfinityScrollContent>();
+            var lastContent = lastChild.GetComponent<InfinityScrollContent>();
 
-            content1.InitContent(GetNextData(content2.GetCurrentContent()), OnItemClick);
+            firstContent.InitContent(GetNextData(lastContent.GetCurrentContent()), OnItemClick);
         }
 
         /// <summary>
@@ -307,17 +307,17 @@ namespace UnityEngine.UI
         /// </summary>
         private void FromEndToBegin()
         {
-            Transform child1 = m_Content.GetChild(0);
-            Transform child2 = m_Content.GetChild(m_Content.childCount - 1);
+            Transform firstChild = m_Content.GetChild(0);
+            Transform lastChild = m_Content.GetChild(m_Content.childCount - 1);
             Vector2 position = Vector2.zero;
             position.x = -m_ItemSize.x - m_HorizontalSpacing;
-            child2.GetComponent<RectTransform>().anchoredPosition = child1.GetComponent<RectTransform>().anchoredPosition + position;
-            child2.SetAsFirstSibling();
+            lastChild.GetComponent<RectTransform>().anchoredPosition = firstChild.GetComponent<RectTransform>().anchoredPosition + position;
+            lastChild.SetAsFirstSibling();
 
-            var content1 = child1.GetComponent<InfinityScrollContent>();
-            var content2 = child2.GetComponent<InfinityScrollContent>();
+            var firstContent = firstChild.GetComponent<InfinityScrollContent>();
+            var lastContent = lastChild.GetComponent<InfinityScrollContent>();
 
-            content2.InitContent(GetPrevData(content1.GetCurrentContent()), OnItemClick);
+            lastContent.InitContent(GetPrevData(firstContent.GetCurrentContent()), OnItemClick);
         }
 
         /// <summary>
@@ -327,13 +327,13 @@ namespace UnityEngine.UI
         RectTransform GetSnapTarget()
         {
             RectTransform target = m_Content.GetChild(0) as RectTransform;
-            float sqrMagnitude = Vector2.Distance(target.anchoredPosition, Vector2.zero);
+            float nearestDistance = Vector2.Distance(target.anchoredPosition, Vector2.zero);
             foreach (RectTransform child in m_Content)
             {
-                float s = Vector2.Distance(child.anchoredPosition, Vector2.zero);
-                if (sqrMagnitude > s)
+                float childDistance = Vector2.Distance(child.anchoredPosition, Vector2.zero);
+                if (nearestDistance > childDistance)
                 {
-                    sqrMagnitude = s;
+                    nearestDistance = childDistance;
                     target = child;
                 }
             }
@@ -345,12 +345,12 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// Wraps from the last entry to the first. If obj is not in the list, IndexOf gives -1 and
+        /// Wraps from the last entry to the first. If currentData is not in the list, IndexOf gives -1 and
         /// entry 0 is returned.
         /// </summary>
-        private InfinityScrollData GetNextData(InfinityScrollData obj)
+        private InfinityScrollData GetNextData(InfinityScrollData currentData)
         {
-            int idx = _data.IndexOf(obj);
+            int idx = _data.IndexOf(currentData);
             if ((idx + 1) >= _data.Count)
             {
                 return _data[0];
@@ -359,11 +359,11 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// Wraps from the first entry to the last, which also covers a missing obj (-1).
+        /// Wraps from the first entry to the last, which also covers a missing currentData (-1).
         /// </summary>
-        private InfinityScrollData GetPrevData(InfinityScrollData obj)
+        private InfinityScrollData GetPrevData(InfinityScrollData currentData)
         {
-            int idx = _data.IndexOf(obj);
+            int idx = _data.IndexOf(currentData);
             if (idx > 0)
             {
                 return _data[idx - 1];
