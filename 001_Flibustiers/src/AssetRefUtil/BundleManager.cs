@@ -63,10 +63,10 @@ public static class BundleManager
         var count = -1;
         while (!wait.Complete)
         {
-            var c = wait.Count;
-            if (c != count)
+            var runningLoads = wait.Count;
+            if (runningLoads != count)
             {
-                count = c;
+                count = runningLoads;
                 if (progressCallback != null)
                 {
                     try
@@ -97,11 +97,11 @@ public static class BundleManager
         Object.Destroy(go);
     }
     
-    private static void DoCoroutine(MonoBehaviour behaviour, IEnumerator enumerator, WaitStatus status)
+    private static void DoCoroutine(MonoBehaviour behaviour, IEnumerator loadRoutine, WaitStatus status)
     {
         // The load coroutine starts first; DoProcess then runs up to its first yield at once, so
         // Retain has counted the load before the caller's loop checks Complete.
-        behaviour.StartCoroutine(DoProcess(behaviour.StartCoroutine(enumerator), status));
+        behaviour.StartCoroutine(DoProcess(behaviour.StartCoroutine(loadRoutine), status));
     }
     private static IEnumerator DoProcess(Coroutine coroutine, WaitStatus status)
     {
