@@ -48,7 +48,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 			}
 		}
 
-		private void UpdateActiveBooster(ActiveBoosterCardData obj)
+		private void UpdateActiveBooster(ActiveBoosterCardData changedBooster)
 		{
 			RebindAll();
 		}
