@@ -322,14 +322,14 @@ public class GameConsole : MonoBehaviour, ILogHandler
 
 		int i = 0;
 		for (int e = 0; i < this._messageObjects.Length && e < this._count - startPos; i++, e++) {
-			int h = GetRecursiveEntryIndex(startPos + e);
-			this._messageObjects[i].SetValue("Message", this._entires[h].Message);
+			int entryIndex = GetRecursiveEntryIndex(startPos + e);
+			this._messageObjects[i].SetValue("Message", this._entires[entryIndex].Message);
 			this._messageObjects[i].transform.localPosition = new Vector3(x, (startPos + i) * -64 - 32, 0);
 			this._messageObjects[i].gameObject.SetActive(true);
 		}
 
-		for (int i1 = i; i1 < this._messageObjects.Length; i1++) {
-			this._messageObjects[i1].gameObject.SetActive(false);
+		for (int hideIndex = i; hideIndex < this._messageObjects.Length; hideIndex++) {
+			this._messageObjects[hideIndex].gameObject.SetActive(false);
 		}
 
 		if (resetPosition && _scrollDownEnabled) {

@@ -318,15 +318,15 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI
 
             foreach (var timer in _timers)
             {
-                var timerInfo2 = Game.Timers.GetTimerInfo(timer.Key);
+                var candidateTimer = Game.Timers.GetTimerInfo(timer.Key);
 
-                if (timerInfo2 == null)
+                if (candidateTimer == null)
                     continue;
 
                 // Compares time left minus boost; with ">=" a later entry wins ties.
-                if (timerInfo == null || timerInfo.SecondsToFinish() - timerInfo.BoostSeconds >= timerInfo2.SecondsToFinish() - timerInfo2.BoostSeconds)
+                if (timerInfo == null || timerInfo.SecondsToFinish() - timerInfo.BoostSeconds >= candidateTimer.SecondsToFinish() - candidateTimer.BoostSeconds)
                 {
-                    timerInfo = timerInfo2;
+                    timerInfo = candidateTimer;
                 }
             }
 

@@ -228,8 +228,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                     // Among Ready buildings below the target level, focus the highest one, since
                     // it is closest to the goal. For example, with levels 1 and 3 and a target of
                     // 4, the level 3 building gets focus.
-                    var build2 = buildings.OrderByDescending(b=>b.Cell.Building.Level).First();
-                    TutorialManager.TutorialCityController.SetFocusToBuilding(build2.CellId.Id);
+                    var highestBuilding = buildings.OrderByDescending(b=>b.Cell.Building.Level).First();
+                    TutorialManager.TutorialCityController.SetFocusToBuilding(highestBuilding.CellId.Id);
                     break;
                 }
             }
@@ -275,8 +275,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                         if (buildings.Count() == 0)
                             break;
 
-                        var build2 = buildings.OrderByDescending(b=>b.Cell.Building.Level).First();
-                        TutorialManager.TutorialCityController.SetFocusToBuilding(build2.CellId.Id);
+                        var highestBuilding = buildings.OrderByDescending(b=>b.Cell.Building.Level).First();
+                        TutorialManager.TutorialCityController.SetFocusToBuilding(highestBuilding.CellId.Id);
                         break;
                     }
             }
