@@ -15,9 +15,9 @@ namespace Binding {
 
         protected override void Bind(bool init) {
             var state = _getter();
-            foreach (var state1 in _stateObjects) {
-                if ( state1 !=  null && state1.activeSelf ) {
-                    state1.SetActive(false);
+            foreach (var stateObject in _stateObjects) {
+                if ( stateObject !=  null && stateObject.activeSelf ) {
+                    stateObject.SetActive(false);
                 }
             }
             if ( _stateObjects.Length > state && _stateObjects[state] !=  null && !_stateObjects[state].activeSelf ) {

@@ -166,14 +166,14 @@ namespace UnityEngine.UI
 
             // Once the first cell's right edge is past the viewport's left edge, that cell moves
             // to the far right.
-            Transform child1 = m_Content.GetChild(0);
-            if (child1.GetComponent<RectTransform>().offsetMax.x < m_RectTransform.rect.xMin)
+            Transform firstChild = m_Content.GetChild(0);
+            if (firstChild.GetComponent<RectTransform>().offsetMax.x < m_RectTransform.rect.xMin)
             {
                 FromBeginToEnd();
             }
 
-            Transform child2 = m_Content.GetChild(m_Content.childCount - 1);
-            if (child2.GetComponent<RectTransform>().offsetMin.x > m_RectTransform.rect.xMax)
+            Transform lastChild = m_Content.GetChild(m_Content.childCount - 1);
+            if (lastChild.GetComponent<RectTransform>().offsetMin.x > m_RectTransform.rect.xMax)
             {
                 FromEndToBegin();
             }
