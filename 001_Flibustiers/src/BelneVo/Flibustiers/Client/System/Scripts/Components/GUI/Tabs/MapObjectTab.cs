@@ -67,14 +67,14 @@ namespace BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
             // Init not only each time top option were opened but on each data update
             var contents = this.GetComponentsInChildren<IMapObjectContent>(true);
-            foreach (var c in contents)
+            foreach (var objectContent in contents)
             {
-                c.Init(this._location, this.Lifetime);
+                objectContent.Init(this._location, this.Lifetime);
             }
 
             // With no object in the cell the type is 0, so any later object makes the type differ.
             this._type = this._cellObj == null
-                             ? 0
+                             ? KingdomCellObjectType.EmptyKingdomCell
                              : (KingdomCellObjectType)this._cellObj.ObjectType;
             var kingdom = Game.State.MapManager.Context.CurrentKingdom;
             var grid = kingdom.Grid;
@@ -119,7 +119,7 @@ namespace BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Tabs
                     if (UI.Manager.GetCurrentController() == this)
                     {
                         this.Close();
-                        if (cell.ObjectType != 0)
+                        if (cell.ObjectType != (int)KingdomCellObjectType.EmptyKingdomCell)
                         {
                             UI.OpenMapObject(this._location);
                         }
@@ -145,9 +145,9 @@ namespace BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Tabs
 
             // Init not only each time top option were opened but on each data update
             var contents = this.GetComponentsInChildren<IMapObjectContent>(true);
-            foreach (var c in contents)
+            foreach (var objectContent in contents)
             {
-                c.Init(this._location, this.Lifetime);
+                objectContent.Init(this._location, this.Lifetime);
             }
 
             this.RebindAll();

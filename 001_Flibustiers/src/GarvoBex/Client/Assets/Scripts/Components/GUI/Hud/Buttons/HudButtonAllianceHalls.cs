@@ -25,7 +25,7 @@ namespace GarvoBex.Client.Assets.Scripts.Components.GUI.Hud.Buttons
 				TimeSpan timeSpan = new TimeSpan(shieldEvent.FinishTime()) - new TimeSpan(DateTime.UtcNow.Ticks);
 				// In hall state 1 the button shows only in the final day: Days is 0 for any
 				// remaining time under 24 hours, and also when the time is already past.
-				if (shieldEvent.CurrentAllianceHallState == 1)
+				if (shieldEvent.CurrentAllianceHallState == (int)AllianceHallState.BattleForHonor)
 				{
 					return timeSpan.Days < 1;
 				}

@@ -76,7 +76,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             get
             {
                 // Influence is shown only for target kind 1.
-                return _target.MarchTargetKind == 1;
+                return _target.MarchTargetKind == (int)MarchTargetKind.User;
             }
         }
 
