@@ -171,12 +171,12 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Core
 
 		private string CombinePath(params string[] path)
 		{
-			var text = string.Empty;
-			foreach (var p in path)
+			var combinedPath = string.Empty;
+			foreach (var part in path)
 			{
-				text = Path.Combine(text, p);
+				combinedPath = Path.Combine(combinedPath, part);
 			}
-			return text;
+			return combinedPath;
 		}
 
 		#endregion

@@ -129,19 +129,19 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             if(_act.Descriptor.Building is not null)
                 buildings.Add(_act.Descriptor.Building);
             
-            foreach (var q in _act.ActiveQuests)
+            foreach (var quest in _act.ActiveQuests)
             {
-                if (q.Status != CampaignItemStatus.Active) continue;
-                if (q.Descriptor.Building is not null) 
-                    buildings.Add(q.Descriptor.Building);
+                if (quest.Status != CampaignItemStatus.Active) continue;
+                if (quest.Descriptor.Building is not null) 
+                    buildings.Add(quest.Descriptor.Building);
             }
 
             // Walks backwards so RemoveAt does not shift entries not yet checked; a target drops
             // out if the city already has that type at exactly that level.
             for (var i = buildings.Count - 1; i >= 0; i--)
             {
-                var list = Game.State.City.GetAllStateBuildingsByType(buildings[i].BuildingType).Where(b => b.Level == buildings[i].Level).ToList();
-                if(list.Count > 0) buildings.RemoveAt(i);
+                var builtAtLevel = Game.State.City.GetAllStateBuildingsByType(buildings[i].BuildingType).Where(b => b.Level == buildings[i].Level).ToList();
+                if(builtAtLevel.Count > 0) buildings.RemoveAt(i);
             }
             return buildings;
         }
