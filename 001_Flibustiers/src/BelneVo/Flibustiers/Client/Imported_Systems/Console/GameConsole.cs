@@ -64,8 +64,8 @@ public class GameConsole : MonoBehaviour, ILogHandler
 		_defaultLogHandler = Debug.unityLogger.logHandler;
 		Debug.unityLogger.logHandler = this;
 
-		foreach (var m in this._messageObjects) {
-			m.gameObject.SetActive(false);
+		foreach (var messageObject in this._messageObjects) {
+			messageObject.gameObject.SetActive(false);
 		}
 	}
 

@@ -34,14 +34,14 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 .Where(b => b.Cell.State == BuildingCellState.Upgrading).ToList();
             if (buildingsInProcess.Count > 0)
             {
-                foreach (var b in buildingsInProcess)
+                foreach (var upgradingBuilding in buildingsInProcess)
                 {
                     // Upgrading to level N means the cell still holds level N-1, e.g. a quest for
                     // level 3 matches a level 2 building under upgrade.
-                    if (b.Cell.Building.BuildingType == _building.BuildingType 
-                        && b.Cell.Building.Level == _building.Level - 1)
+                    if (upgradingBuilding.Cell.Building.BuildingType == _building.BuildingType 
+                        && upgradingBuilding.Cell.Building.Level == _building.Level - 1)
                     {
-                        cell = b.CellId;
+                        cell = upgradingBuilding.CellId;
                         _inProgress = true;
                         return;
                     }

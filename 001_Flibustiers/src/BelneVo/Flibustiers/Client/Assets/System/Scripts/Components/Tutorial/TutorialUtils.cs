@@ -43,9 +43,9 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 return false;
             }
             
-            foreach (var bu in buttons) {
-                var b = bu.GetComponent<Button>();
-                b.interactable = false;
+            foreach (var anchorComponent in buttons) {
+                var lockedButton = anchorComponent.GetComponent<Button>();
+                lockedButton.interactable = false;
             }
 
             return true;

@@ -176,9 +176,9 @@ namespace BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Tabs
                 .GetItems()
                 .Where(item =>
                 {
-                    var d = Game.Data.GetShopItemById(item.ItemId);
+                    var shopData = Game.Data.GetShopItemById(item.ItemId);
                     // Items with no shop data are left out rather than failing.
-                    return d != null && d.Shop
+                    return shopData != null && shopData.Shop
                                .Split(';')
                                .Where(i=>!string.IsNullOrEmpty(i))
                                .Contains(filter);
