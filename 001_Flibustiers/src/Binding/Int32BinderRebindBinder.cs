@@ -9,9 +9,9 @@ namespace Binding {
     [BindTo(typeof (int))]
     public class Int32BinderRebindBinder : ABinder {
         protected override void Bind(bool init) {
-            var b = _getter();
-            if (b != _data) {
-                _data = b;
+            var currentValue = _getter();
+            if (currentValue != _data) {
+                _data = currentValue;
                 _binder.Rebind();
             }
         }
