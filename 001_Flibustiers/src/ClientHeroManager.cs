@@ -95,8 +95,7 @@ public class ClientHeroManager {
         var energyAmount = requiredEnergy > currentEnergyLevel ? requiredEnergy - currentEnergyLevel : 0;
         var regenerationPerMinute = Game.State.BoostsBag.GetHeroEnergyRegenerationPerMinute(Game.Data);
         // With 30 missing and 2 per minute this returns 15 minutes.
-        var result = TimeSpan.FromMinutes(Math.Max(energyAmount*1.0/regenerationPerMinute, 0d));
-        return result;
+        return TimeSpan.FromMinutes(Math.Max(energyAmount*1.0/regenerationPerMinute, 0d));
     }
 
     private class Proxy : IHeroManager {

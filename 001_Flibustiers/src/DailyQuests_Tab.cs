@@ -63,8 +63,7 @@ public class DailyQuests_Tab : AnItemsTab
     private string TextWithBoostName(string localeId)
     {
         // The localized text must hold a {0} slot, which receives the tinted booster name.
-        var text = string.Format(ScriptLocalization.Get(localeId), $"<color=#F1E2B4FF>{new ItemId(GetBoostCard()).GetLocalizedName()}</color>");
-        return text;
+        return string.Format(ScriptLocalization.Get(localeId), $"<color=#F1E2B4FF>{new ItemId(GetBoostCard()).GetLocalizedName()}</color>");
     }
 
     public override void Open()

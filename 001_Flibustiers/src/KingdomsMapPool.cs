@@ -52,8 +52,7 @@ public class KingdomsMapPool : IDisposable
             return _pooledObjects.Pop();
         }
 
-        KingdomsMapTilePrefab mapTile = GameObject.Instantiate(_mapTile);
-        return mapTile;
+        return GameObject.Instantiate(_mapTile);
     }
 
     /// <summary>

@@ -33,12 +33,10 @@ public class MiniMapObject : APropertyBindableBehaviour
             if (Info.type == KingdomCellObjectType.Object)
             {
                 _image.color = Color.white.WithAlpha(0f);
-                var sprite = IconPreloader.LoadExternalSprite(GetSpriteName());
-                return sprite;
+                return IconPreloader.LoadExternalSprite(GetSpriteName());
             }
             
-            var s = IconPreloader.LoadExternalSprite(GetSpriteName());
-            return s;
+            return IconPreloader.LoadExternalSprite(GetSpriteName());
         }
     }
 

@@ -70,15 +70,13 @@ public class TrapezeBound : MonoBehaviour
         var xCoeff = (point.x - trapezeStartXPos) / trapezoidLength;
         var unitVector = new Vector2(xCoeff, yCoeff);
 
-        var loc = unitVector.UnitVectorToKingdomLocation();
-        return loc;
+        return unitVector.UnitVectorToKingdomLocation();
     }
 
     public float GetTrapezeWidthAtGivenHeight(float height)
     {
         var yCoeff = 1 - ((height - BottomLeft.y) / (TopLeft.y - BottomLeft.y));
-        var trapezoidLength = Mathf.Lerp(BottomSideLenght, TopSideLength, yCoeff);
-        return trapezoidLength;
+        return Mathf.Lerp(BottomSideLenght, TopSideLength, yCoeff);
     }
 
     private void OnValidate()

@@ -89,8 +89,7 @@ namespace PiratesCity
                 float startAngle = CameraConfig.MinFOV;
                 float endAngle = CameraConfig.MaxFOV;
 
-                float result = (height - startHeight) / (endHeight - startHeight) * (endAngle - startAngle) + startAngle;
-                return result;
+                return (height - startHeight) / (endHeight - startHeight) * (endAngle - startAngle) + startAngle;
             }
         }
         float X_Angle
@@ -114,8 +113,7 @@ namespace PiratesCity
                 float startAngle = CameraConfig.MinXAngle;
                 float endAngle = CameraConfig.MaxXAngle;
 
-                float result = (height - startHeight) / (endHeight - startHeight) * (endAngle - startAngle) + startAngle;
-                return result;
+                return (height - startHeight) / (endHeight - startHeight) * (endAngle - startAngle) + startAngle;
             }
         }
         /// <summary>
@@ -137,8 +135,7 @@ namespace PiratesCity
                 float toAngle = _maxYAngle;
 
                 // Both Y limits are 0 in CameraConfig, so this currently always yields 0.
-                float result = (currentXposition - fromXPosition) / (toXposition - fromXPosition) * (toAngle - fromAngle) + fromAngle;
-                return result;
+                return (currentXposition - fromXPosition) / (toXposition - fromXPosition) * (toAngle - fromAngle) + fromAngle;
             }
         }
         /// <summary>
@@ -726,8 +723,7 @@ namespace PiratesCity
         private bool CheckLeftUpAngle(Vector3 pos)
         {
             float leftBorderX = GetXOnLine(bottomLeftLocationAngle, upLeftLocationAngle, pos.z);
-            bool inLine = pos.x >= leftBorderX;
-            return inLine;
+            return pos.x >= leftBorderX;
         }
 
         private bool CheckLeftBottomAngle(Vector3 pos)

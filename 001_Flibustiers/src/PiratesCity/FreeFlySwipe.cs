@@ -487,9 +487,7 @@ namespace PiratesCity
 
                 // Maps x linearly between the two bottom corner x values onto the yaw range; equal
                 // x values divide by zero.
-                var convertValue = (currX - leftX) / (rightX - leftX) * (maxY - minY) + minY;
-
-                return convertValue;
+                return (currX - leftX) / (rightX - leftX) * (maxY - minY) + minY;
             }
         }
 

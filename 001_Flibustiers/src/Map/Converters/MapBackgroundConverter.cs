@@ -42,8 +42,7 @@ namespace Map.Converters
             
             // Flips the viewport's y to match the tile region, which uses -z as its y.
             view.y = -view.y;
-            bool result = view.IsIntersect(region, true);
-            return result;
+            return view.IsIntersect(region, true);
         }
 
         public override Point WorldToPoint(Vector3 world)

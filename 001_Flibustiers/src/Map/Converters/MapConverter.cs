@@ -209,14 +209,12 @@ namespace Map.Converters
 
         public static DVector3 PolarRad(double len, double angleRad)
         {
-            DVector3 result = new DVector3() { x = len * Math.Cos(angleRad), z = len * Math.Sin(angleRad) };
-            return result;
+            return new DVector3() { x = len * Math.Cos(angleRad), z = len * Math.Sin(angleRad) };
         }
 
         public static double Angle(DVector3 from, DVector3 to)
         {
-            double result = Math.Atan2(to.z - from.z, to.x - from.x);
-            return result;
+            return Math.Atan2(to.z - from.z, to.x - from.x);
         }
 
         public MapWorldViewport MapToWorld(MapViewport worldViewport)

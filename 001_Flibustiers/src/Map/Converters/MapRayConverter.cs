@@ -70,8 +70,7 @@ namespace Map.Converters
             
             var pos = ToWorldFromDetalizedPoint(detalizedPoint);
             RegionF region = new RegionF() { x = pos.x, y = -pos.z, width = ViewWidth, height = ViewHeight };
-            bool result = viewport.IsIntersect(region);
-            return result;
+            return viewport.IsIntersect(region);
         }
 
         public Point ToDetalizedPoint(Vector3 position)

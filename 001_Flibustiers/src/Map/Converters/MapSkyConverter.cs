@@ -41,8 +41,7 @@ namespace Map.Converters
 
             var pos = ToWorld(point);
             RegionF region = new RegionF() { x = pos.x, y = -pos.z, width = Width, height = Height };
-            bool result = viewport.IsIntersect(region);
-            return result;
+            return viewport.IsIntersect(region);
         }
 
         public Point ToMap(Vector3 position)

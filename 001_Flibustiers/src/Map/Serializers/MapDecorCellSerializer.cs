@@ -51,8 +51,7 @@ namespace Map.Serializers
             {
                 if (bytes[0] == 'D' && bytes[1] == 'C' && bytes[2] == 'U')
                 {
-                    var version = bytes[3];
-                    return version;
+                    return bytes[3];
                 }
             }
             return 0;

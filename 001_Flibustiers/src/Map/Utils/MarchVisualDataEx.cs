@@ -62,8 +62,7 @@ namespace Map.Utils
 		{
 			// Linear interpolation from the last boost point to 1 over the remaining time. If the
 			// remaining time is zero, the division gives infinity or NaN.
-			var progress = _lastBoostProgress + (1 - _lastBoostProgress) * ((currentTime - _lastBoostTime) / _remainTimeAfterBoost);
-			return progress;
+			return _lastBoostProgress + (1 - _lastBoostProgress) * ((currentTime - _lastBoostTime) / _remainTimeAfterBoost);
 		}
 	}
 }

@@ -275,8 +275,7 @@ namespace Map.View
         if (Loaded)
         {
           var worldPosition = _mediator.Target.CameraCenterView;
-          var cellPosition = Converter.WorldToMap(worldPosition);
-          return cellPosition;
+          return Converter.WorldToMap(worldPosition);
         }
 
         return new Point(-1, -1);

@@ -45,8 +45,7 @@ namespace Utils.Collections
       if (_items.First == null)
         throw new InvalidOperationException("queue is empty");
 
-      var result = _items.First.Value;
-      return result;
+      return _items.First.Value;
     }
 
     public bool Remove(T item)

@@ -159,8 +159,7 @@ namespace Map.View.Cells
             {
                 y = -1;
             }
-            var position = marchTo + new Point(x, y);
-            return position;
+            return marchTo + new Point(x, y);
         }
 
         private class InternalMarchProgressProvider : IMarchProgressProvider

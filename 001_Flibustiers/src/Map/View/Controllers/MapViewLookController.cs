@@ -51,10 +51,7 @@ namespace Map.View.Controllers
 					BelneVo.Flibustiers.Common.Api.KingdomLocation location = Context.User.Location;
 					Point point = Converter.WorldToMap(position);
 
-					float distance = System.Math.Abs(Point.Distance((Point)location, point));
-				
-					
-					return distance;
+					return System.Math.Abs(Point.Distance((Point)location, point));
 				}
 				// NaN is returned when the viewed kingdom is not the player's own, so callers must
 				// check for it.

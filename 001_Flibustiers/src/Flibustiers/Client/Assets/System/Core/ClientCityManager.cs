@@ -31,8 +31,7 @@ namespace Flibustiers.Client.Assets.System.Core
                 var busyBuilders = Game.Timers.GetAllTimers().Where((info) => info.TimerKind == TimerKind.BuildTimer).Count();
                 // The result is kept between 0 and 2. With 3 possible and 0 busy it gives 2; with
                 // 1 possible and 2 busy it gives 0.
-                var freeBuilders = Mathf.Clamp(maxBuilders - busyBuilders, 0, 2);
-                return freeBuilders;
+                return Mathf.Clamp(maxBuilders - busyBuilders, 0, 2);
             }
         }
 

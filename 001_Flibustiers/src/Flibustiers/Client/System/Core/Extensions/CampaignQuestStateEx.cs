@@ -34,8 +34,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                     var count = string.Format(locColor, "(" + @this.CurrentPoints + "/" + @this.Goal + ")");
                     // Key includes the item id, so each item needs its own entry, e.g.
                     // "HaveInInventoryAmount_<id>_Name".
-                    var taskColored = string.Format(I2.Loc.ScriptLocalization.Get(string.Format("{0}_{1}_Name", questId, @this.Descriptor.InventoryItemId.Id)), count);
-                    return taskColored;
+                    return string.Format(I2.Loc.ScriptLocalization.Get(string.Format("{0}_{1}_Name", questId, @this.Descriptor.InventoryItemId.Id)), count);
                 case CampaignQuestKindEnum.HaveInInventory:
                 case CampaignQuestKindEnum.Skirmish:
                     return I2.Loc.ScriptLocalization.Get(string.Format("{0}_{1}_Name", questId, @this.Descriptor.InventoryItemId.Id));
@@ -45,8 +44,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                     // The unit key uses a lowercase "_name" suffix, unlike the quest keys that use
                     // "_Name".
                     var unitName = I2.Loc.ScriptLocalization.Get(kind.ToString() + "_name");
-                    var name = string.Format(I2.Loc.ScriptLocalization.Get(string.Format("{0}_Name", questId)), unitName);
-                    return name;
+                    return string.Format(I2.Loc.ScriptLocalization.Get(string.Format("{0}_Name", questId)), unitName);
                 }
                 case CampaignQuestKindEnum.InspiredWarrior:
                 case CampaignQuestKindEnum.InspiredScout:
@@ -68,9 +66,7 @@ namespace Flibustiers.Client.System.Core.Extensions
                     // The "_1" suffix turns the target into an inventory item id so its localized
                     // name can be reused.
                     var itemName = InventoryItemEx.GetLocalizedName(new InventoryItem(@this.Descriptor.QuestTarget + "_1"));
-                    var result =
-                        string.Format(I2.Loc.ScriptLocalization.Get(string.Format("{0}_Name", questId)), itemName);
-                    return result;
+                    return string.Format(I2.Loc.ScriptLocalization.Get(string.Format("{0}_Name", questId)), itemName);
                 case CampaignQuestKindEnum.TrainAnyHero:
                     // The key comes from descriptor data rather than the kind, so each hero quest
                     // can carry its own title.

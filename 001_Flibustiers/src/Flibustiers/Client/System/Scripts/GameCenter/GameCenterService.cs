@@ -189,9 +189,7 @@ namespace Flibustiers.Client.System.Scripts.GameCenter
 
         public UnityTask<Texture2D> GetSocialAvatar(string id)
         {
-            var result = new UnityTask<Texture2D>(UnityDispatcher.Instance);
-
-            return result;
+            return new UnityTask<Texture2D>(UnityDispatcher.Instance);
         }
 
         /// <summary>

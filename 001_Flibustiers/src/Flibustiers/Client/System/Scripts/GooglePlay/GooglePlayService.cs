@@ -215,9 +215,7 @@ namespace Flibustiers.Client.System.Scripts.GooglePlay
 
         public UnityTask<Texture2D> GetSocialAvatar(string id)
         {
-            var result = new UnityTask<Texture2D>(UnityDispatcher.Instance);
-
-            return result;
+            return new UnityTask<Texture2D>(UnityDispatcher.Instance);
         }
 
         public UnityTask<LinkedUserResponse> CheckLinkedAccount()

@@ -91,14 +91,12 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
         public static AsyncSprite GetIcon(this MonsterBattleReport report)
         {
             var monsterKindStr = Game.Data.GetMonsterKindStr(report.MonsterKindId);
-            var preview = IconPreloader.LoadMonsterIcon(monsterKindStr);
-            return preview;
+            return IconPreloader.LoadMonsterIcon(monsterKindStr);
         }
         
         public static AsyncSprite GetIcon(this KingdomCellObjectRpc cellObj)
         {
-            var preview = IconPreloader.LoadPreview(cellObj);
-            return preview;
+            return IconPreloader.LoadPreview(cellObj);
         }
 
         public static AsyncSprite GetKingdomFrontImage(this int kingdomId, int kingdomNumber)
@@ -141,8 +139,7 @@ namespace Flibustiers.Client.Assets.System.Core.Extensions
         {
             // Uses the kind string's prefix before the first '_' as the prefab base name.
             var prefabName = Game.Data.GetMonsterKindStr(cellObj.MonsterKindId).Split('_').FirstOrDefault();
-            var prefab =  Game.ResourceProvider.GetPrefab(prefabName.ToLower() + "_spine");
-            return prefab;
+            return Game.ResourceProvider.GetPrefab(prefabName.ToLower() + "_spine");
         }
 
         public static AsyncSprite GetBigBackground(this KingdomCellObjectRpc cellObj)

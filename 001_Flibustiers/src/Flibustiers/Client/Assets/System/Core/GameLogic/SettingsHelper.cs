@@ -33,8 +33,7 @@ namespace Flibustiers.Client.Assets.System.Core.GameLogic
             TextAsset txt = Resources.Load<TextAsset>("build_version");
             if (txt != null)
             {
-                var bv = txt.text.Trim();
-                return bv;
+                return txt.text.Trim();
             }
             return GetBuildNumberFromFile();
         }

@@ -93,8 +93,7 @@ namespace Flibustiers.Client.Assets.System.Core.Settings
             {
                 string language = I2.Loc.LocalizationManager.CurrentLanguage;
                 // Throws if the I2 language name matches no LanguageKind member. Case is ignored.
-                LanguageKind result = (LanguageKind)global::System.Enum.Parse(typeof(LanguageKind), language, true);
-                return result;
+                return (LanguageKind)global::System.Enum.Parse(typeof(LanguageKind), language, true);
             }
         }
         #endregion

@@ -64,9 +64,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         private SocialLinkInfo GetLinkInfo(SocialPlatformKind kind)
         {
             // Entries are matched by their integer kind id; with duplicates the first one wins.
-            var socialLinkInfo = m_accountsList.Where(info => info.SocialLinkKindId == (int)kind).FirstOrDefault();
-
-            return socialLinkInfo;
+            return m_accountsList.Where(info => info.SocialLinkKindId == (int)kind).FirstOrDefault();
         }
 
         protected override void ActivateCore(object data)

@@ -436,8 +436,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             var tab = window.GetTab(index);
             var cachedClass = tab.GetType();
             // Looks up the component of the tab's own runtime type on its GameObject.
-            var cachedTab = tab.GetComponent(cachedClass) as ATab;
-            return cachedTab;
+            return tab.GetComponent(cachedClass) as ATab;
         }
 
         public T GetTab<T>(WindowId windowId, int index = 0) where T : ATab
@@ -448,8 +447,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         public ATab[] GetAllTabs(WindowId windowId)
         {
             var window = GetGenericWindow(windowId);
-            var tabs = window.GetAllTabs();
-            return tabs;
+            return window.GetAllTabs();
         }
 
         public ATab GetTab(WindowId windowId, Type tabType)
@@ -457,8 +455,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             var window = GetGenericWindow(windowId);
             var tab = window.GetTab(tabType);
             var cachedClass = tab.GetType();
-            var cachedTab = tab.GetComponent(cachedClass) as ATab;
-            return cachedTab;
+            return tab.GetComponent(cachedClass) as ATab;
         }
 
         /// <summary>
@@ -1271,8 +1268,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
                 instance.transform.SetParent(parent, false);
             }
 
-            var controller = instance.GetComponent<T>();
-            return controller;
+            return instance.GetComponent<T>();
         }
 
         /// <summary>

@@ -104,8 +104,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Kingdom
                     // World z is negated to turn map depth into screen up; atan2 gives degrees
                     // around Z, e.g. a user directly to the right yields 0.
                     float angle = (Mathf.Atan2((float)(-viewPos.z - -userPos.z), (float)(userPos.x - viewPos.x)) * Mathf.Rad2Deg);
-                    var rotation =  Quaternion.Euler(0f, 0f, angle);
-                    return rotation;
+                    return Quaternion.Euler(0f, 0f, angle);
                 }
                 return Quaternion.identity;
             }

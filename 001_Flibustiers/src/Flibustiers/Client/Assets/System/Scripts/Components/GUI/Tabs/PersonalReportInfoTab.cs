@@ -842,8 +842,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         /// </summary>
         private PersonalReportHorizontalBlock FillHorizontalPanel()
         {
-            var panel = _horizontalBlock.InstantiatePrefab(_content);
-            return panel;
+            return _horizontalBlock.InstantiatePrefab(_content);
         }
         
         private PersonalReportHorizontalBlock FillHorizontalPanelWithTitle(string title)

@@ -816,8 +816,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             var curr = desc.Levels.Find(g => g.GemId == id);
             // Returns null when no level exists at the offset, for example the level above the
             // maximum.
-            var next = desc.Levels.Find(g => g.Level == curr.Level + levelDelta);
-            return next;
+            return desc.Levels.Find(g => g.Level == curr.Level + levelDelta);
         }
 
         public void ShowInfoNotEnough()

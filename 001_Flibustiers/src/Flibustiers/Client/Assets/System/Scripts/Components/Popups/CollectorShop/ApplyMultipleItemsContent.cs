@@ -211,8 +211,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorSh
                 // Current XP plus the XP per card times the selected count.
                 var current = Game.State.Inventory.XP.Count;
                 var add = _data.itemId.Number * (ulong)_countSelected;
-                var result = current + add;
-                return result;
+                return current + add;
             }
         }
 
@@ -235,8 +234,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorSh
             {
                 var current = Game.State.Inventory.Energy.Count;
                 var add = _data.itemId.Number * (ulong)_countSelected;
-                var result = (ulong)((long)current + (long)add);
-                return result;
+                return (ulong)((long)current + (long)add);
             }
         }
 
@@ -299,8 +297,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorSh
                 // Current VIP points plus the points per card times the selected count.
                 var current = Game.State.VipStatusManager.VipPoints;
                 var add = _data.itemId.Number * (ulong)_countSelected;
-                var result = current + add;
-                return result;
+                return current + add;
             }
         }
 

@@ -201,8 +201,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
                 var passedTime = Game.TimeSource.Now.Subtract(new LocalTicks(StartTime)).TotalSeconds;
                 // Wraps into the current period: with Duration 600 and 1450 s passed, 1450 % 600 =
                 // 250, so 350 s remain.
-                var timeleft = Duration - passedTime % Duration;
-                return timeleft;
+                return Duration - passedTime % Duration;
             }
         }
 

@@ -129,9 +129,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
                 var selected = _answers.FindAll(ans => ans.IsOn);
                 // Enabled only when at least one answer is on and every selected answer that takes
                 // a comment has non-empty text.
-                bool ret = selected.Count != 0 && selected.TrueForAll(ans => ans.CommentEnable ? ans.IsOn && !StringUtil.IsNullOrEmpty(ans.Comment) : ans.IsOn);
-
-                return ret;
+                return selected.Count != 0 && selected.TrueForAll(ans => ans.CommentEnable ? ans.IsOn && !StringUtil.IsNullOrEmpty(ans.Comment) : ans.IsOn);
             }
         }
 
