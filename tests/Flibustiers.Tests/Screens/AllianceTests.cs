@@ -155,6 +155,14 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void DescriptionSectionShowsTheAlliancesDescription()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OnDescriptionClick");
+            Assert.Contains(".AllianceDescription \"Free men of the sea\" .JointAttacksCount", run.Host.Show());
+        }
+
+        [Fact]
         public void EmptyAllianceNameIsRefusedAndNothingIsSent()
         {
             using var run = OpenAlliance(inAlliance: false);

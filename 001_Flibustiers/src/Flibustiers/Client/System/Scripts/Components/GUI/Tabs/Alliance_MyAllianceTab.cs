@@ -20,7 +20,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
         private bool _descriptionIsVisible;
 
         [Bindable]
-        private string AllianceDescription => _userAlliance.AllianceName;
+        private string AllianceDescription => _userAlliance.AllianceDescription;
 
         [Bindable]
         private bool CanSendMessageToMembers => Game.State.AlliancesManager.AllianceActionIsAllowed(AllianceManagementActionType.DesireToSendMessageToMembers);
