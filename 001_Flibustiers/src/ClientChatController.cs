@@ -19,11 +19,19 @@ public class ClientChatController : APropertyBindableBehaviour
     [SerializeField]
     private Chat_MessageShort _itemPrefab;
 
+    private LifetimeDefinition _lifetimeDefinition;
+
     private void Start()
     {
-        // Subscription lives as long as Game.Lifetime, not this component, so it keeps firing
-        // after the object is disabled and refills the feed then too.
-        Game.State.ChatManager.ListenActiveChat(Game.Lifetime, OnChatChanged);
+        // Subscription lives until this component is destroyed, not just while it is enabled, so
+        // it keeps firing after the object is disabled and refills the feed then too.
+        _lifetimeDefinition = Lifetimes.Define(Game.Lifetime);
+        Game.State.ChatManager.ListenActiveChat(_lifetimeDefinition.Lifetime, OnChatChanged);
+    }
+
+    private void OnDestroy()
+    {
+        _lifetimeDefinition?.Terminate();
     }
     [UsedImplicitly]
     [Bindable(ReturnType = typeof(ClientChatManager.ActiveChat))]

@@ -23,9 +23,13 @@ public class ClientChatWidget : APropertyBindableBehaviour
     [SerializeField]
     List<PCChatWidgetTab> _tabs = new List<PCChatWidgetTab>();
 
+    private LifetimeDefinition _lifetimeDefinition;
+
     private void Start()
     {
-        Game.State.ChatManager.ListenActiveChat(Game.Lifetime, OnChatChanged);
+        // The subscription ends when this widget is destroyed.
+        _lifetimeDefinition = Lifetimes.Define(Game.Lifetime);
+        Game.State.ChatManager.ListenActiveChat(_lifetimeDefinition.Lifetime, OnChatChanged);
 
         // Each tab reports clicks through OnSwitchTab, and only the tab whose kind matches the
         // active chat starts highlighted.
@@ -38,6 +42,11 @@ public class ClientChatWidget : APropertyBindableBehaviour
         // Bindings are enabled only once the tabs are set up, so the first bind already sees the
         // right active chat.
         MakeBindReadyAndRebindAll();
+    }
+
+    private void OnDestroy()
+    {
+        _lifetimeDefinition?.Terminate();
     }
 
     [UsedImplicitly]

@@ -63,6 +63,23 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void ChatStripDestroyedIsNotRefilledByALaterMessage()
+        {
+            using var run = new GameRun();
+            var errors = new List<string>();
+            UnityEngine.Application.logMessageReceived += (text, stack, type) => { if (type == UnityEngine.LogType.Exception) errors.Add(text); };
+            // The HUD's chat strip goes, as on a scene change; then a message comes to the active chat.
+            UnityEngine.Object.Destroy(run.Host.Find("HudController/Hud/BottomHud/ClientChatController"));
+            run.Host.Frames(5);
+            run.Server.Notify("KingdomChatMessageReceived", new ChatMessageEntry
+            {
+                UserId = new UserId { Id = 7 }, UserName = "Calico", Text = "Sails on the horizon", TimeUtcTicks = 639331860000000000
+            });
+            run.Host.Frames(20);
+            Assert.Empty(errors);
+        }
+
+        [Fact]
         public void EmptyChatMessageIsNotSent()
         {
             using var run = new GameRun();

@@ -3,6 +3,7 @@ using Binding;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Extensions;
 using BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI;
 using BelneVo.Flibustiers.Common.Api;
+using BelneVo.Flibustiers.Client.Api.Lifetimes;
 using Flibustiers.Client.Assets.System.Core;
 using Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs;
 using DG.Tweening;
@@ -30,6 +31,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.PC
         private ScrollRect                                   _scroll;
         private string     _messageText = string.Empty;
         private bool       _enterPressed;
+        private LifetimeDefinition _lifetimeDefinition;
 
 
         [SerializeField, Space(5)]
@@ -65,8 +67,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.PC
         [Bindable] private bool NoAlliance => Game.State.AlliancesManager.UserAllianceId == null && Game.State.ChatManager.CurrentActiveChat == ClientChatManager.ActiveChat.AllianceChat;
 
         /// <summary>
-        /// Both chat callbacks are tied to Game.Lifetime, and the tab states are set before the
-        /// first rebind so bindings see the correct active tab.
+        /// Both chat callbacks end when this widget is destroyed, and the tab states are set before
+        /// the first rebind so bindings see the correct active tab.
         /// </summary>
         private void Start()
         {
@@ -75,8 +77,9 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.PC
             _windowRect = GetComponent<RectTransform>();
 
             FillMessages();
-            Game.State.ChatManager.ListenActiveChat(Game.Lifetime, OnChatChanged);
-            Game.State.ChatManager.SubscribeOnManagerInitedAction(Game.Lifetime, OnChatChanged);
+            _lifetimeDefinition = Lifetimes.Define(Game.Lifetime);
+            Game.State.ChatManager.ListenActiveChat(_lifetimeDefinition.Lifetime, OnChatChanged);
+            Game.State.ChatManager.SubscribeOnManagerInitedAction(_lifetimeDefinition.Lifetime, OnChatChanged);
             // Assigning rather than adding means only the most recently started widget receives
             // copied player names.
             UserMenuContent.OnCopyName = OnCopyPlayerName;
@@ -88,6 +91,11 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.PC
             MakeBindReadyAndRebindAll();
             // The panel always starts collapsed, whatever layout the scene was saved with.
             Hide();
+        }
+
+        private void OnDestroy()
+        {
+            _lifetimeDefinition?.Terminate();
         }
         
         private void OnSwitchTab(ClientChatManager.ActiveChat kind)
