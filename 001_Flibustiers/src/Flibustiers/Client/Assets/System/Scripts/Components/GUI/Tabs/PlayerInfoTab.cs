@@ -222,12 +222,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             if (_userStats.UserInfo.AllianceInfo != null && _userStats.UserInfo.AllianceInfo.IsMyAlliance())
             {
                 var convoysSent = _userStats.Statistic.CompressedResourceStatistics.TotalTradeConvoysSent;
-                var convoysReseived = _userStats.Statistic.CompressedResourceStatistics.TotalTradeConvoysSent;
+                var convoysReseived = _userStats.Statistic.CompressedResourceStatistics.TotalTradeConvoysReceived;
                 var convoyResReseived = _userStats.Statistic.CompressedResourceStatistics.StatisticsByType.FirstOrDefault(i => i.ChangeType == ResourceChangeType.ReceivedFromClansmen);
                 var convoyResSend = _userStats.Statistic.CompressedResourceStatistics.StatisticsByType.FirstOrDefault(i => i.ChangeType == ResourceChangeType.SentToAllianceMates);
                 // A change type with no entry counts as zero.
-                var convoysResourcesSent = (convoyResReseived == null ? 0 : convoyResReseived.Amount);
-                var convoysResourcesReceived = (convoyResSend == null ? 0 : convoyResSend.Amount);
+                var convoysResourcesSent = (convoyResSend == null ? 0 : convoyResSend.Amount);
+                var convoysResourcesReceived = (convoyResReseived == null ? 0 : convoyResReseived.Amount);
                 // Mathf.Max(1, …) keeps the divisor at least 1, so zero received divides by 1. For
                 // example, 5 sent gives a ratio of 5.
                 var convoysRatio = convoysSent / Mathf.Max(1, convoysReseived);
