@@ -55,6 +55,7 @@ namespace Flibustiers.Client.System.Core.Extensions {
                 case ReportKind.ResourceGatheringReportKind:
                 case ReportKind.NPCSiegeReportKind:
                 case ReportKind.RuinSiegeReportKind:
+                case ReportKind.NPCEspionageReportKind:
                 case ReportKind.RuinEspionageReportKind:
                 return initiator ? State.StartUserInfo.UserId : null;
                 case ReportKind.SiegeReportKind:
