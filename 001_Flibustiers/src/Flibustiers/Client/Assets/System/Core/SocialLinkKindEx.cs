@@ -29,19 +29,18 @@ namespace Flibustiers.Client.Assets.System.Core {
         }
 
         /// <summary>
-        /// Matches by substring, not by prefix, and the first match wins. An id containing "fb"
-        /// anywhere maps to Facebook before any later check is made. Returns null when nothing
-        /// matches.
+        /// Matches by the prefix GetSocialPrefix gives each kind, so a tag such as "fb" later in
+        /// the id does not count. Returns null when nothing matches.
         /// </summary>
         [CanBeNull]
         public static SocialPlatformKind? GetSocialLinkKind(this string socialId) {
-            if (socialId.Contains("fb")) return SocialPlatformKind.FB;
-            if (socialId.Contains("gc")) return SocialPlatformKind.GC;
-            if (socialId.Contains("gp")) return SocialPlatformKind.GPS;
-            if (socialId.Contains("vkwebgl_")) return SocialPlatformKind.VK;
-            if (socialId.Contains("ok_")) return SocialPlatformKind.OK;
-            if (socialId.Contains("mrg_")) return SocialPlatformKind.MRG;
-            if (socialId.Contains("mrgwebgl_")) return SocialPlatformKind.MoyMir;
+            if (socialId.StartsWith("fb")) return SocialPlatformKind.FB;
+            if (socialId.StartsWith("gc")) return SocialPlatformKind.GC;
+            if (socialId.StartsWith("gp")) return SocialPlatformKind.GPS;
+            if (socialId.StartsWith("vkwebgl_")) return SocialPlatformKind.VK;
+            if (socialId.StartsWith("ok_")) return SocialPlatformKind.OK;
+            if (socialId.StartsWith("mrg_")) return SocialPlatformKind.MRG;
+            if (socialId.StartsWith("mrgwebgl_")) return SocialPlatformKind.MoyMir;
             return null;
         }
 
