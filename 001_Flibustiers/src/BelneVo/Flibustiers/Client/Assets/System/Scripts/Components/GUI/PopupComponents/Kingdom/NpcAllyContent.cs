@@ -48,7 +48,7 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupC
 				return;
 			}
 
-            var req = new CampaignActOrQuestRequest();
+            var req = new CampaignActOrQuestRequest { ActId = State.CampaignManager.CurrentAct.ActId };
             var quest = State.CampaignManager.CurrentAct;
             // Caps the sendable amount at the points the current act still needs, e.g. goal 500
             // with 320 done allows 180; if points reach or exceed the goal the cap is 0.
