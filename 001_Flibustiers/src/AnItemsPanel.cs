@@ -67,10 +67,10 @@ public abstract class AnItemsPanel : APropertyBindableBehaviour
 
             if (separator == null)
                 continue;
-            // With a multiple set, the first item (i = 0) already stops the loop. Without one,
+            // With a multiple set, a separator follows every separatorMultiple-th item. Without one,
             // separators go between items but not after the last.
-            if (separatorMultiple != -1 && i % separatorMultiple == 0 || i == items.Count - 1)
-                break;
+            if (separatorMultiple != -1 && (i + 1) % separatorMultiple != 0 || i == items.Count - 1)
+                continue;
             Instantiate(separator, itemsContainer, false);
         }
     }

@@ -45,6 +45,31 @@ namespace Flibustiers.Tests
             }
         }
 
+        [Fact]
+        public void FilledListGetsASeparatorAfterEveryGivenNumberOfRows()
+        {
+            StandIn.Reset();
+            try
+            {
+                var container = new GameObject("Container").transform;
+                container.SetParent(new GameObject("Viewport").transform, false);
+                var row = new GameObject("Row").AddComponent<GenericBindableWidget>();
+                var separator = new GameObject("Separator");
+
+                AnItemsPanel.FillItems(container, row, new[] { "a", "b", "c", "d", "e" },
+                    (widget, title) => widget.SetValue("Title", title), separator, 2);
+
+                // a, b, separator, c, d, separator, e
+                Assert.Equal(7, container.childCount);
+                Assert.Null(container.GetChild(2).GetComponent<GenericBindableWidget>());
+                Assert.Null(container.GetChild(5).GetComponent<GenericBindableWidget>());
+            }
+            finally
+            {
+                StandIn.Reset();
+            }
+        }
+
         private static void SetField(System.Type type, object target, string name, object value)
         {
             type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
