@@ -95,6 +95,25 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void BoostersAppliedTogetherAreNotAppliedWhenTheStrongerActiveOneIsKept()
+        {
+            using var run = new GameRun("data-boosters");
+            run.Server.Notify("BoosterStateChanged", new ActiveBoosterCardData { BoosterId = "Booster3", TimerId = new TimerId { Id = "b3" } });
+            run.Host.Frames(20);
+            run.Tap("HudController/Hud/BottomHud/HudBottomItems");
+            const string tab = Pages + "ItemsStore(Clone)/HeroStoreInventoryTab(Clone)";
+            Assert.True(run.Host.TypeText(tab + ".Filter", "2"));
+            run.Host.Frames(10);
+            run.Tap(tab + "/infiniteScroll/m_Content/itemPrefab(Clone).ApplyMultipleItems");
+            run.Shows(Popups + "ApplyMultipleItemPopup(Clone)", 100);
+            run.Tap(Popups + "ApplyMultipleItemPopup(Clone).Apply");
+            run.Host.Frames(100);
+            run.Tap(Popups + "ApplyBoosterConfirmPopup(Clone).NoClick");
+            run.Host.Frames(100);
+            Assert.DoesNotContain(run.Server.Calls, c => c.MethodName == "ApplyItemMultiple");
+        }
+
+        [Fact]
         public void BankOfferIsCapturedAndTheStoreLeavesItUnpaid()
         {
             using var run = new GameRun();

@@ -482,10 +482,13 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.Popups.CollectorSh
                 case Kind.Booster:
                     {
                         // For boosters, ApplyCards runs inside the callback of the CanApplayBoost
-                        // check.
+                        // check, and only when the check allows it.
                         Game.State.Boosters.CanApplayBoost(_data.itemId, (canApply) => 
                         {
-                            ApplyCards();
+                            if (canApply)
+                            {
+                                ApplyCards();
+                            }
                         });
                         break;
                     }
