@@ -64,7 +64,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             }
             else
             {
-                Game.UI.GetTab<TroopsStandaloneTab>(WindowId.BarracksWide, 1).OpenInfo(_unitType);
+                Game.UI.GetTab<TroopsStandaloneTab>(WindowId.BarracksWide, 1).OpenForTrain(_unitType);
 			}
         }
 

@@ -5,7 +5,7 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 {
   /// <summary>
   /// The troops tab of the wide barracks window: the troop list with the unit panel beside it,
-  /// so a unit's info or dismissal opens in this tab instead of the unit info window.
+  /// so a unit's info, training or dismissal opens in this tab instead of the unit info window.
   /// </summary>
   public class TroopsStandaloneTab : TroopsTab
   {
@@ -22,6 +22,12 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
     {
       Open();
       _unitInfo.ShowForDismiss(unitType);
+    }
+
+    public void OpenForTrain(CombatUnitType unitType)
+    {
+      Open();
+      _unitInfo.ShowForTrain(unitType);
     }
   }
 }
