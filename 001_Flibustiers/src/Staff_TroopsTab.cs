@@ -121,13 +121,12 @@ public class Staff_TroopsTab : AnItemsTab
                     int listIndex = stationedReinforcementTroops.FindIndex(item => troop.CombatUnitType.Name == item.CombatUnitType.Name);
                     if (listIndex >= 0)
                     {
-                        // This adds into a troop object taken from the reinforcement entry, so the
-                        // stored entry's amount changes too.
+                        // This adds into the row's own copy, so the stored entry keeps its amount.
                         stationedReinforcementTroops[listIndex].Amount += troop.Amount;
                     }
                     else
                     {
-                        stationedReinforcementTroops.Add(troop);
+                        stationedReinforcementTroops.Add(new BelneVo.Flibustiers.Common.Api.Troop(troop.CombatUnitType, troop.Amount));
                     }
 
                 }

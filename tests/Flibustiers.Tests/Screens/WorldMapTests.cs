@@ -201,6 +201,30 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void StaffTroopsTabAddsUpTheSameUnitOfTwoAlliesOnceHoweverOftenItRefreshes()
+        {
+            using var run = new GameRun();
+            const string toggle = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)");
+            TapUntil(run, "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowMarches", "UIRoot/Manager/pagesContainer/Staff(Clone)/StaffMarchesTab(Clone)");
+            run.Tap(toggle + "#3");
+            run.Tap(toggle + "#2");
+            run.Shows("UIRoot/Manager/pagesContainer/Staff(Clone)/StaffTroopsInfoTab(Clone)", 200);
+
+            // Anne's 20 infantry are stationed; Calico brings 30 more of that unit, then another change refreshes the tab.
+            var calico = new MarchId { Id = new ProtoGuid { FirstPart = 16, SecondPart = 1 }, UserId = new UserId { Id = 4 } };
+            var entry = new ReinforcementEntry { ReinforcementId = calico, OwnerInfo = new UserInfoCropped { UserId = new UserId { Id = 4 }, UserName = "Calico" },
+                Army = new ArmyState { Troops = { new Troop(new CombatUnitType(CombatUnitKind.Infantry, "Infantry1"), 30) } } };
+            run.Server.Notify("ReceivedReinforcementUpdated", new ReinforcementNotification { ReinforcementId = calico, Action = ReinforcementUpdateActionKind.ADDED, Data = entry });
+            Assert.True(run.Host.FramesUntil(() => run.Host.Show().Contains(".TotalReinforcementsCountText \"50\""), 500), run.Host.Show());
+            run.Server.Notify("ReceivedReinforcementUpdated", new ReinforcementNotification { ReinforcementId = calico, Action = ReinforcementUpdateActionKind.UPDATED, Data = entry });
+            run.Host.Frames(30);
+
+            Assert.Contains(".TotalReinforcementsCountText \"50\"", run.Host.Show());
+            Assert.Equal(20ul, Game.State.ReinforcementManager.StationedReinforcementsList[0].Army.Troops[0].Amount);
+        }
+
+        [Fact]
         public void MarchWithEveryMarchSlotUsedIsRefusedBeforeTheServer()
         {
             using var run = new GameRun();
