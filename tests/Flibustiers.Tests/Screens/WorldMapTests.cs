@@ -264,6 +264,15 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void EnemyArmyMarchOnTheUsersCityIsDrawnRed()
+        {
+            var paths = new Map.Providers.MapPrefabPathProvider(null);
+
+            Assert.Equal("Prefabs/MarcheLines/MarcheLineRed", paths.GetMarchLinePrefabPath(Map.Objects.MapMarchOwnerType.Enemy, MarchKind.ArmyMarch, Map.Objects.MarchMoveType.MoveToSelf));
+            Assert.Equal("Prefabs/MarchesCenter/MarchCenterRed", paths.GetMarchCenterPrefabPath(Map.Objects.MapMarchOwnerType.Enemy, MarchKind.ArmyMarch, Map.Objects.MarchMoveType.MoveFromSelf));
+        }
+
+        [Fact]
         public void EmptyCellMovesTheCityThere()
         {
             using var run = new GameRun();

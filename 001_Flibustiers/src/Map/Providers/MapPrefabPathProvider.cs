@@ -348,6 +348,10 @@ namespace Map.Providers
                     {
                         color = MarchColor.Blue;
                     }
+                    else if (ownerType.IsEnemy() && moveType.Any(MarchMoveType.MoveToSelf, MarchMoveType.MoveFromSelf))
+                    {
+                        color = MarchColor.Red;
+                    }
                     else
                     {
                         color = MarchColor.Gray;
