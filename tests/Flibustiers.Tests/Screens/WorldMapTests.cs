@@ -98,6 +98,19 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void MapLoadListenersSeeTheMapLoaded()
+        {
+            using var run = new GameRun();
+            var view = Game.State.MapManager.View;
+            bool? loadedSeen = null;
+            view.SubscribeOnLoad(Game.Lifetime, () => loadedSeen = view.Loaded);
+
+            ToKingdomMap(run);
+
+            Assert.True(loadedSeen);
+        }
+
+        [Fact]
         public void AttackAndScoutingOnAnotherCitySendTheTroopsOfEachKind()
         {
             using var run = new GameRun();

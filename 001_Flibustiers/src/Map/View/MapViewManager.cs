@@ -193,11 +193,11 @@ namespace Map.View
           _mediator.StartLook();
         }
 
-        // Fired while Loaded is still false, so listeners that query Position, Camera or IsMoving
-        // here get the unloaded values.
-        _onLoad.Fire();
-
+        // Loaded is set before the event, so listeners that query Position, Camera or IsMoving
+        // here get the freshly loaded map.
         Loaded = true;
+
+        _onLoad.Fire();
       }
       else if(cell.HasValue)
       {
