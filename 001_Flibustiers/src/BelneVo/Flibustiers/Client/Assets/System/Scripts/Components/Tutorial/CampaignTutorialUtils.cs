@@ -236,8 +236,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
         }
 
         /// <summary>
-        /// Quest version of ProcessAct. Only the tavern case handles a missing building; the
-        /// marketplace case assumes one exists.
+        /// Quest version of ProcessAct. The tavern and marketplace cases do nothing while the city
+        /// has no such building.
         /// </summary>
         public static void ProcessQuest(CampaignQuestState quest)
         {
@@ -255,6 +255,9 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 case CampaignQuestKindEnum.BuildMarketplace:
                     {
                         var cid = State.City.GetCellIdOfMaxLevelBuilding(BuildingType.Market);
+                        if (cid == null)
+                            break;
+
                         TutorialManager.TutorialCityController.SetFocusToBuilding(cid.Id);
                         break;
                     }
