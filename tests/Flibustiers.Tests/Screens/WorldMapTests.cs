@@ -413,6 +413,29 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void MonsterRestrictionGoesOnceTheResearchThatUnlocksItsLevelFinishes()
+        {
+            const string popup = "UIRoot/Manager/popupsContainer/MonsterPopUp(Clone)";
+            using var run = new GameRun();
+            ToKingdomMap(run);
+            // The level-5 monster is above the attack level 1 the user has learned.
+            TapUntil(run, "cell 96,204", popup);
+            var restrictions = run.Host.Find(popup).GetComponentInChildren<Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponents.Kingdom.MonsterRestrictionsInfo>();
+            Assert.True(restrictions.HaveRestrictions);
+
+            // The research finishes: its boost raises the attack level to 5, then the research is done.
+            var gunnery = new ResearchWithLevel("Research_Gunnery", 1);
+            var boosts = new ExtendedBoostList();
+            boosts.Boosts.Add(new BoostValueWithProvider(new BoostWithProvider(new BoostProviderId(gunnery), BoostKind.MonsterAttackLevelValue), 4));
+            run.Server.Notify("BoostChanged", boosts);
+            run.Server.Notify("ResearchChanged", new ResearchChangedNotification { ResearchInfo = new ResearchInfo { Research = gunnery, State = ResearchState.Completed } });
+            run.Host.Frames(30);
+
+            Assert.Equal(5ul, Game.State.BoostsBag.GetCurrentValue(BoostKind.MonsterAttackLevelValue));
+            Assert.False(restrictions.HaveRestrictions);
+        }
+
+        [Fact]
         public void MarkersListCountsTheMarkersAgainstTheLimitTheServerGives()
         {
             using var run = new GameRun();

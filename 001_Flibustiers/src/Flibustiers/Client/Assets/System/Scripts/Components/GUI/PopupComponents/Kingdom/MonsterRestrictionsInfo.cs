@@ -122,9 +122,9 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.PopupComponent
 
         void OnResearchChanged(ResearchInfo research)
         {
-            // Only research entering InProgress triggers revalidation; other research state
-            // changes are ignored.
-            if (research.State == ResearchState.InProgress)
+            // Only a research leaving InProgress, once its level is learned, triggers
+            // revalidation; a research just started changes no prerequisite.
+            if (research.State == ResearchState.Completed)
                 UpdateOnDataChanged();
         }
 
