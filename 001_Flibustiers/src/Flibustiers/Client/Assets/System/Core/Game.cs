@@ -351,9 +351,9 @@ namespace Flibustiers.Client.Assets.System.Core {
 
 
         public static IDisposable RunCoroutine(IEnumerator routine) {
+            var coroutine = _ref.StartCoroutine(routine);
             return new DisposableAction(() =>
             {
-                var coroutine = _ref.StartCoroutine(routine);
                 if (coroutine != null)
                 {
                     _ref.StopCoroutine(coroutine);
