@@ -208,7 +208,7 @@ namespace Flibustiers.Client.System.Scripts.Components
         private bool Free { get; set; }
 
         [Binding.Bindable]
-        private bool HaveButtons => !DoNotShowButtons();
+        private bool HaveButtons => _timerInfo != null && !DoNotShowButtons();
 
         /// <summary>
         /// Free has priority over asking for alliance help, and help has priority over the paid
