@@ -14,7 +14,7 @@ using Flibustiers.Client.System.Scripts;
 public class Hospital_HealingTab : AnItemsTab
 {
     [SerializeField]
-    private HealingQueueItem _itemPrefab;
+    private Hospital_HealingTabItem _itemPrefab;
     [SerializeField]
     private Flibustiers.Client.System.Scripts.Components.TimerWidget _healingTimerProgressBar;
 
@@ -244,9 +244,9 @@ public class Hospital_HealingTab : AnItemsTab
 
     private void FillArmyItems(List<Troop> wounded, List<Troop> healing)
     {
-        // Merges wounded and healing troops by unit type and orders them by kind, then tier. The
-        // query result is never enumerated or used, so this runs nothing.
-        wounded
+        // Merges wounded and healing troops by unit type and orders them by kind, then tier, one
+        // item per unit type.
+        FillItems(_itemPrefab, wounded
             .Union(healing)
             .GroupBy(item => item.CombatUnitType, (type, troops) => new Troop
             {
@@ -254,7 +254,7 @@ public class Hospital_HealingTab : AnItemsTab
                 Amount = (ulong)troops.Sum(troop => (int)troop.Amount)
             })
             .OrderBy(a => a.CombatUnitType.Kind)
-            .ThenBy(a => a.CombatUnitType.GetTier());
+            .ThenBy(a => a.CombatUnitType.GetTier()), OnContentItemInited);
     }
 
     private void OnContentItemInited(Hospital_HealingTabItem item, Troop troop)
