@@ -45,8 +45,8 @@ public class PushNotificationsManager : MonoBehaviour
         if (_inited)
             return;
 
-        // The Android provider is always used, whatever the runtime platform.
-        _provider = new PushNotificationsAndroid();
+        // The Android provider on Android, the no-op editor provider on every other platform.
+        _provider = Application.platform == RuntimePlatform.Android ? (IPushNotifications)new PushNotificationsAndroid() : new PushNotificationsEditor();
         _inited = true;
     }
 
