@@ -20,8 +20,9 @@ public class VFXSpineAnimationSwitcher : VFXSwitcher
         _asyncPrefabInstance.SubscribeOnReady(_lifetimeDefinition.Lifetime, Rebind);
     }
 
-    private void OnDestroy()
+    protected override void OnDestroy()
     {
+        base.OnDestroy();
         _lifetimeDefinition.Terminate();
     }
 

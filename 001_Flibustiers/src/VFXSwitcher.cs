@@ -30,7 +30,7 @@ public class VFXSwitcher : MonoBehaviour
         Rebind();
     }
 
-    private void OnDestroy()
+    protected virtual void OnDestroy()
     {
         if (_lifetimeDefinition != null)
         {

@@ -22,11 +22,11 @@ class VFXSwitcherTargetComponent : VFXSwitcher
     }
 
     /// <summary>
-    /// Hides the base OnDestroy, which is private, so the base's settings lifetime is not
-    /// terminated here.
+    /// Ends the base's settings lifetime as well as this one.
     /// </summary>
-    private void OnDestroy()
+    protected override void OnDestroy()
     {
+        base.OnDestroy();
         _lifetimeDefinition.Terminate();
     }
 
