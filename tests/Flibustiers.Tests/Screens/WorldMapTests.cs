@@ -202,14 +202,9 @@ namespace Flibustiers.Tests
         public void StaffTroopsTabCountsEveryKindInTheCity()
         {
             using var run = new GameRun();
-            const string toggle = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
-            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)");
-            TapUntil(run, "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowMarches", "UIRoot/Manager/pagesContainer/Staff(Clone)/StaffMarchesTab(Clone)");
-            run.Tap(toggle + "#3");
-            run.Tap(toggle + "#2");
+            OpenStaffTroopsTab(run);
 
             // Unfiltered, the tab counts the 50 infantry and the 10 spies.
-            run.Shows("UIRoot/Manager/pagesContainer/Staff(Clone)/StaffTroopsInfoTab(Clone)", 200);
             Assert.Contains(".TotalTroopsCountText \"60\"", run.Host.Show());
         }
 
@@ -217,12 +212,7 @@ namespace Flibustiers.Tests
         public void StaffTroopsTabAddsUpTheSameUnitOfTwoAlliesOnceHoweverOftenItRefreshes()
         {
             using var run = new GameRun();
-            const string toggle = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
-            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)");
-            TapUntil(run, "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowMarches", "UIRoot/Manager/pagesContainer/Staff(Clone)/StaffMarchesTab(Clone)");
-            run.Tap(toggle + "#3");
-            run.Tap(toggle + "#2");
-            run.Shows("UIRoot/Manager/pagesContainer/Staff(Clone)/StaffTroopsInfoTab(Clone)", 200);
+            OpenStaffTroopsTab(run);
 
             // Anne's 20 infantry are stationed; Calico brings 30 more of that unit, then another change refreshes the tab.
             var calico = new MarchId { Id = new ProtoGuid { FirstPart = 16, SecondPart = 1 }, UserId = new UserId { Id = 4 } };
@@ -235,6 +225,16 @@ namespace Flibustiers.Tests
 
             Assert.Contains(".TotalReinforcementsCountText \"50\"", run.Host.Show());
             Assert.Equal(20ul, Game.State.ReinforcementManager.StationedReinforcementsList[0].Army.Troops[0].Amount);
+        }
+
+        private static void OpenStaffTroopsTab(GameRun run)
+        {
+            const string toggle = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+            TapUntil(run, "HudController/Hud/BottomHud/HudBottomMenu", "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone)");
+            TapUntil(run, "UIRoot/Manager/pagesContainer/MenuUIController(Clone)/MenuTab(Clone).ShowMarches", "UIRoot/Manager/pagesContainer/Staff(Clone)/StaffMarchesTab(Clone)");
+            run.Tap(toggle + "#3");
+            run.Tap(toggle + "#2");
+            run.Shows("UIRoot/Manager/pagesContainer/Staff(Clone)/StaffTroopsInfoTab(Clone)", 200);
         }
 
         [Fact]
