@@ -327,21 +327,6 @@ namespace Map.Providers
                 case MarchKind.JoinAttackMarch:
                 case MarchKind.SpyMarch:
                 case MarchKind.ReinforcingMarch:
-                {
-                    if (ownerType.IsSelf())
-                    {
-                        color = MarchColor.Blue;
-                    }
-                    else if (ownerType.IsEnemy() && moveType.Any(MarchMoveType.MoveToSelf, MarchMoveType.MoveFromSelf))
-                    {
-                        color = MarchColor.Red;
-                    }
-                    else
-                    {
-                        color = MarchColor.Gray;
-                    }
-                    break;
-                }
                 case MarchKind.ArmyMarch:
                 {
                     if (ownerType.IsSelf())
