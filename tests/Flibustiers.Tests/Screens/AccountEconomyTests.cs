@@ -355,6 +355,21 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void ReferralMiniTutorialStaysTheActiveOneWhenTheSpecialOfferOneIsAskedFor()
+        {
+            using var run = new GameRun();
+            var tutorials = Flibustiers.Client.Assets.System.Core.Game.TutorialManager;
+            var finished = new System.Collections.Generic.List<MiniTutorialKind>();
+            tutorials.MiniTutorialManager.ListernOnStepFinished(Flibustiers.Client.Assets.System.Core.Game.Lifetime, finished.Add);
+            run.Tap(Top + "HudButtonReferral");
+            // A game state change or the bank's bundle tab asks for the special offer lesson while the referral one runs.
+            tutorials.MiniTutorialManager.TryStartMiniTutorial(MiniTutorialKind.SpecialOffer);
+            Assert.Equal(MiniTutorialKind.Referral, tutorials.ActiveMiniTutorial);
+            run.Tap("UIRoot/Manager/windowsShell/title/closeButton");
+            Assert.Equal(new[] { MiniTutorialKind.Referral }, finished);
+        }
+
+        [Fact]
         public void ConsoleCommandOfTheDebugScreenReachesTheServer()
         {
             using var run = new GameRun("data-cheats");

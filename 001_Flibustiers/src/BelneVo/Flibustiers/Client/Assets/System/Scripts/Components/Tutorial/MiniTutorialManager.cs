@@ -164,13 +164,12 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
                 return;
             }            
             
-            // The kind is stored before the busy check, so a rejected request still changes the
-            // kind reported when the running step finishes.
-            _currentStepKind = kind;
+            // A request made while a step runs is turned away and leaves the running step's kind.
             if (InProgress)
             {
                 return;
             }
+            _currentStepKind = kind;
 
             switch (kind)
             {
@@ -251,8 +250,8 @@ namespace BelneVo.Flibustiers.Client.Assets.System.Scripts.Components.Tutorial
             }
             
             _currentStep = null;
-            // Fires with the last requested kind, which after a forge chain is the kind first
-            // asked for.
+            // Fires with the kind that started the step, which after a forge chain is the kind
+            // first asked for.
             _onStepFinished.Fire(_currentStepKind);
         }
 
