@@ -121,6 +121,21 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void ShopListsOnlyTheItemsHeldWhileTheExistingItemsToggleIsOn()
+        {
+            using var run = OpenAlliance();
+            run.Tap(MyAlliance + ".OpenAllianceStore");
+            run.Host.Frames(20);
+            const string shop = Pages + "AllianceStore(Clone)/AllianceShopTab(Clone)";
+            run.Shows(shop + "/infiniteScroll/m_Content/itemPrefab(Clone)", 200);
+            // The user holds no stone card, the shop's one item.
+            run.Tap(shop + ".SwitchExistsFilterState");
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find(shop + "/infiniteScroll/m_Content/itemPrefab(Clone)") == null, 100));
+            run.Tap(shop + ".SwitchExistsFilterState");
+            run.Shows(shop + "/infiniteScroll/m_Content/itemPrefab(Clone)", 100);
+        }
+
+        [Fact]
         public void ShopHistoryListsThePurchaseBeforeTheStocking()
         {
             using var run = OpenAlliance();

@@ -177,11 +177,13 @@ namespace BelneVo.Flibustiers.Client.System.Scripts.Components.GUI.Tabs
                 .Where(item =>
                 {
                     var shopData = Game.Data.GetShopItemById(item.ItemId);
-                    // Items with no shop data are left out rather than failing.
+                    // Items with no shop data are left out rather than failing. With the toggle on,
+                    // only the items the player holds are listed.
                     return shopData != null && shopData.Shop
                                .Split(';')
                                .Where(i=>!string.IsNullOrEmpty(i))
-                               .Contains(filter);
+                               .Contains(filter)
+                           && (!_showOnlyExistsItems || Game.State.Inventory.Get(item.ItemId) != 0);
                 })
                 .ToList();
 
