@@ -73,15 +73,14 @@ public class FreeShieldPopupContent : PopupContent
 
     protected override void Show(object data)
     {
-        // Subscriptions are tied to Game.Lifetime, not to this popup, so each Show adds another
-        // pair.
-        Game.State.FreeShieldManager.SubscribeOnFreeChestStateChanged(Game.Lifetime, () =>
+        // Subscriptions are tied to this show's lifetime, so they end when the popup closes.
+        Game.State.FreeShieldManager.SubscribeOnFreeChestStateChanged(LifetimeDefinition.Lifetime, () =>
         {
             RebindAll();
         });
 
         //модификатор фри щита изменен
-        Game.State.Boosters.SubscribeMarkerChanged(Game.Lifetime, boost =>
+        Game.State.Boosters.SubscribeMarkerChanged(LifetimeDefinition.Lifetime, boost =>
         {
             RebindAll();
         });

@@ -277,6 +277,54 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void FreeShieldPopupShownAgainRebindsOnceOnAShieldChange()
+        {
+            using var run = new GameRun();
+            const string popup = "UIRoot/Manager/popupsContainer/FreeShieldPopup(Clone)";
+            TapUntil(run, "HudController/Hud/TopCityHud/HudButtonFreeShield", popup);
+            var content = run.Host.Find(popup).GetComponent<FreeShieldPopupContent>();
+            // What the prefab holds: a binder under the popup showing its cooldown timer.
+            var label = new UnityEngine.GameObject("shieldTimer");
+            label.SetActive(false);
+            label.transform.SetParent(content.transform, false);
+            var binder = label.AddComponent<CountingBinder>();
+            typeof(Binding.ABinder).GetField("_source", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(binder, content);
+            typeof(Binding.ABinder).GetField("_path", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(binder, "ShieldTimer");
+            label.SetActive(true);
+
+            // Closed and opened twice more in the same session.
+            for (var i = 0; i < 2; i++)
+            {
+                UnityEngine.StandIn.PressKey(UnityEngine.KeyCode.Escape);
+                Assert.True(run.Host.FramesUntil(() => run.Host.Find(popup) == null, 250), "the popup did not close");
+                TapUntil(run, "HudController/Hud/TopCityHud/HudButtonFreeShield", popup);
+            }
+            Assert.Same(content, run.Host.Find(popup).GetComponent<FreeShieldPopupContent>());
+            binder.Binds = 0;
+
+            run.Server.Notify("FreeShieldActivationTicksChanged", new FreeShieldActivationTicksChangedNotification { LastActivationTicks = System.DateTime.UtcNow.Ticks });
+            run.Host.Frames(10);
+            Assert.Equal(1, binder.Binds);
+        }
+
+        /// <summary>A binder that counts how often its popup rebinds it.</summary>
+        class CountingBinder : Binding.ABinder
+        {
+            public int Binds;
+            System.Func<string> _getter;
+
+            void Awake()
+            {
+                Init(ref _getter);
+            }
+
+            protected override void Bind(bool init)
+            {
+                Binds++;
+            }
+        }
+
+        [Fact]
         public void EnemyArmyMarchOnTheUsersCityIsDrawnRed()
         {
             var paths = new Map.Providers.MapPrefabPathProvider(null);
