@@ -101,7 +101,7 @@ public class MaskInvert : Image
             _By1 = m.position.y - _Bh / 2;
             _By2 = m.position.y + _Bh / 2;
 
-            if (_maskRectTransform.enabled)
+            if (_maskRectTransform.isActiveAndEnabled)
             {
                 // Gives the hole as fractions of this rect: (xMin, yMin, xMax, yMax). For example,
                 // a hole from 25 to 75 across a rect from 0 to 100 gives 0.25 and 0.75.
@@ -139,8 +139,8 @@ public class MaskInvert : Image
 
     public override bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
     {
-        // A click passes through only inside the mask rect. When this image or the mask rect is
-        // inactive, everything passes through.
+        // A click passes through only inside the mask rect. When the mask rect is missing or
+        // inactive there is no hole, so the image catches every click.
         return !isActiveAndEnabled || _maskRectTransform == null || !_maskRectTransform.isActiveAndEnabled || !RectTransformUtility.RectangleContainsScreenPoint(_maskRectTransform.RectTransform, sp, eventCamera);
     }
 

@@ -30,10 +30,11 @@ public class MaskInvertRect : UnityEngine.EventSystems.UIBehaviour
     #endregion
 
     /// <summary>
-    /// Clears enabled when disabled, so MaskInvert sees enabled as false and removes the hole.
+    /// Leaves enabled as it is: MaskInvert reads isActiveAndEnabled, so the hole goes while this
+    /// rect is inactive and comes back when it is active again.
     /// </summary>
     protected override void OnDisable()
     {
-        enabled = false;
+        base.OnDisable();
     }
 }
