@@ -247,6 +247,30 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void ProfileTabSwitchedToTheHeroAndBackBeforeTheStatsArriveOpensWithoutAnError()
+        {
+            using var run = new GameRun();
+            run.Tap("HudController/Hud/BottomHud/HudBottomMenu");
+            run.Tap(Menu + ".ShowRatings");
+            Shown(run, "UIRoot/Manager/pagesContainer/Ranking(Clone)/RankingKingdomUsersTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone)");
+            Assert.True(run.Host.Tap("UIRoot/Manager/pagesContainer/Ranking(Clone)/RankingKingdomUsersTab(Clone)/infiniteScroll/m_Content/itemPrefab(Clone).ShowUserInfo"));
+            // The profile shows in the frame that asks for Edward's stats; they are taken in a later one.
+            Assert.True(run.Host.FramesUntil(() => run.Host.Find("UIRoot/Manager/pagesContainer/PlayerInfo(Clone)/PlayerInfoTab(Clone)") != null, 1000));
+            var errors = new List<string>();
+            UnityEngine.Application.logMessageReceived += (message, stack, type) =>
+            {
+                if (type == UnityEngine.LogType.Exception)
+                    errors.Add(message);
+            };
+            const string toggle = "UIRoot/Manager/windowsShell/tabs/tabsContainer/tabPrefab(Clone)/toggle";
+            foreach (var tab in new[] { toggle, toggle + "#2", toggle + "#2", toggle })
+                Assert.True(run.Host.Tap(tab));
+
+            Assert.Empty(errors);
+            Assert.True(Sees(run, ".Name \"Edward\" .Kingdom \"Kingdom1_Name\""));
+        }
+
+        [Fact]
         public void NewsFromTheMenuShowsTheActiveNewsAndMarksTheFirstRead()
         {
             using var run = new GameRun();

@@ -67,13 +67,14 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
         }
 
         /// <summary>
-        /// Stats are fetched only on the first activation. Later activations just restore the
+        /// Stats are fetched on the first activation, and on a later one while none are loaded
+        /// (the first request is still under way or failed). Other activations just restore the
         /// window title from the stats already loaded.
         /// </summary>
         protected override void ActivateCore(object data)
         {
-            // if it is not first time, do nothing else
-            if (!IsFirstTimeOpened)
+            // if it is not first time and the stats are here, do nothing else
+            if (!IsFirstTimeOpened && _userStats != null)
             {
                 ParentWindow.SetLocalizedTitle(_userStats.UserInfo.UserName);
                 return;
