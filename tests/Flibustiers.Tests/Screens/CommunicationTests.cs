@@ -284,6 +284,19 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void HelpArticleShowsThePictureEachImageTagNames()
+        {
+            using var run = new GameRun();
+            var tab = new UnityEngine.GameObject("HelpInfoTab").AddComponent<Flibustiers.Client.System.Scripts.Components.GUI.Tabs.HelpInfoTab>();
+            UnityEngine.StandIn.Fill(tab);
+
+            tab.Show(new HelpEntry { Item = "Ships", Parent = "Basics" });
+
+            var pictures = tab.ItemsContainer.GetComponentsInChildren<UnityEngine.UI.AsyncImage>().Select(image => image.Sprite.Name);
+            Assert.Equal(new[] { "0_hero", "1_hero", "2_hero" }, pictures);
+        }
+
+        [Fact]
         public void ReportingAChatMessageSendsItWithTheComment()
         {
             using var run = new GameRun();

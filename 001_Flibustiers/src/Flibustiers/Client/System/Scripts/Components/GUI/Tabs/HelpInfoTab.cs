@@ -63,6 +63,7 @@ namespace Flibustiers.Client.System.Scripts.Components.GUI.Tabs
                         break;
                     case HelpInfoType.Image:
                         Image imageWidget = Instantiate(_imagePrefab, _itemsContainer);
+                        imageWidget.Set(Game.ResourceProvider.GetSprite(item.value));
                         imageWidget.gameObject.SetActive(true);
                         break;
                 }
