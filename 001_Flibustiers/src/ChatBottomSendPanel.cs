@@ -29,6 +29,7 @@ public class ChatBottomSendPanel : APropertyBindableBehaviour
     public void ClearInputMessage()
     {
         InputMessage = string.Empty;
+        RaisePropertyChanged("InputMessage");
     }
 
     public void AddMarkerToMessage()
@@ -38,8 +39,10 @@ public class ChatBottomSendPanel : APropertyBindableBehaviour
 
     public void OnSelectLOcation(Point location)
     {
-        // Appends a tag such as "<loc pos=12,34>"; the text already typed is kept.
+        // Appends a tag such as "<loc pos=12,34>"; the text already typed is kept, and the input
+        // field is rebound to show it.
         InputMessage += string.Format("<loc pos={0},{1}>", location.x, location.y);
+        RaisePropertyChanged("InputMessage");
     }
 
     /// <summary>

@@ -1,7 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using BelneVo.Flibustiers.Common.Api;
+using Binding;
+using Flibustiers.Client.Assets.Imported_Systems.Binding;
 using Flibustiers.Client.Assets.System.Core;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Flibustiers.Tests
@@ -77,6 +82,39 @@ namespace Flibustiers.Tests
             });
             run.Host.Frames(20);
             Assert.Empty(errors);
+        }
+
+        /// <summary>
+        /// The chat's send panel as its prefab holds it: a mobile input field whose text a binder ties
+        /// both ways to the panel's InputMessage.
+        /// </summary>
+        static MobileInput ChatSendPanel(out ChatBottomSendPanel panel)
+        {
+            panel = new GameObject("ChatBottomSendPanel").AddComponent<ChatBottomSendPanel>();
+            var field = new GameObject("input");
+            field.SetActive(false);
+            field.transform.SetParent(panel.transform, false);
+            var label = new GameObject("text");
+            label.transform.SetParent(field.transform, false);
+            var input = field.AddComponent<MobileInput>();
+            typeof(MobileInput).GetField("_textComponent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(input, label.AddComponent<TextEx>());
+            var binder = field.AddComponent<MobileInputBinder>();
+            typeof(ABinder).GetField("_source", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(binder, panel);
+            typeof(ABinder).GetField("_path", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(binder, "InputMessage");
+            field.SetActive(true);
+            return input;
+        }
+
+        [Fact]
+        public void AMarkerPickedForTheChatMessageShowsItsTagInTheInputField()
+        {
+            using var run = new GameRun();
+            OpenKingdomChat(run);
+            var input = ChatSendPanel(out var panel);
+            panel.AddMarkerToMessage();
+            TapShown(run, "UIRoot/Manager/pagesContainer/Markers(Clone)/MarkersTab(Clone)/itemsContainer/markerItemPrefab(Clone).SelectMarker");
+
+            Assert.Equal("<loc pos=104,198>", input.text);
         }
 
         [Fact]
