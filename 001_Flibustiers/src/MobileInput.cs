@@ -161,6 +161,8 @@ public class MobileInput : Selectable, ICanvasElement {
 
 	public void Paste(string str) {
 		str = RemoveUnsupportedSymbols(str);
+		// The filtered string goes at the end of the text; the event then carries the new text.
+		text += str;
 		onValueChanged.Invoke(_textComponent.text);
 	}
 

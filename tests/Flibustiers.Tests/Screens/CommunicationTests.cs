@@ -118,6 +118,20 @@ namespace Flibustiers.Tests
         }
 
         [Fact]
+        public void TextPastedIntoTheChatInputIsShownAndSent()
+        {
+            using var run = new GameRun();
+            var input = ChatSendPanel(out var panel);
+            string sent = null;
+            panel.OnSendMessage = text => sent = text;
+            input.Paste("Ahoy");
+            panel.SendChatMessage();
+
+            Assert.Equal("Ahoy", input.text);
+            Assert.Equal("Ahoy", sent);
+        }
+
+        [Fact]
         public void EmptyChatMessageIsNotSent()
         {
             using var run = new GameRun();
