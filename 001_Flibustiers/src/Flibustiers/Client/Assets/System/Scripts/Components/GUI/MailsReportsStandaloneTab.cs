@@ -19,8 +19,6 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
         
         private int _currentActiveItemIndex;
         private ReportWrapperWithId _storedReport;
-
-        private readonly HashSet<ReportItem> _subscribedItems = new HashSet<ReportItem>();
         
         protected override void ActivateCore(object data)
         {
@@ -131,10 +129,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI
             var data = _items[index];
             item.Init(data, ItemIsChecked(data), _currentActiveItemIndex == index);
             item.OnCheckedChanged = isChecked => { OnCheckChange(data, isChecked); };
-            if (_subscribedItems.Add(item))
-            {
-                item.Click += () => { OnReportItemClick(item); };
-            }
+            // Init drops the row's earlier click handlers, so the row is subscribed again each time.
+            item.Click += () => { OnReportItemClick(item); };
             
             // Opens the active row's report only if the info tab is not already showing it,
             // avoiding a reload on every rebind.

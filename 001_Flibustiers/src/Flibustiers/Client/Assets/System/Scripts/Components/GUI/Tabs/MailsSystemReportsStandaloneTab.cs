@@ -21,8 +21,6 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
 
         private ReportWrapperWithId _storedReport;
 
-        private readonly HashSet<SystemReportItem> _subscribedItems = new HashSet<SystemReportItem>();
-
         protected override void ActivateCore(object data)
         {
             this._reportTab.SetParentWindow(this.ParentWindow, this._reportTab.transform, false);
@@ -126,10 +124,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
             item.Init(data, this.ItemIsChecked(data), this._currentActiveItemIndex == index);
             item.OnCheckedChanged = (isChecked) => this.OnCheckChange(data, isChecked);
 
-            if (this._subscribedItems.Add(item))
-            {
-                item.Click += () => this.OnReportItemClick(item);
-            }
+            // Init drops the row's earlier click handlers, so the row is subscribed again each time.
+            item.Click += () => this.OnReportItemClick(item);
             // Opens details only when the detail tab is not already showing this report, so
             // rebinding does not reopen it.
             if (index == this._currentActiveItemIndex && this._reportTab.ActiveReport != item.Report)
