@@ -368,8 +368,8 @@ namespace Flibustiers.Client.Assets.System.Scripts.Components.GUI.Tabs
                 PrivateMailList chat = data as PrivateMailList;
                 mailItem.Init(data, ItemIsChecked(data), _currentActiveUser != null && chat.SecondUserId.Id == _currentActiveUser.Id);
                 mailItem.OnCheckedChanged = (bool isChecked) => { OnCheckChange(data, isChecked); };
-                // Click is added with +=, and only for new items, so reused rows do not stack
-                // extra handlers.
+                // Click is added with +=; Init has dropped the row's earlier handlers, so a reused
+                // row does not stack extra handlers.
                 mailItem.Click += ()=> {ShowActiveDialog(mailItem); };
             }
 
