@@ -22,9 +22,7 @@ namespace Flibustiers.Tests
                 label.SetActive(false);
                 var text = label.AddComponent<Text>();
                 var binder = label.AddComponent<TextBinder>();
-                // What the prefab's serialized data holds: the binder's source and the name it binds.
-                SetField(typeof(ABinder), binder, "_source", widget);
-                SetField(typeof(ABinder), binder, "_path", "Title");
+                SetSource(binder, widget, "Title");
                 label.SetActive(true);
 
                 // A view that fills itself first makes itself unready until it is filled.
@@ -70,9 +68,13 @@ namespace Flibustiers.Tests
             }
         }
 
-        private static void SetField(System.Type type, object target, string name, object value)
+        /// <summary>
+        /// What a prefab's serialized data holds: the binder's source and the name it binds.
+        /// </summary>
+        internal static void SetSource(ABinder binder, object source, string path)
         {
-            type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+            typeof(ABinder).GetField("_source", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(binder, source);
+            typeof(ABinder).GetField("_path", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(binder, path);
         }
     }
 }

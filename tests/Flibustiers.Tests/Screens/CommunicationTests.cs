@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using BelneVo.Flibustiers.Common.Api;
-using Binding;
 using Flibustiers.Client.Assets.Imported_Systems.Binding;
 using Flibustiers.Client.Assets.System.Core;
 using UnityEngine;
@@ -99,8 +98,7 @@ namespace Flibustiers.Tests
             var input = field.AddComponent<MobileInput>();
             typeof(MobileInput).GetField("_textComponent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(input, label.AddComponent<TextEx>());
             var binder = field.AddComponent<MobileInputBinder>();
-            typeof(ABinder).GetField("_source", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(binder, panel);
-            typeof(ABinder).GetField("_path", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(binder, "InputMessage");
+            BindingTests.SetSource(binder, panel, "InputMessage");
             field.SetActive(true);
             return input;
         }

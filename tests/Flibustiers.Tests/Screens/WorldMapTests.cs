@@ -288,8 +288,7 @@ namespace Flibustiers.Tests
             label.SetActive(false);
             label.transform.SetParent(content.transform, false);
             var binder = label.AddComponent<CountingBinder>();
-            typeof(Binding.ABinder).GetField("_source", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(binder, content);
-            typeof(Binding.ABinder).GetField("_path", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(binder, "ShieldTimer");
+            BindingTests.SetSource(binder, content, "ShieldTimer");
             label.SetActive(true);
 
             // Closed and opened twice more in the same session.
